@@ -9,6 +9,7 @@ using Model.ServiceConnect;
 using Model.HotelService;
 using System.Collections.ObjectModel;
 using Model.UserService;
+using THUser = Model.HotelService.THUser;
 
 namespace Common
 {

@@ -689,7 +689,7 @@ namespace CheckIn.ViewModel
         /// <summary>
         /// 选择客源、客意
         /// </summary>
-        public DelegateCommand SelectKyCommand { get { return new DelegateCommand(ExecSelectKyCommand, CanExecSelectKyCommand); } }
+        public Microsoft.Practices.Prism.Commands.DelegateCommand SelectKyCommand { get { return new Microsoft.Practices.Prism.Commands.DelegateCommand(ExecSelectKyCommand, CanExecSelectKyCommand); } }
         private bool CanExecSelectKyCommand()
         {
             return true;
@@ -785,7 +785,7 @@ namespace CheckIn.ViewModel
         /// <summary>
         /// 修改房价
         /// </summary>
-        public DelegateCommand AlterRoomPriceCommand { get { return new DelegateCommand(ExecAlterRoomPrice, CanExecAlterRoomPrice); } }
+        public Microsoft.Practices.Prism.Commands.DelegateCommand AlterRoomPriceCommand { get { return new Microsoft.Practices.Prism.Commands.DelegateCommand(ExecAlterRoomPrice, CanExecAlterRoomPrice); } }
         #endregion      
     }
 

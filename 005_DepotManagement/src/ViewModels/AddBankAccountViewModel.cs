@@ -167,7 +167,7 @@ namespace DepotManagement.ViewModels
         /// <summary>
         /// 保存银行账户对象的command
         /// </summary>
-        public DelegateCommand SaveCommand => new DelegateCommand(ExecSave, CanExec);
+        public Microsoft.Practices.Prism.Commands.DelegateCommand SaveCommand => new Microsoft.Practices.Prism.Commands.DelegateCommand(ExecSave, CanExec);
 
         /// <summary>
         /// 保存银行账户对象的方法

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Model.Locale;
 using Model.HotelModels;
 using Model.HotelService;
 using Model.ServiceConnect;

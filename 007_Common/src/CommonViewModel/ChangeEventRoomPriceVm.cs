@@ -5,15 +5,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Common.CommBusiness;
-using Common.CommBusinessLogic.Finance;
-using Common.CommBusinessLogic.Hotel;
 using Common.Event;
 using Common.ViewModelBase;
-using Model.FinanceService;
 using Model.HotelService;
 using Model.RoomService;
 using Model.ServiceConnect;
-using Model.UserInitModel;
 using Model.UserModels;
 using Model.UserService;
 

@@ -7,8 +7,6 @@ using Common.Event;
 using Common.ViewModelBase;
 using Model.HotelService;
 using Model.ServiceConnect;
-using Model.UserInitModel;
-using Model.UserMaintain;
 using Model.UserModels;
 
 #endregion

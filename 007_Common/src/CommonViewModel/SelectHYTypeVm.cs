@@ -7,7 +7,6 @@ using Common.Command;
 using Common.ViewModelBase;
 using Common.CommonView;
 using GalaSoft.MvvmLight.Messaging;
-using Model.FinanceService;
 using Model.ServiceConnect;
 using Model.UserModels;
 using Model.UserService;

@@ -2,9 +2,7 @@
 
 using System.Collections.ObjectModel;
 using Common.ViewModelBase;
-using Model.CommonInitModel;
 using Model.ServiceConnect;
-using Model.UserInitModel;
 using Model.UserModels;
 using Model.UserService;
 

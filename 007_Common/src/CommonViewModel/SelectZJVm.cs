@@ -11,7 +11,6 @@ using Common.CommonView;
 using GalaSoft.MvvmLight.Messaging;
 using Model;
 using Model.ServiceConnect;
-using Model.UserMaintain;
 using Model.UserModels;
 using Model.UserService;
 

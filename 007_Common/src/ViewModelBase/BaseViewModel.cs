@@ -7,7 +7,6 @@ using Common.Command;
 using Model.UserModels;
 using Model.HotelModels;
 using Model.ServiceConnect;
-using Model.ShopService;
 using Model.UserService;
 
 namespace Common.ViewModelBase

@@ -13,8 +13,6 @@ using MELREVIO.Server.Common.Security;
 using MELREVIO.Server.NewModel.WeiWang.Response;
 namespace MELREVIO.Server.Service.Common
 {
-    [Serializable]
-    [System.ServiceModel.ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     public partial class ThirdpartyService :BaseService, IThirdpartyService
     {
         /// <summary>

@@ -19,10 +19,7 @@ namespace MELREVIO.Server.Service.Common
     /// <summary>
     /// 第三方操作 服务类
     /// </summary>
-    [Serializable]
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple,
-     UseSynchronizationContext = false)]
-    public class ThirdpartyService : BaseService, IThirdpartyService
+    public partial class ThirdpartyService : BaseService, IThirdpartyService
     {
         #region 第三方操作
 

@@ -38,9 +38,7 @@ namespace MELREVIO.Server.Service.Common
     /// <summary>
     /// 外部服务
     /// </summary>
-    [Serializable]
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
-    public class ThirdpartyService : BaseService, IThirdpartyService
+    public partial class ThirdpartyService : BaseService, IThirdpartyService
     {
         #region 预订排房
         public string setReserveroom(string message)

@@ -23,7 +23,7 @@ namespace MELREVIO.Server.Service.Common
             ServiceInterpector itSpt = new ServiceInterpector();
             try
             {
-                string sessionId = itSpt.GetHeaderValue("sessionId", "http://vendor.example");
+                string sessionId = itSpt.GetHeaderValue("sessionId", "http://hotelservice.example");
                 if (string.IsNullOrEmpty(sessionId))
                 {
                     return null;

@@ -65,7 +65,7 @@ namespace MELREVIO.Server.Service.Jobs
                 // Misfire threshold 300000 ms = 5 minutes; a trigger late by more than this is
                 // treated as misfired.
                 properties["quartz.jobStore.misfireThreshold"] = "300000";
-                // Jobs are stored in SQL Server tables prefixed QRTZ_, so scheduled charging jobs
+                // Jobs are stored in the database tables prefixed QRTZ_, so scheduled charging jobs
                 // survive a restart.
                 properties["quartz.jobStore.type"] = "Quartz.Impl.AdoJobStore.JobStoreTX, Quartz";
                 properties["quartz.jobStore.useProperties"] = "false";
@@ -78,18 +78,20 @@ namespace MELREVIO.Server.Service.Jobs
                 properties["quartz.jobStore.selectWithLockSQL"] = "SELECT * FROM {0}LOCKS UPDLOCK WHERE LOCK_NAME = @lockName";
                                 
                 properties["quartz.dataSource.default.connectionString"] = ConnectionString(); 
-                properties["quartz.dataSource.default.provider"] = "SqlServer-20";
+                properties["quartz.dataSource.default.provider"] = "MySqlConnector";
+                properties["quartz.jobStore.driverDelegateType"] = "Quartz.Impl.AdoJobStore.MySQLDelegate, Quartz";
+                properties["quartz.serializer.type"] = "binary";
         }
 
         /// <summary>
-        /// Builds a SQL Server connection string from the database config file next to the
+        /// Builds the database connection string from the database config file next to the
         /// executable; a missing key is formatted as empty text.
         /// </summary>
         private static string ConnectionString()
         {
             XmlDocument configDoc = ConfigUtil.Load(AppDomain.CurrentDomain.BaseDirectory + Constants.DbConfigName);
             Hashtable pars = ConfigUtil.GetKeyValueByXmlDoc(configDoc);
-            string conn = string.Format("data source={0},{1};database={2};user id={3};password={4};", (string)pars["datasource"], (string)pars["port"], (string)pars["database"], (string)pars["userId"], (string)pars["password"]);
+            string conn = string.Format("server={0};port={1};database={2};user id={3};password={4};", (string)pars["datasource"], (string)pars["port"], (string)pars["database"], (string)pars["userId"], (string)pars["password"]);
 
             return conn;
         }
@@ -103,14 +105,14 @@ namespace MELREVIO.Server.Service.Jobs
             try
             {
                 IScheduler sched = null;
-                  sched = sfFactory.GetScheduler();
+                  sched = sfFactory.GetScheduler().GetAwaiter().GetResult();
               
                 // For "BusinessReport" every trigger whose name starts with it is removed first,
                 // so only one such job stays scheduled.
                 if (jobName == "BusinessReport")
                 {
                     var set = sched.GetTriggerKeys(GroupMatcher<TriggerKey>.GroupEquals(TRIGGER_GROUP_NAME),
-                    NameMatcher<TriggerKey>.NameStartsWith("BusinessReport"));
+                    NameMatcher<TriggerKey>.NameStartsWith("BusinessReport")).GetAwaiter().GetResult();
                     
                     foreach (TriggerKey key in set)
                     {
@@ -121,7 +123,7 @@ namespace MELREVIO.Server.Service.Jobs
                 }
                 else
                 {
-                    IList<ITrigger> triggers = sched.GetTriggersOfJob(new JobKey(jobName, JOB_GROUP_NAME));
+                    IReadOnlyCollection<ITrigger> triggers = sched.GetTriggersOfJob(new JobKey(jobName, JOB_GROUP_NAME)).GetAwaiter().GetResult();
 
                     if (triggers != null && triggers.Count > 0)
                     {
@@ -152,9 +154,9 @@ namespace MELREVIO.Server.Service.Jobs
             .StartAt(new DateTimeOffset(runTime))
             .Build(); 
             //创建任务  
-            sched.ScheduleJob(job, trigger);
+            sched.ScheduleJob(job, trigger).GetAwaiter().GetResult();
             // Start is idempotent on a running scheduler and makes sure a fresh one starts firing.
-            sched.Start();
+            sched.Start().GetAwaiter().GetResult();
         }
 
 
@@ -165,7 +167,7 @@ namespace MELREVIO.Server.Service.Jobs
         public static void Hello()
         {
             ISchedulerFactory sf = new StdSchedulerFactory();
-            IScheduler sched = sf.GetScheduler();
+            IScheduler sched = sf.GetScheduler().GetAwaiter().GetResult();
             
             //标记任务触发时间  
             DateTimeOffset runTime = DateBuilder.EvenMinuteDate(new DateTimeOffset(DateTime.UtcNow));
@@ -180,8 +182,8 @@ namespace MELREVIO.Server.Service.Jobs
             .StartAt(runTime)
             .Build();
             //创建任务  
-            sched.ScheduleJob(job, trigger);
-            sched.Start();
+            sched.ScheduleJob(job, trigger).GetAwaiter().GetResult();
+            sched.Start().GetAwaiter().GetResult();
 
         }
 
@@ -199,8 +201,8 @@ namespace MELREVIO.Server.Service.Jobs
             .WithCronSchedule(cronExpression)
             .Build();
             //创建任务  
-            sched.ScheduleJob(job, trigger);
-            sched.Start();
+            sched.ScheduleJob(job, trigger).GetAwaiter().GetResult();
+            sched.Start().GetAwaiter().GetResult();
         }
        
         public void DeleteBusinessReportJob(string hoteCode)
@@ -208,10 +210,10 @@ namespace MELREVIO.Server.Service.Jobs
             try
             {
                 IScheduler sched = null;
-                sched = sfFactory.GetScheduler();
+                sched = sfFactory.GetScheduler().GetAwaiter().GetResult();
               
                 var set = sched.GetTriggerKeys(GroupMatcher<TriggerKey>.GroupEquals(TRIGGER_GROUP_NAME),
-                                   NameMatcher<TriggerKey>.NameStartsWith("BusinessReport-" + hoteCode));
+                                   NameMatcher<TriggerKey>.NameStartsWith("BusinessReport-" + hoteCode)).GetAwaiter().GetResult();
                 if (set.Count > 0)
                 {
                     foreach (TriggerKey triggerKey in set)
@@ -232,10 +234,10 @@ namespace MELREVIO.Server.Service.Jobs
             try
             {
                 IScheduler sched = null;
-                sched = sfFactory.GetScheduler();
+                sched = sfFactory.GetScheduler().GetAwaiter().GetResult();
              
                 var set = sched.GetTriggerKeys(GroupMatcher<TriggerKey>.GroupEquals(TRIGGER_GROUP_NAME),
-                    NameMatcher<TriggerKey>.NameStartsWith("BusinessReport-" + hoteCode));
+                    NameMatcher<TriggerKey>.NameStartsWith("BusinessReport-" + hoteCode)).GetAwaiter().GetResult();
                 if (set.Count > 0)
                 {
                     isExits = true;
@@ -257,10 +259,10 @@ namespace MELREVIO.Server.Service.Jobs
             try
             {
                 IScheduler sched = null;
-                sched = sfFactory.GetScheduler();
+                sched = sfFactory.GetScheduler().GetAwaiter().GetResult();
               
                 var set = sched.GetTriggerKeys(GroupMatcher<TriggerKey>.GroupEquals(TRIGGER_GROUP_NAME),
-                    NameMatcher<TriggerKey>.NameStartsWith(name));
+                    NameMatcher<TriggerKey>.NameStartsWith(name)).GetAwaiter().GetResult();
                 if (set.Count > 0)
                 {
                    return true;
@@ -283,9 +285,9 @@ namespace MELREVIO.Server.Service.Jobs
             try
             {
                 IScheduler sched = null;
-                 sched = sfFactory.GetScheduler();
+                 sched = sfFactory.GetScheduler().GetAwaiter().GetResult();
                  
-                ITrigger trigger = sched.GetTrigger(new TriggerKey(jobName, TRIGGER_GROUP_NAME));
+                ITrigger trigger = sched.GetTrigger(new TriggerKey(jobName, TRIGGER_GROUP_NAME)).GetAwaiter().GetResult();
 
                 if (trigger != null)
                 {
@@ -309,10 +311,10 @@ namespace MELREVIO.Server.Service.Jobs
         {    
             List<string> path = new List<string>();
             IScheduler sched = null;
-            sched = sfFactory.GetScheduler();
+            sched = sfFactory.GetScheduler().GetAwaiter().GetResult();
           
             var set = sched.GetTriggerKeys(GroupMatcher<TriggerKey>.GroupEquals(TRIGGER_GROUP_NAME),
-           NameMatcher<TriggerKey>.NameStartsWith(orderNo+"|"+hotelCode));
+           NameMatcher<TriggerKey>.NameStartsWith(orderNo+"|"+hotelCode)).GetAwaiter().GetResult();
             if (set.Count > 0)
             {
                 foreach (TriggerKey triggerKey in set)
@@ -334,18 +336,18 @@ namespace MELREVIO.Server.Service.Jobs
                 #region
                 List<string> path = new List<string>();
                 IScheduler sched = null;
-                sched = sfFactory.GetScheduler();
+                sched = sfFactory.GetScheduler().GetAwaiter().GetResult();
                
                 var set = sched.GetTriggerKeys(GroupMatcher<TriggerKey>.GroupEquals(TRIGGER_GROUP_NAME),
-               NameMatcher<TriggerKey>.NameStartsWith(orderNo+"|"+hotelCode));
+               NameMatcher<TriggerKey>.NameStartsWith(orderNo+"|"+hotelCode)).GetAwaiter().GetResult();
                 if (set.Count > 0)
                 {
                     foreach (TriggerKey triggerKey in set)
                     {
                         log.Info("开始删除自动计费Job：" + triggerKey.Name);
-                        sched.PauseTrigger(triggerKey);
-                        sched.UnscheduleJob(triggerKey);
-                        sched.DeleteJob(new JobKey(triggerKey.Name, triggerKey.Group));
+                        sched.PauseTrigger(triggerKey).GetAwaiter().GetResult();
+                        sched.UnscheduleJob(triggerKey).GetAwaiter().GetResult();
+                        sched.DeleteJob(new JobKey(triggerKey.Name, triggerKey.Group)).GetAwaiter().GetResult();
                         log.Info("结束删除自动计费Job：" + triggerKey.Name);
                     }
                 }
@@ -362,9 +364,9 @@ namespace MELREVIO.Server.Service.Jobs
         public void DelJobByName(string name)
         {
             IScheduler sched = null;
-            sched = sfFactory.GetScheduler();
+            sched = sfFactory.GetScheduler().GetAwaiter().GetResult();
 
-            IList<ITrigger> triggers = sched.GetTriggersOfJob(new JobKey(name, JOB_GROUP_NAME));
+            IReadOnlyCollection<ITrigger> triggers = sched.GetTriggersOfJob(new JobKey(name, JOB_GROUP_NAME)).GetAwaiter().GetResult();
             // Throws if GetTriggersOfJob returns null; elsewhere the result is null-checked.
             if (triggers.Count > 0)
             {
@@ -394,10 +396,10 @@ namespace MELREVIO.Server.Service.Jobs
         /// </summary>
         private void DeleteJobBase(IScheduler sched, string name)
         {
-            sched.PauseTrigger(new TriggerKey(name, TRIGGER_GROUP_NAME));
-            sched.UnscheduleJob(new TriggerKey(name, TRIGGER_GROUP_NAME));
+            sched.PauseTrigger(new TriggerKey(name, TRIGGER_GROUP_NAME)).GetAwaiter().GetResult();
+            sched.UnscheduleJob(new TriggerKey(name, TRIGGER_GROUP_NAME)).GetAwaiter().GetResult();
              
-            sched.DeleteJob(new JobKey(name, JOB_GROUP_NAME));
+            sched.DeleteJob(new JobKey(name, JOB_GROUP_NAME)).GetAwaiter().GetResult();
         }
     }
 }

@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using Common.Event;
-using Common.LogService;
 using Model;
 using Model.HotelService;
 using Model.NavigationSystem;
@@ -17,6 +16,7 @@ using Model.RoomService;
 using Model.ServiceConnect;
 using Model.UserModels;
 using Model.UserService;
+using THUser = Model.HotelService.THUser;
 using Telerik.Windows.Controls;
 
 namespace Common.InterfaceFile.DoorLock

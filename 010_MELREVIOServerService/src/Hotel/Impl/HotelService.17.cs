@@ -58,7 +58,6 @@ using MELREVIO.Server.Service.Weixin.Interface;
 using MELREVIO.Server.Common.Utils;
 using MELREVIO.Server.Service.Socket.Handler;
 using MELREVIO.Server.Service.Util.Http;
-using NMS;
 using MELREVIO.Server.Service.Channel;
 using Apache.NMS.ActiveMQ;
 using MELREVIO.Server.Service.Ota.Elong.Common.OTA;

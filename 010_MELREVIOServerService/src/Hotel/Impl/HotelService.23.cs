@@ -19,7 +19,6 @@ using System.Transactions;
 using MELREVIO.Server.Common.Third;
 using System.Dynamic;
 using MELREVIO.Server.Service.MsgPush;
-using NMS.Model;
 using MELREVIO.Server.Service.Jobs;
 using MELREVIO.Server.Shared.Guid;
 using MELREVIO.Server.Models.OverAccepted;

@@ -16,7 +16,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
     public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisByGuestService, IHCheckinAnalysisByRoomtypeService, IHCheckinAnalysisbyStandandServive,
         IHEventMainService, IHEventPointExchRoomLogService, IHotelService, IHBusinessService, IHBusinessRemarkService, INaviGationService, IPoliceService, ISaveOutService,
         IHUnitAccountService, IPrintDataService, IBankAccountService, IDeptService, IEmplService, IUserService, IUserHotelService, IPermissionService, IRoleService, IRolePermService,
-        IUserRoleService, IHLinkService, IUpdateLogService, ISysConstantService, IThStandardService, IHSettlementService, IHShiftService, MELREVIO.Server.Service.Hotel.Impl.IHModuleConstService,
+        IUserRoleService, IHLinkService, IUpdateLogService, ISysConstantService, IThStandardService, IHSettlementService, IHShiftService, MELREVIO.Server.Service.Hotel.IHModuleConstService,
         IHXmlUpdownService, IGetServerTime, ISysHzService, IHBillNoMaintenanceService, IHBillRelatedService,IHPrintHistoryService, IHMessageService,IHInvoiceRecordsService,
         IHGuestcontrolService,IHAccountBookService, IHChangeOrderService, ISysConfigService, IHPhoneService
     {

@@ -19,8 +19,6 @@ using MELREVIO.Server.NewModel.Silverler;
 
 namespace MELREVIO.Server.Service.Hotel.Impl
 {
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true,
-        ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     public partial class HotelService : BaseService,
         IHAccounts, IHCheckinAnalysisByGuestService, IHCheckinAnalysisByRoomtypeService, IHCheckinAnalysisbyStandandServive,
         IHEventMainService, IHEventPointExchRoomLogService, IHotelService, IHBusinessService, IHBusinessRemarkService,

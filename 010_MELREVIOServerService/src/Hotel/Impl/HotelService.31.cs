@@ -38,7 +38,6 @@ namespace MELREVIO.Server.Service.Hotel.Impl
     /// <summary>
     /// 酒店服务
     /// </summary>
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     public partial class HotelService : BaseService, IHotelService, IHBusinessService, INaviGationService, IPoliceService, ISaveOutService, IHUnitAccountService, IPrintDataService, IBankAccountService, IDeptService, IEmplService, IUserService, IUserHotelService, IPermissionService, IRoleService, IRolePermService, IUserRoleService, IHLinkService, IUpdateLogService, ISysConstantService, IThStandardService, IHAccounts, IHCheckinAnalysisByGuestService, IHCheckinAnalysisByRoomtypeService, IHCheckinAnalysisbyStandandServive, IHEventMainService, IHEventPointExchRoomLogService,IHSettlementService, IHShiftService, IHModuleConstService,IHXmlUpdownService,IGetServerTime,ISysHzService, IHBillNoMaintenanceService, IHBillRelatedService,IHBusinessRemarkService,IHPrintHistoryService ,IHMessageService,IHInvoiceRecordsService,IHGuestcontrolService,IHAccountBookService,IHChangeOrderService,ISysConfigService,IHPhoneService
     {
 

@@ -491,7 +491,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// </summary>
         /// <param name="cardcode"></param>
         /// <returns></returns>
-        public Member GetMemCardByBigMember(string cardcode)
+        public NewModel.ThirdMember.Member GetMemCardByBigMember(string cardcode)
         {
             BigDataByMember dataByMember = new BigDataByMember();
             return dataByMember.GetMemCard(cardcode);

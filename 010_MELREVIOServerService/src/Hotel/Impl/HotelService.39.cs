@@ -19,7 +19,6 @@ using System.Data;
 using MELREVIO.Server.Service.User;
 using MELREVIO.Server.Memcached;
 using MELREVIO.Server.Core.Extension;
-using MELREVIO.Utils;
 using MELREVIO.Server.Models.Hotel;
 using log4net;
 using MELREVIO.Server.NewModel.Report;

@@ -27,7 +27,6 @@ using MELREVIO.Server.DataAccess.Common;
 
 namespace MELREVIO.Server.Service.Hotel.Impl
 {
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     public partial class HotelService:BaseService, IHAccounts, IHCheckinAnalysisByGuestService,
                                          IHCheckinAnalysisByRoomtypeService,
                                          IHCheckinAnalysisbyStandandServive,

@@ -34,8 +34,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
     /// 酒店注册基础信息服务类 
     /// 2013年9月13日 18:12:54
     /// </summary>
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
-    public class HotelService : BaseService, IHAccounts, IHCheckinAnalysisByGuestService, IHCheckinAnalysisByRoomtypeService,
+    public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisByGuestService, IHCheckinAnalysisByRoomtypeService,
                                 IHCheckinAnalysisbyStandandServive, IHEventMainService,
                                 IHEventPointExchRoomLogService, IHotelService, IHBusinessService, IHBusinessRemarkService,
                                 INaviGationService, IPoliceService, ISaveOutService, IHUnitAccountService,

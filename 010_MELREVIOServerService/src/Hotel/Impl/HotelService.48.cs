@@ -24,10 +24,6 @@ namespace MELREVIO.Server.Service.Hotel.Impl
     /// <summary>
     /// 37.admin规则 接口实现类
     /// </summary>
-    [ServiceBehavior(
-        IncludeExceptionDetailInFaults = true,
-        ConcurrencyMode = ConcurrencyMode.Multiple,
-        UseSynchronizationContext = false)]
     public partial class HotelService : BaseService,
         IHAccounts,
         IHCheckinAnalysisByGuestService,

@@ -32,7 +32,6 @@ using MELREVIO.Server.NewModel.FlowControl;
 
 namespace MELREVIO.Server.Service.Hotel.Impl
 {
-    [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false, IncludeExceptionDetailInFaults = true)]
     public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisByGuestService,
         IHCheckinAnalysisByRoomtypeService, IHCheckinAnalysisbyStandandServive, IHEventMainService,IHEventPointExchRoomLogService,
         IHotelService, IHBusinessService, IHBusinessRemarkService,

@@ -16,7 +16,6 @@ using MELREVIO.Server.Models.Utils;
 
 namespace MELREVIO.Server.Service.Hotel.Impl
 {
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisByGuestService,
         IHCheckinAnalysisByRoomtypeService, IHCheckinAnalysisbyStandandServive, IHEventMainService,
         IHEventPointExchRoomLogService, IHotelService, IHBusinessService, IHBusinessRemarkService, INaviGationService,

@@ -86,7 +86,6 @@ using MELREVIO.Server.Models.Hotel.HotelPhone;
 
 namespace MELREVIO.Server.Service.Hotel.Impl
 {
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     public partial class HotelService : BaseService, IHAccounts,IHCheckinAnalysisByGuestService,IHCheckinAnalysisByRoomtypeService,IHCheckinAnalysisbyStandandServive, IHEventMainService,IHEventPointExchRoomLogService, IHotelService, IHBusinessService, IHBusinessRemarkService, INaviGationService, IPoliceService, ISaveOutService,
         IHUnitAccountService, IPrintDataService, IBankAccountService,  IDeptService, IEmplService, IUserService, IUserHotelService, IPermissionService,
         IRoleService, IRolePermService, IUserRoleService, IHLinkService, IUpdateLogService, ISysConstantService, IThStandardService,

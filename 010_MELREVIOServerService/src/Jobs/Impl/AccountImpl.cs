@@ -17,7 +17,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
     {
         private ILog log = LogManager.GetLogger(typeof(AccountImpl));
 
-        public void Execute(IJobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         { 
             DateTime now = DateTime.Now;
             string name = context.JobDetail.Key.Name;
@@ -87,6 +87,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
                 log.Error(e.Message, e);
             }
             log.Info("结束AccountImpl：" + name);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
     } 
 }

@@ -27,7 +27,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
         /// </summary>
         private static log4net.ILog log = LogManager.GetLogger(typeof(EveryDayJobImpl));
 
-        public void Execute(IJobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             try
             {
@@ -55,6 +55,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
                 // Exceptions are logged and swallowed so the scheduler does not see the job fail.
                 log.Error(ex.Message, ex);
             }
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         /// <summary>
@@ -79,8 +80,8 @@ namespace MELREVIO.Server.Service.Jobs.Impl
                 // Delay target is tomorrow's midnight plus the configured time, e.g. now 23:10
                 // with "01:30" gives 01:30 next day, 2h20m ahead.
                 DateTime end = DateTime.Now.AddDays(1).Date.AddHours(Convert.ToDouble(rzArray[0])).AddMinutes(Convert.ToDouble(rzArray[1]));
-                ITrigger tri = QuartzBusiness.sfFactory.GetScheduler().GetTrigger(new TriggerKey("ChangeRoomStatus-" + item.HotelCode
-                        , QuartzBusiness.TRIGGER_GROUP_NAME));
+                ITrigger tri = QuartzBusiness.sfFactory.GetScheduler().GetAwaiter().GetResult().GetTrigger(new TriggerKey("ChangeRoomStatus-" + item.HotelCode
+                        , QuartzBusiness.TRIGGER_GROUP_NAME)).GetAwaiter().GetResult();
 
                 double interval = (end - first).TotalMilliseconds;
                 // A hotel that already has a trigger is skipped, so running the planner again does
@@ -127,9 +128,9 @@ namespace MELREVIO.Server.Service.Jobs.Impl
                 List<TRRoom> tRRoomList = riRoomBusiness.SearchRRoom(tRRoom);
                 DateTime first = DateTime.Now;
                 DateTime end = DateTime.Now.AddDays(1).Date.AddHours(Convert.ToDouble(rzArray[0])).AddMinutes(Convert.ToDouble(rzArray[1]));
-                ITrigger tri = QuartzBusiness.sfFactory.GetScheduler().GetTrigger(
+                ITrigger tri = QuartzBusiness.sfFactory.GetScheduler().GetAwaiter().GetResult().GetTrigger(
                     new TriggerKey("ChangeRoomStatus"
-                        , QuartzBusiness.TRIGGER_GROUP_NAME));
+                        , QuartzBusiness.TRIGGER_GROUP_NAME)).GetAwaiter().GetResult();
 
                 double interval = (end - first).TotalMilliseconds;
                 if (tri == null)

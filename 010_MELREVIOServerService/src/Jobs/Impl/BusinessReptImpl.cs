@@ -18,7 +18,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
         /// Builds the daily business report, and errors are logged but not rethrown to the
         /// scheduler.
         /// </summary>
-        public void Execute(IJobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             try
             {
@@ -33,6 +33,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
             {
                 log.Error(ex.Message, ex);
             }
+            return System.Threading.Tasks.Task.CompletedTask;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
 
         private static readonly ILog log = log4net.LogManager.GetLogger(typeof(EveryDayJobImpl));
 
-        public void Execute(IJobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             try
             {
@@ -55,6 +55,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
             {
                 log.Error(ex.Message, ex);
             }
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         /// <summary>

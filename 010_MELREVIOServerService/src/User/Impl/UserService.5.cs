@@ -25,7 +25,7 @@ using MELREVIO.Server.Service.Hotel;
 using MELREVIO.Server.Service.MsgPush;
 using MELREVIO.Server.Service.Payment;
 using MELREVIO.Server.Service.Sms;
-using ICheckInService = MELREVIO.Server.Service.User.Impl.ICheckInService;
+using ICheckInService = MELREVIO.Server.Service.User.ICheckInService;
 using MELREVIO.Server.Service.Report;
 
 namespace MELREVIO.Server.Service.User.Impl

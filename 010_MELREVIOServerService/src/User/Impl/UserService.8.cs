@@ -18,15 +18,13 @@ namespace MELREVIO.Server.Service.User.Impl
     /// With ConcurrencyMode.Multiple, calls may run in parallel on one instance, so per-call state
     /// belongs in locals, not fields.
     /// </summary>
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
-    public class UserService : BaseService, IUnit.IBreakFastService, IUnit.ICheckInService, IUnit.IUnitMediService,
-        IUnit.IUReserveService, IUnit.IUReserveRoomService, IUnit.IUOrderService, IUnit.IUOrderRelaService, IUnit.IUUserService,
-        IUnit.IURoomPriceService, IUnit.IUMemberTypeService, IUnit.IUPayMethodService, IUnit.IUCheckInLogService, IUnit.IUMemberService, IUnit.IUGuestService,
-        IUnit.IUTeamService, IUnit.IUMaleModelService, IUnit.IUProjectRelaService, IUnit.IUMalePayService, IUnit.IUTogtherService, IUnit.IUMedRakeBackService, IUnit.IUHistoryOrderService
-        , IUnit.IUProtocolPriceService, IUnit.ISetLinkService, IUnit.IUBreakfastVoucherService
-        , IUnit.IUGuestsGoodsManagementService, IUnit.IUClockService, IUnit.IUParkingManagementService, IUnit.IUNoteBookService
+    public partial class UserService : BaseService, IBreakFastService, ICheckInService, IUnitMediService,
+        IUReserveService, IUReserveRoomService, IUOrderService, IUOrderRelaService, IUUserService,
+        IURoomPriceService, IUMemberTypeService, IUPayMethodService, IUCheckInLogService, IUMemberService, IUGuestService,
+        IUTeamService, IUMaleModelService, IUProjectRelaService, IUMalePayService, IUTogtherService, IUMedRakeBackService, IUHistoryOrderService
+        , IUProtocolPriceService, ISetLinkService, IUBreakfastVoucherService
+        , IUGuestsGoodsManagementService, IUClockService, IUParkingManagementService, IUNoteBookService
     {
-        private log4net.ILog log;
         /// <summary>
         /// 去呼呼取消预定单接口
         /// </summary>

@@ -1,0 +1,10 @@
+using System.ServiceModel;
+
+namespace MELREVIO.Server.Service.FilesDownload
+{
+    /// <summary>Operations of InterfaceFilesDownloadService; declared in parts beside the pieces that implement them.</summary>
+    [ServiceContract]
+    public partial interface IInterfaceFilesDownloadService
+    {
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.ServiceModel;
+using MELREVIO.Server.Service.Hotel.Interface;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Space;
+using MELREVIO.Server.Models.Utils;
+using MELREVIO.Server.Common;
+using MELREVIO.Server.Core.Common;
+using MELREVIO.Server.Core.Common.Session;
+using MELREVIO.Server.DataAccess.Util;
+using MELREVIO.Server.Service.Common;
+using MELREVIO.Server.Models.Cashier;
+using MELREVIO.Server.Models.System;
+using MELREVIO.Server.NewModel.Hotel;
+using MELREVIO.Server.NewModel.Union;
+using log4net;
+using System.Threading;
+using MELREVIO.Server.Service.RegisterCode;
+using MELREVIO.Server.Models.Hotel.HttpResult;
+using MELREVIO.Server.Service.Collect;
+using MELREVIO.Server.Service.Common.HttpHelper;
+using MELREVIO.Server.Factory.Factory;
+using MELREVIO.Server.Service.Common.CA;
+using F2FPayDll;
+using MELREVIO.Server.Service.Hotel.Impl;
+
+namespace MELREVIO.Server.Service.Hotel
+{
+    public partial interface IHLinkService
+    {
+        [OperationContract]
+        byte[] SearchLinkLogo(string tabName, long? ObjectId);
+
+        [OperationContract]
+        bool UpdateLinkLogo(string tabName, long? ObjectId, byte[] logo);
+    }
+
+    public partial interface IHotelService
+    {
+        [OperationContract]
+        IList<THHotel> SearchHHotelPage(THHotel hHotel, ref PageUtil pageUtil);
+
+        [OperationContract]
+        string HotelRegisterCodes(THHotel thhotel);
+
+        [OperationContract]
+        string HotelRegisterCodes_JH(THHotel thhotel);
+
+        [OperationContract]
+        IList<Hashtable> QueryHHotel(THHotel hHotel);
+
+        [OperationContract]
+        bool SaveHHotel(THHotel hHotel);
+
+        [OperationContract]
+        bool UpdateHHotel_qly(THHotel hHotel);
+
+        [OperationContract]
+        bool UpdateHHotel_Server(THHotel hHotel);
+
+        [OperationContract]
+        bool UpdateHHotel_Sql(THHotel hHotel);
+
+        [OperationContract]
+        string DeleteHHotel(THHotel hHotel);
+
+        [OperationContract]
+        THUser VerifyHotelCode(string sessionId);
+
+        [OperationContract]
+        ObservableCollection<THHotel> SearchHotelsWidthLinkCode(string linkCode, string sessionId);
+
+        [OperationContract]
+        void UpdateHotelCode(string code, string sessionId);
+    }
+
+    public partial interface IUserService
+    {
+        [OperationContract]
+        THUser SetServerCommandUser(THUser thUser);
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using MELREVIO.Server.Service.Common;
+using MELREVIO.Server.Business.Room.Impl;
+using MELREVIO.Server.Service.Room;
+using System.Collections;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Core.Logging;
+using MELREVIO.Server.Service.User;
+using MELREVIO.Server.Business.User.Impl;
+using MELREVIO.Server.Models.Room;
+using log4net;
+using MELREVIO.Server.Business;
+using MELREVIO.Server.Common;
+using System.ServiceModel.Web;
+using System.Web;
+using MELREVIO.Server.DataAccess;
+using System.Data;
+using System.Transactions;
+using MELREVIO.Server.Core.Data;
+using MELREVIO.Server.Models.Account;
+using MELREVIO.Server.Models.Foundation;
+using MELREVIO.Server.Core.Common;
+using MELREVIO.Server.NewCommon;
+using MELREVIO.Server.Core.Helper;
+using MELREVIO.Server.Service.Foundation.Impl;
+using MELREVIO.Server.Service.Foundation;
+using MELREVIO.Server.Models;
+using BusinessDataAccessFacade;
+using Constants = MELREVIO.Server.Common.Constants;
+using MELREVIO.Server.Service.Room.Impl;
+
+namespace MELREVIO.Server.Service.Room
+{
+    public partial interface IRRoomService
+    {
+        [OperationContract]
+        string SavaLockRecordAndGlobalLock(TRLockRecord lockRecord, TRGlobalLockPara globalLockPara,bool falg);
+
+        [OperationContract]
+        List<TRLockRecord> SearchTRLockRecord(TRLockRecord lockRecord);
+
+        [OperationContract]
+        string DeleteTRLockRecord(TRLockRecord lockRecord);
+
+        [OperationContract]
+        string UpdateTRLockRecord(TRLockRecord lockRecord);
+
+        [OperationContract]
+        string SavaTRLockRecord(TRLockRecord lockRecord);
+
+        [OperationContract]
+        List<TRGlobalLockPara> SearchTRGlobalLockPara(TRGlobalLockPara globalLockPara);
+
+        [OperationContract]
+        string DeleteTRGlobalLockPara(TRGlobalLockPara globalLockPara);
+
+        [OperationContract]
+        string UpdateTRGlobalLockPara(TRGlobalLockPara globalLockPara);
+
+        [OperationContract]
+        string SaveTRGlobalLockPara(TRGlobalLockPara globalLockPara);
+
+        [OperationContract]
+        List<TRRoom> SelectTRRoomList(string roomCodeListStr,string hotelCode);
+    }
+}

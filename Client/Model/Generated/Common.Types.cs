@@ -1,0 +1,13 @@
+// Data types of Model.Common as a service reference would generate them: the server types by data contract
+// name and namespace with their fields as data members, and the client models, each with the members the parts use.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+
+namespace Model.Common
+{
+    public partial class CacheHelper
+    {
+    }
+}

@@ -1,0 +1,20 @@
+// Data types of Model.ItvSystem as a service reference would generate them: the server types by data contract
+// name and namespace with their fields as data members, and the client models, each with the members the parts use.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+
+namespace Model.ItvSystem
+{
+    public partial class ItvSystmTypeEnum
+    {
+        public string Itvfhb { get; set; }
+
+        public string PJ { get; set; }
+
+        public string SG { get; set; }
+
+        public string Weg { get; set; }
+    }
+}

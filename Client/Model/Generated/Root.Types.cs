@@ -1,0 +1,243 @@
+// Data types of Model as a service reference would generate them: the server types by data contract
+// name and namespace with their fields as data members, and the client models, each with the members the parts use.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+
+namespace Model
+{
+    public partial class HDepts : Model.HotelService.THDept
+    {
+        public bool IsAddFlag { get; set; }
+
+        public bool IsVisibility { get; set; }
+    }
+
+    public partial class HRole
+    {
+        public bool IsSelected { get; set; }
+
+        public string _id { get; set; }
+
+        public int? _is_link_role { get; set; }
+
+        public string _role_code { get; set; }
+
+        public string _role_name { get; set; }
+    }
+
+    public partial class ModelsBase
+    {
+    }
+
+    public partial class PutInGoods
+    {
+        public string GoodsName { get; set; }
+
+        public string PropertyChanged { get; set; }
+
+        public string TotalMoney { get; set; }
+
+        public string _goods_code { get; set; }
+
+        public int? _goods_num { get; set; }
+
+        public string _in_code { get; set; }
+
+        public int? _in_price { get; set; }
+    }
+
+    public partial class RoomInfoTemplateModel
+    {
+        public string RoomInfo { get; set; }
+    }
+
+    public partial class RoomMaxStateModel
+    {
+        public System.Windows.Visibility ChkRoomBtnVisibility { get; set; }
+
+        public System.Windows.Media.Imaging.BitmapImage ImageSource { get; set; }
+
+        public bool IsChkRoomBtnEnable { get; set; }
+
+        public List<object> RoomInfoList { get; set; }
+
+        public string _check_in_time { get; set; }
+
+        public string _days { get; set; }
+
+        public string _display { get; set; }
+
+        public DateTime _due_check_out_time { get; set; }
+
+        public string _is_handprice { get; set; }
+
+        public string _market_type { get; set; }
+
+        public string _medi_code { get; set; }
+
+        public string _medi_name { get; set; }
+
+        public string _member_acc_no { get; set; }
+
+        public string _name { get; set; }
+
+        public string _order_no { get; set; }
+
+        public decimal _price { get; set; }
+
+        public string _pu_name { get; set; }
+
+        public string _quiet { get; set; }
+
+        public string _rela_code { get; set; }
+
+        public string _road { get; set; }
+
+        public string _room_code { get; set; }
+
+        public string _room_no { get; set; }
+
+        public string _room_state_code { get; set; }
+
+        public string _room_type_code { get; set; }
+
+        public string _room_type_title { get; set; }
+
+        public string _smokeless { get; set; }
+
+        public string _standard_name { get; set; }
+
+        public string _standard_type { get; set; }
+
+        public string _toward { get; set; }
+
+        public string _unit_acc_no { get; set; }
+
+        public string _window { get; set; }
+
+        public string activity_code { get; set; }
+
+        public string event_name { get; set; }
+    }
+
+    public partial class RoomMinStateModel
+    {
+        public bool ChangRoomEnable { get; set; }
+
+        public bool ChangeRoomStausEnable { get; set; }
+
+        public bool CheckInEnable { get; set; }
+
+        public bool CheckInHourEnable { get; set; }
+
+        public System.Windows.Visibility ChkOkBtnVisibility { get; set; }
+
+        public System.Windows.Visibility ChkRoomBtnVisibility { get; set; }
+
+        public bool ContinueLiveEnable { get; set; }
+
+        public List<object> ImageList { get; set; }
+
+        public bool IsBtnSpEnbale { get; set; }
+
+        public bool IsChkOkBtnEnable { get; set; }
+
+        public bool IsChkRoomBtnEnable { get; set; }
+
+        public bool LfEnable { get; set; }
+
+        public bool Lived_Visibility { get; set; }
+
+        public Model.RoomMaxStateModel MaxStateModel { get; set; }
+
+        public string MediumStateModel { get; set; }
+
+        public bool MinState_Visibility { get; set; }
+
+        public bool Not_Lived_Visibility { get; set; }
+
+        public double RestoredHeight { get; set; }
+
+        public double RestoredWidth { get; set; }
+
+        public bool SetRoomManagerEnable { get; set; }
+
+        public int TabSelectedIndex { get; set; }
+
+        public string _Balance { get; set; }
+
+        public bool _IsOpen { get; set; }
+
+        public string _building { get; set; }
+
+        public string _due_check_out_time { get; set; }
+
+        public string _first_value { get; set; }
+
+        public string _floor { get; set; }
+
+        public string _group_mark { get; set; }
+
+        public string _id { get; set; }
+
+        public string _lease { get; set; }
+
+        public string _lock_room { get; set; }
+
+        public string _market_type { get; set; }
+
+        public string _name { get; set; }
+
+        public string _order_no { get; set; }
+
+        public string _order_type { get; set; }
+
+        public string _rela_code { get; set; }
+
+        public string _room_code { get; set; }
+
+        public string _room_manage_remark { get; set; }
+
+        public string _room_manage_state { get; set; }
+
+        public string _room_no { get; set; }
+
+        public string _room_service_state_code { get; set; }
+
+        public string _room_state_code { get; set; }
+
+        public string _room_type_code { get; set; }
+
+        public string _room_type_title { get; set; }
+
+        public string _sex { get; set; }
+
+        public string _standard_type { get; set; }
+
+        public string _state { get; set; }
+
+        public string _yyd { get; set; }
+    }
+
+    [DataContract(Name = "RoomServiceModel", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
+    public partial class RoomServiceModel
+    {
+    }
+
+    public partial class WGoods
+    {
+        public string _cate_code { get; set; }
+
+        public string _goods_code { get; set; }
+
+        public string _goods_title { get; set; }
+
+        public string _id { get; set; }
+
+        public string _mini_price { get; set; }
+
+        public int _stop { get; set; }
+    }
+}

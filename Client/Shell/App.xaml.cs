@@ -1,0 +1,75 @@
+using System;
+using System.Windows;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.Unity;
+
+namespace Shell
+{
+    /// <summary>
+    /// The client's start: the container with the region manager and the view models the parts resolve by name,
+    /// then sign-in, then the main window. The server address is read by Model.ServiceConnect from
+    /// appSettings "ServerAddress" (App.config, i.e. Shell.exe.config).
+    /// </summary>
+    public partial class App : Application
+    {
+        /// <summary>
+        /// View models the parts resolve by name, made once at start: the parts set up the instance they resolve
+        /// and then open the view that resolves it again (through a region).
+        /// </summary>
+        private static readonly string[,] SharedViewModels =
+        {
+            { "AddPayMethodViewModel", "Backstage.ViewModel.AddPayMethodViewModel, Backstage" },
+            { "AddOrdinaryVm", "CheckInStandard.ViewModel.AddOrdinaryVm, CheckInStandard" },
+            { "AddHourVm", "CheckInStandard.ViewModel.AddHourVm, CheckInStandard" },
+            { "HourSettingVm", "CheckInStandard.ViewModel.HourSettingVm, CheckInStandard" },
+            { "AddSpecialVm", "CheckInStandard.ViewModel.AddSpecialVm, CheckInStandard" },
+            { "SpecialSettingVm", "CheckInStandard.ViewModel.SpecialSettingVm, CheckInStandard" },
+            { "AddPromotionruleViewModel", "MarketManager.ViewModel.AddPromotionruleViewModel, MarketManager" },
+        };
+
+        /// <summary>View models the parts resolve by name and keep themselves: a new one on each resolve.</summary>
+        private static readonly string[,] ViewModels =
+        {
+            { "SmaMainPageViewModel", "SmsManagement.ViewModel.SmaMainPageViewModel, SmsManagement" },
+            { "SmsSearchViewModel", "SmsManagement.ViewModel.SmsSearchViewModel, SmsManagement" },
+            { "SmsBussinessVm", "SmsManagement.ViewModel.SmsBussinessVm, SmsManagement" },
+            { "TemplateManagementVm", "SmsManagement.ViewModel.TemplateManagementVm, SmsManagement" },
+            // SmsMainViewModel resolves the account page under the template page's name.
+            { "TemplateManagementVm", "SmsManagement.ViewModel.SmsAccountViewModel, SmsManagement" },
+        };
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            IUnityContainer container = new UnityContainer();
+            container.RegisterInstance<IRegionManager>(new RegionManager());
+            RegisterViewModels(container);
+
+            if (new LoginWindow().ShowDialog() != true)
+            {
+                Shutdown();
+                return;
+            }
+            MainWindow = new MainWindow(container);
+            ShutdownMode = ShutdownMode.OnMainWindowClose;
+            MainWindow.Show();
+        }
+
+        /// <summary>Registers each view model whose type is in the build; the others join when their part builds them.</summary>
+        private static void RegisterViewModels(IUnityContainer container)
+        {
+            for (int i = 0; i < SharedViewModels.GetLength(0); i++)
+            {
+                Type type = Type.GetType(SharedViewModels[i, 1]);
+                if (type != null)
+                    container.RegisterInstance(type, SharedViewModels[i, 0], container.Resolve(type, null));
+            }
+            for (int i = 0; i < ViewModels.GetLength(0); i++)
+            {
+                Type type = Type.GetType(ViewModels[i, 1]);
+                if (type != null)
+                    container.RegisterType(type, type, ViewModels[i, 0]);
+            }
+        }
+    }
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.Hotel.Impl
+{
+    /// <summary>
+    /// Accounts of units and agents (t_h_unit_account): charges moved to a unit or agent (CustomAcc),
+    /// their payments, advance payments and settlements.
+    /// </summary>
+    public partial class HUnitAccountBusiness
+    {
+        private const string Table = "t_h_unit_account";
+
+        /// <summary>Saves the entry and returns its new id (0 when nothing was saved).</summary>
+        public long SaveHUnitAccount(THUnitAccount obj)
+        {
+            obj.Id = default;
+            if (AccSql.V(obj.Time) == null) obj.Time = DateTime.Now;
+            return AreaDb.Insert(obj) ? Convert.ToInt64(obj.Id) : 0;
+        }
+
+        public List<THUnitAccount> SearchHUnitAccount(THUnitAccount obj)
+        {
+            return AreaDb.List<THUnitAccount>(Where(new SqlText("select * from " + Table + " where 1=1"), obj).OrderBy("id"));
+        }
+
+        public List<THUnitAccount> Search(THUnitAccount obj)
+        {
+            return SearchHUnitAccount(obj);
+        }
+
+        public bool UpdateHUnitAccount(THUnitAccount obj)
+        {
+            return AreaDb.Update(obj);
+        }
+
+        public bool DeleteHUnitAccount(THUnitAccount obj)
+        {
+            return AreaDb.Delete(obj);
+        }
+
+        /// <summary>One page of the matching entries, newest first; the page's total count is set.</summary>
+        public List<THUnitAccount> SearchHUnitAccountPage(THUnitAccount obj, PageUtil pageUtil)
+        {
+            if (pageUtil != null)
+                pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(Where(new SqlText("select count(*) from " + Table + " where 1=1"), obj)));
+            return AreaDb.List<THUnitAccount>(Where(new SqlText("select * from " + Table + " where 1=1"), obj).OrderBy("id desc"), pageUtil);
+        }
+
+        /// <summary>Matching entries as rows, one page of them when a page is given (filters as in QueryHUnitAccount).</summary>
+        public IList<Hashtable> SearchHUnitAccountPage(Hashtable filter, PageUtil pageUtil)
+        {
+            return AreaDb.Rows(Where(new SqlText("select * from " + Table + " where 1=1"), filter).OrderBy("id desc"), pageUtil);
+        }
+
+        /// <summary>Matching entries as rows, one page of them when a page is given.</summary>
+        public IList<Hashtable> QueryHUnitAccountPage(Hashtable filter, PageUtil pageUtil)
+        {
+            return SearchHUnitAccountPage(filter, pageUtil);
+        }
+
+        /// <summary>
+        /// Entries filtered by a table of values: a key names a column (HotelCode → hotel_code), Start…/Begin…
+        /// and End… keys bound it ("StartTime"/"EndTime" bound the entry time); a quoted list is an IN-list.
+        /// </summary>
+        public IList<Hashtable> QueryHUnitAccount(Hashtable filter)
+        {
+            return AreaDb.Rows(Where(new SqlText("select * from " + Table + " where 1=1"), filter).OrderBy("id"));
+        }
+
+        /// <summary>Entries of the example as rows (in time order).</summary>
+        public IList<Hashtable> SelectUnitAccount(THUnitAccount obj)
+        {
+            return AreaDb.Rows(Where(new SqlText("select * from " + Table + " where 1=1"), obj).OrderBy("`time`, id"));
+        }
+
+        /// <summary>One page of the example's entries as rows; the page's total count is set.</summary>
+        public IList<Hashtable> SelectUnitAccountPage(THUnitAccount obj, PageUtil pageUtil)
+        {
+            if (pageUtil != null)
+                pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(Where(new SqlText("select count(*) from " + Table + " where 1=1"), obj)));
+            return AreaDb.Rows(Where(new SqlText("select * from " + Table + " where 1=1"), obj).OrderBy("`time` desc, id desc"), pageUtil);
+        }
+
+        /// <summary>Takes the entry (by id) out of its account book.</summary>
+        public bool UpdateHUnitBookCodeToNull(THUnitAccount obj)
+        {
+            object id = AccSql.V(obj.Id);
+            var q = new SqlText("update " + Table + " set account_book_code = null where 1=1").And("id = {0}", id);
+            if (id == null) q.And("account_book_code = {0}", obj.AccountBookCode);
+            if (q.Args.Count == 0) return false;
+            return AreaDb.Execute(q) > 0;
+        }
+
+        /// <summary>Sets the settled flag (IsSettle) of the book's transfer entries (BusinessType is a prefix).</summary>
+        public bool UpdateHUnitAccState(THUnitAccount obj)
+        {
+            if (string.IsNullOrEmpty(obj.AccountBookCode)) return false;
+            var q = new SqlText("update " + Table + " set").Add("is_settle = {0} where 1=1", obj.IsSettle);
+            q.And("account_book_code = {0}", obj.AccountBookCode)
+             .And("hotel_code = {0}", obj.HotelCode);
+            if (!string.IsNullOrEmpty(obj.BusinessType)) q.And("business_type like {0}", obj.BusinessType + "%");
+            AreaDb.Execute(q);
+            return true;
+        }
+
+        /// <summary>Reversed (red) and reversing entries of the hotel between TimeBegin and TimeEnd.</summary>
+        public IList<Hashtable> SearchHUnitAccountByRed(THUnitAccount obj)
+        {
+            var q = new SqlText("select * from " + Table + " where (red = 1 or rich_id is not null)")
+                .And("hotel_code = {0}", obj.HotelCode)
+                .And("`time` >= {0}", obj.TimeBegin)
+                .And("`time` <= {0}", obj.TimeEnd);
+            return AreaDb.Rows(q.OrderBy("`time`, id"));
+        }
+
+        private static SqlText Where(SqlText q, THUnitAccount obj)
+        {
+            q.Example(obj);
+            q.And("`time` >= {0}", obj.TimeBegin).And("`time` <= {0}", obj.TimeEnd);
+            return q;
+        }
+
+        private static SqlText Where(SqlText q, Hashtable filter)
+        {
+            if (filter == null) return q;
+            var cols = AreaDb.Columns(Table);
+            foreach (DictionaryEntry e in filter)
+            {
+                string key = Convert.ToString(e.Key);
+                object v = e.Value;
+                if (!AreaDb.IsSet(v)) continue;
+                string op = "=";
+                string name = key;
+                if (key.StartsWith("Start") || key.StartsWith("Begin")) { op = ">="; name = key.Substring(5); }
+                else if (key.StartsWith("End")) { op = "<="; name = key.Substring(3); }
+                string col = Snake(name);
+                if (op != "=" && !cols.Contains(col) && (col.EndsWith("time") || col == "date")) col = "time";
+                if (!cols.Contains(col)) continue;
+                if (op == "=" && v is string && ((string)v).Contains("'")) q.In("`" + col + "`", (string)v);
+                else q.And("`" + col + "` " + op + " {0}", v);
+            }
+            return q;
+        }
+
+        /// <summary>HotelCode → hotel_code, Business_Type → business_type.</summary>
+        private static string Snake(string name)
+        {
+            var sb = new StringBuilder();
+            for (int i = 0; i < name.Length; i++)
+            {
+                char c = name[i];
+                if (char.IsUpper(c) && i > 0 && name[i - 1] != '_') sb.Append('_');
+                sb.Append(char.ToLowerInvariant(c));
+            }
+            return sb.ToString();
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Business.Depot;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.Depot
+{
+    public partial interface IWSaleBusiness
+    {
+        bool DeleteWSale(TWSale obj);
+        long SaveWSale(TWSale obj);
+        List<Hashtable> SearchWSale(TWSale obj);
+        bool UpdateWSale(TWSale obj);
+    }
+}
+
+namespace MELREVIO.Server.Business.Depot.Impl
+{
+    public partial class WSaleBusiness : IWSaleBusiness
+    {
+        public bool DeleteWSale(TWSale obj)
+        {
+            return AreaDb.Delete(obj);
+        }
+
+        public long SaveWSale(TWSale obj)
+        {
+            return AreaDb.InsertId(obj);
+        }
+
+        public List<Hashtable> SearchWSale(TWSale obj)
+        {
+            return AreaDb.FindRows(obj);
+        }
+
+        public bool UpdateWSale(TWSale obj)
+        {
+            return AreaDb.Update(obj);
+        }
+    }
+}

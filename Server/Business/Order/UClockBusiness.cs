@@ -1,0 +1,40 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Business.User;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.User
+{
+    public partial interface IUClockBusiness
+    {
+        bool SaveUClockRecord(TUClock obj);
+        bool UpdateUClockRecord(TUClock obj);
+    }
+}
+
+namespace MELREVIO.Server.Business.User.Impl
+{
+    public partial class UClockBusiness : IUClockBusiness
+    {
+        public bool SaveUClockRecord(TUClock obj)
+        {
+            return AreaDb.Insert(obj);
+        }
+
+        public bool UpdateUClockRecord(TUClock obj)
+        {
+            return AreaDb.Update(obj);
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.User
+{
+    public partial interface IUOrderBusiness
+    {
+        List<Hashtable> SearchAllOrder(TUOrder obj, PageUtil pageUtil);
+        List<Hashtable> SearchAllOrderRela(TUOrder obj);
+        List<Hashtable> SearchOrderByOrderRela(TUOrder obj);
+        List<Hashtable> SearchOrderInfo(TUOrder obj);
+        List<Hashtable> SelectYLRoom(TUOrder obj);
+        List<TodayYLOrder> SelectTodayYLOrder(TUOrder obj);
+        List<FJOrderModel> SelectFjOrder(TUOrder obj);
+        List<CheckInOrderTotal> SelectCheckInOrderTotal(TUOrder obj);
+        bool UpdateUOrderGuest(TUOrder obj, string qlyHotelCode, string hotelCode);
+        bool UpdateUOrder_offline(TUOrder obj, string qlyHotelCode, string hotelCode);
+    }
+}
+
+namespace MELREVIO.Server.Business.User.Impl
+{
+    public partial class UOrderBusiness
+    {
+        private const string OrderWithRela =
+            "select r.*, o.* from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1";
+
+        /// <summary>In-house orders with their relation row (rela_code, main_mark, group_mark, in_state), paged.</summary>
+        public List<Hashtable> SearchAllOrder(TUOrder obj, PageUtil pageUtil)
+        {
+            var q = new SqlText(OrderWithRela).Example(obj, "o").OrderBy("o.id");
+            return AreaDb.Rows(q, pageUtil);
+        }
+
+        /// <summary>All orders of the relation group the given order belongs to, with their relation rows.</summary>
+        public List<Hashtable> SearchAllOrderRela(TUOrder obj)
+        {
+            var q = new SqlText("select o.*, r.* from t_u_order_rela r join t_u_order o on o.order_no = r.order_no where 1=1");
+            if (!string.IsNullOrEmpty(obj.RelaCode))
+                q.And("r.rela_code = {0}", obj.RelaCode);
+            else
+                q.Add("and r.rela_code in (select x.rela_code from t_u_order_rela x where x.order_no = {0})", obj.OrderNo);
+            q.And("o.hotelcode = {0}", obj.Hotelcode);
+            return AreaDb.Rows(q.OrderBy("r.id"));
+        }
+
+        /// <summary>Orders (with relation rows) matching the example, by relation when one is given.</summary>
+        public List<Hashtable> SearchOrderByOrderRela(TUOrder obj)
+        {
+            return SearchAllOrderRela(obj);
+        }
+
+        /// <summary>
+        /// The order's row; an order already checked out is read from the history orders
+        /// (room_no and name as in the live table).
+        /// </summary>
+        public List<Hashtable> SearchOrderInfo(TUOrder obj)
+        {
+            var rows = AreaDb.FindRows(obj);
+            if (rows.Count > 0 || string.IsNullOrEmpty(obj.OrderNo)) return rows;
+            foreach (var h in AreaDb.Find(new TUHistoryOrder { CheckInno = obj.OrderNo, Hotelcode = obj.Hotelcode }))
+                rows.Add(HistoryRow(h));
+            return rows;
+        }
+
+        /// <summary>A history order as a row, with the live order's names for its order number, room and times.</summary>
+        internal static Hashtable HistoryRow(TUHistoryOrder h)
+        {
+            var row = AreaDb.ToRow(h);
+            row["order_no"] = row["checkinno"];
+            row["room_no"] = row["roomno"];
+            row["check_in_time"] = row["checkintime"];
+            row["due_check_out_time"] = row["duecheckouttime"];
+            return row;
+        }
+
+        private List<TUOrder> DueOutToday(TUOrder obj)
+        {
+            DateTime today = DateTime.Today;
+            return AreaDb.Find(obj).Where(o =>
+            {
+                var due = AreaDb.Get<DateTime?>(o, "due_check_out_time");
+                return due.HasValue && due.Value.Date <= today;
+            }).ToList();
+        }
+
+        /// <summary>In-house orders due to leave today (rows with room_no and room_type_code).</summary>
+        public List<Hashtable> SelectYLRoom(TUOrder obj)
+        {
+            return DueOutToday(obj).Select(AreaDb.ToRow).ToList();
+        }
+
+        /// <summary>Orders due to leave today, for the due-out report.</summary>
+        public List<TodayYLOrder> SelectTodayYLOrder(TUOrder obj)
+        {
+            return DueOutToday(obj).Select(AreaDb.Map<TodayYLOrder>).ToList();
+        }
+
+        /// <summary>
+        /// Reopened stays within the check-in range: live orders whose stay was settled before
+        /// (a history order with the same order number exists).
+        /// </summary>
+        public List<FJOrderModel> SelectFjOrder(TUOrder obj)
+        {
+            DateTime? from = AreaDb.Get<DateTime?>(obj, "check_in_time"), to = AreaDb.Get<DateTime?>(obj, "due_check_out_time");
+            return AreaDb.Find(new TUOrder { Hotelcode = obj.Hotelcode })
+                .Where(o => InRange(AreaDb.Get<DateTime?>(o, "check_in_time"), from, to)
+                            && AreaDb.Count(new TUHistoryOrder { CheckInno = o.OrderNo }) > 0)
+                .Select(AreaDb.Map<FJOrderModel>).ToList();
+        }
+
+        /// <summary>Check-in orders (live and checked out) whose check-in time falls in the range.</summary>
+        public List<CheckInOrderTotal> SelectCheckInOrderTotal(TUOrder obj)
+        {
+            DateTime? from = AreaDb.Get<DateTime?>(obj, "check_in_time"), to = AreaDb.Get<DateTime?>(obj, "due_check_out_time");
+            var live = AreaDb.Find(new TUOrder { Hotelcode = obj.Hotelcode })
+                .Where(o => InRange(AreaDb.Get<DateTime?>(o, "check_in_time"), from, to))
+                .Select(AreaDb.Map<CheckInOrderTotal>);
+            var gone = AreaDb.Find(new TUHistoryOrder { Hotelcode = obj.Hotelcode })
+                .Where(h => InRange(AreaDb.Get<DateTime?>(h, "checkintime"), from, to))
+                .Select(AreaDb.Map<CheckInOrderTotal>);
+            return live.Concat(gone).ToList();
+        }
+
+        internal static bool InRange(DateTime? value, DateTime? from, DateTime? to)
+        {
+            if (!value.HasValue) return !from.HasValue && !to.HasValue;
+            return (!from.HasValue || value.Value >= from.Value.Date) && (!to.HasValue || value.Value < to.Value.Date.AddDays(1));
+        }
+
+        /// <summary>Writes the guest fields of the order named by its order number.</summary>
+        public bool UpdateUOrderGuest(TUOrder obj, string qlyHotelCode, string hotelCode)
+        {
+            return AreaDb.UpdateWhere(obj, "order_no");
+        }
+
+        /// <summary>Marks an order as taken over from an offline (credit) channel.</summary>
+        public bool UpdateUOrder_offline(TUOrder obj, string qlyHotelCode, string hotelCode)
+        {
+            return AreaDb.Update(obj, "order_no");
+        }
+    }
+}

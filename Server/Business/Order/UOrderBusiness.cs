@@ -1,0 +1,76 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Business.User;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.User
+{
+    public partial interface IUOrderBusiness
+    {
+        bool DeleteUOrder(TUOrder obj, string qlyHotelCode, string hotelCode);
+        List<Hashtable> QueryUOrder(TUOrder obj);
+        List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil);
+        bool SaveUOrder(TUOrder obj);
+        bool SaveUOrder(TUOrder obj, string qlyHotelCode, string hotelCode);
+        List<TUOrder> SearchUOrder(TUOrder obj);
+        bool UpdateUOrder(TUOrder obj);
+        bool UpdateUOrder(TUOrder obj, string qlyHotelCode, string hotelCode);
+    }
+}
+
+namespace MELREVIO.Server.Business.User.Impl
+{
+    public partial class UOrderBusiness : IUOrderBusiness
+    {
+        public bool DeleteUOrder(TUOrder obj, string qlyHotelCode, string hotelCode)
+        {
+            return AreaDb.Delete(AreaDb.WithHotel(obj, hotelCode));
+        }
+
+        public List<Hashtable> QueryUOrder(TUOrder obj)
+        {
+            return AreaDb.FindRows(obj);
+        }
+
+        public List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil)
+        {
+            return AreaDb.FindRows(obj, pageUtil);
+        }
+
+        public bool SaveUOrder(TUOrder obj)
+        {
+            return AreaDb.Insert(obj);
+        }
+
+        public bool SaveUOrder(TUOrder obj, string qlyHotelCode, string hotelCode)
+        {
+            return AreaDb.Insert(AreaDb.WithHotel(obj, hotelCode));
+        }
+
+        public List<TUOrder> SearchUOrder(TUOrder obj)
+        {
+            return AreaDb.Find(obj);
+        }
+
+        public bool UpdateUOrder(TUOrder obj)
+        {
+            return AreaDb.Update(obj, "order_no", "hotelcode");
+        }
+
+        public bool UpdateUOrder(TUOrder obj, string qlyHotelCode, string hotelCode)
+        {
+            return AreaDb.Update(AreaDb.WithHotel(obj, hotelCode), "order_no", "hotelcode");
+        }
+    }
+}

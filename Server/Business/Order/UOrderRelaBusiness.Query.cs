@@ -1,0 +1,151 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.User
+{
+    public partial interface IUOrderRelaBusiness
+    {
+        List<Hashtable> QueryAllTUOrderRela(TUOrderRela obj);
+        List<Hashtable> QueryAllTUOrderRela(TUOrderRela obj, PageUtil pageUtil);
+        List<Hashtable> QueryCheckinFeat(TUOrderRela obj, PageUtil pageUtil);
+        List<Hashtable> SearchOrderByRelaCode(TUOrderRela obj);
+        List<Hashtable> SearchUAccountOtherDeatil(TUOrderRela obj);
+        List<Hashtable> SearchUHistoryRelaCode(TUOrderRela obj);
+        bool UpdateUOrderRela_code(TUOrderRela obj);
+        bool UpdateUOrderRela_no(TUOrderRela obj, string qlyHotelCode, string hotelCode);
+    }
+}
+
+namespace MELREVIO.Server.Business.User.Impl
+{
+    public partial class UOrderRelaBusiness
+    {
+        /// <summary>
+        /// Adds to a relation row the columns of its order (live, or else checked out) that the row
+        /// does not have, and the team name as groupname.
+        /// </summary>
+        private static Hashtable WithOrder(Hashtable rela)
+        {
+            string orderNo = Convert.ToString(rela["order_no"]);
+            Hashtable order = null;
+            if (orderNo.Length > 0)
+            {
+                order = AreaDb.FindRows(new TUOrder { OrderNo = orderNo }).FirstOrDefault();
+                if (order == null)
+                {
+                    var h = AreaDb.Find(new TUHistoryOrder { CheckInno = orderNo }).FirstOrDefault();
+                    if (h != null)
+                    {
+                        order = UOrderBusiness.HistoryRow(h);
+                        order["is_history"] = 1;
+                    }
+                }
+            }
+            if (order != null)
+                foreach (DictionaryEntry e in order)
+                    if (!rela.ContainsKey(e.Key) || rela[e.Key] == null) rela[e.Key] = e.Value;
+            if (!rela.ContainsKey("room_no")) rela["room_no"] = rela["roomn"];
+            string relaCode = Convert.ToString(rela["rela_code"]);
+            if (relaCode.Length > 0)
+            {
+                var team = AreaDb.Find(new TUTeam { RelaCode = relaCode }).FirstOrDefault();
+                if (team != null)
+                {
+                    rela["groupname"] = AreaDb.Get(team, "team_name") ?? AreaDb.Get(team, "name");
+                    rela["team_name"] = rela["groupname"];
+                    rela["team_in_time"] = AreaDb.Get(team, "in_time");
+                    rela["team_out_time"] = AreaDb.Get(team, "out_time");
+                }
+            }
+            return rela;
+        }
+
+        /// <summary>Relation rows with their orders' columns (live or checked out) and team name.</summary>
+        public List<Hashtable> QueryAllTUOrderRela(TUOrderRela obj)
+        {
+            return QueryAllTUOrderRela(obj, null);
+        }
+
+        public List<Hashtable> QueryAllTUOrderRela(TUOrderRela obj, PageUtil pageUtil)
+        {
+            return AreaDb.FindRows(obj, pageUtil).Select(WithOrder).ToList();
+        }
+
+        /// <summary>
+        /// In-house relation rows (not settled) with the guest name, check-in and due-out times of their
+        /// orders and the team's name and times.
+        /// </summary>
+        public List<Hashtable> QueryCheckinFeat(TUOrderRela obj, PageUtil pageUtil)
+        {
+            var q = new SqlText("select r.* from t_u_order_rela r where exists (select 1 from t_u_order o where o.order_no = r.order_no)")
+                .Example(obj, "r").OrderBy("r.id desc");
+            var rows = AreaDb.Rows(q, pageUtil).Select(WithOrder).ToList();
+            foreach (var row in rows)
+            {
+                row["guestName"] = row["name"];
+                row["duecheckouttime"] = row["due_check_out_time"];
+                row["out_time"] = row["due_check_out_time"];
+            }
+            return rows;
+        }
+
+        /// <summary>The orders of a relation group, with their relation rows.</summary>
+        public List<Hashtable> SearchOrderByRelaCode(TUOrderRela obj)
+        {
+            return AreaDb.FindRows(obj).Select(WithOrder).ToList();
+        }
+
+        /// <summary>The other orders of the group the given order belongs to (not the order itself).</summary>
+        public List<Hashtable> SearchUAccountOtherDeatil(TUOrderRela obj)
+        {
+            string relaCode = obj.RelaCode;
+            if (string.IsNullOrEmpty(relaCode) && !string.IsNullOrEmpty(obj.OrderNo))
+            {
+                var own = AreaDb.Find(new TUOrderRela { OrderNo = obj.OrderNo, Hotelcode = obj.Hotelcode }).FirstOrDefault();
+                if (own == null) return new List<Hashtable>();
+                relaCode = own.RelaCode;
+            }
+            return AreaDb.FindRows(new TUOrderRela { RelaCode = relaCode, Hotelcode = obj.Hotelcode })
+                .Where(r => string.IsNullOrEmpty(obj.OrderNo) || Convert.ToString(r["order_no"]) != obj.OrderNo)
+                .Select(WithOrder).ToList();
+        }
+
+        /// <summary>Checked-out orders of a relation group.</summary>
+        public List<Hashtable> SearchUHistoryRelaCode(TUOrderRela obj)
+        {
+            var result = new List<Hashtable>();
+            foreach (var rela in AreaDb.Find(obj))
+                foreach (var h in AreaDb.Find(new TUHistoryOrder { CheckInno = rela.OrderNo }))
+                {
+                    var row = UOrderBusiness.HistoryRow(h);
+                    row["rela_code"] = rela.RelaCode;
+                    result.Add(row);
+                }
+            return result;
+        }
+
+        /// <summary>Writes the set fields to every relation row of the group.</summary>
+        public bool UpdateUOrderRela_code(TUOrderRela obj)
+        {
+            return AreaDb.UpdateWhere(obj, "rela_code", "hotelcode", "!order_no", "!related_order_no", "!main_mark");
+        }
+
+        /// <summary>Writes the set fields to the relation row of the order.</summary>
+        public bool UpdateUOrderRela_no(TUOrderRela obj, string qlyHotelCode, string hotelCode)
+        {
+            return AreaDb.UpdateWhere(obj, "order_no", "hotelcode");
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Business.User;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.User
+{
+    public partial interface IUOrderRelaBusiness
+    {
+        List<Hashtable> QueryUOrderRela(TUOrderRela obj);
+        List<Hashtable> QueryUOrderRela(TUOrderRela obj, PageUtil pageUtil);
+        bool SaveUOrderRela(TUOrderRela obj);
+        bool SaveUOrderRela(TUOrderRela obj, string qlyHotelCode, string hotelCode);
+        List<TUOrderRela> SearchUOrderRela(TUOrderRela obj);
+        bool UpdateUOrderRela(TUOrderRela obj);
+        bool UpdateUOrderRela(TUOrderRela obj, string qlyHotelCode, string hotelCode);
+    }
+}
+
+namespace MELREVIO.Server.Business.User.Impl
+{
+    public partial class UOrderRelaBusiness : IUOrderRelaBusiness
+    {
+        public List<Hashtable> QueryUOrderRela(TUOrderRela obj)
+        {
+            return AreaDb.FindRows(obj);
+        }
+
+        public List<Hashtable> QueryUOrderRela(TUOrderRela obj, PageUtil pageUtil)
+        {
+            return AreaDb.FindRows(obj, pageUtil);
+        }
+
+        public bool SaveUOrderRela(TUOrderRela obj)
+        {
+            return AreaDb.Insert(obj);
+        }
+
+        public bool SaveUOrderRela(TUOrderRela obj, string qlyHotelCode, string hotelCode)
+        {
+            return AreaDb.Insert(AreaDb.WithHotel(obj, hotelCode));
+        }
+
+        public List<TUOrderRela> SearchUOrderRela(TUOrderRela obj)
+        {
+            return AreaDb.Find(obj);
+        }
+
+        public bool UpdateUOrderRela(TUOrderRela obj)
+        {
+            return AreaDb.Update(obj, "order_no", "hotelcode");
+        }
+
+        public bool UpdateUOrderRela(TUOrderRela obj, string qlyHotelCode, string hotelCode)
+        {
+            return AreaDb.Update(AreaDb.WithHotel(obj, hotelCode), "order_no", "hotelcode");
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.User
+{
+    public partial interface IUReserveBusiness
+    {
+        List<Hashtable> QueryUReserveAndRoom(Hashtable obj, PageUtil pageUtil);
+        List<Hashtable> QueryUReservePage(TUReserve obj, PageUtil pageUtil);
+        List<Hashtable> QueryUReservePage_ww(TUReserve obj, PageUtil pageUtil);
+        List<TUReserve> SearchUReservePage(TUReserve obj, PageUtil pageUtil);
+        bool SaveUReserve_third(TUReserve obj);
+        bool UpdateUReserve_wd(TUReserve obj);
+        List<Hashtable> SelectDestineRoomAmount(Hashtable obj);
+        List<Hashtable> SelectReserveByReserveRoom(TUReserve obj);
+    }
+
+    public partial interface IUReserveRoomBusiness
+    {
+        List<Hashtable> QueryReserveRoomInfo(TUReserveRoom obj);
+        List<TUReserveRoom> QueryUReserveRoomJob(TUReserveRoom obj);
+        List<TUReserveRoom> QueryUReserveRoomRetunObject(TUReserveRoom obj);
+        List<Hashtable> SearchUReserveRoom_day(TUReserveRoom obj);
+        List<Hashtable> SelectDestineRoom(TUReserve obj, string orderNos);
+        List<Hashtable> SelectDestineRoomInfo(Hashtable obj, PageUtil pageUtil);
+    }
+}
+
+namespace MELREVIO.Server.Business.User.Impl
+{
+    public partial class UReserveBusiness
+    {
+        /// <summary>Reservations matching the example (InTime1/InTime2, CreateTime1/CreateTime2 as ranges), newest first.</summary>
+        public List<Hashtable> QueryUReservePage(TUReserve obj, PageUtil pageUtil)
+        {
+            return AreaDb.FindRows(obj, pageUtil, "id desc");
+        }
+
+        public List<Hashtable> QueryUReservePage_ww(TUReserve obj, PageUtil pageUtil)
+        {
+            return AreaDb.FindRows(obj, pageUtil, "id desc");
+        }
+
+        public List<TUReserve> SearchUReservePage(TUReserve obj, PageUtil pageUtil)
+        {
+            return AreaDb.Find(obj, pageUtil, "id desc");
+        }
+
+        /// <summary>
+        /// Reservations (filter keyed by TUReserve property names) that have a reserved room in the
+        /// state given as RoomState, newest first.
+        /// </summary>
+        public List<Hashtable> QueryUReserveAndRoom(Hashtable obj, PageUtil pageUtil)
+        {
+            var reserve = AreaDb.FromHashtable<TUReserve>(obj);
+            var q = new SqlText("select r.* from t_u_reserve r where 1=1").Example(reserve, "r");
+            object state = obj == null ? null : obj["RoomState"];
+            if (AreaDb.IsSet(state))
+                q.Add("and exists (select 1 from t_u_reserve_room rr where rr.main_order_no = r.order_no and rr.state = {0})", Convert.ToString(state));
+            return AreaDb.Rows(q.OrderBy("r.id desc"), pageUtil);
+        }
+
+        /// <summary>A reservation taken from a channel.</summary>
+        public bool SaveUReserve_third(TUReserve obj)
+        {
+            return AreaDb.Insert(obj);
+        }
+
+        /// <summary>Writes a channel's change to the reservation named by its order number.</summary>
+        public bool UpdateUReserve_wd(TUReserve obj)
+        {
+            return AreaDb.UpdateWhere(obj, "order_no", "!hotelcode");
+        }
+
+        /// <summary>Rooms reserved per room type (roomtype_code, amount) for reservations in the given state and ranges.</summary>
+        public List<Hashtable> SelectDestineRoomAmount(Hashtable obj)
+        {
+            var reserve = AreaDb.FromHashtable<TUReserve>(obj);
+            var q = new SqlText("select rr.roomtype_code, rr.roomtype_code as room_type_code, count(*) as amount"
+                    + " from t_u_reserve_room rr join t_u_reserve r on r.order_no = rr.main_order_no where 1=1")
+                .Example(reserve, "r")
+                .Add("group by rr.roomtype_code");
+            return AreaDb.Rows(q);
+        }
+
+        /// <summary>Reserved rooms joined with their reservation (reservation columns win where names clash).</summary>
+        public List<Hashtable> SelectReserveByReserveRoom(TUReserve obj)
+        {
+            var q = new SqlText("select rr.*, r.* from t_u_reserve r join t_u_reserve_room rr on rr.main_order_no = r.order_no where 1=1")
+                .Example(obj, "r").OrderBy("r.id desc");
+            return AreaDb.Rows(q);
+        }
+    }
+
+    public partial class UReserveRoomBusiness
+    {
+        /// <summary>Reserved rooms with the reservation's columns (market_type, guest, dates).</summary>
+        public List<Hashtable> QueryReserveRoomInfo(TUReserveRoom obj)
+        {
+            var q = new SqlText("select r.*, rr.* from t_u_reserve_room rr left join t_u_reserve r on r.order_no = rr.main_order_no where 1=1")
+                .Example(obj, "rr").OrderBy("rr.id");
+            return AreaDb.Rows(q);
+        }
+
+        public List<TUReserveRoom> QueryUReserveRoomJob(TUReserveRoom obj)
+        {
+            return AreaDb.Find(obj);
+        }
+
+        public List<TUReserveRoom> QueryUReserveRoomRetunObject(TUReserveRoom obj)
+        {
+            return AreaDb.Find(obj);
+        }
+
+        /// <summary>Rooms assigned to reservations arriving today and not yet checked in (keyed by room_code by the callers).</summary>
+        public List<Hashtable> SearchUReserveRoom_day(TUReserveRoom obj)
+        {
+            var q = new SqlText("select rr.*, r.in_time, r.out_time, r.name as reserve_name from t_u_reserve_room rr join t_u_reserve r on r.order_no = rr.main_order_no"
+                    + " where rr.room_code is not null and rr.room_code <> '' and r.state = '0' and rr.state in ('0','2','3') and date(r.in_time) <= curdate()")
+                .Example(obj, "rr").OrderBy("rr.id");
+            return AreaDb.Rows(q);
+        }
+
+        /// <summary>
+        /// Reserved rooms of open reservations with the stay they occupy: RoomTypeCode, ChusiTime
+        /// (arrival), InTime (leaving), RoomStat, plus the room row's own columns.
+        /// </summary>
+        public List<Hashtable> SelectDestineRoom(TUReserve obj, string orderNos)
+        {
+            var q = new SqlText("select rr.*, r.in_time as ChusiTime, r.out_time as InTime, rr.roomtype_code as RoomTypeCode"
+                    + " from t_u_reserve_room rr join t_u_reserve r on r.order_no = rr.main_order_no where 1=1")
+                .And("r.state = {0}", obj.State)
+                .And("r.hotelcode = {0}", obj.Hotelcode)
+                .And("r.order_no = {0}", obj.OrderNo)
+                .In("r.order_no", orderNos);
+            var inTime = AreaDb.Get<DateTime?>(obj, "in_time");
+            if (inTime.HasValue && inTime.Value > DateTime.MinValue)
+                q.Add("and date(r.in_time) <= {0} and date(r.out_time) >= curdate()", inTime.Value.Date);
+            var rows = AreaDb.Rows(q.OrderBy("rr.id"));
+            foreach (var row in rows)
+                row["RoomStat"] = RoomStat(Convert.ToString(row["state"]));
+            return rows;
+        }
+
+        private static string RoomStat(string state)
+        {
+            switch (state)
+            {
+                case "1": return "已取消";
+                case "2": return "已排房";
+                case "3": return "已预订";
+                case "4": return "已入住";
+                case "5": return "房已退";
+                default: return "未排房";
+            }
+        }
+
+        /// <summary>Reserved rooms with their reservation, filter keyed by TUReserveRoom property names, paged.</summary>
+        public List<Hashtable> SelectDestineRoomInfo(Hashtable obj, PageUtil pageUtil)
+        {
+            var room = AreaDb.FromHashtable<TUReserveRoom>(obj);
+            var q = new SqlText("select r.*, rr.* from t_u_reserve_room rr join t_u_reserve r on r.order_no = rr.main_order_no where 1=1")
+                .Example(room, "rr").OrderBy("rr.id desc");
+            return AreaDb.Rows(q, pageUtil);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Business.Room;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.Room
+{
+    public partial interface IRRepairPlanBusiness
+    {
+        bool DeleteRRepairPlan(TRRepairPlan obj);
+        List<Hashtable> QueryRRepairPlan(TRRepairPlan obj);
+        bool SaveRRepairPlan(TRRepairPlan obj);
+        List<TRRepairPlan> SearchRRepairPlan(TRRepairPlan obj);
+        bool UpdateRRepairPlan(TRRepairPlan obj);
+    }
+}
+
+namespace MELREVIO.Server.Business.Room.Impl
+{
+    public partial class RRepairPlanBusiness : IRRepairPlanBusiness
+    {
+        public bool DeleteRRepairPlan(TRRepairPlan obj)
+        {
+            return AreaDb.Delete(obj);
+        }
+
+        public List<Hashtable> QueryRRepairPlan(TRRepairPlan obj)
+        {
+            return AreaDb.FindRows(obj);
+        }
+
+        public bool SaveRRepairPlan(TRRepairPlan obj)
+        {
+            return AreaDb.Insert(obj);
+        }
+
+        public List<TRRepairPlan> SearchRRepairPlan(TRRepairPlan obj)
+        {
+            return AreaDb.Find(obj);
+        }
+
+        public bool UpdateRRepairPlan(TRRepairPlan obj)
+        {
+            return AreaDb.Update(obj);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Business.Room;
+using MELREVIO.Server.Models;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Hotel.Bussinesstype;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
+
+namespace MELREVIO.Server.Business.Room
+{
+    public partial interface IRRoomStateLogBusiness
+    {
+        bool DeleteRRoomStateLog(TRRoomStateLog obj);
+        List<Hashtable> QueryRRoomStateLog(TRRoomStateLog obj);
+        bool SaveRRoomStateLog(TRRoomStateLog obj);
+        List<TRRoomStateLog> SearchRRoomStateLog(TRRoomStateLog obj);
+        bool UpdateRRoomStateLog(TRRoomStateLog obj);
+    }
+}
+
+namespace MELREVIO.Server.Business.Room.Impl
+{
+    public partial class RRoomStateLogBusiness : IRRoomStateLogBusiness
+    {
+        public bool DeleteRRoomStateLog(TRRoomStateLog obj)
+        {
+            return AreaDb.Delete(obj);
+        }
+
+        public List<Hashtable> QueryRRoomStateLog(TRRoomStateLog obj)
+        {
+            return AreaDb.FindRows(obj);
+        }
+
+        public bool SaveRRoomStateLog(TRRoomStateLog obj)
+        {
+            return AreaDb.Insert(obj);
+        }
+
+        public List<TRRoomStateLog> SearchRRoomStateLog(TRRoomStateLog obj)
+        {
+            return AreaDb.Find(obj);
+        }
+
+        public bool UpdateRRoomStateLog(TRRoomStateLog obj)
+        {
+            return AreaDb.Update(obj);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Newtonsoft.Json;
+
+namespace MELREVIO.Server.Common
+{
+    /// <summary>JSON conversion for partner-API parameters and results.</summary>
+    public static class SerializeHelper
+    {
+        public static string Serialize(object obj)
+        {
+            return JsonConvert.SerializeObject(obj);
+        }
+
+        public static T Deserialize<T>(string json)
+        {
+            return JsonConvert.DeserializeObject<T>(json);
+        }
+
+        /// <summary>An error result: {"IsError":true,"Message":…}.</summary>
+        public static string FormatExceptionJson(string message)
+        {
+            return JsonConvert.SerializeObject(new { IsError = true, Message = message });
+        }
+    }
+}

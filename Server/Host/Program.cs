@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using System.Threading;
+using log4net;
+using MELREVIO.Server.Core.Common;
+using MELREVIO.Server.Service.Common.Intercept;
+using MELREVIO.Server.Service.Jobs;
+using MELREVIO.Server.Service.Jobs.Impl;
+
+namespace MELREVIO.Server.Host
+{
+    /// <summary>
+    /// The server's start: fills the registry, opens one ServiceHost per service class and
+    /// plans the scheduled jobs.
+    /// </summary>
+    public static class Program
+    {
+        private static readonly ILog log = LogManager.GetLogger(typeof(Program));
+
+        /// <summary>The names that the code asks SpringContextHolder for.</summary>
+        private static readonly string[] RegistryNames =
+        {
+            "HotelService", "UserService", "RoomService", "MemberService", "WWarehouseService", "AutoChargingService",
+            "CreateSmsQueue", "GenerateBusinessReptSer", "RegisterCodeService", "ApiPoliceTypeComm",
+            "HAccountsBusiness", "HBusinessBusiness", "HCheckinAnalysisByRoomtypeBusiness", "HEventMainBusiness",
+            "HEventPointExchRoomLogBusiness", "HHotelBusiness", "HLinkBusiness", "HShiftBusiness", "HStandardBusiness",
+            "HSysConstantBusiness", "HUpdateLogBusiness", "HXmlUpdownBusiness", "LogBusiness", "MPointLogBusiness",
+            "RRepairPlanBusiness", "RRoomBusiness", "RRoomStateLogBusiness", "RRoomTypeBusiness", "SerialNoBusiness",
+            "UGuestBusiness", "UHistoryOrderBusiness", "UMedRakeBackBusiness", "UMediBusiness", "UMemberBusiness",
+            "UMemberTypeBusiness", "UOrderBusiness", "UOrderRelaBusiness", "UProjectRelaBusiness",
+            "UProtocolPriceBusiness", "UProtocolUnitBusiness", "UReserveBusiness", "UReserveRoomBusiness",
+            "URoomPriceBusiness", "UTeamBusiness"
+        };
+
+        public static void Main(string[] args)
+        {
+            log4net.Config.XmlConfigurator.Configure();
+            string port = ConfigurationManager.AppSettings["port"] ?? "8090";
+            Start("http://127.0.0.1:" + port + "/");
+            StartJobs();
+            log.Info("server started on port " + port);
+            new ManualResetEvent(false).WaitOne();
+        }
+
+        /// <summary>Registers the named objects once, then opens every service under <paramref name="baseAddress"/>.</summary>
+        public static List<ServiceHost> Start(string baseAddress)
+        {
+            Register();
+            List<ServiceHost> hosts = new List<ServiceHost>();
+            foreach (Type type in typeof(QuartzBusiness).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract
+                && t.IsDefined(typeof(ServiceBehaviorAttribute), false) && Contracts(t).Any()))
+            {
+                ServiceHost host = new ServiceHost(type, new Uri(baseAddress + type.Name));
+                foreach (Type contract in Contracts(type))
+                {
+                    if (type.Name == "ThirdpartyService")
+                    {
+                        WebHttpBinding web = new WebHttpBinding { MaxReceivedMessageSize = int.MaxValue };
+                        host.AddServiceEndpoint(contract, web, contract.Name).EndpointBehaviors.Add(new WebHttpBehavior());
+                    }
+                    else
+                    {
+                        host.AddServiceEndpoint(contract, Binding(), contract.Name);
+                    }
+                }
+                host.Description.Behaviors.Add(new SessionServiceBehavior());
+                ServiceDebugBehavior debug = host.Description.Behaviors.Find<ServiceDebugBehavior>();
+                debug.IncludeExceptionDetailInFaults = true;
+                host.Open();
+                log.Info("opened " + host.BaseAddresses[0]);
+                hosts.Add(host);
+            }
+            return hosts;
+        }
+
+        private static IEnumerable<Type> Contracts(Type service)
+        {
+            return service.GetInterfaces().Where(i => i.IsDefined(typeof(ServiceContractAttribute), false));
+        }
+
+        /// <summary>BasicHttpBinding with the large quotas that lists and files need.</summary>
+        public static BasicHttpBinding Binding()
+        {
+            BasicHttpBinding binding = new BasicHttpBinding
+            {
+                MaxReceivedMessageSize = int.MaxValue,
+                MaxBufferSize = int.MaxValue,
+                MaxBufferPoolSize = int.MaxValue,
+                SendTimeout = TimeSpan.FromMinutes(10),
+                ReceiveTimeout = TimeSpan.FromMinutes(10)
+            };
+            binding.ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max;
+            return binding;
+        }
+
+        private static void Register()
+        {
+            Type[] types = new[] { typeof(QuartzBusiness).Assembly, typeof(BusinessDataAccessFacade.BusinessFacade).Assembly }
+                .SelectMany(a => a.GetTypes()).Where(t => t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).ToArray();
+            foreach (string name in RegistryNames)
+            {
+                Type type = types.FirstOrDefault(t => t.Name == name);
+                if (type == null)
+                {
+                    log.Warn("nothing to register as " + name);
+                    continue;
+                }
+                SpringContextHolder.Register(name, Activator.CreateInstance(type));
+            }
+        }
+
+        /// <summary>
+        /// Plans the jobs that nothing else schedules: the every-day job and the planner of the
+        /// room-status job, which plans one "ChangeRoomStatus-&lt;hotel&gt;" job per hotel.
+        /// </summary>
+        private static void StartJobs()
+        {
+            QuartzBusiness quartz = QuartzBusiness.GetInstance();
+            quartz.AddCronTrigger<EveryDayJobImpl>("EveryDayJob", "0 0 0 * * ?");
+            quartz.AddSimpleJobForce<AlterCheckInRoomStatusImpl>("ChangeRoomStatusTemp", 1000);
+        }
+    }
+}

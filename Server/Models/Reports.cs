@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+
+namespace MELREVIO.Server.Models.Hotel.Bussinesstype
+{
+    public enum BusinessType
+    {
+        AddTUMemberType,
+        ALIPMSMS,
+        Breakfast,
+        ConsumerLink,
+        CTripEB,
+        DDJD,
+        HMLinkTHverify,
+        Housestatus,
+        hykzc,
+        KFBWLP,
+        Mem,
+        PaiBan,
+        PMSTongopvrpt_new,
+        PMSTongopvt,
+        PutInDetail,
+        Reservationarrange,
+        Reserverxmup,
+        RoomStateChange,
+        RRoomType,
+        T_H_BILLING,
+        T_H_SHIFT,
+        TAccounts_Save,
+        TImportReport,
+        UMember,
+        UOrder,
+        UPDATE_AGAIN_SHIFT,
+        Uploadorder,
+        UploadReserveRoom,
+        WeiWang,
+        WxChineseAccounts,
+        XCordercancel,
+        XCordermod,
+        ZHOrderAuditingResult,
+        ZhuanShuPlanInserLog,
+        去哪儿订单状态订阅,
+        房价设置,
+        物理房间设置,
+        积分换房设置,
+        维护商家,
+        菜单,
+        订单,
+        酒店线上信用住订单成功,
+        预订一步上账
+    }
+
+    [Serializable]
+    public class CashFlowDetails
+    {
+    }
+
+    [Serializable]
+    public class CheckInOrderTotal
+    {
+    }
+
+    [Serializable]
+    public class FJOrderModel
+    {
+    }
+
+    [Serializable]
+    public class SelectReserveRoom
+    {
+        private string _customer_code;
+        private string _customer_type;
+        private string _custormer_name;
+        private List<Hashtable> _stand_roomlist;
+
+        public SelectReserveRoom()
+        {
+            _stand_roomlist = new List<Hashtable>();
+        }
+
+        public string CustomerCode
+        {
+            get { return _customer_code; }
+            set { _customer_code = value; }
+        }
+
+        public string CustomerType
+        {
+            get { return _customer_type; }
+            set { _customer_type = value; }
+        }
+
+        public string CustormerName
+        {
+            get { return _custormer_name; }
+            set { _custormer_name = value; }
+        }
+
+        public List<Hashtable> StandRoomlist
+        {
+            get { return _stand_roomlist; }
+            set { _stand_roomlist = value; }
+        }
+    }
+
+    [Serializable]
+    public class TodayYLOrder
+    {
+    }
+
+    [Serializable]
+    public class UnitPerformanceTotal
+    {
+    }
+}

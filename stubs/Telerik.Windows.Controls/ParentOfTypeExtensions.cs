@@ -1,0 +1,19 @@
+// Stand-in for Telerik.Windows.Controls.ParentOfTypeExtensions: finds the nearest visual ancestor of a type.
+using System.Windows;
+using System.Windows.Media;
+
+namespace Telerik.Windows.Controls
+{
+    public static class ParentOfTypeExtensions
+    {
+        public static T ParentOfType<T>(this DependencyObject element) where T : DependencyObject
+        {
+            if (element == null)
+                return null;
+            DependencyObject parent = VisualTreeHelper.GetParent(element);
+            while (parent != null && !(parent is T))
+                parent = VisualTreeHelper.GetParent(parent);
+            return (T)parent;
+        }
+    }
+}

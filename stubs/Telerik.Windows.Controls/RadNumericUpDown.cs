@@ -1,0 +1,9 @@
+// Stand-in for Telerik.Windows.Controls.RadNumericUpDown: a plain WPF RangeBase.
+using System.Windows.Controls.Primitives;
+
+namespace Telerik.Windows.Controls
+{
+    public class RadNumericUpDown : RangeBase
+    {
+    }
+}

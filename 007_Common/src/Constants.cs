@@ -72,7 +72,7 @@ namespace Common
         public const string GUESTNAMENOTNULL = "宾客姓名不能为空";
         public const string HALFDAY = "按半天";
         public const string HBM = "HBM";
-        public const string HDLX3 = "HDLX3";
+        public const int HDLX3 = 3;
         public const string HOUR = "按小时";
         public const string HSHOU = "回收";
         public const string HSTAND = "HSTAND";

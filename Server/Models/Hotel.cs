@@ -1,156 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using MELREVIO.Server.Models.Room;
 using MELREVIO.Server.NewModel.Hotel;
 using MELREVIO.Server.NewModel.PingLianKeJi;
 
 namespace MELREVIO.Server.Models.Hotel
 {
-    [Serializable]
-    public class AccStatData
-    {
-        private decimal? _auto_ff;
-        private decimal? _dis_ye;
-        private decimal? _ff;
-        private decimal? _gfe;
-        private decimal? _grc;
-        private decimal? _groupc;
-        private decimal? _hyk;
-        private string _order_no;
-        private decimal? _qtsk;
-        private decimal? _sp;
-        private decimal? _thirdxf;
-        private decimal? _wx_pay;
-        private decimal? _wx_zfb_pay;
-        private decimal? _xj;
-        private decimal? _ye;
-        private decimal? _yhk;
-        private string _ys_yt;
-        private decimal? _zfb_pay;
-        private decimal? _zsk;
-        private decimal? _zxf;
-
-        public decimal? AutoFf
-        {
-            get { return _auto_ff; }
-            set { _auto_ff = value; }
-        }
-
-        public decimal? DisYe
-        {
-            get { return _dis_ye; }
-            set { _dis_ye = value; }
-        }
-
-        public decimal? Ff
-        {
-            get { return _ff; }
-            set { _ff = value; }
-        }
-
-        public decimal? GFE
-        {
-            get { return _gfe; }
-            set { _gfe = value; }
-        }
-
-        public decimal? Grc
-        {
-            get { return _grc; }
-            set { _grc = value; }
-        }
-
-        public decimal? Groupc
-        {
-            get { return _groupc; }
-            set { _groupc = value; }
-        }
-
-        public decimal? Hyk
-        {
-            get { return _hyk; }
-            set { _hyk = value; }
-        }
-
-        public string OrderNo
-        {
-            get { return _order_no; }
-            set { _order_no = value; }
-        }
-
-        public decimal? Qtsk
-        {
-            get { return _qtsk; }
-            set { _qtsk = value; }
-        }
-
-        public decimal? Sp
-        {
-            get { return _sp; }
-            set { _sp = value; }
-        }
-
-        public decimal? Thirdxf
-        {
-            get { return _thirdxf; }
-            set { _thirdxf = value; }
-        }
-
-        public decimal? WxPAY
-        {
-            get { return _wx_pay; }
-            set { _wx_pay = value; }
-        }
-
-        public decimal? WxZfbPay
-        {
-            get { return _wx_zfb_pay; }
-            set { _wx_zfb_pay = value; }
-        }
-
-        public decimal? Xj
-        {
-            get { return _xj; }
-            set { _xj = value; }
-        }
-
-        public decimal? Ye
-        {
-            get { return _ye; }
-            set { _ye = value; }
-        }
-
-        public decimal? Yhk
-        {
-            get { return _yhk; }
-            set { _yhk = value; }
-        }
-
-        public string YsYt
-        {
-            get { return _ys_yt; }
-            set { _ys_yt = value; }
-        }
-
-        public decimal? ZfbPay
-        {
-            get { return _zfb_pay; }
-            set { _zfb_pay = value; }
-        }
-
-        public decimal? Zsk
-        {
-            get { return _zsk; }
-            set { _zsk = value; }
-        }
-
-        public decimal? Zxf
-        {
-            get { return _zxf; }
-            set { _zxf = value; }
-        }
-    }
-
     [Serializable]
     public class AddressBook
     {
@@ -477,9 +333,67 @@ namespace MELREVIO.Server.Models.Hotel
     {
     }
 
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "ComTemplate", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public class ComTemplate
     {
+        [DataMember(Name = "content")]
+        private string _content;
+        [DataMember(Name = "firstType")]
+        private string _firstType;
+        [DataMember(Name = "functionCode")]
+        private string _functionCode;
+        [DataMember(Name = "id")]
+        private string _id;
+        [DataMember(Name = "secondType")]
+        private string _secondType;
+        [DataMember(Name = "status")]
+        private string _status;
+        [DataMember(Name = "templateCode")]
+        private string _templateCode;
+
+        public string content
+        {
+            get { return _content; }
+            set { _content = value; }
+        }
+
+        public string firstType
+        {
+            get { return _firstType; }
+            set { _firstType = value; }
+        }
+
+        public string functionCode
+        {
+            get { return _functionCode; }
+            set { _functionCode = value; }
+        }
+
+        public string id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        public string secondType
+        {
+            get { return _secondType; }
+            set { _secondType = value; }
+        }
+
+        public string status
+        {
+            get { return _status; }
+            set { _status = value; }
+        }
+
+        public string templateCode
+        {
+            get { return _templateCode; }
+            set { _templateCode = value; }
+        }
     }
 
     [Serializable]
@@ -658,9 +572,35 @@ namespace MELREVIO.Server.Models.Hotel
         }
     }
 
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "LevelInfo", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public class LevelInfo
     {
+        [DataMember(Name = "name")]
+        private string _name;
+        [DataMember(Name = "parentCode")]
+        private string _parentCode;
+        [DataMember(Name = "typeCode")]
+        private string _typeCode;
+
+        public string name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public string parentCode
+        {
+            get { return _parentCode; }
+            set { _parentCode = value; }
+        }
+
+        public string typeCode
+        {
+            get { return _typeCode; }
+            set { _typeCode = value; }
+        }
     }
 
     [Serializable]
@@ -736,9 +676,91 @@ namespace MELREVIO.Server.Models.Hotel
         }
     }
 
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "MyTemplate", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public class MyTemplate
     {
+        [DataMember(Name = "auditingStatus")]
+        private string _auditingStatus;
+        [DataMember(Name = "commonCode")]
+        private string _commonCode;
+        [DataMember(Name = "content")]
+        private string _content;
+        [DataMember(Name = "firstType")]
+        private string _firstType;
+        [DataMember(Name = "functionCode")]
+        private string _functionCode;
+        [DataMember(Name = "hotelCode")]
+        private string _hotelCode;
+        [DataMember(Name = "id")]
+        private string _id;
+        [DataMember(Name = "loginName")]
+        private string _loginName;
+        [DataMember(Name = "secondType")]
+        private string _secondType;
+        [DataMember(Name = "templateCode")]
+        private string _templateCode;
+
+        public string auditingStatus
+        {
+            get { return _auditingStatus; }
+            set { _auditingStatus = value; }
+        }
+
+        public string commonCode
+        {
+            get { return _commonCode; }
+            set { _commonCode = value; }
+        }
+
+        public string content
+        {
+            get { return _content; }
+            set { _content = value; }
+        }
+
+        public string firstType
+        {
+            get { return _firstType; }
+            set { _firstType = value; }
+        }
+
+        public string functionCode
+        {
+            get { return _functionCode; }
+            set { _functionCode = value; }
+        }
+
+        public string hotelCode
+        {
+            get { return _hotelCode; }
+            set { _hotelCode = value; }
+        }
+
+        public string id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        public string loginName
+        {
+            get { return _loginName; }
+            set { _loginName = value; }
+        }
+
+        public string secondType
+        {
+            get { return _secondType; }
+            set { _secondType = value; }
+        }
+
+        public string templateCode
+        {
+            get { return _templateCode; }
+            set { _templateCode = value; }
+        }
     }
 
     public enum NaviGationSystemTypeEnum
@@ -867,7 +889,7 @@ namespace MELREVIO.Server.Models.Hotel
         private DateTime? _create_time;
         private string _cred_no;
         private string _cred_type_code;
-        private string _days;
+        private int? _days;
         private DateTime? _due_check_out_time;
         private string _email;
         private int? _free_talk;
@@ -975,7 +997,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _cred_type_code = value; }
         }
 
-        public string Days
+        public int? Days
         {
             get { return _days; }
             set { _days = value; }
@@ -1396,9 +1418,51 @@ namespace MELREVIO.Server.Models.Hotel
         }
     }
 
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "ReportInPutParStore", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public class ReportInPutParStore
     {
+        [DataMember(Name = "EndTime")]
+        private DateTime? _endTime;
+        [DataMember(Name = "GoodsName")]
+        private string _goodsName;
+        [DataMember(Name = "HotelCode")]
+        private string _hotelCode;
+        [DataMember(Name = "StartTime")]
+        private DateTime? _startTime;
+        [DataMember(Name = "WareHouseCode")]
+        private string _wareHouseCode;
+
+        public DateTime? EndTime
+        {
+            get { return _endTime; }
+            set { _endTime = value; }
+        }
+
+        public string GoodsName
+        {
+            get { return _goodsName; }
+            set { _goodsName = value; }
+        }
+
+        public string HotelCode
+        {
+            get { return _hotelCode; }
+            set { _hotelCode = value; }
+        }
+
+        public DateTime? StartTime
+        {
+            get { return _startTime; }
+            set { _startTime = value; }
+        }
+
+        public string WareHouseCode
+        {
+            get { return _wareHouseCode; }
+            set { _wareHouseCode = value; }
+        }
     }
 
     [Serializable]
@@ -1569,9 +1633,27 @@ namespace MELREVIO.Server.Models.Hotel
         }
     }
 
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "TempletFunInfo", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public class TempletFunInfo
     {
+        [DataMember(Name = "functionCode")]
+        private string _functionCode;
+        [DataMember(Name = "functionDesc")]
+        private string _functionDesc;
+
+        public string functionCode
+        {
+            get { return _functionCode; }
+            set { _functionCode = value; }
+        }
+
+        public string functionDesc
+        {
+            get { return _functionDesc; }
+            set { _functionDesc = value; }
+        }
     }
 
     [Serializable]

@@ -212,3 +212,323 @@ namespace MELREVIO.Server.Models.Hotel
         }
     }
 }
+
+namespace MELREVIO.Server.NewModel.Hotel
+{
+    /// <summary>The points-for-room rule of an event (table t_h_event_point_exch_room).</summary>
+    [Serializable]
+    public class THEventPointExchRoom
+    {
+        private string _event_code;
+        private string _event_rule_code;
+        private string _hotel_code;
+        private int? _id;
+
+        public string EventCode
+        {
+            get { return _event_code; }
+            set { _event_code = value; }
+        }
+
+        public string EventRuleCode
+        {
+            get { return _event_rule_code; }
+            set { _event_rule_code = value; }
+        }
+
+        public string HotelCode
+        {
+            get { return _hotel_code; }
+            set { _hotel_code = value; }
+        }
+
+        public int? Id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+    }
+}
+
+namespace MELREVIO.Server.Models.Hotel
+{
+    /// <summary>Account statistics of a stay: totals per consumption and payment kind, balance and its direction (YsYt).</summary>
+    /// <remarks>The client reads its members under their PascalCase names, so they go on the wire by those names.</remarks>
+    [Serializable]
+    [DataContract(Name = "AccStatData", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
+    public class AccStatData
+    {
+        [DataMember(Name = "AutoFf")]
+        private decimal? _autoFf;
+        [DataMember(Name = "Cy")]
+        private decimal? _cy;
+        [DataMember(Name = "DisYe")]
+        private decimal? _disYe;
+        [DataMember(Name = "Djq")]
+        private decimal? _djq;
+        [DataMember(Name = "ExistDeposit")]
+        private decimal? _existDeposit;
+        [DataMember(Name = "Ff")]
+        private decimal? _ff;
+        [DataMember(Name = "GFE")]
+        private decimal? _gFE;
+        [DataMember(Name = "Grc")]
+        private decimal? _grc;
+        [DataMember(Name = "Groupc")]
+        private decimal? _groupc;
+        [DataMember(Name = "Groupr")]
+        private decimal? _groupr;
+        [DataMember(Name = "Grr")]
+        private decimal? _grr;
+        [DataMember(Name = "Hydb")]
+        private decimal? _hydb;
+        [DataMember(Name = "Hyk")]
+        private decimal? _hyk;
+        [DataMember(Name = "Md")]
+        private decimal? _md;
+        [DataMember(Name = "Medi")]
+        private decimal? _medi;
+        [DataMember(Name = "OrderNo")]
+        private string _orderNo;
+        [DataMember(Name = "Qtsk")]
+        private decimal? _qtsk;
+        [DataMember(Name = "Settle")]
+        private decimal? _settle;
+        [DataMember(Name = "Sp")]
+        private decimal? _sp;
+        [DataMember(Name = "Thirdxf")]
+        private decimal? _thirdxf;
+        [DataMember(Name = "Unit")]
+        private decimal? _unit;
+        [DataMember(Name = "Unsettle")]
+        private decimal? _unsettle;
+        [DataMember(Name = "WxPAY")]
+        private decimal? _wxPAY;
+        [DataMember(Name = "WxZfbPay")]
+        private decimal? _wxZfbPay;
+        [DataMember(Name = "Xj")]
+        private decimal? _xj;
+        [DataMember(Name = "Ye")]
+        private decimal? _ye;
+        [DataMember(Name = "Yhk")]
+        private decimal? _yhk;
+        [DataMember(Name = "YsYt")]
+        private string _ysYt;
+        [DataMember(Name = "Ysq")]
+        private decimal? _ysq;
+        [DataMember(Name = "Zdy")]
+        private decimal? _zdy;
+        [DataMember(Name = "ZfbPay")]
+        private decimal? _zfbPay;
+        [DataMember(Name = "Zp")]
+        private decimal? _zp;
+        [DataMember(Name = "Zsk")]
+        private decimal? _zsk;
+        [DataMember(Name = "Zxf")]
+        private decimal? _zxf;
+
+        public decimal? AutoFf
+        {
+            get { return _autoFf; }
+            set { _autoFf = value; }
+        }
+
+        public decimal? Cy
+        {
+            get { return _cy; }
+            set { _cy = value; }
+        }
+
+        public decimal? DisYe
+        {
+            get { return _disYe; }
+            set { _disYe = value; }
+        }
+
+        public decimal? Djq
+        {
+            get { return _djq; }
+            set { _djq = value; }
+        }
+
+        public decimal? ExistDeposit
+        {
+            get { return _existDeposit; }
+            set { _existDeposit = value; }
+        }
+
+        public decimal? Ff
+        {
+            get { return _ff; }
+            set { _ff = value; }
+        }
+
+        public decimal? GFE
+        {
+            get { return _gFE; }
+            set { _gFE = value; }
+        }
+
+        public decimal? Grc
+        {
+            get { return _grc; }
+            set { _grc = value; }
+        }
+
+        public decimal? Groupc
+        {
+            get { return _groupc; }
+            set { _groupc = value; }
+        }
+
+        public decimal? Groupr
+        {
+            get { return _groupr; }
+            set { _groupr = value; }
+        }
+
+        public decimal? Grr
+        {
+            get { return _grr; }
+            set { _grr = value; }
+        }
+
+        public decimal? Hydb
+        {
+            get { return _hydb; }
+            set { _hydb = value; }
+        }
+
+        public decimal? Hyk
+        {
+            get { return _hyk; }
+            set { _hyk = value; }
+        }
+
+        public decimal? Md
+        {
+            get { return _md; }
+            set { _md = value; }
+        }
+
+        public decimal? Medi
+        {
+            get { return _medi; }
+            set { _medi = value; }
+        }
+
+        public string OrderNo
+        {
+            get { return _orderNo; }
+            set { _orderNo = value; }
+        }
+
+        public decimal? Qtsk
+        {
+            get { return _qtsk; }
+            set { _qtsk = value; }
+        }
+
+        public decimal? Settle
+        {
+            get { return _settle; }
+            set { _settle = value; }
+        }
+
+        public decimal? Sp
+        {
+            get { return _sp; }
+            set { _sp = value; }
+        }
+
+        public decimal? Thirdxf
+        {
+            get { return _thirdxf; }
+            set { _thirdxf = value; }
+        }
+
+        public decimal? Unit
+        {
+            get { return _unit; }
+            set { _unit = value; }
+        }
+
+        public decimal? Unsettle
+        {
+            get { return _unsettle; }
+            set { _unsettle = value; }
+        }
+
+        public decimal? WxPAY
+        {
+            get { return _wxPAY; }
+            set { _wxPAY = value; }
+        }
+
+        public decimal? WxZfbPay
+        {
+            get { return _wxZfbPay; }
+            set { _wxZfbPay = value; }
+        }
+
+        public decimal? Xj
+        {
+            get { return _xj; }
+            set { _xj = value; }
+        }
+
+        public decimal? Ye
+        {
+            get { return _ye; }
+            set { _ye = value; }
+        }
+
+        public decimal? Yhk
+        {
+            get { return _yhk; }
+            set { _yhk = value; }
+        }
+
+        public string YsYt
+        {
+            get { return _ysYt; }
+            set { _ysYt = value; }
+        }
+
+        public decimal? Ysq
+        {
+            get { return _ysq; }
+            set { _ysq = value; }
+        }
+
+        public decimal? Zdy
+        {
+            get { return _zdy; }
+            set { _zdy = value; }
+        }
+
+        public decimal? ZfbPay
+        {
+            get { return _zfbPay; }
+            set { _zfbPay = value; }
+        }
+
+        public decimal? Zp
+        {
+            get { return _zp; }
+            set { _zp = value; }
+        }
+
+        public decimal? Zsk
+        {
+            get { return _zsk; }
+            set { _zsk = value; }
+        }
+
+        public decimal? Zxf
+        {
+            get { return _zxf; }
+            set { _zxf = value; }
+        }
+    }
+}

@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.NewModel.AlroNo.Request;
+using MELREVIO.Server.NewModel.GuestControl.Request;
 using MELREVIO.Server.NewModel.WeiWang.Request;
 using MELREVIO.Server.NewModel.WeiWang.Response;
+using MELREVIO.Server.NewModel.XieZhu.Request;
 using MELREVIO.Server.NewModel.XieZhu.Response;
 
 namespace MELREVIO.Server.NewModel.AlroNo.Base
@@ -48,12 +52,62 @@ namespace MELREVIO.Server.NewModel.AlroNo.Base
     [Serializable]
     public class request
     {
-        private string _reserve_room;
+        private reserveRoom _reserve_room;
 
-        public string reserveRoom
+        public reserveRoom reserveRoom
         {
             get { return _reserve_room; }
             set { _reserve_room = value; }
+        }
+    }
+}
+
+namespace MELREVIO.Server.NewModel.AlroNo.Request
+{
+    [Serializable]
+    public class reserveRoom
+    {
+        private string _flag;
+        private string _hotelcode;
+        private string _key;
+        private string _mainorderno;
+        private string _orderno;
+        private string _roomno;
+
+        public string flag
+        {
+            get { return _flag; }
+            set { _flag = value; }
+        }
+
+        public string hotelcode
+        {
+            get { return _hotelcode; }
+            set { _hotelcode = value; }
+        }
+
+        public string key
+        {
+            get { return _key; }
+            set { _key = value; }
+        }
+
+        public string mainorderno
+        {
+            get { return _mainorderno; }
+            set { _mainorderno = value; }
+        }
+
+        public string orderno
+        {
+            get { return _orderno; }
+            set { _orderno = value; }
+        }
+
+        public string roomno
+        {
+            get { return _roomno; }
+            set { _roomno = value; }
         }
     }
 }
@@ -415,9 +469,51 @@ namespace MELREVIO.Server.NewModel.Common
         }
     }
 
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "IpadSystem", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Common")]
     public class IpadSystem
     {
+        [DataMember(Name = "Address")]
+        private string _address;
+        [DataMember(Name = "HotelCode")]
+        private string _hotelCode;
+        [DataMember(Name = "IsOpen")]
+        private string _isOpen;
+        [DataMember(Name = "Port")]
+        private string _port;
+        [DataMember(Name = "TypeName")]
+        private string _typeName;
+
+        public string Address
+        {
+            get { return _address; }
+            set { _address = value; }
+        }
+
+        public string HotelCode
+        {
+            get { return _hotelCode; }
+            set { _hotelCode = value; }
+        }
+
+        public string IsOpen
+        {
+            get { return _isOpen; }
+            set { _isOpen = value; }
+        }
+
+        public string Port
+        {
+            get { return _port; }
+            set { _port = value; }
+        }
+
+        public string TypeName
+        {
+            get { return _typeName; }
+            set { _typeName = value; }
+        }
     }
 
     [Serializable]
@@ -439,9 +535,59 @@ namespace MELREVIO.Server.NewModel.Common
         }
     }
 
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "LockMobileSystem", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Common")]
     public class LockMobileSystem
     {
+        [DataMember(Name = "Address")]
+        private string _address;
+        [DataMember(Name = "HotelCode")]
+        private string _hotelCode;
+        [DataMember(Name = "HotelId")]
+        private string _hotelId;
+        [DataMember(Name = "IsOpen")]
+        private string _isOpen;
+        [DataMember(Name = "Tokenkey")]
+        private string _tokenkey;
+        [DataMember(Name = "TypeName")]
+        private string _typeName;
+
+        public string Address
+        {
+            get { return _address; }
+            set { _address = value; }
+        }
+
+        public string HotelCode
+        {
+            get { return _hotelCode; }
+            set { _hotelCode = value; }
+        }
+
+        public string HotelId
+        {
+            get { return _hotelId; }
+            set { _hotelId = value; }
+        }
+
+        public string IsOpen
+        {
+            get { return _isOpen; }
+            set { _isOpen = value; }
+        }
+
+        public string Tokenkey
+        {
+            get { return _tokenkey; }
+            set { _tokenkey = value; }
+        }
+
+        public string TypeName
+        {
+            get { return _typeName; }
+            set { _typeName = value; }
+        }
     }
 
     [Serializable]
@@ -470,9 +616,59 @@ namespace MELREVIO.Server.NewModel.Common
         }
     }
 
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "XiezhuSystem", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Common")]
     public class XiezhuSystem
     {
+        [DataMember(Name = "HotelCode")]
+        private string _hotelCode;
+        [DataMember(Name = "IsOpen")]
+        private string _isOpen;
+        [DataMember(Name = "Password")]
+        private string _password;
+        [DataMember(Name = "TypeName")]
+        private string _typeName;
+        [DataMember(Name = "Url")]
+        private string _url;
+        [DataMember(Name = "Username")]
+        private string _username;
+
+        public string HotelCode
+        {
+            get { return _hotelCode; }
+            set { _hotelCode = value; }
+        }
+
+        public string IsOpen
+        {
+            get { return _isOpen; }
+            set { _isOpen = value; }
+        }
+
+        public string Password
+        {
+            get { return _password; }
+            set { _password = value; }
+        }
+
+        public string TypeName
+        {
+            get { return _typeName; }
+            set { _typeName = value; }
+        }
+
+        public string Url
+        {
+            get { return _url; }
+            set { _url = value; }
+        }
+
+        public string Username
+        {
+            get { return _username; }
+            set { _username = value; }
+        }
     }
 }
 
@@ -561,9 +757,9 @@ namespace MELREVIO.Server.NewModel.GuestControl.Base
     [Serializable]
     public class request
     {
-        private string _card_identificatioinrq;
+        private cardIdentificatioinrq _card_identificatioinrq;
 
-        public string cardIdentificatioinrq
+        public cardIdentificatioinrq cardIdentificatioinrq
         {
             get { return _card_identificatioinrq; }
             set { _card_identificatioinrq = value; }
@@ -576,10 +772,24 @@ namespace MELREVIO.Server.NewModel.GuestControl.Request
     [Serializable]
     public class cardIdentificatioinrq
     {
+        private string _guestflag;
+        private string _guestinfo;
         private string _hotel_code;
         private string _key;
         private string _remark;
         private string _roomno;
+
+        public string guestflag
+        {
+            get { return _guestflag; }
+            set { _guestflag = value; }
+        }
+
+        public string guestinfo
+        {
+            get { return _guestinfo; }
+            set { _guestinfo = value; }
+        }
 
         public string hotelCode
         {
@@ -692,7 +902,7 @@ namespace MELREVIO.Server.NewModel.Hotel
         private string _last_mod_person;
         private DateTime? _last_mod_time;
         private DateTime? _start_date;
-        private List<string> _th_event_point_exch_room;
+        private List<THEventPointExchRoom> _th_event_point_exch_room;
         private List<THEventRoomPrice> thEventRoomPrice;
         private List<THEventTarget> htEventTarget;
 
@@ -768,7 +978,7 @@ namespace MELREVIO.Server.NewModel.Hotel
             set { _start_date = value; }
         }
 
-        public List<string> THEventPointExchRoom
+        public List<THEventPointExchRoom> THEventPointExchRoom
         {
             get { return _th_event_point_exch_room; }
             set { _th_event_point_exch_room = value; }
@@ -1093,9 +1303,27 @@ namespace MELREVIO.Server.NewModel.TelVerifyLogin
 
 namespace MELREVIO.Server.NewModel.ThirdMember
 {
+    /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
     [Serializable]
+    [DataContract(Name = "Member", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ThirdMember")]
     public class Member
     {
+        [DataMember(Name = "Money")]
+        private string _money;
+        [DataMember(Name = "Point")]
+        private string _point;
+
+        public string Money
+        {
+            get { return _money; }
+            set { _money = value; }
+        }
+
+        public string Point
+        {
+            get { return _point; }
+            set { _point = value; }
+        }
     }
 
     [Serializable]
@@ -1322,12 +1550,12 @@ namespace MELREVIO.Server.NewModel.WeiWang.Base
     {
         private bookrq _bookrq;
         private cancelBookrq _cancel_bookrq;
-        private string _pay_book_gold;
-        private string _quere_memeber_store_active;
-        private string _query_bottom_price;
-        private string _query_member;
-        private string _query_order_info;
-        private string _query_room_status;
+        private payBookGold _pay_book_gold;
+        private quereMemeberStoreActive _quere_memeber_store_active;
+        private queryBottomPrice _query_bottom_price;
+        private queryMember _query_member;
+        private queryOrderInfo _query_order_info;
+        private queryRoomStatus _query_room_status;
 
         public bookrq bookrq
         {
@@ -1341,37 +1569,37 @@ namespace MELREVIO.Server.NewModel.WeiWang.Base
             set { _cancel_bookrq = value; }
         }
 
-        public string payBookGold
+        public payBookGold payBookGold
         {
             get { return _pay_book_gold; }
             set { _pay_book_gold = value; }
         }
 
-        public string quereMemeberStoreActive
+        public quereMemeberStoreActive quereMemeberStoreActive
         {
             get { return _quere_memeber_store_active; }
             set { _quere_memeber_store_active = value; }
         }
 
-        public string queryBottomPrice
+        public queryBottomPrice queryBottomPrice
         {
             get { return _query_bottom_price; }
             set { _query_bottom_price = value; }
         }
 
-        public string queryMember
+        public queryMember queryMember
         {
             get { return _query_member; }
             set { _query_member = value; }
         }
 
-        public string queryOrderInfo
+        public queryOrderInfo queryOrderInfo
         {
             get { return _query_order_info; }
             set { _query_order_info = value; }
         }
 
-        public string queryRoomStatus
+        public queryRoomStatus queryRoomStatus
         {
             get { return _query_room_status; }
             set { _query_room_status = value; }
@@ -1526,6 +1754,267 @@ namespace MELREVIO.Server.NewModel.WeiWang.Request
         {
             get { return _hotel_code; }
             set { _hotel_code = value; }
+        }
+    }
+
+    [Serializable]
+    public class payBookGold
+    {
+        private string _hotel_code;
+        private string _key;
+        private string _money;
+        private string _order_id;
+        private string _reduce_money;
+
+        public string hotelCode
+        {
+            get { return _hotel_code; }
+            set { _hotel_code = value; }
+        }
+
+        public string key
+        {
+            get { return _key; }
+            set { _key = value; }
+        }
+
+        public string money
+        {
+            get { return _money; }
+            set { _money = value; }
+        }
+
+        public string orderId
+        {
+            get { return _order_id; }
+            set { _order_id = value; }
+        }
+
+        public string reduceMoney
+        {
+            get { return _reduce_money; }
+            set { _reduce_money = value; }
+        }
+    }
+
+    [Serializable]
+    public class quereMemeberStoreActive
+    {
+        private string _activities_name;
+        private string _activits_type;
+        private string _hotel_code;
+        private string _key;
+        private string _type_code;
+
+        public string activities_name
+        {
+            get { return _activities_name; }
+            set { _activities_name = value; }
+        }
+
+        public string activits_type
+        {
+            get { return _activits_type; }
+            set { _activits_type = value; }
+        }
+
+        public string hotel_code
+        {
+            get { return _hotel_code; }
+            set { _hotel_code = value; }
+        }
+
+        public string key
+        {
+            get { return _key; }
+            set { _key = value; }
+        }
+
+        public string type_code
+        {
+            get { return _type_code; }
+            set { _type_code = value; }
+        }
+    }
+
+    [Serializable]
+    public class queryBottomPrice
+    {
+        private List<hotel> _hotel_list;
+        private string _in_time;
+        private string _key;
+
+        public List<hotel> hotelList
+        {
+            get { return _hotel_list; }
+            set { _hotel_list = value; }
+        }
+
+        public string inTime
+        {
+            get { return _in_time; }
+            set { _in_time = value; }
+        }
+
+        public string key
+        {
+            get { return _key; }
+            set { _key = value; }
+        }
+    }
+
+    [Serializable]
+    public class queryMember
+    {
+        private string _flag;
+        private string _key;
+        private string _mobile;
+        private string _openid;
+        private string _password;
+
+        public string flag
+        {
+            get { return _flag; }
+            set { _flag = value; }
+        }
+
+        public string key
+        {
+            get { return _key; }
+            set { _key = value; }
+        }
+
+        public string mobile
+        {
+            get { return _mobile; }
+            set { _mobile = value; }
+        }
+
+        public string openid
+        {
+            get { return _openid; }
+            set { _openid = value; }
+        }
+
+        public string password
+        {
+            get { return _password; }
+            set { _password = value; }
+        }
+    }
+
+    [Serializable]
+    public class queryOrderInfo
+    {
+        private string _begin_date;
+        private string _end_date;
+        private string _hotel_code;
+        private string _key;
+        private string _member_code;
+        private string _number;
+        private string _order_number;
+        private string _order_state;
+        private string _start_count;
+
+        public string beginDate
+        {
+            get { return _begin_date; }
+            set { _begin_date = value; }
+        }
+
+        public string endDate
+        {
+            get { return _end_date; }
+            set { _end_date = value; }
+        }
+
+        public string hotelCode
+        {
+            get { return _hotel_code; }
+            set { _hotel_code = value; }
+        }
+
+        public string key
+        {
+            get { return _key; }
+            set { _key = value; }
+        }
+
+        public string memberCode
+        {
+            get { return _member_code; }
+            set { _member_code = value; }
+        }
+
+        public string number
+        {
+            get { return _number; }
+            set { _number = value; }
+        }
+
+        public string orderNumber
+        {
+            get { return _order_number; }
+            set { _order_number = value; }
+        }
+
+        public string orderState
+        {
+            get { return _order_state; }
+            set { _order_state = value; }
+        }
+
+        public string startCount
+        {
+            get { return _start_count; }
+            set { _start_count = value; }
+        }
+    }
+
+    [Serializable]
+    public class queryRoomStatus
+    {
+        private string _chain_code;
+        private string _hotel_code;
+        private string _in_date;
+        private string _key;
+        private string _out_date;
+        private string _room_type_code;
+
+        public string chainCode
+        {
+            get { return _chain_code; }
+            set { _chain_code = value; }
+        }
+
+        public string hotelCode
+        {
+            get { return _hotel_code; }
+            set { _hotel_code = value; }
+        }
+
+        public string inDate
+        {
+            get { return _in_date; }
+            set { _in_date = value; }
+        }
+
+        public string key
+        {
+            get { return _key; }
+            set { _key = value; }
+        }
+
+        public string outDate
+        {
+            get { return _out_date; }
+            set { _out_date = value; }
+        }
+
+        public string roomTypeCode
+        {
+            get { return _room_type_code; }
+            set { _room_type_code = value; }
         }
     }
 }
@@ -2094,23 +2583,23 @@ namespace MELREVIO.Server.NewModel.XieZhu.Base
     [Serializable]
     public class request
     {
-        private string _guests;
-        private string _select_guest;
-        private string _service_message;
+        private guests _guests;
+        private selectGuest _select_guest;
+        private serviceMessage _service_message;
 
-        public string guests
+        public guests guests
         {
             get { return _guests; }
             set { _guests = value; }
         }
 
-        public string selectGuest
+        public selectGuest selectGuest
         {
             get { return _select_guest; }
             set { _select_guest = value; }
         }
 
-        public string serviceMessage
+        public serviceMessage serviceMessage
         {
             get { return _service_message; }
             set { _service_message = value; }
@@ -2120,6 +2609,123 @@ namespace MELREVIO.Server.NewModel.XieZhu.Base
 
 namespace MELREVIO.Server.NewModel.XieZhu.Request
 {
+    [Serializable]
+    public class guests
+    {
+        private string _address;
+        private string _birthday;
+        private string _car_no;
+        private string _cert_no;
+        private string _company;
+        private string _email;
+        private string _hobby;
+        private string _mobile;
+        private string _name;
+        private string _nation;
+        private string _nationality;
+        private byte[] _photho;
+        private string _qq;
+        private string _remark;
+        private string _sex;
+        private string _weixin;
+
+        public string address
+        {
+            get { return _address; }
+            set { _address = value; }
+        }
+
+        public string birthday
+        {
+            get { return _birthday; }
+            set { _birthday = value; }
+        }
+
+        public string car_no
+        {
+            get { return _car_no; }
+            set { _car_no = value; }
+        }
+
+        public string cert_no
+        {
+            get { return _cert_no; }
+            set { _cert_no = value; }
+        }
+
+        public string company
+        {
+            get { return _company; }
+            set { _company = value; }
+        }
+
+        public string email
+        {
+            get { return _email; }
+            set { _email = value; }
+        }
+
+        public string hobby
+        {
+            get { return _hobby; }
+            set { _hobby = value; }
+        }
+
+        public string mobile
+        {
+            get { return _mobile; }
+            set { _mobile = value; }
+        }
+
+        public string name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public string nation
+        {
+            get { return _nation; }
+            set { _nation = value; }
+        }
+
+        public string nationality
+        {
+            get { return _nationality; }
+            set { _nationality = value; }
+        }
+
+        public byte[] photho
+        {
+            get { return _photho; }
+            set { _photho = value; }
+        }
+
+        public string qq
+        {
+            get { return _qq; }
+            set { _qq = value; }
+        }
+
+        public string remark
+        {
+            get { return _remark; }
+            set { _remark = value; }
+        }
+
+        public string sex
+        {
+            get { return _sex; }
+            set { _sex = value; }
+        }
+
+        public string weixin
+        {
+            get { return _weixin; }
+            set { _weixin = value; }
+        }
+    }
+
     [Serializable]
     public class OrdernotifyChangeReq
     {
@@ -2297,6 +2903,44 @@ namespace MELREVIO.Server.NewModel.XieZhu.Request
         {
             get { return _sex; }
             set { _sex = value; }
+        }
+    }
+
+    [Serializable]
+    public class selectGuest
+    {
+        private string _number;
+        private string _startcount;
+
+        public string number
+        {
+            get { return _number; }
+            set { _number = value; }
+        }
+
+        public string startcount
+        {
+            get { return _startcount; }
+            set { _startcount = value; }
+        }
+    }
+
+    [Serializable]
+    public class serviceMessage
+    {
+        private string _hotelcode;
+        private string _message;
+
+        public string hotelcode
+        {
+            get { return _hotelcode; }
+            set { _hotelcode = value; }
+        }
+
+        public string message
+        {
+            get { return _message; }
+            set { _message = value; }
         }
     }
 }

@@ -1010,13 +1010,25 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
     }
 
     [Serializable]
+    public class GerneralResultInfo
+    {
+        private string _current;
+
+        public string current
+        {
+            get { return _current; }
+            set { _current = value; }
+        }
+    }
+
+    [Serializable]
     public class GoodsInPrintModelS : BasePrintModelS
     {
         private string _cashier;
         private string _comments;
         private List<string> _data_id;
         private string _discount_rate;
-        private string _gerneral_result_info;
+        private GerneralResultInfo _gerneral_result_info;
         private List<BillInfoS> _goods_list;
         private string _in_depot;
         private string _in_depot_time;
@@ -1054,7 +1066,7 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
             set { _discount_rate = value; }
         }
 
-        public string GerneralResultInfo
+        public GerneralResultInfo GerneralResultInfo
         {
             get { return _gerneral_result_info; }
             set { _gerneral_result_info = value; }

@@ -82,7 +82,7 @@ namespace MELREVIO.Server.Models.User
         private int _canpassroomnum;
         private int _canroomnum;
         private string _roomtype;
-        private string _trroomtype;
+        private TRRoomType _trroomtype;
 
         public int Canpassroomnum
         {
@@ -102,7 +102,7 @@ namespace MELREVIO.Server.Models.User
             set { _roomtype = value; }
         }
 
-        public string Trroomtype
+        public TRRoomType Trroomtype
         {
             get { return _trroomtype; }
             set { _trroomtype = value; }

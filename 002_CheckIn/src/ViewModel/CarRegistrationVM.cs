@@ -840,9 +840,9 @@ namespace CheckIn.ViewModel
         /// <summary>
         /// 保存自动录入账务
         /// </summary>
-        public UserService.THAccounts SaveAutoInAccount()
+        public HotelService.THAccounts SaveAutoInAccount()
         {
-            UserService.THAccounts AccountsModel = new UserService.THAccounts()
+            HotelService.THAccounts AccountsModel = new HotelService.THAccounts()
             {
                 _no = OrderNo,
                 _room_code = RoomCode,

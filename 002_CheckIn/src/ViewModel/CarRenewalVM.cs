@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using Common;
 using Model.UserModels;
 using Model.UserService;
+using THAccounts = Model.HotelService.THAccounts;
 using Model.ServiceConnect;
 using Common.Command;
 using GalaSoft.MvvmLight.Messaging;

@@ -23,7 +23,6 @@ using Common.Event;
 using Common.CommonViewModel;
 using System.IO;
 using Common.Expand;
-using Common.Security;
 using System.Windows.Documents;
 using Common.Control;
 using Common.Log;

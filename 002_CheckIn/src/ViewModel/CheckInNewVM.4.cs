@@ -19,6 +19,7 @@ using Model.ReportService;
 using Model.ServiceConnect;
 using Model.UserModels;
 using Model.UserService;
+using CheckIntype = Model.UserService.CheckIntype;
 using PrintDocument;
 using Telerik.Windows.Controls;
 using System;

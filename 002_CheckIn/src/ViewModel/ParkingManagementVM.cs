@@ -10,6 +10,7 @@ using Model.HotelService;
 using Model.ServiceConnect;
 using Model.UserModels;
 using Model.UserService;
+using TUParkingManagement = Model.UserService.TUParkingManagement;
 using PrintDocument;
 using CheckIn.ChildWindow;
 

@@ -223,7 +223,7 @@ namespace CheckIn.ViewModel
                     hAccount._remark = "支付宝押金收款";
                     try
                     {
-                        retStr = HotelConnect.AliF2FCollection(hAccount, new Model.HotelService.TUMember { _acc_no = AccountsOrders._member_acc_no },
+                        retStr = HotelConnect.AliF2FCollection(hAccount, new Model.MemberService.TUMember { _acc_no = AccountsOrders._member_acc_no },
                             AliAuthText, authAmount, ref id);
                         // Success is recognised only by the text the service returns: it must
                         // begin with "收款成功" and end with "元". Any other text, including a failure
@@ -264,7 +264,7 @@ namespace CheckIn.ViewModel
                     try
                     {
                         retStr = HotelConnect.WeChatMicroPayCollection(hAccount,
-                            new Model.HotelService.TUMember { _acc_no = AccountsOrders._member_acc_no },
+                            new Model.MemberService.TUMember { _acc_no = AccountsOrders._member_acc_no },
                             WXinAuthText, authAmount, ref id);
                         if (retStr.StartsWith("收款成功") && retStr.EndsWith("元"))
                         {

@@ -10,6 +10,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Model.ServiceConnect;
 using Model.UserService;
 using Model.UserModels;
+using TUBreakfastVoucher = Model.HotelService.TUBreakfastVoucher;
 
 namespace CheckIn.ViewModel
 {

@@ -234,7 +234,7 @@ namespace CheckIn.ViewModel
                 }
                 try
                 {
-                   var msg= UserConnect.UpdateAndSaveUTogether(ubs.ToArray());
+                   var msg= UserConnect.UpdateAndSaveUTogether(ubs.ToArray()) ? Constants.SUCCESS : "保存失败";
                    if (msg == Constants.SUCCESS)
                    {
                        CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = Constants.SUCCESS });

@@ -21,7 +21,6 @@ using Reception.Cashier.ViewPage;
 using PrintDocument.PrintPassengerACService;
 using Model;
 using Reception.DataServices.Client;
-using Reception.Common;
 using Common.Event;
 
 

@@ -22,14 +22,8 @@ namespace Reception.ViewModel
     /// <summary>
     /// 订单结算ViewModel
     /// </summary>
-    public class AccountsProcessVm : BaseViewModel
+    public partial class AccountsProcessVm : BaseViewModel
     {
-        /// <summary>
-        /// This must be set before GetSelectedAccoutsBalance is called, because the group-bill
-        /// check reads GroupMark and _name from it on the first item.
-        /// </summary>
-        public AccountsOrder AccountsOrders { get; set; }//账务信息
-
         /// <summary>
         /// 计算选择账单的余额
         /// </summary>

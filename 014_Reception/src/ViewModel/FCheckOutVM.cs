@@ -237,11 +237,11 @@ namespace Reception.ViewModel
 
                 // The credit settlement is cancelled remotely before any entry is saved. A failure
                 // here returns with nothing written.
-                var message = HotelConnect.CreditCheckInSettleCancel(tid, "反结账冲调");
+                var cancelMessage = HotelConnect.CreditCheckInSettleCancel(tid, "反结账冲调");
 
-                if (message != Constants.SUCCESS)
+                if (cancelMessage != Constants.SUCCESS)
                 {
-                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "取消信用住结账失败,原因:" + message });
+                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "取消信用住结账失败,原因:" + cancelMessage });
                     return false;
                 }
                 //获取信用住结账信息相关内容

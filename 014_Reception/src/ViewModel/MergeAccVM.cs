@@ -19,7 +19,7 @@ namespace Reception.ViewModel
     /// View model for merging two or more charge entries of one business item into a single entry;
     /// it switches between a selection grid and a review pane showing the summed amount.
     /// </summary>
-    public class MergeAccVM : ViewModelBase.BaseViewModel
+    public class MergeAccVM : Common.ViewModelBase.BaseViewModel
     {
         #region MyRegion
         public bool isSure = false;

@@ -17,7 +17,7 @@ namespace Reception.ViewModel
     /// Charges a no-show room fee for a reservation. The fee is either saved straight to the server
     /// or added to the caller's account list.
     /// </summary>
-    public class NoShowRoomChargeVM : ViewModelBase.BaseViewModel
+    public class NoShowRoomChargeVM : Common.ViewModelBase.BaseViewModel
     {
         #region MyRegion
         private string _Remark;

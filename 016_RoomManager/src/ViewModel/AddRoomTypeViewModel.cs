@@ -1,6 +1,6 @@
 using Common;
 using Common.Command;
-using Common.Constants;
+using static Common.Constants;
 using Common.Event;
 using Common.ViewModelBase;
 using MessageManagement;

@@ -8,8 +8,8 @@ using RoomManager.ChildWindow;
 
 using Microsoft.Practices.Prism.Commands;
 using Common.Event;
-using Common.Constants;
-using Common.User;
+using static Common.Constants;
+using static Common.User;
 
 using Model;
 using Model.RoomModels;

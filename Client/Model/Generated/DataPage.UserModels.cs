@@ -5,7 +5,7 @@ using Model.ServiceConnect;
 namespace Model.UserModels
 {
     /// <summary>One page of rows for a paged grid, with the paging state sent back on the next query.</summary>
-    public class DataPage<T> : INotifyPropertyChanged
+    public partial class DataPage<T> : INotifyPropertyChanged
     {
         private ObservableCollection<T> list = new ObservableCollection<T>();
         private Model.RoomModels.PageUtil pageUtil = new Model.RoomModels.PageUtil { _pageIndex = 1, _pagesize = 20 };

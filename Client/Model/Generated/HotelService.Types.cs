@@ -5143,34 +5143,14 @@ namespace Model.HotelService
         public Model.HotelService.TUProtocolPrice _uProtocolPrice { get; set; }
     }
 
-    [DataContract(Name = "HotelId", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
-    public partial class HotelId
+    [DataContract(Name = "Ipaddress", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
+    public partial class Ipaddress
     {
         [DataMember]
         public string _display { get; set; }
 
         [DataMember]
-        public string _hotel_id { get; set; }
-    }
-
-    [DataContract(Name = "Pamram2", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
-    public partial class Pamram2
-    {
-        [DataMember]
-        public string _display { get; set; }
-
-        [DataMember]
-        public string _pamram2 { get; set; }
-    }
-
-    [DataContract(Name = "Pamram6", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
-    public partial class Pamram6
-    {
-        [DataMember]
-        public string _display { get; set; }
-
-        [DataMember]
-        public string _pamram6 { get; set; }
+        public string _ipaddress { get; set; }
     }
 
     [DataContract(Name = "Pamram5", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
@@ -5183,6 +5163,16 @@ namespace Model.HotelService
         public string _pamram5 { get; set; }
     }
 
+    [DataContract(Name = "HotelId", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
+    public partial class HotelId
+    {
+        [DataMember]
+        public string _display { get; set; }
+
+        [DataMember]
+        public string _hotel_id { get; set; }
+    }
+
     [DataContract(Name = "Pamram1", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
     public partial class Pamram1
     {
@@ -5191,26 +5181,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _pamram1 { get; set; }
-    }
-
-    [DataContract(Name = "Port", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
-    public partial class Port
-    {
-        [DataMember]
-        public string _display { get; set; }
-
-        [DataMember]
-        public string _port { get; set; }
-    }
-
-    [DataContract(Name = "Pamram3", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
-    public partial class Pamram3
-    {
-        [DataMember]
-        public string _display { get; set; }
-
-        [DataMember]
-        public string _pamram3 { get; set; }
     }
 
     [DataContract(Name = "Pamram7", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
@@ -5223,14 +5193,24 @@ namespace Model.HotelService
         public string _pamram7 { get; set; }
     }
 
-    [DataContract(Name = "Ipaddress", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
-    public partial class Ipaddress
+    [DataContract(Name = "Pamram2", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
+    public partial class Pamram2
     {
         [DataMember]
         public string _display { get; set; }
 
         [DataMember]
-        public string _ipaddress { get; set; }
+        public string _pamram2 { get; set; }
+    }
+
+    [DataContract(Name = "Port", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
+    public partial class Port
+    {
+        [DataMember]
+        public string _display { get; set; }
+
+        [DataMember]
+        public string _port { get; set; }
     }
 
     [DataContract(Name = "Pamram4", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
@@ -5241,6 +5221,26 @@ namespace Model.HotelService
 
         [DataMember]
         public string _pamram4 { get; set; }
+    }
+
+    [DataContract(Name = "Pamram6", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
+    public partial class Pamram6
+    {
+        [DataMember]
+        public string _display { get; set; }
+
+        [DataMember]
+        public string _pamram6 { get; set; }
+    }
+
+    [DataContract(Name = "Pamram3", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ApiPolice")]
+    public partial class Pamram3
+    {
+        [DataMember]
+        public string _display { get; set; }
+
+        [DataMember]
+        public string _pamram3 { get; set; }
     }
 
     [DataContract(Name = "BasePrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]

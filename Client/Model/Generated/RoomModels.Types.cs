@@ -11,10 +11,10 @@ namespace Model.RoomModels
     public partial class PageUtil
     {
         [DataMember]
-        public int? _pageIndex { get; set; }
+        public int _pageIndex { get; set; }
 
         [DataMember]
-        public int? _pagesize { get; set; }
+        public int _pagesize { get; set; }
 
         [DataMember]
         public int _totalCount { get; set; }

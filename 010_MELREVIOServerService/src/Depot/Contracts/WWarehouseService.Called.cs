@@ -8,6 +8,7 @@ using MELREVIO.Server.Models.Hotel;
 using MELREVIO.Server.Models.Kitchen;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
+using MELREVIO.Server.Business.BusinessFacade;
 using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.DataAccess.Interface.Kitchen;
 using MELREVIO.Server.Core.Common;

@@ -5,6 +5,7 @@ using System.ServiceModel;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Core;
 using MELREVIO.Server.Business;
+using MELREVIO.Server.Business.Common;
 using MELREVIO.Server.Business.Hotel;
 using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.Models;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel.Channels;
 using MELREVIO.Server.Business;
+using MELREVIO.Server.Business.Base;
 using MELREVIO.Server.Business.Hotel;
 using MELREVIO.Server.Business.Member;
 using MELREVIO.Server.Common;

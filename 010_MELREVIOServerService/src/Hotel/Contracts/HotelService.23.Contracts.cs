@@ -26,6 +26,7 @@ using MELREVIO.Server.Models.DataDictionary;
 using MsgPush.Contract.Model;
 using MELREVIO.Server.Common.Utils;
 using MELREVIO.Server.Models.Wechat;
+using ErrorCode = MELREVIO.Server.Common.Errors.ErrorCode;
 using MELREVIO.Server.Common.FullPayParaly;
 using MsgPush.Contract.Enums;
 using MsgPush.Contract;

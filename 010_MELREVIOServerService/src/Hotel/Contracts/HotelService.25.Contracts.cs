@@ -11,6 +11,7 @@ using MELREVIO.Server.Service.Common;
 using MELREVIO.Server.BusinessDataAccessFacade;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Core.Common;
+using MELREVIO.Server.Business.Common.SysMessages.Impl;
 using MELREVIO.Server.Models;
 using MELREVIO.Server.Models.Pos;
 using System.Threading;

@@ -51,10 +51,13 @@ using MELREVIO.Server.NewModel.WeiXinPay;
 using MELREVIO.Server.Service.Mjxj;
 using MELREVIO.Server.Service.Training;
 using MELREVIO.Server.NewModel.QccPos;
+using BusinessDataAccessFacade.AlipayBusiness;
+using BusinessDataAccessFacade.QccPosBusiness;
 using MELREVIO.Server.NewModel.Alipay;
 using MELREVIO.Server.Service.Dish;
 using MELREVIO.ExternalInterface.QrCode;
 using MELREVIO.ExternalInterface.BOC;
+using BusinessDataAccessFacade.BOCPay;
 using MELREVIO.Server.NewModel.BOCPay;
 using MELREVIO.Server.Service.Hotel.Impl;
 

@@ -26,6 +26,7 @@ using F2fPayDLL;
 using MELREVIO.Server.Common.License;
 using System.Net.Sockets;
 using MELREVIO.Server.NewModel.Common;
+using MELREVIO.Server.Business.SysUser.Impl;
 using MELREVIO.Server.Service.Jms;
 using MELREVIO.Server.NewCommon.ApiPolice;
 using MELREVIO.Server.Service.Hotel.Impl;

@@ -30,6 +30,7 @@ using MELREVIO.Server.Service.Hotel.IService;
 using MELREVIO.Server.NewCommon.ApiPolice.InterfaceFile;
 using MELREVIO.Server.NewModel.ApiPolice;
 using MELREVIO.Server.Common.ApiData;
+using MELREVIO.Server.Business.FacadeBusiness;
 using MELREVIO.Server.NewCommon.Common.LogBll;
 using MELREVIO.Server.Service.Hotel.Impl;
 

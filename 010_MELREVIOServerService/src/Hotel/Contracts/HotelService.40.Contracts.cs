@@ -16,6 +16,8 @@ using MELREVIO.Server.Core;
 using MELREVIO.Server.NewCommon;
 using MELREVIO.Server.Core.Hotel;
 using MELREVIO.Server.Core.Hotel.Impl;
+using MELREVIO.Server.Business.Bankers;
+using MELREVIO.Server.BusinessDataAccessFacade.Hotel;
 using MELREVIO.Server.Facade.Hotel;
 using MELREVIO.Server.Facade.Hotel.Impl;
 using BusinessDataAccessFacade;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.Web;
 using System.Xml.Serialization;
+using MELREVIO.Server.Business.Municipal.Impl;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Core.Communication;
 using MELREVIO.Server.Core.Communication.Impl;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.ServiceModel;
 using MELREVIO.Server.Core.Business.Revenues;
 using MELREVIO.Server.Models;
+using MELREVIO.Server.Business.Common;
 using MELREVIO.Server.Core.Enum.User;
 using MELREVIO.Server.Models.User;
 using MELREVIO.Server.Models.Sys;

@@ -11,6 +11,7 @@ using MELREVIO.Server.Business;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.DataAccess.Interface;
+using MELREVIO.Server.Business.Interface.Hotel;
 using MELREVIO.Server.Interface.Hotel;
 using MELREVIO.Server.Models.Gallery;
 using MELREVIO.Server.Models.Hotel;

@@ -1,5 +1,6 @@
 using BusinessDataAccessFacade;
 using MELREVIO.Server.Business.Hotel;
+using MELREVIO.Server.Business.System;
 using MELREVIO.Server.Business.User;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Common.Util;

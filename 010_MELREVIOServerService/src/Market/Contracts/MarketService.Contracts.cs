@@ -8,6 +8,7 @@ using System.Collections;
 using MELREVIO.Server.Common.Util.Collection;
 using MELREVIO.Server.Models.Print;
 using MELREVIO.Server.Common.Util;
+using MELREVIO.Server.Business.Hotel.Interface;
 using MELREVIO.Server.Common.Global;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Models.User;

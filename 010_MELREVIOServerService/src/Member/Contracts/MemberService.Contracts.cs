@@ -22,6 +22,7 @@ using MELREVIO.Server.Service.Entities;
 using System.Transactions;
 using MELREVIO.Server.DataAccess.DataAccess;
 using log4net;
+using MELREVIO.Server.BusinessDataAccessFacade.IBusiness;
 using System.ServiceModel;
 using MELREVIO.Server.Service.Member.Impl;
 

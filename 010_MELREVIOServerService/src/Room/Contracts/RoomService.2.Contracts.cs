@@ -12,6 +12,7 @@ using MELREVIO.Server.Service.User;
 using MELREVIO.Server.Service.Common;
 using MELREVIO.Server.Models.Pager;
 using System.ServiceModel.Activation;
+using MELREVIO.Server.Business.Client;
 using MELREVIO.Server.Service.Authority;
 using MELREVIO.Server.Service.Room.Extend;
 using MELREVIO.Server.Service.Hotel;

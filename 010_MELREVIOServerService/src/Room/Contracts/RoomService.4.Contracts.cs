@@ -1,3 +1,4 @@
+using MELREVIO.Server.Business.Interface;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.DataAccess.BusinessDataAccessFacade;
 using MELREVIO.Server.Models.Activity;

@@ -24,6 +24,7 @@ using MELREVIO.Server.Models.Account;
 using MELREVIO.Server.Models.Foundation;
 using MELREVIO.Server.Core.Common;
 using MELREVIO.Server.NewCommon;
+using MELREVIO.Server.Business.Account.Impl;
 using MELREVIO.Server.Core.Helper;
 using MELREVIO.Server.Service.Foundation.Impl;
 using MELREVIO.Server.Service.Foundation;

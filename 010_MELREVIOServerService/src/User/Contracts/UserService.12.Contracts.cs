@@ -1,3 +1,4 @@
+using MELREVIO.Server.Business.Data.Hotel.Query;
 using MELREVIO.Server.Core;
 using MELREVIO.Server.Core.Common;
 using MELREVIO.Server.Helper;

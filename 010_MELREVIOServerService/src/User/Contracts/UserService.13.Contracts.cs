@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading;
+using MELREVIO.Server.Business.UserProxy;
+using MELREVIO.Server.Business.UserProxy.Impl;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Core.Common;
 using MELREVIO.Server.Core.Contract.BusinessContract;

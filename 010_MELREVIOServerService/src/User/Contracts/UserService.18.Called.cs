@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ServiceModel;
+using MELREVIO.Server.Business.Facade;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Core.Common;
 using MELREVIO.Server.Models.Business;

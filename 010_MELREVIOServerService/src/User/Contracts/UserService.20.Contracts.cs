@@ -22,6 +22,7 @@ using log4net;
 using MELREVIO.Server.NewModel.TelVerifyLogin;
 using MELREVIO.Server.Models.User;
 using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Business.Common;
 using MELREVIO.Server.Models.NewModel;
 using MELREVIO.Server.Service.User.Impl;
 

@@ -8,6 +8,7 @@ using MELREVIO.Commons.Utils;
 using MELREVIO.Commons.Utils.Dynamic;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Common.Threading;
+using MELREVIO.Server.Common.Utils.Exception;
 using MELREVIO.Server.Common.Utils.Log;
 using MELREVIO.Server.Common.Utils.Paging;
 using MELREVIO.Server.Core.Common;

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.ServiceModel;
 using System.Transactions;
+using MELREVIO.Server.Business.Message.Impl;
 using MELREVIO.Server.Business.User.Impl;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.DataAccess;

@@ -5,6 +5,7 @@ using System.ServiceModel;
 using System.Linq;
 using System.Transactions;
 using MELREVIO.Server.Business;
+using MELREVIO.Server.Business.Facade;
 using MELREVIO.Server.Core.Extentions;
 using MELREVIO.Server.Models.Hotel;
 using MELREVIO.Server.Models.Integration;

@@ -1,0 +1,6 @@
+// Namespaces the part imports that hold no type of their own.
+namespace Common.Enum { internal static class NamespaceAnchor { } }
+namespace Common.Event.Common { internal static class NamespaceAnchor { } }
+namespace Print { internal static class NamespaceAnchor { } }
+namespace COMMON { internal static class NamespaceAnchor { } }
+namespace CheckIn.ChildWindow { internal static class NamespaceAnchor { } }

@@ -3,4 +3,3 @@ namespace Common.Enum { internal static class NamespaceAnchor { } }
 namespace Common.Event.Common { internal static class NamespaceAnchor { } }
 namespace Print { internal static class NamespaceAnchor { } }
 namespace COMMON { internal static class NamespaceAnchor { } }
-namespace CheckIn.ChildWindow { internal static class NamespaceAnchor { } }

@@ -288,8 +288,6 @@ namespace MELREVIO.Server.Service.PrintLan { internal static class NamespaceAnch
 namespace MELREVIO.Server.Service.Push { internal static class NamespaceAnchor { } }
 namespace MELREVIO.Server.Service.Push.Impl { internal static class NamespaceAnchor { } }
 namespace MELREVIO.Server.Service.Push.Interface { internal static class NamespaceAnchor { } }
-namespace MELREVIO.Server.Service.Quartz { internal static class NamespaceAnchor { } }
-namespace MELREVIO.Server.Service.Quartz.Hotel { internal static class NamespaceAnchor { } }
 namespace MELREVIO.Server.Service.QueueListener { internal static class NamespaceAnchor { } }
 namespace MELREVIO.Server.Service.Remoting { internal static class NamespaceAnchor { } }
 namespace MELREVIO.Server.Service.Remoting.Server { internal static class NamespaceAnchor { } }

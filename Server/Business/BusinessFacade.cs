@@ -13,6 +13,21 @@ namespace MELREVIO.Server.BusinessDataAccessFacade
         {
         }
     }
+
+    /// <summary>The facade as <c>MELREVIO.Server.BusinessDataAccessFacade.BusinessDataAccessFacade.BusinessFacade</c>.</summary>
+    public class BusinessDataAccessFacade
+    {
+        protected BusinessDataAccessFacade()
+        {
+        }
+
+        public class BusinessFacade : global::MELREVIO.Server.BusinessDataAccessFacade.BusinessFacade
+        {
+            protected BusinessFacade()
+            {
+            }
+        }
+    }
 }
 
 namespace BusinessDataAccessFacade

@@ -79,7 +79,8 @@ namespace MELREVIO.Server.Host
 
         private static IEnumerable<Type> Contracts(Type service)
         {
-            return service.GetInterfaces().Where(i => i.IsDefined(typeof(ServiceContractAttribute), false));
+            return service.GetInterfaces().Where(i => i.IsDefined(typeof(ServiceContractAttribute), false)
+                && i.GetMethods().Any(m => m.IsDefined(typeof(OperationContractAttribute), false)));
         }
 
         /// <summary>BasicHttpBinding with the large quotas that lists and files need.</summary>

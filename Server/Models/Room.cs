@@ -1274,3 +1274,12 @@ namespace MELREVIO.Server.Models.Room
         }
     }
 }
+
+namespace MELREVIO.Server.Models.Room
+{
+    /// <summary>One room type's state on a day ahead (forward room-state view).</summary>
+    [Serializable]
+    public class forwardRoomState
+    {
+    }
+}

@@ -21,6 +21,7 @@ using log4net;
 using Common.Event;
 using System;
 using Common.ShowWindow;
+using THAccounts = Model.HotelService.THAccounts;
 
 namespace DestineManagement.View
 {
@@ -51,6 +52,7 @@ namespace DestineManagement.View
             // This instance is replaced in most handlers by the one taken from DataContext.
             _vm = new DestineManagementViewModel(container, regionManager);
             InitializeComponent();
+            this.DataContext = _vm;
             //预订自动取消的时间
             string ydtime = HotelConnect.SearchHSysConstant(new THSysConstant() { _name = "客房预订自动取消" }).First()._first_value;
             // int.Parse throws on a non-numeric value, and First throws if the constant is absent,

@@ -8,7 +8,6 @@ using Common.CallService;
 using Common.Command;
 using Common.ViewModelBase;
 using DestineManagement.ChildWindow;
-using DestineManagement.Common;
 using Model.HotelModels;
 using Model.HotelService;
 using Model.ServiceConnect;
@@ -73,7 +72,7 @@ namespace DestineManagement.ViewModel
         /// </summary>
         private void _RichCom()
         {
-            if (!User.VerifyAuthority(DestineManagement.Common.Constants.TSQX0013))
+            if (!User.VerifyAuthority(Common.Constants.TSQX0013))
             {
                 return;
             }
@@ -210,7 +209,7 @@ namespace DestineManagement.ViewModel
             // The amount text is followed by its form from MoneyToString.GetCnString, split by one
             // space. This runs once per Print call on a freshly fetched model, so the text is not
             // added twice.
-            rightCircumstances.Deposit = rightCircumstances.Deposit + " " + DestineManagement.Common.MoneyToString.GetCnString(rightCircumstances.Deposit);
+            rightCircumstances.Deposit = rightCircumstances.Deposit + " " + Common.MoneyToString.GetCnString(rightCircumstances.Deposit);
            
             CommonPrintNew.Print(rightCircumstances, new RightCircumstancesRenderer());
         }

@@ -31,6 +31,7 @@ using Model.UserService;
 using PrintDocument;
 using PrintDocument.DocumentRenderer;
 using Constants = Common.Constants;
+using TUMember = Model.UserService.TUMember;
 
 namespace DestineManagement.ViewModel
 {

@@ -15,6 +15,9 @@ using Reception.Bussiness;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using THAccounts = Model.HotelService.THAccounts;
+using TUMember = Model.MemberService.TUMember;
+using PageUtil = Model.RoomModels.PageUtil;
 
 namespace DestineManagement.ViewModel
 {
@@ -24,20 +27,20 @@ namespace DestineManagement.ViewModel
         private IRegionManager _region;
         private ObservableCollection<ResserveRoomModel> _distinelist;
 
-        private DataPage<Model.UserModels.DestineManagementBusModel> _page;
-        public DataPage<Model.UserModels.DestineManagementBusModel> Page
+        private Model.RoomModels.DataPage<Model.UserModels.DestineManagementBusModel> _page;
+        public Model.RoomModels.DataPage<Model.UserModels.DestineManagementBusModel> Page
         {
             // The page objects are created on first read so bindings never see null before the
             // first load.
-            get { return _page ??= new DataPage<Model.UserModels.DestineManagementBusModel>(); }
+            get { return _page ??= new Model.RoomModels.DataPage<Model.UserModels.DestineManagementBusModel>(); }
             set { _page = value; this.RaisePropertyChanged("Page"); }
         }
 
-        private DataPage<TUReserve> _checkpage;
+        private Model.RoomModels.DataPage<TUReserve> _checkpage;
 
-        public DataPage<TUReserve> CheckPage
+        public Model.RoomModels.DataPage<TUReserve> CheckPage
         {
-            get { return _checkpage ??= new DataPage<TUReserve>(); }
+            get { return _checkpage ??= new Model.RoomModels.DataPage<TUReserve>(); }
             set { _checkpage = value; this.RaisePropertyChanged("CheckPage"); }
         }
 
@@ -880,6 +883,11 @@ namespace DestineManagement.ViewModel
         /// </summary>
         public void DeleteReserveRoom(ResserveRoomModel item)
         {
+            item._ReserveRoom._state = Common.Constants.YDZT1;
+            if (UserConnect.UpdateUReserveRoom(item._ReserveRoom).Equals(Common.Constants.SUCCESS))
+            {
+                Common.MessageEx.RefreshRoomStateEx(item._ReserveRoom._room_code);
+            }
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ using Model.UserService;
 using Common.CommonView;
 using Reception.Bussiness;
 using Common.ShowWindow;
+using TUMember = Model.UserService.TUMember;
 namespace DestineManagement.ViewModel
 {
     /// <summary>

@@ -12,10 +12,12 @@ using Common.Event;
 using System.ComponentModel;
 using Model.WareHouseService;
 using Model.UserService;
-using Model.WareHouseConnect;
+using WareHouseConnect = Model.WareHouseConnect;
 using PrintDocument;
 using PrintDocument.DocumentRenderer;
 using System.Windows;
+using THAccounts = Model.HotelService.THAccounts;
+using TUMember = Model.MemberService.TUMember;
 
 namespace DestineManagement.ViewModel
 {

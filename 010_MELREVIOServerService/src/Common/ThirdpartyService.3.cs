@@ -36,7 +36,6 @@ using Apache.NMS.ActiveMQ;
 using Apache.NMS;
 using MELREVIO.Server.NewModel.WxActivity.Request;
 using MELREVIO.Server.DataAccess.WxActivity.Impl;
-using MELREVIO.Server.Common.Common;
 using MELREVIO.Server.Models.Market;
 using MELREVIO.Server.Models.Hotel;
 using MELREVIO.Server.Models.Member;

@@ -14,7 +14,6 @@ using Quartz.Impl;
 using Quartz.Util;
 using Apache.NMS.ActiveMQ.Commands;
 using MELREVIO.Server.Models;
-using MELREVIO.Server.Service.Message;
 using System.ServiceModel.Channels;
 using System.Collections.Concurrent;
 using Apache.NMS;

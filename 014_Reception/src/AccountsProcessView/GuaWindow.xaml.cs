@@ -1,5 +1,8 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using Common.CommonView;
 using Model.HotelModels;
 using Model.HotelService;
 using Model.UserModels;
@@ -34,10 +37,18 @@ namespace Reception.AccountsProcessView
                 RbPaid.Visibility = Visibility.Collapsed;
         }
 
-        private void Kind_Checked(object sender, RoutedEventArgs e)
+        /// <summary>Picks the unit (单位) or agency (中介) the entry is charged to.</summary>
+        private void BtnSelect_Click(object sender, RoutedEventArgs e)
         {
-            if (_vm != null)
-                _vm.Changed();
+            var guestState = new GuestState { State = _vm.IsMedi ? 3 : 2, SelectionMode = SelectionMode.Single };
+            guestState.StateList.Add(guestState.State);
+            var selectCustomer = new SelectCustomer(guestState);
+            selectCustomer.Owner = Application.Current.MainWindow;
+            selectCustomer.ShowDialog();
+            if (selectCustomer._Customer == null || !selectCustomer._Customer.Any())
+                return;
+            _vm.SelectCustomer = selectCustomer._Customer.First();
+            _vm.Changed();
         }
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)

@@ -1,6 +1,8 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using Common.CommonView;
 using GalaSoft.MvvmLight.Messaging;
 using Model.HotelModels;
 using Model.UserModels;
@@ -34,9 +36,18 @@ namespace Reception.AccountsProcessView
             Closed += (s, e) => Messenger.Default.Unregister(this);
         }
 
-        private void Member_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void SelectMember_Click(object sender, RoutedEventArgs e)
         {
-            _vm.ChangedCust();
+            var guestState = new GuestState { State = 4, SelectionMode = SelectionMode.Single };
+            guestState.StateList.Add(4);
+            var selectCustomer = new SelectCustomer(guestState);
+            selectCustomer.Owner = Application.Current.MainWindow;
+            selectCustomer.ShowDialog();
+            if (selectCustomer._Customer != null && selectCustomer._Customer.Any())
+            {
+                _vm.SelectCustomer = selectCustomer._Customer.First();
+                _vm.ChangedCust();
+            }
         }
 
         private void BtnScan_Click(object sender, RoutedEventArgs e)

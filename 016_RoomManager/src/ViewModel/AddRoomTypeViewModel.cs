@@ -1,6 +1,6 @@
 using Common;
 using Common.Command;
-using static Common.Constants;
+using Constants = Common.Constants;
 using Common.Event;
 using Common.ViewModelBase;
 using MessageManagement;

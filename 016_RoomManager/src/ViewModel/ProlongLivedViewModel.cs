@@ -671,7 +671,7 @@ namespace RoomManager.ViewModel
 
         /// <param name="room"></param>
         /// <returns></returns>
-        private Model.RoomService.TRRoom getTrroomByUserservice(Model.UserService.TRRoom room)
+        private Model.RoomService.TRRoom getTrroomByUserservice(Model.RoomService.TRRoom room)
         {
             Model.RoomService.TRRoom  tmp=new Model.RoomService.TRRoom();
             tmp._building = room._building;

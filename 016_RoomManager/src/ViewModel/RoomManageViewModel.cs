@@ -8,8 +8,8 @@ using RoomManager.ChildWindow;
 
 using Microsoft.Practices.Prism.Commands;
 using Common.Event;
-using static Common.Constants;
-using static Common.User;
+using Constants = Common.Constants;
+using User = Common.User;
 
 using Model;
 using Model.RoomModels;

@@ -1179,7 +1179,7 @@ namespace RoomManager.ViewModel
         {
             _minstatemodel.MediumStateModel._WardRoomStates.Clear();
             DateTime dt = System.DateTime.Now.AddDays(14);
-            var fwardRoomStates = UserConnect.SelectFwardRoomStateByRoomCode(dt, new Model.UserService.TRRoom { _room_code = _minstatemodel._room_code });
+            var fwardRoomStates = UserConnect.SelectFwardRoomStateByRoomCode(dt, new Model.RoomService.TRRoom { _room_code = _minstatemodel._room_code });
             if (fwardRoomStates == null) return;
             // The first row returned is dropped before the rows are shown; an empty result throws
             // here.
@@ -1202,7 +1202,7 @@ namespace RoomManager.ViewModel
         {
             _minstatemodel.MaxStateModel._WardRoomStates.Clear();
             DateTime dt = System.DateTime.Now.AddDays(14);
-            var fwardRoomStates = UserConnect.SelectFwardRoomStateByRoomCode(dt, new Model.UserService.TRRoom { _room_code = _minstatemodel._room_code });
+            var fwardRoomStates = UserConnect.SelectFwardRoomStateByRoomCode(dt, new Model.RoomService.TRRoom { _room_code = _minstatemodel._room_code });
             if (fwardRoomStates == null) return;
             // As in the medium panel, the first row is dropped.
             fwardRoomStates.RemoveAt(0);

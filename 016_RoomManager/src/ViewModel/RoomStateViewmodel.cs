@@ -34,7 +34,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using RoomManager.ChildWindow;
 using log4net;
 using TRRoom = Model.RoomService.TRRoom;
-using UserTRRoom = Model.UserService.TRRoom;
+using UserTRRoom = Model.RoomService.TRRoom;
 
 namespace RoomManager.ViewModel
 {

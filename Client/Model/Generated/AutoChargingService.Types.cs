@@ -11,7 +11,7 @@ namespace Model.AutoChargingService
     public partial class TUOrder
     {
         [DataMember]
-        public short? _account_to { get; set; }
+        public int? _account_to { get; set; }
 
         [DataMember]
         public string _activity_code { get; set; }
@@ -44,7 +44,7 @@ namespace Model.AutoChargingService
         public DateTime? _create_time { get; set; }
 
         [DataMember]
-        public decimal? _credit_limit { get; set; }
+        public decimal _credit_limit { get; set; }
 
         [DataMember]
         public string _cred_no { get; set; }
@@ -116,7 +116,7 @@ namespace Model.AutoChargingService
         public string _name { get; set; }
 
         [DataMember]
-        public short? _need_breakfast { get; set; }
+        public int? _need_breakfast { get; set; }
 
         [DataMember]
         public string _order_no { get; set; }

@@ -7,7 +7,4 @@ using System.Runtime.Serialization;
 
 namespace Model.Common
 {
-    public partial class CacheHelper
-    {
-    }
 }

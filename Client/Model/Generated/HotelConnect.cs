@@ -38,6 +38,11 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.MemberByBlance>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.MemberByBlance>("HotelService", c => c.ChangeMemberMoney(Conv.To<string>(orderno), Conv.To<string>(cardno), Conv.To<double>(money))));
         }
 
+        public static Model.HotelService.MemberByBlance ChangeMemberPoint(string orderno, string cardno, double point, Model.HotelService.BigMemberTypeByIntegalType type)
+        {
+            return ChangeMemberPoint(orderno, cardno, point, type.ToString());
+        }
+
         public static Model.HotelService.MemberByBlance ChangeMemberPoint(string orderno, string cardno, double point, string type)
         {
             return Conv.To<Model.HotelService.MemberByBlance>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.MemberByBlance>("HotelService", c => c.ChangeMemberPoint(Conv.To<string>(orderno), Conv.To<string>(cardno), Conv.To<double>(point), Conv.To<string>(type))));
@@ -158,9 +163,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.IpadSystem>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.IpadSystem>("HotelService", c => c.GetIpadIsReboot(Conv.To<Model.HotelService.IpadSystem>(ipadSystem))));
         }
 
-        public static Model.HotelService.GuestSystem GetItvIsReboot(Model.HotelService.GuestSystem apt)
+        public static Model.HotelService.ItvSystem GetItvIsReboot(Model.HotelService.GuestSystem apt)
         {
-            return Conv.To<Model.HotelService.GuestSystem>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.ItvSystem>("HotelService", c => c.GetItvIsReboot(Conv.To<Model.HotelService.ItvSystem>(apt))));
+            return ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.ItvSystem>("HotelService", c => c.GetItvIsReboot(apt as Model.HotelService.ItvSystem ?? Conv.To<Model.HotelService.ItvSystem>(apt)));
         }
 
         public static bool GetLinkSystemControl(string code)
@@ -631,9 +636,11 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserModels.DataPage<Model.HotelService.THUnitAccount>>(ServiceInvoker.Call<Model.HotelService.IHotelService, ServerPage<Model.HotelService.THUnitAccount>>("HotelService", c => c.SearchHUnitAccountByNamePage(Conv.To<Model.HotelService.THUnitAccount>(p1), Conv.To<Model.RoomModels.PageUtil>(p2))));
         }
 
-        public static List<Model.HotelService.THUser> SearchHUser(Model.HotelService.THUser hUser)
+        /// <summary>The name of the first user that matches (null when none does).</summary>
+        public static string SearchHUser(Model.HotelService.THUser hUser)
         {
-            return Conv.To<List<Model.HotelService.THUser>>(ServiceInvoker.Call<Model.HotelService.IUserService, List<Model.HotelService.THUser>>("HotelService", c => c.SearchHUser(Conv.To<Model.HotelService.THUser>(hUser))));
+            var users = ServiceInvoker.Call<Model.HotelService.IUserService, List<Model.HotelService.THUser>>("HotelService", c => c.SearchHUser(hUser));
+            return users != null && users.Count > 0 ? users[0]._name : null;
         }
 
         public static ObservableCollection<Model.HotelService.THHotel> SearchHotelsWidthLinkCode(string linkCode, string sessionId)
@@ -662,6 +669,14 @@ namespace Model.ServiceConnect
             var result = ServiceInvoker.Call<Model.HotelService.IHEventMainService, List<Model.HotelService.THEventMain>>("HotelService", c => c.SearchTHEventMainByRoomPricePage(Conv.To<Model.HotelService.THEventMain>(thEventMain), ref pageUtilWire));
             pageUtil = Conv.To<Model.RoomModels.PageUtil>(pageUtilWire);
             return Conv.To<List<Model.HotelService.THEventMain>>(result);
+        }
+
+        public static List<Model.HotelService.THEventMain> SearchTHEventMainByRoomPricePage(Model.HotelService.THEventMain thEventMain, ref Model.UserService.PageUtil pageUtil)
+        {
+            Model.RoomModels.PageUtil pageUtilWire = Conv.To<Model.RoomModels.PageUtil>(pageUtil);
+            var result = SearchTHEventMainByRoomPricePage(thEventMain, ref pageUtilWire);
+            pageUtil = Conv.To<Model.UserService.PageUtil>(pageUtilWire);
+            return result;
         }
 
         public static List<Model.HotelService.THEventMain> SearchTHEventMainList(Model.HotelService.THEventMainByRoomType thEventByRoomType)

@@ -55,7 +55,7 @@ namespace Model.HotelModels
 
         public string Third { get; set; }
 
-        public List<Model.HotelService.THUser> UserName { get; set; }
+        public string UserName { get; set; }
 
         public int? WechatPay { get; set; }
 
@@ -82,6 +82,9 @@ namespace Model.HotelModels
         public string _split_state { get; set; }
 
         public bool isCanEnable { get; set; }
+
+        public string IsAuto { get; set; }
+
     }
 
     public partial class HBusinessReports
@@ -106,7 +109,7 @@ namespace Model.HotelModels
 
         public float OccupancyOfSum { get; set; }
 
-        public string ReceivableRecovery { get; set; }
+        public decimal? ReceivableRecovery { get; set; }
 
         public int? Revenues { get; set; }
 
@@ -143,7 +146,7 @@ namespace Model.HotelModels
 
         public float OccupancyOfSum { get; set; }
 
-        public string ReceivableRecovery { get; set; }
+        public decimal? ReceivableRecovery { get; set; }
 
         public int? Revenues { get; set; }
 
@@ -331,7 +334,7 @@ namespace Model.HotelModels
         [DataMember]
         public decimal? _member_present { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_member_wxin")]
         public decimal? _member_w_xin { get; set; }
 
         [DataMember]
@@ -424,10 +427,17 @@ namespace Model.HotelModels
         [DataMember]
         public decimal? _unit_medi_cheque { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_unit_medi_wxin")]
         public decimal? _unit_medi_w_xin { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_wechat_pay")]
         public decimal? _we_chat_pay { get; set; }
+
+        [DataMember]
+        public decimal? _receivable_recovery_ali_pay { get; set; }
+
+        [DataMember]
+        public decimal? _receivable_recovery_wechat_pay { get; set; }
+
     }
 }

@@ -597,7 +597,7 @@ namespace Model.HotelService
         Model.HotelService.ParkingTicketPrintModelS GetParkingTicketDataSource(string id, string hotelCode, string orderNo, int isPrint);
 
         [OperationContract]
-        Model.HotelService.PointsRedeemPrintModelS GetPointRedeemDataSource(string cardNo, string hotelCode);
+        Model.HotelService.PointsRedeemPrintModelS GetPointRedeemDataSource(string id, string hotelCode);
 
         [OperationContract]
         Model.HotelService.PrePaymentPrintModelS GetPrePaymentDataSource(string id, string hotelCode, string type);
@@ -618,10 +618,10 @@ namespace Model.HotelService
         Model.HotelService.TeamSummarizingPrintModelS GetTeamSummarizingDataSource(string id, string hotelCode, string type);
 
         [OperationContract]
-        Model.HotelService.VipRechargePrintModelS GetVIPRechInDataSource(string cardNo, string hotelCode);
+        Model.HotelService.VipRechargePrintModelS GetVIPRechInDataSource(string id, string hotelCode);
 
         [OperationContract]
-        Model.HotelService.VipRegistrationPrintModelS GetVIPRegistrationDataSource(string cardNo, string hotelCode);
+        Model.HotelService.VipRegistrationPrintModelS GetVIPRegistrationDataSource(string id, string hotelCode);
 
     }
 
@@ -639,15 +639,15 @@ namespace Model.HotelService
         public Model.HotelService.DestinePrintModelS GetDestineDataSource(string id, string hotelCode, string type) { return Channel.GetDestineDataSource(id, hotelCode, type); }
         public Model.HotelService.GoodsInPrintModelS GetGoodInDataSource(string id, string hotelCode) { return Channel.GetGoodInDataSource(id, hotelCode); }
         public Model.HotelService.ParkingTicketPrintModelS GetParkingTicketDataSource(string id, string hotelCode, string orderNo, int isPrint) { return Channel.GetParkingTicketDataSource(id, hotelCode, orderNo, isPrint); }
-        public Model.HotelService.PointsRedeemPrintModelS GetPointRedeemDataSource(string cardNo, string hotelCode) { return Channel.GetPointRedeemDataSource(cardNo, hotelCode); }
+        public Model.HotelService.PointsRedeemPrintModelS GetPointRedeemDataSource(string id, string hotelCode) { return Channel.GetPointRedeemDataSource(id, hotelCode); }
         public Model.HotelService.PrePaymentPrintModelS GetPrePaymentDataSource(string id, string hotelCode, string type) { return Channel.GetPrePaymentDataSource(id, hotelCode, type); }
         public Model.HotelService.RefundPrintModelS GetRefundDataSource(string id, string hotelCode, string type, int i, long accountid, bool ismake) { return Channel.GetRefundDataSource(id, hotelCode, type, i, accountid, ismake); }
         public Model.HotelService.RightCircumstancesPrintModelS GetRightCircumstancesDataSource(string id, string hotelCode, string accountsId) { return Channel.GetRightCircumstancesDataSource(id, hotelCode, accountsId); }
         public Model.HotelService.RoomChangePrintModelS GetRoomChangePrintDataSource(string oldroomno, string oldroomtype, string oldroomprice, string reson, string orderno, string hotelcode) { return Channel.GetRoomChangePrintDataSource(oldroomno, oldroomtype, oldroomprice, reson, orderno, hotelcode); }
         public Model.HotelService.SettlementPrintModelS GetSettlementDataSource(string id, string hotelCode, int custom_type, int accountCount, decimal accountSum, List<Model.HotelService.BillInfoS> billsInfo) { return Channel.GetSettlementDataSource(id, hotelCode, custom_type, accountCount, accountSum, billsInfo); }
         public Model.HotelService.TeamSummarizingPrintModelS GetTeamSummarizingDataSource(string id, string hotelCode, string type) { return Channel.GetTeamSummarizingDataSource(id, hotelCode, type); }
-        public Model.HotelService.VipRechargePrintModelS GetVIPRechInDataSource(string cardNo, string hotelCode) { return Channel.GetVIPRechInDataSource(cardNo, hotelCode); }
-        public Model.HotelService.VipRegistrationPrintModelS GetVIPRegistrationDataSource(string cardNo, string hotelCode) { return Channel.GetVIPRegistrationDataSource(cardNo, hotelCode); }
+        public Model.HotelService.VipRechargePrintModelS GetVIPRechInDataSource(string id, string hotelCode) { return Channel.GetVIPRechInDataSource(id, hotelCode); }
+        public Model.HotelService.VipRegistrationPrintModelS GetVIPRegistrationDataSource(string id, string hotelCode) { return Channel.GetVIPRegistrationDataSource(id, hotelCode); }
     }
 
     [ServiceContract(Name = "IRolePermService", Namespace = "http://tempuri.org/")]

@@ -10,117 +10,125 @@ namespace Model.HotelService
     [DataContract(Name = "AccStatData", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class AccStatData
     {
-        [DataMember]
+        [DataMember(Name = "AutoFf")]
         public decimal? _auto_ff { get; set; }
 
-        [DataMember]
-        public int? _dis_ye { get; set; }
+        [DataMember(Name = "DisYe")]
+        public decimal? _dis_ye { get; set; }
 
-        [DataMember]
-        public decimal _ff { get; set; }
+        [DataMember(Name = "Ff")]
+        public decimal? _ff { get; set; }
 
-        [DataMember]
-        public decimal _gfe { get; set; }
+        [DataMember(Name = "GFE")]
+        public decimal? _gfe { get; set; }
 
-        [DataMember]
-        public string _grc { get; set; }
+        [DataMember(Name = "Grc")]
+        public decimal? _grc { get; set; }
 
-        [DataMember]
-        public string _groupc { get; set; }
+        [DataMember(Name = "Groupc")]
+        public decimal? _groupc { get; set; }
 
-        [DataMember]
-        public string _hyk { get; set; }
+        [DataMember(Name = "Hyk")]
+        public decimal? _hyk { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "OrderNo")]
         public string _order_no { get; set; }
 
-        [DataMember]
-        public string _qtsk { get; set; }
+        [DataMember(Name = "Qtsk")]
+        public decimal? _qtsk { get; set; }
 
-        [DataMember]
-        public decimal _sp { get; set; }
+        [DataMember(Name = "Sp")]
+        public decimal? _sp { get; set; }
 
-        [DataMember]
-        public string _thirdxf { get; set; }
+        [DataMember(Name = "Thirdxf")]
+        public decimal? _thirdxf { get; set; }
 
-        [DataMember]
-        public string _wx_pay { get; set; }
+        [DataMember(Name = "WxPAY")]
+        public decimal? _wx_pay { get; set; }
 
-        [DataMember]
-        public string _wx_zfb_pay { get; set; }
+        [DataMember(Name = "WxZfbPay")]
+        public decimal? _wx_zfb_pay { get; set; }
 
-        [DataMember]
-        public string _xj { get; set; }
+        [DataMember(Name = "Xj")]
+        public decimal? _xj { get; set; }
 
-        [DataMember]
-        public int _ye { get; set; }
+        [DataMember(Name = "Ye")]
+        public decimal? _ye { get; set; }
 
-        [DataMember]
-        public string _yhk { get; set; }
+        [DataMember(Name = "Yhk")]
+        public decimal? _yhk { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "YsYt")]
         public string _ys_yt { get; set; }
 
-        [DataMember]
-        public string _zfb_pay { get; set; }
+        [DataMember(Name = "ZfbPay")]
+        public decimal? _zfb_pay { get; set; }
+
+        [DataMember(Name = "Zsk")]
+        public decimal? _zsk { get; set; }
+
+        [DataMember(Name = "Zxf")]
+        public decimal? _zxf { get; set; }
 
         [DataMember]
-        public decimal _zsk { get; set; }
+        public decimal? Cy { get; set; }
 
-        [DataMember]
-        public int _zxf { get; set; }
-
-        public int Cy { get; set; }
-
-        public int? DisYe
+        public decimal? DisYe
         {
             get { return _dis_ye; }
             set { _dis_ye = value; }
         }
 
-        public int Djq { get; set; }
+        [DataMember]
+        public decimal? Djq { get; set; }
 
-        public int ExistDeposit { get; set; }
+        [DataMember]
+        public decimal? ExistDeposit { get; set; }
 
-        public decimal Ff
+        public decimal? Ff
         {
             get { return _ff; }
             set { _ff = value; }
         }
 
-        public decimal GFE
+        public decimal? GFE
         {
             get { return _gfe; }
             set { _gfe = value; }
         }
 
-        public string Grc
+        public decimal? Grc
         {
             get { return _grc; }
             set { _grc = value; }
         }
 
-        public string Groupc
+        public decimal? Groupc
         {
             get { return _groupc; }
             set { _groupc = value; }
         }
 
-        public int Groupr { get; set; }
+        [DataMember]
+        public decimal? Groupr { get; set; }
 
-        public int Grr { get; set; }
+        [DataMember]
+        public decimal? Grr { get; set; }
 
-        public int Hydb { get; set; }
+        [DataMember]
+        public decimal? Hydb { get; set; }
 
-        public string Hyk
+        public decimal? Hyk
         {
             get { return _hyk; }
             set { _hyk = value; }
         }
 
-        public int Md { get; set; }
+        [DataMember]
+        public decimal? Md { get; set; }
 
-        public int Medi { get; set; }
+        [DataMember]
+        public decimal? Medi { get; set; }
 
         public string OrderNo
         {
@@ -128,55 +136,58 @@ namespace Model.HotelService
             set { _order_no = value; }
         }
 
-        public string Qtsk
+        public decimal? Qtsk
         {
             get { return _qtsk; }
             set { _qtsk = value; }
         }
 
-        public int Settle { get; set; }
+        [DataMember]
+        public decimal? Settle { get; set; }
 
-        public decimal Sp
+        public decimal? Sp
         {
             get { return _sp; }
             set { _sp = value; }
         }
 
-        public string Thirdxf
+        public decimal? Thirdxf
         {
             get { return _thirdxf; }
             set { _thirdxf = value; }
         }
 
-        public int Unit { get; set; }
+        [DataMember]
+        public decimal? Unit { get; set; }
 
-        public int Unsettle { get; set; }
+        [DataMember]
+        public decimal? Unsettle { get; set; }
 
-        public string WxPAY
+        public decimal? WxPAY
         {
             get { return _wx_pay; }
             set { _wx_pay = value; }
         }
 
-        public string WxZfbPay
+        public decimal? WxZfbPay
         {
             get { return _wx_zfb_pay; }
             set { _wx_zfb_pay = value; }
         }
 
-        public string Xj
+        public decimal? Xj
         {
             get { return _xj; }
             set { _xj = value; }
         }
 
-        public int Ye
+        public decimal? Ye
         {
             get { return _ye; }
             set { _ye = value; }
         }
 
-        public string Yhk
+        public decimal? Yhk
         {
             get { return _yhk; }
             set { _yhk = value; }
@@ -188,25 +199,28 @@ namespace Model.HotelService
             set { _ys_yt = value; }
         }
 
-        public int Ysq { get; set; }
+        [DataMember]
+        public decimal? Ysq { get; set; }
 
-        public int Zdy { get; set; }
+        [DataMember]
+        public decimal? Zdy { get; set; }
 
-        public string ZfbPay
+        public decimal? ZfbPay
         {
             get { return _zfb_pay; }
             set { _zfb_pay = value; }
         }
 
-        public int Zp { get; set; }
+        [DataMember]
+        public decimal? Zp { get; set; }
 
-        public decimal Zsk
+        public decimal? Zsk
         {
             get { return _zsk; }
             set { _zsk = value; }
         }
 
-        public int Zxf
+        public decimal? Zxf
         {
             get { return _zxf; }
             set { _zxf = value; }
@@ -470,9 +484,6 @@ namespace Model.HotelService
     public partial class BreakFastPrintMode : Model.HotelService.BasePrintModelS
     {
         [DataMember]
-        public int? _can_print { get; set; }
-
-        [DataMember]
         public string _creater { get; set; }
 
         [DataMember]
@@ -483,9 +494,6 @@ namespace Model.HotelService
 
         [DataMember]
         public DateTime? _out_time { get; set; }
-
-        [DataMember]
-        public string _print_time { get; set; }
 
         [DataMember]
         public string _remark { get; set; }
@@ -515,7 +523,7 @@ namespace Model.HotelService
 
     public partial class CTUCheckIn : Model.HotelService.TUCheckIn
     {
-        public List<object> EventRoomPriceTypeList { get; set; }
+        public List<EventRoomPriceType> EventRoomPriceTypeList { get; set; } = new List<EventRoomPriceType>();
 
         public bool IsAlter { get; set; }
 
@@ -566,9 +574,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _birth { get; set; }
-
-        [DataMember]
-        public int? _can_print { get; set; }
 
         [DataMember]
         public string _card_id { get; set; }
@@ -810,10 +815,10 @@ namespace Model.HotelService
         public int? _checkin_type { get; set; }
 
         [DataMember]
-        public int _day { get; set; }
+        public int? _day { get; set; }
 
         [DataMember]
-        public int _destine_day { get; set; }
+        public int? _destine_day { get; set; }
 
         [DataMember]
         public bool _destine_source { get; set; }
@@ -953,9 +958,6 @@ namespace Model.HotelService
         public string _arrival { get; set; }
 
         [DataMember]
-        public int? _can_print { get; set; }
-
-        [DataMember]
         public string _cashier { get; set; }
 
         [DataMember]
@@ -1019,18 +1021,25 @@ namespace Model.HotelService
     [DataContract(Name = "ComTemplate", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class ComTemplate
     {
+        [DataMember]
         public string content { get; set; }
 
+        [DataMember]
         public string firstType { get; set; }
 
+        [DataMember]
         public string functionCode { get; set; }
 
+        [DataMember]
         public string id { get; set; }
 
+        [DataMember]
         public string secondType { get; set; }
 
-        public int status { get; set; }
+        [DataMember]
+        public int? status { get; set; }
 
+        [DataMember]
         public string templateCode { get; set; }
     }
 
@@ -1064,9 +1073,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _balance { get; set; }
-
-        [DataMember]
-        public int? _can_print { get; set; }
 
         [DataMember]
         public string _card_id { get; set; }
@@ -1178,9 +1184,6 @@ namespace Model.HotelService
         public string _arrival { get; set; }
 
         [DataMember]
-        public int? _can_print { get; set; }
-
-        [DataMember]
         public string _cashier { get; set; }
 
         [DataMember]
@@ -1221,7 +1224,7 @@ namespace Model.HotelService
     }
 
     [DataContract(Name = "DestineRoomState", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]
-    public partial class DestineRoomState
+    public partial class DestineRoomState : System.ComponentModel.INotifyPropertyChanged
     {
         [DataMember]
         public int _canpassroomnum { get; set; }
@@ -1233,7 +1236,7 @@ namespace Model.HotelService
         public string _roomtype { get; set; }
 
         [DataMember]
-        public string _trroomtype { get; set; }
+        public Model.RoomService.TRRoomType _trroomtype { get; set; }
 
         public int Canroomnum
         {
@@ -1243,7 +1246,20 @@ namespace Model.HotelService
 
         public int Destinroomnum { get; set; }
 
-        public int Makeroomnum { get; set; }
+        private int makeroomnum;
+
+        /// <summary>Rooms of this type to book; a change is announced to the screen.</summary>
+        public int Makeroomnum
+        {
+            get { return makeroomnum; }
+            set
+            {
+                makeroomnum = value;
+                PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("Makeroomnum"));
+            }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public string Roomtype
         {
@@ -1251,7 +1267,7 @@ namespace Model.HotelService
             set { _roomtype = value; }
         }
 
-        public string Trroomtype
+        public Model.RoomService.TRRoomType Trroomtype
         {
             get { return _trroomtype; }
             set { _trroomtype = value; }
@@ -1281,9 +1297,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _book_tel { get; set; }
-
-        [DataMember]
-        public int? _can_print { get; set; }
 
         [DataMember]
         public string _card_id { get; set; }
@@ -1498,6 +1511,28 @@ namespace Model.HotelService
 
     public partial class EventRoomPriceType
     {
+        public EventRoomPriceType()
+        {
+        }
+
+        /// <summary>The event's price for one room type: its pattern (1 fixed price, 2 factor, 3 surcharge,
+        /// 4 discount, 5 none) and value, from the event's room price row of that type.</summary>
+        public EventRoomPriceType(THEventMain eventMain, string roomTypeCode)
+        {
+            Event_code = eventMain._event_code;
+            Event_name = eventMain._event_name;
+            THEventRoomPrice price = eventMain.thEventRoomPrice == null ? null : eventMain.thEventRoomPrice.Find(p => p._room_type_code == roomTypeCode);
+            if (price != null)
+            {
+                Event_pattern_id = price._event_pattern ?? 5;
+                RoomPriceValue = price._value ?? 0;
+            }
+            else
+            {
+                Event_pattern_id = 5;
+            }
+        }
+
         public string Event_code { get; set; }
 
         public string Event_name { get; set; }
@@ -1547,9 +1582,6 @@ namespace Model.HotelService
     public partial class GoodsInPrintModelS : Model.HotelService.BasePrintModelS
     {
         [DataMember]
-        public int? _can_print { get; set; }
-
-        [DataMember]
         public string _cashier { get; set; }
 
         [DataMember]
@@ -1572,9 +1604,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _in_depot_time { get; set; }
-
-        [DataMember]
-        public string _invoice_name { get; set; }
 
         [DataMember]
         public string _manager { get; set; }
@@ -1704,33 +1733,30 @@ namespace Model.HotelService
     [DataContract(Name = "IpadSystem", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Common")]
     public partial class IpadSystem
     {
+        [DataMember]
         public string Address { get; set; }
 
+        [DataMember]
         public string HotelCode { get; set; }
 
+        [DataMember]
         public string IsOpen { get; set; }
 
+        [DataMember]
         public string Port { get; set; }
 
+        [DataMember]
         public string TypeName { get; set; }
     }
 
     [DataContract(Name = "ItvSystem", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Common")]
-    public partial class ItvSystem
+    public partial class ItvSystem : Model.HotelService.GuestSystem
     {
         [DataMember]
         public string _chain_id { get; set; }
 
         [DataMember]
         public string _group_id { get; set; }
-
-        [DataMember]
-        public string _hotel_code { get; set; }
-
-        [DataMember]
-        public string _type_name { get; set; }
-
-        public string Address { get; set; }
 
         public string ChainID
         {
@@ -1744,36 +1770,28 @@ namespace Model.HotelService
             set { _group_id = value; }
         }
 
-        public string HotelCode
-        {
-            get { return _hotel_code; }
-            set { _hotel_code = value; }
-        }
-
-        public string IsOpen { get; set; }
-
         public string Port { get; set; }
-
-        public string TypeName
-        {
-            get { return _type_name; }
-            set { _type_name = value; }
-        }
     }
 
     [DataContract(Name = "LockMobileSystem", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Common")]
     public partial class LockMobileSystem
     {
+        [DataMember]
         public string Address { get; set; }
 
+        [DataMember]
         public string HotelCode { get; set; }
 
+        [DataMember]
         public string HotelId { get; set; }
 
+        [DataMember]
         public string IsOpen { get; set; }
 
+        [DataMember]
         public string Tokenkey { get; set; }
 
+        [DataMember]
         public string TypeName { get; set; }
     }
 
@@ -1800,13 +1818,36 @@ namespace Model.HotelService
         public string _remark { get; set; }
     }
 
+    /// <summary>Why member points change; sent as the server's BigMemberTypeByIntegal.Type member of the same name.</summary>
+    public enum BigMemberTypeByIntegalType
+    {
+        HouseFee_Payment,
+        HotelConsumeCancel
+    }
+
+    /// <summary>Where an order was taken; its name is what the order's mark shows.</summary>
     public enum MarkType
     {
+        线下,
+        远程,
+        网站,
+        电话,
+        猫眼,
+        柜台,
+        支付宝,
+        手机,
+        微信,
+        OTA
     }
 
     [DataContract(Name = "Member", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ThirdMember")]
     public partial class Member
     {
+        [DataMember]
+        public string Money { get; set; }
+
+        [DataMember]
+        public string Point { get; set; }
     }
 
     [DataContract(Name = "MemberByBlance", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ThirdMember")]
@@ -1817,6 +1858,11 @@ namespace Model.HotelService
 
         [DataMember]
         public string _status { get; set; }
+
+        public string Money { get; set; }
+
+        public string Point { get; set; }
+
     }
 
     [DataContract(Name = "MemberSettlementMonthReport", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Member")]
@@ -1884,9 +1930,6 @@ namespace Model.HotelService
     public partial class ParkingTicketPrintModelS : Model.HotelService.BasePrintModelS
     {
         [DataMember]
-        public int? _can_print { get; set; }
-
-        [DataMember]
         public string _car_no { get; set; }
 
         [DataMember]
@@ -1905,10 +1948,10 @@ namespace Model.HotelService
         public string _parking_rate { get; set; }
 
         [DataMember]
-        public DateTime? _point_time { get; set; }
+        public string _point_time { get; set; }
 
         [DataMember]
-        public DateTime? _register_time { get; set; }
+        public string _register_time { get; set; }
 
         [DataMember]
         public string _room_no { get; set; }
@@ -1917,9 +1960,6 @@ namespace Model.HotelService
     [DataContract(Name = "PointsRedeemPrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
     public partial class PointsRedeemPrintModelS : Model.HotelService.BasePrintModelS
     {
-        [DataMember]
-        public int? _can_print { get; set; }
-
         [DataMember]
         public string _card_id { get; set; }
 
@@ -1931,9 +1971,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _operator { get; set; }
-
-        [DataMember]
-        public string _print_time { get; set; }
 
         [DataMember]
         public string _redeem_date { get; set; }
@@ -1951,9 +1988,6 @@ namespace Model.HotelService
     {
         [DataMember]
         public string _address { get; set; }
-
-        [DataMember]
-        public int? _can_print { get; set; }
 
         [DataMember]
         public string _cashier { get; set; }
@@ -2038,9 +2072,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _arrival { get; set; }
-
-        [DataMember]
-        public int? _can_print { get; set; }
 
         [DataMember]
         public string _cashier { get; set; }
@@ -2146,9 +2177,6 @@ namespace Model.HotelService
         public string _arrival { get; set; }
 
         [DataMember]
-        public int? _can_print { get; set; }
-
-        [DataMember]
         public string _cashier { get; set; }
 
         [DataMember]
@@ -2218,9 +2246,6 @@ namespace Model.HotelService
     {
         [DataMember]
         public string _address { get; set; }
-
-        [DataMember]
-        public int? _can_print { get; set; }
 
         [DataMember]
         public string _current_price { get; set; }
@@ -2328,9 +2353,6 @@ namespace Model.HotelService
 
         [DataMember]
         public List<Model.HotelService.BillInfoS> _bill_info_list { get; set; }
-
-        [DataMember]
-        public int? _can_print { get; set; }
 
         [DataMember]
         public string _cashier { get; set; }
@@ -2546,7 +2568,7 @@ namespace Model.HotelService
         public string _flag { get; set; }
 
         [DataMember]
-        public string _hAccounts_paid { get; set; }
+        public THAccounts _hAccounts_paid { get; set; }
 
         [DataMember]
         public string _hotel_code { get; set; }
@@ -2649,6 +2671,10 @@ namespace Model.HotelService
 
         [DataMember]
         public string _where_in_no { get; set; }
+
+        [DataMember]
+        public decimal _exchange { get; set; }
+
     }
 
     [DataContract(Name = "THBankAccount", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -2773,7 +2799,7 @@ namespace Model.HotelService
         [DataMember]
         public decimal? _member_present { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_member_wxin")]
         public decimal? _member_w_xin { get; set; }
 
         [DataMember]
@@ -2831,7 +2857,7 @@ namespace Model.HotelService
         public decimal? _stage_member_card { get; set; }
 
         [DataMember]
-        public int? _stage_old_balance { get; set; }
+        public decimal? _stage_old_balance { get; set; }
 
         [DataMember]
         public decimal? _stage_others { get; set; }
@@ -2866,17 +2892,19 @@ namespace Model.HotelService
         [DataMember]
         public decimal? _unit_medi_cheque { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_unit_medi_wxin")]
         public decimal? _unit_medi_w_xin { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_wechat_pay")]
         public decimal? _we_chat_pay { get; set; }
 
         public string _member_wxin { get; set; }
 
-        public int _receivable_recovery_ali_pay { get; set; }
+        [DataMember]
+        public int? _receivable_recovery_ali_pay { get; set; }
 
-        public int _receivable_recovery_wechat_pay { get; set; }
+        [DataMember]
+        public int? _receivable_recovery_wechat_pay { get; set; }
 
         public string _unit_medi_wxin { get; set; }
 
@@ -2961,19 +2989,19 @@ namespace Model.HotelService
         public DateTime? _business_start_datetime { get; set; }
 
         [DataMember]
-        public int? _day_average_price { get; set; }
+        public decimal? _day_average_price { get; set; }
 
         [DataMember]
         public decimal _day_nights { get; set; }
 
         [DataMember]
-        public int? _day_rent_rate { get; set; }
+        public decimal? _day_rent_rate { get; set; }
 
         [DataMember]
         public decimal _day_revenues { get; set; }
 
         [DataMember]
-        public int _day_room_num { get; set; }
+        public decimal? _day_room_num { get; set; }
 
         [DataMember]
         public string _guest_source { get; set; }
@@ -2982,19 +3010,19 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public int? _month_average_price { get; set; }
+        public decimal? _month_average_price { get; set; }
 
         [DataMember]
-        public int _month_nights { get; set; }
+        public decimal _month_nights { get; set; }
 
         [DataMember]
-        public int? _month_rent_rate { get; set; }
+        public decimal? _month_rent_rate { get; set; }
 
         [DataMember]
-        public decimal _month_revenues { get; set; }
+        public decimal? _month_revenues { get; set; }
 
         [DataMember]
-        public int _month_room_num { get; set; }
+        public decimal? _month_room_num { get; set; }
 
         public DateTime? BusinessDate
         {
@@ -3027,16 +3055,16 @@ namespace Model.HotelService
         public decimal? _day_ave_price { get; set; }
 
         [DataMember]
-        public decimal _day_in_num { get; set; }
+        public decimal? _day_in_num { get; set; }
 
         [DataMember]
         public decimal? _day_rent_rate { get; set; }
 
         [DataMember]
-        public decimal _day_revenues { get; set; }
+        public decimal? _day_revenues { get; set; }
 
         [DataMember]
-        public string _day_room_num { get; set; }
+        public decimal? _day_room_num { get; set; }
 
         [DataMember]
         public string _hotel_code { get; set; }
@@ -3045,16 +3073,16 @@ namespace Model.HotelService
         public decimal? _month_ave_price { get; set; }
 
         [DataMember]
-        public int _month_in_num { get; set; }
+        public decimal? _month_in_num { get; set; }
 
         [DataMember]
         public decimal? _month_rent_rate { get; set; }
 
         [DataMember]
-        public string _month_revenues { get; set; }
+        public decimal? _month_revenues { get; set; }
 
         [DataMember]
-        public string _month_room_num { get; set; }
+        public decimal? _month_room_num { get; set; }
 
         [DataMember]
         public string _room_type_code { get; set; }
@@ -3153,17 +3181,29 @@ namespace Model.HotelService
         public DateTime? _start_date { get; set; }
 
         [DataMember]
-        public List<string> _th_event_point_exch_room { get; set; }
+        public List<THEventPointExchRoom> _th_event_point_exch_room { get; set; }
 
         [DataMember]
-        public List<string> _th_event_room_price { get; set; }
+        public List<THEventTarget> htEventTarget { get; set; }
 
         [DataMember]
-        public List<Model.HotelService.THEventTarget> _th_event_target { get; set; }
+        public List<THEventRoomPrice> thEventRoomPrice { get; set; }
+    }
 
-        public List<object> htEventTarget { get; set; }
+    [DataContract(Name = "THEventPointExchRoom", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel")]
+    public partial class THEventPointExchRoom
+    {
+        [DataMember]
+        public string _event_code { get; set; }
 
-        public List<object> thEventRoomPrice { get; set; }
+        [DataMember]
+        public string _event_rule_code { get; set; }
+
+        [DataMember]
+        public string _hotel_code { get; set; }
+
+        [DataMember]
+        public int? _id { get; set; }
     }
 
     [DataContract(Name = "THEventMainByRoomType", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -3182,7 +3222,7 @@ namespace Model.HotelService
         public int? _standard_type { get; set; }
 
         [DataMember]
-        public short? _target_type { get; set; }
+        public int? _target_type { get; set; }
 
         [DataMember]
         public Model.HotelService.THEventMain _thEventMain { get; set; }
@@ -3225,7 +3265,7 @@ namespace Model.HotelService
         public string _operator { get; set; }
 
         [DataMember]
-        public string _room_price { get; set; }
+        public decimal? _room_price { get; set; }
 
         [DataMember]
         public string _room_type_code { get; set; }
@@ -3292,10 +3332,10 @@ namespace Model.HotelService
         [DataMember]
         public string _name { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_qlyhotelcode")]
         public string _qly_hotel_code { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_regcode")]
         public string _reg_code { get; set; }
 
         [DataMember]
@@ -3322,16 +3362,20 @@ namespace Model.HotelService
         [DataMember]
         public string _zhhotelcode { get; set; }
 
+        [DataMember]
         public string _fax { get; set; }
 
+        [DataMember]
         public string _linkman { get; set; }
 
         public string _qlyhotelcode { get; set; }
 
         public string _regcode { get; set; }
 
+        [DataMember]
         public string _remark { get; set; }
 
+        [DataMember]
         public string _web_addr { get; set; }
     }
 
@@ -3408,26 +3452,37 @@ namespace Model.HotelService
         [DataMember]
         public string _version_type { get; set; }
 
+        [DataMember]
         public string _group_addr { get; set; }
 
+        [DataMember]
         public string _group_introduce { get; set; }
 
+        [DataMember]
         public string _group_reserve_tel { get; set; }
 
+        [DataMember]
         public string _group_tel { get; set; }
 
-        public string _id { get; set; }
+        [DataMember]
+        public int? _id { get; set; }
 
+        [DataMember]
         public string _registercode { get; set; }
 
+        [DataMember]
         public string _remark { get; set; }
 
+        [DataMember]
         public string _sina_weibo { get; set; }
 
+        [DataMember]
         public string _tc_weibo { get; set; }
 
+        [DataMember]
         public string _web_addr { get; set; }
 
+        [DataMember]
         public string _weixin { get; set; }
     }
 
@@ -3538,7 +3593,7 @@ namespace Model.HotelService
         public decimal? _acc_bank_sum { get; set; }
 
         [DataMember]
-        public decimal _acc_bed { get; set; }
+        public decimal? _acc_bed { get; set; }
 
         [DataMember]
         public decimal _acc_cash_coll { get; set; }
@@ -3553,10 +3608,10 @@ namespace Model.HotelService
         public decimal? _acc_check { get; set; }
 
         [DataMember]
-        public decimal _acc_compensation { get; set; }
+        public decimal? _acc_compensation { get; set; }
 
         [DataMember]
-        public decimal _acc_consump_other { get; set; }
+        public decimal? _acc_consump_other { get; set; }
 
         [DataMember]
         public decimal _acc_cy { get; set; }
@@ -3568,7 +3623,7 @@ namespace Model.HotelService
         public decimal? _acc_free { get; set; }
 
         [DataMember]
-        public decimal _acc_full { get; set; }
+        public decimal? _acc_full { get; set; }
 
         [DataMember]
         public decimal? _acc_group { get; set; }
@@ -3577,19 +3632,19 @@ namespace Model.HotelService
         public decimal? _acc_gua_sum { get; set; }
 
         [DataMember]
-        public decimal _acc_half { get; set; }
+        public decimal? _acc_half { get; set; }
 
         [DataMember]
-        public decimal _acc_hour { get; set; }
+        public decimal? _acc_hour { get; set; }
 
         [DataMember]
-        public decimal _acc_kl { get; set; }
+        public decimal? _acc_kl { get; set; }
 
         [DataMember]
         public decimal? _acc_medi { get; set; }
 
         [DataMember]
-        public decimal _acc_meet { get; set; }
+        public decimal? _acc_meet { get; set; }
 
         [DataMember]
         public decimal? _acc_member { get; set; }
@@ -3604,7 +3659,7 @@ namespace Model.HotelService
         public decimal? _acc_paid { get; set; }
 
         [DataMember]
-        public decimal _acc_phone { get; set; }
+        public decimal? _acc_phone { get; set; }
 
         [DataMember]
         public decimal? _acc_room_sum { get; set; }
@@ -3613,7 +3668,7 @@ namespace Model.HotelService
         public decimal? _acc_securities { get; set; }
 
         [DataMember]
-        public decimal _acc_shop { get; set; }
+        public decimal? _acc_shop { get; set; }
 
         [DataMember]
         public decimal? _acc_shop_sum { get; set; }
@@ -3631,16 +3686,16 @@ namespace Model.HotelService
         public decimal? _cash_alipay { get; set; }
 
         [DataMember]
-        public decimal _cash_bank_coll { get; set; }
+        public decimal? _cash_bank_coll { get; set; }
 
         [DataMember]
-        public decimal _cash_bank_out { get; set; }
+        public decimal? _cash_bank_out { get; set; }
 
         [DataMember]
         public decimal? _cash_bank_sum { get; set; }
 
         [DataMember]
-        public decimal _cash_bed { get; set; }
+        public decimal? _cash_bed { get; set; }
 
         [DataMember]
         public decimal _cash_cash_coll { get; set; }
@@ -3655,10 +3710,10 @@ namespace Model.HotelService
         public decimal? _cash_check { get; set; }
 
         [DataMember]
-        public decimal _cash_compensation { get; set; }
+        public decimal? _cash_compensation { get; set; }
 
         [DataMember]
-        public decimal _cash_consump_other { get; set; }
+        public decimal? _cash_consump_other { get; set; }
 
         [DataMember]
         public decimal _cash_cy { get; set; }
@@ -3670,7 +3725,7 @@ namespace Model.HotelService
         public decimal? _cash_free { get; set; }
 
         [DataMember]
-        public decimal _cash_full { get; set; }
+        public decimal? _cash_full { get; set; }
 
         [DataMember]
         public decimal _cash_group { get; set; }
@@ -3679,19 +3734,19 @@ namespace Model.HotelService
         public decimal? _cash_gua_sum { get; set; }
 
         [DataMember]
-        public decimal _cash_half { get; set; }
+        public decimal? _cash_half { get; set; }
 
         [DataMember]
-        public decimal _cash_hour { get; set; }
+        public decimal? _cash_hour { get; set; }
 
         [DataMember]
-        public decimal _cash_kl { get; set; }
+        public decimal? _cash_kl { get; set; }
 
         [DataMember]
-        public decimal _cash_medi { get; set; }
+        public decimal? _cash_medi { get; set; }
 
         [DataMember]
-        public decimal _cash_meet { get; set; }
+        public decimal? _cash_meet { get; set; }
 
         [DataMember]
         public decimal? _cash_member { get; set; }
@@ -3706,10 +3761,10 @@ namespace Model.HotelService
         public decimal? _cash_other { get; set; }
 
         [DataMember]
-        public decimal _cash_paid { get; set; }
+        public decimal? _cash_paid { get; set; }
 
         [DataMember]
-        public decimal _cash_phone { get; set; }
+        public decimal? _cash_phone { get; set; }
 
         [DataMember]
         public decimal? _cash_room_sum { get; set; }
@@ -3718,7 +3773,7 @@ namespace Model.HotelService
         public decimal? _cash_securities { get; set; }
 
         [DataMember]
-        public decimal _cash_shop { get; set; }
+        public decimal? _cash_shop { get; set; }
 
         [DataMember]
         public decimal? _cash_shop_sum { get; set; }
@@ -3727,7 +3782,7 @@ namespace Model.HotelService
         public decimal? _cash_third_party { get; set; }
 
         [DataMember]
-        public decimal _cash_unit { get; set; }
+        public decimal? _cash_unit { get; set; }
 
         [DataMember]
         public decimal? _cash_wxinpay { get; set; }
@@ -3781,16 +3836,16 @@ namespace Model.HotelService
         public decimal? _pre_authorization { get; set; }
 
         [DataMember]
-        public int _s_nextshift_bank { get; set; }
+        public decimal? _s_nextshift_bank { get; set; }
 
         [DataMember]
-        public int _s_nextshift_cash { get; set; }
+        public decimal? _s_nextshift_cash { get; set; }
 
         [DataMember]
-        public int _s_onshift_bank { get; set; }
+        public decimal? _s_onshift_bank { get; set; }
 
         [DataMember]
-        public int _s_onshift_cash { get; set; }
+        public decimal? _s_onshift_cash { get; set; }
 
         [DataMember]
         public decimal? _s_shift_bank { get; set; }
@@ -3817,22 +3872,22 @@ namespace Model.HotelService
         public int? _whether { get; set; }
 
         [DataMember]
-        public int _y_nextshift_bank { get; set; }
+        public decimal? _y_nextshift_bank { get; set; }
 
         [DataMember]
-        public decimal _y_nextshift_cash { get; set; }
+        public decimal? _y_nextshift_cash { get; set; }
 
         [DataMember]
-        public int _y_onshift_bank { get; set; }
+        public decimal? _y_onshift_bank { get; set; }
 
         [DataMember]
-        public decimal _y_onshift_cash { get; set; }
+        public decimal? _y_onshift_cash { get; set; }
 
         [DataMember]
-        public decimal _y_shift_bank { get; set; }
+        public decimal? _y_shift_bank { get; set; }
 
         [DataMember]
-        public decimal _y_shift_cash { get; set; }
+        public decimal? _y_shift_cash { get; set; }
 
         [DataMember]
         public string _y_shift_deduction { get; set; }
@@ -4075,12 +4130,17 @@ namespace Model.HotelService
         public DateTime? _time_end { get; set; }
 
         [DataMember]
-        public string _value { get; set; }
+        public decimal? _value { get; set; }
 
         [DataMember]
         public string _voucher_no { get; set; }
 
+        [DataMember]
         public string _hotel_name { get; set; }
+
+        [DataMember]
+        public int? _accounts_type { get; set; }
+
     }
 
     [DataContract(Name = "THUser", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -4105,13 +4165,13 @@ namespace Model.HotelService
         public string _fingerprint { get; set; }
 
         [DataMember]
-        public short? _forbidden { get; set; }
+        public int? _forbidden { get; set; }
 
         [DataMember]
         public List<Model.HotelService.THHotel> _hHotels { get; set; }
 
-        [DataMember]
-        public string _h_links { get; set; }
+        [DataMember(Name = "_hLinks")]
+        public List<THLink> _h_links { get; set; }
 
         [DataMember]
         public string _hotel_code { get; set; }
@@ -4128,7 +4188,7 @@ namespace Model.HotelService
         [DataMember]
         public string _link_code { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_loginTime")]
         public string _login_time { get; set; }
 
         [DataMember]
@@ -4155,13 +4215,13 @@ namespace Model.HotelService
         [DataMember]
         public string _result { get; set; }
 
-        [DataMember]
-        public string _role_perms { get; set; }
+        [DataMember(Name = "_rolePerms")]
+        public List<THRolePerm> _role_perms { get; set; }
 
         [DataMember]
-        public short? _salesman { get; set; }
+        public int? _salesman { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_sessionInvalidTime")]
         public long? _session_invalid_time { get; set; }
 
         [DataMember]
@@ -4173,7 +4233,8 @@ namespace Model.HotelService
         [DataMember]
         public string _weixin { get; set; }
 
-        public string _create_time { get; set; }
+        [DataMember]
+        public DateTime? _create_time { get; set; }
 
         public List<Model.UserService.THLink> _hLinks { get; set; }
 
@@ -4219,7 +4280,7 @@ namespace Model.HotelService
         public DateTime? _begin_time { get; set; }
 
         [DataMember]
-        public int? _card_typeid { get; set; }
+        public long? _card_typeid { get; set; }
 
         [DataMember]
         public DateTime? _end_time { get; set; }
@@ -4292,7 +4353,7 @@ namespace Model.HotelService
         public string _id { get; set; }
 
         [DataMember]
-        public string _memberId { get; set; }
+        public long? _memberId { get; set; }
 
         [DataMember]
         public int? _money { get; set; }
@@ -4301,7 +4362,7 @@ namespace Model.HotelService
         public string _operator { get; set; }
 
         [DataMember]
-        public string _usePoint { get; set; }
+        public int? _usePoint { get; set; }
     }
 
     [DataContract(Name = "TMPointLog", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Member")]
@@ -4341,7 +4402,7 @@ namespace Model.HotelService
         public int? _pointType { get; set; }
 
         [DataMember]
-        public int? _price { get; set; }
+        public decimal? _price { get; set; }
 
         [DataMember]
         public string _price_plan_code { get; set; }
@@ -4363,7 +4424,7 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _memberId { get; set; }
+        public int? _memberId { get; set; }
 
         [DataMember]
         public string _newCardType { get; set; }
@@ -4391,7 +4452,7 @@ namespace Model.HotelService
         public string _id { get; set; }
 
         [DataMember]
-        public string _needpoint { get; set; }
+        public int? _needpoint { get; set; }
 
         [DataMember]
         public string _newtypecode { get; set; }
@@ -4566,23 +4627,23 @@ namespace Model.HotelService
         [DataMember]
         public string _creater { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_createTime")]
         public DateTime? _create_time { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_hotelCode")]
         public string _hotel_code { get; set; }
 
         [DataMember]
         public string _id { get; set; }
 
         [DataMember]
-        public int _num { get; set; }
+        public int? _num { get; set; }
 
         [DataMember]
         public string _orderNo { get; set; }
 
         [DataMember]
-        public int? _price { get; set; }
+        public decimal? _price { get; set; }
 
         [DataMember]
         public string _remark { get; set; }
@@ -4591,7 +4652,7 @@ namespace Model.HotelService
         public string _roomNo { get; set; }
 
         [DataMember]
-        public int? _room_price { get; set; }
+        public decimal? _room_price { get; set; }
 
         [DataMember]
         public string _shif_no { get; set; }
@@ -4618,6 +4679,7 @@ namespace Model.HotelService
 
         public string _hotelCode { get; set; }
 
+        [DataMember]
         public string _shiftno { get; set; }
     }
 
@@ -4628,7 +4690,7 @@ namespace Model.HotelService
         public Model.RoomService.TRRoom _tr_room { get; set; }
 
         [DataMember]
-        public string _trRoomField { get; set; }
+        public Model.RoomService.TRRoom _trRoomField { get; set; }
 
         [DataMember]
         public Model.UserService.TUGuest _tu_gest { get; set; }
@@ -4637,13 +4699,13 @@ namespace Model.HotelService
         public Model.UserService.TUGuest _tuGestField { get; set; }
 
         [DataMember]
-        public Model.AutoChargingService.TUOrder _tu_order { get; set; }
+        public Model.UserService.TUOrder _tu_order { get; set; }
 
         [DataMember]
-        public Model.AutoChargingService.TUOrder _tuOrderField { get; set; }
+        public Model.UserService.TUOrder _tuOrderField { get; set; }
 
         [DataMember]
-        public List<Model.UserService.TUGuest> _Tutogethers { get; set; }
+        public Model.UserService.TUGuest[] _Tutogethers { get; set; }
     }
 
     [DataContract(Name = "TULeaseManger", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]
@@ -4669,7 +4731,7 @@ namespace Model.HotelService
         public decimal? _add_top_money { get; set; }
 
         [DataMember]
-        public int? _add_unit_time_price { get; set; }
+        public decimal? _add_unit_time_price { get; set; }
 
         [DataMember]
         public decimal? _first_deposit { get; set; }
@@ -4703,7 +4765,7 @@ namespace Model.HotelService
         public decimal? _add_top_money { get; set; }
 
         [DataMember]
-        public int? _add_unit_time_price { get; set; }
+        public decimal? _add_unit_time_price { get; set; }
 
         [DataMember]
         public string _archives_no { get; set; }
@@ -4740,7 +4802,7 @@ namespace Model.HotelService
         public decimal? _add_top_money { get; set; }
 
         [DataMember]
-        public int? _add_unit_time_price { get; set; }
+        public decimal? _add_unit_time_price { get; set; }
 
         [DataMember]
         public int? _breakfast_num { get; set; }
@@ -4775,6 +4837,21 @@ namespace Model.HotelService
 
     public partial class TUTeamModel
     {
+        public string _rela_code { get; set; }
+
+        public string _standard { get; set; }
+
+        public string _standard_type { get; set; }
+
+        public string _market_type { get; set; }
+
+        public string _team_name { get; set; }
+
+        public string male_name { get; set; }
+
+        public DateTime? _in_time { get; set; }
+
+        public DateTime? _out_time { get; set; }
     }
 
     [DataContract(Name = "TWGoodsOut", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
@@ -4805,7 +4882,7 @@ namespace Model.HotelService
         public string _out_code { get; set; }
 
         [DataMember]
-        public decimal? _out_price { get; set; }
+        public decimal _out_price { get; set; }
 
         [DataMember]
         public DateTime? _out_time { get; set; }
@@ -4897,9 +4974,6 @@ namespace Model.HotelService
     [DataContract(Name = "TeamSummarizingPrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
     public partial class TeamSummarizingPrintModelS : Model.HotelService.BasePrintModelS
     {
-        [DataMember]
-        public int? _can_print { get; set; }
-
         public string Address { get; set; }
 
         public string Arrival { get; set; }
@@ -4965,9 +5039,9 @@ namespace Model.HotelService
 
     public partial class TogetherModel
     {
-        public string CertModel { get; set; }
+        public CertModel CertModel { get; set; }
 
-        public List<object> CertModelList { get; set; }
+        public List<CertModel> CertModelList { get; set; } = new List<CertModel>();
 
         public bool IsSave { get; set; }
 
@@ -4993,9 +5067,6 @@ namespace Model.HotelService
         public string _balance { get; set; }
 
         [DataMember]
-        public int? _can_print { get; set; }
-
-        [DataMember]
         public string _card_id { get; set; }
 
         [DataMember]
@@ -5003,9 +5074,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _name { get; set; }
-
-        [DataMember]
-        public string _print_time { get; set; }
 
         [DataMember]
         public string _recharge_time { get; set; }
@@ -5054,9 +5122,6 @@ namespace Model.HotelService
         public string _address { get; set; }
 
         [DataMember]
-        public int? _can_print { get; set; }
-
-        [DataMember]
         public string _card_id { get; set; }
 
         [DataMember]
@@ -5073,9 +5138,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _phone { get; set; }
-
-        [DataMember]
-        public string _print_time { get; set; }
 
         [DataMember]
         public string _registration_date { get; set; }
@@ -5116,16 +5178,22 @@ namespace Model.HotelService
     [DataContract(Name = "XiezhuSystem", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Common")]
     public partial class XiezhuSystem
     {
+        [DataMember]
         public string HotelCode { get; set; }
 
+        [DataMember]
         public string IsOpen { get; set; }
 
+        [DataMember]
         public string Password { get; set; }
 
+        [DataMember]
         public string TypeName { get; set; }
 
+        [DataMember]
         public string Url { get; set; }
 
+        [DataMember]
         public string Username { get; set; }
     }
 
@@ -5243,8 +5311,21 @@ namespace Model.HotelService
         public string _pamram3 { get; set; }
     }
 
+    [DataContract(Name = "PrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
+    public partial class PrintModelS
+    {
+        [DataMember]
+        public List<PrintModelS> _good_list { get; set; }
+
+        [DataMember]
+        public string _hotel_phone { get; set; }
+
+        [DataMember]
+        public string _standard_code { get; set; }
+    }
+
     [DataContract(Name = "BasePrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
-    public partial class BasePrintModelS
+    public partial class BasePrintModelS : Model.HotelService.PrintModelS
     {
         [DataMember]
         public int? _can_print { get; set; }
@@ -5266,6 +5347,25 @@ namespace Model.HotelService
 
         [DataMember]
         public string _print_time { get; set; }
+
+        /// <summary>Whether the document may be printed (the wire's _can_print; 0 when unset).</summary>
+        public int CanPrint
+        {
+            get { return _can_print ?? 0; }
+            set { _can_print = value; }
+        }
+
+        public string DocName
+        {
+            get { return _doc_name; }
+            set { _doc_name = value; }
+        }
+
+        public string InvoiceName
+        {
+            get { return _invoice_name; }
+            set { _invoice_name = value; }
+        }
     }
 
     [DataContract(Name = "OrderInfoManage", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]

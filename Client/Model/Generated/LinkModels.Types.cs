@@ -23,7 +23,7 @@ namespace Model.LinkModels
 
         public int? hotel_num { get; set; }
 
-        public string id { get; set; }
+        public int id { get; set; }
 
         public string link_code { get; set; }
 

@@ -33,7 +33,7 @@ namespace Model.MemberService
     public partial class TMPointExchangeRule
     {
         [DataMember]
-        public int _activities_id { get; set; }
+        public long? _activities_id { get; set; }
 
         [DataMember]
         public string _exchange_type { get; set; }
@@ -52,7 +52,7 @@ namespace Model.MemberService
     public partial class TMStoreValueMode
     {
         [DataMember]
-        public int? _activitiesid { get; set; }
+        public long? _activitiesid { get; set; }
 
         [DataMember]
         public long? _id { get; set; }
@@ -79,7 +79,7 @@ namespace Model.MemberService
         [DataMember]
         public string _card_no { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_CardNos")]
         public string _card_nos { get; set; }
 
         [DataMember]
@@ -112,11 +112,11 @@ namespace Model.MemberService
         [DataMember]
         public DateTime? _invalid_date { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_isgroup")]
         public int? _is_group { get; set; }
 
-        [DataMember]
-        public string _is_issue { get; set; }
+        [DataMember(Name = "_isissue")]
+        public int? _is_issue { get; set; }
 
         [DataMember]
         public DateTime? _last_mod_time { get; set; }
@@ -164,7 +164,7 @@ namespace Model.MemberService
         public string _tel { get; set; }
 
         [DataMember]
-        public decimal _thirdmoney { get; set; }
+        public decimal? _thirdmoney { get; set; }
 
         [DataMember]
         public string _thirdorder { get; set; }

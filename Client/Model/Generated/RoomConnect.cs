@@ -33,9 +33,18 @@ namespace Model.ServiceConnect
             return Conv.To<Model.RoomService.TRRoom[]>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Model.RoomService.TRRoom>>("RoomService", c => c.FilterRoom(Conv.To<DateTime>(StartDate), Conv.To<DateTime>(EndDate), Conv.To<Model.RoomService.TRRoomType>(RoomType), Conv.To<string>(selectRoomType))));
         }
 
-        public static List<Dictionary<object, object>> QueryRRepairPlan(Model.RoomService.TRRepairPlan rRepairPlan)
+        /// <summary>Repair plans with their room's number and room type title, one row each.</summary>
+        public static ObservableCollection<Model.RoomModels.RepairPlanBusModel> QueryRRepairPlan(Model.RoomService.TRRepairPlan rRepairPlan)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.RoomService.IRRepairPlanService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRRepairPlan(Conv.To<Model.RoomService.TRRepairPlan>(rRepairPlan))));
+            var rows = ServiceInvoker.Call<Model.RoomService.IRRepairPlanService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRRepairPlan(rRepairPlan));
+            var result = new ObservableCollection<Model.RoomModels.RepairPlanBusModel>();
+            foreach (var row in rows ?? new List<Dictionary<object, object>>())
+            {
+                var model = Conv.To<Model.RoomModels.RepairPlanBusModel>(row);
+                model._RepairPlan = Conv.To<Model.RoomService.TRRepairPlan>(row);
+                result.Add(model);
+            }
+            return result;
         }
 
         public static Model.RoomModels.DataPage<Model.RoomService.TRRepairPlan> QueryRepairRecordPage(Model.RoomService.TRRepairPlan rRepairPlan, Model.RoomModels.PageUtil pageUtil)
@@ -43,9 +52,37 @@ namespace Model.ServiceConnect
             return Conv.To<Model.RoomModels.DataPage<Model.RoomService.TRRepairPlan>>(ServiceInvoker.Call<Model.RoomService.IRRoomService, ServerPage<Model.RoomService.TRRepairPlan>>("RoomService", c => c.QueryRepairRecordPage(Conv.To<Model.RoomService.TRRepairPlan>(rRepairPlan), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
         }
 
-        public static Model.RoomModels.DataPage<Dictionary<object, object>> QueryRoomManageInfoPage(Model.RoomService.TRRoom rRoom, Model.RoomModels.PageUtil pageUtil)
+        /// <summary>Rooms of the room-management list, a page at a time.</summary>
+        public static Model.RoomModels.DataPage<Model.RoomModels.RoomManageInfoModel> QueryRoomManageInfoPage(Model.RoomService.TRRoom rRoom, Model.RoomModels.PageUtil pageUtil)
         {
-            return Conv.To<Model.RoomModels.DataPage<Dictionary<object, object>>>(ServiceInvoker.Call<Model.RoomService.IRRoomService, ServerPage<Dictionary<object, object>>>("RoomService", c => c.QueryRoomManageInfoPage(Conv.To<Model.RoomService.TRRoom>(rRoom), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
+            var page = Conv.To<Model.RoomModels.DataPage<Dictionary<object, object>>>(ServiceInvoker.Call<Model.RoomService.IRRoomService, ServerPage<Dictionary<object, object>>>("RoomService", c => c.QueryRoomManageInfoPage(Conv.To<Model.RoomService.TRRoom>(rRoom), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
+            var result = new Model.RoomModels.DataPage<Model.RoomModels.RoomManageInfoModel>();
+            if (page == null)
+            {
+                return result;
+            }
+            result.PageUtil = page.PageUtil;
+            foreach (var row in page.List ?? new ObservableCollection<Dictionary<object, object>>())
+            {
+                result.List.Add(new Model.RoomModels.RoomManageInfoModel
+                {
+                    RoomID = Conv.To<int>(Cell(row, "id")),
+                    RoomCode = Conv.To<string>(Cell(row, "room_code")),
+                    RoomNo = Conv.To<string>(Cell(row, "room_no")),
+                    RoomType = Conv.To<string>(Cell(row, "room_type_title")),
+                    RoomState = Conv.To<string>(Cell(row, "room_state_code")),
+                    RoomComment = Conv.To<string>(Cell(row, "remark")),
+                    RoomManageInfo = Conv.To<string>(Cell(row, "room_manage_info")),
+                    BusinessAttrTitle = Conv.To<string>(Cell(row, "business_attr_title"))
+                });
+            }
+            return result;
+        }
+
+        private static object Cell(Dictionary<object, object> row, string key)
+        {
+            object value;
+            return row.TryGetValue(key, out value) || row.TryGetValue("_" + key, out value) ? value : null;
         }
 
         public static ObservableCollection<Model.RoomMinStateModel> QueryRoomOrder(Model.RoomService.TRRoom rRoom)
@@ -58,9 +95,11 @@ namespace Model.ServiceConnect
             return Conv.To<Model.RoomMaxStateModel>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomOrderInfo(Conv.To<Model.RoomService.TRRoom>(rRoom))));
         }
 
-        public static List<Dictionary<object, object>> QueryRoomReserveInfo(Model.RoomService.TRRoom rRoom)
+        /// <summary>The room's current booking as the room-state panel shows it (empty when it has none).</summary>
+        public static Model.RoomMediumStateModel QueryRoomReserveInfo(Model.RoomService.TRRoom rRoom)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomReserveInfo(Conv.To<Model.RoomService.TRRoom>(rRoom))));
+            var rows = ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomReserveInfo(rRoom));
+            return rows != null && rows.Count > 0 ? Conv.To<Model.RoomMediumStateModel>(rows[0]) : new Model.RoomMediumStateModel();
         }
 
         public static string SavaLockRecordAndGlobalLock(Model.HotelService.TRLockRecord lockRecord, Model.HotelService.TRGlobalLockPara globalLockPara, bool falg)
@@ -103,9 +142,15 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.RoomService.IRSpecialRoomPriceService, string>("RoomService", c => c.SaveRSpecialRoomPrice(Conv.To<List<Model.RoomService.TRSpecialRoomPrice>>(trHourRoomPrices))));
         }
 
-        public static List<Model.UserService.TRBuilding> SearchRBuilding(Model.UserService.TRBuilding rBuilding)
+        public static ObservableCollection<Model.BuildingCategory> SearchRBuilding(Model.UserService.TRBuilding rBuilding)
         {
-            return Conv.To<List<Model.UserService.TRBuilding>>(ServiceInvoker.Call<Model.RoomService.IRBuildingService, List<Model.UserService.TRBuilding>>("RoomService", c => c.SearchRBuilding(Conv.To<Model.UserService.TRBuilding>(rBuilding))));
+            return Conv.To<ObservableCollection<Model.BuildingCategory>>(ServiceInvoker.Call<Model.RoomService.IRBuildingService, List<Model.UserService.TRBuilding>>("RoomService", c => c.SearchRBuilding(rBuilding)));
+        }
+
+        /// <summary>Marks the rooms clean, cleaned by the person named.</summary>
+        public static string MakeCleanRoomByBath(Model.RoomService.TRRoom[] rRoom, string cleanPerson)
+        {
+            return ServiceInvoker.Call<Model.RoomService.IRRoomService, string>("RoomService", c => c.MakeCleanRoomByBath(new List<Model.RoomService.TRRoom>(rRoom), cleanPerson));
         }
 
         public static ObservableCollection<Model.RoomService.TRHourRoom> SearchRHourRoom(Model.RoomService.TRHourRoom trHourRoom)

@@ -51,6 +51,9 @@ namespace Model.RoomService
     public interface IRRoomService
     {
         [OperationContract]
+        string MakeCleanRoomByBath(List<Model.RoomService.TRRoom> rRoom, string cleanPerson);
+
+        [OperationContract]
         string ChangeRoom(string orderNo, Model.RoomService.TRRoom originRoom, Model.RoomService.TRRoom targetRoom, decimal? newPrice, int isHandPrice, string activity_code);
 
         [OperationContract]

@@ -72,7 +72,7 @@ namespace Model.RoomService
         public DateTime? _start_time { get; set; }
 
         [DataMember]
-        public int? _time_length { get; set; }
+        public float? _time_length { get; set; }
 
         [DataMember]
         public string _z_code { get; set; }
@@ -88,7 +88,7 @@ namespace Model.RoomService
         public decimal? _add_top_money { get; set; }
 
         [DataMember]
-        public int? _add_unit_time_price { get; set; }
+        public decimal? _add_unit_time_price { get; set; }
 
         [DataMember]
         public decimal? _deposit { get; set; }
@@ -131,7 +131,7 @@ namespace Model.RoomService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
         public int? _is_set_dirty { get; set; }
@@ -277,18 +277,25 @@ namespace Model.RoomService
 
         public string ExtensionData { get; set; }
 
-        public string _create_time { get; set; }
+        [DataMember]
+        public DateTime? _create_time { get; set; }
 
+        [DataMember]
         public string _guest_num { get; set; }
 
+        [DataMember]
         public string _isChanged { get; set; }
 
+        [DataMember]
         public string _isDeleted { get; set; }
 
+        [DataMember]
         public string _outside_line { get; set; }
 
+        [DataMember]
         public string _room_state_inCode { get; set; }
 
+        [DataMember]
         public string _tel_ext { get; set; }
     }
 
@@ -348,10 +355,10 @@ namespace Model.RoomService
         public decimal? _agreement_price { get; set; }
 
         [DataMember]
-        public string _check_in_num { get; set; }
+        public int? _check_in_num { get; set; }
 
         [DataMember]
-        public string _first_deposit { get; set; }
+        public decimal? _first_deposit { get; set; }
 
         [DataMember]
         public string _hotel_code { get; set; }
@@ -363,7 +370,7 @@ namespace Model.RoomService
         public decimal? _hours_price { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
         public decimal? _individual_price { get; set; }
@@ -372,7 +379,7 @@ namespace Model.RoomService
         public string _information { get; set; }
 
         [DataMember]
-        public string _market_price { get; set; }
+        public decimal? _market_price { get; set; }
 
         [DataMember]
         public decimal? _mediation_price { get; set; }
@@ -384,13 +391,13 @@ namespace Model.RoomService
         public string _next_deposit { get; set; }
 
         [DataMember]
-        public string _over_reserve_num { get; set; }
+        public int? _over_reserve_num { get; set; }
 
         [DataMember]
         public string _remark { get; set; }
 
         [DataMember]
-        public string _reservation { get; set; }
+        public int? _reservation { get; set; }
 
         [DataMember]
         public string _room_type_code { get; set; }
@@ -430,7 +437,7 @@ namespace Model.RoomService
         public int? _ore_than_in { get; set; }
 
         [DataMember]
-        public decimal _ore_than_price { get; set; }
+        public double? _ore_than_price { get; set; }
 
         [DataMember]
         public DateTime? _out_time { get; set; }
@@ -452,7 +459,7 @@ namespace Model.RoomService
         public decimal? _add_top_money { get; set; }
 
         [DataMember]
-        public int? _add_unit_time_price { get; set; }
+        public decimal? _add_unit_time_price { get; set; }
 
         [DataMember]
         public decimal? _deposit { get; set; }

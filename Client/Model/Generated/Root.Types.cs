@@ -63,9 +63,9 @@ namespace Model
 
         public List<object> RoomInfoList { get; set; }
 
-        public string _check_in_time { get; set; }
+        public DateTime? _check_in_time { get; set; }
 
-        public string _days { get; set; }
+        public int _days { get; set; }
 
         public string _display { get; set; }
 
@@ -120,6 +120,33 @@ namespace Model
         public string activity_code { get; set; }
 
         public string event_name { get; set; }
+
+        public Model.UserService.TUReserve CurrentReserve { get; set; }
+
+        public Model.UserService.TUReserveRoom CurrentReserveRoom { get; set; }
+
+        public System.Windows.Visibility IsChangeMalePayBtnVisility { get; set; }
+
+        public System.Windows.Visibility IsLfBtnVisility { get; set; }
+
+        public System.Windows.Visibility IsTeamBtnVisibility { get; set; }
+
+        public bool IsDirtyBtn { get; set; }
+
+        public bool IsNeatBtn { get; set; }
+
+        public string RoomPriceInfo { get; set; }
+
+        public string RoomPriceTip { get; set; }
+
+        public string _archives_no { get; set; }
+
+        public ObservableCollection<Model.UserService.TUCheckInLog> OrderLogList { get; set; } = new ObservableCollection<Model.UserService.TUCheckInLog>();
+
+        public List<Model.RoomService.TRRoomStateLog> RoomLogList { get; set; } = new List<Model.RoomService.TRRoomStateLog>();
+
+        public ObservableCollection<Model.ForWardRoomsModel> _WardRoomStates { get; set; } = new ObservableCollection<Model.ForWardRoomsModel>();
+
     }
 
     public partial class RoomMinStateModel
@@ -138,7 +165,7 @@ namespace Model
 
         public bool ContinueLiveEnable { get; set; }
 
-        public List<object> ImageList { get; set; }
+        public ObservableCollection<Model.ImageTemplateModel> ImageList { get; set; }
 
         public bool IsBtnSpEnbale { get; set; }
 
@@ -152,7 +179,7 @@ namespace Model
 
         public Model.RoomMaxStateModel MaxStateModel { get; set; }
 
-        public string MediumStateModel { get; set; }
+        public Model.RoomMediumStateModel MediumStateModel { get; set; }
 
         public bool MinState_Visibility { get; set; }
 
@@ -180,9 +207,9 @@ namespace Model
 
         public string _group_mark { get; set; }
 
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
-        public string _lease { get; set; }
+        public int? _lease { get; set; }
 
         public string _lock_room { get; set; }
 

@@ -57,10 +57,10 @@ namespace Model.SmsService
         [DataMember]
         public string _name { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_qlyhotelcode")]
         public string _qly_hotel_code { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_regcode")]
         public string _reg_code { get; set; }
 
         [DataMember]
@@ -87,16 +87,20 @@ namespace Model.SmsService
         [DataMember]
         public string _zhhotelcode { get; set; }
 
+        [DataMember]
         public string _fax { get; set; }
 
+        [DataMember]
         public string _linkman { get; set; }
 
         public string _qlyhotelcode { get; set; }
 
         public string _regcode { get; set; }
 
+        [DataMember]
         public string _remark { get; set; }
 
+        [DataMember]
         public string _web_addr { get; set; }
     }
 

@@ -120,7 +120,7 @@ namespace Model.ServiceConnect
 
         public static void OperationPrecess(Model.UserService.TUOrder order)
         {
-            ServiceInvoker.Invoke<Model.UserService.IHotelService>("UserService", c => c.OperationPrecess(Conv.To<Model.UserService.TUOrder>(order)));
+            ServiceInvoker.Call<Model.UserService.IHotelService, string>("HotelService", c => c.OperationPrecess(Conv.To<Model.UserService.TUOrder>(order), null));
         }
 
         public static Model.UserModels.DataPage<Model.HotelModels.UnitAccountModel> QuerUMediAccountPage(Model.UserService.TUMedi uMedi, Model.UserService.PageUtil pageUtil)

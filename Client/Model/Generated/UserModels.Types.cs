@@ -85,7 +85,7 @@ namespace Model.UserModels
             set { _cy = value; }
         }
 
-        public string DisYe { get; set; }
+        public decimal? DisYe { get; set; }
 
         public decimal? Djq
         {
@@ -105,7 +105,7 @@ namespace Model.UserModels
             set { _ff = value; }
         }
 
-        public string GFE { get; set; }
+        public decimal? GFE { get; set; }
 
         public decimal? Grc
         {
@@ -163,7 +163,7 @@ namespace Model.UserModels
             set { _qtsk = value; }
         }
 
-        public string Settle { get; set; }
+        public decimal? Settle { get; set; }
 
         public decimal? Sp
         {
@@ -189,7 +189,7 @@ namespace Model.UserModels
             set { _wx_pay = value; }
         }
 
-        public string WxZfbPay { get; set; }
+        public decimal? WxZfbPay { get; set; }
 
         public decimal? Xj
         {
@@ -252,7 +252,7 @@ namespace Model.UserModels
 
         public string Depositmemo { get; set; }
 
-        public string DisYe { get; set; }
+        public decimal? DisYe { get; set; }
 
         public decimal? Djq { get; set; }
 
@@ -268,7 +268,7 @@ namespace Model.UserModels
 
         public decimal? Ff { get; set; }
 
-        public string GFE { get; set; }
+        public decimal? GFE { get; set; }
 
         public decimal? GiftPrice { get; set; }
 
@@ -332,7 +332,7 @@ namespace Model.UserModels
 
         public decimal? SelectedAccountsBlance { get; set; }
 
-        public string Settle { get; set; }
+        public decimal? Settle { get; set; }
 
         public decimal? Sp { get; set; }
 
@@ -346,11 +346,11 @@ namespace Model.UserModels
 
         public decimal? Unit { get; set; }
 
-        public string Unsettle { get; set; }
+        public decimal? Unsettle { get; set; }
 
         public decimal? WxPAY { get; set; }
 
-        public string WxZfbPay { get; set; }
+        public decimal? WxZfbPay { get; set; }
 
         public decimal? Xj { get; set; }
 
@@ -382,13 +382,13 @@ namespace Model.UserModels
 
         public string _breakfast { get; set; }
 
-        public string _call_level { get; set; }
+        public short? _call_level { get; set; }
 
         public string _cancel_auto { get; set; }
 
         public string _channel { get; set; }
 
-        public string _check_in_time { get; set; }
+        public DateTime? _check_in_time { get; set; }
 
         public DateTime _create_time { get; set; }
 
@@ -398,7 +398,7 @@ namespace Model.UserModels
 
         public int _days { get; set; }
 
-        public string _due_check_out_time { get; set; }
+        public DateTime? _due_check_out_time { get; set; }
 
         public string _email { get; set; }
 
@@ -604,13 +604,13 @@ namespace Model.UserModels
 
         public Model.UserService.TUReserve _Reserve { get; set; }
 
-        public List<Model.UserService.ResserveRoomModel> _ReserveRoomList { get; set; }
+        public ObservableCollection<Model.UserService.ResserveRoomModel> _ReserveRoomList { get; set; }
 
         public string _RoomokCount { get; set; }
 
         public Model.HotelService.SelectReserveRoom _SelectCustomer { get; set; }
 
-        public Model.HotelService.OrderInquiryStandardType _SelectStandard { get; set; }
+        public Model.UserModels.CheckInStandard _SelectStandard { get; set; }
 
         public string _StrDestineRoomCount { get; set; }
     }
@@ -625,7 +625,7 @@ namespace Model.UserModels
 
         public int State { get; set; }
 
-        public List<int> StateList { get; set; }
+        public List<int> StateList { get; set; } = new List<int>();
     }
 
     public partial class MemberAndGuest
@@ -756,6 +756,15 @@ namespace Model.UserModels
         public string _order_no { get; set; }
 
         public string _rela_code { get; set; }
+
+        public ObservableCollection<string> HousePlanObc { get; set; } = new ObservableCollection<string>();
+
+        public string SelectHousePlan { get; set; }
+
+        public string RoomTypeTitle { get; set; }
+
+        public string _invoic_state { get; set; }
+
     }
 
     public partial class SendDetailModel
@@ -790,7 +799,7 @@ namespace Model.UserModels
         public string _checkinno { get; set; }
 
         [DataMember]
-        public DateTime _checkintime { get; set; }
+        public DateTime? _checkintime { get; set; }
 
         [DataMember]
         public DateTime? _create_time { get; set; }
@@ -886,7 +895,7 @@ namespace Model.UserModels
         public string _park_no { get; set; }
 
         [DataMember]
-        public int _price { get; set; }
+        public decimal? _price { get; set; }
 
         [DataMember]
         public string _receptionist { get; set; }
@@ -904,7 +913,7 @@ namespace Model.UserModels
         public string _room_code { get; set; }
 
         [DataMember]
-        public decimal _room_credit_limit { get; set; }
+        public decimal? _room_credit_limit { get; set; }
 
         [DataMember]
         public string _room_manage_remark { get; set; }

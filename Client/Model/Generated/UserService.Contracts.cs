@@ -56,7 +56,7 @@ namespace Model.UserService
     public interface IHotelService
     {
         [OperationContract]
-        void OperationPrecess(Model.UserService.TUOrder order);
+        string OperationPrecess(Model.UserService.TUOrder u_order, string hotelname);
 
     }
 

@@ -31,15 +31,25 @@ namespace Model.UserService
     }
 
     [DataContract(Name = "CheckIntype", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
-    public partial class CheckIntype
+    public enum CheckIntype
     {
+        [EnumMember]
+        Standard,
+        [EnumMember]
+        Reserve_member,
+        [EnumMember]
+        TeamIn_group,
+        [EnumMember]
+        CtorIn_member,
+        [EnumMember]
+        ReTeamIn_group
     }
 
     public partial class DestineRoomModel
     {
-        public string _Reserve { get; set; }
+        public Model.UserService.TUReserve _Reserve { get; set; }
 
-        public Model.HotelService.THBankAccount _ReserveRoom { get; set; }
+        public Model.UserService.TUReserveRoom _ReserveRoom { get; set; }
     }
 
     [DataContract(Name = "FJOrderModel", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel.Bussinesstype")]
@@ -50,10 +60,13 @@ namespace Model.UserService
     [DataContract(Name = "LevelInfo", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class LevelInfo
     {
+        [DataMember]
         public string name { get; set; }
 
+        [DataMember]
         public string parentCode { get; set; }
 
+        [DataMember]
         public string typeCode { get; set; }
     }
 
@@ -127,24 +140,34 @@ namespace Model.UserService
     [DataContract(Name = "MyTemplate", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class MyTemplate
     {
+        [DataMember]
         public int? auditingStatus { get; set; }
 
+        [DataMember]
         public string commonCode { get; set; }
 
+        [DataMember]
         public string content { get; set; }
 
+        [DataMember]
         public string firstType { get; set; }
 
+        [DataMember]
         public string functionCode { get; set; }
 
+        [DataMember]
         public string hotelCode { get; set; }
 
+        [DataMember]
         public string id { get; set; }
 
+        [DataMember]
         public string loginName { get; set; }
 
+        [DataMember]
         public string secondType { get; set; }
 
+        [DataMember]
         public string templateCode { get; set; }
     }
 
@@ -165,10 +188,10 @@ namespace Model.UserService
     public partial class ProliveOrder
     {
         [DataMember]
-        public string __room { get; set; }
+        public Model.RoomService.TRRoom __room { get; set; }
 
         [DataMember]
-        public short? _account_to { get; set; }
+        public int? _account_to { get; set; }
 
         [DataMember]
         public string _activity_code { get; set; }
@@ -183,7 +206,7 @@ namespace Model.UserService
         public string _breakfast { get; set; }
 
         [DataMember]
-        public string _call_level { get; set; }
+        public short? _call_level { get; set; }
 
         [DataMember]
         public string _channel { get; set; }
@@ -224,7 +247,7 @@ namespace Model.UserService
         [DataMember]
         public string _invoice_no { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_is_handprice")]
         public int? _is_hand_price { get; set; }
 
         [DataMember]
@@ -240,7 +263,7 @@ namespace Model.UserService
         public string _name { get; set; }
 
         [DataMember]
-        public short? _need_breakfast { get; set; }
+        public int? _need_breakfast { get; set; }
 
         [DataMember]
         public string _order_no { get; set; }
@@ -254,11 +277,11 @@ namespace Model.UserService
         [DataMember]
         public DateTime? _plivedate { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_plivedays")]
         public decimal? _plive_days { get; set; }
 
         [DataMember]
-        public int? _price { get; set; }
+        public decimal? _price { get; set; }
 
         [DataMember]
         public string _rela_code { get; set; }
@@ -296,20 +319,23 @@ namespace Model.UserService
         [DataMember]
         public string _unit_acc_no { get; set; }
 
+        [DataMember]
         public string _cred_no { get; set; }
 
-        public string _days { get; set; }
+        [DataMember]
+        public int? _days { get; set; }
 
         public string _is_handprice { get; set; }
 
         public int _plivedays { get; set; }
 
-        public string _room
+        public Model.RoomService.TRRoom _room
         {
             get { return __room; }
             set { __room = value; }
         }
 
+        [DataMember]
         public string _room_code { get; set; }
     }
 
@@ -360,9 +386,9 @@ namespace Model.UserService
 
     public partial class ResserveRoomModel
     {
-        public List<object> EventRoomPriceTypeList { get; set; }
+        public List<Model.HotelService.EventRoomPriceType> EventRoomPriceTypeList { get; set; } = new List<Model.HotelService.EventRoomPriceType>();
 
-        public List<object> HousePlanObc { get; set; }
+        public List<string> HousePlanObc { get; set; } = new List<string>();
 
         public bool IsAmount { get; set; }
 
@@ -378,7 +404,7 @@ namespace Model.UserService
 
         public string _SelectHousePlan { get; set; }
 
-        public string _SelectStandard { get; set; }
+        public Model.UserModels.CheckInStandard _SelectStandard { get; set; }
 
         public Model.RoomService.TRRoomType _SelectrRoomType { get; set; }
 
@@ -447,26 +473,37 @@ namespace Model.UserService
         [DataMember]
         public string _version_type { get; set; }
 
+        [DataMember]
         public string _group_addr { get; set; }
 
+        [DataMember]
         public string _group_introduce { get; set; }
 
+        [DataMember]
         public string _group_reserve_tel { get; set; }
 
+        [DataMember]
         public string _group_tel { get; set; }
 
-        public string _id { get; set; }
+        [DataMember]
+        public int? _id { get; set; }
 
+        [DataMember]
         public string _registercode { get; set; }
 
+        [DataMember]
         public string _remark { get; set; }
 
+        [DataMember]
         public string _sina_weibo { get; set; }
 
+        [DataMember]
         public string _tc_weibo { get; set; }
 
+        [DataMember]
         public string _web_addr { get; set; }
 
+        [DataMember]
         public string _weixin { get; set; }
     }
 
@@ -493,16 +530,16 @@ namespace Model.UserService
     public partial class TMemberCousume
     {
         [DataMember]
-        public string _bnkcard_account { get; set; }
+        public decimal? _bnkcard_account { get; set; }
 
         [DataMember]
         public string _card_no { get; set; }
 
         [DataMember]
-        public string _cards_account { get; set; }
+        public decimal? _cards_account { get; set; }
 
         [DataMember]
-        public string _cash_account { get; set; }
+        public decimal? _cash_account { get; set; }
 
         [DataMember]
         public string _consume_name { get; set; }
@@ -511,7 +548,7 @@ namespace Model.UserService
         public DateTime? _consume_time { get; set; }
 
         [DataMember]
-        public string _good_consume { get; set; }
+        public decimal? _good_consume { get; set; }
 
         [DataMember]
         public string _hotel_name { get; set; }
@@ -523,13 +560,13 @@ namespace Model.UserService
         public string _order_no { get; set; }
 
         [DataMember]
-        public string _other_account { get; set; }
+        public decimal? _other_account { get; set; }
 
         [DataMember]
         public string _remark { get; set; }
 
         [DataMember]
-        public string _room_consume { get; set; }
+        public decimal? _room_consume { get; set; }
 
         [DataMember]
         public string _room_no { get; set; }
@@ -594,7 +631,7 @@ namespace Model.UserService
         public string _order_no { get; set; }
 
         [DataMember]
-        public int? _price { get; set; }
+        public decimal? _price { get; set; }
 
         [DataMember]
         public string _room_no { get; set; }
@@ -679,7 +716,7 @@ namespace Model.UserService
         public string _remark { get; set; }
 
         [DataMember]
-        public short? _sex { get; set; }
+        public int? _sex { get; set; }
 
         [DataMember]
         public string _spell { get; set; }
@@ -874,7 +911,7 @@ namespace Model.UserService
         [DataMember]
         public string _card_no { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_CardNos")]
         public string _card_nos { get; set; }
 
         [DataMember]
@@ -907,11 +944,11 @@ namespace Model.UserService
         [DataMember]
         public DateTime? _invalid_date { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "_isgroup")]
         public int? _is_group { get; set; }
 
-        [DataMember]
-        public string _is_issue { get; set; }
+        [DataMember(Name = "_isissue")]
+        public int? _is_issue { get; set; }
 
         [DataMember]
         public DateTime? _last_mod_time { get; set; }
@@ -959,7 +996,7 @@ namespace Model.UserService
         public string _tel { get; set; }
 
         [DataMember]
-        public decimal _thirdmoney { get; set; }
+        public decimal? _thirdmoney { get; set; }
 
         [DataMember]
         public string _thirdorder { get; set; }
@@ -1033,10 +1070,10 @@ namespace Model.UserService
         public DateTime? _out_time { get; set; }
 
         [DataMember]
-        public short? _overdraw { get; set; }
+        public int? _overdraw { get; set; }
 
         [DataMember]
-        public short? _recharge { get; set; }
+        public int? _recharge { get; set; }
 
         [DataMember]
         public string _remark { get; set; }
@@ -1058,7 +1095,7 @@ namespace Model.UserService
     public partial class TUOrder
     {
         [DataMember]
-        public short? _account_to { get; set; }
+        public int? _account_to { get; set; }
 
         [DataMember]
         public string _activity_code { get; set; }
@@ -1076,7 +1113,7 @@ namespace Model.UserService
         public string _breakfast { get; set; }
 
         [DataMember]
-        public string _call_level { get; set; }
+        public short? _call_level { get; set; }
 
         [DataMember]
         public string _cancel_auto { get; set; }
@@ -1091,7 +1128,7 @@ namespace Model.UserService
         public DateTime? _create_time { get; set; }
 
         [DataMember]
-        public decimal? _credit_limit { get; set; }
+        public decimal _credit_limit { get; set; }
 
         [DataMember]
         public string _cred_no { get; set; }
@@ -1163,7 +1200,7 @@ namespace Model.UserService
         public string _name { get; set; }
 
         [DataMember]
-        public short? _need_breakfast { get; set; }
+        public int? _need_breakfast { get; set; }
 
         [DataMember]
         public string _order_no { get; set; }
@@ -1239,7 +1276,7 @@ namespace Model.UserService
         public DateTime? _create_time { get; set; }
 
         [DataMember]
-        public decimal _ff { get; set; }
+        public decimal? _ff { get; set; }
 
         [DataMember]
         public string _go_why { get; set; }
@@ -1284,7 +1321,7 @@ namespace Model.UserService
         public string _name { get; set; }
 
         [DataMember]
-        public float _nights { get; set; }
+        public float? _nights { get; set; }
 
         [DataMember]
         public string _order_no { get; set; }
@@ -1331,8 +1368,10 @@ namespace Model.UserService
         [DataMember]
         public DateTime? _where_outtime2 { get; set; }
 
+        [DataMember]
         public string _ledger { get; set; }
 
+        [DataMember]
         public string _source { get; set; }
     }
 
@@ -1354,7 +1393,7 @@ namespace Model.UserService
         [DataMember]
         public string _hotelCode { get; set; }
 
-        [DataMember]
+        [DataMember(Name = "id")]
         public long? _id { get; set; }
 
         [DataMember]
@@ -1373,7 +1412,7 @@ namespace Model.UserService
         public string _parkingNo { get; set; }
 
         [DataMember]
-        public string _parkingRate { get; set; }
+        public decimal? _parkingRate { get; set; }
 
         [DataMember]
         public int? _parkingType { get; set; }
@@ -1469,7 +1508,7 @@ namespace Model.UserService
         public int? _id { get; set; }
 
         [DataMember]
-        public short? _is_disable { get; set; }
+        public int? _is_disable { get; set; }
 
         [DataMember]
         public string _link_man { get; set; }
@@ -1524,7 +1563,7 @@ namespace Model.UserService
         public string _creater { get; set; }
 
         [DataMember]
-        public DateTime _create_time { get; set; }
+        public DateTime? _create_time { get; set; }
 
         [DataMember]
         public string _create_time1 { get; set; }
@@ -1548,7 +1587,7 @@ namespace Model.UserService
         public string _groupname { get; set; }
 
         [DataMember]
-        public decimal _guarantee_amount { get; set; }
+        public decimal? _guarantee_amount { get; set; }
 
         [DataMember]
         public string _guarantee_tpye { get; set; }
@@ -1611,7 +1650,7 @@ namespace Model.UserService
         public string _remark { get; set; }
 
         [DataMember]
-        public decimal _room_credit_limit { get; set; }
+        public decimal? _room_credit_limit { get; set; }
 
         [DataMember]
         public string _salesman { get; set; }
@@ -1631,9 +1670,11 @@ namespace Model.UserService
         [DataMember]
         public string _unit_acc_no { get; set; }
 
+        [DataMember]
         public string _displayorder { get; set; }
 
-        public bool _isenable { get; set; }
+        [DataMember]
+        public bool? _isenable { get; set; }
     }
 
     [DataContract(Name = "TUReserveRoom", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]
@@ -1687,6 +1728,7 @@ namespace Model.UserService
         [DataMember]
         public string _unit_acc_no { get; set; }
 
+        [DataMember]
         public string _event_name { get; set; }
     }
 
@@ -1761,7 +1803,7 @@ namespace Model.UserService
         public string _address { get; set; }
 
         [DataMember]
-        public string _birthday { get; set; }
+        public DateTime? _birthday { get; set; }
 
         [DataMember]
         public string _checkinno { get; set; }
@@ -1794,7 +1836,7 @@ namespace Model.UserService
         public string _nation { get; set; }
 
         [DataMember]
-        public string _photo { get; set; }
+        public byte[] _photo { get; set; }
 
         [DataMember]
         public string _remark { get; set; }
@@ -1803,7 +1845,7 @@ namespace Model.UserService
         public string _roomCode { get; set; }
 
         [DataMember]
-        public int _sex { get; set; }
+        public int? _sex { get; set; }
     }
 
     [DataContract(Name = "TWParkingLots", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.User")]
@@ -1837,8 +1879,10 @@ namespace Model.UserService
     [DataContract(Name = "TempletFunInfo", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class TempletFunInfo
     {
+        [DataMember]
         public string functionCode { get; set; }
 
+        [DataMember]
         public string functionDesc { get; set; }
     }
 
@@ -1860,16 +1904,16 @@ namespace Model.UserService
         public string _room_num { get; set; }
 
         [DataMember]
-        public string _tuguest { get; set; }
+        public TUGuest _tuguest { get; set; }
     }
 
     [DataContract(Name = "VerifyRoomTypeNum", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel")]
     public partial class VerifyRoomTypeNum
     {
         [DataMember]
-        public string _room_tip { get; set; }
+        public string roomTip { get; set; }
 
         [DataMember]
-        public string _room_type_tip { get; set; }
+        public string roomTypeTip { get; set; }
     }
 }

@@ -32,7 +32,7 @@ namespace Model.ViewModel
         public string _id { get; set; }
 
         [DataMember]
-        public int? _price { get; set; }
+        public decimal? _price { get; set; }
 
         [DataMember]
         public string _supplier_code { get; set; }

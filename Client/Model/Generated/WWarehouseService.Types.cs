@@ -20,14 +20,19 @@ namespace Model.WWarehouseService
     [DataContract(Name = "ReportInPutParStore", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class ReportInPutParStore
     {
+        [DataMember]
         public DateTime? EndTime { get; set; }
 
+        [DataMember]
         public string GoodsName { get; set; }
 
+        [DataMember]
         public string HotelCode { get; set; }
 
+        [DataMember]
         public DateTime? StartTime { get; set; }
 
+        [DataMember]
         public string WareHouseCode { get; set; }
     }
 
@@ -61,21 +66,29 @@ namespace Model.WWarehouseService
         [DataMember]
         public string _warehouse_Code { get; set; }
 
+        [DataMember]
         public string _barcode { get; set; }
 
+        [DataMember]
         public decimal? _mini_in_price { get; set; }
 
-        public decimal _mini_price { get; set; }
+        [DataMember]
+        public decimal? _mini_price { get; set; }
 
-        public int _mini_sale { get; set; }
+        [DataMember]
+        public int? _mini_sale { get; set; }
 
+        [DataMember]
         public string _remark { get; set; }
 
-        public int _sale { get; set; }
+        [DataMember]
+        public int? _sale { get; set; }
 
+        [DataMember]
         public string _sale_size { get; set; }
 
-        public int _stop { get; set; }
+        [DataMember]
+        public int? _stop { get; set; }
     }
 
     [DataContract(Name = "TWGoodsCategory", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
@@ -89,6 +102,22 @@ namespace Model.WWarehouseService
 
         [DataMember]
         public string _id { get; set; }
+
+        [DataMember]
+        public string _cate_title { get; set; }
+
+        [DataMember]
+        public string _first_letter { get; set; }
+
+        [DataMember]
+        public bool? _isChanged { get; set; }
+
+        [DataMember]
+        public bool? _isDeleted { get; set; }
+
+        [DataMember]
+        public string _parent_cate_code { get; set; }
+
     }
 
     [DataContract(Name = "TWGoodsIn", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
@@ -159,7 +188,7 @@ namespace Model.WWarehouseService
         public decimal? _in_price { get; set; }
 
         [DataMember]
-        public double _out_num { get; set; }
+        public double? _out_num { get; set; }
 
         [DataMember]
         public string _warehouse_code { get; set; }
@@ -201,6 +230,10 @@ namespace Model.WWarehouseService
 
         [DataMember]
         public string _unit_code { get; set; }
+
+        [DataMember]
+        public string _unit_title { get; set; }
+
     }
 
     [DataContract(Name = "TWSale", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
@@ -302,7 +335,7 @@ namespace Model.WWarehouseService
         public string _id { get; set; }
 
         [DataMember]
-        public int? _price { get; set; }
+        public decimal? _price { get; set; }
 
         [DataMember]
         public string _supplier_code { get; set; }
@@ -326,7 +359,8 @@ namespace Model.WWarehouseService
         [DataMember]
         public string _warehouse_title { get; set; }
 
-        public int _stop { get; set; }
+        [DataMember]
+        public int? _stop { get; set; }
     }
 
     public partial class WSale

@@ -76,10 +76,7 @@ namespace Model.HotelService
 
         public long? id { get; set; }
     }
-}
 
-namespace Model.HotelService
-{
     public partial class DepositPrintModelS
     {
         /// <summary>Title printed on the slip (押金单 / 续住押金单).</summary>

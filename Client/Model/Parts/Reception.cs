@@ -5,7 +5,7 @@ namespace Model.UserModels
     /// <summary>
     /// 入住标准: one entry of a stay-standard picker (normal, special plan, hourly or free standard).
     /// </summary>
-    public class CheckInStandard
+    public partial class CheckInStandard
     {
         public string StandardCode { get; set; }
 

@@ -1,4 +1,5 @@
 // Client models of the room-management part (016) that Model's own types and service connects hand over.
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace Model
@@ -77,6 +78,9 @@ namespace Model
             get { return _wardRoomStates; }
             set { _wardRoomStates = value; }
         }
+
+        /// <summary>The room's latest state changes.</summary>
+        public List<Model.RoomService.TRRoomStateLog> RoomLogList { get; set; }
 
         public bool IsCheckinBtn { get; set; } = true;
         public bool IsReserveBtn { get; set; } = true;

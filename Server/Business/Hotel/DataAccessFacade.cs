@@ -1,8 +1,12 @@
 namespace MELREVIO.Server.BusinessDataAccessFacade
 {
     /// <summary>The data-access objects the services reach directly: each is the business object over the same table.</summary>
-    public static class DataAccessFacade
+    public class DataAccessFacade
     {
+        protected DataAccessFacade()
+        {
+        }
+
         public static global::MELREVIO.Server.Business.Hotel.Impl.HAccountsBusiness HAccountsDao { get { return BusinessFacade.HAccountsBusiness; } }
 
         public static global::MELREVIO.Server.Business.Hotel.Impl.HHotelBusiness HHotelDao { get { return BusinessFacade.HHotelBusiness; } }

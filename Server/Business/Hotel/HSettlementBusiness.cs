@@ -7,7 +7,7 @@ using MELREVIO.Server.Models.Hotel;
 namespace MELREVIO.Server.Business.Hotel.Impl
 {
     /// <summary>Settlement items (business types).</summary>
-    public class HSettlementBusiness
+    public partial class HSettlementBusiness
     {
         public List<THSettlement> SearchHSettlement(THSettlement obj)
         {

@@ -5,7 +5,7 @@ using MELREVIO.Server.Models.Hotel;
 namespace MELREVIO.Server.Business.Hotel.Impl
 {
     /// <summary>Check-in standards.</summary>
-    public class HStandardBusiness : IHStandardBusiness
+    public partial class HStandardBusiness : IHStandardBusiness
     {
         public List<THStandard> SearchHStandard(THStandard obj)
         {

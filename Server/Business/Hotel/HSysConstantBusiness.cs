@@ -5,7 +5,7 @@ using MELREVIO.Server.Models.Hotel;
 namespace MELREVIO.Server.Business.Hotel.Impl
 {
     /// <summary>System constants (settings by code).</summary>
-    public class HSysConstantBusiness : IHSysConstantBusiness
+    public partial class HSysConstantBusiness : IHSysConstantBusiness
     {
         public List<THSysConstant> SearchHSysConstant(THSysConstant obj)
         {

@@ -14,8 +14,6 @@ using MELREVIO.Server.Business;
 using MELREVIO.Server.Models.Busi;
 using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.Models;
-using IHBusinessService = MELREVIO.Server.Service.Common.IHBusinessService;
-using IHAccounts = MELREVIO.Server.Service.Common.IHAccounts;
 using MELREVIO.Server.NewModel.RateCodeGeneralInfo;
 using MELREVIO.Server.NewModel.BankAccount;
 using MELREVIO.Server.NewModel;

@@ -40,7 +40,6 @@ using MELREVIO.Server.Service.Hotel.Impl;
 using MELREVIO.Server.Service.HotelBaseData.Impl;
 using MELREVIO.Server.Service.ICBCBIZ.Impl;
 using MELREVIO.Server.Service.IntegralSettlement.Impl;
-using MELREVIO.Server.Service.NewModel;
 using MELREVIO.Server.Service.SysHz;
 using MELREVIO.Server.Service.PosManage.Impl;
 using MELREVIO.Server.Core.Common;

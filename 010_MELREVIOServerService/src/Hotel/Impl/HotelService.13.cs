@@ -30,7 +30,6 @@ using MELREVIO.Server.NewModel.RoomStatus;
 using MELREVIO.Server.NewModel.SystemMaintenance;
 using MELREVIO.Server.Service.AutoCharging;
 using MELREVIO.Server.Service.Call400;
-using MELREVIO.Server.Service.CheckIn;
 using MELREVIO.Server.Service.CloudData;
 using MELREVIO.Server.Service.Common;
 using MELREVIO.Server.Service.Common.Authority;

@@ -21,7 +21,6 @@ using MELREVIO.Server.Models.Utils;
 using MELREVIO.Server.NewCommon;
 using MELREVIO.Server.NewModel.Hotel;
 using MELREVIO.Server.Service.Common;
-using MELREVIO.Server.Service.Hotel.Core;
 using MELREVIO.Server.Service.Sms;
 
 namespace MELREVIO.Server.Service.Hotel.Impl

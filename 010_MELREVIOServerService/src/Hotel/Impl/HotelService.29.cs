@@ -63,7 +63,6 @@ using MELREVIO.Server.NewModel.QccPos;
 using BusinessDataAccessFacade.AlipayBusiness;
 using BusinessDataAccessFacade.QccPosBusiness;
 using MELREVIO.Server.NewModel.Alipay;
-using MELREVIO.Server.Service.ThirdParty;
 using MELREVIO.Server.Service.Dish;
 using MELREVIO.ExternalInterface.QrCode;
 using MELREVIO.ExternalInterface.BOC;

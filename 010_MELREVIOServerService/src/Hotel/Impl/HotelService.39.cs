@@ -25,7 +25,6 @@ using MELREVIO.Server.NewModel.Report;
 using MELREVIO.Server.Models.FixedAssets;
 using MsgPush.Contract.Interface;
 using MsgPush.Contract.Model;
-using MELREVIO.Server.Service.Message;
 
 
 namespace MELREVIO.Server.Service.Hotel.Impl

@@ -23,8 +23,6 @@ using MELREVIO.Server.NewModel.System;
 using MELREVIO.Server.Service.Common;
 using MELREVIO.Server.Service.Hotel.ServiceInterface;
 using MELREVIO.Server.Service.Hotel.ServiceInterface.Accounts;
-using MELREVIO.Server.Service.System.ServiceInterface;
-using MELREVIO.Server.Service.System.ServiceInterface.ViewModel;
 using MELREVIO.Server.ServiceInterface.Hotel;
 using MELREVIO.Server.ServiceInterface.Hotel.Analysis;
 using MELREVIO.Server.ServiceInterface.Hotel.Analysis.Impl; 

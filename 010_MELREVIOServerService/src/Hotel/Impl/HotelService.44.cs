@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using System.Transactions;
-using MELREVIO.Server.BusinessFacade;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.DataAccess.Hotel.Impl;
 using MELREVIO.Server.Models.Backup;

@@ -27,7 +27,6 @@ using MELREVIO.Server.Core.Common.Utils;
 using MELREVIO.Server.Service.Utility;
 using MELREVIO.Business.DCyDBInvoker.DataAccess.MySQL;
 using MELREVIO.Server.Models.Invoke;
-using MELREVIO.Server.Core.Common.Utils.Utils;
 using MELREVIO.Server.Models.Acms;
 using MELREVIO.Server.NewModel.RightModels;
 using MELREVIO.Server.NewCommon.Utils;

@@ -14,9 +14,6 @@ using MELREVIO.Server.Business;
 using MELREVIO.Server.Models.Busi;
 using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.Models;
-using IHBusinessService = MELREVIO.Server.Service.Common.IHBusinessService;
-using IHAccounts = MELREVIO.Server.Service.Common.IHAccounts;
-using MELREVIO.Server.Service.Hotel.Service;
 using MELREVIO.Server.NewModel.RateCodeGeneralInfo;
 using MELREVIO.Server.NewModel.BankAccount;
 using MELREVIO.Server.NewModel;
@@ -28,7 +25,7 @@ using MELREVIO.Server.NewModel.UnitExpenses;
 
 namespace MELREVIO.Server.Service.Hotel.Impl
 {
-    public partial class HotelService : BaseService, Common.IHAccounts, IHCheckinAnalysisByGuestService, IHCheckinAnalysisByRoomtypeService,
+    public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisByGuestService, IHCheckinAnalysisByRoomtypeService,
         IHCheckinAnalysisbyStandandServive, IHEventMainService, IHEventPointExchRoomLogService, IHotelService, IHBusinessService,
         IHBusinessRemarkService, INaviGationService, IPoliceService, ISaveOutService, IHUnitAccountService, IPrintDataService, IBankAccountService, IDeptService, IEmplService,
         IUserService, IUserHotelService, IPermissionService, IRoleService, IRolePermService, IUserRoleService, IHLinkService, IUpdateLogService, ISysConstantService,

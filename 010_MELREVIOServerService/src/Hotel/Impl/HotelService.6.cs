@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using MELREVIO.Server.Service.Hotel.Impl;
-using MELREVIO.Server.Service.Business;
 using MELREVIO.Server.Models.Business;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Service.Common;

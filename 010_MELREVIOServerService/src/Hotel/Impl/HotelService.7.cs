@@ -10,8 +10,6 @@ using MELREVIO.Server.Models.Hotel;
 using MELREVIO.Server.Models.User;
 using MELREVIO.Server.Models.Utils;
 using MELREVIO.Server.Service.Common;
-using MELREVIO.Server.Service.System.Impl;
-using MELREVIO.Server.Service.Utils;
 using log4net;
 using System;
 using System.Collections;

@@ -11,8 +11,6 @@ using MELREVIO.Server.Models.Hotel;
 using MELREVIO.Server.Service.Hotel.Handler;
 using MELREVIO.Server.Service.Hotel.Interface;
 using MELREVIO.Server.Common;
-using MELREVIO.Server.Common.Constants;
-using MELREVIO.Server.Common.Exception;
 using MELREVIO.Server.Core.Common.Utils;
 using MELREVIO.Server.Core.DAAB;
 using MELREVIO.Server.Core.Search;

@@ -21,7 +21,6 @@ using MELREVIO.Server.Models.Adult;
 
 using MELREVIO.Server.NewModel.Hotel.PrintModel;
 using MELREVIO.Server.Service.Hotel;
-using MELREVIO.Server.Service.Message.Impl;
 using F2FPayDll;
 
 namespace MELREVIO.Server.Service.Hotel.Impl

@@ -1,6 +1,5 @@
 using log4net;
 
-using MELREVIO.Server.Service.Utils;
 using System.Data;
 using System.ServiceModel;
 using System.Collections.Generic;
@@ -25,7 +24,6 @@ using MELREVIO.Server.Business.User;
 
 using MELREVIO.Server.Models.Comm;
 using Quartz;
-using MELREVIO.Server.Service.Quartz;
 
 using System.Web;
 using MELREVIO.Server.Service.Web;
@@ -46,7 +44,6 @@ using MELREVIO.Server.Models.Parameter;
 using MELREVIO.Server.Business.Common;
 using MELREVIO.Server.Business.Parameter;
 using MELREVIO.Server.Models.User.TUSetOutTemp;
-using MELREVIO.Server.Service.Utils.KotHelper;
 using MELREVIO.Server.Business.Account;
 using MELREVIO.Server.NewModel.Common;
 using MELREVIO.Server.Core.Common;
@@ -54,7 +51,6 @@ using Quartz.AdoJobStore;
 using MELREVIO.Server.NewModel.Base.Spread;
 using MELREVIO.Server.NewModel.Account;
 using MELREVIO.Server.NewCommon;
-using MELREVIO.Server.Service.Utils.WeiXin;
 using MELREVIO.Server.Business.Sys;
 using MELREVIO.Server.Err;
 using MELREVIO.Server.Service.AutoCharging;
@@ -63,7 +59,6 @@ using MELREVIO.Server.NewModel.Hotel;
 
 using MELREVIO.Server.Core.Cache;
 using MELREVIO.Server.Models.SessionData;
-using MELREVIO.Server.Service.Quartz.Hotel;
 
 using MELREVIO.Server.Business.User.User;
 using MELREVIO.Server.Models.CA.Model;
@@ -72,9 +67,7 @@ using MELREVIO.Server.Business.Account.THAccountAndAccStatData;
 using MELREVIO.Server.Service.Common.Order;
 using MELREVIO.Server.NewModel;
 using MELREVIO.Server.NewModel.Base;
-using MELREVIO.Server.Service.Utils.TempplateHandle;
 using MELREVIO.Server.Common.Utils;
-using MELREVIO.Server.Service.Utils.Temp;
 using System.Xml.Serialization;
 
 using MELREVIO.Server.Models.BillRelated;

@@ -15,7 +15,6 @@ using System.ServiceModel.Activation;
 using MELREVIO.Server.Business.Client;
 using MELREVIO.Server.Service.Authority;
 using MELREVIO.Server.Service.Room.Extend;
-using MELREVIO.Server.Service.Price.Impl;
 using MELREVIO.Server.Service.Hotel;
 using MELREVIO.Server.Service.Hotel.Impl;
 using MELREVIO.Server.Models.Hotel;

@@ -20,8 +20,6 @@ using MELREVIO.Server.Service.Customer;
 using MELREVIO.Server.Service.Customer.Impl;
 using MELREVIO.Server.Service.Customer.Util;
 using MELREVIO.Server.Service.Hotel.Impl;
-using MELREVIO.Server.Service.Order;
-using MELREVIO.Server.Service.Order.Impl;
 using MELREVIO.Server.Service.Reports.Impl;
 using MELREVIO.Server.Service.Room.Impl;
 using MELREVIO.Server.Service.Room.Util;

@@ -111,7 +111,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 // check-in.
                 if (xz == "1")
                 {
-                    List<TUOrder> SameList = _bases.BusinessFacade.UOrderBusiness.SearchUOrder(new TUOrder() { Name = tugest.Name, CredNo = tugest.CertNo, Hotelcode = hotelcode });
+                    List<TUOrder> SameList = BusinessFacade.UOrderBusiness.SearchUOrder(new TUOrder() { Name = tugest.Name, CredNo = tugest.CertNo, Hotelcode = hotelcode });
                     if (SameList.Count() > 0)
                     {
                         throw new Exception("同一证件只能住一间房:" + SameList.First().CredNo + "|已住" + SameList.First().RoomNo);
@@ -133,10 +133,10 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 // The non-throwing variant returns SUCCESS, the conflict text, or any exception
                 // message as a string.
-                var xz = _bases.BusinessFacade.HSysConstantBusiness.SearchHSysConstant(new THSysConstant() { Code = "C_XZRZ", HotelCode = hotelcode }).First().FirstValue;
+                var xz = BusinessFacade.HSysConstantBusiness.SearchHSysConstant(new THSysConstant() { Code = "C_XZRZ", HotelCode = hotelcode }).First().FirstValue;
                 if (xz == "1")
                 {
-                    List<TUOrder> SameList = _bases.BusinessFacade.UOrderBusiness.SearchUOrder(new TUOrder() { Name = tugest.Name, CredNo = tugest.CertNo, Hotelcode = hotelcode });
+                    List<TUOrder> SameList = BusinessFacade.UOrderBusiness.SearchUOrder(new TUOrder() { Name = tugest.Name, CredNo = tugest.CertNo, Hotelcode = hotelcode });
                     if (SameList.Count() > 0)
                     {
                         result = "同一证件只能住一间房:" + SameList.First().CredNo + "|已住" + SameList.First().RoomNo;
@@ -179,7 +179,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 }
                 if (CheckIntype.宾馆预订.Equals(u_cheitype))
                 {
-                    List<TUOrderRela> rela = _bases.BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(tuOrderRelas);
+                    List<TUOrderRela> rela = BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(tuOrderRelas);
                     if (rela.Count > 0)
                     {
                         // The first existing relation row decides. If it is unmarked or "1", every
@@ -194,7 +194,7 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     // Any single failed update aborts the whole relation step
                                     // through the catch below. Rows already updated stay updated.
-                                    bool updaterela = _bases.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela(new TUOrderRela() { Id = item.Id, GroupMark = "1" }, u_qlycode,orelas.Hotelcode);
+                                    bool updaterela = BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela(new TUOrderRela() { Id = item.Id, GroupMark = "1" }, u_qlycode,orelas.Hotelcode);
                                     if (!updaterela)
                                     {
                                         throw new Exception("更新订单关系表失败");
@@ -216,7 +216,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 orelas.InState = "3";
                 orelas.CreateTime = DateTime.Now;
                 orelas.Hotelcode = tuOrderRelas.Hotelcode;
-                _bases.BusinessFacade.UOrderRelaBusiness.SaveUOrderRela(orelas, u_qlycode,orelas.Hotelcode);
+                BusinessFacade.UOrderRelaBusiness.SaveUOrderRela(orelas, u_qlycode,orelas.Hotelcode);
                 return Constants.SUCCESS;
             }
             catch (Exception ex)
@@ -250,14 +250,14 @@ namespace MELREVIO.Server.Service.User.Impl
                     // A null nation defaults to "1" before saving.
                     TuGest.Nation = "1";
                 }
-                List<TUGuest> guestlist = _bases.BusinessFacade.UGuestBusiness.SearchUGuest(new TUGuest() { Name = TuGest.Name, CertNo = TuGest.CertNo });
+                List<TUGuest> guestlist = BusinessFacade.UGuestBusiness.SearchUGuest(new TUGuest() { Name = TuGest.Name, CertNo = TuGest.CertNo });
                 if (!guestlist.Any())
                 {
                     if ((guestlist.Count) <= 0)
                     {
                         // A new guest gets an archive number from the serial sequence. With no
                         // logged-in user, the creator is recorded as the self-service kiosk.
-                        TuGest.ArchivesNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.UGUEST);
+                        TuGest.ArchivesNo = BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.UGUEST);
                         TuGest.CreateTime = DateTime.Now;
                         if (MELREVIO.Server.Service.Common.User.GetUser() == null)
                         {
@@ -266,7 +266,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         else{
                             TuGest.Creater = MELREVIO.Server.Service.Common.User.GetUser().Name;
                         }
-                        long id = _bases.BusinessFacade.UGuestBusiness.SaveUGuest(TuGest);
+                        long id = BusinessFacade.UGuestBusiness.SaveUGuest(TuGest);
                         var hotelSer = SpringContextHolder<IHotelService>.GetObject("HotelService");
                         guesttab = hotelSer.SaveBlobFile("t_u_guest", id, "宾客相片", TuGest.Photo);
                         // The returned flag reflects only whether the save produced a non-zero id.
@@ -286,9 +286,9 @@ namespace MELREVIO.Server.Service.User.Impl
                     TuGest.ArchivesNo = guestlist[0].ArchivesNo;
                     TuGest.Id = guestlist[0].Id;
                     TuGest.CreateTime = guestlist[0].CreateTime;
-                    guesttab = _bases.BusinessFacade.UGuestBusiness.UpdateUGuest(TuGest);
+                    guesttab = BusinessFacade.UGuestBusiness.UpdateUGuest(TuGest);
                     long id2 = long.Parse(guestlist.First().Id.ToString());
-                    var count = _bases.BusinessFacade.HObjBlobBusiness.SearchHObjBlob(new THObjBlob()
+                    var count = BusinessFacade.HObjBlobBusiness.SearchHObjBlob(new THObjBlob()
                     {
                         ObjectId = id2,
                         TableName = "t_u_guest"
@@ -328,7 +328,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 // The pair of order number and archive number is the uniqueness key, so a second
                 // call for the same companion saves nothing and still succeeds.
-                List<TUTogether> tugtge = _bases.BusinessFacade.UTogetherBusiness.SearchUTogetherNew(new TUTogetherNew() { CheckInNo = checkin.TuOrder.OrderNo, ArchivesNo = tuTogether.ArchivesNo });
+                List<TUTogether> tugtge = BusinessFacade.UTogetherBusiness.SearchUTogetherNew(new TUTogetherNew() { CheckInNo = checkin.TuOrder.OrderNo, ArchivesNo = tuTogether.ArchivesNo });
                 TUTogetherNew together = new TUTogetherNew();
                 together.ArchivesNo = tuTogether.ArchivesNo;
                 together.OrderNo = checkin.TuOrder.OrderNo;
@@ -338,7 +338,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 together.CreateTime = DateTime.Now;
                 if (!tugtge.Any())
                 {
-                    bool toget = _bases.BusinessFacade.UTogetherBusiness.SaveUTogether(together);
+                    bool toget = BusinessFacade.UTogetherBusiness.SaveUTogether(together);
                     if (!toget)
                     {
                         throw new Exception("保存同来宾客失败");
@@ -457,7 +457,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     // time, whatever the client sent.
                     tuOrder.CheckInTime = DateTime.Now;
                 }
-                _bases.BusinessFacade.UOrderBusiness.SaveUOrder(tuOrder, u_qlycode, tuOrder.Hotelcode);
+                BusinessFacade.UOrderBusiness.SaveUOrder(tuOrder, u_qlycode, tuOrder.Hotelcode);
                 // This restores the type after saving so the caller's object still carries it: the
                 // reservation's type when there is one, otherwise the original value.
                 tuOrder.OrderType = orderType;//一散订单状态   
@@ -482,7 +482,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 // The group master relation row uses RelaCode as its own OrderNo with MainMark
                 // "1". It is created only once per relation and hotel, so repeated calls add
                 // nothing.
-                List<TUOrderRela> orderrela = _bases.BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(new TUOrderRela() { Hotelcode = mainrela.Hotelcode, RelaCode = mainrela.RelaCode, OrderNo = mainrela.RelaCode, MainMark = "1" });
+                List<TUOrderRela> orderrela = BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(new TUOrderRela() { Hotelcode = mainrela.Hotelcode, RelaCode = mainrela.RelaCode, OrderNo = mainrela.RelaCode, MainMark = "1" });
                 if (orderrela.Count <= 0)
                 {
                     TUOrderRela order_rela = new TUOrderRela();
@@ -494,7 +494,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     order_rela.CreateTime = DateTime.Now;
                     order_rela.Hotelcode = mainrela.Hotelcode;
                     order_rela.MainMark = "1";
-                    bool relatab = _bases.BusinessFacade.UOrderRelaBusiness.SaveUOrderRela(order_rela, u_qlycode, mainrela.Hotelcode);
+                    bool relatab = BusinessFacade.UOrderRelaBusiness.SaveUOrderRela(order_rela, u_qlycode, mainrela.Hotelcode);
                     if (!relatab)
                     {
                         throw new Exception("添加团队主单关系记录失败");
@@ -518,7 +518,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try
             {
                 string roomnos = string.Empty;
-                List<TRRoom> rooms = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { RoomCode = checkin.TrRoom.RoomCode, HotelCode = checkin.TuOrder.Hotelcode });
+                List<TRRoom> rooms = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { RoomCode = checkin.TrRoom.RoomCode, HotelCode = checkin.TuOrder.Hotelcode });
                 if (rooms.Count > 0)
                 {
                     // Checks run in fixed order: occupied, then out of order, then locked. Only
@@ -548,7 +548,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         }
                         else if (checkin.TuOrder.StandardType == 2)
                         {
-                            var c = _bases.BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice()
+                            var c = BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice()
                             {
                                 ZCode = checkin.TuOrder.Standard,
                                 RoomCode = rooms[0].RoomTypeCode,
@@ -561,7 +561,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         }
                         else if (checkin.TuOrder.StandardType == 3)
                         {
-                            var c = _bases.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice()
+                            var c = BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice()
                             {
                                 PlanCode = checkin.TuOrder.Standard,
                                 RoomCode = rooms[0].RoomTypeCode,
@@ -600,7 +600,7 @@ namespace MELREVIO.Server.Service.User.Impl
             string result = Constants.SUCCESS;
             try
             {
-                List<TRRoom> rooms = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { RoomCode = checkin.TrRoom.RoomCode, HotelCode = hotelCode });
+                List<TRRoom> rooms = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { RoomCode = checkin.TrRoom.RoomCode, HotelCode = hotelCode });
                 if (rooms.Count > 0)
                 {
                     TRRoom room = rooms.First();
@@ -628,7 +628,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     }
                     else if (checkin.TuOrder.StandardType == 2)
                     {
-                        var c = _bases.BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice()
+                        var c = BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice()
                         {
                             ZCode = checkin.TuOrder.Standard,
                             RoomCode = room.RoomTypeCode,
@@ -641,7 +641,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     }
                     else if (checkin.TuOrder.StandardType == 3)
                     {
-                        var c = _bases.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice()
+                        var c = BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice()
                         {
                             PlanCode = checkin.TuOrder.Standard,
                             RoomCode = room.RoomTypeCode,
@@ -680,7 +680,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 var rrServer = SpringContextHolder<IRRoomService>.GetObject("RoomService");
                 // FirstOrDefault gives null for an unknown room, and the resulting exception is
                 // wrapped as a room-state failure.
-                TRRoom room = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { RoomCode = checkin.TrRoom.RoomCode, HotelCode = checkin.TuOrder.Hotelcode }).FirstOrDefault();
+                TRRoom room = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { RoomCode = checkin.TrRoom.RoomCode, HotelCode = checkin.TuOrder.Hotelcode }).FirstOrDefault();
                 // Only vacant rooms change state: vacant clean becomes occupied clean through the
                 // clean-room service, and vacant dirty becomes occupied dirty. Any other state is
                 // left as is and returns an empty string.
@@ -720,13 +720,13 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 // Refund rows of this reservation. They are only used to net WeChat and AliPay
                 // deposits per payment.
-                var aclist = _bases.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { HotelCode = tuReserve.Hotelcode, No = tuReserve.OrderNo, BusinessTypeLike = "YW-JS-TK" });
+                var aclist = BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { HotelCode = tuReserve.Hotelcode, No = tuReserve.OrderNo, BusinessTypeLike = "YW-JS-TK" });
 
-                var acClist = _bases.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { HotelCode = tuReserve.Hotelcode, No = tuReserve.OrderNo, BusinessTypeLike = "YW-JS-DJ" });
+                var acClist = BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { HotelCode = tuReserve.Hotelcode, No = tuReserve.OrderNo, BusinessTypeLike = "YW-JS-DJ" });
 
                 // Member-card deposits are matched by exact type and detail text, not by prefix
                 // like the other kinds.
-                var cghyk = _bases.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { HotelCode = tuReserve.Hotelcode, No = tuReserve.OrderNo,BusinessType="YW-JS-SK-HYK",BusinessDetail= "金天鹅微信直连预订金" });
+                var cghyk = BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { HotelCode = tuReserve.Hotelcode, No = tuReserve.OrderNo,BusinessType="YW-JS-SK-HYK",BusinessDetail= "金天鹅微信直连预订金" });
 
                 // The search above matches by prefix. These filters split the result by exact type
                 // so each payment kind is moved on its own.
@@ -767,11 +767,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             HotelCode = tuReserve.Hotelcode,
                             No = checkin.TuOrder.OrderNo,
-                            RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                            RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                             BusinessType = "YW-JS-YJ-XJ",
                             BusinessDetail = "现金订金转入现金押金",
                             Money = Math.Round(cashAmount, 2), // 钱
-                            SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                            SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                             Num = 1,
                             ClassNo = classno,
                             Creater = creater,
@@ -782,11 +782,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             HotelCode = tuReserve.Hotelcode,
                             No = tuReserve.OrderNo,
-                            RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                            RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                             BusinessType = "YW-JS-DJ-XJ",
                             BusinessDetail = "现金订金转出现金押金",
                             Money = 0 - Math.Round(cashAmount, 2),
-                            SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                            SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                             Num = 1,
                             ClassNo = classno,
                             Creater = creater,
@@ -804,8 +804,8 @@ namespace MELREVIO.Server.Service.User.Impl
                             ReturnCash.RoomNo = null;
                             ReturnCash.RoomCode = null;
                         }
-                        _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectCursh);
-                        _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnCash);
+                        BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectCursh);
+                        BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnCash);
 
                         SaveReserveLog(tuReserve, cashAmount.ToString(), "现金预订金转押金");
 
@@ -819,11 +819,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             HotelCode = tuReserve.Hotelcode,
                             No = checkin.TuOrder.OrderNo,
-                            RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                            RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                             BusinessType = "YW-JS-YJ-YHK",
                             BusinessDetail = "银行卡订金转入银行卡押金",
                             Money = Math.Round(bankAmount, 2), // 钱
-                            SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                            SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                             Num = 1,
                             ClassNo = classno,
                             Creater = creater,
@@ -834,11 +834,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             HotelCode = tuReserve.Hotelcode,
                             No = tuReserve.OrderNo,
-                            RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                            RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                             BusinessType = "YW-JS-DJ-YHK",
                             BusinessDetail = "银行卡订金转出银行卡押金",
                             Money = 0 - Math.Round(bankAmount, 2),
-                            SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                            SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                             Num = 1,
                             ClassNo = classno,
                             Creater = creater,
@@ -853,8 +853,8 @@ namespace MELREVIO.Server.Service.User.Impl
                             ReturnBank.RoomNo =null;
                             ReturnBank.RoomCode = null;
                         }
-                        _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectBank);
-                        _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnBank);
+                        BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectBank);
+                        BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnBank);
                         SaveReserveLog(tuReserve, bankAmount.ToString(), "银行卡预订金转押金");
                     }
                     #endregion
@@ -866,11 +866,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             HotelCode = tuReserve.Hotelcode,
                             No = checkin.TuOrder.OrderNo,
-                            RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                            RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                             BusinessType = "YW-JS-SK-HYK",
                             BusinessDetail = "会员订金收款转入会员卡押金收款",
                             Money =Math.Round(hykAmount, 2), // 钱
-                            SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                            SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                             Num = 1,
                             ClassNo = classno,
                             Creater = creater,
@@ -881,11 +881,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             HotelCode = tuReserve.Hotelcode,
                             No = tuReserve.OrderNo,
-                            RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                            RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                             BusinessType = "YW-JS-SK-HYK",
                             BusinessDetail = "会员订金收款转出会员卡押金收款",
                             Money = 0 - Math.Round(hykAmount, 2),
-                            SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                            SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                             Num = 1,
                             ClassNo = classno,
                             Creater = creater,
@@ -900,8 +900,8 @@ namespace MELREVIO.Server.Service.User.Impl
                             ReturnHyk.RoomNo = null;
                             ReturnHyk.RoomCode = null;
                         }
-                        _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectHyk);
-                        _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnHyk);
+                        BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectHyk);
+                        BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnHyk);
                         SaveReserveLog(tuReserve, hykAmount.ToString(), "会员卡预订金转会员卡押金");
                     }
                     #endregion
@@ -952,7 +952,7 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = checkin.TuOrder.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = Constants.YYXM3,
                                     BusinessDetail = name,
                                     Money = Math.Round(ysqAmount, 2), // 钱
@@ -983,11 +983,11 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = tuReserve.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-DJ-YSQ",
                                     BusinessDetail = name3,
                                     Money = 0 - Math.Round(ysqAmount, 2),
-                                    SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                                     Num = 1,
                                     ClassNo = classno,
                                     Creater = creater,
@@ -1006,10 +1006,10 @@ namespace MELREVIO.Server.Service.User.Impl
                                 // row's id is needed, and it is written into the unit account's
                                 // Third field so the receivable row can be traced to its ledger
                                 // row.
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts( ReturnYsq);
-                                long id = _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts_id(SubjectYsq);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts( ReturnYsq);
+                                long id = BusinessFacade.HAccountsBusiness.SaveHAccounts_id(SubjectYsq);
                                 SubjectYsq1.Third = id.ToString();
-                                _bases.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(SubjectYsq1);
+                                BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(SubjectYsq1);
 
                                 SaveReserveLog(tuReserve, ysqAmount.ToString(), "预授权转押金");
                             }
@@ -1017,7 +1017,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         }
                         else
                         {
-                            var yt = _bases.BusinessFacade.UReserveBusiness.SearchUReserve(new TUReserve()
+                            var yt = BusinessFacade.UReserveBusiness.SearchUReserve(new TUReserve()
                             {
                                 Hotelcode = tuReserve.Hotelcode,
                                 OrderNo = tuReserve.OrderNo
@@ -1038,7 +1038,7 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = checkin.TuOrder.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-DJJ",
                                     BusinessDetail = "微网立减房价转入代金券",
                                     Money = Math.Round(ysqAmount, 2), // 钱
@@ -1052,11 +1052,11 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = tuReserve.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-DJ-YSQ",
                                     BusinessDetail = "直连立减金额转出代金券",
                                     Money = 0 - Math.Round(ysqAmount, 2),
-                                    SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                                     Num = 1,
                                     ClassNo = classno,
                                     Creater = creater,
@@ -1069,8 +1069,8 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     SubjectYsq.No = tuReserve.OrderNo; //账户编号
                                 }
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectYsq);
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnYsq);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectYsq);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnYsq);
                                 SaveReserveLog(tuReserve, ysqAmount.ToString(), "预授权转押金");
                             }
                             else
@@ -1079,11 +1079,11 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = checkin.TuOrder.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-YJ-YSQ",
                                     BusinessDetail = "预授权订金转入预授权押金",
                                     Money = Math.Round(ysqAmount, 2), // 钱
-                                    SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                                     Num = 1,
                                     ClassNo = classno,
                                     Creater = creater,
@@ -1094,11 +1094,11 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = tuReserve.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-DJ-YSQ",
                                     BusinessDetail = "预授权订金转出预授权押金",
                                     Money = 0 - Math.Round(ysqAmount, 2),
-                                    SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                                     Num = 1,
                                     ClassNo = classno,
                                     Creater = creater,
@@ -1113,8 +1113,8 @@ namespace MELREVIO.Server.Service.User.Impl
                                     ReturnYsq.RoomNo = null;
                                     ReturnYsq.RoomCode = null;
                                 }
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectYsq);
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnYsq);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectYsq);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnYsq);
                                 SaveReserveLog(tuReserve, ysqAmount.ToString(), "预授权转押金");
                             }
                     
@@ -1141,12 +1141,12 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = checkin.TuOrder.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-YJ-WXinPay",
                                     BusinessDetail = "微信订金转入微信押金,原订金:"+ wxinitem.Money+ ",已退:"+wintk,
                                     Money = Math.Round(wxinRest.Value, 2), // 钱
                                     CustomAccNo= wxinitem.CustomAccNo,
-                                    SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                                     Num = 1,
                                     ClassNo = classno,
                                     Creater = creater,
@@ -1157,12 +1157,12 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = tuReserve.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-DJ-WXinPay",
                                     BusinessDetail = "微信订金转出微信押金,原订金:" + wxinitem.Money + ",已退:" + wintk,
                                     Money = 0 - Math.Round(wxinRest.Value, 2),
                                     CustomAccNo = wxinitem.CustomAccNo,
-                                    SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                                     Num = 1,
                                     ClassNo = classno,
                                     Creater = creater,
@@ -1177,8 +1177,8 @@ namespace MELREVIO.Server.Service.User.Impl
                                     ReturnWxin.RoomNo = null;
                                     ReturnWxin.RoomCode = null;
                                 }
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectWxin);
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnWxin);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectWxin);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnWxin);
                                 SaveReserveLog(tuReserve, wxinitem.Money.ToString(), "微信预订金转押金");
                             }
                         }
@@ -1200,11 +1200,11 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = checkin.TuOrder.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-YJ-AliPay",
                                     BusinessDetail = "支付宝订金转入支付宝押金,原订金:" + aliitem.Money + ",已退:" + alitk,
                                     Money = Math.Round(aliRest.Value, 2), // 钱
-                                    SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                                     CustomAccNo = aliitem.CustomAccNo,
                                     Num = 1,
                                     ClassNo = classno,
@@ -1216,11 +1216,11 @@ namespace MELREVIO.Server.Service.User.Impl
                                 {
                                     HotelCode = tuReserve.Hotelcode,
                                     No = tuReserve.OrderNo,
-                                    RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                                    RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                                     BusinessType = "YW-JS-DJ-AliPay",
                                     BusinessDetail = "支付宝订金转出支付宝押金,原订金:" + aliitem.Money + ",已退:" + alitk,
                                     Money = 0 - Math.Round(aliRest.Value, 2),
-                                    SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                                     CustomAccNo = aliitem.CustomAccNo,
                                     Num = 1,
                                     ClassNo = classno,
@@ -1237,8 +1237,8 @@ namespace MELREVIO.Server.Service.User.Impl
                                     ReturnAli.RoomCode = null;
                                 }
 
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectAli);
-                                _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnAli);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts(SubjectAli);
+                                BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnAli);
 
                                 SaveReserveLog(tuReserve, aliitem.Money.ToString(), "支付宝预订金转押金");
                             }
@@ -1262,7 +1262,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                var ysas = _bases.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { HotelCode = tuReserve.Hotelcode, No = tuReserve.OrderNo, BusinessTypeLike = "YW-JS-YJ-YSQ" });
+                var ysas = BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { HotelCode = tuReserve.Hotelcode, No = tuReserve.OrderNo, BusinessTypeLike = "YW-JS-YJ-YSQ" });
                 decimal ysqAmount = 0;
                 ysas.ForEach(x => ysqAmount += x.Money ?? 0);
                 // Only order type "8" with a positive pre-authorised sum is converted. Everything
@@ -1273,7 +1273,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     {
                         HotelCode = tuReserve.Hotelcode,
                         No = checkin.TuOrder.OrderNo,
-                        RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                        RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                         BusinessType = Constants.YYXM2,
                         BusinessDetail = "积分换房预授权转入代金券",
                         Money = ysqAmount, // 钱
@@ -1287,11 +1287,11 @@ namespace MELREVIO.Server.Service.User.Impl
                     {
                         HotelCode = tuReserve.Hotelcode,
                         No = tuReserve.OrderNo,
-                        RoomNo = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
+                        RoomNo = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { HotelCode = tuReserve.Hotelcode, RoomCode = checkin.TrRoom.RoomCode }).FirstOrDefault().RoomNo,
                         BusinessType = "YW-JS-YJ-YSQ",
                         BusinessDetail = "积分换房预授权转出代金券",
                         Money = 0 - ysqAmount,
-                        SerialNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                        SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
                         Num = 1,
                         ClassNo = _classno,
                         Creater = _creater,
@@ -1300,8 +1300,8 @@ namespace MELREVIO.Server.Service.User.Impl
                     };
                     // The reversal is saved before the voucher row, and the amount is not rounded
                     // here, unlike the deposit transfers.
-                    _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnYsq);
-                    _bases.BusinessFacade.HAccountsBusiness.SaveHAccounts_id(SubjectYsq);
+                    BusinessFacade.HAccountsBusiness.SaveHAccounts(ReturnYsq);
+                    BusinessFacade.HAccountsBusiness.SaveHAccounts_id(SubjectYsq);
                 }
                 return Constants.SUCCESS;
             }
@@ -1330,10 +1330,10 @@ namespace MELREVIO.Server.Service.User.Impl
                 List<TUReserveRoom> urooms = reserveRoomList.Where(x => x.OrderNo == checkin.TuOrder.OrderNo).ToList();
                 if (urooms.Any())
                 {
-                    var reserveRooms = _bases.BusinessFacade.UReserveRoomBusiness.SearchUReserveRoom(new TUReserveRoom { RoomCode = urooms[0].RoomCode, OrderNo = urooms[0].OrderNo, Hotelcode = urooms[0].Hotelcode });
+                    var reserveRooms = BusinessFacade.UReserveRoomBusiness.SearchUReserveRoom(new TUReserveRoom { RoomCode = urooms[0].RoomCode, OrderNo = urooms[0].OrderNo, Hotelcode = urooms[0].Hotelcode });
                     if (reserveRooms.Count > 0)
                     {
-                        bool isupdate = _bases.BusinessFacade.UReserveRoomBusiness.UpdateUReserveRoom(new TUReserveRoom { RoomCode = urooms[0].RoomCode, OrderNo = urooms[0].OrderNo, Hotelcode = urooms[0].Hotelcode, State = "2" }, u_qlycode, urooms[0].Hotelcode);
+                        bool isupdate = BusinessFacade.UReserveRoomBusiness.UpdateUReserveRoom(new TUReserveRoom { RoomCode = urooms[0].RoomCode, OrderNo = urooms[0].OrderNo, Hotelcode = urooms[0].Hotelcode, State = "2" }, u_qlycode, urooms[0].Hotelcode);
                         if (!isupdate)
                         {
                             // A failed update throws an empty exception, so the caller sees only
@@ -1370,7 +1370,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 }
                 // First() throws when the room code is not found, and the catch reports it as a
                 // room-control failure.
-                string paramv = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
+                string paramv = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
                 {
                     RoomCode = checkin.TrRoom.RoomCode,
                     HotelCode = checkin.TuOrder.Hotelcode
@@ -1553,13 +1553,13 @@ namespace MELREVIO.Server.Service.User.Impl
                         TUBreakfastVoucher tubreakfast = new TUBreakfastVoucher();
                         tubreakfast.ShifNo = shiftno;
                         string standardname = string.Empty;
-                        var bstandlist = _bases.BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard() { HotelCode = firstorder.Hotelcode, StandardCode = firstorder.Standard }).Any();
-                        var tuspeciallist = _bases.BusinessFacade.RSpecialRoomBusiness.SearchRSpecialRoom(new TRSpecialRoom() { HotelCode = firstorder.Hotelcode, PlanCode = firstorder.Standard });
-                        var hourlist = _bases.BusinessFacade.RHourRoomBusiness.SearchRHourRoom(new TRHourRoom() { HotelCode = firstorder.Hotelcode, ZCode = firstorder.Standard });
+                        var bstandlist = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard() { HotelCode = firstorder.Hotelcode, StandardCode = firstorder.Standard }).Any();
+                        var tuspeciallist = BusinessFacade.RSpecialRoomBusiness.SearchRSpecialRoom(new TRSpecialRoom() { HotelCode = firstorder.Hotelcode, PlanCode = firstorder.Standard });
+                        var hourlist = BusinessFacade.RHourRoomBusiness.SearchRHourRoom(new TRHourRoom() { HotelCode = firstorder.Hotelcode, ZCode = firstorder.Standard });
                         tubreakfast.Valid_date = checkin.TuOrder.DueCheckOutTime.Value.Date.AddDays(-i); //对于钟点房'标准'对应的是钟点房的名称
                         if (bstandlist)
                         {
-                            standardname = _bases.BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard() { HotelCode = firstorder.Hotelcode, StandardCode = firstorder.Standard }).First().StandardName;
+                            standardname = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard() { HotelCode = firstorder.Hotelcode, StandardCode = firstorder.Standard }).First().StandardName;
                         }
                         // Name lookups run in order and a later match overwrites an earlier one,
                         // so an hour-room name wins over a special plan, which wins over a
@@ -1578,7 +1578,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         }
                         tubreakfast.HotelCode = checkin.TuOrder.Hotelcode;
                         tubreakfast.StandardName = standardname;
-                        tubreakfast.BreakfastNo = _bases.BusinessFacade.SerialNoBusiness.GetSerialNo("ZCQ");
+                        tubreakfast.BreakfastNo = BusinessFacade.SerialNoBusiness.GetSerialNo("ZCQ");
                         tubreakfast.State = "发放";
                         tubreakfast.Num = string.IsNullOrEmpty(checkin.TuOrder.Breakfast) ? 0 : Convert.ToInt32(checkin.TuOrder.Breakfast);
                         tubreakfast.OrderNo = checkin.TuOrder.OrderNo;
@@ -1607,7 +1607,7 @@ namespace MELREVIO.Server.Service.User.Impl
                             tubreakfast.Price = 0;
                         }
                         tubreakfast.RoomPrice = firstorder.Price; //房间价格
-                        bool isp = _bases.BusinessFacade.UBreakfastVoucherBusiness.SaveBreakfastVoucher(tubreakfast);
+                        bool isp = BusinessFacade.UBreakfastVoucherBusiness.SaveBreakfastVoucher(tubreakfast);
                         if (!isp)
                         {
                             throw new Exception("发放早餐券失败");
@@ -1751,7 +1751,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 // The big business type is the first two characters, so the type string must be at
                 // least two long.
                 cLog.Bigbusinesstype = cLog.BusinessType.Substring(0, 2);
-                result =  _bases.BusinessFacade.UCheckInLogBusiness.SaveUCheckInLog(cLog);
+                result =  BusinessFacade.UCheckInLogBusiness.SaveUCheckInLog(cLog);
             }
             catch (Exception ex)
             {
@@ -1778,7 +1778,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     // The room is looked up by room number here, not by room code as elsewhere. A
                     // miss leaves room null, and the exception that follows is only logged.
-                    var room = _bases.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { RoomNo = checkin.TrRoom.RoomNo, HotelCode = hotelCode }).FirstOrDefault();
+                    var room = BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { RoomNo = checkin.TrRoom.RoomNo, HotelCode = hotelCode }).FirstOrDefault();
                     var sendParameter = new RequestBySend();
                     sendParameter.room = room.LockParameterv;
                     sendParameter.mobile = checkin.TuGest.Mobile;

@@ -16,7 +16,6 @@ using MELREVIO.Server.Service.Common;
 using MELREVIO.Server.Service.Hotel;
 using MELREVIO.Server.Service.Sms;
 using MELREVIO.Server.Service.User;
-using MELREVIO.Server.Service.Utils;
 using MELREVIO.Server.Service.MsgPush;
 using log4net;
 using log4net.Repository.Hierarchy;

@@ -23,7 +23,6 @@ using System.Collections;
 using System.Linq;
 using System.ServiceModel;
 using MELREVIO.Server.Common;
-using MELREVIO.Server.Service.System;
 using System.Transactions;
 using MELREVIO.Server.NewModel.Hotel;
 using MELREVIO.Server.NewService;

@@ -20,7 +20,6 @@ using MELREVIO.Server.Service.DataOperation;
 using MELREVIO.Server.Service.Employee_Mag_Ser;
 using MELREVIO.Server.Service.Hotel;
 using MELREVIO.Server.Service.MsgPush;
-using MELREVIO.Server.Service.Order;
 using MELREVIO.Server.Service.RegisterCode;
 using MELREVIO.Server.Service.Room;
 using MELREVIO.Server.Service.Job.SynRoomType;

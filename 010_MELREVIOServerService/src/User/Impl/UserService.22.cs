@@ -27,7 +27,6 @@ using MELREVIO.Server.Models.Views.BreakFastVoucher;
 using MELREVIO.Server.Service.Common;
 using MELREVIO.Server.Service.Common.Hotel;
 using MELREVIO.Server.Service.Hotel;
-using MELREVIO.Server.Service.System;
 using MELREVIO.Server.NewModel.SysConfig.EXT;
 using MELREVIO.Server.Service.User.ProtocalHandler;
 using System.ServiceModel;

@@ -12,8 +12,6 @@ using MELREVIO.Server.Models.Member;
 using MELREVIO.Server.Models.User;
 using MELREVIO.Server.Models.Utils;
 using MELREVIO.Server.Service.Hotel;
-using MELREVIO.Server.Service.Message;
-using MELREVIO.Server.Service.Payment;
 using MELREVIO.Server.Service.Sms;
 using Quartz;
 

@@ -9,7 +9,6 @@ using MELREVIO.Server.Business.Message.Impl;
 using MELREVIO.Server.Business.User.Impl;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.DataAccess;
-using MELREVIO.Server.Dictionary;
 using MELREVIO.Server.Log;
 using MELREVIO.Server.Models.Message;
 using MELREVIO.Server.Models.Hotel;

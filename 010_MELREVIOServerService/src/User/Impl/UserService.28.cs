@@ -7,7 +7,6 @@ using System.Transactions;
 
 using MELREVIO.Server.Business;
 using MELREVIO.Server.Business.Facade;
-using MELREVIO.Server.Common.Constants;
 using MELREVIO.Server.Core.Extentions;
 using MELREVIO.Server.Models.Hotel;
 using MELREVIO.Server.Models.Integration;

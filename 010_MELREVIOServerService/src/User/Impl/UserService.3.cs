@@ -13,7 +13,6 @@ using MELREVIO.Server.Core.Common;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Common.Enum.Hotel;
 using MELREVIO.Server.Service.Framework.Memcached;
-using MELREVIO.Server.Service.Utils;
 using System.Transactions;
 using MELREVIO.Server.Common.Log;
 using MELREVIO.Server.Service.Hotel;

@@ -23,7 +23,6 @@ using MELREVIO.Server.Service.AutoCharging;
 using MELREVIO.Server.Service.Common;
 using MELREVIO.Server.Service.Hotel;
 using MELREVIO.Server.Service.MsgPush;
-using MELREVIO.Server.Service.Payment;
 using MELREVIO.Server.Service.Sms;
 using ICheckInService = MELREVIO.Server.Service.User.ICheckInService;
 using MELREVIO.Server.Service.Report;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using MELREVIO.Server.Common;
-using MELREVIO.Server.Common.Constants;
 using MELREVIO.Server.Common.Hotel;
 using MELREVIO.Server.Common.MsgPush;
 using MELREVIO.Server.Common.User;

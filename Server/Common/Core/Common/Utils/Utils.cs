@@ -5,7 +5,7 @@ namespace MELREVIO.Server.Core.Common.Utils
     public static class Utils
     {
         /// <summary>True when a save returned a new id (greater than 0).</summary>
-        public static bool longtobool(long id)
+        public static bool longtobool(this long id)
         {
             return id > 0;
         }

@@ -9,7 +9,6 @@ using Model.ServiceConnect;
 using Model.HotelService;
 using System.Collections.ObjectModel;
 using Model.UserService;
-using THUser = Model.HotelService.THUser;
 
 namespace Common
 {

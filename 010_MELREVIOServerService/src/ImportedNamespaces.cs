@@ -1,3 +1,5 @@
+// The enum namespace that pieces name as Bussinesstype.BusinessType without importing its parent.
+global using Bussinesstype = MELREVIO.Server.Models.Hotel.Bussinesstype;
 // Namespaces under MELREVIO.Server and BusinessDataAccessFacade that the server code imports but takes no type from; each anchor
 // only lets the import resolve. A namespace whose name the code also uses as a bare name is left out.
 namespace BusinessDataAccessFacade.AlipayBusiness { internal static class NamespaceAnchor { } }

@@ -35,6 +35,8 @@ namespace Shell
         {
             new Screen(Constants.QTYY, "房态图", "RoomManager.View.RoomStateView, RoomManager"),
             new Screen(Constants.QTYY, "预订管理", "DestineManagement.View.DestineManagementView, DestineManagement"),
+            new Screen(Constants.QTYY, "预订查询", "DestineManagement.View.DestineOrderManagementView, DestineManagement"),
+            new Screen(Constants.QTYY, "预订房间", "DestineManagement.View.DestineRoomView, DestineManagement"),
             new Screen(Constants.QTYY, "散客入住", "CheckIn.ChildWindow.CheckInNew, CheckIn"),
             new Screen(Constants.QTYY, "订单查询", "Reception.Bussiness.OrderInquiry, Reception"),
             new Screen(Constants.QTYY, "换单管理", "Reception.ChangeOrderView.ChangeOrderManage, Reception"),
@@ -46,6 +48,10 @@ namespace Shell
 
             new Screen(Constants.FWGL, "房间管理", "RoomManager.View.RoomManageView, RoomManager"),
             new Screen(Constants.FWGL, "团队管理", "RoomManager.View.TeamManagerView, RoomManager"),
+            new Screen(Constants.FWGL, "清洁查询", "RoomManager.View.RoomCleanQueryView, RoomManager"),
+            new Screen(Constants.FWGL, "房态日志", "RoomManager.View.RoomLogView, RoomManager"),
+            new Screen(Constants.FWGL, "维修记录", "RoomManager.View.RepairRecordView, RoomManager"),
+            new Screen(Constants.FWGL, "房态打印", "RoomManager.Views.RoomStatePrintView, RoomManager"),
 
             new Screen(Constants.YXGL, "会员管理", "MemberManagement.View.MainMember, MemberManagement"),
             new Screen(Constants.YXGL, "客人档案", "GuestInformation.View.MainGuest, GuestInformation"),
@@ -91,7 +97,7 @@ namespace Shell
             new Screen(Backstage, "后台设置", "Backstage.View.BackGroundHomePage, Backstage"),
             new Screen(Backstage, "用户管理", "Backstage.ReceptionistBasicInfoSet.OperatorRightsMaintenance, Backstage"),
             new Screen(Backstage, "角色管理", "Backstage.ReceptionistBasicInfoSet.LinkRoleMaintain, Backstage"),
-            new Screen(Backstage, "支付方式", "Backstage.View.PayMethodMaintenance, Backstage"),
+            new Screen(Backstage, "支付方式", "Backstage.View.Payment.PayMethodMaintenance, Backstage"),
             new Screen(Backstage, "全天房计费", "CheckInStandard.View.CheckInStandardView, CheckInStandard"),
             new Screen(Backstage, "钟点房计费", "CheckInStandard.View.HourStandardView, CheckInStandard"),
             new Screen(Backstage, "特殊房计费", "CheckInStandard.View.SpecialStandardView, CheckInStandard"),

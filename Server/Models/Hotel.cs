@@ -221,26 +221,6 @@ namespace MELREVIO.Server.Models.Hotel
     {
     }
 
-    public enum CheckIntype
-    {
-        ALLGROUP,
-        COMMON,
-        GroupCheckIn,
-        PREAUTHOR,
-        PublicTransfer,
-        ReceptionP,
-        REGISTER,
-        ReserveTogetherCheckIn,
-        RESERVEVATION,
-        TUANRUZHU,
-        TUANWALKIN,
-        YUDING,
-        团单主单预订,
-        团单城市预订,
-        宾馆预订,
-        普通入住
-    }
-
     [Serializable]
     public class CheckOutResponse
     {

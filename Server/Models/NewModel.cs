@@ -1000,6 +1000,8 @@ namespace MELREVIO.Server.NewModel.Hotel
     [Serializable]
     public class THEventRoomPrice
     {
+        private int? _check_in_type;
+        private string _event_rule_code;
         private string _event_code;
         private int? _event_pattern;
         private string _hotel_code;
@@ -1041,6 +1043,18 @@ namespace MELREVIO.Server.NewModel.Hotel
         {
             get { return _value; }
             set { _value = value; }
+        }
+
+        public int? CheckInType
+        {
+            get { return _check_in_type; }
+            set { _check_in_type = value; }
+        }
+
+        public string EventRuleCode
+        {
+            get { return _event_rule_code; }
+            set { _event_rule_code = value; }
         }
     }
 

@@ -1024,6 +1024,7 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
     [Serializable]
     public class GoodsInPrintModelS : BasePrintModelS
     {
+        private string _sum;
         private string _cashier;
         private string _comments;
         private List<string> _data_id;
@@ -1112,6 +1113,12 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
         {
             get { return _supplier; }
             set { _supplier = value; }
+        }
+
+        public string Sum
+        {
+            get { return _sum; }
+            set { _sum = value; }
         }
     }
 

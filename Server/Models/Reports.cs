@@ -48,7 +48,21 @@ namespace MELREVIO.Server.Models.Hotel.Bussinesstype
         菜单,
         订单,
         酒店线上信用住订单成功,
-        预订一步上账
+        预订一步上账,
+        Check_In_Out,
+        HotelSet,
+        Link,
+        Member,
+        MemberType,
+        Order,
+        Reserve,
+        ReserveRoom,
+        Room,
+        Start,
+        T_H_Event_Main_Guest_200,
+        T_H_Event_TargetRoomType_200,
+        T_H_Event_TargetTHEventTarget_200,
+        User
     }
 
     [Serializable]

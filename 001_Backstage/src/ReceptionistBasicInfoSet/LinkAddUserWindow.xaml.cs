@@ -32,6 +32,7 @@ namespace Backstage.ReceptionistBasicInfoSet
 
         private void RbtOk_Click(object sender, RoutedEventArgs e)
         {
+            if (TbPassword.Password.Length > 0) _vm.HUser._password = TbPassword.Password;
             // The window stays open when Save returns false, so the user can correct the input.
             if (_vm.Save())
             {

@@ -408,13 +408,13 @@ namespace Backstage.ViewModel
 
             // The service answers with ERROR0 on failure and ERROR2 for a duplicate account; any
             // other value is taken as success.
-            string aa = WareHouseConnect.UpdateorAddHUser(user);
-            if (aa.Equals(Constants.ERROR0))
+            string saveResult = WareHouseConnect.UpdateorAddHUser(user);
+            if (saveResult.Equals(Constants.ERROR0))
             {
                 HUser.IsSuccess = false;
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "保存失败" });
             }
-            else if (aa.Equals(Constants.ERROR2))
+            else if (saveResult.Equals(Constants.ERROR2))
             {
                 HUser.IsSuccess = false;
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "账号已存在" });

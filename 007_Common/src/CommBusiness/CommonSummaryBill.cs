@@ -6,6 +6,7 @@ namespace Common.CommBusiness
     using Model.ServiceConnect;
     using Model.UserModels;
     using Model.UserService;
+    using THHotel = Model.HotelService.THHotel;
     using THUser = Model.HotelService.THUser;
     using System;
     using System.Collections.Generic;

@@ -44,7 +44,7 @@ namespace MELREVIO.Server.Service.Common
         /// <param name="whereparame1">业务分院/面控类型</param>
         /// <param name="whereparame2">whereparame2</param>
         /// <param name="islink">是否有连带,该参数是因为面控增加、营销增加、营销修改需要和酒店管理在一起</param>
-        private void SaveHXmlUpdown(THXmlUpdown hXmlUpdown, BusinessType yt, string action, string whereid, string whereparame1, string whereparame2, string islink)
+        private void SaveHXmlUpdown(THXmlUpdown hXmlUpdown, BusinessType yt, string action, string whereid, string whereparame1 = "", string whereparame2 = "", string islink = "")
         {
             try
             {

@@ -17,6 +17,8 @@ namespace MemberManagement.ChildWindow
     using Model.ServiceConnect;
     using Model.UserModels;
     using Model.UserService;
+    using TUMember = Model.UserService.TUMember;
+    using THUser = Model.HotelService.THUser;
 
     using Telerik.Windows.Controls;
     using System.Windows.Forms;

@@ -1,9 +1,9 @@
-using MemberManagement.Common;
-using MemberManagement.Common.Command;
-using MemberManagement.Common.Event;
-using MemberManagement.Common.ShowWindow;
-using MemberManagement.Common.Utils;
-using MemberManagement.Common.ViewModelBase;
+using Common;
+using Common.Command;
+using Common.Event;
+using Common.ShowWindow;
+using Common.Utils;
+using Common.ViewModelBase;
 using Model;
 using Model.HotelService;
 using Model.Member;

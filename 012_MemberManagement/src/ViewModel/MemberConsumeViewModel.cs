@@ -13,6 +13,7 @@ using Model.MemberService;
 using Model.ServiceConnect;
 using Model.UserModels;
 using Model.UserService;
+using TUMember = Model.MemberService.TUMember;
 
 namespace MemberManagement.ViewModel
 {

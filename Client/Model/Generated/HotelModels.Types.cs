@@ -93,13 +93,13 @@ namespace Model.HotelModels
 
         public decimal AverageRevenue { get; set; }
 
-        public int? FrontGathering { get; set; }
+        public decimal? FrontGathering { get; set; }
 
-        public string GuestAccount { get; set; }
+        public decimal? GuestAccount { get; set; }
 
-        public string GuestAccountCurr { get; set; }
+        public decimal? GuestAccountCurr { get; set; }
 
-        public string GuestRoomBar { get; set; }
+        public decimal? GuestRoomBar { get; set; }
 
         public string MemberPrepaidConsumption { get; set; }
 
@@ -111,9 +111,9 @@ namespace Model.HotelModels
 
         public decimal? ReceivableRecovery { get; set; }
 
-        public int? Revenues { get; set; }
+        public decimal? Revenues { get; set; }
 
-        public string RoomRevenue { get; set; }
+        public decimal? RoomRevenue { get; set; }
 
         public float? RoomSalesNum { get; set; }
 
@@ -130,13 +130,13 @@ namespace Model.HotelModels
 
         public decimal AverageRevenue { get; set; }
 
-        public int? FrontGathering { get; set; }
+        public decimal? FrontGathering { get; set; }
 
-        public string GuestAccount { get; set; }
+        public decimal? GuestAccount { get; set; }
 
-        public string GuestAccountCurr { get; set; }
+        public decimal? GuestAccountCurr { get; set; }
 
-        public string GuestRoomBar { get; set; }
+        public decimal? GuestRoomBar { get; set; }
 
         public string MemberPrepaidConsumption { get; set; }
 
@@ -148,9 +148,9 @@ namespace Model.HotelModels
 
         public decimal? ReceivableRecovery { get; set; }
 
-        public int? Revenues { get; set; }
+        public decimal? Revenues { get; set; }
 
-        public string RoomRevenue { get; set; }
+        public decimal? RoomRevenue { get; set; }
 
         public float? RoomSalesNum { get; set; }
 
@@ -334,8 +334,8 @@ namespace Model.HotelModels
         [DataMember]
         public decimal? _member_present { get; set; }
 
-        [DataMember(Name = "_member_wxin")]
-        public decimal? _member_w_xin { get; set; }
+        [DataMember]
+        public decimal? _member_wxin { get; set; }
 
         [DataMember]
         public decimal? _minbar_fee { get; set; }
@@ -427,11 +427,11 @@ namespace Model.HotelModels
         [DataMember]
         public decimal? _unit_medi_cheque { get; set; }
 
-        [DataMember(Name = "_unit_medi_wxin")]
-        public decimal? _unit_medi_w_xin { get; set; }
+        [DataMember]
+        public decimal? _unit_medi_wxin { get; set; }
 
-        [DataMember(Name = "_wechat_pay")]
-        public decimal? _we_chat_pay { get; set; }
+        [DataMember]
+        public decimal? _wechat_pay { get; set; }
 
         [DataMember]
         public decimal? _receivable_recovery_ali_pay { get; set; }

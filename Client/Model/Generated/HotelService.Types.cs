@@ -1382,10 +1382,10 @@ namespace Model.HotelService
             set { _balance = value; }
         }
 
-        public List<Model.HotelService.BillInfoS> BillInfoList
+        public Model.HotelService.BillInfoS[] BillInfoList
         {
-            get { return _bill_info_list; }
-            set { _bill_info_list = value; }
+            get { return _bill_info_list == null ? null : _bill_info_list.ToArray(); }
+            set { _bill_info_list = value == null ? null : new List<Model.HotelService.BillInfoS>(value); }
         }
 
         public string BillNo
@@ -1436,10 +1436,10 @@ namespace Model.HotelService
             set { _customer = value; }
         }
 
-        public List<string> DataID
+        public string[] DataID
         {
-            get { return _data_id; }
-            set { _data_id = value; }
+            get { return _data_id == null ? null : _data_id.ToArray(); }
+            set { _data_id = value == null ? null : new List<string>(value); }
         }
 
         public string Departure
@@ -1594,7 +1594,7 @@ namespace Model.HotelService
         public string _discount_rate { get; set; }
 
         [DataMember]
-        public string _gerneral_result_info { get; set; }
+        public GerneralResultInfo _gerneral_result_info { get; set; }
 
         [DataMember]
         public List<Model.HotelService.BillInfoS> _goods_list { get; set; }
@@ -2372,10 +2372,10 @@ namespace Model.HotelService
         [DataMember]
         public string _pre_receivable_surplus { get; set; }
 
-        public List<Model.HotelService.BillInfoS> BillInfoList
+        public Model.HotelService.BillInfoS[] BillInfoList
         {
-            get { return _bill_info_list; }
-            set { _bill_info_list = value; }
+            get { return _bill_info_list == null ? null : _bill_info_list.ToArray(); }
+            set { _bill_info_list = value == null ? null : new List<Model.HotelService.BillInfoS>(value); }
         }
 
         public string[] DataID { get; set; }
@@ -2737,7 +2737,7 @@ namespace Model.HotelService
         public decimal? _available_room_total { get; set; }
 
         [DataMember]
-        public decimal _bathroom_fee { get; set; }
+        public decimal? _bathroom_fee { get; set; }
 
         [DataMember]
         public DateTime? _business_date { get; set; }
@@ -2749,37 +2749,37 @@ namespace Model.HotelService
         public DateTime? _business_start_datetime { get; set; }
 
         [DataMember]
-        public decimal _catering_fee { get; set; }
+        public decimal? _catering_fee { get; set; }
 
         [DataMember]
         public decimal? _commission { get; set; }
 
         [DataMember]
-        public decimal _damages_fee { get; set; }
+        public decimal? _damages_fee { get; set; }
 
         [DataMember]
-        public decimal _discount_room_fee { get; set; }
+        public decimal? _discount_room_fee { get; set; }
 
         [DataMember]
-        public decimal _extra_room_fee { get; set; }
+        public decimal? _extra_room_fee { get; set; }
 
         [DataMember]
-        public decimal _full_room_fee { get; set; }
+        public decimal? _full_room_fee { get; set; }
 
         [DataMember]
-        public decimal _half_room_fee { get; set; }
+        public decimal? _half_room_fee { get; set; }
 
         [DataMember]
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public decimal _hour_room_fee { get; set; }
+        public decimal? _hour_room_fee { get; set; }
 
         [DataMember]
         public int? _id { get; set; }
 
         [DataMember]
-        public decimal _meeting_fee { get; set; }
+        public decimal? _meeting_fee { get; set; }
 
         [DataMember]
         public decimal? _member_ali { get; set; }
@@ -2799,14 +2799,14 @@ namespace Model.HotelService
         [DataMember]
         public decimal? _member_present { get; set; }
 
-        [DataMember(Name = "_member_wxin")]
-        public decimal? _member_w_xin { get; set; }
+        [DataMember]
+        public decimal? _member_wxin { get; set; }
 
         [DataMember]
-        public decimal _minbar_fee { get; set; }
+        public decimal? _minbar_fee { get; set; }
 
         [DataMember]
-        public decimal _others_fee { get; set; }
+        public decimal? _others_fee { get; set; }
 
         [DataMember]
         public decimal? _private_room_total { get; set; }
@@ -2836,7 +2836,7 @@ namespace Model.HotelService
         public decimal? _repair_room_total { get; set; }
 
         [DataMember]
-        public decimal _rich_fee { get; set; }
+        public decimal? _rich_fee { get; set; }
 
         [DataMember]
         public decimal? _stage_card { get; set; }
@@ -2869,7 +2869,7 @@ namespace Model.HotelService
         public decimal? _team_room_total { get; set; }
 
         [DataMember]
-        public decimal _tel_fee { get; set; }
+        public decimal? _tel_fee { get; set; }
 
         [DataMember]
         public decimal? _third_consume { get; set; }
@@ -2892,23 +2892,17 @@ namespace Model.HotelService
         [DataMember]
         public decimal? _unit_medi_cheque { get; set; }
 
-        [DataMember(Name = "_unit_medi_wxin")]
-        public decimal? _unit_medi_w_xin { get; set; }
+        [DataMember]
+        public decimal? _unit_medi_wxin { get; set; }
 
-        [DataMember(Name = "_wechat_pay")]
-        public decimal? _we_chat_pay { get; set; }
-
-        public string _member_wxin { get; set; }
+        [DataMember]
+        public decimal? _wechat_pay { get; set; }
 
         [DataMember]
         public int? _receivable_recovery_ali_pay { get; set; }
 
         [DataMember]
         public int? _receivable_recovery_wechat_pay { get; set; }
-
-        public string _unit_medi_wxin { get; set; }
-
-        public string _wechat_pay { get; set; }
     }
 
     [DataContract(Name = "THBusinessRemark", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -4168,10 +4162,10 @@ namespace Model.HotelService
         public int? _forbidden { get; set; }
 
         [DataMember]
-        public List<Model.HotelService.THHotel> _hHotels { get; set; }
+        public Model.HotelService.THHotel[] _hHotels { get; set; }
 
-        [DataMember(Name = "_hLinks")]
-        public List<THLink> _h_links { get; set; }
+        [DataMember]
+        public THLink[] _hLinks { get; set; }
 
         [DataMember]
         public string _hotel_code { get; set; }
@@ -4188,8 +4182,8 @@ namespace Model.HotelService
         [DataMember]
         public string _link_code { get; set; }
 
-        [DataMember(Name = "_loginTime")]
-        public string _login_time { get; set; }
+        [DataMember]
+        public string _loginTime { get; set; }
 
         [DataMember]
         public string _mobile { get; set; }
@@ -4215,14 +4209,14 @@ namespace Model.HotelService
         [DataMember]
         public string _result { get; set; }
 
-        [DataMember(Name = "_rolePerms")]
-        public List<THRolePerm> _role_perms { get; set; }
+        [DataMember]
+        public THRolePerm[] _rolePerms { get; set; }
 
         [DataMember]
         public int? _salesman { get; set; }
 
-        [DataMember(Name = "_sessionInvalidTime")]
-        public long? _session_invalid_time { get; set; }
+        [DataMember]
+        public long? _sessionInvalidTime { get; set; }
 
         [DataMember]
         public short? _sex { get; set; }
@@ -4235,14 +4229,6 @@ namespace Model.HotelService
 
         [DataMember]
         public DateTime? _create_time { get; set; }
-
-        public List<Model.UserService.THLink> _hLinks { get; set; }
-
-        public string _loginTime { get; set; }
-
-        public List<Model.UserService.THRolePerm> _rolePerms { get; set; }
-
-        public string _sessionInvalidTime { get; set; }
     }
 
     [DataContract(Name = "THUserRole", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -5309,6 +5295,13 @@ namespace Model.HotelService
 
         [DataMember]
         public string _pamram3 { get; set; }
+    }
+
+    [DataContract(Name = "GerneralResultInfo", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
+    public partial class GerneralResultInfo
+    {
+        [DataMember]
+        public string _current { get; set; }
     }
 
     [DataContract(Name = "PrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]

@@ -97,7 +97,7 @@ namespace Model.RoomService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public DateTime? _last_mod_time { get; set; }

@@ -1596,7 +1596,7 @@ namespace Model.UserService
         public string _hotelcode { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public DateTime? _in_time { get; set; }

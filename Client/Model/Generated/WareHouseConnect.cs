@@ -108,9 +108,9 @@ namespace Model
             return Conv.To<ObservableCollection<Model.HotelService.WGoodsCategory>>(ServiceInvoker.Call<Model.WWarehouseService.IWGoodsCategoryService, List<Model.WWarehouseService.TWGoodsCategory>>("WWarehouseService", c => c.SearchWGoodsCategory(Conv.To<Model.WWarehouseService.TWGoodsCategory>(wGoodsCategory))));
         }
 
-        public static List<Model.WWarehouseService.TWGoodsCategory> SearchWGoodsCategory1(Model.WWarehouseService.TWGoodsCategory wGoodsCategory)
+        public static Model.WWarehouseService.TWGoodsCategory[] SearchWGoodsCategory1(Model.WWarehouseService.TWGoodsCategory wGoodsCategory)
         {
-            return Conv.To<List<Model.WWarehouseService.TWGoodsCategory>>(ServiceInvoker.Call<Model.WWarehouseService.IWGoodsCategoryService, List<Model.WWarehouseService.TWGoodsCategory>>("WWarehouseService", c => c.SearchWGoodsCategory(Conv.To<Model.WWarehouseService.TWGoodsCategory>(wGoodsCategory))));
+            return Conv.To<Model.WWarehouseService.TWGoodsCategory[]>(ServiceInvoker.Call<Model.WWarehouseService.IWGoodsCategoryService, List<Model.WWarehouseService.TWGoodsCategory>>("WWarehouseService", c => c.SearchWGoodsCategory(Conv.To<Model.WWarehouseService.TWGoodsCategory>(wGoodsCategory))));
         }
 
         public static ObservableCollection<Model.HotelService.PutInSerialNo> SearchWGoodsIn(Model.WWarehouseService.TWGoodsIn wGoodsIn)
@@ -118,9 +118,9 @@ namespace Model
             return Conv.To<ObservableCollection<Model.HotelService.PutInSerialNo>>(ServiceInvoker.Call<Model.WWarehouseService.IWGoodsInService, List<Dictionary<object, object>>>("WWarehouseService", c => c.SearchWGoodsIn(Conv.To<Model.WWarehouseService.TWGoodsIn>(wGoodsIn))));
         }
 
-        public static List<Model.WWarehouseService.TWGoodsUnit> SearchWGoodsUnit(Model.WWarehouseService.TWGoodsUnit wGoodsUnit)
+        public static ObservableCollection<Model.WWarehouseService.TWGoodsUnit> SearchWGoodsUnit(Model.WWarehouseService.TWGoodsUnit wGoodsUnit)
         {
-            return Conv.To<List<Model.WWarehouseService.TWGoodsUnit>>(ServiceInvoker.Call<Model.WWarehouseService.IWGoodsUnitService, List<Model.WWarehouseService.TWGoodsUnit>>("WWarehouseService", c => c.SearchWGoodsUnit(Conv.To<Model.WWarehouseService.TWGoodsUnit>(wGoodsUnit))));
+            return Conv.To<ObservableCollection<Model.WWarehouseService.TWGoodsUnit>>(ServiceInvoker.Call<Model.WWarehouseService.IWGoodsUnitService, List<Model.WWarehouseService.TWGoodsUnit>>("WWarehouseService", c => c.SearchWGoodsUnit(Conv.To<Model.WWarehouseService.TWGoodsUnit>(wGoodsUnit))));
         }
 
         public static ObservableCollection<Model.WWarehouseService.WSale> SearchWSale(Model.WWarehouseService.TWSale wSale)

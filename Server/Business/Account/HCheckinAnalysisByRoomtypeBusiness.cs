@@ -26,5 +26,11 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             return AreaDb.Delete(obj);
         }
+
+        /// <summary>Deletes the hotel's rows of the analysis' business date.</summary>
+        public bool DeleteHCheckinAnalysisByRoomtypeByBusinessDate(THCheckinAnalysisByRoomtype obj)
+        {
+            return AreaDb.Delete(new THCheckinAnalysisByRoomtype { HotelCode = obj.HotelCode, BusinessDate = obj.BusinessDate });
+        }
     }
 }

@@ -13,5 +13,25 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             return AreaDb.Insert(obj);
         }
+
+        public List<THPermission> SearchHPermission(THPermission obj)
+        {
+            return AreaDb.Find(obj);
+        }
+
+        public IList<Hashtable> QueryHPermission(THPermission obj)
+        {
+            return AreaDb.FindRows(obj);
+        }
+
+        public bool UpdateHPermission(THPermission obj)
+        {
+            return AreaDb.Update(obj, "perm_code");
+        }
+
+        public bool DeleteHPermission(THPermission obj)
+        {
+            return AreaDb.Delete(obj);
+        }
     }
 }

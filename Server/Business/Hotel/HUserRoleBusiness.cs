@@ -23,5 +23,15 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             return AreaDb.Delete(obj);
         }
+
+        public IList<Hashtable> QueryHUserRole(THUserRole obj)
+        {
+            return AreaDb.FindRows(obj);
+        }
+
+        public bool UpdateHUserRole(THUserRole obj)
+        {
+            return AreaDb.Update(obj);
+        }
     }
 }

@@ -16,7 +16,6 @@ using Model.RoomService;
 using Model.ServiceConnect;
 using Model.UserModels;
 using Model.UserService;
-using THUser = Model.HotelService.THUser;
 using Telerik.Windows.Controls;
 
 namespace Common.InterfaceFile.DoorLock

@@ -293,7 +293,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         // The Alipay out-trade number from the call above becomes the account's
                         // external number.
                         hAccounts.CustomAccNo = _api.f2fPayOrderNo;
-                        string hunitaccount = hAccounts.HUnitAccount; //单位账户
+                        var hunitaccount = hAccounts.HUnitAccount; //单位账户
                         // As with WeChat, the buyer is already charged. A failed save only appends
                         // a warning to the message.
                         string result2 = SaveCollectionHAccounts(hAccounts, uMember);
@@ -407,7 +407,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 // The book is looked up by book code, hotel and CustomAcc, and
                                 // only the first match is updated. When there is no match, the
                                 // book is left unchanged and sync still runs.
-                                IList<THAccountBook> achashList = this.SearchHAccountBook(new THAccountBook() { AccountBookCode = hUnitAccounts.AccountBookCode, HotelCode = hUnitAccounts.HotelCode, ArchivesNo = hUnitAccounts.CustomAcc }).List;
+                                IList<THAccountBook> achashList = this.SearchHAccountBook(new THAccountBook() { AccountBookCode = hUnitAccounts.AccountBookCode, HotelCode = hUnitAccounts.HotelCode, ArchivesNo = hUnitAccounts.CustomAcc }, null).List;
                                 if (achashList.Count > 0)
                                 {
                                     // A null CheckMoney is treated as 0 so the sum below is not

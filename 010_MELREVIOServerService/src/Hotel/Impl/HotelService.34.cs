@@ -564,7 +564,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <param name="txml"></param>
         /// <param name="yt"></param>
         /// <returns></returns>
-        private string action(THXmlUpdown txml, Models.Hotel.Bussinesstype.BusinessType yt)
+        private string action(THXmlUpdown txml, Bussinesstype.BusinessType yt)
         {
             try
             {

@@ -62,18 +62,18 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 XmlDocument bxml = ConfigUtil.Load(AppDomain.CurrentDomain.BaseDirectory + Constants.BDbConfigName);
                 Hashtable htdktConfig = ConfigUtil.GetKeyValueByXmlDoc(bxml);
                 //初始化数据库链接：
-                string constr = string.Format("Data Source = {0},{1};Network Library = DBMSSOCN;Initial Catalog = {2};User ID = {3};Password = {4};",
+                string constr = string.Format("server={0};port={1};database={2};user id={3};password={4};",
                     htdktConfig["datasource"], htdktConfig["port"], htdktConfig["database"], htdktConfig["userId"], htdktConfig["password"]);
 
-                SqlConnection conn = new SqlConnection(constr);
+                MySqlConnector.MySqlConnection conn = new MySqlConnector.MySqlConnection(constr);
                 conn.Open();
 
                 string _sql = string.Format("select * from t_h_sys_config where code='CutKey'");
 
                 DataTable da = new DataTable();
-                SqlCommand scom = new SqlCommand(_sql, conn);
+                MySqlConnector.MySqlCommand scom = new MySqlConnector.MySqlCommand(_sql, conn);
 
-                SqlDataAdapter dt = new SqlDataAdapter(scom);
+                MySqlConnector.MySqlDataAdapter dt = new MySqlConnector.MySqlDataAdapter(scom);
                 dt.Fill(da);
                 // Hashtable.Add throws on a duplicate hotel_code. The catch then returns only the
                 // entries added so far.

@@ -112,7 +112,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             }
             // FirstOrDefault().No throws NullReferenceException when the hotel has no shift row
             // with Whether = 0, even for orders that would book nothing.
-            int shiftId = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift
+            string shiftId = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift
             {
                 Hotelcode = tua.HotelCode,
                 Whether = 0

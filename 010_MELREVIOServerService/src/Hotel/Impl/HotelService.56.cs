@@ -406,7 +406,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <param name="action"></param>
         /// <param name="whereid"></param>
         /// <exception cref="System.Exception"></exception>
-        public void SaveHXmlUpdown(THXmlUpdown hXmlUpdown, BusinessType yt, string action, string whereid, string whereparame1, string whereparame2, string islink) 
+        public void SaveHXmlUpdown(THXmlUpdown hXmlUpdown, BusinessType yt, string action, string whereid, string whereparame1 = "", string whereparame2 = "", string islink = "") 
         {
             try
             {

@@ -196,7 +196,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             AccountBookCode = therefadva.AccountBookCode,
                             HotelCode = therefadva.HotelCode,
                             ArchivesNo = therefadva.CustomAcc
-                        }).List;
+                        }, null).List;
                         bool countFlag = false;
 
                         // CashCode 0 entries are summed as settlement amounts and CashCode 1
@@ -282,7 +282,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         AccountBookCode = therefadva.AccountBookCode,
                         HotelCode = therefadva.HotelCode,
                         ArchivesNo = therefadva.CustomAcc
-                    }).List;
+                    }, null).List;
 
                     // Same totals as in the branch above: CheckMoney = CashCode 0 sum minus
                     // CashCode 1 sum.

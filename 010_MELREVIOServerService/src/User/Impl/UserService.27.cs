@@ -68,7 +68,7 @@ namespace MELREVIO.Server.Service.User.Impl
         /// <param name="Action">状态</param>
         /// <returns></returns>
         private void SaveHXmlUpdown(THXmlUpdown hXmlUpdown, Models.Hotel.Bussinesstype.BusinessType yt,
-            String action, String whereid, String whereparame1, String whereparame2, String islink)
+            String action, String whereid, String whereparame1 = "", String whereparame2 = "", String islink = "")
         {
             try
             {

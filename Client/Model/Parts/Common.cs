@@ -1,0 +1,62 @@
+using Model.Common;
+
+namespace Model.UserService
+{
+    /// <summary>The login user as the user service names it; the same record as Model.HotelService.THUser.</summary>
+    public class THUser : Model.HotelService.THUser
+    {
+    }
+
+    /// <summary>The hotel as the user service names it; the same record as Model.HotelService.THHotel.</summary>
+    public class THHotel : Model.HotelService.THHotel
+    {
+    }
+
+    public partial class THRolePerm
+    {
+        public static explicit operator THRolePerm(Model.HotelService.THRolePerm rolePerm)
+        {
+            return rolePerm == null ? null : (THRolePerm)ResolveHashTable.ConvertModel(rolePerm, new THRolePerm());
+        }
+
+        public static explicit operator Model.HotelService.THRolePerm(THRolePerm rolePerm)
+        {
+            return rolePerm == null ? null : (Model.HotelService.THRolePerm)ResolveHashTable.ConvertModel(rolePerm, new Model.HotelService.THRolePerm());
+        }
+    }
+
+    public partial class THLink
+    {
+        public static explicit operator THLink(Model.HotelService.THLink link)
+        {
+            return link == null ? null : (THLink)ResolveHashTable.ConvertModel(link, new THLink());
+        }
+
+        public static explicit operator Model.HotelService.THLink(THLink link)
+        {
+            return link == null ? null : (Model.HotelService.THLink)ResolveHashTable.ConvertModel(link, new Model.HotelService.THLink());
+        }
+    }
+}
+
+namespace Model.HotelService
+{
+    /// <summary>What the room-status navigation system is told about (sent by member name).</summary>
+    public enum NaviGationSystemTypeEnum
+    {
+        客房状态,
+        doorlock
+    }
+}
+
+namespace Model.ServiceConnect
+{
+    public static partial class HotelConnect
+    {
+        /// <summary>RequestNaviGationSystem with the kind of notice named by the client enum.</summary>
+        public static bool RequestNaviGationSystem(string hotelcode, string roomno, string cardno, Model.HotelService.NaviGationSystemTypeEnum type, string method)
+        {
+            return RequestNaviGationSystem(hotelcode, roomno, cardno, type.ToString(), method);
+        }
+    }
+}

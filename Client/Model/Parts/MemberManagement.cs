@@ -1,0 +1,82 @@
+// What the member-management part (012) needs of Model beyond the generated service references.
+using System;
+using System.Runtime.Serialization;
+using System.ServiceModel;
+
+namespace Model.MemberService
+{
+    public partial class TMPointExchangeRule
+    {
+        /// <summary>Points one exchange costs.</summary>
+        [DataMember]
+        public int? _need_point { get; set; }
+
+        /// <summary>Value of the voucher one exchange gives.</summary>
+        [DataMember]
+        public int? _voucher_money { get; set; }
+
+        /// <summary>The gift or voucher given, under the name the part reads (the wire field is _gift_voucher).</summary>
+        public string _giftvoucher
+        {
+            get { return _gift_voucher; }
+            set { _gift_voucher = value; }
+        }
+    }
+
+    /// <summary>The activity operations of ITMActivitiesService that the generated contract does not carry.</summary>
+    [ServiceContract(Name = "ITMActivitiesService", Namespace = "http://tempuri.org/")]
+    public interface ITMActivitiesServiceMember
+    {
+        [OperationContract]
+        string SavePointExchangeRuleActivivies(TMPointExchangeRule mTMPointExchangeRule, Model.HotelService.TMActivities mTMActivities);
+    }
+}
+
+namespace Model.ServiceConnect
+{
+    public static partial class MemberConnect
+    {
+        /// <summary>Saves a points-exchange rule with its activity (new when the activity has no id); SUCCESS or the error text.</summary>
+        public static string SavePointExchangeRuleActivivies(Model.MemberService.TMPointExchangeRule mTMPointExchangeRule, Model.HotelService.TMActivities mTMActivities)
+        {
+            return ServiceInvoker.Call<Model.MemberService.ITMActivitiesServiceMember, string>("MemberService", c => c.SavePointExchangeRuleActivivies(mTMPointExchangeRule, mTMActivities));
+        }
+    }
+}
+
+namespace Model.Member
+{
+    /// <summary>
+    /// One points-exchange rule with its activity, as the rule list and the redemption dialog show it.
+    /// </summary>
+    public partial class MemberPointExchangeModel : ModelsBase
+    {
+        private Model.HotelService.TMActivities _tmActivities = new Model.HotelService.TMActivities();
+        public Model.HotelService.TMActivities TMActivities
+        {
+            get { return _tmActivities; }
+            set { _tmActivities = value; RaisePropertyChanged("TMActivities"); }
+        }
+
+        private Model.MemberService.TMPointExchangeRule _tmPointExchangeRule = new Model.MemberService.TMPointExchangeRule();
+        public Model.MemberService.TMPointExchangeRule TMPointExchangeRule
+        {
+            get { return _tmPointExchangeRule; }
+            set { _tmPointExchangeRule = value; RaisePropertyChanged("TMPointExchangeRule"); }
+        }
+
+        private Model.UserService.TUMemberType _selectTuMemberType;
+        public Model.UserService.TUMemberType SelectTuMemberType
+        {
+            get { return _selectTuMemberType; }
+            set { _selectTuMemberType = value; RaisePropertyChanged("SelectTuMemberType"); }
+        }
+
+        private string _hotelName;
+        public string HotelName
+        {
+            get { return _hotelName; }
+            set { _hotelName = value; RaisePropertyChanged("HotelName"); }
+        }
+    }
+}

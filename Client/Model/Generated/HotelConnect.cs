@@ -581,9 +581,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserModels.DataPage<Model.HotelService.THInvoiceRecords>>(ServiceInvoker.Call<Model.HotelService.IHInvoiceRecordsService, ServerPage<Model.HotelService.THInvoiceRecords>>("HotelService", c => c.SearchHInvoiceRecords(Conv.To<Model.HotelService.THInvoiceRecords>(thInvoiceRecords), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
         }
 
-        public static List<Model.HotelService.THLink> SearchHLink(Model.HotelService.THLink hLink)
+        public static System.Collections.ObjectModel.ObservableCollection<Model.HotelService.THLink> SearchHLink(Model.HotelService.THLink hLink)
         {
-            return Conv.To<List<Model.HotelService.THLink>>(ServiceInvoker.Call<Model.HotelService.IHLinkService, List<Model.HotelService.THLink>>("HotelService", c => c.SearchHLink(Conv.To<Model.HotelService.THLink>(hLink))));
+            return Conv.To<System.Collections.ObjectModel.ObservableCollection<Model.HotelService.THLink>>(ServiceInvoker.Call<Model.HotelService.IHLinkService, List<Model.HotelService.THLink>>("HotelService", c => c.SearchHLink(Conv.To<Model.HotelService.THLink>(hLink))));
         }
 
         public static ObservableCollection<Model.HotelService.THSettlement> SearchHSettlement(Model.HotelService.THSettlement p1)

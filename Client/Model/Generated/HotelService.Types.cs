@@ -1048,8 +1048,12 @@ namespace Model.HotelService
     {
     }
 
-    public partial class CustomTypeEnum
+    public enum CustomTypeEnum
     {
+        会员类型 = 1,
+        单位 = 2,
+        中介 = 3,
+        会员 = 4
     }
 
     public partial class CustomerType
@@ -1901,7 +1905,7 @@ namespace Model.HotelService
             set { _hotel_code = value; }
         }
 
-        public bool? IsOpen { get; set; }
+        public bool IsOpen { get; set; }
 
         public string Port
         {

@@ -14,10 +14,10 @@ namespace Model.NavigationSystem
         public string wangez { get; set; }
     }
 
-    public partial class NavigaitonByDoorlock
+    public enum NavigaitonByDoorlock
     {
-        public string Doorlock { get; set; }
-
-        public string DoorlockBrand { get; set; }
+        默认_普通到时,
+        Doorlock,
+        DoorlockBrand
     }
 }

@@ -659,7 +659,7 @@ namespace Model.HotelService
             set { _cert_type = value; }
         }
 
-        public string[] DataID { get; set; }
+        public override string[] DataID { get; set; }
 
         public string Day
         {
@@ -685,7 +685,7 @@ namespace Model.HotelService
             set { _id_no = value; }
         }
 
-        public string IsPintDescribe { get; set; }
+        public override string IsPintDescribe { get; set; }
 
         public string Jiao { get; set; }
 
@@ -1150,7 +1150,7 @@ namespace Model.HotelService
         [DataMember]
         public string _total_money { get; set; }
 
-        public string[] DataID { get; set; }
+        public override string[] DataID { get; set; }
 
         public string Deposit
         {
@@ -1160,7 +1160,7 @@ namespace Model.HotelService
 
         public string Deposit1 { get; set; }
 
-        public string IsPintDescribe { get; set; }
+        public override string IsPintDescribe { get; set; }
 
         public string OrderNo
         {
@@ -1440,7 +1440,7 @@ namespace Model.HotelService
             set { _customer = value; }
         }
 
-        public string[] DataID
+        public override string[] DataID
         {
             get { return _data_id == null ? null : _data_id.ToArray(); }
             set { _data_id = value == null ? null : new List<string>(value); }
@@ -2289,7 +2289,7 @@ namespace Model.HotelService
 
         public string[] DataID { get; set; }
 
-        public string IsPintDescribe { get; set; }
+        public override string IsPintDescribe { get; set; }
     }
 
     public partial class RoomPriceModelNew
@@ -5363,6 +5363,32 @@ namespace Model.HotelService
             get { return _invoice_name; }
             set { _invoice_name = value; }
         }
+
+        public string DocType
+        {
+            get { return _doc_type; }
+            set { _doc_type = value; }
+        }
+
+        public string InvoiceNo
+        {
+            get { return _invoice_no; }
+            set { _invoice_no = value; }
+        }
+
+        /// <summary>The records the printed document is for (the print history links them to the invoice).</summary>
+        public virtual string[] DataID { get; set; }
+
+        /// <summary>The document's name in the "print it?" question.</summary>
+        public virtual string IsPintDescribe { get; set; }
+
+        public System.Windows.Media.ImageSource LogoSourceA4 { get; set; }
+
+        public string SoftOpeningSourceA4 { get; set; }
+
+        public System.Windows.Media.ImageSource LogoSource76 { get; set; }
+
+        public System.Windows.Media.ImageSource QRSource76 { get; set; }
     }
 
     [DataContract(Name = "OrderInfoManage", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]

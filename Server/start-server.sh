@@ -5,7 +5,7 @@ set -e
 cd "$(dirname "$0")"
 DATA=${MELREVIO_DB_DATA:-/var/lib/melrevio-db}
 # The DB config file that the server reads through ConfigUtil (Constants.DbConfigName).
-CONF=$(grep -l -i "datasource" Common/*.config Common/*.xml 2>/dev/null | head -1)
+CONF=Common/DbConfig.xml
 dbkey() { python3 - "$CONF" "$1" <<'PY'
 import sys, xml.etree.ElementTree as ET
 for e in ET.parse(sys.argv[1]).iter():

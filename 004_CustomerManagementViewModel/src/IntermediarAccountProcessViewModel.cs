@@ -97,7 +97,7 @@ namespace CustomerManagement.ViewModel
                 _model._hotel_code = ((THUser)Common.User.GetUser())._hotel_code;
             }
 
-            UnSettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(_model, new Model.HotelService.PageUtil() { _pageIndex = pageindex, _pagesize = pagesize });
+            UnSettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(_model, new Model.RoomModels.PageUtil() { _pageIndex = pageindex, _pagesize = pagesize });
             foreach (var item in UnSettledMediAccountListPage.List)
             {
                 AClearingModel model1 = new AClearingModel()
@@ -147,7 +147,7 @@ namespace CustomerManagement.ViewModel
                 _model._hotel_code = ((THUser)Common.User.GetUser())._hotel_code;
             }
 
-            SettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(_model, new Model.HotelService.PageUtil() { _pageIndex = pageindex, _pagesize = pagesize });
+            SettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(_model, new Model.RoomModels.PageUtil() { _pageIndex = pageindex, _pagesize = pagesize });
             foreach (var item in SettledMediAccountListPage.List)
             {
                 AClearingModel model1 = new AClearingModel()

@@ -22,7 +22,7 @@ namespace CustomerManagement.ViewModel
     /// <summary>
     ///     中介收款查询
     /// </summary>
-    public class IntermediarReceivablesQueryViewModel : ViewModelBase.BaseViewModel, INotifyPropertyChanged
+    public class IntermediarReceivablesQueryViewModel : Common.ViewModelBase.BaseViewModel, INotifyPropertyChanged
     {
         /// <summary>
         /// Holds the filter from the most recent query that got past the date check. The export

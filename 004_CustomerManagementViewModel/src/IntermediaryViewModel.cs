@@ -263,7 +263,7 @@ namespace CustomerManagement.ViewModel
         }
         private void ExportData()
         {
-            Utils.ExportToExcelByNPOI<MediaryModel, List<MediaryModel>> export = new Utils.ExportToExcelByNPOI<MediaryModel, List<MediaryModel>>();
+            Common.Utils.ExportToExcelByNPOI<MediaryModel, List<MediaryModel>> export = new Common.Utils.ExportToExcelByNPOI<MediaryModel, List<MediaryModel>>();
             // Nothing is generated when no save path is chosen.
             if (export.SetSavePath("中介信息"))
             {

@@ -442,7 +442,7 @@ namespace CustomerManagement.ViewModel
             }
             // This paged result only fills the visible grid. The totals below come from a separate
             // unpaged query over the same condition.
-            this.UnSettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(conditionUnSettled, new Model.HotelService.PageUtil { _pageIndex = this.pageIndex, _pagesize = this.pageSize });
+            this.UnSettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(conditionUnSettled, new Model.RoomModels.PageUtil { _pageIndex = this.pageIndex, _pagesize = this.pageSize });
             foreach (var item in UnSettledMediAccountListPage.List)
             {
                 AClearingModel model = new AClearingModel() { _UnitAccount = item._UnitAccount, _room_no = item._room_no, _name = item._name };
@@ -492,7 +492,7 @@ namespace CustomerManagement.ViewModel
             {
                 conditionSettled._hotel_code = this.HotelCode;
             }
-            this.SettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(conditionSettled, new Model.HotelService.PageUtil { _pageIndex = this.pageIndex, _pagesize = this.pageSize });
+            this.SettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(conditionSettled, new Model.RoomModels.PageUtil { _pageIndex = this.pageIndex, _pagesize = this.pageSize });
             foreach (var item in SettledMediAccountListPage.List)
             {
                 AClearingModel model = new AClearingModel() { _UnitAccount = item._UnitAccount, _room_no = item._room_no, _name = item._name, };

@@ -1,4 +1,3 @@
-using CustomerManagement.Model;
 using Common.Utils;
 using Model.HotelService;
 using System;

@@ -200,7 +200,7 @@ namespace Common
         public const string SMSYES = "1";
         public const string SMSYF = "已发送";
         public const string SoftOpening = "SoftOpening";
-        public const string SUCCESS = "操作成功";
+        public const string SUCCESS = "Success";
         public const string TCC = "TCC";
         public const string TCQ = "TCQ";
         public const string TEAM = "全部";

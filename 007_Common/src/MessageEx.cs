@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using GalaSoft.MvvmLight.Messaging;
+using MELREVIO.Server.Service.MsgPush;
+using MsgPush.Contract.Enums;
 
 namespace Common
 {
@@ -9,9 +11,9 @@ namespace Common
     public class MessageEx
     {
         /// <summary>
-        /// 消息标记：内容为逗号分隔的房间代码
+        /// 消息标记（房态图所收）：内容为逗号分隔的房间代码
         /// </summary>
-        public const string RefreshRoomStateToken = "RefreshRoomStateEx";
+        public const string RefreshRoomStateToken = "刷新房态";
 
         public static void RefreshRoomStateEx(string roomCode)
         {
@@ -29,6 +31,12 @@ namespace Common
                 return;
             }
             RefreshRoomStateEx(string.Join(",", roomCodes));
+        }
+
+        /// <summary>Pushes a notification (e.g. a check-room request) to the hotel's client modules named.</summary>
+        public static void SendNotificationMsgEx(string message, MsgType msgType, List<Module> modules, string title)
+        {
+            ChannelManager.Instance.PushNotificationMsg(message, msgType, modules, User.GetUser()._user_id, User.GetHotel()._hotel_code, title);
         }
     }
 }

@@ -1,5 +1,15 @@
 // The enum namespace that pieces name as Bussinesstype.BusinessType without importing its parent.
 global using Bussinesstype = MELREVIO.Server.Models.Hotel.Bussinesstype;
+// Types that pieces name without importing their namespace.
+global using ResultCodeEnum = MELREVIO.Server.Common.ResultCodeEnum;
+global using XmlFiles = MELREVIO.Server.Common.Utils.XmlFiles;
+global using OTA = MELREVIO.Server.Service.Common.OTA;
+// The room-service push message (sent by the room board) and the reader of its JSON body.
+global using RoomServiceModel = MsgPush.Contract.Model.RoomServiceModel;
+global using PushMsgUtils = MELREVIO.Server.Common.PushMsgUtils;
+// The zip library (served as SharpZipLib) under the names UpdateService uses.
+global using FastZip = ICSharpCode.SharpZipLib.Zip.FastZip;
+global using FastZipEvents = ICSharpCode.SharpZipLib.Zip.FastZipEvents;
 // Namespaces under MELREVIO.Server and BusinessDataAccessFacade that the server code imports but takes no type from; each anchor
 // only lets the import resolve. A namespace whose name the code also uses as a bare name is left out.
 namespace BusinessDataAccessFacade.AlipayBusiness { internal static class NamespaceAnchor { } }

@@ -12,4 +12,12 @@ namespace Reception.Views { internal static class NamespaceAnchor { } }
 namespace Reception.Views.Front { internal static class NamespaceAnchor { } }
 namespace Reception.WindowsBase { internal static class NamespaceAnchor { } }
 namespace PrdtRM { internal static class NamespaceAnchor { } }
-namespace CustomerManagement.Bussiness { internal static class NamespaceAnchor { } }
+namespace PrintDocument.CashierManageService { internal static class NamespaceAnchor { } }
+namespace PrintDocument.PrintPassengerACService { internal static class NamespaceAnchor { } }
+namespace PrintDocument.DataProvider { internal static class NamespaceAnchor { } }
+namespace PrintDocument.Model { internal static class NamespaceAnchor { } }
+namespace ReportManage { internal static class NamespaceAnchor { } }
+namespace ReportManage.ReportViewer { internal static class NamespaceAnchor { } }
+namespace ReportsDAO { internal static class NamespaceAnchor { } }
+// RefundManageWindow names Common.Properties.Resources in an alias it does not use; Common has no resource class.
+namespace Common.Properties { internal static class Resources { } }

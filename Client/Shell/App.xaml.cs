@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
+using CommonServiceLocator;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Unity;
 
@@ -44,6 +46,7 @@ namespace Shell
             IUnityContainer container = new UnityContainer();
             container.RegisterInstance<IRegionManager>(new RegionManager());
             RegisterViewModels(container);
+            ServiceLocator.SetLocatorProvider(() => new ContainerLocator(container));
 
             if (new LoginWindow().ShowDialog() != true)
             {
@@ -53,6 +56,27 @@ namespace Shell
             MainWindow = new MainWindow(container);
             ShutdownMode = ShutdownMode.OnMainWindowClose;
             MainWindow.Show();
+        }
+
+        /// <summary>The container behind CommonServiceLocator, for the windows that look the region manager up there.</summary>
+        private sealed class ContainerLocator : ServiceLocatorImplBase
+        {
+            private readonly IUnityContainer _container;
+
+            public ContainerLocator(IUnityContainer container)
+            {
+                _container = container;
+            }
+
+            protected override object DoGetInstance(Type serviceType, string key)
+            {
+                return _container.Resolve(serviceType, key);
+            }
+
+            protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
+            {
+                return new[] { _container.Resolve(serviceType, null) };
+            }
         }
 
         /// <summary>Registers each view model whose type is in the build; the others join when their part builds them.</summary>

@@ -40,21 +40,32 @@ namespace MELREVIO.Server.Host
         {
             log4net.Config.XmlConfigurator.Configure();
             string port = ConfigurationManager.AppSettings["port"] ?? "8090";
+            Register();
+            // The scheduler's start runs on pool threads, which the services' listeners hold once they are open.
+            Thread jobs = new Thread(StartJobs) { IsBackground = true, Name = "jobs" };
+            jobs.Start();
+            if (!jobs.Join(TimeSpan.FromMinutes(1)))
+            {
+                log.Warn("the scheduled jobs are still starting");
+            }
             Start("http://127.0.0.1:" + port + "/");
-            StartJobs();
             log.Info("server started on port " + port);
             new ManualResetEvent(false).WaitOne();
         }
 
-        /// <summary>Registers the named objects once, then opens every service under <paramref name="baseAddress"/>.</summary>
+        /// <summary>Opens every service under <paramref name="baseAddress"/>.</summary>
         public static List<ServiceHost> Start(string baseAddress)
         {
-            Register();
             List<ServiceHost> hosts = new List<ServiceHost>();
-            foreach (Type type in typeof(QuartzBusiness).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract
-                && t.IsDefined(typeof(ServiceBehaviorAttribute), false) && Contracts(t).Any()))
+            List<Type> services = typeof(QuartzBusiness).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract
+                && t.IsDefined(typeof(ServiceBehaviorAttribute), false) && Contracts(t).Any()).ToList();
+            foreach (Type type in services)
             {
                 ServiceHost host = new ServiceHost(type, new Uri(baseAddress + type.Name));
+                // One listener per service (…/<Service>/) dispatches to its contracts' endpoints by address:
+                // under Mono each listener holds a pool thread while it waits.
+                Uri listenUri = new Uri(baseAddress + type.Name + "/");
+                BasicHttpBinding binding = Binding();
                 foreach (Type contract in Contracts(type))
                 {
                     if (type.Name == "ThirdpartyService")
@@ -64,12 +75,13 @@ namespace MELREVIO.Server.Host
                     }
                     else
                     {
-                        host.AddServiceEndpoint(contract, Binding(), contract.Name);
+                        host.AddServiceEndpoint(contract, binding, contract.Name, listenUri);
                     }
                 }
                 host.Description.Behaviors.Add(new SessionServiceBehavior());
                 ServiceDebugBehavior debug = host.Description.Behaviors.Find<ServiceDebugBehavior>();
                 debug.IncludeExceptionDetailInFaults = true;
+                debug.HttpHelpPageEnabled = false;
                 host.Open();
                 log.Info("opened " + host.BaseAddresses[0]);
                 hosts.Add(host);
@@ -98,6 +110,7 @@ namespace MELREVIO.Server.Host
             return binding;
         }
 
+        /// <summary>Registers the named objects, once.</summary>
         private static void Register()
         {
             Type[] types = new[] { typeof(QuartzBusiness).Assembly, typeof(BusinessDataAccessFacade.BusinessFacade).Assembly }
@@ -120,9 +133,16 @@ namespace MELREVIO.Server.Host
         /// </summary>
         private static void StartJobs()
         {
-            QuartzBusiness quartz = QuartzBusiness.GetInstance();
-            quartz.AddCronTrigger<EveryDayJobImpl>("EveryDayJob", "0 0 0 * * ?");
-            quartz.AddSimpleJobForce<AlterCheckInRoomStatusImpl>("ChangeRoomStatusTemp", 1000);
+            try
+            {
+                QuartzBusiness quartz = QuartzBusiness.GetInstance();
+                quartz.AddCronTrigger<EveryDayJobImpl>("EveryDayJob", "0 0 0 * * ?");
+                quartz.AddSimpleJobForce<AlterCheckInRoomStatusImpl>("ChangeRoomStatusTemp", 1000);
+            }
+            catch (Exception ex)
+            {
+                log.Error("the scheduled jobs did not start", ex);
+            }
         }
     }
 }

@@ -106,6 +106,83 @@ namespace MELREVIO.Server.Models.Hotel
     [Serializable]
     public class BreakFastDayReport
     {
+        private string _breakfastno;
+        private string _orderno;
+        private string _roomno;
+        private string _state;
+        private string _standard_name;
+        private string _creater;
+        private int? _num;
+        private int? _type;
+        private decimal? _price;
+        private DateTime? _valid_date;
+        private DateTime? _createtime;
+
+        public string Breakfastno
+        {
+            get { return _breakfastno; }
+            set { _breakfastno = value; }
+        }
+
+        public string Orderno
+        {
+            get { return _orderno; }
+            set { _orderno = value; }
+        }
+
+        public string Roomno
+        {
+            get { return _roomno; }
+            set { _roomno = value; }
+        }
+
+        public string State
+        {
+            get { return _state; }
+            set { _state = value; }
+        }
+
+        public string StandardName
+        {
+            get { return _standard_name; }
+            set { _standard_name = value; }
+        }
+
+        public string Creater
+        {
+            get { return _creater; }
+            set { _creater = value; }
+        }
+
+        public int? Num
+        {
+            get { return _num; }
+            set { _num = value; }
+        }
+
+        public int? Type
+        {
+            get { return _type; }
+            set { _type = value; }
+        }
+
+        public decimal? Price
+        {
+            get { return _price; }
+            set { _price = value; }
+        }
+
+        public DateTime? ValidDate
+        {
+            get { return _valid_date; }
+            set { _valid_date = value; }
+        }
+
+        public DateTime? Createtime
+        {
+            get { return _createtime; }
+            set { _createtime = value; }
+        }
     }
 
     [Serializable]
@@ -219,6 +296,83 @@ namespace MELREVIO.Server.Models.Hotel
     [Serializable]
     public class CheckInDetail
     {
+        private string _order_no;
+        private string _rela_code;
+        private string _group_mark;
+        private string _main_mark;
+        private string _in_state;
+        private string _room_no;
+        private string _name;
+        private string _standard_type;
+        private DateTime? _check_in_time;
+        private DateTime? _due_check_out_time;
+        private decimal? _price;
+
+        public string OrderNo
+        {
+            get { return _order_no; }
+            set { _order_no = value; }
+        }
+
+        public string RelaCode
+        {
+            get { return _rela_code; }
+            set { _rela_code = value; }
+        }
+
+        public string GroupMark
+        {
+            get { return _group_mark; }
+            set { _group_mark = value; }
+        }
+
+        public string MainMark
+        {
+            get { return _main_mark; }
+            set { _main_mark = value; }
+        }
+
+        public string InState
+        {
+            get { return _in_state; }
+            set { _in_state = value; }
+        }
+
+        public string RoomNo
+        {
+            get { return _room_no; }
+            set { _room_no = value; }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public string StandardType
+        {
+            get { return _standard_type; }
+            set { _standard_type = value; }
+        }
+
+        public DateTime? CheckInTime
+        {
+            get { return _check_in_time; }
+            set { _check_in_time = value; }
+        }
+
+        public DateTime? DueCheckOutTime
+        {
+            get { return _due_check_out_time; }
+            set { _due_check_out_time = value; }
+        }
+
+        public decimal? Price
+        {
+            get { return _price; }
+            set { _price = value; }
+        }
     }
 
     [Serializable]
@@ -311,6 +465,118 @@ namespace MELREVIO.Server.Models.Hotel
     [Serializable]
     public class CommChildReport
     {
+        private long? _id;
+        private string _order_no;
+        private string _no;
+        private string _custom_acc;
+        private string _custom_name;
+        private string _business_type;
+        private string _business_detail;
+        private string _creater;
+        private string _remark;
+        private string _room_no;
+        private string _name;
+        private string _class_no;
+        private string _channel;
+        private decimal? _money;
+        private DateTime? _time;
+        private DateTime? _consume_time;
+
+        public long? Id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        public string OrderNo
+        {
+            get { return _order_no; }
+            set { _order_no = value; }
+        }
+
+        public string No
+        {
+            get { return _no; }
+            set { _no = value; }
+        }
+
+        public string CustomAcc
+        {
+            get { return _custom_acc; }
+            set { _custom_acc = value; }
+        }
+
+        public string CustomName
+        {
+            get { return _custom_name; }
+            set { _custom_name = value; }
+        }
+
+        public string BusinessType
+        {
+            get { return _business_type; }
+            set { _business_type = value; }
+        }
+
+        public string BusinessDetail
+        {
+            get { return _business_detail; }
+            set { _business_detail = value; }
+        }
+
+        public string Creater
+        {
+            get { return _creater; }
+            set { _creater = value; }
+        }
+
+        public string Remark
+        {
+            get { return _remark; }
+            set { _remark = value; }
+        }
+
+        public string RoomNo
+        {
+            get { return _room_no; }
+            set { _room_no = value; }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public string ClassNo
+        {
+            get { return _class_no; }
+            set { _class_no = value; }
+        }
+
+        public string Channel
+        {
+            get { return _channel; }
+            set { _channel = value; }
+        }
+
+        public decimal? Money
+        {
+            get { return _money; }
+            set { _money = value; }
+        }
+
+        public DateTime? Time
+        {
+            get { return _time; }
+            set { _time = value; }
+        }
+
+        public DateTime? ConsumeTime
+        {
+            get { return _consume_time; }
+            set { _consume_time = value; }
+        }
     }
 
     /// <remarks>The client reads its members under these names, so they go on the wire by them.</remarks>
@@ -745,7 +1011,10 @@ namespace MELREVIO.Server.Models.Hotel
 
     public enum NaviGationSystemTypeEnum
     {
-        Ou
+        Ou,
+        客房状态,
+        doorlock,
+        CloseLamps
     }
 
     [Serializable]
@@ -1191,11 +1460,144 @@ namespace MELREVIO.Server.Models.Hotel
     [Serializable]
     public class PutInOutDetailReport
     {
+        private long? _id;
+        private string _code;
+        private string _warehouse_code;
+        private string _warehouse_title;
+        private string _goods_code;
+        private string _goods_title;
+        private string _unit_code;
+        private double? _goods_num;
+        private decimal? _in_price;
+        private decimal? _out_price;
+        private decimal? _out_money;
+        private DateTime? _time;
+
+        public long? Id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        public string Code
+        {
+            get { return _code; }
+            set { _code = value; }
+        }
+
+        public string WarehouseCode
+        {
+            get { return _warehouse_code; }
+            set { _warehouse_code = value; }
+        }
+
+        public string WarehouseTitle
+        {
+            get { return _warehouse_title; }
+            set { _warehouse_title = value; }
+        }
+
+        public string GoodsCode
+        {
+            get { return _goods_code; }
+            set { _goods_code = value; }
+        }
+
+        public string GoodsTitle
+        {
+            get { return _goods_title; }
+            set { _goods_title = value; }
+        }
+
+        public string UnitCode
+        {
+            get { return _unit_code; }
+            set { _unit_code = value; }
+        }
+
+        public double? GoodsNum
+        {
+            get { return _goods_num; }
+            set { _goods_num = value; }
+        }
+
+        public decimal? InPrice
+        {
+            get { return _in_price; }
+            set { _in_price = value; }
+        }
+
+        public decimal? OutPrice
+        {
+            get { return _out_price; }
+            set { _out_price = value; }
+        }
+
+        public decimal? OutMoney
+        {
+            get { return _out_money; }
+            set { _out_money = value; }
+        }
+
+        public DateTime? Time
+        {
+            get { return _time; }
+            set { _time = value; }
+        }
     }
 
     [Serializable]
     public class PutInOutSummaryReport
     {
+        private string _goods_code;
+        private string _goods_title;
+        private string _unit_code;
+        private string _warehouse_code;
+        private string _warehouse_title;
+        private double? _goods_num;
+        private decimal? _total_money;
+
+        public string GoodsCode
+        {
+            get { return _goods_code; }
+            set { _goods_code = value; }
+        }
+
+        public string GoodsTitle
+        {
+            get { return _goods_title; }
+            set { _goods_title = value; }
+        }
+
+        public string UnitCode
+        {
+            get { return _unit_code; }
+            set { _unit_code = value; }
+        }
+
+        public string WarehouseCode
+        {
+            get { return _warehouse_code; }
+            set { _warehouse_code = value; }
+        }
+
+        public string WarehouseTitle
+        {
+            get { return _warehouse_title; }
+            set { _warehouse_title = value; }
+        }
+
+        public double? GoodsNum
+        {
+            get { return _goods_num; }
+            set { _goods_num = value; }
+        }
+
+        public decimal? TotalMoney
+        {
+            get { return _total_money; }
+            set { _total_money = value; }
+        }
     }
 
     [Serializable]
@@ -1390,11 +1792,88 @@ namespace MELREVIO.Server.Models.Hotel
     public class ReportInPutPar
     {
         private string _hotel_code;
+        private string _business_type;
+        private string _child_report_type;
+        private string _creater;
+        private string[] _creater_list;
+        private DateTime? _end_time;
+        private string _medi_name;
+        private string _member_card;
+        private string _receptionist;
+        private DateTime? _start_time;
+        private string _unit_code;
+        private string _unit_name;
 
         public string HotelCode
         {
             get { return _hotel_code; }
             set { _hotel_code = value; }
+        }
+
+        public string BusinessType
+        {
+            get { return _business_type; }
+            set { _business_type = value; }
+        }
+
+        public string ChildReportType
+        {
+            get { return _child_report_type; }
+            set { _child_report_type = value; }
+        }
+
+        public string Creater
+        {
+            get { return _creater; }
+            set { _creater = value; }
+        }
+
+        public string[] CreaterList
+        {
+            get { return _creater_list; }
+            set { _creater_list = value; }
+        }
+
+        public DateTime? EndTime
+        {
+            get { return _end_time; }
+            set { _end_time = value; }
+        }
+
+        public string MediName
+        {
+            get { return _medi_name; }
+            set { _medi_name = value; }
+        }
+
+        public string MemberCard
+        {
+            get { return _member_card; }
+            set { _member_card = value; }
+        }
+
+        public string Receptionist
+        {
+            get { return _receptionist; }
+            set { _receptionist = value; }
+        }
+
+        public DateTime? StartTime
+        {
+            get { return _start_time; }
+            set { _start_time = value; }
+        }
+
+        public string UnitCode
+        {
+            get { return _unit_code; }
+            set { _unit_code = value; }
+        }
+
+        public string UnitName
+        {
+            get { return _unit_name; }
+            set { _unit_name = value; }
         }
     }
 
@@ -2070,6 +2549,18 @@ namespace MELREVIO.Server.Models.Hotel
         {
             get { return _model; }
             set { _model = value; }
+        }
+
+        /// <summary>The row's amount (its money), as the account totals read it.</summary>
+        public decimal? Amount
+        {
+            get { return _money; }
+        }
+
+        /// <summary>The row's amount (its money), as the rule totals read it.</summary>
+        public decimal? Sum
+        {
+            get { return _money; }
         }
 
         public decimal? Money
@@ -4228,14 +4719,14 @@ namespace MELREVIO.Server.Models.Hotel
     [Serializable]
     public class THShift
     {
-        private decimal _acc_alipay;
+        private decimal? _acc_alipay;
         private decimal _acc_bank_coll;
         private decimal _acc_bank_out;
-        private decimal _acc_bank_sum;
+        private decimal? _acc_bank_sum;
         private decimal? _acc_bed;
         private decimal _acc_cash_coll;
         private decimal _acc_cash_out;
-        private decimal _acc_cash_sum;
+        private decimal? _acc_cash_sum;
         private decimal? _acc_check;
         private decimal? _acc_compensation;
         private decimal? _acc_consump_other;
@@ -4261,7 +4752,7 @@ namespace MELREVIO.Server.Models.Hotel
         private decimal? _acc_shop_sum;
         private decimal _acc_third_party;
         private decimal? _acc_unit;
-        private decimal _acc_wxinpay;
+        private decimal? _acc_wxinpay;
         private decimal? _cash_alipay;
         private decimal? _cash_bank_coll;
         private decimal? _cash_bank_out;
@@ -4269,7 +4760,7 @@ namespace MELREVIO.Server.Models.Hotel
         private decimal? _cash_bed;
         private decimal _cash_cash_coll;
         private decimal _cash_cash_out;
-        private decimal _cash_cash_sum;
+        private decimal? _cash_cash_sum;
         private decimal? _cash_check;
         private decimal? _cash_compensation;
         private decimal? _cash_consump_other;
@@ -4307,7 +4798,7 @@ namespace MELREVIO.Server.Models.Hotel
         private int? _id;
         private decimal _memberpay_ali;
         private decimal? _memberpay_bank;
-        private decimal _memberpay_cash;
+        private decimal? _memberpay_cash;
         private decimal? _memberpay_others;
         private decimal? _memberpay_present;
         private decimal _memberpay_w_xin;
@@ -4331,10 +4822,10 @@ namespace MELREVIO.Server.Models.Hotel
         private decimal? _y_onshift_cash;
         private decimal? _y_shift_bank;
         private decimal? _y_shift_cash;
-        private string _y_shift_deduction;
+        private decimal? _y_shift_deduction;
         private decimal? _y_shift_total;
 
-        public decimal AccAliPay
+        public decimal? AccAliPay
         {
             get { return _acc_alipay; }
             set { _acc_alipay = value; }
@@ -4352,7 +4843,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _acc_bank_out = value; }
         }
 
-        public decimal AccBankSum
+        public decimal? AccBankSum
         {
             get { return _acc_bank_sum; }
             set { _acc_bank_sum = value; }
@@ -4376,7 +4867,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _acc_cash_out = value; }
         }
 
-        public decimal AccCashSum
+        public decimal? AccCashSum
         {
             get { return _acc_cash_sum; }
             set { _acc_cash_sum = value; }
@@ -4532,7 +5023,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _acc_unit = value; }
         }
 
-        public decimal AccWxinPay
+        public decimal? AccWxinPay
         {
             get { return _acc_wxinpay; }
             set { _acc_wxinpay = value; }
@@ -4580,7 +5071,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _cash_cash_out = value; }
         }
 
-        public decimal CashCashSum
+        public decimal? CashCashSum
         {
             get { return _cash_cash_sum; }
             set { _cash_cash_sum = value; }
@@ -4808,7 +5299,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _memberpay_bank = value; }
         }
 
-        public decimal MemberpayCash
+        public decimal? MemberpayCash
         {
             get { return _memberpay_cash; }
             set { _memberpay_cash = value; }
@@ -4952,7 +5443,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _y_shift_cash = value; }
         }
 
-        public string YShiftDeduction
+        public decimal? YShiftDeduction
         {
             get { return _y_shift_deduction; }
             set { _y_shift_deduction = value; }
@@ -5626,7 +6117,7 @@ namespace MELREVIO.Server.Models.Hotel
         private string _flag;
         private string _hotel_code;
         private string _hotel_name;
-        private long _id;
+        private long? _id;
         private string _info;
         private string _is_ref;
         private int? _is_settle;
@@ -5637,7 +6128,7 @@ namespace MELREVIO.Server.Models.Hotel
         private string _receivables_type;
         private int? _red;
         private string _remark;
-        private long _rich_id;
+        private long? _rich_id;
         private DateTime? _settle_time;
         private string _source;
         private string _third;
@@ -5737,7 +6228,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _hotel_name = value; }
         }
 
-        public long Id
+        public long? Id
         {
             get { return _id; }
             set { _id = value; }
@@ -5803,7 +6294,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _remark = value; }
         }
 
-        public long RichId
+        public long? RichId
         {
             get { return _rich_id; }
             set { _rich_id = value; }
@@ -6288,7 +6779,7 @@ namespace MELREVIO.Server.Models.Hotel
     [Serializable]
     public class TMPromotionrule
     {
-        private string _deductpoint;
+        private int? _deductpoint;
         private string _hotel_code;
         private int? _id;
         private int? _needpoint;
@@ -6297,7 +6788,7 @@ namespace MELREVIO.Server.Models.Hotel
         private string _operater;
         private string _remark;
 
-        public string Deductpoint
+        public int? Deductpoint
         {
             get { return _deductpoint; }
             set { _deductpoint = value; }
@@ -6361,11 +6852,95 @@ namespace MELREVIO.Server.Models.Hotel
     [Serializable]
     public class UnitBillSummary
     {
+        private string _custom_acc_no;
+        private string _custom_acc;
+        private int? _order_count;
+        private decimal? _money;
+        private double? _room_nights;
+
+        public string CustomAccNo
+        {
+            get { return _custom_acc_no; }
+            set { _custom_acc_no = value; }
+        }
+
+        public string CustomAcc
+        {
+            get { return _custom_acc; }
+            set { _custom_acc = value; }
+        }
+
+        public int? OrderCount
+        {
+            get { return _order_count; }
+            set { _order_count = value; }
+        }
+
+        public decimal? Money
+        {
+            get { return _money; }
+            set { _money = value; }
+        }
+
+        public double? RoomNights
+        {
+            get { return _room_nights; }
+            set { _room_nights = value; }
+        }
     }
 
     [Serializable]
     public class UnitConsumeSummary
     {
+        private string _id;
+        private string _custom_acc;
+        private string _custom_name;
+        private decimal? _consume;
+        private decimal? _settle;
+        private decimal? _advance;
+        private decimal? _balance;
+
+        public string Id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        public string CustomAcc
+        {
+            get { return _custom_acc; }
+            set { _custom_acc = value; }
+        }
+
+        public string CustomName
+        {
+            get { return _custom_name; }
+            set { _custom_name = value; }
+        }
+
+        public decimal? Consume
+        {
+            get { return _consume; }
+            set { _consume = value; }
+        }
+
+        public decimal? Settle
+        {
+            get { return _settle; }
+            set { _settle = value; }
+        }
+
+        public decimal? Advance
+        {
+            get { return _advance; }
+            set { _advance = value; }
+        }
+
+        public decimal? Balance
+        {
+            get { return _balance; }
+            set { _balance = value; }
+        }
     }
 
     [Serializable]

@@ -662,6 +662,8 @@ namespace MELREVIO.Server.Models.Member
         private string _gift_voucher;
         private string _hotel_code;
         private int? _id;
+        private int? _need_point;
+        private int? _voucher_money;
 
         public long? ActivitiesId
         {
@@ -691,6 +693,18 @@ namespace MELREVIO.Server.Models.Member
         {
             get { return _id; }
             set { _id = value; }
+        }
+
+        public int? NeedPoint
+        {
+            get { return _need_point; }
+            set { _need_point = value; }
+        }
+
+        public int? VoucherMoney
+        {
+            get { return _voucher_money; }
+            set { _voucher_money = value; }
         }
     }
 

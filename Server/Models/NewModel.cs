@@ -2539,9 +2539,9 @@ namespace MELREVIO.Server.NewModel.WeiWang.Response
     [Serializable]
     public class queryRoomStatusResp
     {
-        private string _forward_room_state_list;
+        private List<global::MELREVIO.Server.Models.Room.forwardRoomState> _forward_room_state_list;
 
-        public string forwardRoomStateList
+        public List<global::MELREVIO.Server.Models.Room.forwardRoomState> forwardRoomStateList
         {
             get { return _forward_room_state_list; }
             set { _forward_room_state_list = value; }

@@ -540,107 +540,19 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
     }
 
     [Serializable]
-    public class DepositPrintModelS : BasePrintModelS
+    public class DepositPrintModelS : CheckInPrintModelS
     {
-        private string _address;
-        private string _arrival;
-        private string _available_points;
         private string _balance;
-        private string _card_id;
-        private string _card_type;
-        private string _cashier;
-        private string _client_name;
-        private string _client_tel;
-        private string _company;
-        private string _customer;
-        private string _departure;
         private string _deposit;
         private string _deposit_type;
-        private string _id_no;
-        private string _in_standard;
-        private string _mediation;
         private string _money;
-        private string _order_no;
         private string _order_type;
-        private string _price;
-        private string _remark;
-        private List<BillInfoS> _room_info_list;
-        private string _room_no;
         private string _room_together;
-        private string _room_type;
-        private List<string> _service_guides;
-        private string _total_money;
-
-        public string Address
-        {
-            get { return _address; }
-            set { _address = value; }
-        }
-
-        public string Arrival
-        {
-            get { return _arrival; }
-            set { _arrival = value; }
-        }
-
-        public string AvailablePoints
-        {
-            get { return _available_points; }
-            set { _available_points = value; }
-        }
 
         public string Balance
         {
             get { return _balance; }
             set { _balance = value; }
-        }
-
-        public string CardID
-        {
-            get { return _card_id; }
-            set { _card_id = value; }
-        }
-
-        public string CardType
-        {
-            get { return _card_type; }
-            set { _card_type = value; }
-        }
-
-        public string Cashier
-        {
-            get { return _cashier; }
-            set { _cashier = value; }
-        }
-
-        public string ClientName
-        {
-            get { return _client_name; }
-            set { _client_name = value; }
-        }
-
-        public string ClientTel
-        {
-            get { return _client_tel; }
-            set { _client_tel = value; }
-        }
-
-        public string Company
-        {
-            get { return _company; }
-            set { _company = value; }
-        }
-
-        public string Customer
-        {
-            get { return _customer; }
-            set { _customer = value; }
-        }
-
-        public string Departure
-        {
-            get { return _departure; }
-            set { _departure = value; }
         }
 
         public string Deposit
@@ -655,34 +567,10 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
             set { _deposit_type = value; }
         }
 
-        public string IdNo
-        {
-            get { return _id_no; }
-            set { _id_no = value; }
-        }
-
-        public string InStandard
-        {
-            get { return _in_standard; }
-            set { _in_standard = value; }
-        }
-
-        public string Mediation
-        {
-            get { return _mediation; }
-            set { _mediation = value; }
-        }
-
         public string Money
         {
             get { return _money; }
             set { _money = value; }
-        }
-
-        public string OrderNo
-        {
-            get { return _order_no; }
-            set { _order_no = value; }
         }
 
         public string OrderType
@@ -691,52 +579,10 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
             set { _order_type = value; }
         }
 
-        public string Price
-        {
-            get { return _price; }
-            set { _price = value; }
-        }
-
-        public string Remark
-        {
-            get { return _remark; }
-            set { _remark = value; }
-        }
-
-        public List<BillInfoS> RoomInfoList
-        {
-            get { return _room_info_list; }
-            set { _room_info_list = value; }
-        }
-
-        public string RoomNo
-        {
-            get { return _room_no; }
-            set { _room_no = value; }
-        }
-
         public string RoomTogether
         {
             get { return _room_together; }
             set { _room_together = value; }
-        }
-
-        public string RoomType
-        {
-            get { return _room_type; }
-            set { _room_type = value; }
-        }
-
-        public List<string> ServiceGuides
-        {
-            get { return _service_guides; }
-            set { _service_guides = value; }
-        }
-
-        public string TotalMoney
-        {
-            get { return _total_money; }
-            set { _total_money = value; }
         }
     }
 

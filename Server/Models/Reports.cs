@@ -73,11 +73,158 @@ namespace MELREVIO.Server.Models.Hotel.Bussinesstype
     [Serializable]
     public class CheckInOrderTotal
     {
+        private string _order_no;
+        private string _rela_code;
+        private string _group_mark;
+        private string _room_no;
+        private string _room_type_code;
+        private string _name;
+        private string _market_type;
+        private string _channel;
+        private DateTime? _check_in_time;
+        private DateTime? _due_check_out_time;
+        private decimal? _price;
+
+        public string OrderNo
+        {
+            get { return _order_no; }
+            set { _order_no = value; }
+        }
+
+        public string RelaCode
+        {
+            get { return _rela_code; }
+            set { _rela_code = value; }
+        }
+
+        public string GroupMark
+        {
+            get { return _group_mark; }
+            set { _group_mark = value; }
+        }
+
+        public string RoomNo
+        {
+            get { return _room_no; }
+            set { _room_no = value; }
+        }
+
+        public string RoomTypeCode
+        {
+            get { return _room_type_code; }
+            set { _room_type_code = value; }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public string MarketType
+        {
+            get { return _market_type; }
+            set { _market_type = value; }
+        }
+
+        public string Channel
+        {
+            get { return _channel; }
+            set { _channel = value; }
+        }
+
+        public DateTime? CheckInTime
+        {
+            get { return _check_in_time; }
+            set { _check_in_time = value; }
+        }
+
+        public DateTime? DueCheckOutTime
+        {
+            get { return _due_check_out_time; }
+            set { _due_check_out_time = value; }
+        }
+
+        public decimal? Price
+        {
+            get { return _price; }
+            set { _price = value; }
+        }
     }
 
     [Serializable]
     public class FJOrderModel
     {
+        private string _order_no;
+        private string _rela_code;
+        private string _room_no;
+        private string _room_type_code;
+        private string _name;
+        private string _market_type;
+        private string _channel;
+        private DateTime? _check_in_time;
+        private DateTime? _due_check_out_time;
+        private decimal? _price;
+
+        public string OrderNo
+        {
+            get { return _order_no; }
+            set { _order_no = value; }
+        }
+
+        public string RelaCode
+        {
+            get { return _rela_code; }
+            set { _rela_code = value; }
+        }
+
+        public string RoomNo
+        {
+            get { return _room_no; }
+            set { _room_no = value; }
+        }
+
+        public string RoomTypeCode
+        {
+            get { return _room_type_code; }
+            set { _room_type_code = value; }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public string MarketType
+        {
+            get { return _market_type; }
+            set { _market_type = value; }
+        }
+
+        public string Channel
+        {
+            get { return _channel; }
+            set { _channel = value; }
+        }
+
+        public DateTime? CheckInTime
+        {
+            get { return _check_in_time; }
+            set { _check_in_time = value; }
+        }
+
+        public DateTime? DueCheckOutTime
+        {
+            get { return _due_check_out_time; }
+            set { _due_check_out_time = value; }
+        }
+
+        public decimal? Price
+        {
+            get { return _price; }
+            set { _price = value; }
+        }
     }
 
     [Serializable]
@@ -121,6 +268,76 @@ namespace MELREVIO.Server.Models.Hotel.Bussinesstype
     [Serializable]
     public class TodayYLOrder
     {
+        private string _order_no;
+        private string _rela_code;
+        private string _room_no;
+        private string _room_type_code;
+        private string _name;
+        private string _market_type;
+        private string _channel;
+        private DateTime? _check_in_time;
+        private DateTime? _due_check_out_time;
+        private decimal? _price;
+
+        public string OrderNo
+        {
+            get { return _order_no; }
+            set { _order_no = value; }
+        }
+
+        public string RelaCode
+        {
+            get { return _rela_code; }
+            set { _rela_code = value; }
+        }
+
+        public string RoomNo
+        {
+            get { return _room_no; }
+            set { _room_no = value; }
+        }
+
+        public string RoomTypeCode
+        {
+            get { return _room_type_code; }
+            set { _room_type_code = value; }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public string MarketType
+        {
+            get { return _market_type; }
+            set { _market_type = value; }
+        }
+
+        public string Channel
+        {
+            get { return _channel; }
+            set { _channel = value; }
+        }
+
+        public DateTime? CheckInTime
+        {
+            get { return _check_in_time; }
+            set { _check_in_time = value; }
+        }
+
+        public DateTime? DueCheckOutTime
+        {
+            get { return _due_check_out_time; }
+            set { _due_check_out_time = value; }
+        }
+
+        public decimal? Price
+        {
+            get { return _price; }
+            set { _price = value; }
+        }
     }
 
     [Serializable]

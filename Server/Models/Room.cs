@@ -963,10 +963,10 @@ namespace MELREVIO.Server.Models.Room
     {
         private decimal? _agreement_price;
         private string _check_in_num;
-        private int? _first_deposit;
+        private decimal? _first_deposit;
         private string _hotel_code;
         private string _hotel_name;
-        private decimal _hours_price;
+        private decimal? _hours_price;
         private int? _id;
         private decimal? _individual_price;
         private string _information;
@@ -992,7 +992,7 @@ namespace MELREVIO.Server.Models.Room
             set { _check_in_num = value; }
         }
 
-        public int? FirstDeposit
+        public decimal? FirstDeposit
         {
             get { return _first_deposit; }
             set { _first_deposit = value; }
@@ -1010,7 +1010,7 @@ namespace MELREVIO.Server.Models.Room
             set { _hotel_name = value; }
         }
 
-        public decimal HoursPrice
+        public decimal? HoursPrice
         {
             get { return _hours_price; }
             set { _hours_price = value; }
@@ -1281,5 +1281,42 @@ namespace MELREVIO.Server.Models.Room
     [Serializable]
     public class forwardRoomState
     {
+        private string _can_order_num;
+        private List<global::MELREVIO.Server.Models.User.memberTypePrice> _member_type_price_list;
+        private string _retail_price;
+        private string _room_type_code;
+        private string _room_type_name;
+
+        /// <summary>Rooms of the type that can still be sold (may be negative when over-booked).</summary>
+        public string canOrderNum
+        {
+            get { return _can_order_num; }
+            set { _can_order_num = value; }
+        }
+
+        /// <summary>The price of each member type per day.</summary>
+        public List<global::MELREVIO.Server.Models.User.memberTypePrice> memberTypePriceList
+        {
+            get { return _member_type_price_list; }
+            set { _member_type_price_list = value; }
+        }
+
+        public string retailPrice
+        {
+            get { return _retail_price; }
+            set { _retail_price = value; }
+        }
+
+        public string roomTypeCode
+        {
+            get { return _room_type_code; }
+            set { _room_type_code = value; }
+        }
+
+        public string roomTypeName
+        {
+            get { return _room_type_name; }
+            set { _room_type_name = value; }
+        }
     }
 }

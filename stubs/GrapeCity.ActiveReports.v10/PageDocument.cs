@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Data;
 using GrapeCity.ActiveReports.Extensibility.Rendering;
 using GrapeCity.ActiveReports.Rendering.IO;
 
@@ -71,13 +72,35 @@ namespace GrapeCity.ActiveReports.Document
                 return source.GetList();
             if (data is string)
                 return new[] { data };
-            var list = data as IList;
-            if (list != null)
-                return list;
             var sequence = data as IEnumerable;
             if (sequence != null)
-                return new ArrayList(new List<object>(Cast(sequence)));
+            {
+                var rows = new List<object>(Cast(sequence));
+                if (rows.Count > 0 && rows.TrueForAll(r => r is IDictionary))
+                    return ToTable(rows);
+                return data as IList ?? new ArrayList(rows);
+            }
             return new[] { data };
+        }
+
+        /// <summary>Rows given as key/value tables (a service's Hashtable rows) become a table with a column per key.</summary>
+        private static IList ToTable(List<object> rows)
+        {
+            var table = new DataTable();
+            foreach (IDictionary row in rows)
+            {
+                foreach (object key in row.Keys)
+                {
+                    string name = Convert.ToString(key);
+                    if (!table.Columns.Contains(name))
+                        table.Columns.Add(name, typeof(object));
+                }
+                DataRow line = table.NewRow();
+                foreach (DictionaryEntry entry in row)
+                    line[Convert.ToString(entry.Key)] = entry.Value ?? DBNull.Value;
+                table.Rows.Add(line);
+            }
+            return ((IListSource)table).GetList();
         }
 
         private static IEnumerable<object> Cast(IEnumerable sequence)

@@ -29,6 +29,14 @@ namespace GrapeCity.ActiveReports
                 XElement source = dataSet.Descendants().FirstOrDefault(e => e.Name.LocalName == "DataSourceName");
                 Report.DataSets.Add(new DataSet { Name = (string)dataSet.Attribute("Name"), DataSourceName = source == null ? null : source.Value });
             }
+            foreach (XElement region in layout.Descendants().Where(e => e.Name.LocalName == "Tablix"))
+            {
+                XElement dataSetName = region.Elements().FirstOrDefault(e => e.Name.LocalName == "DataSetName");
+                XElement hyperlink = region.Descendants().FirstOrDefault(e => e.Name.LocalName == "Hyperlink");
+                DataSet target = dataSetName == null ? null : Report.DataSets.FirstOrDefault(d => d.Name == dataSetName.Value);
+                if (target != null && hyperlink != null && target.Hyperlink == null)
+                    target.Hyperlink = hyperlink.Value;
+            }
         }
 
         /// <summary>The layout's definition.</summary>
@@ -79,5 +87,9 @@ namespace GrapeCity.ActiveReports.PageReportModel
         public string Name { get; set; }
 
         public string DataSourceName { get; set; }
+
+        /// <summary>The drill-down link expression of the data set's table rows (an RDL expression such as
+        /// ="No=" &amp; Fields!_no.Value &amp; "&amp;ChildrenReportName=X"), or null.</summary>
+        public string Hyperlink { get; set; }
     }
 }

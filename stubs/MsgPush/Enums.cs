@@ -21,7 +21,8 @@ namespace MsgPush.Contract.Enums
         账号登陆提示,
         TuiDaoDingXiaoXi,
         入住,
-        RoomCheckoutHint = 16
+        RoomCheckoutHint = 16,
+        Room
     }
 
     /// <summary>Client module a pushed message is meant for.</summary>
@@ -41,6 +42,7 @@ namespace MsgPush.Contract.Enums
         Multimedia,
         MsgPush,
         MsgPushGateway,
-        终端设备
+        终端设备,
+        Floor
     }
 }

@@ -15,5 +15,11 @@ namespace Telerik.Windows.Controls
                 parent = VisualTreeHelper.GetParent(parent);
             return (T)parent;
         }
+
+        /// <summary>The nearest visual ancestor of the type (as ParentOfType).</summary>
+        public static T GetVisualParent<T>(this DependencyObject element) where T : DependencyObject
+        {
+            return element.ParentOfType<T>();
+        }
     }
 }

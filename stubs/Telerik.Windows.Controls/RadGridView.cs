@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
@@ -83,13 +84,13 @@ namespace Telerik.Windows.Controls
     {
         public SelectionChangeEventArgs(IList removedItems, IList addedItems)
         {
-            RemovedItems = removedItems;
-            AddedItems = addedItems;
+            RemovedItems = new List<object>(removedItems.Cast<object>());
+            AddedItems = new List<object>(addedItems.Cast<object>());
         }
 
-        public IList AddedItems { get; private set; }
+        public IList<object> AddedItems { get; private set; }
 
-        public IList RemovedItems { get; private set; }
+        public IList<object> RemovedItems { get; private set; }
     }
 
     public class GridViewSelectedCellsChangedEventArgs : EventArgs

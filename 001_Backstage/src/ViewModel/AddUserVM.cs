@@ -5,6 +5,7 @@ using Common;
 using Model;
 using Model.HotelService;
 using Model.ServiceConnect;
+using Model.Common;
 using System.Windows;
 using Common.Event;
 using Microsoft.Practices.Prism.Regions;

@@ -29,6 +29,7 @@ namespace Backstage.ViewModel
             _region = region;
             IsLink = HotelConnect.IsLinkHotelVesion() && string.IsNullOrEmpty(User.GetUser()._hotel_code);
             ShowRightsCommand = new RelayCommand<HRole>(ShowRights);
+            ShowRightsTreeCommand = new RelayCommand<HRole>(ShowRightsTree);
             Refresh();
         }
 
@@ -47,6 +48,9 @@ namespace Backstage.ViewModel
         /// <summary>Opens the rights of the role passed as parameter.</summary>
         public RelayCommand<HRole> ShowRightsCommand { get; private set; }
 
+        /// <summary>Opens the rights of the role passed as parameter as a tree (OperatorRightsManage).</summary>
+        public RelayCommand<HRole> ShowRightsTreeCommand { get; private set; }
+
         /// <summary>Reloads the roles; the group edition lists the group roles.</summary>
         public void Refresh()
         {
@@ -62,6 +66,12 @@ namespace Backstage.ViewModel
         {
             if (role == null) return;
             new LinkAddRoleWindow(role).ShowDialog();
+        }
+
+        private void ShowRightsTree(HRole role)
+        {
+            if (role == null) return;
+            new OperatorRightsManage(role).ShowDialog();
         }
     }
 }

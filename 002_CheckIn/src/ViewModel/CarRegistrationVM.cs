@@ -9,7 +9,6 @@ using PrintDocument;
 using HotelService = Model.HotelService;
 using HotelModel = Model.HotelModels;
 using System.Text.RegularExpressions;
-using ServiceConnect = Model.ServiceConnect;
 using Model.HotelModels;
 using Reception;
 using Reception.AccountsProcessView;

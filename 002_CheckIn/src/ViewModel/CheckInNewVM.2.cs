@@ -40,6 +40,7 @@ using Common.Control.Notification;
 using Common.DataTableOpt;
 using Common.Utils;
 using Common.InterfaceFile.ID;
+using TUMember = Model.UserService.TUMember;
 
 namespace CheckIn.ViewModel
 {
@@ -390,7 +391,7 @@ namespace CheckIn.ViewModel
                         return;
                     }
                     string strcardNo;
-                    strcardNo = Common.InterfaceFile.Mcard.McardInterface.ReadCard(ref iJg);
+                    strcardNo = Common.InterfaceFile.Mcard.McardInterface.ReadCard(out iJg);
                     // Only a "Success" result is used; any other result leaves the screen
                     // unchanged until the next tick.
                     if (iJg.Equals("Success"))

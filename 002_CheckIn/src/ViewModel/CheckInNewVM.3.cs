@@ -30,6 +30,7 @@ using System.Security.Cryptography;
 using System.Timers;
 using Common.CommonView;
 using Common.RoomHelper;
+using TUMember = Model.UserService.TUMember;
 
 
 namespace CheckIn.ViewModel

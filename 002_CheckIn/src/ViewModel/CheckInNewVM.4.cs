@@ -287,14 +287,14 @@ namespace CheckIn.ViewModel
                     foreach (var item in selectRoomClientObcDis)
                     {
                         var checkin = new CTUCheckIn();
-                        checkin._trRoomField = Common.Utils.EquivelantStructureConversion<Model.RoomService.TRRoom, Model.UserService.TRRoom>.Convert(item.Room);
+                        checkin._trRoomField = Common.Utils.EquivelantStructureConversion<Model.RoomService.TRRoom, Model.RoomService.TRRoom>.Convert(item.Room);
                         var breakfastCount = 0;
                         checkin._tuOrderField._breakfast = breakfastCount.ToString();
                     }
                     foreach (var item in selectRoomClientObc)
                     {
                         var checkin = new CTUCheckIn();
-                        checkin._trRoomField = Common.Utils.EquivelantStructureConversion<Model.RoomService.TRRoom, Model.UserService.TRRoom>.Convert(item.Room);
+                        checkin._trRoomField = Common.Utils.EquivelantStructureConversion<Model.RoomService.TRRoom, Model.RoomService.TRRoom>.Convert(item.Room);
                         checkin.RoomTypeName = item.RoomType;
                         // A room already in CheckInList is reported and skipped, so the same room
                         // number is never added twice.

@@ -18,6 +18,7 @@ using Common.BasicInfo;
 using Common.Event;
 using Model.Common.Identity;
 using Model.LocalTrade;
+using TUOrder = Model.UserService.TUOrder;
 
 namespace CheckIn.ViewModel
 {

@@ -34,6 +34,7 @@ using System.Windows.Automation.Peers;
 using Common.LogService;
 using Common.Event;
 using Common.CommBusiness;
+using TUMember = Model.UserService.TUMember;
 
 namespace CheckIn.ViewModel
 {

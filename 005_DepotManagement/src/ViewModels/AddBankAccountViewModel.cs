@@ -6,6 +6,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Practices.Prism.Commands;
 using Model;
 using Model.HotelService;
+using Model.ViewModel;
 using Telerik.Windows.Controls;
 using Model.ServiceConnect;
 

@@ -71,7 +71,7 @@ namespace GuestInformation.View
             TUGuest tuGuest = model.TuGuest;
             if (tuGuest._black == 1)
             {
-                bool? isYes = ShowWindow.UMessageBox.Show(Constants.TOOLTIPTITLE, Constants.BMD);
+                bool? isYes = Common.ShowWindow.UMessageBox.Show(Constants.TOOLTIPTITLE, Constants.BMD);
                 // A null result, as when the box is closed, counts the same as No and leaves the
                 // guest unchanged.
                 if (isYes != true) return;

@@ -441,7 +441,7 @@ namespace MELREVIO.Server.Service.Common
                                 Id = long.Parse(resitem["id"].ToString())
                             }, request.cancelBookrq.hotelCode, resreve.Hotelcode);
                     } 
-                    if (!SaveAlneRiaOrderAuditingLogs(ureserve))
+                    if (!SaveZhongHuiOrderAuditingLogs(ureserve))
                     {
                         log.Error("写入预订日志失败");
                     }

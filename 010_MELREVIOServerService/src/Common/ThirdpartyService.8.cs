@@ -157,9 +157,9 @@ namespace MELREVIO.Server.Service.Common
                     }
                     else
                     { 
-                        TRRoom room = roomlist.First();
-                        roomTypeCode=room.RoomTypeCode;
-                        roomCode=room.RoomCode;
+                        TRRoom firstRoom = roomlist.First();
+                        roomTypeCode=firstRoom.RoomTypeCode;
+                        roomCode=firstRoom.RoomCode;
                     }
                 } 
                if (string.IsNullOrEmpty(standard))

@@ -855,7 +855,7 @@ namespace MELREVIO.Server.Service.Jms
                     {
                         // OrderSource "6" makes the cancellation notice name Ali as the channel.
                         reserve.OrderSource = "6";
-                        reserve.Hotelcode = reserveBll.BusinessFacade.UReserveBusiness.SearchUReserve(new TUReserve() { OrderNo = reserve.OrderNo }).First().Hotelcode;
+                        reserve.Hotelcode = BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.SearchUReserve(new TUReserve() { OrderNo = reserve.OrderNo }).First().Hotelcode;
                         CancelReserveRoomWithReserve(message, reserveRoomBll, reserve);
                     }
                     break;
@@ -2434,7 +2434,7 @@ namespace MELREVIO.Server.Service.Jms
             UReserveBusiness reserveBll = SpringContextHolder<UReserveBusiness>.GetObject("UReserveBusiness");
             HAccountsBusiness haccountsbll = SpringContextHolder<HAccountsBusiness>.GetObject("HAccountsBusiness");
 
-            reserve = reserveBll.BusinessFacade.UReserveBusiness.SearchUReserve(new TUReserve { Hotelcode = hotelcode, OrderNo = zhbookrq.orderId, ThirdOrderNo = zhbookrq.zhOrderId }).First();//获取订单状态
+            reserve = BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.SearchUReserve(new TUReserve { Hotelcode = hotelcode, OrderNo = zhbookrq.orderId, ThirdOrderNo = zhbookrq.zhOrderId }).First();//获取订单状态
             if (reserve != null)
             {
                 if (reserve.OrderType == "1")//如果是直连，删除直连押金财务

@@ -20,7 +20,7 @@ namespace MarketManager.View
         { 
             // The close button and title bar live in the shared window template, so they can only
             // be found once the template is applied, which is why this waits for Loaded.
-            ControlTemplate sampleControlTemplate = (ControlTemplate)App.Current.Resources["ChildStyleControlTemplate"];
+            ControlTemplate sampleControlTemplate = (ControlTemplate)Application.Current.Resources["ChildStyleControlTemplate"];
             Button btnClose = (Button)sampleControlTemplate.FindName("btnClose", this);
             (btnClose as Button).Click += ((param0, param1) =>
             { this.Close(); });

@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using CommonServiceLocator;
+using Microsoft.Practices.Prism.Regions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -19,6 +22,7 @@ namespace MarketManager.View
             this.Owner = Application.Current.MainWindow;
             this.MouseLeftButtonDown += new MouseButtonEventHandler(RadWindow_MouseLeftButtonDown);
             this.KeyDown += new KeyEventHandler(Window_KeyDown);
+            DataContext = ServiceLocator.Current.GetInstance<IRegionManager>().GetViews("AddPromotionrule").FirstOrDefault();
            
         }
 

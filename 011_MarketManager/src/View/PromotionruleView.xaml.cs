@@ -4,7 +4,6 @@ using Microsoft.Practices.Unity;
 using System.Windows;
 using System.Windows.Controls;
 using Common.Event;
-using MarketManager.Common;
 using Telerik.Windows.Controls;
 using System.Windows.Media.Effects;
 

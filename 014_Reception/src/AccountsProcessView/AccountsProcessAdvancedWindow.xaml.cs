@@ -373,7 +373,7 @@ namespace Reception.AccountsProcessView
                 addHAccounts = _vm.AddHAccounts;
                 SetAccountsorder();
             }
-            var refundManage = new RefundManageWindow(Accountsorder, new ObservableCollection<Accounts>());
+            var refundManage = new RefundManageWindow(Accountsorder, new ObservableCollection<Accounts>(), "");
             refundManage.ShowDialog();
             if (_vm.AccountsOrders.IsOut)
             {
@@ -585,7 +585,7 @@ namespace Reception.AccountsProcessView
                 addHAccounts = _vm.AddHAccounts;
                 SetAccountsorder();
             }
-            var other = new OtherWindow(Accountsorder, addHAccounts, new ObservableCollection<Accounts>());
+            var other = new OtherWindow(Accountsorder, addHAccounts, new ObservableCollection<Accounts>(), "");
             other.ShowDialog();
             if (_vm.AccountsOrders.IsOut)
             {
@@ -1411,7 +1411,7 @@ namespace Reception.AccountsProcessView
                 addHAccounts = _vm.AddHAccounts;
                 SetAccountsorder();
             }
-            AliPayWindow aliPayWindow = new AliPayWindow(Accountsorder, addHAccounts, new ObservableCollection<Accounts>());
+            AliPayWindow aliPayWindow = new AliPayWindow(Accountsorder, addHAccounts, new ObservableCollection<Accounts>(), "");
             aliPayWindow.ShowDialog();
             if (_vm.AccountsOrders.IsOut)
             {
@@ -1440,7 +1440,7 @@ namespace Reception.AccountsProcessView
                 addHAccounts = _vm.AddHAccounts;
                 SetAccountsorder();
             }
-            WXinWindow wXinWindow = new WXinWindow(Accountsorder,addHAccounts, new ObservableCollection<Accounts>());
+            WXinWindow wXinWindow = new WXinWindow(Accountsorder,addHAccounts, new ObservableCollection<Accounts>(), "");
             wXinWindow.ShowDialog();
             if (_vm.AccountsOrders.IsOut)
             {

@@ -17,6 +17,7 @@ using Model.HotelService;
 using Model.UserModels;
 using Common.Event;
 using PrintDocument;
+using TUMember = Model.MemberService.TUMember;
 
 namespace Reception.AccountsProcessView
 {

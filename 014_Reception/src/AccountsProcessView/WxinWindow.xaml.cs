@@ -20,6 +20,7 @@ using Common.Event;
 using System.Collections.ObjectModel;
 using Model.HotelModels;
 using Common.Lib;
+using TUMember = Model.MemberService.TUMember;
 
 namespace Reception.AccountsProcessView
 {

@@ -9,7 +9,6 @@ using Model.HotelModels;
 using System.Linq;
 using Model.UserService;
 using Common;
-using ServiceConnect = Model.ServiceConnect;
 
 namespace Reception.ViewModel
 {

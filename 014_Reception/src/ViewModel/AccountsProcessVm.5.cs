@@ -275,7 +275,7 @@ namespace Reception.ViewModel
                 // quietly.
                 if (OrderList.Count > 0)
                 {
-                    Model.HotelService.TUOrder order = new Model.HotelService.TUOrder
+                    Model.AutoChargingService.TUOrder order = new Model.AutoChargingService.TUOrder
                     {
                         _order_no = OrderList.First()._order_no,
                         _room_no = OrderList.First()._room_no,
@@ -323,8 +323,8 @@ namespace Reception.ViewModel
                         _remark = msg,
                         _payment_method = "ZFFS-AliCreditIn"
                     };
-                    Model.HotelService.TUMember acc_no = new Model.HotelService.TUMember() { _acc_no = AccountsOrders._member_acc_no };
-                    var result1 = ServiceConnect.HotelConnect.CollectionHAccounts(accounts, acc_no, ref id);
+                    Model.MemberService.TUMember acc_no = new Model.MemberService.TUMember() { _acc_no = AccountsOrders._member_acc_no };
+                    var result1 = ServiceConnect.HotelConnect.CollectionHAccounts(accounts, acc_no, out id);
                     // The account is only reloaded and checked out when the posting succeeds; if
                     // it fails, the guest stays in and no message is shown here.
                     if (result1.Equals(Constants.SUCCESS))

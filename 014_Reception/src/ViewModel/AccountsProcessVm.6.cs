@@ -15,6 +15,9 @@ namespace Reception.ViewModel
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Windows;
+    using TUOrder = Model.AutoChargingService.TUOrder;
+    using TUOrderRela = Model.UserService.TUOrderRela;
+    using TRRoom = Model.RoomService.TRRoom;
 
     #endregion
 

@@ -10,6 +10,8 @@ using Model.HotelService;
 using Model.RoomService;
 using Model.ServiceConnect;
 using Model.UserModels;
+using TUOrder = Model.AutoChargingService.TUOrder;
+using TUOrderRela = Model.UserService.TUOrderRela;
 using PrintDocument;
 using PrintDocument.DocumentRenderer;
 using Reception.AccountsProcessView;

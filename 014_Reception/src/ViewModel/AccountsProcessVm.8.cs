@@ -13,7 +13,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using THAccounts = Model.HotelService.THAccounts;
-using TUMember = Model.HotelService.TUMember;
+using TUMember = Model.MemberService.TUMember;
 
 namespace Reception.ViewModel
 {
@@ -391,10 +391,10 @@ namespace Reception.ViewModel
 
                 if (ordlist.Count > 0)
                 {
-                    List<Model.HotelService.TUOrder> ors = new List<Model.HotelService.TUOrder>();
+                    List<Model.AutoChargingService.TUOrder> ors = new List<Model.AutoChargingService.TUOrder>();
                     foreach (var order in ordlist)
                     {
-                        Model.HotelService.TUOrder od = new Model.HotelService.TUOrder
+                        Model.AutoChargingService.TUOrder od = new Model.AutoChargingService.TUOrder
                         {
                             _order_no = order._order_no,
                             _room_no = order._room_no,

@@ -115,7 +115,7 @@ namespace Reception.ViewModel
                         // One THAccounts is built per selected entry, in selection order. The
                         // array length equals the selection count, so i always stays in range.
                         THAccounts[] tHAccountlist = new THAccounts[SelectedAccountsItems.Count];
-                        Model.HotelService.TUOrder thisorder = new Model.HotelService.TUOrder();
+                        Model.AutoChargingService.TUOrder thisorder = new Model.AutoChargingService.TUOrder();
                         Model.UserService.TUOrder tselectOrder = Orders.tUOrder;
                         string yMQText = tselectOrder._order_no;
                         // For type 2, the additional bill, only the order number is sent. For

@@ -1092,7 +1092,7 @@ namespace Reception.ViewModel
             {
                 // Builds a HotelService order by copying every field of the UserService order
                 // found by order number. Only the fields set below are changed before saving.
-                Model.HotelService.TUOrder order = new Model.HotelService.TUOrder
+                Model.AutoChargingService.TUOrder order = new Model.AutoChargingService.TUOrder
                 {
                     _id = tUOrders.First()._id,
                     _order_no = tUOrders.First()._order_no,

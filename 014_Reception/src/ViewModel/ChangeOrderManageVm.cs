@@ -14,6 +14,7 @@ using Model.HotelService;
 using Model.ServiceConnect;
 using Model.UserModels;
 using Reception.ChangeOrderView;
+using PageUtil = Model.RoomModels.PageUtil;
 
 namespace Reception.ViewModel
 {

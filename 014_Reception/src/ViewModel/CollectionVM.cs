@@ -39,7 +39,7 @@ namespace Reception.ViewModel
         private Model.UserModels.AccountsOrder _accountsOrders;
         private THAccounts _addHAccounts;
         private ObservableCollection<Model.UserModels.MemberClient> _memberClientList;
-        private Model.HotelService.TUMember _addUMember;
+        private Model.MemberService.TUMember _addUMember;
         private bool _isAliPrint;
         private bool _isWXinPrint;
         private bool _isAdd;
@@ -421,7 +421,7 @@ namespace Reception.ViewModel
                     try
                     {
                         //print自己来
-                        res = HotelConnect.AliF2FCollection(tHAccounts, new Model.HotelService.TUMember { _acc_no = AccountsOrders._member_acc_no }, AliAuthText, _amount, out id);
+                        res = HotelConnect.AliF2FCollection(tHAccounts, new Model.MemberService.TUMember { _acc_no = AccountsOrders._member_acc_no }, AliAuthText, _amount, ref id);
                         // Success is judged only by the text the service returns: it must start
                         // with the success phrase and end with the currency unit. Any other text
                         // is shown to the user unchanged as the failure reason.
@@ -581,7 +581,7 @@ namespace Reception.ViewModel
                     try
                     {
                         //print自己来
-                        res = HotelConnect.WeChatMicroPayCollection(tHAccounts, new Model.HotelService.TUMember { _acc_no = AccountsOrders._member_acc_no }, WXinAuthText, _amount, out id);
+                        res = HotelConnect.WeChatMicroPayCollection(tHAccounts, new Model.MemberService.TUMember { _acc_no = AccountsOrders._member_acc_no }, WXinAuthText, _amount, ref id);
                         // Same success test as the Alipay branch: success phrase at the start,
                         // currency unit at the end.
                         if (res.StartsWith("收款成功") && res.EndsWith("元"))
@@ -1023,7 +1023,7 @@ namespace Reception.ViewModel
                 };
                 // The service returns text. Only an exact match with the success constant counts
                 // as posted, and the text is shown in every case.
-                string res1 = HotelConnect.CollectionHAccounts(addHAccountsNew, new Model.HotelService.TUMember { _acc_no = AccountsOrders._member_acc_no }, out id);
+                string res1 = HotelConnect.CollectionHAccounts(addHAccountsNew, new Model.MemberService.TUMember { _acc_no = AccountsOrders._member_acc_no }, out id);
 
                 CustomShowMessage.ShowMessage(null, new Common.Event.EventHandlerArgs { Message = res1 });
                 if (res1.Equals(Common.Constants.SUCCESS))
@@ -1066,7 +1066,7 @@ namespace Reception.ViewModel
                     _remark = AddHAccounts._remark,
                     _payment_method = paymentMethod
                 };
-                string res1 = HotelConnect.CollectionHAccounts(addHAccounts, new Model.HotelService.TUMember { _acc_no = AccountsOrders._member_acc_no }, out id);
+                string res1 = HotelConnect.CollectionHAccounts(addHAccounts, new Model.MemberService.TUMember { _acc_no = AccountsOrders._member_acc_no }, out id);
                 CustomShowMessage.ShowMessage(null, new Common.Event.EventHandlerArgs { Message = res1 });
                 if (res1.Equals(Common.Constants.SUCCESS))
                 {
@@ -1220,13 +1220,13 @@ namespace Reception.ViewModel
             }
         }
 
-        public Model.HotelService.TUMember AddUMember
+        public Model.MemberService.TUMember AddUMember
         {
             get
             {
                 if (_addUMember == null)
                 {
-                    _addUMember = new Model.HotelService.TUMember();
+                    _addUMember = new Model.MemberService.TUMember();
                 }
                 return _addUMember;
             }

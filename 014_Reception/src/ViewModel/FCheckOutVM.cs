@@ -330,7 +330,7 @@ namespace Reception.ViewModel
             }
 
 
-            var order = new Model.HotelService.TUOrderRela()
+            var order = new Model.UserService.TUOrderRela()
             {
                 _id = fCheckOrderRela._id,
                 _rela_code = fCheckOrderRela._rela_code,
@@ -382,7 +382,7 @@ namespace Reception.ViewModel
                         // falls through to return true.
                         if (!string.IsNullOrWhiteSpace(historyOrder._checkinno))
                         {
-                            var order_1 = new Model.HotelService.TUOrder()
+                            var order_1 = new Model.AutoChargingService.TUOrder()
                             {
                                 _order_no = historyOrder._checkinno,
                                 _room_no = historyOrder._roomno,

@@ -8,6 +8,9 @@ using Model.ServiceConnect;
 using Model.UserModels;
 using System.Windows;
 using Common.ViewModelBase;
+using TUOrder = Model.AutoChargingService.TUOrder;
+using TUOrderRela = Model.UserService.TUOrderRela;
+using TRRoom = Model.RoomService.TRRoom;
 
 namespace Reception.ViewModel
 {

@@ -408,7 +408,7 @@ namespace Reception.ViewModel
                     i++;
                  
                 }
-                Model.HotelService.TUOrderRela order = new Model.HotelService.TUOrderRela();
+                Model.UserService.TUOrderRela order = new Model.UserService.TUOrderRela();
                 order._rela_code = SelectOrders._rela_code;
                 order._order_no = SelectOrders._order_no;
                 
@@ -440,7 +440,7 @@ namespace Reception.ViewModel
                     }
                     else
                     {
-                        Model.HotelService.TUOrderRela order = new Model.HotelService.TUOrderRela();
+                        Model.UserService.TUOrderRela order = new Model.UserService.TUOrderRela();
                         order._rela_code = SelectOrders._rela_code;
                         order._order_no = SelectOrders._order_no;
 
@@ -458,7 +458,7 @@ namespace Reception.ViewModel
                 }
                 else
                 {
-                    Model.HotelService.TUOrderRela order = new Model.HotelService.TUOrderRela();
+                    Model.UserService.TUOrderRela order = new Model.UserService.TUOrderRela();
                     order._rela_code = SelectOrders._rela_code;
                     order._order_no = SelectOrders._order_no;
 

@@ -640,7 +640,7 @@ namespace Reception.ViewModel
 			TUOrder orderoff = obj.UOrder;
 			// Copies the user-service order field by field into the hotel-service type the
 			// rollback call takes; the hotel code comes from obj, not from orderoff.
-			Model.HotelService.TUOrder order = new Model.HotelService.TUOrder
+			Model.AutoChargingService.TUOrder order = new Model.AutoChargingService.TUOrder
 			{
 				_id = orderoff._id,
 				_order_no = orderoff._order_no,

@@ -465,7 +465,7 @@ namespace Reception.ViewModel {
                     parAccounts._remark = "支付宝押金收款";
                     try {
                         res = HotelConnect.AliF2FCollection(parAccounts,
-                            new Model.HotelService.TUMember() {
+                            new Model.MemberService.TUMember() {
                                 _acc_no = AccountsOrders._member_acc_no
                             },
                             AliAuthText,
@@ -522,7 +522,7 @@ namespace Reception.ViewModel {
                     try {
                         parAccounts._orderSyncState = Constants.YOSnoSyn;
                         res = HotelConnect.WeChatMicroPayCollection(parAccounts,
-                            new Model.HotelService.TUMember() {
+                            new Model.MemberService.TUMember() {
                                 _acc_no = AccountsOrders._member_acc_no
                             },
                             WXinAuthText,

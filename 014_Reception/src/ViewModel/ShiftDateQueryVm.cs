@@ -15,6 +15,7 @@ using Model.HotelService;
 using Model.ServiceConnect;
 using Model.UserModels;
 using Reports;
+using PageUtil = Model.RoomModels.PageUtil;
 
 namespace Reception.ViewModel
 {

@@ -84,7 +84,7 @@ namespace Reports.View
         {
             // Only vouchers in the "回收" state for this hotel whose valid date falls inside PAR's
             // range.
-            var result = Model.ServiceConnect.UserConnect.SearchBreakfastVoucher(new Model.UserService.TUBreakfastVoucher
+            var result = Model.ServiceConnect.UserConnect.SearchBreakfastVoucher(new Model.HotelService.TUBreakfastVoucher
             {
                 _state = "回收",
                 _hotelCode = Common.CommonEnums.ReportHotelCode,

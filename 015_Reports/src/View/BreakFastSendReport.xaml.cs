@@ -82,7 +82,7 @@ namespace Reports.View
         {
             // Unlike the recycle report, no hotel code is set here, and the two dates come
             // straight from the pickers.
-            var result = Model.ServiceConnect.UserConnect.SearchBreakfastVoucherPage(new Model.UserService.TUBreakfastVoucher
+            var result = Model.ServiceConnect.UserConnect.SearchBreakfastVoucherPage(new Model.HotelService.TUBreakfastVoucher
             {
                 _state = "发放",
                 _valid_date1 = PAR.StartTime,

@@ -17,6 +17,7 @@ using Model.ServiceConnect;
 using Reports.ReportCommon;
 using Reports.ReportModels;
 using Telerik.Windows.Controls;
+using PageUtil = Model.RoomModels.PageUtil;
 
 namespace Reports.View
 {

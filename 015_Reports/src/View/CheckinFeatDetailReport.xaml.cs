@@ -18,6 +18,8 @@ using Common;
 using GrapeCity.ActiveReports.Document;
 using GrapeCity.ActiveReports;
 using System.Data;
+using ReportInPutPar = Model.HotelService.ReportInPutPar;
+
 namespace Reports.View
 {
     public partial class CheckinFeatDetailReport : UserControl

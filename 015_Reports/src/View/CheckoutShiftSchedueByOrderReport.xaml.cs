@@ -18,6 +18,7 @@ using System.Windows;
 using Common.CommonLogic;
 using Common.IService;
 using Common.Service;
+using PageUtil = Model.RoomModels.PageUtil;
 
 namespace Reports.View
 {

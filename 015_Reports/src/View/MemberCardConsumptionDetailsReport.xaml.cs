@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using TUMember = Model.MemberService.TUMember;
 
 namespace Reports.View
 {

@@ -23,6 +23,8 @@ using Model.ServiceConnect;
 using Model.HotelService;
 using GrapeCity.ActiveReports.Export.Excel;
 using GrapeCity.ActiveReports.Export.Excel.Section;
+using ReportInPutPar = Model.HotelService.ReportInPutPar;
+using TUOrderRela = Model.UserService.TUOrderRela;
 
 namespace Reports.View
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using TUOrder = Model.UserService.TUOrder;
 
 namespace Reports.View
 {

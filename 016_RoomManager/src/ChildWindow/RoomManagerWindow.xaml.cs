@@ -18,6 +18,7 @@ using RoomManager.ViewModel;
 using RoomManager.Bussiness;
 using System.Windows.Threading;
 using MsgPush.Contract;
+using TUOrder = Model.UserModels.AccountsOrder;
 
 namespace RoomManager.ChildWindow
 {

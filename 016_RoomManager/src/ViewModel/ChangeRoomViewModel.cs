@@ -335,11 +335,11 @@ namespace RoomManager.ViewModel
         private short? GetStandardType(string orderNo)
         {
             // When no order is found, the order is treated as full-day.
-            short? standardType = (short)Enums.StandardType.全天;
+            short? standardType = (short)Common.Enums.StandardType.全天;
             ObservableCollection<TUOrder> orderList = ServiceConnect.UserConnect.SearchUOrder(new TUOrder { _order_no = orderNo });
             if (orderList.Count() > 0)
             {
-                standardType = orderList.First()._standard_type;
+                standardType = (short?)orderList.First()._standard_type;
             }
             return standardType;
         }
@@ -418,7 +418,7 @@ namespace RoomManager.ViewModel
             // standard price of 0.
             TUOrder order = ServiceConnect.UserConnect.SearchUOrder(new TUOrder { _order_no = _MaxStateModel._order_no }).FirstOrDefault();
             if (order == null) return 0;
-            short standardType = order._standard_type ?? (short)Enums.StandardType.全天;
+            short standardType = (short)(order._standard_type ?? (short)Common.Enums.StandardType.全天);
             // The standard price is looked up for the new room type, so NewRoomTypeCode must be
             // set before SaveChangeRoom runs the manual-price check.
             string roomTypeCode = NewRoomTypeCode;

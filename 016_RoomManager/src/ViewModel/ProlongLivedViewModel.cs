@@ -379,7 +379,7 @@ namespace RoomManager.ViewModel
                         string printTemplate = print.IsPrint(Constants.PRINTYJ);
                         List<object> collection = new List<object>();
                         collection.Add(this.AccountsOrders);
-                        DataPage<OrderRelaModel> model = UserConnect.QueryUOrderRelaPage(new TUOrderRela() { _rela_code = this.AccountsOrders.RelaCode }, null);
+                        Model.RoomModels.DataPage<OrderRelaModel> model = UserConnect.QueryUOrderRelaPage(new TUOrderRela() { _rela_code = this.AccountsOrders.RelaCode }, null);
                         // Lists the other rooms under the same relation, each followed by a comma,
                         // for the slip's linked-rooms field.
                         string room = model.List.Where(room1 => !room1.UOrder._room_no.Equals(this.AccountsOrders._room_no)).Aggregate(string.Empty, (current, room1) => current + (room1.UOrder._room_no + ","));

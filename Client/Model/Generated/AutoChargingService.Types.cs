@@ -29,7 +29,7 @@ namespace Model.AutoChargingService
         public string _breakfast { get; set; }
 
         [DataMember]
-        public string _call_level { get; set; }
+        public short? _call_level { get; set; }
 
         [DataMember]
         public string _cancel_auto { get; set; }
@@ -77,7 +77,7 @@ namespace Model.AutoChargingService
         public string _hotelcode { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
         public string _in_class_no { get; set; }

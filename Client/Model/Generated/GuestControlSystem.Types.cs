@@ -7,30 +7,19 @@ using System.Runtime.Serialization;
 
 namespace Model.GuestControlSystem
 {
-    public partial class GuestControlSystemTypeEnum
+    public enum GuestControlSystemTypeEnum
     {
-        public string BingHu { get; set; }
-
-        public string DianKe { get; set; }
-
-        public string JiYuan { get; set; }
-
-        public string SG { get; set; }
-
-        public string Tianxiangyuan { get; set; }
-
-        public string WeiGuang { get; set; }
-
-        public string YiDu { get; set; }
-
-        public string ZhongKe { get; set; }
-
-        public string fj { get; set; }
-
-        public string ld { get; set; }
-
-        public string sy { get; set; }
-
-        public string zyx { get; set; }
+        BingHu,
+        DianKe,
+        JiYuan,
+        WeiGuang,
+        ZhongKe,
+        YiDu,
+        SG,
+        Tianxiangyuan,
+        fj,
+        ld,
+        sy,
+        zyx
     }
 }

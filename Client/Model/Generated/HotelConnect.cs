@@ -28,9 +28,9 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.AlneRiaOrderFlashCheckOut(Conv.To<List<Model.AutoChargingService.TUOrder>>(p1), Conv.To<decimal>(p2))));
         }
 
-        public static string BatchUpdateHSysConstant(Model.HotelService.THSysConstant[] p1)
+        public static bool BatchUpdateHSysConstant(Model.HotelService.THSysConstant[] p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.BatchUpdateHSysConstant(Conv.To<List<Model.HotelService.THSysConstant>>(p1))));
+            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.BatchUpdateHSysConstant(Conv.To<List<Model.HotelService.THSysConstant>>(p1))));
         }
 
         public static Model.HotelService.MemberByBlance ChangeMemberMoney(string orderno, string cardno, double money)
@@ -48,8 +48,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.MemberByBlance>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.MemberByBlance>("HotelService", c => c.ChangeMemberPoint(Conv.To<string>(orderno), Conv.To<string>(cardno), Conv.To<double>(point), Conv.To<string>(type))));
         }
 
-        public static string CollectionHAccounts(Model.HotelService.THAccounts hAccounts, Model.MemberService.TUMember uMember, ref long? p3)
+        public static string CollectionHAccounts(Model.HotelService.THAccounts hAccounts, Model.MemberService.TUMember uMember, out long? p3)
         {
+            p3 = null;
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHAccounts, string>("HotelService", c => c.SaveCollectionHAccounts(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<Model.MemberService.TUMember>(uMember))));
         }
 
@@ -98,9 +99,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.DetailBillPrintModelS>(ServiceInvoker.Call<Model.HotelService.IPrintDataService, Model.HotelService.DetailBillPrintModelS>("HotelService", c => c.GetBillDetailsDataSourceByFJ(Conv.To<string>(id), Conv.To<string>(hotelCode), Conv.To<string>(type), Conv.To<string>(orderNo), Conv.To<int>(isPrint))));
         }
 
-        public static Model.HotelService.BalanceMode<Dictionary<object, object>> GetBillDetailsDataSourceBySelect(string id, List<string> orderNoList)
+        public static Model.HotelService.BalanceMode<Model.HotelModels.Accounts> GetBillDetailsDataSourceBySelect(string id, List<string> orderNoList)
         {
-            return Conv.To<Model.HotelService.BalanceMode<Dictionary<object, object>>>(ServiceInvoker.Call<Model.HotelService.IPrintDataService, ServerBalance<Dictionary<object, object>>>("HotelService", c => c.GetBillDetailsDataSourceBySelect(Conv.To<string>(id), Conv.To<List<string>>(orderNoList))));
+            return Conv.To<Model.HotelService.BalanceMode<Model.HotelModels.Accounts>>(ServiceInvoker.Call<Model.HotelService.IPrintDataService, ServerBalance<Dictionary<object, object>>>("HotelService", c => c.GetBillDetailsDataSourceBySelect(Conv.To<string>(id), Conv.To<List<string>>(orderNoList))));
         }
 
         public static Model.HotelService.BreakFastPrintMode GetBreakFastDataSource(string id, string breakFastId, string hotelCode)
@@ -165,7 +166,11 @@ namespace Model.ServiceConnect
 
         public static Model.HotelService.ItvSystem GetItvIsReboot(Model.HotelService.GuestSystem apt)
         {
-            return ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.ItvSystem>("HotelService", c => c.GetItvIsReboot(apt as Model.HotelService.ItvSystem ?? Conv.To<Model.HotelService.ItvSystem>(apt)));
+            if (!(apt is Model.HotelService.ItvSystem))
+            {
+                return Conv.To<Model.HotelService.ItvSystem>(GetGuestIsReboot(apt));
+            }
+            return ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.ItvSystem>("HotelService", c => c.GetItvIsReboot((Model.HotelService.ItvSystem)apt));
         }
 
         public static bool GetLinkSystemControl(string code)
@@ -198,7 +203,7 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.PrePaymentPrintModelS>(ServiceInvoker.Call<Model.HotelService.IPrintDataService, Model.HotelService.PrePaymentPrintModelS>("HotelService", c => c.GetPrePaymentDataSource(Conv.To<string>(id), Conv.To<string>(hotelCode), Conv.To<string>(type))));
         }
 
-        public static Model.HotelService.RefundPrintModelS GetRefundDataSource(string id, string hotelCode, string type, int i, int accountid, bool ismake)
+        public static Model.HotelService.RefundPrintModelS GetRefundDataSource(string id, string hotelCode, string type, int i, long accountid, bool ismake)
         {
             return Conv.To<Model.HotelService.RefundPrintModelS>(ServiceInvoker.Call<Model.HotelService.IPrintDataService, Model.HotelService.RefundPrintModelS>("HotelService", c => c.GetRefundDataSource(Conv.To<string>(id), Conv.To<string>(hotelCode), Conv.To<string>(type), Conv.To<int>(i), Conv.To<long>(accountid), Conv.To<bool>(ismake))));
         }
@@ -218,9 +223,9 @@ namespace Model.ServiceConnect
             return Conv.To<decimal?>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.GetRoomDeposit(Conv.To<Dictionary<object, object>>(param))));
         }
 
-        public static string GetRoomPrice(string[] p1, string p2, string p3, string p4, string p5, string p6)
+        public static List<Model.HotelService.RoomPriceModelNew> GetRoomPrice(string[] p1, string p2, string p3, string p4, string p5, string p6)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.RoomPriceModelNew>>("HotelService", c => c.GetRoomPrice(Conv.To<List<string>>(p1), Conv.To<string>(p2), Conv.To<string>(p3), Conv.To<string>(p4), Conv.To<string>(p5), Conv.To<string>(p6))));
+            return (ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.RoomPriceModelNew>>("HotelService", c => c.GetRoomPrice(Conv.To<List<string>>(p1), Conv.To<string>(p2), Conv.To<string>(p3), Conv.To<string>(p4), Conv.To<string>(p5), Conv.To<string>(p6))));
         }
 
         public static Model.HotelService.SettlementPrintModelS GetSettlementDataSource(string id, string hotelCode, int custom_type, int accountCount, decimal accountSum, List<Model.HotelService.BillInfoS> billsInfo)
@@ -258,9 +263,9 @@ namespace Model.ServiceConnect
             return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.IsLinkHotelVesion()));
         }
 
-        public static string LS_SearchHSysConstant(Model.HotelService.THSysConstant p1)
+        public static List<Model.HotelService.THSysConstant> LS_SearchHSysConstant(Model.HotelService.THSysConstant p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConstant>>("HotelService", c => c.LS_SearchHSysConstant(Conv.To<Model.HotelService.THSysConstant>(p1))));
+            return Conv.To<List<Model.HotelService.THSysConstant>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConstant>>("HotelService", c => c.LS_SearchHSysConstant(Conv.To<Model.HotelService.THSysConstant>(p1))));
         }
 
         public static ObservableCollection<Model.HotelService.THUnitAccount> LS_SearchHUnitAccount(Model.HotelService.THUnitAccount hUnitAccount)
@@ -313,9 +318,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.ShiftSummaryModel>(ServiceInvoker.Call<Model.HotelService.IHShiftService, Dictionary<object, object>>("HotelService", c => c.QueryHShiftSummary(Conv.To<Model.HotelService.THAccounts>(hAccount))));
         }
 
-        public static Model.RoomModels.DataPage<Dictionary<object, object>> QueryHUnitAccountPage(Dictionary<object, object> hasTable, Model.RoomModels.PageUtil pageUtil)
+        public static Model.RoomModels.DataPage<CustomerManagement.Bussiness.AClearingModel> QueryHUnitAccountPage(Dictionary<object, object> hasTable, Model.RoomModels.PageUtil pageUtil)
         {
-            return Conv.To<Model.RoomModels.DataPage<Dictionary<object, object>>>(ServiceInvoker.Call<Model.HotelService.IHUnitAccountService, ServerPage<Dictionary<object, object>>>("HotelService", c => c.QueryHUnitAccountPage(Conv.To<Dictionary<object, object>>(hasTable), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
+            return Conv.To<Model.RoomModels.DataPage<CustomerManagement.Bussiness.AClearingModel>>(ServiceInvoker.Call<Model.HotelService.IHUnitAccountService, ServerPage<Dictionary<object, object>>>("HotelService", c => c.QueryHUnitAccountPage(Conv.To<Dictionary<object, object>>(hasTable), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
         }
 
         public static List<Model.HotelService.THBusiness> QuerySumBusinessForYear(Model.HotelService.THBusiness hBusiness)
@@ -328,9 +333,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelModels.HSumBusinessReports>(ServiceInvoker.Call<Model.HotelService.IHBusinessService, List<Dictionary<object, object>>>("HotelService", c => c.QuerySumBusinessReport(Conv.To<Model.HotelService.THBusiness>(hBusiness))));
         }
 
-        public static string QuerySysConfig(Model.HotelService.THSysConfig p1)
+        public static ObservableCollection<Model.HotelService.THSysConfig> QuerySysConfig(Model.HotelService.THSysConfig p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConfig>>("HotelService", c => c.QuerySysConfig(Conv.To<Model.HotelService.THSysConfig>(p1))));
+            return Conv.To<ObservableCollection<Model.HotelService.THSysConfig>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConfig>>("HotelService", c => c.QuerySysConfig(Conv.To<Model.HotelService.THSysConfig>(p1))));
         }
 
         public static List<Dictionary<object, object>> QueryTHEventExchInfo(Dictionary<object, object> hashtable)
@@ -528,9 +533,10 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.HotelModels.Accounts>>(ServiceInvoker.Call<Model.HotelService.IHAccounts, List<Dictionary<object, object>>>("HotelService", c => c.SearchHAccountsByNo(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
-        public static Model.UserModels.DataPage<Dictionary<object, object>> SearchHAccountsPageForCustomerAcc(Model.HotelService.THAccounts hAccounts, Model.UserService.PageUtil pageUtil)
+        public static Model.HotelService.Page<Model.HotelModels.Accounts> SearchHAccountsPageForCustomerAcc(Model.HotelService.THAccounts hAccounts, Model.UserService.PageUtil pageUtil)
         {
-            return Conv.To<Model.UserModels.DataPage<Dictionary<object, object>>>(ServiceInvoker.Call<Model.HotelService.IHAccounts, ServerPage<Dictionary<object, object>>>("HotelService", c => c.SearchHAccountsPageForCustomerAcc(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
+            var page = ServiceInvoker.Call<Model.HotelService.IHAccounts, ServerPage<Dictionary<object, object>>>("HotelService", c => c.SearchHAccountsPageForCustomerAcc(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<Model.RoomModels.PageUtil>(pageUtil)));
+            return new Model.HotelService.Page<Model.HotelModels.Accounts> { List = Conv.To<ObservableCollection<Model.HotelModels.Accounts>>(page?.List), PageUtilAcc = Conv.To<Model.UserService.PageUtil>(page?.PageUtil) };
         }
 
         public static ObservableCollection<Model.HotelModels.HBusinessReports> SearchHBusiness(Model.HotelService.THBusiness hBusiness)
@@ -591,9 +597,9 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.HotelService.THSettlement>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSettlement>>("HotelService", c => c.SearchHSettlement(Conv.To<Model.HotelService.THSettlement>(p1))));
         }
 
-        public static Model.UserModels.DataPage<Model.HotelService.THShift> SearchHShift(Model.HotelService.THShift hShift)
+        public static ObservableCollection<Model.HotelService.THShift> SearchHShift(Model.HotelService.THShift hShift)
         {
-            return Conv.To<Model.UserModels.DataPage<Model.HotelService.THShift>>(ServiceInvoker.Call<Model.HotelService.IHShiftService, ServerPage<Model.HotelService.THShift>>("HotelService", c => c.SearchHShift(Conv.To<Model.HotelService.THShift>(hShift), default(Model.RoomModels.PageUtil))));
+            return Conv.To<ObservableCollection<Model.HotelService.THShift>>(ServiceInvoker.Call<Model.HotelService.IHShiftService, ServerPage<Model.HotelService.THShift>>("HotelService", c => c.SearchHShift(Conv.To<Model.HotelService.THShift>(hShift), default(Model.RoomModels.PageUtil)))?.List);
         }
 
         public static string SearchHShiftNo()
@@ -689,9 +695,9 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<string>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectAllYear()));
         }
 
-        public static string SelectChannelDetail(Model.HotelService.THAccounts p1)
+        public static Model.HotelService.CommChildReport[] SelectChannelDetail(Model.HotelService.THAccounts p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectChannelDetail(Conv.To<Model.HotelService.THAccounts>(p1))));
+            return Conv.To<Model.HotelService.CommChildReport[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectChannelDetail(Conv.To<Model.HotelService.THAccounts>(p1))));
         }
 
         public static Model.HotelService.CheckinChannelResult[] SelectCheckinAnalysisByChannel(Model.HotelService.THAccounts p1)
@@ -699,9 +705,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.CheckinChannelResult[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectCheckinAnalysisByChannel(Conv.To<Model.HotelService.THAccounts>(p1))));
         }
 
-        public static List<Model.HotelService.CommChildReport> SelectCommChildReport(Model.HotelService.ReportInPutPar rip)
+        public static Model.HotelService.CommChildReport[] SelectCommChildReport(Model.HotelService.ReportInPutPar rip)
         {
-            return Conv.To<List<Model.HotelService.CommChildReport>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectCommChildReport(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
+            return Conv.To<Model.HotelService.CommChildReport[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectCommChildReport(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
         }
 
         public static ObservableCollection<Model.HotelModels.Accounts> SelectHAccountsYuee(Model.HotelService.THAccounts hAccounts)
@@ -719,24 +725,24 @@ namespace Model.ServiceConnect
             return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHAccounts, List<Dictionary<object, object>>>("HotelService", c => c.SelectInvoicedSummaryAccounts(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
-        public static List<Model.HotelService.UnitBillSummary> SelectMediBillSummary(Model.HotelService.ReportInPutPar rip)
+        public static Model.HotelService.UnitBillSummary[] SelectMediBillSummary(Model.HotelService.ReportInPutPar rip)
         {
-            return Conv.To<List<Model.HotelService.UnitBillSummary>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.UnitBillSummary>>("HotelService", c => c.SelectMediBillSummary(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
+            return Conv.To<Model.HotelService.UnitBillSummary[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.UnitBillSummary>>("HotelService", c => c.SelectMediBillSummary(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
         }
 
-        public static List<Model.HotelService.UnitConsumeSummary> SelectMediConsumeSummary(Model.HotelService.ReportInPutPar rip)
+        public static Model.HotelService.UnitConsumeSummary[] SelectMediConsumeSummary(Model.HotelService.ReportInPutPar rip)
         {
-            return Conv.To<List<Model.HotelService.UnitConsumeSummary>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.UnitConsumeSummary>>("HotelService", c => c.SelectMediConsumeSummary(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
+            return Conv.To<Model.HotelService.UnitConsumeSummary[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.UnitConsumeSummary>>("HotelService", c => c.SelectMediConsumeSummary(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
         }
 
-        public static string SelectMediFeatDetailReport(Model.HotelService.ReportInPutPar p1)
+        public static Dictionary<object, object>[] SelectMediFeatDetailReport(Model.HotelService.ReportInPutPar p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectMediFeatDetailReport(Conv.To<Model.HotelService.ReportInPutPar>(p1))));
+            return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectMediFeatDetailReport(Conv.To<Model.HotelService.ReportInPutPar>(p1))));
         }
 
-        public static string SelectMediFeatSummaryReport(Model.HotelService.ReportInPutPar p1)
+        public static Dictionary<object, object>[] SelectMediFeatSummaryReport(Model.HotelService.ReportInPutPar p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectMediFeatSummaryReport(Conv.To<Model.HotelService.ReportInPutPar>(p1))));
+            return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectMediFeatSummaryReport(Conv.To<Model.HotelService.ReportInPutPar>(p1))));
         }
 
         public static List<Model.HotelService.MemberSettlementMonthReport> SelectMemberSettlementMonthReport(Model.HotelService.ReportInPutPar rip)
@@ -744,9 +750,10 @@ namespace Model.ServiceConnect
             return Conv.To<List<Model.HotelService.MemberSettlementMonthReport>>(ServiceInvoker.Call<Model.HotelService.IHSettlementService, List<Model.HotelService.MemberSettlementMonthReport>>("HotelService", c => c.SelectMemberSettlementMonthReport(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
         }
 
-        public static string SelectNameByCode(Model.HotelService.THStandard p1)
+        public static Dictionary<object, object>[] SelectNameByCode(Model.HotelService.THStandard p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SelectNameByCode(Conv.To<Model.HotelService.THStandard>(p1))));
+            string name = ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SelectNameByCode(Conv.To<Model.HotelService.THStandard>(p1)));
+            return new[] { new Dictionary<object, object> { { "standard_name", name } } };
         }
 
         public static Dictionary<object, object>[] SelectReceptionistRoomAndTeam(Model.HotelService.ReportInPutPar p1)
@@ -764,9 +771,9 @@ namespace Model.ServiceConnect
             return Conv.To<List<Model.HotelService.RedHaccounts>>(ServiceInvoker.Call<Model.HotelService.IHAccounts, List<Model.HotelService.RedHaccounts>>("HotelService", c => c.SelectRedHaccounts(Conv.To<Model.HotelService.THAccounts>(acc))));
         }
 
-        public static string SelectTHAccountsSingleYuee(Model.HotelService.THAccounts p1)
+        public static ObservableCollection<Model.HotelModels.Accounts> SelectTHAccountsSingleYuee(Model.HotelService.THAccounts p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectTHAccountsSingleYuee(Conv.To<Model.HotelService.THAccounts>(p1))));
+            return Conv.To<ObservableCollection<Model.HotelModels.Accounts>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectTHAccountsSingleYuee(Conv.To<Model.HotelService.THAccounts>(p1))));
         }
 
         public static List<Model.HotelService.CommChildReport> SelectTHUnitAndMediYSKAcc(Dictionary<object, object> table)
@@ -774,24 +781,24 @@ namespace Model.ServiceConnect
             return Conv.To<List<Model.HotelService.CommChildReport>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectTHUnitAndMediYSKAcc(Conv.To<Dictionary<object, object>>(table))));
         }
 
-        public static string SelectTodayYLChildOrder(Model.HotelService.THAccounts p1)
+        public static Model.HotelService.CommChildReport[] SelectTodayYLChildOrder(Model.HotelService.THAccounts p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectTodayYLChildOrder(Conv.To<Model.HotelService.THAccounts>(p1))));
+            return Conv.To<Model.HotelService.CommChildReport[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectTodayYLChildOrder(Conv.To<Model.HotelService.THAccounts>(p1))));
         }
 
-        public static List<Dictionary<object, object>> SelectUnitAccount(Model.HotelService.THUnitAccount hUnitAccount)
+        public static ObservableCollection<CustomerManagement.Bussiness.AClearingModel> SelectUnitAccount(Model.HotelService.THUnitAccount hUnitAccount)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.HotelService.IHUnitAccountService, List<Dictionary<object, object>>>("HotelService", c => c.SelectUnitAccount(Conv.To<Model.HotelService.THUnitAccount>(hUnitAccount))));
+            return CustomerManagement.Bussiness.AClearingModel.FromRows(Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.HotelService.IHUnitAccountService, List<Dictionary<object, object>>>("HotelService", c => c.SelectUnitAccount(Conv.To<Model.HotelService.THUnitAccount>(hUnitAccount)))));
         }
 
-        public static Model.UserModels.DataPage<Dictionary<object, object>> SelectUnitAccountPage(Model.HotelService.THUnitAccount hUnitAccount, Model.RoomModels.PageUtil pageUtil)
+        public static Model.UserModels.DataPage<CustomerManagement.Bussiness.AClearingModel> SelectUnitAccountPage(Model.HotelService.THUnitAccount hUnitAccount, Model.RoomModels.PageUtil pageUtil)
         {
-            return Conv.To<Model.UserModels.DataPage<Dictionary<object, object>>>(ServiceInvoker.Call<Model.HotelService.IHUnitAccountService, ServerPage<Dictionary<object, object>>>("HotelService", c => c.SelectUnitAccountPage(Conv.To<Model.HotelService.THUnitAccount>(hUnitAccount), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
+            return CustomerManagement.Bussiness.AClearingModel.FromRows(Conv.To<Model.UserModels.DataPage<Dictionary<object, object>>>(ServiceInvoker.Call<Model.HotelService.IHUnitAccountService, ServerPage<Dictionary<object, object>>>("HotelService", c => c.SelectUnitAccountPage(Conv.To<Model.HotelService.THUnitAccount>(hUnitAccount), Conv.To<Model.RoomModels.PageUtil>(pageUtil)))));
         }
 
-        public static List<Model.HotelService.UnitConsumeSummary> SelectUnitConsumeSummary(Model.HotelService.ReportInPutPar rip)
+        public static Model.HotelService.UnitConsumeSummary[] SelectUnitConsumeSummary(Model.HotelService.ReportInPutPar rip)
         {
-            return Conv.To<List<Model.HotelService.UnitConsumeSummary>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.UnitConsumeSummary>>("HotelService", c => c.SelectUnitConsumeSummary(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
+            return Conv.To<Model.HotelService.UnitConsumeSummary[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.UnitConsumeSummary>>("HotelService", c => c.SelectUnitConsumeSummary(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
         }
 
         public static string SetLockMSystem(Model.HotelService.LockMobileSystem apt)
@@ -849,9 +856,9 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.UpdateHStandard(Conv.To<Model.HotelService.THStandard>(p1))));
         }
 
-        public static string UpdateHSysConfig(Model.HotelService.THSysConfig[] p1)
+        public static bool UpdateHSysConfig(Model.HotelService.THSysConfig[] p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.UpdateHSysConfig(Conv.To<List<Model.HotelService.THSysConfig>>(p1))));
+            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.UpdateHSysConfig(Conv.To<List<Model.HotelService.THSysConfig>>(p1))));
         }
 
         public static string UpdateorAddHSettlement(Model.HotelService.THSettlement p1)

@@ -15,11 +15,11 @@ namespace Model.HotelModels
 
         public string BusinessName { get; set; }
 
-        public string Cy { get; set; }
+        public decimal? Cy { get; set; }
 
         public decimal? ExistDeposit { get; set; }
 
-        public string Ff { get; set; }
+        public decimal? Ff { get; set; }
 
         public string GoodCode { get; set; }
 
@@ -51,7 +51,7 @@ namespace Model.HotelModels
 
         public string Qtsk { get; set; }
 
-        public string Sp { get; set; }
+        public decimal? Sp { get; set; }
 
         public string Third { get; set; }
 
@@ -101,9 +101,9 @@ namespace Model.HotelModels
 
         public decimal? GuestRoomBar { get; set; }
 
-        public string MemberPrepaidConsumption { get; set; }
+        public decimal? MemberPrepaidConsumption { get; set; }
 
-        public string MembershipValue { get; set; }
+        public decimal? MembershipValue { get; set; }
 
         public float OccupancyOfAvailable { get; set; }
 
@@ -119,9 +119,9 @@ namespace Model.HotelModels
 
         public Model.HotelService.THBusiness TuBusiness { get; set; }
 
-        public string TurnReceivable { get; set; }
+        public decimal? TurnReceivable { get; set; }
 
-        public string UnitMediAdvances { get; set; }
+        public decimal? UnitMediAdvances { get; set; }
     }
 
     public partial class HSumBusinessReports
@@ -138,9 +138,9 @@ namespace Model.HotelModels
 
         public decimal? GuestRoomBar { get; set; }
 
-        public string MemberPrepaidConsumption { get; set; }
+        public decimal? MemberPrepaidConsumption { get; set; }
 
-        public string MembershipValue { get; set; }
+        public decimal? MembershipValue { get; set; }
 
         public float OccupancyOfAvailable { get; set; }
 
@@ -156,9 +156,9 @@ namespace Model.HotelModels
 
         public Model.HotelModels.THSumBusiness ThSumBusiness { get; set; }
 
-        public string TurnReceivable { get; set; }
+        public decimal? TurnReceivable { get; set; }
 
-        public string UnitMediAdvances { get; set; }
+        public decimal? UnitMediAdvances { get; set; }
     }
 
     public partial class HotelModel
@@ -243,19 +243,19 @@ namespace Model.HotelModels
 
     public partial class UnitAccountModel
     {
-        public List<object> AccSetManageList { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel> AccSetManageList { get; set; } = new System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel>();
 
         public bool IsPrcessModify { get; set; }
 
-        public List<object> _AdvanceAccountList { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel> _AdvanceAccountList { get; set; } = new System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel>();
 
-        public List<object> _GatheringAccountList { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel> _GatheringAccountList { get; set; } = new System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel>();
 
-        public List<object> _RakeBackAccountList { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel> _RakeBackAccountList { get; set; } = new System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel>();
 
-        public List<object> _SettledMediAccountList { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel> _SettledMediAccountList { get; set; } = new System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel>();
 
-        public List<object> _UnSettledMediAccountList { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel> _UnSettledMediAccountList { get; set; } = new System.Collections.ObjectModel.ObservableCollection<CustomerManagement.Bussiness.AClearingModel>();
 
         public string _archives_no { get; set; }
 

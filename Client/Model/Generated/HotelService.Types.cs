@@ -406,7 +406,7 @@ namespace Model.HotelService
             set { _count = value; }
         }
 
-        public float? Days { get; set; }
+        public float Days { get; set; }
 
         public string GoodsCount
         {
@@ -558,6 +558,38 @@ namespace Model.HotelService
     [DataContract(Name = "CheckInDetail", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class CheckInDetail
     {
+        [DataMember]
+        public string _order_no { get; set; }
+
+        [DataMember]
+        public string _rela_code { get; set; }
+
+        [DataMember]
+        public string _group_mark { get; set; }
+
+        [DataMember]
+        public string _main_mark { get; set; }
+
+        [DataMember]
+        public string _in_state { get; set; }
+
+        [DataMember]
+        public string _room_no { get; set; }
+
+        [DataMember]
+        public string _name { get; set; }
+
+        [DataMember]
+        public string _standard_type { get; set; }
+
+        [DataMember]
+        public DateTime? _check_in_time { get; set; }
+
+        [DataMember]
+        public DateTime? _due_check_out_time { get; set; }
+
+        [DataMember]
+        public decimal? _price { get; set; }
     }
 
     [DataContract(Name = "CheckInPrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
@@ -841,37 +873,6 @@ namespace Model.HotelService
 
     public partial class CheckOutClient
     {
-        public string OutCode { get; set; }
-
-        public decimal OutMoney { get; set; }
-
-        public System.ComponentModel.PropertyChangedEventHandler PropertyChanged { get; set; }
-
-        public string _dept_code { get; set; }
-
-        public string _hotel_code { get; set; }
-
-        public string _id { get; set; }
-
-        public string _isChanged { get; set; }
-
-        public string _isDeleted { get; set; }
-
-        public string _operator { get; set; }
-
-        public int _out_price { get; set; }
-
-        public DateTime _out_time { get; set; }
-
-        public string _out_type { get; set; }
-
-        public string _out_warehouse_code { get; set; }
-
-        public decimal _rebate { get; set; }
-
-        public string _remark { get; set; }
-
-        public string _supplier_code { get; set; }
     }
 
     [DataContract(Name = "CheckOutResponse", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -1046,6 +1047,53 @@ namespace Model.HotelService
     [DataContract(Name = "CommChildReport", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class CommChildReport
     {
+        [DataMember]
+        public long? _id { get; set; }
+
+        [DataMember]
+        public string _order_no { get; set; }
+
+        [DataMember]
+        public string _no { get; set; }
+
+        [DataMember]
+        public string _custom_acc { get; set; }
+
+        [DataMember]
+        public string _custom_name { get; set; }
+
+        [DataMember]
+        public string _business_type { get; set; }
+
+        [DataMember]
+        public string _business_detail { get; set; }
+
+        [DataMember]
+        public string _creater { get; set; }
+
+        [DataMember]
+        public string _remark { get; set; }
+
+        [DataMember]
+        public string _room_no { get; set; }
+
+        [DataMember]
+        public string _name { get; set; }
+
+        [DataMember]
+        public string _class_no { get; set; }
+
+        [DataMember]
+        public string _channel { get; set; }
+
+        [DataMember]
+        public decimal? _money { get; set; }
+
+        [DataMember]
+        public DateTime? _time { get; set; }
+
+        [DataMember]
+        public DateTime? _consume_time { get; set; }
     }
 
     public enum CustomTypeEnum
@@ -1064,43 +1112,10 @@ namespace Model.HotelService
     }
 
     [DataContract(Name = "DepositPrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
-    public partial class DepositPrintModelS : Model.HotelService.BasePrintModelS
+    public partial class DepositPrintModelS : Model.HotelService.CheckInPrintModelS
     {
         [DataMember]
-        public string _address { get; set; }
-
-        [DataMember]
-        public string _arrival { get; set; }
-
-        [DataMember]
-        public string _available_points { get; set; }
-
-        [DataMember]
         public string _balance { get; set; }
-
-        [DataMember]
-        public string _card_id { get; set; }
-
-        [DataMember]
-        public string _card_type { get; set; }
-
-        [DataMember]
-        public string _cashier { get; set; }
-
-        [DataMember]
-        public string _client_name { get; set; }
-
-        [DataMember]
-        public string _client_tel { get; set; }
-
-        [DataMember]
-        public string _company { get; set; }
-
-        [DataMember]
-        public string _customer { get; set; }
-
-        [DataMember]
-        public string _departure { get; set; }
 
         [DataMember]
         public string _deposit { get; set; }
@@ -1109,50 +1124,17 @@ namespace Model.HotelService
         public string _deposit_type { get; set; }
 
         [DataMember]
-        public string _id_no { get; set; }
-
-        [DataMember]
-        public string _in_standard { get; set; }
-
-        [DataMember]
-        public string _mediation { get; set; }
-
-        [DataMember]
         public string _money { get; set; }
-
-        [DataMember]
-        public string _order_no { get; set; }
 
         [DataMember]
         public string _order_type { get; set; }
 
         [DataMember]
-        public string _price { get; set; }
-
-        [DataMember]
-        public string _remark { get; set; }
-
-        [DataMember]
-        public List<Model.HotelService.BillInfoS> _room_info_list { get; set; }
-
-        [DataMember]
-        public string _room_no { get; set; }
-
-        [DataMember]
         public string _room_together { get; set; }
-
-        [DataMember]
-        public string _room_type { get; set; }
-
-        [DataMember]
-        public List<string> _service_guides { get; set; }
-
-        [DataMember]
-        public string _total_money { get; set; }
 
         public override string[] DataID { get; set; }
 
-        public string Deposit
+        public new string Deposit
         {
             get { return _deposit; }
             set { _deposit = value; }
@@ -1161,12 +1143,6 @@ namespace Model.HotelService
         public string Deposit1 { get; set; }
 
         public override string IsPintDescribe { get; set; }
-
-        public string OrderNo
-        {
-            get { return _order_no; }
-            set { _order_no = value; }
-        }
 
         public string OrderType
         {
@@ -1561,25 +1537,6 @@ namespace Model.HotelService
 
     public partial class GoodsIn
     {
-        public string PropertyChanged { get; set; }
-
-        public string _in_code { get; set; }
-
-        public decimal? _in_money { get; set; }
-
-        public DateTime _in_time { get; set; }
-
-        public string _in_type { get; set; }
-
-        public string _operator { get; set; }
-
-        public decimal _rebate { get; set; }
-
-        public string _remark { get; set; }
-
-        public string _supplier_code { get; set; }
-
-        public string _warehouse_code { get; set; }
     }
 
     [DataContract(Name = "GoodsInPrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
@@ -1630,25 +1587,6 @@ namespace Model.HotelService
 
     public partial class GoodsOut
     {
-        public string GoodsName { get; set; }
-
-        public System.ComponentModel.PropertyChangedEventHandler PropertyChanged { get; set; }
-
-        public decimal? TotalMoney { get; set; }
-
-        public string _goods_code { get; set; }
-
-        public string _hotel_code { get; set; }
-
-        public string _id { get; set; }
-
-        public string _isChanged { get; set; }
-
-        public string _out_code { get; set; }
-
-        public double? _out_num { get; set; }
-
-        public decimal? _out_price { get; set; }
     }
 
     public partial class GoodsStoreClient
@@ -1659,11 +1597,11 @@ namespace Model.HotelService
 
         public decimal CustomPrice { get; set; }
 
-        public string GoodsStoreNum { get; set; }
+        public decimal? GoodsStoreNum { get; set; }
 
         public string _goods_code { get; set; }
 
-        public int _mini_price { get; set; }
+        public decimal? _mini_price { get; set; }
 
         public int _sale_byzero { get; set; }
 
@@ -1727,7 +1665,9 @@ namespace Model.HotelService
 
         public string PermName { get; set; }
 
-        public List<object> ThRolePerms { get; set; }
+        private ObservableCollection<Model.HotelService.HRolePerm> _thRolePerms = new ObservableCollection<Model.HotelService.HRolePerm>();
+
+        public ObservableCollection<Model.HotelService.HRolePerm> ThRolePerms { get { return _thRolePerms; } set { _thRolePerms = value; } }
 
         public string _perm_code { get; set; }
 
@@ -1807,7 +1747,7 @@ namespace Model.HotelService
 
         public string TypeNameOld { get; set; }
 
-        public string _deductpoint { get; set; }
+        public int? _deductpoint { get; set; }
 
         public string _hotel_code { get; set; }
 
@@ -1841,7 +1781,17 @@ namespace Model.HotelService
         支付宝,
         手机,
         微信,
-        OTA
+        OTA,
+        门市散客,
+        协议散客,
+        网络散客,
+        代理公司,
+        网络公司,
+        门市公司,
+        携程旅游网,
+        会员协议团队,
+        会员协议散客,
+        会员协议公司
     }
 
     [DataContract(Name = "Member", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.ThirdMember")]
@@ -2135,15 +2085,50 @@ namespace Model.HotelService
         [DataMember]
         public string _hotel_code { get; set; }
 
-        public string BusinessType { get; set; }
+        [DataMember]
+        public string _business_type { get; set; }
 
-        public string ChildReportType { get; set; }
+        public string BusinessType
+        {
+            get { return _business_type; }
+            set { _business_type = value; }
+        }
 
-        public string Creater { get; set; }
+        [DataMember]
+        public string _child_report_type { get; set; }
 
-        public string[] CreaterList { get; set; }
+        public string ChildReportType
+        {
+            get { return _child_report_type; }
+            set { _child_report_type = value; }
+        }
 
-        public DateTime? EndTime { get; set; }
+        [DataMember]
+        public string _creater { get; set; }
+
+        public string Creater
+        {
+            get { return _creater; }
+            set { _creater = value; }
+        }
+
+        [DataMember]
+        public string[] _creater_list { get; set; }
+
+        public string[] CreaterList
+        {
+            get { return _creater_list; }
+            set { _creater_list = value; }
+        }
+
+        [DataMember]
+        public DateTime? _end_time { get; set; }
+
+        public DateTime? EndTime
+        {
+            get { return _end_time; }
+            set { _end_time = value; }
+        }
 
         public string HotelCode
         {
@@ -2151,17 +2136,59 @@ namespace Model.HotelService
             set { _hotel_code = value; }
         }
 
-        public string MediName { get; set; }
+        [DataMember]
+        public string _medi_name { get; set; }
 
-        public string MemberCard { get; set; }
+        public string MediName
+        {
+            get { return _medi_name; }
+            set { _medi_name = value; }
+        }
 
-        public string Receptionist { get; set; }
+        [DataMember]
+        public string _member_card { get; set; }
 
-        public DateTime? StartTime { get; set; }
+        public string MemberCard
+        {
+            get { return _member_card; }
+            set { _member_card = value; }
+        }
 
-        public string UnitCode { get; set; }
+        [DataMember]
+        public string _receptionist { get; set; }
 
-        public string UnitName { get; set; }
+        public string Receptionist
+        {
+            get { return _receptionist; }
+            set { _receptionist = value; }
+        }
+
+        [DataMember]
+        public DateTime? _start_time { get; set; }
+
+        public DateTime? StartTime
+        {
+            get { return _start_time; }
+            set { _start_time = value; }
+        }
+
+        [DataMember]
+        public string _unit_code { get; set; }
+
+        public string UnitCode
+        {
+            get { return _unit_code; }
+            set { _unit_code = value; }
+        }
+
+        [DataMember]
+        public string _unit_name { get; set; }
+
+        public string UnitName
+        {
+            get { return _unit_name; }
+            set { _unit_name = value; }
+        }
     }
 
     public partial class ReserveMethod
@@ -2322,7 +2349,7 @@ namespace Model.HotelService
         public string _custormer_name { get; set; }
 
         [DataMember]
-        public List<Dictionary<object, object>> _stand_roomlist { get; set; }
+        public Dictionary<object, object>[] _stand_roomlist { get; set; }
 
         public string CustomerCode
         {
@@ -2342,7 +2369,7 @@ namespace Model.HotelService
             set { _custormer_name = value; }
         }
 
-        public List<Dictionary<object, object>> StandRoomlist
+        public Dictionary<object, object>[] StandRoomlist
         {
             get { return _stand_roomlist; }
             set { _stand_roomlist = value; }
@@ -2420,13 +2447,13 @@ namespace Model.HotelService
 
         public string Cash_Room { get; set; }
 
-        public int QZ_JS_Sum { get; set; }
+        public decimal? QZ_JS_Sum { get; set; }
 
-        public int QZ_SR_Sum { get; set; }
+        public decimal? QZ_SR_Sum { get; set; }
 
-        public int SF_JS_Sum { get; set; }
+        public decimal? SF_JS_Sum { get; set; }
 
-        public int SF_SR_Sum { get; set; }
+        public decimal? SF_SR_Sum { get; set; }
     }
 
     public partial class StandardModel
@@ -2435,7 +2462,6 @@ namespace Model.HotelService
 
     public partial class SupplierSchedule
     {
-        public string _supplier_code { get; set; }
     }
 
     [DataContract(Name = "THAccountBook", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -3888,7 +3914,7 @@ namespace Model.HotelService
         public decimal? _y_shift_cash { get; set; }
 
         [DataMember]
-        public string _y_shift_deduction { get; set; }
+        public decimal? _y_shift_deduction { get; set; }
 
         [DataMember]
         public decimal? _y_shift_total { get; set; }
@@ -3990,10 +4016,19 @@ namespace Model.HotelService
     }
 
     [DataContract(Name = "THSysConstant", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
-    public partial class THSysConstant
+    public partial class THSysConstant : System.ComponentModel.INotifyPropertyChanged
     {
+        private int? can_mod;
+        private string first_value;
+        private string second_value;
+
+        /// <summary>Whether the value may be changed; a change is announced to the screen.</summary>
         [DataMember]
-        public int? _can_mod { get; set; }
+        public int? _can_mod
+        {
+            get { return can_mod; }
+            set { can_mod = value; OnPropertyChanged("_can_mod"); }
+        }
 
         [DataMember]
         public string _code { get; set; }
@@ -4001,8 +4036,13 @@ namespace Model.HotelService
         [DataMember]
         public string _control_type { get; set; }
 
+        /// <summary>The parameter's value; a change is announced to the screen.</summary>
         [DataMember]
-        public string _first_value { get; set; }
+        public string _first_value
+        {
+            get { return first_value; }
+            set { first_value = value; OnPropertyChanged("_first_value"); }
+        }
 
         [DataMember]
         public string _hotel_code { get; set; }
@@ -4019,8 +4059,13 @@ namespace Model.HotelService
         [DataMember]
         public string _remark { get; set; }
 
+        /// <summary>The parameter's second value (a note or a second setting); a change is announced to the screen.</summary>
         [DataMember]
-        public string _second_value { get; set; }
+        public string _second_value
+        {
+            get { return second_value; }
+            set { second_value = value; OnPropertyChanged("_second_value"); }
+        }
 
         [DataMember]
         public int? _sort { get; set; }
@@ -4028,7 +4073,16 @@ namespace Model.HotelService
         [DataMember]
         public string _type { get; set; }
 
-        public string PropertyChanged { get; set; }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        private void OnPropertyChanged(string name)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new System.ComponentModel.PropertyChangedEventArgs(name));
+            }
+        }
     }
 
     [DataContract(Name = "THUnitAccount", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -4074,7 +4128,7 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public long _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
         public string _info { get; set; }
@@ -4306,7 +4360,7 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public int? _memberId { get; set; }
+        public long? _memberId { get; set; }
 
         [DataMember]
         public string _new_card_no { get; set; }
@@ -4371,7 +4425,7 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public int? _memberId { get; set; }
+        public long? _memberId { get; set; }
 
         [DataMember]
         public decimal? _money { get; set; }
@@ -4414,7 +4468,7 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public int? _memberId { get; set; }
+        public long? _memberId { get; set; }
 
         [DataMember]
         public string _newCardType { get; set; }
@@ -4433,7 +4487,7 @@ namespace Model.HotelService
     public partial class TMPromotionrule
     {
         [DataMember]
-        public string _deductpoint { get; set; }
+        public int? _deductpoint { get; set; }
 
         [DataMember]
         public string _hotel_code { get; set; }
@@ -4767,7 +4821,7 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public DateTime? _last_mod_time { get; set; }
@@ -4857,7 +4911,7 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public string _isChanged { get; set; }
@@ -4884,7 +4938,7 @@ namespace Model.HotelService
         public string _out_warehouse_code { get; set; }
 
         [DataMember]
-        public int? _rebate { get; set; }
+        public decimal? _rebate { get; set; }
 
         [DataMember]
         public string _remark { get; set; }
@@ -4906,7 +4960,7 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public string _isChanged { get; set; }
@@ -4937,28 +4991,28 @@ namespace Model.HotelService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _initial_amount { get; set; }
+        public decimal? _initial_amount { get; set; }
 
         [DataMember]
-        public string _initial_balance { get; set; }
+        public decimal? _initial_balance { get; set; }
 
         [DataMember]
         public string _initial_id { get; set; }
 
         [DataMember]
-        public string _payment_amount { get; set; }
+        public decimal? _payment_amount { get; set; }
 
         [DataMember]
-        public string _purchase_amount { get; set; }
+        public decimal? _purchase_amount { get; set; }
 
         [DataMember]
-        public string _return_amount { get; set; }
+        public decimal? _return_amount { get; set; }
 
         [DataMember]
         public string _supplier_code { get; set; }
 
         [DataMember]
-        public string _supplier_refund { get; set; }
+        public decimal? _supplier_refund { get; set; }
     }
 
     [DataContract(Name = "TeamSummarizingPrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
@@ -5043,11 +5097,45 @@ namespace Model.HotelService
     [DataContract(Name = "UnitBillSummary", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class UnitBillSummary
     {
+        [DataMember]
+        public string _custom_acc_no { get; set; }
+
+        [DataMember]
+        public string _custom_acc { get; set; }
+
+        [DataMember]
+        public int? _order_count { get; set; }
+
+        [DataMember]
+        public decimal? _money { get; set; }
+
+        [DataMember]
+        public double? _room_nights { get; set; }
     }
 
     [DataContract(Name = "UnitConsumeSummary", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class UnitConsumeSummary
     {
+        [DataMember]
+        public string _id { get; set; }
+
+        [DataMember]
+        public string _custom_acc { get; set; }
+
+        [DataMember]
+        public string _custom_name { get; set; }
+
+        [DataMember]
+        public decimal? _consume { get; set; }
+
+        [DataMember]
+        public decimal? _settle { get; set; }
+
+        [DataMember]
+        public decimal? _advance { get; set; }
+
+        [DataMember]
+        public decimal? _balance { get; set; }
     }
 
     [DataContract(Name = "VipRechargePrintModelS", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.PrintModel")]
@@ -5140,25 +5228,6 @@ namespace Model.HotelService
 
     public partial class WGoodsCategory
     {
-        public bool IsAddFlag { get; set; }
-
-        public bool IsSelected { get; set; }
-
-        public bool IsVisibility { get; set; }
-
-        public string Old_Cate_Title { get; set; }
-
-        public string TwGoodsCategories { get; set; }
-
-        public string _cate_code { get; set; }
-
-        public string _cate_title { get; set; }
-
-        public string _hotel_code { get; set; }
-
-        public string _id { get; set; }
-
-        public string _parent_cate_code { get; set; }
     }
 
     public partial class WSupplier

@@ -7,10 +7,9 @@ using System.Runtime.Serialization;
 
 namespace Model.IpadSystem
 {
-    public partial class IpadSystemTypeEnum
+    public enum IpadSystemTypeEnum
     {
-        public string Ss { get; set; }
-
-        public string yumu { get; set; }
+        Ss,
+        yumu
     }
 }

@@ -7,14 +7,11 @@ using System.Runtime.Serialization;
 
 namespace Model.ItvSystem
 {
-    public partial class ItvSystmTypeEnum
+    public enum ItvSystmTypeEnum
     {
-        public string Itvfhb { get; set; }
-
-        public string PJ { get; set; }
-
-        public string SG { get; set; }
-
-        public string Weg { get; set; }
+        Itvfhb,
+        Weg,
+        PJ,
+        SG
     }
 }

@@ -7,10 +7,9 @@ using System.Runtime.Serialization;
 
 namespace Model.LockMSystem
 {
-    public partial class LockMobileEnum
+    public enum LockMobileEnum
     {
-        public string BD { get; set; }
-
-        public string Jb { get; set; }
+        Jb,
+        BD
     }
 }

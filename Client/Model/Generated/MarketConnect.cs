@@ -15,7 +15,7 @@ namespace Model.ServiceConnect
 
         public static ObservableCollection<Model.HotelService.MPromotionrule> SearchMPromotionrule(Model.HotelService.TMPromotionrule mPromotionrule)
         {
-            return Conv.To<ObservableCollection<Model.HotelService.MPromotionrule>>(ServiceInvoker.Call<Model.MarketService.IMPromotionruleService, List<Model.HotelService.TMPromotionrule>>("MarketService", c => c.SearchMPromotionrule(Conv.To<Model.HotelService.TMPromotionrule>(mPromotionrule))));
+            return WithTypeNames(Conv.To<ObservableCollection<Model.HotelService.MPromotionrule>>(ServiceInvoker.Call<Model.MarketService.IMPromotionruleService, List<Model.HotelService.TMPromotionrule>>("MarketService", c => c.SearchMPromotionrule(Conv.To<Model.HotelService.TMPromotionrule>(mPromotionrule)))));
         }
 
         public static string UpdateorAddMPromotionrule(Model.HotelService.TMPromotionrule obj)

@@ -23,9 +23,9 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.MemberService.IMemberConsumeService, string>("MemberService", c => c.DeleteRechargeActivivies(Conv.To<Model.HotelService.TMActivities>(mTMActivities), default(List<Model.MemberService.TMAmountPresentRule>), default(List<Model.MemberService.TMStoreValueMode>))));
         }
 
-        public static List<Dictionary<object, object>> QueryEffectiveTMActivities(Model.HotelService.TMActivities mTMActivities)
+        public static ObservableCollection<Model.Member.MemberPointExchangeModel> QueryEffectiveTMActivities(Model.HotelService.TMActivities mTMActivities)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.MemberService.ITMActivitiesService, List<Dictionary<object, object>>>("MemberService", c => c.QueryEffectiveTMActivities(Conv.To<Model.HotelService.TMActivities>(mTMActivities))));
+            return ToPointExchangeModels(ServiceInvoker.Call<Model.MemberService.ITMActivitiesService, List<Dictionary<object, object>>>("MemberService", c => c.QueryEffectiveTMActivities(Conv.To<Model.HotelService.TMActivities>(mTMActivities))));
         }
 
         public static ObservableCollection<Model.Member.MemberRechargeRuleModel> QueryTMActivities(Model.HotelService.TMActivities mTMActivities)
@@ -33,9 +33,9 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.Member.MemberRechargeRuleModel>>(ServiceInvoker.Call<Model.MemberService.ITMActivitiesService, List<Dictionary<object, object>>>("MemberService", c => c.QueryTMActivities(Conv.To<Model.HotelService.TMActivities>(mTMActivities))));
         }
 
-        public static List<Dictionary<object, object>> QueryTmPointExchangeRule(Model.HotelService.TMActivities mTMActivities)
+        public static ObservableCollection<Model.Member.MemberPointExchangeModel> QueryTmPointExchangeRule(Model.HotelService.TMActivities mTMActivities)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.MemberService.ITMPointExchangeRuleService, List<Dictionary<object, object>>>("MemberService", c => c.QueryTmPointExchangeRule(Conv.To<Model.HotelService.TMActivities>(mTMActivities))));
+            return ToPointExchangeModels(ServiceInvoker.Call<Model.MemberService.ITMPointExchangeRuleService, List<Dictionary<object, object>>>("MemberService", c => c.QueryTmPointExchangeRule(Conv.To<Model.HotelService.TMActivities>(mTMActivities))));
         }
 
         public static Model.UserModels.DataPage<Model.HotelService.TMemberCardConsume> QueryTuMembeCardConsume(Model.MemberService.TUMember tuMember, Model.UserService.PageUtil pageUtil)

@@ -104,7 +104,7 @@ namespace Model.MemberService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public int? _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
         public string _intr_arch_no { get; set; }

@@ -7,11 +7,10 @@ using System.Runtime.Serialization;
 
 namespace Model.NavigationSystem
 {
-    public partial class NavigaionSystem
+    public enum NavigaionSystem
     {
-        public string Ovk { get; set; }
-
-        public string wangez { get; set; }
+        wangez,
+        Ovk
     }
 
     public enum NavigaitonByDoorlock

@@ -27,12 +27,14 @@ namespace Model.PoliceSystem
 
         public string Pamram7 { get; set; }
 
-        public List<object> PoliceTypeList { get; set; }
+        private ObservableCollection<string> _policeTypeList = new ObservableCollection<string>();
+
+        public ObservableCollection<string> PoliceTypeList { get { return _policeTypeList; } set { _policeTypeList = value; } }
 
         public string Port { get; set; }
 
         public string SelectPoliceType { get; set; }
 
-        public bool? isReboot { get; set; }
+        public bool isReboot { get; set; }
     }
 }

@@ -124,7 +124,7 @@ namespace Model.ServiceConnect
 
         public static string SaveRHourRoomPrice(ObservableCollection<Model.RoomService.RoomPriceModel> trHourRoomPrices)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.RoomService.IRRoomService, string>("RoomService", c => c.SaveRHourRoomPrice(Conv.To<List<Model.RoomService.TRHourRoomPrice>>(trHourRoomPrices))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.RoomService.IRRoomService, string>("RoomService", c => c.SaveRHourRoomPrice(Model.RoomService.RoomPriceModel.ToHourRoomPrices(trHourRoomPrices))));
         }
 
         public static string SaveRRepairPlan(Model.RoomService.TRRepairPlan rRepairPlan)
@@ -139,7 +139,7 @@ namespace Model.ServiceConnect
 
         public static string SaveRSpecialRoomPrice(ObservableCollection<Model.RoomService.RoomPriceModel> trHourRoomPrices)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.RoomService.IRSpecialRoomPriceService, string>("RoomService", c => c.SaveRSpecialRoomPrice(Conv.To<List<Model.RoomService.TRSpecialRoomPrice>>(trHourRoomPrices))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.RoomService.IRSpecialRoomPriceService, string>("RoomService", c => c.SaveRSpecialRoomPrice(Model.RoomService.RoomPriceModel.ToSpecialRoomPrices(trHourRoomPrices))));
         }
 
         public static ObservableCollection<Model.BuildingCategory> SearchRBuilding(Model.UserService.TRBuilding rBuilding)
@@ -188,9 +188,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.RoomService.TRRoomType[]>(ServiceInvoker.Call<Model.RoomService.IRRoomTypeService, List<Model.RoomService.TRRoomType>>("RoomService", c => c.SearchRRoomType(Conv.To<Model.RoomService.TRRoomType>(rRoomType))));
         }
 
-        public static string SearchRRooms(Model.RoomService.TRRoom p1)
+        public static ObservableCollection<Model.RoomService.TRRoom> SearchRRooms(Model.RoomService.TRRoom p1)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Model.RoomService.TRRoom>>("RoomService", c => c.SearchRRooms(Conv.To<Model.RoomService.TRRoom>(p1))));
+            return Conv.To<ObservableCollection<Model.RoomService.TRRoom>>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Model.RoomService.TRRoom>>("RoomService", c => c.SearchRRooms(Conv.To<Model.RoomService.TRRoom>(p1))));
         }
 
         public static ObservableCollection<Model.RoomService.TRSpecialRoom> SearchRSpecialRoom(Model.RoomService.TRSpecialRoom rSpecialRoom)

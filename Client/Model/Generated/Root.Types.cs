@@ -14,17 +14,9 @@ namespace Model
         public bool IsVisibility { get; set; }
     }
 
-    public partial class HRole
+    public partial class HRole : Model.HotelService.THRole
     {
         public bool IsSelected { get; set; }
-
-        public string _id { get; set; }
-
-        public int? _is_link_role { get; set; }
-
-        public string _role_code { get; set; }
-
-        public string _role_name { get; set; }
     }
 
     public partial class ModelsBase
@@ -33,19 +25,6 @@ namespace Model
 
     public partial class PutInGoods
     {
-        public string GoodsName { get; set; }
-
-        public string PropertyChanged { get; set; }
-
-        public string TotalMoney { get; set; }
-
-        public string _goods_code { get; set; }
-
-        public int? _goods_num { get; set; }
-
-        public string _in_code { get; set; }
-
-        public int? _in_price { get; set; }
     }
 
     public partial class RoomInfoTemplateModel
@@ -255,16 +234,5 @@ namespace Model
 
     public partial class WGoods
     {
-        public string _cate_code { get; set; }
-
-        public string _goods_code { get; set; }
-
-        public string _goods_title { get; set; }
-
-        public string _id { get; set; }
-
-        public string _mini_price { get; set; }
-
-        public int _stop { get; set; }
     }
 }

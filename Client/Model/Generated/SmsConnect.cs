@@ -23,9 +23,10 @@ namespace Model.ServiceConnect
             return Conv.To<bool>(ServiceInvoker.Call<Model.SmsService.ISTempletService, bool>("SmsService", c => c.SaveSTemplet(Conv.To<Model.SmsService.TSTemplet>(sTemplet))));
         }
 
-        public static Model.SmsService.THHotel SeachHotelSign(Model.SmsService.THHotel hHotel)
+        public static Model.HotelService.THHotel SeachHotelSign(Model.HotelService.THHotel hHotel)
         {
-            return Conv.To<Model.SmsService.THHotel>(ServiceInvoker.Call<Model.SmsService.ISQueueService, List<Model.SmsService.THHotel>>("SmsService", c => c.SeachHotelSign(Conv.To<Model.SmsService.THHotel>(hHotel))));
+            var hotels = ServiceInvoker.Call<Model.SmsService.ISQueueService, List<Model.SmsService.THHotel>>("SmsService", c => c.SeachHotelSign(Conv.To<Model.SmsService.THHotel>(hHotel)));
+            return hotels == null || hotels.Count == 0 ? null : Conv.To<Model.HotelService.THHotel>(hotels[0]);
         }
 
         public static ObservableCollection<Model.SmsService.TSField> SearchSField(Model.SmsService.TSField sField)
@@ -53,7 +54,7 @@ namespace Model.ServiceConnect
             ServiceInvoker.Invoke<Model.SmsService.ISQueueService>("SmsService", c => c.SendSmsAngin(Conv.To<Model.SmsService.TSQueue>(tsQueue)));
         }
 
-        public static bool UpdateHotelSign(Model.SmsService.THHotel hHotel)
+        public static bool UpdateHotelSign(Model.HotelService.THHotel hHotel)
         {
             return Conv.To<bool>(ServiceInvoker.Call<Model.SmsService.ISQueueService, bool>("SmsService", c => c.UpdateHotelSign(Conv.To<Model.SmsService.THHotel>(hHotel))));
         }

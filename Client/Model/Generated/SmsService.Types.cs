@@ -114,7 +114,7 @@ namespace Model.SmsService
         public string _field_name { get; set; }
 
         [DataMember]
-        public int? _templetid { get; set; }
+        public long? _templetid { get; set; }
     }
 
     [DataContract(Name = "TSInfo", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Sms")]
@@ -155,7 +155,7 @@ namespace Model.SmsService
         public string _tel { get; set; }
 
         [DataMember]
-        public int? _templateid { get; set; }
+        public long? _templateid { get; set; }
 
         [DataMember]
         public DateTime? _where_begintime { get; set; }
@@ -168,13 +168,13 @@ namespace Model.SmsService
     public partial class TSTemplet
     {
         [DataMember]
-        public int? _contentId { get; set; }
+        public long? _contentId { get; set; }
 
         [DataMember]
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public int? _is_send { get; set; }
@@ -199,10 +199,10 @@ namespace Model.SmsService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public int? _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
-        public int? _templetid { get; set; }
+        public long? _templetid { get; set; }
 
         [DataMember]
         public string _templetname { get; set; }

@@ -33,6 +33,11 @@ namespace Model.ServiceConnect
             return Conv.To<bool>(ServiceInvoker.Call<Model.UserService.IUUserService, bool>("UserService", c => c.ChangeInStandard(Conv.To<Model.UserService.TUOrder>(uOrder))));
         }
 
+        public static string ChangeMalePay(Model.UserService.TUTeam team)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.UserService.IUUserService, string>("UserService", c => c.ChangeMalePay(Conv.To<Model.UserService.TUTeam>(team))));
+        }
+
         public static string CheckAliOfflineRegistration(string qlyHotelCode)
         {
             return Conv.To<string>(ServiceInvoker.Call<Model.UserService.ICheckInService, string>("UserService", c => c.CheckAliOfflineRegistration(Conv.To<string>(qlyHotelCode))));
@@ -61,6 +66,11 @@ namespace Model.ServiceConnect
         public static bool DeleteUTogether(Model.UserService.TUTogether uTogether)
         {
             return Conv.To<bool>(ServiceInvoker.Call<Model.UserService.IUUserService, bool>("UserService", c => c.DeleteUTogether(Conv.To<Model.UserService.TUTogether>(uTogether))));
+        }
+
+        public static string DismissAlliance(string relaCode)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.UserService.IUUserService, string>("UserService", c => c.DismissAlliance(Conv.To<string>(relaCode))));
         }
 
         public static string EditMyTemplate(Model.UserService.MyTemplate myTemplate)
@@ -103,9 +113,19 @@ namespace Model.ServiceConnect
             return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.UserService.IUReserveRoomService, List<Dictionary<object, object>>>("UserService", c => c.GetTodayReserveRoomNum(Conv.To<string>(hotelcode))));
         }
 
+        public static string HandleCreditCheckIn(Model.UserService.TUOrder tuOrder, Model.UserService.TUReserve tuReserve, Model.UserService.TUGuest client)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.UserService.ICheckInService, string>("UserService", c => c.HandleCreditCheckIn(Conv.To<Model.UserService.TUOrder>(tuOrder), Conv.To<Model.UserService.TUReserve>(tuReserve), Conv.To<Model.UserService.TUGuest>(client))));
+        }
+
         public static Model.UserService.VerifyRoomTypeNum IsCheckInRoom(Model.HotelService.CheckInRoomPara[] checkinlist)
         {
             return Conv.To<Model.UserService.VerifyRoomTypeNum>(ServiceInvoker.Call<Model.UserService.ICheckInService, Model.UserService.VerifyRoomTypeNum>("UserService", c => c.IsCheckInRoom(Conv.To<List<Model.HotelService.CheckInRoomPara>>(checkinlist))));
+        }
+
+        public static string JoinTeam(Model.UserService.TUTeam team, string[] orderNoList)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.UserService.IUTeamService, string>("UserService", c => c.JoinTeam(Conv.To<Model.UserService.TUTeam>(team), Conv.To<List<string>>(orderNoList))));
         }
 
         public static List<Model.UserModels.TUHistoryOrder> LS_SearchUHistoryOrder(Model.UserModels.TUHistoryOrder uHistoryOrder)
@@ -133,14 +153,14 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserModels.DataPage<Model.UserModels.OrderQueryModel>>(ServiceInvoker.Call<Model.UserService.IUOrderRelaService, ServerPage<Dictionary<object, object>>>("UserService", c => c.QueryAllTUOrderRela(Conv.To<Model.UserService.TUOrderRela>(uOrderRela), Conv.To<Model.UserService.PageUtil>(pageUtil))));
         }
 
-        public static Model.UserModels.DataPage<Dictionary<object, object>> QueryCheckinFeatPage(Model.UserService.TUOrderRela uOrderRela, Model.UserService.PageUtil pageUtil)
+        public static Model.UserModels.DataPage<Model.HotelService.CheckinFeatModel> QueryCheckinFeatPage(Model.UserService.TUOrderRela uOrderRela, Model.UserService.PageUtil pageUtil)
         {
-            return Conv.To<Model.UserModels.DataPage<Dictionary<object, object>>>(ServiceInvoker.Call<Model.UserService.IUOrderRelaService, ServerPage<Dictionary<object, object>>>("UserService", c => c.QueryCheckinFeat(Conv.To<Model.UserService.TUOrderRela>(uOrderRela), Conv.To<Model.UserService.PageUtil>(pageUtil))));
+            return Conv.To<Model.UserModels.DataPage<Model.HotelService.CheckinFeatModel>>(ServiceInvoker.Call<Model.UserService.IUOrderRelaService, ServerPage<Dictionary<object, object>>>("UserService", c => c.QueryCheckinFeat(Conv.To<Model.UserService.TUOrderRela>(uOrderRela), Conv.To<Model.UserService.PageUtil>(pageUtil))));
         }
 
-        public static List<Dictionary<object, object>> QueryHUserLogin(Model.HotelService.THUser hUser)
+        public static List<Model.HotelService.THUser> QueryHUserLogin(Model.HotelService.THUser hUser)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryHUserLogin(Conv.To<Model.HotelService.THUser>(hUser))));
+            return Conv.To<List<Model.HotelService.THUser>>(ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryHUserLogin(Conv.To<Model.HotelService.THUser>(hUser))));
         }
 
         public static ObservableCollection<Model.UserService.DestineRoomModel> QueryReserveRoomInfo(Model.UserService.TUReserveRoom uReserveRoom)
@@ -148,9 +168,9 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.UserService.DestineRoomModel>>(ServiceInvoker.Call<Model.UserService.IUReserveRoomService, List<Dictionary<object, object>>>("UserService", c => c.QueryReserveRoomInfo(Conv.To<Model.UserService.TUReserveRoom>(uReserveRoom))));
         }
 
-        public static List<Dictionary<object, object>> QueryUMedi(Model.UserService.TUMedi uMedi)
+        public static List<Model.HotelModels.UnitAccountModel> QueryUMedi(Model.UserService.TUMedi uMedi)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryUMedi(Conv.To<Model.UserService.TUMedi>(uMedi))));
+            return Conv.To<List<Model.HotelModels.UnitAccountModel>>(ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryUMedi(Conv.To<Model.UserService.TUMedi>(uMedi))));
         }
 
         public static ObservableCollection<Model.UserModels.MemberClient> QueryUMember(Model.UserService.TUMember uMember)
@@ -165,7 +185,7 @@ namespace Model.ServiceConnect
 
         public static Model.UserModels.DataPage<Model.UserModels.MemberAndGuest> QueryUMemberList(Model.UserService.TUMember uMember, Model.UserService.PageUtil pageUtil)
         {
-            return Conv.To<Model.UserModels.DataPage<Model.UserModels.MemberAndGuest>>(ServiceInvoker.Call<Model.UserService.IUMemberService, ServerPage<Dictionary<object, object>>>("UserService", c => c.QueryUMemberList(Conv.To<Model.UserService.TUMember>(uMember), Conv.To<Model.UserService.PageUtil>(pageUtil))));
+            return ToMemberAndGuestPage(ServiceInvoker.Call<Model.UserService.IUMemberService, ServerPage<Dictionary<object, object>>>("UserService", c => c.QueryUMemberList(Conv.To<Model.UserService.TUMember>(uMember), Conv.To<Model.UserService.PageUtil>(pageUtil))));
         }
 
         public static ObservableCollection<Model.UserModels.AccountsOrder> QueryUOrder(Model.UserService.TUOrder uOrder)
@@ -186,14 +206,14 @@ namespace Model.ServiceConnect
             return Conv.To<Model.RoomModels.DataPage<Model.UserModels.DestineManagementBusModel>>(result);
         }
 
-        public static List<Dictionary<object, object>> QueryURoomPrice(Model.HotelService.TURoomPrice uRoomPrice)
+        public static List<Model.HotelService.TURoomPrice> QueryURoomPrice(Model.HotelService.TURoomPrice uRoomPrice)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.UserService.IURoomPriceService, List<Dictionary<object, object>>>("UserService", c => c.QueryURoomPrice(Conv.To<Model.HotelService.TURoomPrice>(uRoomPrice))));
+            return Conv.To<List<Model.HotelService.TURoomPrice>>(ServiceInvoker.Call<Model.UserService.IURoomPriceService, List<Dictionary<object, object>>>("UserService", c => c.QueryURoomPrice(Conv.To<Model.HotelService.TURoomPrice>(uRoomPrice))));
         }
 
-        public static List<Dictionary<object, object>> QueryUnitAttcoun(Model.UserService.TUMedi uMedi)
+        public static List<Model.HotelModels.UnitAccountModel> QueryUnitAttcoun(Model.UserService.TUMedi uMedi)
         {
-            return Conv.To<List<Dictionary<object, object>>>(ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryUnitAttcoun(Conv.To<Model.UserService.TUMedi>(uMedi))));
+            return Conv.To<List<Model.HotelModels.UnitAccountModel>>(ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryUnitAttcoun(Conv.To<Model.UserService.TUMedi>(uMedi))));
         }
 
         public static Model.UserModels.DataPage<Model.HotelModels.UnitAccountModel> QueryUnitAttcounPage(Model.UserService.TUMedi uMedi, Model.UserService.PageUtil pageUtil)
@@ -211,6 +231,11 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.UserService.ICheckInService, string>("UserService", c => c.QuhuhuExtendCheckOutTime(Conv.To<string>(hotelId), Conv.To<string>(roomId), Conv.To<string>(checkOutTime), Conv.To<string>(orderNo), Conv.To<string>(orderContent))));
         }
 
+        public static string QuitAlliance(string[] orderNoList)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.UserService.IUUserService, string>("UserService", c => c.QuitAlliance(Conv.To<List<string>>(orderNoList))));
+        }
+
         public static Model.UserService.VerifyRoomTypeNum RoomTypeNum(Model.HotelService.CheckInRoomPara[] checkinlist)
         {
             return Conv.To<Model.UserService.VerifyRoomTypeNum>(ServiceInvoker.Call<Model.UserService.ICheckInService, Model.UserService.VerifyRoomTypeNum>("UserService", c => c.RoomCheck(Conv.To<List<Model.HotelService.CheckInRoomPara>>(checkinlist))));
@@ -219,6 +244,11 @@ namespace Model.ServiceConnect
         public static bool SaveAddOrMinusPoints(Model.UserService.TUMember tuMember, int point, bool flag)
         {
             return Conv.To<bool>(ServiceInvoker.Call<Model.UserService.IUMemberService, bool>("UserService", c => c.SaveAddOrMinusPoints(Conv.To<Model.UserService.TUMember>(tuMember), Conv.To<int>(point), Conv.To<bool>(flag))));
+        }
+
+        public static string SaveAllianceRoom(string mainOrderNo, string[] orderNoList)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.UserService.IUUserService, string>("UserService", c => c.SaveAllianceRoom(Conv.To<string>(mainOrderNo), Conv.To<List<string>>(orderNoList))));
         }
 
         public static Model.UserService.TUOrderRela SaveFCheckOutUOrderRela(Model.UserService.TUOrderRela oldOrderRela)
@@ -295,9 +325,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserModels.DataPage<Model.HotelService.TUBreakfastVoucher>>(ServiceInvoker.Call<Model.UserService.IUBreakfastVoucherService, ServerPage<Model.HotelService.TUBreakfastVoucher>>("UserService", c => c.SearchBreakfastVoucherPage(Conv.To<Model.HotelService.TUBreakfastVoucher>(BreakfastVoucherModel), Conv.To<Model.UserService.PageUtil>(page))));
         }
 
-        public static Model.UserModels.DataPage<Dictionary<object, object>> SearchCheckInUGuestInfo(Dictionary<object, object> tUGuest, Model.UserService.PageUtil pageUtil)
+        public static Model.UserModels.DataPage<Model.UserModels.CheckInGuestModel> SearchCheckInUGuestInfo(Dictionary<object, object> tUGuest, Model.UserService.PageUtil pageUtil)
         {
-            return Conv.To<Model.UserModels.DataPage<Dictionary<object, object>>>(ServiceInvoker.Call<Model.UserService.IUGuestService, ServerPage<Dictionary<object, object>>>("UserService", c => c.SearchCheckInUGuestInfo(Conv.To<Dictionary<object, object>>(tUGuest), Conv.To<Model.UserService.PageUtil>(pageUtil))));
+            return CheckInGuestPage(ServiceInvoker.Call<Model.UserService.IUGuestService, ServerPage<Dictionary<object, object>>>("UserService", c => c.SearchCheckInUGuestInfo(Conv.To<Dictionary<object, object>>(tUGuest), Conv.To<Model.UserService.PageUtil>(pageUtil))));
         }
 
         public static Model.UserModels.DataPage<Model.HotelService.ComTemplate> SearchComTemplate(Model.HotelService.ComTemplate myTemplate, Model.UserService.PageUtil pageUtil)
@@ -360,9 +390,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserModels.DataPage<Model.UserService.TUGuest>>(ServiceInvoker.Call<Model.UserService.IUGuestService, ServerPage<Model.UserService.TUGuest>>("UserService", c => c.SearchUGuestPage(Conv.To<Model.UserService.TUGuest>(uGuest), Conv.To<Model.UserService.PageUtil>(pageUtil))));
         }
 
-        public static Model.UserModels.DataPage<Model.UserService.TUGuestsGoodsManagement> SearchUGuestsGoods(Model.UserService.TUGuestsGoodsManagement tUGuestsGoodsManagement, Model.UserService.PageUtil pageUtil)
+        public static Model.UserModels.DataPage<Model.UserModels.GuestsGoodsManagementModel> SearchUGuestsGoods(Model.UserService.TUGuestsGoodsManagement tUGuestsGoodsManagement, Model.UserService.PageUtil pageUtil)
         {
-            return Conv.To<Model.UserModels.DataPage<Model.UserService.TUGuestsGoodsManagement>>(ServiceInvoker.Call<Model.UserService.IUGuestsGoodsManagementService, ServerPage<Model.UserService.TUGuestsGoodsManagement>>("UserService", c => c.SearchUGuestsGoodsManagement(Conv.To<Model.UserService.TUGuestsGoodsManagement>(tUGuestsGoodsManagement), Conv.To<Model.UserService.PageUtil>(pageUtil))));
+            return Conv.To<Model.UserModels.DataPage<Model.UserModels.GuestsGoodsManagementModel>>(ServiceInvoker.Call<Model.UserService.IUGuestsGoodsManagementService, ServerPage<Model.UserService.TUGuestsGoodsManagement>>("UserService", c => c.SearchUGuestsGoodsManagement(Conv.To<Model.UserService.TUGuestsGoodsManagement>(tUGuestsGoodsManagement), Conv.To<Model.UserService.PageUtil>(pageUtil))));
         }
 
         public static List<Model.UserModels.TUHistoryOrder> SearchUHistoryOrder(Model.UserModels.TUHistoryOrder uHistoryOrder)
@@ -465,14 +495,14 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.UserService.TUTogether>>(ServiceInvoker.Call<Model.UserService.IUUserService, List<Model.UserService.TUTogether>>("UserService", c => c.SearchUTogether(Conv.To<Model.UserService.TUTogether>(uTogether))));
         }
 
-        public static List<Model.UserService.BreakFastDayReport> SelectBreakFastDayReport(Model.UserService.ReportInPutPar rip)
+        public static Model.UserService.BreakFastDayReport[] SelectBreakFastDayReport(Model.UserService.ReportInPutPar rip)
         {
-            return Conv.To<List<Model.UserService.BreakFastDayReport>>(ServiceInvoker.Call<Model.UserService.IBreakFastService, List<Model.UserService.BreakFastDayReport>>("UserService", c => c.SelectBreakFastDayReport(Conv.To<Model.UserService.ReportInPutPar>(rip))));
+            return Conv.To<Model.UserService.BreakFastDayReport[]>(ServiceInvoker.Call<Model.UserService.IBreakFastService, List<Model.UserService.BreakFastDayReport>>("UserService", c => c.SelectBreakFastDayReport(Conv.To<Model.UserService.ReportInPutPar>(rip))));
         }
 
-        public static List<Model.UserService.CheckInOrderTotal> SelectCheckInOrderTotal(Model.UserService.TUOrder uOrder)
+        public static Model.UserService.CheckInOrderTotal[] SelectCheckInOrderTotal(Model.UserService.TUOrder uOrder)
         {
-            return Conv.To<List<Model.UserService.CheckInOrderTotal>>(ServiceInvoker.Call<Model.UserService.IUOrderService, List<Model.UserService.CheckInOrderTotal>>("UserService", c => c.SelectCheckInOrderTotal(Conv.To<Model.UserService.TUOrder>(uOrder))));
+            return Conv.To<Model.UserService.CheckInOrderTotal[]>(ServiceInvoker.Call<Model.UserService.IUOrderService, List<Model.UserService.CheckInOrderTotal>>("UserService", c => c.SelectCheckInOrderTotal(Conv.To<Model.UserService.TUOrder>(uOrder))));
         }
 
         public static ObservableCollection<Model.UserService.ResserveRoomModel> SelectDestineRoom(Model.UserService.TUReserve uReserve)
@@ -490,9 +520,9 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.HotelService.DestineRoomState>>(ServiceInvoker.Call<Model.UserService.IUReserveRoomService, List<Model.HotelService.DestineRoomState>>("UserService", c => c.SelectDestineRoomState(Conv.To<DateTime>(starttime), Conv.To<DateTime>(endtime), Conv.To<string>(orderno), Conv.To<string>(hotelcode))));
         }
 
-        public static List<Model.UserService.FJOrderModel> SelectFjOrder(Model.UserService.TUOrder uOrder)
+        public static Model.UserService.FJOrderModel[] SelectFjOrder(Model.UserService.TUOrder uOrder)
         {
-            return Conv.To<List<Model.UserService.FJOrderModel>>(ServiceInvoker.Call<Model.UserService.IUOrderService, List<Model.UserService.FJOrderModel>>("UserService", c => c.SelectFjOrder(Conv.To<Model.UserService.TUOrder>(uOrder))));
+            return Conv.To<Model.UserService.FJOrderModel[]>(ServiceInvoker.Call<Model.UserService.IUOrderService, List<Model.UserService.FJOrderModel>>("UserService", c => c.SelectFjOrder(Conv.To<Model.UserService.TUOrder>(uOrder))));
         }
 
         public static ObservableCollection<Model.HotelService.FWardRoomState> SelectFwardRoomStateByRoomCode(DateTime _checkintime, Model.RoomService.TRRoom _room)

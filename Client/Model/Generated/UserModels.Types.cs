@@ -466,7 +466,7 @@ namespace Model.UserModels
 
         public string _standard { get; set; }
 
-        public string _standard_type { get; set; }
+        public int? _standard_type { get; set; }
 
         public string _third_order_no { get; set; }
 
@@ -698,7 +698,7 @@ namespace Model.UserModels
     {
         public string GroupMarkName { get; set; }
 
-        public List<Model.UserModels.OrderQueryModel> RelaOrdersList { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<Model.UserModels.OrderQueryModel> RelaOrdersList { get; set; }
 
         public string RoomNumber { get; set; }
 

@@ -36,6 +36,9 @@ namespace Model.UserService
         string CreditCheckInExtend(Model.UserService.TUOrder tuOrder, int days);
 
         [OperationContract]
+        string HandleCreditCheckIn(Model.UserService.TUOrder tuOrder, Model.UserService.TUReserve tuReserve, Model.UserService.TUGuest client);
+
+        [OperationContract]
         Model.UserService.VerifyRoomTypeNum IsCheckInRoom(List<Model.HotelService.CheckInRoomPara> checkinlist);
 
         [OperationContract]
@@ -92,6 +95,9 @@ namespace Model.UserService
         bool SaveGuestByBatch(List<Model.UserService.TuGuestByRoom> guestroom);
 
         [OperationContract]
+        bool SaveUGuest(Model.UserService.TUGuest uGuest);
+
+        [OperationContract]
         ServerPage<Dictionary<object, object>> SearchCheckInUGuestInfo(Dictionary<object, object> uGuest, Model.UserService.PageUtil pageUtil);
 
         [OperationContract]
@@ -110,6 +116,9 @@ namespace Model.UserService
     {
         [OperationContract]
         ServerPage<Model.UserService.TUGuestsGoodsManagement> SearchUGuestsGoodsManagement(Model.UserService.TUGuestsGoodsManagement tUGuestsGoodsManagement, Model.UserService.PageUtil pageUtil);
+
+        [OperationContract]
+        bool SaveUGuestsGoodsManagement(Model.UserService.TUGuestsGoodsManagement UGuestsGoodsManagement);
 
     }
 
@@ -339,6 +348,9 @@ namespace Model.UserService
     public interface IUTeamService
     {
         [OperationContract]
+        string JoinTeam(Model.UserService.TUTeam team, List<string> orderNoList);
+
+        [OperationContract]
         List<Model.UserService.TUTeam> SearchUTeam(Model.UserService.TUTeam team);
 
         [OperationContract]
@@ -356,10 +368,16 @@ namespace Model.UserService
         bool ChangeInStandard(Model.UserService.TUOrder uOrder);
 
         [OperationContract]
+        string ChangeMalePay(Model.UserService.TUTeam team);
+
+        [OperationContract]
         string DeleteMyTemplate(string id);
 
         [OperationContract]
         bool DeleteUTogether(Model.UserService.TUTogether uTogether);
+
+        [OperationContract]
+        string DismissAlliance(string relaCode);
 
         [OperationContract]
         string EditMyTemplate(Model.UserService.MyTemplate myTemplate);
@@ -402,6 +420,12 @@ namespace Model.UserService
 
         [OperationContract]
         ServerPage<Dictionary<object, object>> QueryUnitAttcounPage(Model.UserService.TUMedi uMedi, Model.UserService.PageUtil pageUtil);
+
+        [OperationContract]
+        string QuitAlliance(List<string> orderNoList);
+
+        [OperationContract]
+        string SaveAllianceRoom(string mainOrderNo, List<string> orderNoList);
 
         [OperationContract]
         string SaveProLived(List<Model.UserService.ProliveOrder> listorder, out Dictionary<string, bool> resultroomtypes, out string resultroomtip, out string thirdresult, out List<Model.UserService.ProliveOrder> listproorder);

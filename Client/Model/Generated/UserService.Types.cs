@@ -10,16 +10,80 @@ namespace Model.UserService
     [DataContract(Name = "BreakFastDayReport", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class BreakFastDayReport
     {
+        [DataMember]
+        public string _breakfastno { get; set; }
+
+        [DataMember]
+        public string _orderno { get; set; }
+
+        [DataMember]
+        public string _roomno { get; set; }
+
+        [DataMember]
+        public string _state { get; set; }
+
+        [DataMember]
+        public string _standard_name { get; set; }
+
+        [DataMember]
+        public string _creater { get; set; }
+
+        [DataMember]
+        public int? _num { get; set; }
+
+        [DataMember]
+        public int? _type { get; set; }
+
+        [DataMember]
+        public decimal? _price { get; set; }
+
+        [DataMember]
+        public DateTime? _valid_date { get; set; }
+
+        [DataMember]
+        public DateTime? _createtime { get; set; }
     }
 
     [DataContract(Name = "CheckInOrderTotal", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel.Bussinesstype")]
     public partial class CheckInOrderTotal
     {
+        [DataMember]
+        public string _order_no { get; set; }
+
+        [DataMember]
+        public string _rela_code { get; set; }
+
+        [DataMember]
+        public string _group_mark { get; set; }
+
+        [DataMember]
+        public string _room_no { get; set; }
+
+        [DataMember]
+        public string _room_type_code { get; set; }
+
+        [DataMember]
+        public string _name { get; set; }
+
+        [DataMember]
+        public string _market_type { get; set; }
+
+        [DataMember]
+        public string _channel { get; set; }
+
+        [DataMember]
+        public DateTime? _check_in_time { get; set; }
+
+        [DataMember]
+        public DateTime? _due_check_out_time { get; set; }
+
+        [DataMember]
+        public decimal? _price { get; set; }
     }
 
     public partial class CheckInRoomModel
     {
-        public string Id { get; set; }
+        public int? Id { get; set; }
 
         public string RoomCode { get; set; }
 
@@ -55,6 +119,35 @@ namespace Model.UserService
     [DataContract(Name = "FJOrderModel", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel.Bussinesstype")]
     public partial class FJOrderModel
     {
+        [DataMember]
+        public string _order_no { get; set; }
+
+        [DataMember]
+        public string _rela_code { get; set; }
+
+        [DataMember]
+        public string _room_no { get; set; }
+
+        [DataMember]
+        public string _room_type_code { get; set; }
+
+        [DataMember]
+        public string _name { get; set; }
+
+        [DataMember]
+        public string _market_type { get; set; }
+
+        [DataMember]
+        public string _channel { get; set; }
+
+        [DataMember]
+        public DateTime? _check_in_time { get; set; }
+
+        [DataMember]
+        public DateTime? _due_check_out_time { get; set; }
+
+        [DataMember]
+        public decimal? _price { get; set; }
     }
 
     [DataContract(Name = "LevelInfo", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -236,7 +329,7 @@ namespace Model.UserService
         public string _hotelcode { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
         public string _in_class_no { get; set; }
@@ -247,8 +340,8 @@ namespace Model.UserService
         [DataMember]
         public string _invoice_no { get; set; }
 
-        [DataMember(Name = "_is_handprice")]
-        public int? _is_hand_price { get; set; }
+        [DataMember]
+        public int? _is_handprice { get; set; }
 
         [DataMember]
         public string _market_type { get; set; }
@@ -325,7 +418,6 @@ namespace Model.UserService
         [DataMember]
         public int? _days { get; set; }
 
-        public string _is_handprice { get; set; }
 
         public int _plivedays { get; set; }
 
@@ -345,15 +437,50 @@ namespace Model.UserService
         [DataMember]
         public string _hotel_code { get; set; }
 
-        public string BusinessType { get; set; }
+        [DataMember]
+        public string _business_type { get; set; }
 
-        public string ChildReportType { get; set; }
+        public string BusinessType
+        {
+            get { return _business_type; }
+            set { _business_type = value; }
+        }
 
-        public string Creater { get; set; }
+        [DataMember]
+        public string _child_report_type { get; set; }
 
-        public string[] CreaterList { get; set; }
+        public string ChildReportType
+        {
+            get { return _child_report_type; }
+            set { _child_report_type = value; }
+        }
 
-        public DateTime? EndTime { get; set; }
+        [DataMember]
+        public string _creater { get; set; }
+
+        public string Creater
+        {
+            get { return _creater; }
+            set { _creater = value; }
+        }
+
+        [DataMember]
+        public string[] _creater_list { get; set; }
+
+        public string[] CreaterList
+        {
+            get { return _creater_list; }
+            set { _creater_list = value; }
+        }
+
+        [DataMember]
+        public DateTime? _end_time { get; set; }
+
+        public DateTime? EndTime
+        {
+            get { return _end_time; }
+            set { _end_time = value; }
+        }
 
         public string HotelCode
         {
@@ -361,17 +488,59 @@ namespace Model.UserService
             set { _hotel_code = value; }
         }
 
-        public string MediName { get; set; }
+        [DataMember]
+        public string _medi_name { get; set; }
 
-        public string MemberCard { get; set; }
+        public string MediName
+        {
+            get { return _medi_name; }
+            set { _medi_name = value; }
+        }
 
-        public string Receptionist { get; set; }
+        [DataMember]
+        public string _member_card { get; set; }
 
-        public DateTime? StartTime { get; set; }
+        public string MemberCard
+        {
+            get { return _member_card; }
+            set { _member_card = value; }
+        }
 
-        public string UnitCode { get; set; }
+        [DataMember]
+        public string _receptionist { get; set; }
 
-        public string UnitName { get; set; }
+        public string Receptionist
+        {
+            get { return _receptionist; }
+            set { _receptionist = value; }
+        }
+
+        [DataMember]
+        public DateTime? _start_time { get; set; }
+
+        public DateTime? StartTime
+        {
+            get { return _start_time; }
+            set { _start_time = value; }
+        }
+
+        [DataMember]
+        public string _unit_code { get; set; }
+
+        public string UnitCode
+        {
+            get { return _unit_code; }
+            set { _unit_code = value; }
+        }
+
+        [DataMember]
+        public string _unit_name { get; set; }
+
+        public string UnitName
+        {
+            get { return _unit_name; }
+            set { _unit_name = value; }
+        }
     }
 
     public partial class ReserveCheckState
@@ -686,7 +855,7 @@ namespace Model.UserService
         public string _hobby { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public string _mobile { get; set; }
@@ -724,7 +893,7 @@ namespace Model.UserService
         [DataMember]
         public string _weixin { get; set; }
 
-        public string PropertyChanged { get; set; }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
     }
 
     [DataContract(Name = "TUGuestByPhone", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]
@@ -818,7 +987,7 @@ namespace Model.UserService
         public int? _breakfast_num { get; set; }
 
         [DataMember]
-        public string _contract_begin { get; set; }
+        public DateTime? _contract_begin { get; set; }
 
         [DataMember]
         public DateTime? _contract_end { get; set; }
@@ -936,7 +1105,7 @@ namespace Model.UserService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public int? _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
         public string _intr_arch_no { get; set; }
@@ -1161,7 +1330,7 @@ namespace Model.UserService
         public string _hotelcode { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public long? _id { get; set; }
 
         [DataMember]
         public string _in_class_no { get; set; }
@@ -1450,7 +1619,11 @@ namespace Model.UserService
         [DataMember]
         public DateTime? _validdate2 { get; set; }
 
-        public long? id { get; set; }
+        public long? id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
     }
 
     [DataContract(Name = "TUProtocolUnit", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]
@@ -1475,7 +1648,7 @@ namespace Model.UserService
         public int? _breakfast_num { get; set; }
 
         [DataMember]
-        public string _contract_begin { get; set; }
+        public DateTime? _contract_begin { get; set; }
 
         [DataMember]
         public DateTime? _contract_end { get; set; }
@@ -1605,7 +1778,7 @@ namespace Model.UserService
         public DateTime? _in_time1 { get; set; }
 
         [DataMember]
-        public string _in_time2 { get; set; }
+        public DateTime? _in_time2 { get; set; }
 
         [DataMember]
         public int? _isgroup { get; set; }
@@ -1742,7 +1915,7 @@ namespace Model.UserService
         public string _cred_no { get; set; }
 
         [DataMember]
-        public string _daynum { get; set; }
+        public int? _daynum { get; set; }
 
         [DataMember]
         public string _hotelcode { get; set; }
@@ -1821,7 +1994,7 @@ namespace Model.UserService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public string _idnumber { get; set; }
@@ -1889,6 +2062,35 @@ namespace Model.UserService
     [DataContract(Name = "TodayYLOrder", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel.Bussinesstype")]
     public partial class TodayYLOrder
     {
+        [DataMember]
+        public string _order_no { get; set; }
+
+        [DataMember]
+        public string _rela_code { get; set; }
+
+        [DataMember]
+        public string _room_no { get; set; }
+
+        [DataMember]
+        public string _room_type_code { get; set; }
+
+        [DataMember]
+        public string _name { get; set; }
+
+        [DataMember]
+        public string _market_type { get; set; }
+
+        [DataMember]
+        public string _channel { get; set; }
+
+        [DataMember]
+        public DateTime? _check_in_time { get; set; }
+
+        [DataMember]
+        public DateTime? _due_check_out_time { get; set; }
+
+        [DataMember]
+        public decimal? _price { get; set; }
     }
 
     [DataContract(Name = "TuGuestByRoom", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]

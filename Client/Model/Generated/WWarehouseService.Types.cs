@@ -10,11 +10,66 @@ namespace Model.WWarehouseService
     [DataContract(Name = "PutInOutDetailReport", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class PutInOutDetailReport
     {
+        [DataMember]
+        public long? _id { get; set; }
+
+        [DataMember]
+        public string _code { get; set; }
+
+        [DataMember]
+        public string _warehouse_code { get; set; }
+
+        [DataMember]
+        public string _warehouse_title { get; set; }
+
+        [DataMember]
+        public string _goods_code { get; set; }
+
+        [DataMember]
+        public string _goods_title { get; set; }
+
+        [DataMember]
+        public string _unit_code { get; set; }
+
+        [DataMember]
+        public double? _goods_num { get; set; }
+
+        [DataMember]
+        public decimal? _in_price { get; set; }
+
+        [DataMember]
+        public decimal? _out_price { get; set; }
+
+        [DataMember]
+        public decimal? _out_money { get; set; }
+
+        [DataMember]
+        public DateTime? _time { get; set; }
     }
 
     [DataContract(Name = "PutInOutSummaryReport", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
     public partial class PutInOutSummaryReport
     {
+        [DataMember]
+        public string _goods_code { get; set; }
+
+        [DataMember]
+        public string _goods_title { get; set; }
+
+        [DataMember]
+        public string _unit_code { get; set; }
+
+        [DataMember]
+        public string _warehouse_code { get; set; }
+
+        [DataMember]
+        public string _warehouse_title { get; set; }
+
+        [DataMember]
+        public double? _goods_num { get; set; }
+
+        [DataMember]
+        public decimal? _total_money { get; set; }
     }
 
     [DataContract(Name = "ReportInPutParStore", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
@@ -52,7 +107,7 @@ namespace Model.WWarehouseService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public int? _sale_byzero { get; set; }
@@ -101,7 +156,7 @@ namespace Model.WWarehouseService
         public string _hotel_code { get; set; }
 
         [DataMember]
-        public string _id { get; set; }
+        public int? _id { get; set; }
 
         [DataMember]
         public string _cate_title { get; set; }
@@ -148,7 +203,7 @@ namespace Model.WWarehouseService
         public string _operator { get; set; }
 
         [DataMember]
-        public int? _rebate { get; set; }
+        public decimal? _rebate { get; set; }
 
         [DataMember]
         public string _remark { get; set; }

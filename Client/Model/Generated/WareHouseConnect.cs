@@ -158,9 +158,9 @@ namespace Model
             return Conv.To<List<Model.WWarehouseService.PutInOutDetailReport>>(ServiceInvoker.Call<Model.WWarehouseService.IWWarehouseService, List<Model.WWarehouseService.PutInOutDetailReport>>("WWarehouseService", c => c.SelectPutOutDetailReport(Conv.To<Model.WWarehouseService.ReportInPutParStore>(parStore))));
         }
 
-        public static List<Model.WWarehouseService.PutInOutSummaryReport> SelectPutOutSummaryReport(Model.WWarehouseService.ReportInPutParStore parStore)
+        public static Model.WWarehouseService.PutInOutSummaryReport[] SelectPutOutSummaryReport(Model.WWarehouseService.ReportInPutParStore parStore)
         {
-            return Conv.To<List<Model.WWarehouseService.PutInOutSummaryReport>>(ServiceInvoker.Call<Model.WWarehouseService.IWWarehouseService, List<Model.WWarehouseService.PutInOutSummaryReport>>("WWarehouseService", c => c.SelectPutOutSummaryReport(Conv.To<Model.WWarehouseService.ReportInPutParStore>(parStore))));
+            return Conv.To<Model.WWarehouseService.PutInOutSummaryReport[]>(ServiceInvoker.Call<Model.WWarehouseService.IWWarehouseService, List<Model.WWarehouseService.PutInOutSummaryReport>>("WWarehouseService", c => c.SelectPutOutSummaryReport(Conv.To<Model.WWarehouseService.ReportInPutParStore>(parStore))));
         }
 
         public static ObservableCollection<Model.HotelService.SupplierSchedule> SelectTWAccountsPayable(Model.WWarehouseService.TWUnitAccount wUnitAccount)

@@ -7,10 +7,9 @@ using System.Runtime.Serialization;
 
 namespace Model.XiezhuSystem
 {
-    public partial class XiezhuEnum
+    public enum XiezhuEnum
     {
-        public string XieZhu { get; set; }
-
-        public string Xiezhu { get; set; }
+        Xiezhu,
+        XieZhu
     }
 }

@@ -10,6 +10,26 @@ namespace Model.HotelService
         [OperationContract]
         string DeleteHUser(Model.HotelService.THUser hUser);
     }
+
+    /// <summary>The operations of the server's IHotelService that part 001 calls beyond the generated contract.</summary>
+    [ServiceContract(Name = "IHotelService", Namespace = "http://tempuri.org/")]
+    public interface IBackstageHotelService
+    {
+        [OperationContract]
+        Model.HotelService.GuestSystem GetGuestIsReboot(Model.HotelService.GuestSystem apt);
+    }
+}
+
+namespace Model.ServiceConnect
+{
+    public static partial class HotelConnect
+    {
+        /// <summary>The guest-room control link's settings (the screen asks for them through GetItvIsReboot with a GuestSystem).</summary>
+        public static Model.HotelService.GuestSystem GetGuestIsReboot(Model.HotelService.GuestSystem apt)
+        {
+            return ServiceInvoker.Call<Model.HotelService.IBackstageHotelService, Model.HotelService.GuestSystem>("HotelService", c => c.GetGuestIsReboot(apt));
+        }
+    }
 }
 
 namespace Model
@@ -145,7 +165,7 @@ namespace Model.NavigationSystem
         public string SelectNavigationType { get; set; }
 
         /// <summary>Whether the link is switched on (the system's IsOpen).</summary>
-        public bool? isReboot { get; set; }
+        public bool isReboot { get; set; }
 
         public string Address { get; set; }
 

@@ -74,6 +74,7 @@ namespace Model.HotelService
         [DataMember]
         public DateTime? _validdate2 { get; set; }
 
+        [DataMember]
         public long? id { get; set; }
     }
 
@@ -104,5 +105,14 @@ namespace Model
         {
             PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
+    }
+}
+
+namespace Model.UserModels
+{
+    public partial class CheckInStandard
+    {
+        /// <summary>The standard's check-out mode (THStandard._out_room_model).</summary>
+        public string OutRoomModel { get; set; }
     }
 }

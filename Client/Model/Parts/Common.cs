@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using Model.Common;
 
 namespace Model.UserService
@@ -45,7 +46,8 @@ namespace Model.HotelService
     public enum NaviGationSystemTypeEnum
     {
         客房状态,
-        doorlock
+        doorlock,
+        CloseLamps
     }
 }
 
@@ -57,6 +59,21 @@ namespace Model.ServiceConnect
         public static bool RequestNaviGationSystem(string hotelcode, string roomno, string cardno, Model.HotelService.NaviGationSystemTypeEnum type, string method)
         {
             return RequestNaviGationSystem(hotelcode, roomno, cardno, type.ToString(), method);
+        }
+    }
+}
+
+namespace Model.ServiceConnect
+{
+    public static partial class HotelConnect
+    {
+        /// <summary>SearchHHotelPage with the user service reference's paging state (Common's hotel picker).</summary>
+        public static ObservableCollection<Model.HotelService.THHotel> SearchHHotelPage(Model.HotelService.THHotel hHotel, ref Model.UserService.PageUtil pageUtil)
+        {
+            Model.RoomModels.PageUtil pageUtilWire = Conv.To<Model.RoomModels.PageUtil>(pageUtil);
+            var result = SearchHHotelPage(hHotel, ref pageUtilWire);
+            pageUtil = Conv.To<Model.UserService.PageUtil>(pageUtilWire);
+            return result;
         }
     }
 }

@@ -77,3 +77,19 @@ namespace Model.ServiceConnect
         }
     }
 }
+
+namespace Model.UserModels
+{
+    /// <summary>A booking row of the board and the order search: the server sends the booking's columns flat.</summary>
+    public partial class DestineManagementBusModel : Model.ServiceConnect.IRowModel
+    {
+        public void FillFromRow(System.Collections.IDictionary row)
+        {
+            if (_Reserve == null)
+            {
+                _Reserve = (Model.UserService.TUReserve)Model.ServiceConnect.Conv.FromRow(row, typeof(Model.UserService.TUReserve));
+            }
+        }
+    }
+}
+

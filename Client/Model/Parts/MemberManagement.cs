@@ -80,3 +80,58 @@ namespace Model.Member
         }
     }
 }
+
+namespace Model.ServiceConnect
+{
+    public static partial class MemberConnect
+    {
+        /// <summary>
+        /// Each row holds a points-exchange rule with its activity's columns: both halves are filled from it,
+        /// the activity's id from activities_id where the row carries the rule's own id.
+        /// </summary>
+        private static System.Collections.ObjectModel.ObservableCollection<Model.Member.MemberPointExchangeModel> ToPointExchangeModels(System.Collections.Generic.List<System.Collections.Generic.Dictionary<object, object>> rows)
+        {
+            var models = new System.Collections.ObjectModel.ObservableCollection<Model.Member.MemberPointExchangeModel>();
+            foreach (var row in rows ?? new System.Collections.Generic.List<System.Collections.Generic.Dictionary<object, object>>())
+            {
+                var model = new Model.Member.MemberPointExchangeModel
+                {
+                    TMActivities = Conv.To<Model.HotelService.TMActivities>(row),
+                    TMPointExchangeRule = Conv.To<Model.MemberService.TMPointExchangeRule>(row)
+                };
+                if (row.TryGetValue("activities_id", out var activityId) && activityId != null)
+                {
+                    model.TMActivities._id = Conv.To<int?>(activityId);
+                }
+                models.Add(model);
+            }
+            return models;
+        }
+    }
+}
+
+namespace Model.ServiceConnect
+{
+    public static partial class UserConnect
+    {
+        /// <summary>
+        /// Each member-list row holds the member's, the guest's and the member type's columns together: every part
+        /// of the MemberAndGuest is filled from it.
+        /// </summary>
+        private static Model.UserModels.DataPage<Model.UserModels.MemberAndGuest> ToMemberAndGuestPage(ServerPage<System.Collections.Generic.Dictionary<object, object>> page)
+        {
+            var result = Conv.To<Model.UserModels.DataPage<Model.UserModels.MemberAndGuest>>(page);
+            if (result == null || page == null || page.List == null)
+            {
+                return result;
+            }
+            for (int i = 0; i < page.List.Count && i < result.List.Count; i++)
+            {
+                result.List[i].TuMember = Conv.To<Model.UserService.TUMember>(page.List[i]);
+                result.List[i].TuGuest = Conv.To<Model.UserService.TUGuest>(page.List[i]);
+                result.List[i].TuMemberType = Conv.To<Model.UserService.TUMemberType>(page.List[i]);
+            }
+            return result;
+        }
+    }
+}

@@ -144,3 +144,13 @@ namespace Model.RoomModels
         public string Colors { get; set; }
     }
 }
+
+namespace Model.Properties
+{
+    /// <summary>The grid texts the room-management window hands to the control library's localization.</summary>
+    public static class GridViewResources
+    {
+        public static System.Resources.ResourceManager ResourceManager { get; } =
+            new System.Resources.ResourceManager("Model.Properties.GridViewResources", typeof(GridViewResources).Assembly);
+    }
+}

@@ -145,6 +145,7 @@ namespace Model.ServiceConnect
                     SetMember(obj, m, entry.Value);
                 }
             }
+            (obj as IRowModel)?.FillFromRow(row);
             return obj;
         }
 
@@ -248,5 +249,11 @@ namespace Model.ServiceConnect
             {
             }
         }
+    }
+
+    /// <summary>A client model that wraps a record: filled from a flat row, it builds the record from the same row.</summary>
+    public interface IRowModel
+    {
+        void FillFromRow(IDictionary row);
     }
 }

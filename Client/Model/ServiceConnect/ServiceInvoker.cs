@@ -98,7 +98,13 @@ namespace Model.ServiceConnect
 
         public static TResult Call<TChannel, TResult>(string service, Func<TChannel, TResult> operation)
         {
-            var channel = Factory<TChannel>(service).CreateChannel();
+            var factory = Factory<TChannel>(service);
+            TChannel channel;
+            // The factory opens on its first channel; Mono's ChannelFactory does not allow that from two threads at once.
+            lock (factory)
+            {
+                channel = factory.CreateChannel();
+            }
             var comm = (ICommunicationObject)channel;
             try
             {
@@ -114,6 +120,8 @@ namespace Model.ServiceConnect
             catch
             {
                 comm.Abort();
+                // Under Mono an aborted channel can take its factory's transport with it: the next call builds a new factory.
+                factories.TryRemove(service + "|" + typeof(TChannel).FullName, out _);
                 throw;
             }
         }

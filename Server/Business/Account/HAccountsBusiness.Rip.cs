@@ -71,7 +71,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
 
         private static SqlText Balance(ReportInPutPar rip, int customType)
         {
-            var q = new SqlText("select a.custom_acc, max(a.custom_name) as custom_name,"
+            var q = new SqlText("select a.custom_acc as id, a.custom_acc, max(a.custom_name) as custom_name,"
                 + " ifnull(sum(case when a.business_type like 'YW-JS-GZ%' or a.business_type = 'YW-DWJS-FY' then a.money else 0 end),0) as consume,"
                 + " ifnull(sum(case when a.business_type like 'YW-DWJS%' and a.business_type <> 'YW-DWJS-FY' then a.money else 0 end),0) as settle,"
                 + " ifnull(sum(case when a.business_type like 'YW-DWYSK%' then a.money else 0 end),0) as advance,"

@@ -68,7 +68,10 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>Entries as rows; one page of them (the page's own rows) when a page is given.</summary>
         public IList<Hashtable> QueryHAccounts(THAccounts obj, PageUtil pageUtil)
         {
-            return QueryHAccounts(obj, pageUtil, -1);
+            // Its callers add the guest's "name" to each row themselves.
+            var rows = QueryHAccounts(obj, pageUtil, -1);
+            foreach (var row in rows) row.Remove("name");
+            return rows;
         }
 
         /// <summary>Balance of the account: payments (pre-authorisations left out, refunds taken off) less charges.</summary>

@@ -184,14 +184,16 @@ namespace MELREVIO.Server.Business.Depot.Impl
     {
         /// <summary>
         /// Per supplier since the given opening time: purchases cg, returns th, payments fk and refunds tk
-        /// (business types 1 purchase, 2 return, 3 payment, 4 cash purchase, 5 refund).
+        /// (business types as the depot service writes them: 2 goods in, 4 paid at goods in, 3 goods sent back
+        /// (coded by the goods-out bill) or a payment, 5 refund).
         /// </summary>
         public List<Hashtable> SelectTWAccountsPayable(TWUnitAccount obj)
         {
+            const string goodsOut = "exists (select 1 from t_w_goods_out o where o.out_code = a.code and o.hotel_code = a.hotel_code)";
             var q = new SqlText("select a.supplier_code, s.supplier_title,"
-                    + " sum(case when a.business_type in ('1','4') then a.price else 0 end) as cg,"
-                    + " sum(case when a.business_type = '2' then a.price else 0 end) as th,"
-                    + " sum(case when a.business_type in ('3','4') then a.price else 0 end) as fk,"
+                    + " sum(case when a.business_type in ('1','2') then a.price else 0 end) as cg,"
+                    + " sum(case when a.business_type = '3' and " + goodsOut + " then a.price else 0 end) as th,"
+                    + " sum(case when a.business_type = '4' or (a.business_type = '3' and not " + goodsOut + ") then a.price else 0 end) as fk,"
                     + " sum(case when a.business_type = '5' then a.price else 0 end) as tk"
                     + " from t_w_unit_account a left join t_w_supplier s on s.supplier_code = a.supplier_code and s.hotel_code = a.hotel_code where 1=1")
                 .And("a.hotel_code = {0}", obj.HotelCode)

@@ -39,9 +39,15 @@ namespace MELREVIO.Server.Business.Depot.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Matching schedules as rows keyed by the model's member names (CreateTime, SupplierCode, …), as the payable report reads them.</summary>
         public List<Hashtable> SearchWSupplierSchedule(TWSupplierSchedule obj)
         {
-            return AreaDb.FindRows(obj);
+            return AreaDb.Find(obj).Select(s =>
+            {
+                var row = new Hashtable();
+                foreach (var p in typeof(TWSupplierSchedule).GetProperties()) row[p.Name] = p.GetValue(s, null);
+                return row;
+            }).ToList();
         }
 
         public bool UpdateWSupplierSchedule(TWSupplierSchedule obj)

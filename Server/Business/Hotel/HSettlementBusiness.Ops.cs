@@ -28,7 +28,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>Whether any account row has been booked with the settlement item's code.</summary>
         public bool IsHSettlementUsed(string hotelCode, string code)
         {
-            var q = new SqlText("select count(*) from `t_h_accounts` where `type` = {0}", code).And("`hotel_code` = {0}", hotelCode);
+            var q = new SqlText("select count(*) from `t_h_accounts` where (`business_type` = {0} or `type` = {1})", code, code).And("`hotel_code` = {0}", hotelCode);
             return System.Convert.ToInt32(AreaDb.Scalar(q)) > 0;
         }
     }

@@ -14,13 +14,19 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             return AreaDb.Find(obj);
         }
 
+        /// <summary>Gives the user the role once; the relation takes its own id (the user screen sends the role's id along).</summary>
         public bool SaveHUserRole(THUserRole obj)
         {
+            obj.Id = null;
+            if (AreaDb.Find(new THUserRole { UserId = obj.UserId, RoleCode = obj.RoleCode, HotelCode = obj.HotelCode }).Count > 0) return true;
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Takes a role from a user (named by user and role), or deletes the relations matching the example.</summary>
         public bool DeleteHUserRole(THUserRole obj)
         {
+            if (!string.IsNullOrEmpty(obj.UserId) && !string.IsNullOrEmpty(obj.RoleCode))
+                return AreaDb.Delete(new THUserRole { UserId = obj.UserId, RoleCode = obj.RoleCode, HotelCode = obj.HotelCode });
             return AreaDb.Delete(obj);
         }
 

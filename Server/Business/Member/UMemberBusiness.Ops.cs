@@ -2,6 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 using MELREVIO.Server.Models.User;
 
+namespace MELREVIO.Server.Business.User
+{
+    public partial interface IUMemberBusiness
+    {
+        List<Hashtable> QueryUMemberAndGuest(TUMember obj);
+    }
+}
+
 namespace MELREVIO.Server.Business.User.Impl
 {
     public partial class UMemberBusiness

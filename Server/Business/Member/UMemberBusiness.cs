@@ -23,7 +23,7 @@ namespace MELREVIO.Server.Business.User
         long SaveUMember(TUMember obj, string qlyHotelCode, string hotelCode);
         List<TUMember> SearchUMember(TUMember obj);
         bool UpdateUMember(TUMember obj);
-        bool UpdateUMember(TUMember obj, string qlyHotelCode, string hotelCode);
+        bool UpdateUMember(TUMember obj, string hotel_Code, string web_HotelCode);
     }
 }
 
@@ -56,9 +56,9 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Update(obj, "acc_no", "hotel_code");
         }
 
-        public bool UpdateUMember(TUMember obj, string qlyHotelCode, string hotelCode)
+        public bool UpdateUMember(TUMember obj, string hotel_Code, string web_HotelCode)
         {
-            return AreaDb.Update(AreaDb.WithHotel(obj, hotelCode), "acc_no", "hotel_code");
+            return AreaDb.Update(AreaDb.WithHotel(obj, web_HotelCode), "acc_no", "hotel_code");
         }
     }
 }

@@ -131,7 +131,7 @@ namespace MELREVIO.Server.Business
                 var names = new HashSet<string>();
                 for (Type c = tp; c != null && c != typeof(object); c = c.BaseType)
                     foreach (var f in c.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                        if (f.Name.StartsWith("_") && names.Add(f.Name.ToLowerInvariant())) list.Add(f);
+                        if ((f.Name.StartsWith("_") || f.Name == "id") && names.Add(f.Name.TrimStart('_').ToLowerInvariant())) list.Add(f);
                 return list.ToArray();
             });
         }
@@ -464,7 +464,7 @@ namespace MELREVIO.Server.Business
 
         /// <summary>
         /// Updates the set fields of all rows named by the set key columns, whatever the id;
-        /// a key written "!col" names a column that is neither matched nor written.
+        /// a key written "!col" names a column that is neither matched nor written, "=col" one written even when null.
         /// </summary>
         public static bool UpdateWhere<T>(T obj, params string[] keys)
         {
@@ -476,7 +476,8 @@ namespace MELREVIO.Server.Business
             string table = TableOf(typeof(T));
             var cols = Columns(table);
             var skip = new HashSet<string>(keys.Where(k => k.StartsWith("!")).Select(k => k.Substring(1)));
-            keys = keys.Where(k => !k.StartsWith("!")).ToArray();
+            var clear = new HashSet<string>(keys.Where(k => k.StartsWith("=")).Select(k => k.Substring(1)));
+            keys = keys.Where(k => !k.StartsWith("!") && !k.StartsWith("=")).ToArray();
             var values = Fields(typeof(T)).Where(f => cols.Contains(ColumnOf(f)) && !skip.Contains(ColumnOf(f)))
                 .ToDictionary(ColumnOf, f => IsWritable(f, f.GetValue(obj)) ? f.GetValue(obj) : null);
             object id;
@@ -485,7 +486,7 @@ namespace MELREVIO.Server.Business
                 : keys.Where(k => values.ContainsKey(k) && IsSet(values[k])).ToList();
             if (where.Count == 0) return false;
             var q = new SqlText("");
-            var sets = values.Where(kv => kv.Value != null && !where.Contains(kv.Key) && kv.Key != "id")
+            var sets = values.Where(kv => (kv.Value != null || clear.Contains(kv.Key)) && !where.Contains(kv.Key) && kv.Key != "id")
                 .Select(kv => "`" + kv.Key + "` = " + q.Arg(kv.Value)).ToList();
             if (sets.Count == 0) return true;
             string sql = "update `" + table + "` set " + string.Join(", ", sets) + " where "

@@ -40,9 +40,10 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.FindRows(obj);
         }
 
+        /// <summary>Saves a new log row; the id is left to the table, as callers reuse one log object for several rows.</summary>
         public bool SaveUCheckInLog(TUCheckInLog obj)
         {
-            return AreaDb.Insert(obj);
+            return AreaDb.Insert(AreaDb.Without(obj, "id"));
         }
 
         public List<TUCheckInLog> SearchUCheckInLog(TUCheckInLog obj, PageUtil pageUtil)

@@ -30,8 +30,10 @@ namespace MELREVIO.Server.Business.User.Impl
 {
     public partial class UHistoryOrderBusiness : IUHistoryOrderBusiness
     {
+        /// <summary>Deletes the history order named by its id or check-in number (in the hotel); nothing without either.</summary>
         public bool DeleteUHistoryOrder(TUHistoryOrder obj, string qlyHotelCode, string hotelCode)
         {
+            if (obj.Id == null && string.IsNullOrEmpty(obj.CheckInno)) return false;
             return AreaDb.Delete(AreaDb.WithHotel(obj, hotelCode));
         }
 

@@ -111,15 +111,16 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Rows(Like(obj), pageUtil).Select(WithAccount).ToList();
         }
 
-        /// <summary>Intermediaries of every hotel (rows keep hotel_code).</summary>
+        /// <summary>Protocol units of every hotel with their on-account credit (rows keep hotel_code).</summary>
         public List<Hashtable> QueryUnitAttcoun(TUMedi obj)
         {
-            return AreaDb.Rows(Like(obj));
+            return UnitCredit(obj);
         }
 
+        /// <summary>Protocol units with their on-account credit, paged (see QueryUnitAttcoun).</summary>
         public List<Hashtable> QueryUnitAttcounPage(TUMedi obj, PageUtil pageUtil)
         {
-            return AreaDb.Rows(Like(obj), pageUtil);
+            return UnitCredit(obj, pageUtil);
         }
 
         public List<TUMedi> SearchUMediPage(TUMedi obj, PageUtil pageUtil)

@@ -37,7 +37,7 @@ namespace MELREVIO.Server.Business.User.Impl
 
         public List<Hashtable> QueryUMedi(TUMedi obj)
         {
-            return AreaDb.FindRows(obj);
+            return AreaDb.FindRows(obj).Select(WithMediCredit).ToList();
         }
 
         public bool SaveUMedi(TUMedi obj)

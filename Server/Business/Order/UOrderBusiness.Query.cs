@@ -128,9 +128,9 @@ namespace MELREVIO.Server.Business.User.Impl
             var live = AreaDb.Find(new TUOrder { Hotelcode = obj.Hotelcode })
                 .Where(o => InRange(AreaDb.Get<DateTime?>(o, "check_in_time"), from, to))
                 .Select(AreaDb.Map<CheckInOrderTotal>);
-            var gone = AreaDb.Find(new TUHistoryOrder { Hotelcode = obj.Hotelcode })
+            var gone = new UOrderRelaBusiness().RowsAs<CheckInOrderTotal>(AreaDb.Find(new TUHistoryOrder { Hotelcode = obj.Hotelcode })
                 .Where(h => InRange(AreaDb.Get<DateTime?>(h, "checkintime"), from, to))
-                .Select(AreaDb.Map<CheckInOrderTotal>);
+                .Select(HistoryRow).ToList());
             return live.Concat(gone).ToList();
         }
 

@@ -57,9 +57,10 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Find(obj);
         }
 
+        /// <summary>A whole relation row (as searched, with its order number) is written with its group mark even when cleared.</summary>
         public bool UpdateUOrderRela(TUOrderRela obj)
         {
-            return AreaDb.Update(obj, "order_no", "hotelcode");
+            return obj.OrderNo == null ? AreaDb.Update(obj, "order_no", "hotelcode") : AreaDb.Update(obj, "order_no", "hotelcode", "=group_mark");
         }
 
         public bool UpdateUOrderRela(TUOrderRela obj, string qlyHotelCode, string hotelCode)

@@ -42,10 +42,13 @@ namespace MELREVIO.Server.Business.User.Impl
 {
     public partial class UReserveBusiness
     {
-        /// <summary>Reservations matching the example (InTime1/InTime2, CreateTime1/CreateTime2 as ranges), newest first.</summary>
+        /// <summary>Reservations matching the example, arriving from InTime to InTime1 (both ends included), newest first.</summary>
         public List<Hashtable> QueryUReservePage(TUReserve obj, PageUtil pageUtil)
         {
-            return AreaDb.FindRows(obj, pageUtil, "id desc");
+            var q = new SqlText("select * from t_u_reserve where 1=1").Example(AreaDb.Without(obj, "in_time", "in_time1"))
+                .And("in_time >= {0}", obj.InTime)
+                .And("in_time <= {0}", obj.InTime1);
+            return AreaDb.Rows(q.OrderBy("id desc"), pageUtil);
         }
 
         public List<Hashtable> QueryUReservePage_ww(TUReserve obj, PageUtil pageUtil)

@@ -39,9 +39,10 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Prices matching the example; its modification time is no filter.</summary>
         public List<TRSpecialRoomPrice> SearchRSpecialRoomPrice(TRSpecialRoomPrice obj)
         {
-            return AreaDb.Find(obj);
+            return AreaDb.Find(AreaDb.Without(obj, "last_mod_time"));
         }
 
         public bool UpdateRSpecialRoomPrice(TRSpecialRoomPrice obj)

@@ -206,7 +206,7 @@ CREATE TABLE IF NOT EXISTS `t_h_shift` (
   `y_onshift_cash` decimal(18,2),
   `y_shift_bank` decimal(18,2),
   `y_shift_cash` decimal(18,2),
-  `y_shift_deduction` varchar(255),
+  `y_shift_deduction` decimal(18,2),
   `y_shift_total` decimal(18,2),
   PRIMARY KEY (`id`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -173,6 +173,8 @@ CREATE TABLE IF NOT EXISTS `t_m_point_exchange_rule` (
   `exchange_type` varchar(100) NULL,
   `gift_voucher` text NULL,
   `hotel_code` varchar(100) NULL,
+  `need_point` int NULL,
+  `voucher_money` int NULL,
   PRIMARY KEY (`id`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 ROW_FORMAT=DYNAMIC;
 

@@ -51,7 +51,7 @@ CREATE TABLE IF NOT EXISTS `t_r_room_type` (
   `id` bigint NOT NULL AUTO_INCREMENT,
   `agreement_price` decimal(18,4) NULL,
   `check_in_num` text NULL,
-  `first_deposit` int NULL,
+  `first_deposit` decimal(18,4) NULL,
   `hotel_code` varchar(100) NULL,
   `hotel_name` varchar(100) NULL,
   `hours_price` decimal(18,4) NULL,

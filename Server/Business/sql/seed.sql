@@ -80,7 +80,10 @@ INSERT INTO `t_h_sys_constant` (`hotel_code`, `code`, `name`, `first_value`, `se
   ('H0001', 'P_DISPLAYID', '打印显示证件号', '1', ''),
   ('H0001', 'PCTDY', '批量冲调生成账单', '0', ''),
   ('H0001', 'PRINTKNOW', '宾客须知', '', ''),
-  ('H0001', 'PRINTZCJ', '早餐券备注', '', '');
+  ('H0001', 'PRINTZCJ', '早餐券备注', '', ''),
+  ('H0001', 'SoftOpening', '不打印试营业水印', '1', ''),
+  ('H0001', 'PRINTYL', '打印预览', '1', ''),
+  ('H0001', 'JBMS', '交班模式', '0', '');
 
 INSERT INTO `t_h_serial` (`hotel_code`, `serial_code`, `serial_factor`) VALUES
   ('H0001', 'YDPCH', 19000101001);

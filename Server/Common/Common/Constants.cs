@@ -61,8 +61,8 @@ namespace MELREVIO.Server.Common
         // business items (营业项目)
         public const string YYXM1 = "YW-JS-ZDY";
         public const string YYXM2 = "YW-JS-DJJ";
-        public const string YYXM3 = "YW-JS-DJ";
-        public const string YYXM4 = "YW-JS-YJ";
+        public const string YYXM3 = "YW-JS-GZ-ZJ";
+        public const string YYXM4 = "YW-JS-GZ-DW";
         public const string YYXM5 = "YW-JS-GZ-GFR";
         public const string YYXM6 = "YW-JS-GZ-GFC";
         public const string YYXM7 = "YW-JS-MD";

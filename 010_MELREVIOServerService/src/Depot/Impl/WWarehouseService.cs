@@ -2128,7 +2128,7 @@ namespace MELREVIO.Server.Service.Depot.Impl
                 wgoodsOut.OutType = "3";
                 wgoodsOut.HotelCode = hotel_code;
                 wgoodsOut.Creater = creater;
-                wgoodsOut.OutPrice = totalmoney;
+                wgoodsOut.OutPrice = (decimal)totalmoney;
                 wgoodsOut.Rebate = 100;
                 BusinessDataAccessFacade.BusinessFacade.WGoodsOutBusiness.SaveWGoodsOut(wgoodsOut);
 
@@ -2386,7 +2386,7 @@ namespace MELREVIO.Server.Service.Depot.Impl
                     var tWUnitAccount = new Models.Depot.TWUnitAccount();
                     if (supplyerSchdule!=null)
                     {
-                        createTime= supplyerSchdule["CreateTime"].ToString();
+                        createTime= supplyerSchdule["create_time"].ToString();
                         tWUnitAccount.CreateTime = DateTime.Parse(createTime);
                     }
                     //根据供应商开账日期获取信息

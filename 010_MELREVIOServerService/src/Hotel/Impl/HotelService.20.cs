@@ -75,7 +75,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 // The room number is read from between the first "{" and the first "}" of the
                 // message body. For example, a body containing "{305}" matches a room whose
                 // IntCode is 305. Bodies without both braces are skipped before Substring runs.
-                IEnumerable<THMessage> resList = skMsglist.Where(y => y.MsgBody.Contains("{") && y.MsgBody.Contains("}")).Where(y => MELREVIO.Server.Common.Utils.ToInt32(y.MsgBody.Substring(y.MsgBody.IndexOf("{") + 1, y.MsgBody.IndexOf("}") - y.MsgBody.IndexOf("{") - 1)) == Room.IntCode && "ClearRoom".Equals(y.MsgOption));
+                IEnumerable<THMessage> resList = skMsglist.Where(y => y.MsgBody.Contains("{") && y.MsgBody.Contains("}")).Where(y => MELREVIO.Server.Common.Utils.Utils.ToInt32(y.MsgBody.Substring(y.MsgBody.IndexOf("{") + 1, y.MsgBody.IndexOf("}") - y.MsgBody.IndexOf("{") - 1)).ToString() == Room.IntCode && "ClearRoom".Equals(y.MsgOption));
                 resList.ToList().ForEach(p => BusinessFacade.HMessageBusiness.UpdateHMessage(new THMessage { Id = p.Id, MsgState = 8 }));
             }
             // Whole-group checkout runs only when no order, room or history order is passed. The

@@ -294,7 +294,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 #endregion
                 #region 同步离店
                 // 判断调用OMS 
-                ZhongHuiOrderAuditing(tUOrder);
+                AlneRiaOrderAuditing(tUOrder);
                 #endregion
                 #region 增加cardno警类型的判断
                 var apiType = SpringContextHolder<ApiPoliceTypeComm>.GetObject("ApiPoliceTypeComm");

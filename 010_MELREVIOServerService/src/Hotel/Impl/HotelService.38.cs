@@ -326,7 +326,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             OperaItvSystemRoom(Order, hostname, Room);
             OperationPrecess(Order, hostname);
             //进行中慧网单审核操作(通知退房)
-            ZhongHuiOrderAuditing(Order);
+            AlneRiaOrderAuditing(Order);
 
             // The police-type record is updated with the current server time as the checkout time.
             ApiPoliceTypeComm apiPolice = SpringContextHolder<ApiPoliceTypeComm>.GetObject("ApiPoliceTypeComm");

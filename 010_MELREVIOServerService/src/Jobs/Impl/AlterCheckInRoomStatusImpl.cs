@@ -10,6 +10,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
     using MELREVIO.Server.Models.Room;
     using MELREVIO.Server.Models.User;
     using MELREVIO.Server.Service.Common;
+    using Constants = MELREVIO.Server.Service.Common.Constants;
     using log4net;
     using Quartz;
     using System;
@@ -166,7 +167,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
 
                                     if (tIme > tUOrderList[0].CheckInTime.Value)
                                     {
-                                        List<THHotel> thHotel = iHHotelBusiness.BusinessFacade.HHotelBusiness.SearchHHotel(
+                                        List<THHotel> thHotel = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(
                                           new THHotel { HotelCode = item.HotelCode });
                                         string qlyhotelcode = thHotel[0].QlyHotelCode;
                                         riRoomBusiness.UpdateRRoom(new TRRoom { Id = item.Id, RoomStateCode = Constants.OD }, qlyhotelcode, item.HotelCode);
@@ -223,7 +224,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
                         // stops the whole hotel run.
                         if (time > item.CheckInTime.Value)
                         {
-                            List<THHotel> thHotel = iHHotelBusiness.BusinessFacade.HHotelBusiness.SearchHHotel(
+                            List<THHotel> thHotel = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(
                                   new THHotel { HotelCode = hotelCode });
                             // Takes the first matching hotel, so a hotel code with no row throws
                             // here.

@@ -17,7 +17,7 @@ namespace MELREVIO.Server.Service.User
     public partial interface IUReserveRoomService
     {
         [OperationContract]
-        List<DestineRoomState> SelectDestineRoomState(DateTime starttime, DateTime endtime, string orderno, string hotelcode);
+        List<DestineRoomState> SelectDestineRoomState(DateTime starttime, DateTime endtime, string orderno = null, string hotelcode = null);
 
         [OperationContract]
         List<Hashtable> GetTodayReserveRoomNum(string hotelcode);

@@ -86,7 +86,7 @@ namespace MELREVIO.Server.Service.User.Impl
             string relaCode = string.Empty;//关系代码
             //系统班次
             string systemShift = shiftlist[0].No;
-            MELREVIO.Server.Service.User.Common.Checkin checkinSv = new MELREVIO.Server.Service.User.Common.Checkin(this.BusinessDataAccessFacade);
+            MELREVIO.Server.Service.User.Impl.Checkin checkinSv = new MELREVIO.Server.Service.User.Impl.Checkin(this.BusinessDataAccessFacade);
             //房间集合为0 控制提示
             if (checkinlist.Count() == 0)
             {

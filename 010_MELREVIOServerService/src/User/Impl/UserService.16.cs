@@ -261,7 +261,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     forwardRoomlist.ForEach(list =>
                     {
 
-                        MGetuonlineroomstatus(date,list);
+                        MGetuonlineroomstatus(date, list, roomType, hotelCode, orders, repairs, reserves, new List<TUMemberType> { membertypes }, days, beginDate, endDate, forwardRoomstates);
 
                     }
                     );

@@ -69,7 +69,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 int reserveRoomNum = 0;
                 int checkInNum = 0;
                 int repairNum = 0;
-                List<TRRoom> rooms = bhu.bht.BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
+                List<TRRoom> rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
                 {
                     Publish = 1,
                     RoomTypeCode = bhu.roomType != null ? x.RoomTypeCode : string.Empty,
@@ -97,7 +97,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 }
 
                 // 散客价
-                List<TURoomPrice> retailPrices = bhu.bht.BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SearchURoomPrice(new TURoomPrice
+                List<TURoomPrice> retailPrices = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SearchURoomPrice(new TURoomPrice
                 {
                     HotelCode = bhu.hotelCode,
                     TypeCode = "UHYLX150114000001",
@@ -127,14 +127,14 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     // First() throws if a member type has no price row for this room type, so
                     // every member type needs a price for every room type.
-                    TURoomPrice roomPrice = bhu.bht.BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SearchURoomPrice(new TURoomPrice
+                    TURoomPrice roomPrice = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SearchURoomPrice(new TURoomPrice
                     {
                         HotelCode = bhu.hotelCode,
                         TypeCode = memberType.TypeCode,
                         RoomtypeCode = x.RoomTypeCode
                     }, null).First();
                     string price = roomPrice.DiscountPrice.ToString();
-                    List<THEventRoomPrice> eventRoomPrices = bhu.bht.BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
+                    List<THEventRoomPrice> eventRoomPrices = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                     {
                         HotelCode = bhu.hotelCode,
                         RoomTypeCode = x.RoomTypeCode
@@ -144,7 +144,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         if (eventRoomPrices.Count() > 0)
                         {
                             List<DateTime> eventDates = new List<DateTime>();
-                            List<THEventRoomPrice> allEventPrices = bhu.bht.BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
+                            List<THEventRoomPrice> allEventPrices = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                             {
                                 HotelCode = bhu.hotelCode,
                                 RoomTypeCode = x.RoomTypeCode
@@ -157,7 +157,7 @@ namespace MELREVIO.Server.Service.User.Impl
                                 // Events are looked up from the current day through the end of the
                                 // range and taken oldest first, so the earliest created event wins
                                 // for the price.
-                                IOrderedEnumerable<THEventMain> events = bhu.bht.BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.SelectTHEventMainByEventRoom(new THEventMain
+                                IOrderedEnumerable<THEventMain> events = BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.SelectTHEventMainByEventRoom(new THEventMain
                                 {
                                     HotelCode = bhu.hotelCode,
                                     StartDate = day,
@@ -177,19 +177,19 @@ namespace MELREVIO.Server.Service.User.Impl
                                             eventPrice = allEventPrices.Where(p => p.EventCode == item.EventCode
                                                                                    && p.HotelCode == bhu.hotelCode
                                                                                    && p.RoomTypeCode == x.RoomTypeCode).First();
-                                            List<THEventTarget> memberTargets = bhu.bht.BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
+                                            List<THEventTarget> memberTargets = BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
                                             {
                                                 HotelCode = bhu.hotelCode,
                                                 TargetCode = memberType.TypeCode,
                                                 EventCode = item.EventCode
                                             });
-                                            List<THEventTarget> typeFourTargets = bhu.bht.BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
+                                            List<THEventTarget> typeFourTargets = BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
                                             {
                                                 HotelCode = bhu.hotelCode,
                                                 TargetType = 4,
                                                 EventCode = item.EventCode
                                             });
-                                            List<THEventTarget> typeSevenTargets = bhu.bht.BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
+                                            List<THEventTarget> typeSevenTargets = BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
                                             {
                                                 HotelCode = bhu.hotelCode,
                                                 TargetType = 7,
@@ -285,12 +285,12 @@ namespace MELREVIO.Server.Service.User.Impl
                         // retail price, and otherwise as a fixed price, applied to every day.
                         if (eventRoomPrices.Count() > 0)
                         {
-                            THEventRoomPrice eventPrice = bhu.bht.BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
+                            THEventRoomPrice eventPrice = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                             {
                                 HotelCode = bhu.hotelCode,
                                 RoomTypeCode = x.RoomTypeCode
                             }).First();
-                            List<THEventMain> events = bhu.bht.BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.SelectTHEventMainByEventRoom(new THEventMain
+                            List<THEventMain> events = BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.SelectTHEventMainByEventRoom(new THEventMain
                             {
                                 HotelCode = bhu.hotelCode,
                                 EventCode = eventPrice.EventCode,
@@ -421,7 +421,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 counter.State = biy;
                 counter.RoomType = x;
                 counter.ReserveRoomNum = 0;
-                List<TRRoom> rooms = biy.bit.BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
+                List<TRRoom> rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
                 {
                     Publish = 1,
                     RoomTypeCode = biy.roomType != null ? x.RoomTypeCode : string.Empty,

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Order;
 using MELREVIO.Server.Models.User;
 using MELREVIO.Server.Models.Utils;
 
@@ -11,19 +12,6 @@ namespace MELREVIO.Server.Service.User.Impl
 {
     public partial class UserService
     {
-        /// <summary>
-        /// 请求所给的酒店编码；未给时取本店（单店安装只有一家酒店）。
-        /// </summary>
-        private static string OrderRelaHotelCode(string hotelCode)
-        {
-            if (!string.IsNullOrWhiteSpace(hotelCode))
-            {
-                return hotelCode;
-            }
-            THHotel hotel = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel()).FirstOrDefault();
-            return hotel == null ? null : hotel.HotelCode;
-        }
-
         /// <summary>
         /// 查询所有（取消、拒绝永久删除）账目列表，分页
         /// </summary>
@@ -55,6 +43,137 @@ namespace MELREVIO.Server.Service.User.Impl
             try
             {
                 return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela(uOrderRela) ? Constants.SUCCESS : Constants.ERROR0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 删除取号取消的订单
+        /// </summary>
+        public string DeleteUOrderRela(TUOrderRela uOrderRela)
+        {
+            try
+            {
+                uOrderRela.Hotelcode = OrderRelaHotelCode(uOrderRela.Hotelcode);
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.DeleteUOrderRela(uOrderRela) ? Constants.SUCCESS : Constants.ERROR0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 新增账目
+        /// </summary>
+        public string SaveUOrderRela(TUOrderRela uOrderRela)
+        {
+            try
+            {
+                string hotelCode = OrderRelaHotelCode(uOrderRela.Hotelcode);
+                if (uOrderRela.CreateTime == null)
+                {
+                    uOrderRela.CreateTime = DateTime.Now;
+                }
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SaveUOrderRela(uOrderRela, null, hotelCode) ? Constants.SUCCESS : Constants.ERROR0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 获取在店账目汇总（按订单号，或按关系码汇总整组）
+        /// </summary>
+        public Hashtable GetOrderAccountAggregated(TUOrderRela uOrderRela)
+        {
+            try
+            {
+                uOrderRela.Hotelcode = OrderRelaHotelCode(uOrderRela.Hotelcode);
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.GetOrderAccountAggregated(uOrderRela);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 按订单号取订单（关系表及其订单，在住或已离店）
+        /// </summary>
+        public List<Hashtable> GetNormalTUOrderListByOrderNo(List<string> orderNoList)
+        {
+            try
+            {
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.GetNormalTUOrderListByOrderNo(orderNoList);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 按订单号取订单，实体形式
+        /// </summary>
+        public List<NormalTUOrderModel> GetNormalTUOrderModelList(List<string> orderNoList)
+        {
+            try
+            {
+                var business = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness;
+                return business.RowsAs<NormalTUOrderModel>(business.GetNormalTUOrderListByOrderNo(orderNoList));
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 客人结账退房后反结：生成反结订单（新订单号，关联原订单）并返回
+        /// </summary>
+        public TUOrderRela SaveFCheckOutUOrderRela(TUOrderRela oldOrderRela)
+        {
+            try
+            {
+                oldOrderRela.Hotelcode = OrderRelaHotelCode(oldOrderRela.Hotelcode);
+                string orderNo = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(Constants.UDDH);
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SaveFCheckOutUOrderRela(oldOrderRela, orderNo);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 取消反结（或未保存的非在住客挂账）：删除未结账、无账目的反结订单
+        /// </summary>
+        public string CancelCheckOut(string orderNo)
+        {
+            try
+            {
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.CancelCheckOut(orderNo, OrderRelaHotelCode(null)) ? Constants.SUCCESS : Constants.ERROR0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 按入住类型（1全天房 2钟点房 3特殊房 4免费房）查询时段内的入住明细
+        /// </summary>
+        public List<CheckInDetail> GetCheckInDetailByStandCode(DateTime? checkintime, DateTime? checkintime1, string standcode, string hotelcode)
+        {
+            try
+            {
+                var business = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness;
+                return business.RowsAs<CheckInDetail>(business.GetCheckInDetailByStandCode(checkintime, checkintime1, standcode, OrderRelaHotelCode(hotelcode)));
             }
             catch (Exception ex)
             {

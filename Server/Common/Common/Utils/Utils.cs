@@ -38,6 +38,13 @@ namespace MELREVIO.Server.Common.Utils
         public static LockMobileSystem getApiLockMobileSystem(LockMobileSystem lockMobileSystem) { return Load(lockMobileSystem); }
         public static string setApiPoliceType(ApiPoliceType apiPoliceType) { return Save(apiPoliceType); }
 
+        /// <summary>The text as an int; 0 when it is not a number.</summary>
+        public static int ToInt32(string value)
+        {
+            int result;
+            return int.TryParse(value, out result) ? result : 0;
+        }
+
         /// <summary>The police interface setting; an empty (closed) one when none is saved.</summary>
         public static ApiPoliceType GetApiPoliceType()
         {

@@ -1,0 +1,10 @@
+namespace CheckIn.ViewModel
+{
+    internal static class CollectionExtensions
+    {
+        public static System.Collections.ObjectModel.ObservableCollection<T> ToObservableCollection<T>(this System.Collections.Generic.IEnumerable<T> items)
+        {
+            return new System.Collections.ObjectModel.ObservableCollection<T>(items);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Windows;
+using CustomerManagement.ViewModel;
+using GalaSoft.MvvmLight.Messaging;
+using Model.HotelModels;
+using Model.HotelService;
+
+namespace CustomerManagement.ChildWindow
+{
+    /// <summary>挂账结算: settles the receivables of a company or intermediary (AccountClearingVM) or of an OTA (OTAAccountClearingVm).</summary>
+    public partial class AccountClearing : Window
+    {
+        private readonly Func<bool> _save;
+        private readonly Func<bool> _saveAdd;
+
+        public AccountClearing(UnitAccountModel unitAccount, THAccountBook accountBook, bool isOta = false)
+        {
+            InitializeComponent();
+            // A book's entries are all settled together: the screen ticks every row when told "IsCheck".
+            Messenger.Default.Register<string>(this, msg =>
+            {
+                if (msg == "IsCheck")
+                {
+                    Dispatcher.BeginInvoke((Action)(() => AccountGrid.Items.OfType<Bussiness.AClearingModel>().ToList().ForEach(x => x._IsChecked = true)));
+                }
+            });
+            if (isOta)
+            {
+                var vm = new OTAAccountClearingVm(unitAccount, accountBook ?? new THAccountBook());
+                _save = vm.Save;
+                _saveAdd = vm.SaveAddAccount;
+                DataContext = vm;
+            }
+            else
+            {
+                var vm = new AccountClearingVM(unitAccount, accountBook ?? new THAccountBook());
+                _save = vm.Save;
+                _saveAdd = vm.SaveAddAccount;
+                DataContext = vm;
+            }
+            Closed += (s, e) => Messenger.Default.Unregister(this);
+        }
+
+        private void Btn_Save_Click(object sender, RoutedEventArgs e)
+        {
+            if (_save())
+            {
+                DialogResult = true;
+            }
+        }
+
+        private void Btn_SaveAdd_Click(object sender, RoutedEventArgs e)
+        {
+            _saveAdd();
+        }
+
+        private void Btn_Close_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}

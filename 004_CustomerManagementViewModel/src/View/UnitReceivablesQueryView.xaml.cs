@@ -1,0 +1,39 @@
+using System.Windows.Controls;
+using Common.Control;
+using CustomerManagement.ViewModel;
+
+namespace CustomerManagement.View
+{
+    /// <summary>单位收款查询: receipts from contract companies (UnitReceivablesQueryViewModel).</summary>
+    public partial class UnitReceivablesQueryView : UserControl
+    {
+        private readonly UnitReceivablesQueryViewModel _vm;
+
+        public UnitReceivablesQueryView()
+        {
+            InitializeComponent();
+            _vm = new UnitReceivablesQueryViewModel();
+            DataContext = _vm;
+        }
+
+        private void Cb_CostDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _vm.SelectedCostDateCommand.Execute(null);
+        }
+
+        private void Cb_ReceivablesType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _vm.SelectedReceivablesTypeCommand.Execute(null);
+        }
+
+        private void Cb_PaymentType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _vm.SelectedPaymentTypeCommand.Execute(null);
+        }
+
+        private void DataPager_PageChanged(object sender, PageChangedEventArgs e)
+        {
+            _vm.PageChangedCommand.Execute(e.CurrentPageIndex);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Controls;
+using DepotManagement.ChildWindow;
+using DepotManagement.ViewModels;
+
+namespace DepotManagement.Views
+{
+    /// <summary>Stock-in slips: search, put goods in, take goods out, reprint a slip.</summary>
+    public partial class PutInStockView : UserControl
+    {
+        private readonly PutInStockViewModel _vm;
+
+        public PutInStockView()
+        {
+            InitializeComponent();
+            _vm = new PutInStockViewModel();
+            DataContext = _vm;
+        }
+
+        private void CheckOut_Click(object sender, RoutedEventArgs e)
+        {
+            var window = new CheckOutStock { Owner = Application.Current.MainWindow };
+            window.ShowDialog();
+            _vm.Refresh();
+        }
+    }
+}

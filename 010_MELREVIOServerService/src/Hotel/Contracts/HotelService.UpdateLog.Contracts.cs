@@ -1,0 +1,11 @@
+using System.ServiceModel;
+using MELREVIO.Server.Models.Hotel;
+
+namespace MELREVIO.Server.Service.Hotel
+{
+    public partial interface IUpdateLogService
+    {
+        [OperationContract]
+        bool SaveHUpdateLog(THUpdateLog hUpdateLog);
+    }
+}

@@ -1,0 +1,33 @@
+using System.Windows.Controls;
+using GalaSoft.MvvmLight.Messaging;
+using SmsManagement.ViewModel;
+using Telerik.Windows.Controls;
+
+namespace SmsManagement.View
+{
+    /// <summary>Lists the common template library; the chosen template is copied to the hotel's own templates.</summary>
+    public partial class SelectComTemplateToHotel : RadWindow
+    {
+        private readonly SelectComTemplateToHotelVM _vm;
+
+        public SelectComTemplateToHotel()
+        {
+            InitializeComponent();
+            _vm = new SelectComTemplateToHotelVM();
+            DataContext = _vm;
+            Messenger.Default.Register<string>(this, msg =>
+            {
+                if (msg == "CloseSelectTemplate")
+                {
+                    Close();
+                }
+            });
+            Closed += (s, e) => Messenger.Default.Unregister(this);
+        }
+
+        private void FirstType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _vm.ExecSelectFirstComm();
+        }
+    }
+}

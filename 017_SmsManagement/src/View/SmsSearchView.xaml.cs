@@ -1,0 +1,34 @@
+using System.Windows;
+using System.Windows.Controls;
+using Model.SmsService;
+using SmsManagement.ViewModel;
+
+namespace SmsManagement.View
+{
+    /// <summary>Sent and queued SMS: search, delete a row, send a row again.</summary>
+    public partial class SmsSearchView : UserControl
+    {
+        public SmsSearchView()
+        {
+            InitializeComponent();
+        }
+
+        private void Delete_Click(object sender, RoutedEventArgs e)
+        {
+            var row = ((FrameworkElement)sender).DataContext as SQueue;
+            if (row != null)
+            {
+                ((SmsSearchViewModel)DataContext).Delete(row.TsQueue);
+            }
+        }
+
+        private void Resend_Click(object sender, RoutedEventArgs e)
+        {
+            var row = ((FrameworkElement)sender).DataContext as SQueue;
+            if (row != null)
+            {
+                ((SmsSearchViewModel)DataContext).Begin(row.TsQueue);
+            }
+        }
+    }
+}

@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Model.HotelService;
+using Model.ServiceConnect;
+using Model.UserService;
+using Xunit;
+using THUser = Model.HotelService.THUser;
+
+namespace MELREVIO.Client.Tests
+{
+    /// <summary>
+    /// The customer-management part (004): each job's server calls as its view models make them, against a running server.
+    /// </summary>
+    public class ClientCustomerManagementTests
+    {
+        private const string Success = "Success";
+
+        private static THUser SignIn()
+        {
+            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
+            Assert.NotNull(user);
+            return user;
+        }
+
+        private static string Unique(string prefix)
+        {
+            return prefix + DateTime.Now.ToString("HHmmssfff");
+        }
+
+        /// <summary>AddUnitViewModel.Save for a new company with one agreed price.</summary>
+        private static TUProtocolUnit NewCompany(THUser user)
+        {
+            var unit = new TUProtocolUnit
+            {
+                _name = Unique("单位"),
+                _archives_no = Model.WareHouseConnect.GetSerialNo("UNIT"),
+                _contract_begin = DateTime.Today,
+                _contract_end = DateTime.Today.AddYears(20),
+                _attach_amount = -1,
+                _secrecy = 0,
+                _standard_type = "1",
+                _standard = "HSTAND150117000001",
+                _is_disable = 0,
+                _creater = user._user_id,
+                _hotel_code = user._hotel_code
+            };
+            var prices = new List<TUProtocolPrice>
+            {
+                new TUProtocolPrice { _price = 188m, _first_deposit = 100m, _room_type_code = "RT01", _archives_no = unit._archives_no }
+            };
+            Assert.Equal(Success, UserConnect.UpdateorAddUProtocolUnit(unit, prices));
+            return unit;
+        }
+
+        /// <summary>A charge booked to the customer's account (what a checkout to the company leaves).</summary>
+        private static THUnitAccount Charge(THUser user, string customer, int customType, decimal money)
+        {
+            var entry = new THUnitAccount
+            {
+                _custom_acc = customer,
+                _custom_type = customType,
+                _business_type = "YW-DWJS-FY",
+                _business_detail = "单位挂账费用",
+                _money = money,
+                _is_settle = 0,
+                _time = DateTime.Now,
+                _creater = user._user_id,
+                _hotel_code = user._hotel_code
+            };
+            Assert.StartsWith(Success, HotelConnect.UpdateorAddHUnitAccount(entry));
+            return entry;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CompanyIsSavedWithItsPriceListedAndDisabled()
+        {
+            var user = SignIn();
+            var unit = NewCompany(user);
+
+            // UnitMainViewModel.Refresh by name, then GetDetailInfo reads the agreed prices.
+            var page = UserConnect.SearchUProtocolUnitPage(new TUProtocolUnit { _name = unit._name }, new PageUtil { _pageIndex = 1, _pagesize = 20 }, false);
+            var saved = Assert.Single(page.List);
+            Assert.Equal(unit._archives_no, saved._archives_no);
+            var price = Assert.Single(UserConnect.SearchUProtocolPrice(new TUProtocolPrice { _archives_no = unit._archives_no }));
+            Assert.Equal(188m, price._price);
+
+            // DisableHandle saves the company with the flag turned.
+            saved._is_disable = 1;
+            Assert.Equal(Success, UserConnect.UpdateorAddUProtocolUnit(saved, null));
+            Assert.Equal(1, UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _archives_no = unit._archives_no }).Single()._is_disable);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void IntermediaryIsSavedWithItsCommissionAndListed()
+        {
+            var user = SignIn();
+            var medi = new TUMedi
+            {
+                _medi_name = Unique("中介"),
+                _medi_code = Model.WareHouseConnect.GetSerialNo("MEDI"),
+                _arch_mode = 1,
+                _ratio = "10|5",
+                _attach_amount = -1,
+                _is_disable = 0,
+                _hotel_code = user._hotel_code
+            };
+            var rakeBack = new List<TUMedRakeBack> { new TUMedRakeBack { _medi_code = medi._medi_code, _room_type_code = "RT01", _room_price = 160m } };
+
+            Assert.Equal(Success, UserConnect.UpdateorAddUMedi(medi, rakeBack));
+
+            // IntermediaryViewModel.Refresh by name, then the commission per room type.
+            var saved = Assert.Single(UserConnect.SearchUMediPage(new TUMedi { _medi_name = medi._medi_name }, new PageUtil { _pageIndex = 1, _pagesize = 20 }).List);
+            Assert.Equal("10|5", saved._ratio);
+            Assert.Equal(160m, UserConnect.SearchUMedRakeBack(new TUMedRakeBack { _medi_code = medi._medi_code }).Single()._room_price);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OpenChargesOfACompanyAreListedWithTheirEntry()
+        {
+            var user = SignIn();
+            var unit = NewCompany(user);
+            Charge(user, unit._archives_no, 0, 300m);
+
+            // UnitAccountPrcessViewModel.RefreshUnSettled: the page and the unpaged totals.
+            var filter = new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _hotel_code = user._hotel_code };
+            var page = HotelConnect.SelectUnitAccountPage(filter, new Model.RoomModels.PageUtil { _pageIndex = 1, _pagesize = 20 });
+            var row = Assert.Single(page.List);
+            Assert.NotNull(row._UnitAccount);
+            Assert.Equal(300m, row._UnitAccount._money);
+            Assert.Equal(300m, HotelConnect.SelectUnitAccount(filter).Sum(x => x._UnitAccount._money));
+
+            // The company's account row: QueryUnitAttcounPage.
+            var account = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 });
+            Assert.Contains(account.List, a => a._archives_no == unit._archives_no);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OpenChargeIsSettledWithCash()
+        {
+            var user = SignIn();
+            var unit = NewCompany(user);
+            Charge(user, unit._archives_no, 0, 120m);
+            var open = HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _hotel_code = user._hotel_code });
+
+            // AccountClearingVM.Save: the ticked entries against the receipt lines (SettlementList).
+            var receipt = new THUnitAccount
+            {
+                _business_type = "YW-DWJS-SK-XJ",
+                _business_detail = "单位结算-现金",
+                _money = 120m,
+                _custom_acc = unit._archives_no,
+                _custom_type = 0,
+                _creater = user._user_id,
+                _class_no = HotelConnect.SearchHShiftNo(),
+                _hotel_code = user._hotel_code
+            };
+            Assert.StartsWith(Success, HotelConnect.AccountsClear(open.Select(x => x._UnitAccount).ToList(), new List<THUnitAccount> { receipt }));
+
+            Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _business_type = "YW-DWJS-FY", _hotel_code = user._hotel_code }));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void AdvancePaymentRaisesTheCompanysBalance()
+        {
+            var user = SignIn();
+            var unit = NewCompany(user);
+
+            // BeforehandReceivablesViewModel.Save, cash: the entry, then the balance on the company.
+            Assert.StartsWith(Success, HotelConnect.UpdateorAddHUnitAccount(new THUnitAccount
+            {
+                _custom_type = 0,
+                _custom_acc = unit._archives_no,
+                _time = DateTime.Now,
+                _money = 500m,
+                _creater = user._name,
+                _business_type = "YW-DWYSK-XJ",
+                _business_detail = "预收款-现金"
+            }));
+            var saved = UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _archives_no = unit._archives_no }).First();
+            saved._balance = 500m + Convert.ToDecimal(saved._balance);
+            Assert.Equal(Success, UserConnect.UpdateorAddUProtocolUnit(saved, null));
+
+            Assert.Equal(500m, UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _archives_no = unit._archives_no }).Single()._balance);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void InvoiceIsRecordedAndDeletedOnAnEntry()
+        {
+            var user = SignIn();
+            var unit = NewCompany(user);
+            Charge(user, unit._archives_no, 0, 80m);
+            var entry = HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _hotel_code = user._hotel_code }).Single()._UnitAccount;
+
+            // BeInvoicedVm.SaveHInvoiceRecords, then Refresh.
+            Assert.True(HotelConnect.SaveHInvoiceRecords(new THInvoiceRecords
+            {
+                _order_no = entry._id.ToString(),
+                _room_no = "",
+                _consume_amount = 80m,
+                _invoice_no = Unique("FP"),
+                _invoice_type = "单位结算",
+                _invoice_amount = 80m,
+                _invoice_tax = 0m,
+                _invoice_operator = user._name,
+                _invoice_datetime = DateTime.Now
+            }));
+            var record = Assert.Single(HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = entry._id.ToString() }).List);
+            Assert.Equal(80m, record._invoice_amount);
+
+            Assert.True(HotelConnect.DeleteHInvoiceRecords(record));
+            Assert.Empty(HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = entry._id.ToString() }).List);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ReceiptsOfTheDayArePagedByCustomer()
+        {
+            var user = SignIn();
+
+            // UnitReceivablesQueryViewModel.GetReceivablesModel: receipts (custom type 5) of today for the hotel.
+            var page = HotelConnect.SearchHUnitAccountByNamePage(
+                new THUnitAccount { _custom_type = 5, _hotel_code = user._hotel_code, _time_begin = DateTime.Today, _time_end = DateTime.Today.AddDays(1) },
+                new PageUtil { _pageIndex = 1, _pagesize = 20 });
+
+            Assert.NotNull(page);
+            Assert.True(page.List.Count <= 20);
+        }
+    }
+}

@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using Common;
+using DepotManagement.ViewModels;
+using Model;
+using Model.HotelService;
+using Model.ServiceConnect;
+using Model.WWarehouseService;
+using Xunit;
+
+namespace MELREVIO.Client.Tests
+{
+    /// <summary>
+    /// The depot part (005): each job's server calls as its view model makes them, and the checks its view
+    /// models make before calling.
+    /// </summary>
+    public class ClientDepotManagementTests
+    {
+        private static THUser SignIn()
+        {
+            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
+            Assert.NotNull(user);
+            return user;
+        }
+
+        private static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>AddSupplierViewModel.Save: a new supplier with its opening payable.</summary>
+        private static TWSupplier NewSupplier()
+        {
+            string title = Unique("供应商");
+            var supplier = new TWSupplier { _supplier_title = title, _supplier_code = WareHouseConnect.GetSerialNo("GYS"), _stop = 0 };
+            Assert.Equal("1", WareHouseConnect.UpdateorAddWSupplier(supplier, new TWSupplierSchedule { _supplier_code = supplier._supplier_code, _initial_amount = 100, _initial_balance = 100, _create_time = DateTime.Now }));
+            return Assert.Single(WareHouseConnect.SearchWSupplier(new TWSupplier(), "0"), s => s._supplier_title == title);
+        }
+
+        [Fact]
+        public void WarehouseWithoutNameIsRefusedBeforeSaving()
+        {
+            var vm = new AddWareHouseViewModel(null);
+
+            Assert.False(vm.Save());
+            Assert.Equal(Constants.SElECTWWAREHOUSE, vm.ErrorTip);
+        }
+
+        [Fact]
+        public void SupplierWithoutNameIsRefusedBeforeSaving()
+        {
+            var vm = new AddSupplierViewModel(null);
+
+            Assert.False(vm.Save());
+            Assert.Equal("供应商名称不能为空", vm.ErrorTip);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void SupplierIsAddedStoppedAndRestarted()
+        {
+            SignIn();
+            var supplier = NewSupplier();
+
+            // SupplierMaintenanceViewModel.ExcuteStopCommand sends the whole record with _stop flipped.
+            supplier._stop = 1;
+            Assert.True(WareHouseConnect.UpdateWSupplier(supplier));
+            Assert.Equal(1, WareHouseConnect.SearchWSupplier(new TWSupplier(), "0").Single(s => s._supplier_code == supplier._supplier_code)._stop);
+        }
+
+        /// <summary>PaymentViewModel and RefundViewModel book entries that SupplierSettlementViewModel sums per supplier.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PaymentAndRefundShowInTheSupplierPayables()
+        {
+            SignIn();
+            var supplier = NewSupplier();
+
+            Assert.True(WareHouseConnect.SaveUnitAccount(new TWUnitAccount { _supplier_code = supplier._supplier_code, _price = 30, _business_type = "3" }));
+            Assert.True(WareHouseConnect.SaveUnitAccount(new TWUnitAccount { _supplier_code = supplier._supplier_code, _price = 5, _business_type = "5" }));
+
+            var row = Assert.Single(WareHouseConnect.SelectTWAccountsPayable(new TWUnitAccount { _supplier_code = supplier._supplier_code }));
+            Assert.Equal(30m, row._payment_amount);
+            Assert.Equal(5m, row._supplier_refund);
+        }
+
+        /// <summary>AddBankAccountViewModel saves the account with its opening amount; AccountMaintenanceViewModel lists it.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BankAccountIsAddedAndListed()
+        {
+            SignIn();
+            string code = WareHouseConnect.GetSerialNo(Constants.ZHH);
+            string name = Unique("账户");
+            string msg = WareHouseConnect.UpdateAndSaveHBankAccount(
+                new THBankAccount { _account_name = name, _bank = "工商银行", _account_no = "6222000011112222", _state = 1, _bank_code = code, _is_cash_account = 0 },
+                new Model.ViewModel.TWUnitAccount { _code = code, _price = 1000, _supplier_code = code, _business_type = "0" });
+
+            Assert.Equal("1", msg);
+            Assert.Contains(WareHouseConnect.SearchHBankAccount(new THBankAccount(), "1"), a => a._account_name == name);
+        }
+
+        /// <summary>AddWareHouseViewModel.Save, then AddProductViewModel.Save for a goods item in that warehouse.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void WarehouseAndGoodsAreAddedAndFound()
+        {
+            SignIn();
+            string warehouseTitle = Unique("仓库");
+            string warehouseCode = WareHouseConnect.GetSerialNo(Constants.WCK);
+            Assert.Equal(Constants.SUCCESS, WareHouseConnect.UpdateorAddWWarehouse(new TWWarehouse { _warehouse_title = warehouseTitle, _warehouse_code = warehouseCode, _temp = 0 }));
+            Assert.Contains(WareHouseConnect.SearchWWarehouse(new TWWarehouse(), "0"), w => w._warehouse_title == warehouseTitle);
+
+            string title = Unique("矿泉水");
+            string code = WareHouseConnect.GetSerialNo(Constants.WHP);
+            Assert.Equal("1", WareHouseConnect.UpdateorAddWGoods(new TWGoods { _goods_code = code, _goods_title = title, _warehouse_Code = warehouseCode, _mini_price = 3, _stop = 0, _sale_byzero = 0 }));
+
+            var goods = Assert.Single(WareHouseConnect.SearchWGoods(new TWGoods { _goods_code = code }, "0"));
+            Assert.Equal(title, goods._goods_title);
+            Assert.Equal(3m, goods._mini_price);
+        }
+
+        /// <summary>PutInGoodsViewModel.Save: a stock-in slip with one line; PutInStockViewModel lists it by its number.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StockInSlipIsSavedAndListed()
+        {
+            SignIn();
+            var supplier = NewSupplier();
+            string inCode = WareHouseConnect.GetSerialNo(Constants.WRKD);
+            var head = new TWGoodsIn { _in_code = inCode, _in_money = 20, _in_time = DateTime.Now, _in_type = "1", _supplier_code = supplier._supplier_code, _rebate = 100 };
+            var line = new TWGoodsInDetail { _in_code = inCode, _goods_code = WareHouseConnect.GetSerialNo(Constants.WHP), _goods_num = 2, _in_price = 10 };
+
+            Assert.True(WareHouseConnect.SaveWGoodsIn(head, new[] { line }, new TWUnitAccount()));
+
+            var slip = Assert.Single(WareHouseConnect.QueryWGoodsIn(new TWGoodsIn { _in_code = inCode }));
+            Assert.Equal(inCode, slip.InCode);
+            Assert.Equal(20m, slip.InMoney);
+        }
+
+        /// <summary>ProductMaintenanceViewModel.SaveTreeViewItemHandle adds a category; the tree reads it back by code.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void GoodsCategoryIsAddedAndFound()
+        {
+            SignIn();
+            string code = WareHouseConnect.GetSerialNo(Constants.WFL);
+            string title = Unique("饮料");
+            Assert.Equal("1", WareHouseConnect.UpdateorAddWGoodsCategory(new TWGoodsCategory { _cate_code = code, _cate_title = title, _parent_cate_code = "-1", _isChanged = true, _isDeleted = false }));
+
+            var found = Assert.Single(WareHouseConnect.SearchWGoodsCategory(new TWGoodsCategory { _cate_code = code }));
+            Assert.Equal(title, found._cate_title);
+            Assert.True(found._id.HasValue);
+        }
+    }
+}

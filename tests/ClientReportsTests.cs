@@ -1,0 +1,334 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Model.HotelModels;
+using Model.HotelService;
+using Model.ServiceConnect;
+using Reports.ReportCommon;
+using Xunit;
+using UPar = Model.UserService.ReportInPutPar;
+using TUOrder = Model.UserService.TUOrder;
+using TUOrderRela = Model.UserService.TUOrderRela;
+using StorePar = Model.WWarehouseService.ReportInPutParStore;
+
+namespace MELREVIO.Client.Tests
+{
+    /// <summary>
+    /// The report part (015): each report's server calls as its view makes them (values at the screen's
+    /// defaults), against a running server; then the rules the reports rest on.
+    /// </summary>
+    public class ClientReportsTests
+    {
+        private static readonly DateTime MonthStart = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+        private static readonly DateTime DayEnd = DateTime.Now.Date.AddDays(1).AddSeconds(-1);
+
+        /// <summary>Signs in and makes the operator's hotel the report hotel, as the report centre does.</summary>
+        private static string SignIn()
+        {
+            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
+            Assert.NotNull(user);
+            global::Common.CommonEnums.ReportHotelCode = user._hotel_code;
+            Assert.False(string.IsNullOrEmpty(HotelConnect.SearchHHotel(new THHotel { _hotel_code = user._hotel_code }).First()._name));
+            return user._hotel_code;
+        }
+
+        private static ReportInPutPar Par(string hotel)
+        {
+            return new ReportInPutPar { StartTime = MonthStart, EndTime = DayEnd, HotelCode = hotel };
+        }
+
+        private static string LayoutFolder()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "015_Reports")))
+                dir = dir.Parent;
+            Assert.NotNull(dir);
+            return Path.Combine(dir.FullName, "015_Reports", "Reports", "AR");
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void AccountDetailReportReadsInvoicedAccounts()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.SelectInvoicedDetailAccounts(new THAccounts { _consume_time = MonthStart, _consume_time2 = DayEnd, _hotel_code = hotel }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void AccountSummaryReportReadsInvoicedTotals()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.SelectInvoicedSummaryAccounts(new THAccounts { _consume_time = MonthStart, _consume_time2 = DayEnd, _hotel_code = hotel }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void AccountRedReportReadsReversedAccounts()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.SelectRedHaccounts(new THAccounts { _hotel_code = hotel, _consume_time = MonthStart, _consume_time2 = DateTime.Now }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void ShiftReportListsShiftsAndTheirAccounts()
+        {
+            string hotel = SignIn();
+            var shifts = HotelConnect.SearchHShiftPage(new THShift { _whether = 1, _hotelcode = hotel }, new Model.RoomModels.PageUtil { _pagesize = global::Common.Constants.Pagesize, _pageIndex = global::Common.Constants.PageIndex });
+            Assert.NotNull(shifts.List);
+            string classNo = shifts.List.Select(s => s._no).FirstOrDefault();
+            Assert.NotNull(HotelConnect.QueryHAccountsPage(new THAccounts { _hotel_code = hotel, _class_no = classNo }, null).List);
+            Assert.NotNull(HotelConnect.SearchHUnitAccount(new THUnitAccount { _hotel_code = hotel, _class_no = classNo, _business_type = "YW-CZ-SR" }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void TodayDueOutReportAndItsAccounts()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(UserConnect.SelectTodayYLOrder(new TUOrder { _hotelcode = hotel }));
+            Assert.NotNull(HotelConnect.SelectTodayYLChildOrder(new THAccounts { _no = "none" }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void ReopenedOrderReport()
+        {
+            SignIn();
+            Assert.NotNull(UserConnect.SelectFjOrder(new TUOrder { _check_in_time = MonthStart, _due_check_out_time = DayEnd }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void CheckInOrderTotalReport()
+        {
+            SignIn();
+            Assert.NotNull(UserConnect.SelectCheckInOrderTotal(new TUOrder { _check_in_time = MonthStart, _due_check_out_time = DayEnd }));
+        }
+
+        [Theory, Trait("Category", "Server")]
+        [InlineData("1")]
+        [InlineData("2")]
+        [InlineData("3")]
+        [InlineData("4")]
+        public void OrdersByStayStandardAndTheirGroupOrders(string standCode)
+        {
+            string hotel = SignIn();
+            Assert.NotNull(UserConnect.GetCheckInDetailByStandCode(MonthStart, DateTime.Now, standCode, hotel));
+            Assert.NotNull(UserConnect.QueryAllTUOrderRelaPage(new TUOrderRela { _hotelcode = hotel, _rela_code = "none" }, null).List);
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void CheckinPerformanceReportsReadStaysByCashier()
+        {
+            SignIn();
+            Assert.NotNull(Model.WareHouseConnect.SearchHUser(new THUser { _hotel_code = global::Common.CommonEnums.ReportHotelCode }));
+            var rela = new TUOrderRela { _in_state = "'" + global::Common.Constants.RZZT3 + "','" + global::Common.Constants.RZZT4 + "'" };
+            Assert.NotNull(UserConnect.QueryCheckinFeatPage(rela, null).List);
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void ReceptionistReportReadsTotalsAndRooms()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.SelectReceptionistTotal(Par(hotel)));
+            Assert.NotNull(HotelConnect.SelectReceptionistRoomAndTeam(Par(hotel)));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void CheckinAnalysisByChannelAndItsDetail()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.SelectCheckinAnalysisByChannel(new THAccounts { _hotel_code = hotel, _consume_time = MonthStart, _consume_time2 = DayEnd }));
+            Assert.NotNull(HotelConnect.SelectChannelDetail(new THAccounts { _hotel_code = hotel, _consume_time = MonthStart, _consume_time2 = DayEnd }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void BusinessDayReportComputesTheDay()
+        {
+            SignIn();
+            HBusinessReports day = new BusinessByCompute().QueryDays("日报", DateTime.Today);
+            Assert.NotNull(day);
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void BusinessMonthReportSumsTheMonth()
+        {
+            SignIn();
+            Assert.NotNull(HotelConnect.SelectAllYear());
+            Assert.NotNull(new BusinessByCompute().QueryBusiness("月报", DateTime.Now.Year.ToString(), DateTime.Now.Month.ToString()));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void BusinessPeriodReportSumsThePeriod()
+        {
+            SignIn();
+            var compute = new BusinessByCompute();
+            compute.RefsherPeriod(MonthStart, DateTime.Today);
+            Assert.NotNull(compute.HBusinessReportPeriod);
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void BusinessYearReportSumsTheYear()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.QuerySumBusinessForYear(new THBusiness { _hotel_code = hotel, _business_date = DateTime.Today }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void LinkedHotelsBusinessReport()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.QueryBusinessForAllHotel(new THBusiness { _business_date = DateTime.Today }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void BusinessDrillDownsReadAccountsOfTheType()
+        {
+            string hotel = SignIn();
+            var filter = new Dictionary<object, object> { { "HotelCode", hotel }, { "StartCreateTime", MonthStart }, { "EndCreateTime", DayEnd }, { "BusinessType", "YW-SR-FF" } };
+            Assert.NotNull(HotelConnect.QueryHAccountsPage(new THAccounts { _business_type = "YW-SR-FF", _consume_time = MonthStart, _consume_time2 = DayEnd, _hotel_code = hotel }, null).List);
+            Assert.NotNull(HotelConnect.QueryHUnitAccountPage(filter, null).List);
+            Assert.NotNull(HotelConnect.SelectTHUnitAndMediYSKAcc(filter));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void BusinessDrillDownOfAnUnusedTypeFindsNothing()
+        {
+            // With all three lists empty the business reports say "无数据查看！" instead of opening the detail.
+            string hotel = SignIn();
+            var filter = new Dictionary<object, object> { { "HotelCode", hotel }, { "StartCreateTime", MonthStart }, { "EndCreateTime", DayEnd }, { "BusinessType", "YW-NONE" } };
+            Assert.Empty(HotelConnect.QueryHAccountsPage(new THAccounts { _business_type = "YW-NONE", _consume_time = MonthStart, _consume_time2 = DayEnd, _hotel_code = hotel }, null).List);
+            Assert.Empty(HotelConnect.QueryHUnitAccountPage(filter, null).List);
+            Assert.Empty(HotelConnect.SelectTHUnitAndMediYSKAcc(filter));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void ManagerDailyReadsTheDaysAnalyses()
+        {
+            string hotel = SignIn();
+            Assert.NotEmpty(HotelConnect.SearchHHotelList(new THHotel { _hotel_code = hotel }));
+            Assert.NotNull(HotelConnect.SearchHCheckinAnalysisByGuest(new THCheckinAnalysisByGuest { BusinessDate = DateTime.Today, HotelCode = hotel }));
+            Assert.NotNull(HotelConnect.SearchHCheckinAnalysisByRoomtype(new THCheckinAnalysisByRoomtype { BusinessDate = DateTime.Today, HotelCode = hotel }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void AgencyAndCompanyReportsAndTheirDetail()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.SelectMediBillSummary(Par(hotel)));
+            Assert.NotNull(HotelConnect.SelectMediConsumeSummary(Par(hotel)));
+            Assert.NotNull(HotelConnect.SelectUnitConsumeSummary(Par(hotel)));
+            var child = Par(hotel);
+            child.ChildReportType = "1";
+            Assert.NotNull(HotelConnect.SelectCommChildReport(child));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void SalesmanAgencyPerformanceReports()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.SelectMediFeatDetailReport(Par(hotel)));
+            Assert.NotNull(HotelConnect.SelectMediFeatSummaryReport(Par(hotel)));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void MemberCardReportsReadCardRecords()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(MemberConnect.SelectTuMembeCardRecord(new ReportInPutPar { StartTime = DateTime.Now.Date.AddDays(-1), EndTime = DayEnd, HotelCode = hotel }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void MemberSettlementMonthReport()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(HotelConnect.SelectMemberSettlementMonthReport(Par(hotel)));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void BreakfastReports()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(UserConnect.SelectBreakFastDayReport(new UPar { StartTime = DateTime.Today, EndTime = DayEnd }));
+            Assert.NotNull(UserConnect.SearchBreakfastVoucherPage(new TUBreakfastVoucher { _state = "发放", _valid_date1 = DateTime.Today, _valid_date = DayEnd }, null).List);
+            Assert.NotNull(UserConnect.SearchBreakfastVoucher(new TUBreakfastVoucher { _state = "回收", _hotelCode = hotel, _valid_date1 = DateTime.Today, _valid_date = DayEnd }));
+        }
+
+        [Fact, Trait("Category", "Server")]
+        public void StockInAndOutReports()
+        {
+            string hotel = SignIn();
+            Assert.NotNull(Model.WareHouseConnect.SearchWWarehouse(new Model.WWarehouseService.TWWarehouse(), "1"));
+            var par = new StorePar { StartTime = MonthStart, EndTime = DayEnd, HotelCode = hotel };
+            Assert.NotNull(Model.WareHouseConnect.SelectPutInDetailReport(par));
+            Assert.NotNull(Model.WareHouseConnect.SelectPutInSummaryReport(par));
+            Assert.NotNull(Model.WareHouseConnect.SelectPutOutDetailReport(par));
+            Assert.NotNull(Model.WareHouseConnect.SelectPutOutSummaryReport(par));
+        }
+
+        [Fact]
+        public void DayTotalsAddTheRoomFeesAndCarryTheOpeningBalance()
+        {
+            var day = new HBusinessReports
+            {
+                TuBusiness = new THBusiness
+                {
+                    _full_room_fee = 300, _half_room_fee = 50, _hour_room_fee = 20, _discount_room_fee = -10, _extra_room_fee = 5,
+                    _minbar_fee = 8, _bathroom_fee = 2, _catering_fee = 0, _damages_fee = 0, _meeting_fee = 0, _tel_fee = 0, _others_fee = 0,
+                    _stage_cash = 500, _stage_card = 0, _stage_cheque = 0, _stage_member_card = 0, _stage_ledge = 0, _stage_free = 0,
+                    _stage_voucher = 0, _stage_others = 0, _third_consume = 0, _ali_pay = 0, _wechat_pay = 0, _stage_old_balance = 100,
+                    _member_cash = 0, _member_card = 0, _member_present = 0, _member_ali = 0, _member_wxin = 0,
+                    _unit_medi_card = 0, _unit_medi_cash = 0, _unit_medi_cheque = 0, _unit_medi_ali = 0, _unit_medi_wxin = 0,
+                    _turn_receivables_unit = 0, _turn_receivables_medi = 0, _receivable_recovery_cash = 0, _receivable_recovery_card = 0,
+                    _receivable_recovery_cheque = 0, _private_room_total = 4, _team_room_total = 1, _all_room_total = 10, _available_room_total = 8
+                }
+            };
+
+            new BusinessByCompute().ComputeBydayItems(day);
+
+            Assert.Equal(365m, day.RoomRevenue);
+            Assert.Equal(10m, day.GuestRoomBar);
+            Assert.Equal(375m, day.Revenues);
+            Assert.Equal(500m, day.FrontGathering);
+            Assert.Equal(125m, day.GuestAccountCurr);
+            Assert.Equal(225m, day.GuestAccount);
+            Assert.Equal(5f, day.RoomSalesNum);
+            Assert.Equal(50f, day.OccupancyOfSum);
+            Assert.Equal(73m, day.AveragePrice);
+            Assert.Equal(36.5m, day.AverageRevenue);
+        }
+
+        [Fact]
+        public void DrillDownLinksSplitIntoTheirKeys()
+        {
+            var keys = CommStaticMethod.HyperLinkToDictionary("ChildrenReportName=BusinessFFChildrenRpt&Business_Type=YW-SR-FF&StartTime=2026-12-01 00:00:00");
+
+            Assert.Equal("BusinessFFChildrenRpt", keys["ChildrenReportName"]);
+            Assert.Equal("YW-SR-FF", keys["Business_Type"]);
+            Assert.Equal("2026-12-01 00:00:00", keys["StartTime"]);
+        }
+
+        [Fact]
+        public void EveryLayoutTheReportsOpenHasTheirDataSetsAndParameters()
+        {
+            string folder = LayoutFolder();
+            string source = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(folder)), "src");
+            var named = Directory.GetFiles(source, "*.cs", SearchOption.AllDirectories)
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), "\"(\\w+)\\.rdlx\"").Cast<Match>().Select(m => m.Groups[1].Value))
+                .Distinct().ToList();
+            Assert.NotEmpty(named);
+            foreach (string name in named)
+            {
+                string path = Path.Combine(folder, name + ".rdlx");
+                Assert.True(File.Exists(path), name);
+                XDocument layout = XDocument.Load(path);
+                var dataSets = layout.Descendants().Where(e => e.Name.LocalName == "DataSet").Select(e => (string)e.Attribute("Name")).ToList();
+                var parameters = layout.Descendants().Where(e => e.Name.LocalName == "ReportParameter").Select(e => (string)e.Attribute("Name")).ToList();
+                Assert.NotEmpty(dataSets);
+                Assert.Equal("HotelName", parameters.First());
+            }
+            var links = Directory.GetFiles(folder, "*.rdlx").SelectMany(f => XDocument.Load(f).Descendants().Where(e => e.Name.LocalName == "Hyperlink"))
+                .Select(e => Regex.Match(e.Value, "ChildrenReportName=(\\w+)").Groups[1].Value).ToList();
+            Assert.NotEmpty(links);
+            Assert.All(links, child => Assert.True(File.Exists(Path.Combine(folder, child + ".rdlx")), child));
+        }
+    }
+}

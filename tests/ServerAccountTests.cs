@@ -1,0 +1,118 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Common;
+using MELREVIO.Server.DataAccess;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Utils;
+using MELREVIO.Server.Service.BusinessReport.Impl;
+using MELREVIO.Server.Service.Hotel.Impl;
+using Xunit;
+
+namespace MELREVIO.Tests
+{
+    using THHotel = MELREVIO.Server.Models.Hotel.THHotel;
+    using THUser = MELREVIO.Server.Models.Hotel.THUser;
+
+    /// <summary>Account postings, shift hand-over and account queries, called on HotelService against MariaDB.</summary>
+    public class ServerAccountTests : IDisposable
+    {
+        private readonly string order = ServerCall.NewCode("ACC");
+        private readonly string hotel = ServerCall.NewCode("TSH");
+
+        public void Dispose()
+        {
+            ServerCall.Sql("delete from t_h_accounts where no = @p0 or hotel_code = @p1", order, hotel);
+            ServerCall.Sql("delete from t_h_shift where hotelcode = @p0", hotel);
+            ServerCall.Sql("delete from t_h_hotel where hotel_code = @p0", hotel);
+            ServerCall.Sql("delete from t_h_business where hotel_code = @p0", hotel);
+        }
+
+        private static THAccounts Entry(string hotelCode, string no, string shift, string type, decimal money)
+        {
+            return new THAccounts { HotelCode = hotelCode, No = no, ClassNo = shift, BusinessType = type, Money = money, ConsumeTime = DateTime.Now, Creater = "admin" };
+        }
+
+        [Fact]
+        public void PostedChargeAndPaymentMakeTheOrdersBalance()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.True(service.SaveHAccounts(Entry(null, order, "BC0", "YW-SR-FF-QRZ", 200m)));
+                Assert.True(service.SaveHAccounts(Entry(null, order, "BC0", "YW-JS-YJ-XJ", 150m)));
+
+                List<THAccounts> entries = service.SearchHAccounts(new THAccounts { No = order });
+                Assert.Equal(2, entries.Count);
+                Assert.All(entries, e => Assert.Equal(ServerCall.Hotel, e.HotelCode));
+
+                IList<Hashtable> rows = service.QueryHAccounts(new THAccounts { No = order });
+                Assert.Equal(2, rows.Count);
+                Assert.Contains(rows, r => (string)r["business_type"] == "YW-JS-YJ-XJ" && (string)r["username"] == "管理员");
+
+                Balance<Hashtable> balance = service.SearchHAccountsAndBalance(new THAccounts { No = order });
+                Assert.Equal(2, balance.List.Count);
+                Assert.Equal(200m, balance.TuOrderAcc.Ff);
+                Assert.Equal(150m, balance.TuOrderAcc.Xj);
+            }
+        }
+
+        [Fact]
+        public void ShiftHandOverClosesTheShiftWithItsFiguresAndOpensTheNext()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                string shift = ServerCall.NewCode("BC");
+                DataMapper.Insert(new THHotel { HotelCode = hotel, Name = "shift test" });
+                DataMapper.Insert(new THShift { No = shift, Hotelcode = hotel, Whether = 0, Starttime = DateTime.Now.AddHours(-8), YOnshiftCash = 50, YOnshiftBank = 0, SOnshiftCash = 50, SOnshiftBank = 0 });
+                Assert.True(service.SaveHAccounts(Entry(hotel, order, shift, "YW-SR-FF-QRZ", 200m)));
+                Assert.True(service.SaveHAccounts(Entry(hotel, order, shift, "YW-JS-SK-XJ", 200m)));
+                Assert.True(service.SaveHAccounts(Entry(hotel, order, "other", "YW-JS-SK-XJ", 999m)));
+
+                THShift preview = service.SearchHShiftReport(new THAccounts { HotelCode = hotel, ClassNo = shift });
+                Assert.Equal(200m, preview.AccFull);
+                Assert.Equal(200m, preview.AccCashColl);
+
+                Assert.Equal(Constants.SUCCESS, service.SaveHShiftReport(new THAccounts { HotelCode = hotel, ClassNo = shift }));
+
+                THShift closed = service.SearchHShiftObject(new THShift { Hotelcode = hotel, No = shift });
+                Assert.Equal(1, closed.Whether);
+                Assert.NotNull(closed.Endtime);
+                Assert.Equal(200m, closed.AccFull);
+                Assert.Equal(200m, closed.AccCashColl);
+                Assert.Equal(200m, closed.YShiftCash);
+
+                THShift next = service.SearchHShiftObject(new THShift { Hotelcode = hotel, Whether = 0 });
+                Assert.NotEqual(shift, next.No);
+                Assert.Equal(50m, next.YOnshiftCash);
+            }
+        }
+
+        [Fact]
+        public void DailyBusinessReportSumsTheDaysPostingsAndIsRebuiltOnRerun()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                DateTime day = DateTime.Today.AddDays(-1);
+                DataMapper.Insert(new THHotel { HotelCode = hotel, Name = "report test" });
+                foreach (THAccounts entry in new[] { Entry(hotel, order, "BC0", "YW-SR-FF-QRZ", 200m), Entry(hotel, order, "BC0", "YW-SR-FF-QRZ", 50m), Entry(hotel, order, "BC0", "YW-JS-SK-XJ", 250m) })
+                {
+                    entry.ConsumeTime = day.AddHours(10);
+                    Assert.True(service.SaveHAccounts(entry));
+                }
+                Assert.True(service.SaveHAccounts(Entry(hotel, order, "BC0", "YW-SR-FF-QRZ", 999m)));
+
+                GenerateBusinessReptSer report = new GenerateBusinessReptSer();
+                report.ProcessData(day, day.AddDays(1), hotel);
+                report.ProcessData(day, day.AddDays(1), hotel);
+
+                THBusiness business = service.SearchHBusiness(new THBusiness { HotelCode = hotel }).Single();
+                Assert.Equal(day, business.BusinessDate);
+                Assert.Equal(250m, business.FullRoomFee);
+            }
+        }
+    }
+}

@@ -1,0 +1,298 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using MELREVIO.Server.Common;
+using MELREVIO.Server.Core.Common;
+using MELREVIO.Server.DataAccess;
+using MELREVIO.Server.Models.Depot;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Service.Hotel.Impl;
+using MELREVIO.Server.Service.User.Impl;
+using Xunit;
+using Constants = MELREVIO.Server.Common.Constants;
+
+namespace MELREVIO.Tests
+{
+    using THHotel = MELREVIO.Server.Models.Hotel.THHotel;
+    using THUser = MELREVIO.Server.Models.Hotel.THUser;
+
+    /// <summary>
+    /// A call as the host makes it: the registry filled as at start, and an operation context whose
+    /// request carries the signed-in client's sessionId header (admin of the seed hotel).
+    /// </summary>
+    internal sealed class ServerCall : IDisposable
+    {
+        public const string Hotel = "H0001";
+        private static readonly object sync = new object();
+        private static string sessionId;
+        private readonly OperationContextScope scope;
+
+        /// <summary>The names the host registers at start (Server/Host Program.RegistryNames).</summary>
+        private static readonly string[] RegistryNames =
+        {
+            "HotelService", "UserService", "RoomService", "MemberService", "WWarehouseService", "AutoChargingService",
+            "CreateSmsQueue", "GenerateBusinessReptSer", "RegisterCodeService", "ApiPoliceTypeComm",
+            "HAccountsBusiness", "HBusinessBusiness", "HCheckinAnalysisByRoomtypeBusiness", "HEventMainBusiness",
+            "HEventPointExchRoomLogBusiness", "HHotelBusiness", "HLinkBusiness", "HShiftBusiness", "HStandardBusiness",
+            "HSysConstantBusiness", "HUpdateLogBusiness", "HXmlUpdownBusiness", "LogBusiness", "MPointLogBusiness",
+            "RRepairPlanBusiness", "RRoomBusiness", "RRoomStateLogBusiness", "RRoomTypeBusiness", "SerialNoBusiness",
+            "UGuestBusiness", "UHistoryOrderBusiness", "UMedRakeBackBusiness", "UMediBusiness", "UMemberBusiness",
+            "UMemberTypeBusiness", "UOrderBusiness", "UOrderRelaBusiness", "UProjectRelaBusiness",
+            "UProtocolPriceBusiness", "UProtocolUnitBusiness", "UReserveBusiness", "UReserveRoomBusiness",
+            "URoomPriceBusiness", "UTeamBusiness"
+        };
+
+        private ServerCall(string session)
+        {
+            Message request = Message.CreateMessage(MessageVersion.Soap11, "test");
+            if (session != null)
+            {
+                request.Headers.Add(MessageHeader.CreateHeader("sessionId", "http://hotelservice.example", session));
+            }
+            OperationContext context = (OperationContext)FormatterServices.GetUninitializedObject(typeof(OperationContext));
+            FieldInfo incoming = typeof(OperationContext).GetField("incoming_message", BindingFlags.Instance | BindingFlags.NonPublic)
+                ?? typeof(OperationContext).GetField("request", BindingFlags.Instance | BindingFlags.NonPublic);
+            incoming.SetValue(context, request);
+            scope = new OperationContextScope(context);
+        }
+
+        /// <summary>A call without a session, as the login itself is made.</summary>
+        public static ServerCall Anonymous()
+        {
+            Register();
+            return new ServerCall(null);
+        }
+
+        /// <summary>A call by admin, signed in once per test run through UserService.VerifySuccess.</summary>
+        public static ServerCall Admin()
+        {
+            lock (sync)
+            {
+                Register();
+                if (sessionId == null)
+                {
+                    string id = (900000000 + new Random().Next(99999999)).ToString();
+                    using (new ServerCall(null))
+                    {
+                        THUser user = new UserService().VerifySuccess(id, "admin", "admin");
+                        Assert.NotNull(user);
+                    }
+                    sessionId = id;
+                }
+                return new ServerCall(sessionId);
+            }
+        }
+
+        private static void Register()
+        {
+            Assembly[] assemblies = { typeof(HotelService).Assembly, typeof(BusinessDataAccessFacade.BusinessFacade).Assembly };
+            foreach (string name in RegistryNames)
+            {
+                Type type = assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null);
+                if (type != null)
+                {
+                    try { SpringContextHolder<object>.GetObject(name); }
+                    catch (InvalidOperationException) { SpringContextHolder.Register(name, Activator.CreateInstance(type)); }
+                }
+            }
+        }
+
+        /// <summary>A code no other run uses.</summary>
+        public static string NewCode(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant();
+        }
+
+        public static void Sql(string sql, params object[] args)
+        {
+            Dictionary<string, object> named = new Dictionary<string, object>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                named.Add("@p" + i, args[i]);
+            }
+            DataMapper.Execute(sql, named);
+        }
+
+        public void Dispose()
+        {
+            scope.Dispose();
+        }
+    }
+
+    /// <summary>Hotel, users, rights and settings jobs, called on the service classes against MariaDB.</summary>
+    public class ServerHotelTests : IDisposable
+    {
+        private readonly string user = ServerCall.NewCode("U").ToLowerInvariant();
+        private readonly string role = ServerCall.NewCode("JS");
+
+        public void Dispose()
+        {
+            ServerCall.Sql("delete from t_h_user where user_id in (@p0, @p1)", user, user + "b");
+            ServerCall.Sql("delete from t_h_user_hotel where user_id in (@p0, @p1)", user, user + "b");
+            ServerCall.Sql("delete from t_h_user_role where role_code = @p0", role);
+            ServerCall.Sql("delete from t_h_role where role_code = @p0", role);
+            ServerCall.Sql("delete from t_h_role_perm where role_code = @p0", role);
+            ServerCall.Sql("delete from t_h_accounts where creater = @p0", user);
+            ServerCall.Sql("delete from t_h_dept where dept_name = @p0", "部门" + role);
+            ServerCall.Sql("delete from t_h_empl where empl_name = @p0", "职位" + role);
+            ServerCall.Sql("delete from t_h_bank_account where account_no = @p0", role);
+            ServerCall.Sql("delete from t_h_settlement where code = @p0", "YW-JS-ZDY-" + role);
+            ServerCall.Sql("delete from t_h_accounts where business_type = @p0", "YW-JS-ZDY-" + role);
+        }
+
+        private static int? RoleRowId(Hashtable row)
+        {
+            return row["id"] == null ? (int?)null : Convert.ToInt32(row["id"]);
+        }
+
+        private static THUser NewUser(string userId)
+        {
+            return new THUser { UserId = userId, Name = "前台" + userId, Password = "pw" + userId, HotelCode = ServerCall.Hotel, Forbidden = 0, IsLink = 0 };
+        }
+
+        [Fact]
+        public void AdminSignsInWithAllRightsAndAWrongPasswordIsRefused()
+        {
+            using (ServerCall.Anonymous())
+            {
+                UserService service = new UserService();
+                THUser admin = service.VerifySuccess("912345678", "admin", "admin");
+                Assert.NotNull(admin);
+                Assert.Equal(ServerCall.Hotel, admin.HotelCode);
+                Assert.Contains(admin.HHotels, h => h.HotelCode == ServerCall.Hotel);
+                Assert.Equal(DataMapper.Scalar("select count(*) from t_h_permission").ToString(), admin.RolePerms.Select(p => p.PermCode).Distinct().Count().ToString());
+                Assert.Null(service.VerifySuccess("912345679", "admin", "wrong"));
+                service.MoveSessionId("912345678");
+            }
+        }
+
+        /// <summary>A role of the hotel holding one right, as installed roles are.</summary>
+        private void AddRole()
+        {
+            DataMapper.Insert(new THRole { RoleCode = role, RoleName = "角色" + role, HotelCode = ServerCall.Hotel, IsLinkRole = 0 });
+            DataMapper.Insert(new THRolePerm { RoleCode = role, PermCode = "TSQX0002", HotelCode = ServerCall.Hotel });
+        }
+
+        [Fact]
+        public void UsersGivenARoleSignInWithItsRights()
+        {
+            AddRole();
+            string second = user + "b";
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHUser(NewUser(user)));
+                Assert.Equal(Constants.ERROR2, service.UpdateorAddHUser(NewUser(user)));
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHUser(NewUser(second)));
+
+                // as the user screen saves a ticked role: the role row's id goes along
+                foreach (string userId in new[] { user, second })
+                {
+                    Hashtable row = service.SearchHRoleAndUserRole(new THRole(), new THUserRole { UserId = userId }).Single(r => (string)r["role_code"] == role);
+                    THUserRole userRole = new THUserRole { Id = RoleRowId(row), UserId = userId, RoleCode = role, HotelCode = ServerCall.Hotel, IsLinkRole = 0, Creater = "admin" };
+                    Assert.Equal(Constants.SUCCESS, service.UpdateorAddHUserRole(userRole));
+                    // saved again unchanged, it stays one
+                    Assert.Equal(Constants.SUCCESS, service.UpdateorAddHUserRole(userRole));
+                    Assert.Single(service.SearchHUserRole(new THUserRole { UserId = userId }));
+                }
+            }
+            using (ServerCall.Anonymous())
+            {
+                THUser signedIn = new UserService().VerifySuccess("912345680", second, "pw" + second);
+                Assert.NotNull(signedIn);
+                Assert.Equal(new[] { "TSQX0002" }, signedIn.RolePerms.Select(p => p.PermCode).ToArray());
+                new UserService().MoveSessionId("912345680");
+            }
+        }
+
+        [Fact]
+        public void UntickedRoleIsTakenFromTheUserAndTheUserIsDeleted()
+        {
+            AddRole();
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHUser(NewUser(user)));
+                Hashtable row = service.SearchHRoleAndUserRole(new THRole(), new THUserRole { UserId = user }).Single(r => (string)r["role_code"] == role);
+                THUserRole userRole = new THUserRole { Id = RoleRowId(row), UserId = user, RoleCode = role, HotelCode = ServerCall.Hotel, IsLinkRole = 0, Creater = "admin" };
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHUserRole(userRole));
+
+                // saving the user screen takes every unticked role from the user, the role row's id along
+                foreach (Hashtable ticked in service.SearchHRoleAndUserRole(new THRole(), new THUserRole { UserId = user }))
+                {
+                    service.DeleteHUserRole(new THUserRole { Id = RoleRowId(ticked), UserId = user, RoleCode = (string)ticked["role_code"], HotelCode = ServerCall.Hotel, IsLinkRole = 0 });
+                }
+                Assert.Empty(service.SearchHUserRole(new THUserRole { UserId = user }));
+                Assert.Single(service.SearchHUserRole(new THUserRole { UserId = "admin" }));
+
+                Assert.Equal(Constants.SUCCESS, service.DeleteHUser(new THUser { UserId = user }));
+                Assert.Empty(service.SearchHUser(new THUser { UserId = user }));
+                Assert.Empty(service.SearchHUserHotel(new THUserHotel { UserId = user }));
+            }
+        }
+
+        [Fact]
+        public void UserWhoPostedAccountsIsKept()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHUser(NewUser(user)));
+                Assert.True(service.SaveHAccounts(new THAccounts { No = ServerCall.NewCode("ACC"), BusinessType = "YW-SR-FF-QRZ", Money = 1, Creater = user }));
+                Assert.Equal(Constants.ERROR2, service.DeleteHUser(new THUser { UserId = user }));
+                Assert.Single(service.SearchHUser(new THUser { UserId = user }));
+            }
+        }
+
+        [Fact]
+        public void DepartmentAndPositionAreAddedOnceByName()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHDept(new THDept { DeptCode = role, DeptName = "部门" + role, ParentId = "0" }));
+                Assert.Equal(Constants.ERROR2, service.UpdateorAddHDept(new THDept { DeptCode = role + "2", DeptName = "部门" + role, ParentId = "0" }));
+                Assert.Equal(ServerCall.Hotel, service.SearchHDept(new THDept { DeptName = "部门" + role }).Single().HotelCode);
+
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHEmpl(new THEmpl { EmplCode = role, EmplName = "职位" + role }));
+                Assert.Equal(Constants.ERROR2, service.UpdateorAddHEmpl(new THEmpl { EmplCode = role + "2", EmplName = "职位" + role }));
+                Assert.Single(service.SearchHEmpl(new THEmpl { EmplName = "职位" + role }));
+            }
+        }
+
+        [Fact]
+        public void BankAccountIsAddedAndChanged()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal("1", service.UpdateorAddHBankAccount(new THBankAccount { AccountNo = role, AccountName = "收款户", Bank = "工商银行", State = 1 }, new TWUnitAccount()));
+                THBankAccount stored = service.SearchHBankAccount(new THBankAccount { AccountNo = role }).Single();
+                Assert.Equal("admin", stored.Creater);
+                stored.AccountName = "备用户";
+                Assert.Equal("1", service.UpdateorAddHBankAccount(stored, new TWUnitAccount()));
+                Assert.Equal("备用户", service.SearchHBankAccount(new THBankAccount { AccountNo = role }).Single().AccountName);
+            }
+        }
+
+        [Fact]
+        public void PayMethodTakenInPaymentIsKept()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                string code = "YW-JS-ZDY-" + role;
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHSettlement(new THSettlement { HotelCode = ServerCall.Hotel, Code = code, Name = "代金券" + role, ParentCode = "YW-JS-ZDY" }));
+                THSettlement item = service.SearchHSettlement(new THSettlement { HotelCode = ServerCall.Hotel, Code = code }).Single();
+                Assert.True(service.SaveHAccounts(new THAccounts { No = ServerCall.NewCode("ACC"), BusinessType = code, Money = 30, Creater = "admin" }));
+                Assert.Equal(Constants.ERROR2, service.DeleteHSettlement(item));
+                Assert.Single(service.SearchHSettlement(new THSettlement { HotelCode = ServerCall.Hotel, Code = code }));
+            }
+        }
+    }
+}

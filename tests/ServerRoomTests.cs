@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Common;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Market;
+using MELREVIO.Server.Models.Member;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.Sms;
+using MELREVIO.Server.Service.Market.Impl;
+using MELREVIO.Server.Service.Member.Impl;
+using MELREVIO.Server.Service.Room.Impl;
+using MELREVIO.Server.Service.Sms.Impl;
+using Xunit;
+
+namespace MELREVIO.Tests
+{
+    /// <summary>Rooms, marketing, member rules and SMS jobs, called on the service classes against MariaDB.</summary>
+    public class ServerRoomTests : IDisposable
+    {
+        private readonly string typeCode = ServerCall.NewCode("RT");
+        private readonly string roomNo = ServerCall.NewCode("R");
+        private readonly string building = ServerCall.NewCode("B");
+        private readonly string lockHotel = ServerCall.NewCode("LK");
+
+        public void Dispose()
+        {
+            ServerCall.Sql("delete from t_r_room where room_no = @p0 or room_type_code = @p1", roomNo, typeCode);
+            ServerCall.Sql("delete from t_r_room_type where room_type_code = @p0", typeCode);
+            ServerCall.Sql("delete from t_r_building where code = @p0 or parent_code = @p0", building);
+            ServerCall.Sql("delete from t_r_repair_plan where room_no = @p0", roomNo);
+            ServerCall.Sql("delete from t_r_room_state_log where room_num = @p0", roomNo);
+            ServerCall.Sql("delete from t_r_hour_room_price where room_code = @p0", roomNo);
+            ServerCall.Sql("delete from t_r_lock_record where room_no = @p0", roomNo);
+            ServerCall.Sql("delete from t_r_global_lock_para where hotel_code = @p0", lockHotel);
+        }
+
+        private TRRoom AddRoom(RoomService service)
+        {
+            Assert.Equal(Constants.SUCCESS, service.UpdateorAddRRoomType(new TRRoomType { RoomTypeCode = typeCode, RoomTypeTitle = "房型" + typeCode, IndividualPrice = 188 }));
+            Assert.Equal(Constants.SUCCESS, service.UpdateorAddRRoom(new TRRoom { RoomNo = roomNo, RoomCode = roomNo, RoomTypeCode = typeCode, RoomStateCode = "VC" }));
+            return service.SearchRRoom(new TRRoom { RoomNo = roomNo }).Single();
+        }
+
+        [Fact]
+        public void RoomTypeAndRoomAreAddedRenamedAndDeleted()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                TRRoom room = AddRoom(service);
+                Assert.Equal(ServerCall.Hotel, room.HotelCode);
+                Assert.Equal(typeCode, room.RoomTypeCode);
+                TRRoomType type = service.SearchRRoomType(new TRRoomType { RoomTypeCode = typeCode }).Single();
+                Assert.Equal(188m, type.IndividualPrice);
+
+                type.RoomTypeTitle = "改名" + typeCode;
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddRRoomType(type));
+                Assert.Equal("改名" + typeCode, service.SearchRRoomType(new TRRoomType { RoomTypeCode = typeCode }).Single().RoomTypeTitle);
+
+                room.Remark = "north";
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddRRoom(room));
+                Assert.Equal("north", service.SearchRRoom(new TRRoom { RoomNo = roomNo }).Single().Remark);
+
+                // a type with rooms is kept
+                Assert.Equal(Constants.ERROR2, service.DeleteRRoomType(new TRRoomType { RoomTypeCode = typeCode }));
+                Assert.Equal(Constants.SUCCESS, service.DeleteRRoom(new TRRoom { Id = room.Id, RoomNo = roomNo, RoomTypeCode = typeCode }));
+                Assert.Empty(service.SearchRRoom(new TRRoom { RoomNo = roomNo }));
+                Assert.Equal(Constants.SUCCESS, service.DeleteRRoomType(new TRRoomType { RoomTypeCode = typeCode }));
+                Assert.Empty(service.SearchRRoomType(new TRRoomType { RoomTypeCode = typeCode }));
+            }
+        }
+
+        [Fact]
+        public void DuplicateRoomNumberAndRoomTypeNameAreRefused()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                AddRoom(service);
+                Assert.Equal(Constants.ERROR2, service.UpdateorAddRRoom(new TRRoom { RoomNo = roomNo, RoomCode = roomNo + "X", RoomTypeCode = typeCode }));
+                Assert.Equal(Constants.ERROR2, service.UpdateorAddRRoomType(new TRRoomType { RoomTypeCode = typeCode + "X", RoomTypeTitle = "房型" + typeCode }));
+                Assert.Single(service.SearchRRoom(new TRRoom { RoomNo = roomNo }));
+            }
+        }
+
+        [Fact]
+        public void RoomStateChangeIsLogged()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                TRRoom room = AddRoom(service);
+                Assert.Equal(Constants.SUCCESS, service.UpdateRRoom(new TRRoom { Id = room.Id, RoomCode = roomNo, RoomNo = roomNo, RoomStateCode = "VD" }));
+                Assert.Equal("VD", service.SearchRRoom(new TRRoom { RoomNo = roomNo }).Single().RoomStateCode);
+                Assert.NotEmpty(service.SearchRRoomStateLog(new TRRoomStateLog { RoomNum = roomNo }));
+            }
+        }
+
+        [Fact]
+        public void BuildingWithRoomsIsKeptAndEmptyBuildingIsDeleted()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddRBuilding(new TRBuilding { Code = building, Title = "楼" + building, ParentCode = "0" }));
+                Assert.Equal(Constants.ERROR2, service.UpdateorAddRBuilding(new TRBuilding { Code = building + "2", Title = "楼" + building, ParentCode = "0" }));
+                TRBuilding stored = service.SearchRBuilding(new TRBuilding { Code = building }).Single();
+
+                TRRoom room = AddRoom(service);
+                room.Building = building;
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddRRoom(room));
+                Assert.Equal(Constants.ERROR2, service.DeleteRBuilding(stored));
+
+                room.Building = "";
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddRRoom(room));
+                Assert.Equal(Constants.SUCCESS, service.DeleteRBuilding(stored));
+                Assert.Empty(service.SearchRBuilding(new TRBuilding { Code = building }));
+            }
+        }
+
+        [Fact]
+        public void RepairPlanIsSavedForARoom()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                TRRoom room = AddRoom(service);
+                Assert.Equal(Constants.SUCCESS, service.SaveRRepairPlan(new TRRepairPlan
+                {
+                    RoomCode = room.RoomCode, RoomNo = roomNo, StartTime = DateTime.Now.AddHours(-1), EndTime = DateTime.Now.AddDays(1), Remark = "aircon", State = 0
+                }));
+                Assert.Equal("aircon", service.SearchRRepairPlan(new TRRepairPlan { RoomNo = roomNo }).Single().Remark);
+            }
+        }
+
+        [Fact]
+        public void HourRoomPriceIsSavedOncePerRoomAndStandard()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                TRRoom room = AddRoom(service);
+                TRHourRoomPrice price = new TRHourRoomPrice { RoomCode = room.RoomCode, ZCode = "S1", StartPrice = 60m, AddUnitTimePrice = 10m };
+                Assert.Equal(Constants.SUCCESS, service.SaveRHourRoomPrice(new List<TRHourRoomPrice> { price }));
+                Assert.Equal(Constants.ERROR2, service.SaveRHourRoomPrice(new List<TRHourRoomPrice> { new TRHourRoomPrice { RoomCode = room.RoomCode, ZCode = "S1", StartPrice = 60m, AddUnitTimePrice = 10m } }));
+                TRHourRoomPrice stored = service.SearchRHourRoomPrice(new TRHourRoomPrice { RoomCode = room.RoomCode }).Single();
+                stored.StartPrice = 70m;
+                Assert.Equal(Constants.SUCCESS, service.SaveRHourRoomPrice(new List<TRHourRoomPrice> { stored }));
+                Assert.Equal(70m, service.SearchRHourRoomPrice(new TRHourRoomPrice { RoomCode = room.RoomCode }).Single().StartPrice);
+            }
+        }
+
+        [Fact]
+        public void IssuedCardIsRecordedAndTheLockCounterMovesOn()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                Assert.Equal(Constants.SUCCESS, service.SavaLockRecordAndGlobalLock(
+                    new TRLockRecord { HotelCode = lockHotel, RoomNo = roomNo, CardInfo = "card 1", StartTime = DateTime.Now, EndTime = DateTime.Now.AddDays(1) },
+                    new TRGlobalLockPara { HotelCode = lockHotel, LockSerialNo = "1" }, false));
+                Assert.Equal(Constants.SUCCESS, service.SavaLockRecordAndGlobalLock(
+                    new TRLockRecord { HotelCode = lockHotel, RoomNo = roomNo, CardInfo = "card 2", StartTime = DateTime.Now, EndTime = DateTime.Now.AddDays(1) },
+                    new TRGlobalLockPara { HotelCode = lockHotel, LockSerialNo = "2" }, true));
+                Assert.Equal(2, service.SearchTRLockRecord(new TRLockRecord { HotelCode = lockHotel, RoomNo = roomNo }).Count);
+                Assert.Equal("2", service.SearchTRGlobalLockPara(new TRGlobalLockPara { HotelCode = lockHotel }).Single().LockSerialNo);
+            }
+        }
+
+        [Fact]
+        public void DirtyRoomsAreCleanedTogether()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                TRRoom room = AddRoom(service);
+                Assert.Equal(Constants.SUCCESS, service.UpdateRRoom(new TRRoom { Id = room.Id, RoomCode = roomNo, RoomNo = roomNo, RoomStateCode = "VD" }));
+                Assert.Equal(Constants.SUCCESS, service.MakeCleanRoomByBath(new List<TRRoom> { new TRRoom { Id = room.Id } }, "阿姨"));
+                Assert.Equal("VC", service.SearchRRoom(new TRRoom { RoomNo = roomNo }).Single().RoomStateCode);
+                Assert.Contains(service.SearchRRoomStateLog(new TRRoomStateLog { RoomNum = roomNo }), l => l.CleanPerson == "阿姨" && l.NewState == "VC");
+            }
+        }
+    }
+
+    /// <summary>Marketing, member rules and SMS templates.</summary>
+    public class ServerMarketTests : IDisposable
+    {
+        private readonly string name = ServerCall.NewCode("M");
+        private readonly int templet = 90000000 + new Random().Next(9999999);
+
+        public void Dispose()
+        {
+            ServerCall.Sql("delete from t_m_accrule where accrulename = @p0", name);
+            ServerCall.Sql("delete from t_m_amount_present_rule where store_value_mode_id in (select m.id from t_m_store_value_mode m join t_m_activities a on a.id = m.activitiesid where a.activities_name = @p0)", name);
+            ServerCall.Sql("delete from t_m_store_value_mode where activitiesid in (select id from t_m_activities where activities_name = @p0)", name);
+            ServerCall.Sql("delete from t_m_activities where activities_name = @p0", name);
+            ServerCall.Sql("delete from t_s_templet where templet_code = @p0", templet);
+            ServerCall.Sql("delete from t_s_templetcontent where templetname = @p0", name);
+            ServerCall.Sql("delete from t_m_promotionrule where oldtypecode = @p0", name);
+        }
+
+        [Fact]
+        public void PointRuleActivityIsSavedAndASecondForTheSameCardTypeRefused()
+        {
+            using (ServerCall.Admin())
+            {
+                MemberService service = new MemberService();
+                long cardType = 900000 + new Random().Next(99999);
+                TMActivities activity = new TMActivities { ActivitiesName = name, ActivityType = 1, CardTypeId = cardType, BeginTime = DateTime.Today, EndTime = DateTime.Today.AddDays(30) };
+                Assert.Equal(Constants.SUCCESS, service.SavePointActivivies(new TMAccrule { Accrulename = name, Accruletype = "1", Point = 1, Daymoney = 10 }, activity));
+                TMActivities stored = service.SearchTMActivities(new TMActivities { ActivitiesName = name }).Single();
+                Assert.Equal(cardType, stored.CardTypeId);
+                Assert.Equal(stored.Id, new MarketService().SearchMAccrule(new TMAccrule { Accrulename = name }).Single().ActivitiesId);
+
+                Assert.Equal(Constants.ERROR2, service.SavePointActivivies(new TMAccrule { Accrulename = name, Accruletype = "1", Point = 2 },
+                    new TMActivities { ActivitiesName = name, ActivityType = 1, CardTypeId = cardType }));
+            }
+        }
+
+        [Fact]
+        public void SmsTemplateTextIsWrittenAndATemplateUsesIt()
+        {
+            using (ServerCall.Admin())
+            {
+                SmsService service = new SmsService();
+                Assert.True(service.UpdateSTempletContent(new TSTempletcontent { Templetname = name, Content = "欢迎入住{房号}" }));
+                TSTempletcontent content = service.SearchSTempletContent(new TSTempletcontent { Templetname = name }).Single();
+                content.Content = "欢迎光临{房号}";
+                Assert.True(service.UpdateSTempletContent(content));
+                Assert.Equal("欢迎光临{房号}", service.SearchSTempletContent(new TSTempletcontent { Templetname = name }).Single().Content);
+
+                Assert.True(service.SaveSTemplet(new TSTemplet { TempletCode = templet, ContentId = (int?)content.Id, IsSend = 1 }));
+                TSTemplet stored = service.SearchSTemplet(new TSTemplet { TempletCode = templet }).Single();
+                Assert.Equal(ServerCall.Hotel, stored.HotelCode);
+                stored.IsSend = 0;
+                Assert.True(service.UpdateSTemplet(stored));
+                Assert.Equal(0, service.SearchSTemplet(new TSTemplet { TempletCode = templet }).Single().IsSend);
+            }
+        }
+
+        [Fact]
+        public void CardUpgradeRuleIsSavedOncePerTypePair()
+        {
+            using (ServerCall.Admin())
+            {
+                MarketService service = new MarketService();
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddMPromotionrule(new TMPromotionrule { Oldtypecode = name, Newtypecode = name + "N", Needpoint = 1000, Deductpoint = 1, Remark = name }));
+                Assert.Equal(Constants.ERROR2, service.UpdateorAddMPromotionrule(new TMPromotionrule { Oldtypecode = name, Newtypecode = name + "N", Needpoint = 500, Remark = name }));
+                TMPromotionrule stored = service.SearchMPromotionrule(new TMPromotionrule { Oldtypecode = name }).Single();
+                stored.Needpoint = 800;
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddMPromotionrule(stored));
+                Assert.Equal(800, service.SearchMPromotionrule(new TMPromotionrule { Oldtypecode = name }).Single().Needpoint);
+            }
+        }
+
+        [Fact]
+        public void RechargeActivityGivesThePresentOfTheNearestStepBelow()
+        {
+            using (ServerCall.Admin())
+            {
+                MemberService service = new MemberService();
+                int cardType = 900000 + new Random().Next(99999);
+                List<TMStoreValueMode> modes = new List<TMStoreValueMode> { new TMStoreValueMode { PresentMode = 0, Ratio = 10 }, new TMStoreValueMode { PresentMode = 1 } };
+                List<TMAmountPresentRule> rules = new List<TMAmountPresentRule> { new TMAmountPresentRule { PresentBegin = 100 }, new TMAmountPresentRule { PresentBegin = 500, PresentAmount = 100 } };
+                TMActivities activity = new TMActivities { ActivitiesName = name, ActivityType = 1, CardTypeId = cardType, Flag = 0 };
+                Assert.Equal(Constants.SUCCESS, service.SaveRechargeActivivies(activity, rules, modes, new List<TMAmountPresentRule>(), new List<TMStoreValueMode>()));
+
+                Assert.Equal(20m, service.ComputePresnetMoney(200m, cardType));
+                Assert.Equal(100m, service.ComputePresnetMoney(600m, cardType));
+                Assert.Equal(0m, service.ComputePresnetMoney(50m, cardType));
+
+                // a second open-ended activity for the card type is refused
+                Assert.Equal(Constants.EXISTSACTIVITY, service.SaveRechargeActivivies(new TMActivities { ActivitiesName = name, ActivityType = 1, CardTypeId = cardType, Flag = 0 },
+                    new List<TMAmountPresentRule>(), new List<TMStoreValueMode>(), new List<TMAmountPresentRule>(), new List<TMStoreValueMode>()));
+
+                TMActivities stored = service.SearchTMActivities(new TMActivities { ActivitiesName = name }).Single();
+                Assert.Equal(Constants.SUCCESS, service.DeleteRechargeActivivies(stored,
+                    service.SearchTMAmountPresentRule(new TMAmountPresentRule()).Where(r => modes.Any(m => m.Id == r.StoreValueModeId)).ToList(),
+                    service.SearchTMStoreValueMode(new TMStoreValueMode { ActivitiesId = stored.Id })));
+                Assert.Equal(0m, service.ComputePresnetMoney(600m, cardType));
+            }
+        }
+    }
+}

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MELREVIO.Server.Common;
+using MELREVIO.Server.DataAccess;
+using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Service.User.Impl;
+using Xunit;
+
+namespace MELREVIO.Server.Tests
+{
+    /// <summary>
+    /// The order operations of UserService that re-settlement (反结账), its cancel and the history orders rest on,
+    /// called on the service class against MariaDB. Without a session the service works for the installation's hotel.
+    /// </summary>
+    public class ServerUserServiceOrderTests : IDisposable
+    {
+        private readonly string tag = "TO" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string hotel = DataMapper.Search(new THHotel()).First().HotelCode;
+
+        public void Dispose()
+        {
+            var args = new Dictionary<string, object> { { "@t", tag + "%" } };
+            DataMapper.Execute("delete from t_u_history_order where checkinno in (select order_no from t_u_order_rela where rela_code like @t) or checkinno like @t", args);
+            DataMapper.Execute("delete from t_u_order_rela where rela_code like @t or order_no like @t", args);
+            DataMapper.Execute("delete from t_h_accounts where no like @t", args);
+        }
+
+        /// <summary>A checked-out, settled order: its relation row and history order.</summary>
+        private TUOrderRela CheckedOutOrder(string suffix, string standardType, DateTime checkIn)
+        {
+            var rela = new TUOrderRela { OrderNo = tag + suffix, RelaCode = tag + "R" + suffix, Hotelcode = hotel, InState = "6", InvoicState = "3", MainMark = "1", GroupMark = "1", CreateTime = checkIn };
+            DataMapper.Insert(rela);
+            DataMapper.Insert(new TUHistoryOrder { CheckInno = rela.OrderNo, Hotelcode = hotel, Name = "guest " + suffix, Roomno = "8101", StandardType = standardType, CheckIntime = checkIn, Roomcharge = 180, Other = 20 });
+            return rela;
+        }
+
+        [Fact]
+        public void ReSettlementIsOpenedAndCancelledWithoutTouchingTheOrder()
+        {
+            var service = new UserService();
+            TUOrderRela old = CheckedOutOrder("A", "1", DateTime.Now.AddDays(-1));
+
+            TUOrderRela reversal = service.SaveFCheckOutUOrderRela(old);
+
+            Assert.NotEqual(old.OrderNo, reversal.OrderNo);
+            Assert.Equal(old.OrderNo, reversal.RelatedOrderNo);
+            Assert.Equal(old.RelaCode, reversal.RelaCode);
+            // found again the way the checkout window looks for an open re-settlement
+            TUOrderRela open = service.SearchUOrderRela(new TUOrderRela { Hotelcode = hotel, RelatedOrderNo = old.OrderNo, InState = "6", InvoicState = "1" }).Single();
+            Assert.Equal(reversal.OrderNo, open.OrderNo);
+            // the re-settlement books onto a copy of the stay under the new number, totals cleared
+            TUHistoryOrder copy = DataMapper.Search(new TUHistoryOrder { CheckInno = reversal.OrderNo }).Single();
+            Assert.Equal("guest A", copy.Name);
+            Assert.Equal(0m, copy.Roomcharge);
+
+            Assert.Equal(Constants.ERROR0, service.CancelCheckOut(old.OrderNo));
+            Assert.Equal(Constants.SUCCESS, service.CancelCheckOut(reversal.OrderNo));
+            Assert.Empty(DataMapper.Search(new TUOrderRela { OrderNo = reversal.OrderNo }));
+            Assert.Empty(DataMapper.Search(new TUHistoryOrder { CheckInno = reversal.OrderNo }));
+            Assert.Single(DataMapper.Search(new TUOrderRela { OrderNo = old.OrderNo }));
+            Assert.Equal(180m, DataMapper.Search(new TUHistoryOrder { CheckInno = old.OrderNo }).Single().Roomcharge);
+        }
+
+        [Fact]
+        public void SettledOrBookedReSettlementIsNotCancelled()
+        {
+            var service = new UserService();
+            TUOrderRela old = CheckedOutOrder("B", "1", DateTime.Now.AddDays(-1));
+
+            TUOrderRela booked = service.SaveFCheckOutUOrderRela(old);
+            DataMapper.Execute("insert into t_h_accounts (hotel_code, no, business_type, money) values (@h, @n, 'YW-SR-FF-QRZ', 100)",
+                new Dictionary<string, object> { { "@h", hotel }, { "@n", booked.OrderNo } });
+            Assert.Equal(Constants.ERROR0, service.CancelCheckOut(booked.OrderNo));
+            Assert.Single(DataMapper.Search(new TUOrderRela { OrderNo = booked.OrderNo }));
+
+            DataMapper.Execute("delete from t_h_accounts where no = @n", new Dictionary<string, object> { { "@n", booked.OrderNo } });
+            DataMapper.Execute("update t_u_order_rela set invoic_state = @s where order_no = @n", new Dictionary<string, object> { { "@s", Constants.JZZT3 }, { "@n", booked.OrderNo } });
+            Assert.Equal(Constants.ERROR0, service.CancelCheckOut(booked.OrderNo));
+            Assert.Single(DataMapper.Search(new TUOrderRela { OrderNo = booked.OrderNo }));
+        }
+
+        [Fact]
+        public void UnsavedWalkInChargeIsCancelledAndAParkedOneKept()
+        {
+            var service = new UserService();
+            foreach (var state in new[] { Constants.JZZT1, Constants.JZZT0 })
+            {
+                DataMapper.Insert(new TUOrderRela { OrderNo = tag + state, RelaCode = tag + "W" + state, Hotelcode = hotel, InState = Constants.RZZT5, InvoicState = state });
+                DataMapper.Insert(new TUHistoryOrder { CheckInno = tag + state, Hotelcode = hotel, Name = "非在住客" });
+            }
+
+            Assert.Equal(Constants.SUCCESS, service.CancelCheckOut(tag + Constants.JZZT1));
+            Assert.Empty(DataMapper.Search(new TUOrderRela { OrderNo = tag + Constants.JZZT1 }));
+            Assert.Empty(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + Constants.JZZT1 }));
+            Assert.Equal(Constants.ERROR0, service.CancelCheckOut(tag + Constants.JZZT0));
+            Assert.Single(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + Constants.JZZT0 }));
+        }
+
+        [Fact]
+        public void HistoryOrderIsSavedQueriedUpdatedAndDeleted()
+        {
+            var service = new UserService();
+            Assert.True(service.SaveUHistoryOrder(new TUHistoryOrder { CheckInno = tag + "H", Name = "history guest", Roomno = "8102", Roomcharge = 99 }));
+
+            var row = service.QueryUHistoryOrder(new TUHistoryOrder { CheckInno = tag + "H" }).Single();
+            Assert.Equal(hotel, row["hotelcode"]);
+            Assert.Equal("history guest", row["name"]);
+
+            Assert.True(service.UpdateUHistoryOrder(new TUHistoryOrder { CheckInno = tag + "H", Roomcharge = 120 }));
+            TUHistoryOrder stored = DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }).Single();
+            Assert.Equal(120m, stored.Roomcharge);
+            Assert.Equal("8102", stored.Roomno);
+
+            // an example naming no order deletes nothing
+            Assert.False(service.DeleteUHistoryOrder(new TUHistoryOrder { Name = "history guest" }));
+            Assert.Single(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
+            Assert.True(service.DeleteUHistoryOrder(new TUHistoryOrder { CheckInno = tag + "H" }));
+            Assert.Empty(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
+        }
+
+        [Fact]
+        public void CheckInDetailsAreThoseOfTheStayKindInTheSpan()
+        {
+            var service = new UserService();
+            DateTime day = new DateTime(2001, 2, 3, 10, 0, 0);
+            CheckedOutOrder("C", "2", day);
+            CheckedOutOrder("D", "1", day);
+            CheckedOutOrder("E", "2", day.AddDays(3));
+            service.SaveFCheckOutUOrderRela(DataMapper.Search(new TUOrderRela { OrderNo = tag + "C" }).Single());
+
+            var rows = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.GetCheckInDetailByStandCode(day.Date, day.Date.AddDays(1), "2", hotel);
+
+            Assert.Equal(new[] { tag + "C" }, rows.Select(r => (string)r["order_no"]).ToArray());
+            Assert.Equal(tag + "RC", rows[0]["relacode"]);
+            Assert.Single(service.GetCheckInDetailByStandCode(day.Date, day.Date.AddDays(1), "2", hotel));
+        }
+    }
+}

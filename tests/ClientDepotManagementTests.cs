@@ -152,5 +152,86 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(title, found._cate_title);
             Assert.True(found._id.HasValue);
         }
+
+        /// <summary>A warehouse with one goods item and a stock-in of <paramref name="num"/> at 10 each (AddWareHouse, AddProduct, PutInGoods).</summary>
+        private static WGoods StockedGoods(double num)
+        {
+            string warehouseCode = WareHouseConnect.GetSerialNo(Constants.WCK);
+            Assert.Equal(Constants.SUCCESS, WareHouseConnect.UpdateorAddWWarehouse(new TWWarehouse { _warehouse_title = Unique("仓库"), _warehouse_code = warehouseCode, _temp = 0 }));
+            string code = WareHouseConnect.GetSerialNo(Constants.WHP);
+            Assert.Equal("1", WareHouseConnect.UpdateorAddWGoods(new TWGoods { _goods_code = code, _goods_title = Unique("毛巾"), _warehouse_Code = warehouseCode, _mini_price = 3, _stop = 0, _sale_byzero = 0 }));
+            string inCode = WareHouseConnect.GetSerialNo(Constants.WRKD);
+            Assert.True(WareHouseConnect.SaveWGoodsIn(
+                new TWGoodsIn { _in_code = inCode, _in_money = 10 * (decimal)num, _in_time = DateTime.Now, _in_type = "1", _warehouse_code = warehouseCode, _rebate = 100 },
+                new[] { new TWGoodsInDetail { _in_code = inCode, _goods_code = code, _goods_num = num, _in_price = 10, _warehouse_code = warehouseCode } },
+                new TWUnitAccount()));
+            return StoreOf(code, warehouseCode);
+        }
+
+        /// <summary>The goods drop-down of the loss/overage and count windows: SelectTWGoodsStore in the chosen warehouse.</summary>
+        private static WGoods StoreOf(string goodsCode, string warehouseCode)
+        {
+            return Assert.Single(WareHouseConnect.SelectTWGoodsStore(new TWGoods { _goods_code = goodsCode, _warehouse_Code = warehouseCode }, "1"));
+        }
+
+        /// <summary>LossOverDetailViewModel.Save as 报损: the goods leave the warehouse's stock.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void LossIsBookedOutOfStock()
+        {
+            SignIn();
+            var goods = StockedGoods(3);
+            Assert.Equal(3d, goods._store_num);
+
+            Assert.True(WareHouseConnect.SaveWLossOverflow(new TWLossOverflow { _voucher_type = 1, _warehouse_code = goods._warehouse_Code },
+                new[] { new TWLossOverflowDetail { _goods_code = goods._goods_code, _num = 1 } }));
+
+            Assert.Equal(2d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
+        }
+
+        /// <summary>LossOverDetailViewModel shows the server's refusal of a loss larger than the stock in ErrorTip.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void LossBeyondStockIsRefused()
+        {
+            SignIn();
+            var goods = StockedGoods(1);
+
+            var ex = Assert.ThrowsAny<Exception>(() => WareHouseConnect.SaveWLossOverflow(new TWLossOverflow { _voucher_type = 1, _warehouse_code = goods._warehouse_Code },
+                new[] { new TWLossOverflowDetail { _goods_code = goods._goods_code, _num = 5 } }));
+            Assert.Contains("库存数量不够", ex.Message);
+            Assert.Equal(1d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
+        }
+
+        /// <summary>OverDeatilViewModel.Save: a count above the book quantity is booked as 报溢 of the difference.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StockCountSurplusIsBookedAsOverage()
+        {
+            SignIn();
+            var goods = StockedGoods(2);
+
+            Assert.True(WareHouseConnect.SaveWLossOverflow(new TWLossOverflow { _voucher_type = 2, _warehouse_code = goods._warehouse_Code },
+                new[] { new TWLossOverflowDetail { _goods_code = goods._goods_code, _num = 5 - goods._store_num } }));
+
+            Assert.Equal(5d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
+        }
+
+        /// <summary>AllotDetailViewModel.Save: goods move from the out warehouse's stock into the in warehouse's.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TransferMovesStockBetweenWarehouses()
+        {
+            SignIn();
+            var goods = StockedGoods(3);
+            string inWarehouse = WareHouseConnect.GetSerialNo(Constants.WCK);
+            Assert.Equal(Constants.SUCCESS, WareHouseConnect.UpdateorAddWWarehouse(new TWWarehouse { _warehouse_title = Unique("仓库"), _warehouse_code = inWarehouse, _temp = 0 }));
+
+            Assert.Equal(Constants.SUCCESS, WareHouseConnect.SaveWStoreAllot(new TWStoreAllot { _out_ware_code = goods._warehouse_Code, _in_ware_code = inWarehouse },
+                new[] { new TWAllotDetail { _goods_code = goods._goods_code, _goods_num = 2 } }));
+
+            Assert.Equal(1d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
+            Assert.Equal(2d, StoreOf(goods._goods_code, inWarehouse)._store_num);
+        }
     }
 }

@@ -93,7 +93,8 @@ namespace MELREVIO.Client.Tests
             var member = Register(user, "123456");
 
             Assert.Equal(Constants.SUCCESS, UserConnect.UpdatePwd(member, "123456", "654321", "654321", false));
-            Assert.NotEqual(Constants.SUCCESS, UserConnect.UpdatePwd(member, "000000", "111111", "111111", false));
+            // A wrong old password is refused by a fault, whose message ChangPasswrodViewModel shows.
+            Assert.Equal("修改密码失败", Assert.ThrowsAny<Exception>(() => UserConnect.UpdatePwd(member, "000000", "111111", "111111", false)).Message);
         }
 
         [Fact]

@@ -11,6 +11,8 @@ using MELREVIO.Server.Service.Market.Impl;
 using MELREVIO.Server.Service.Member.Impl;
 using MELREVIO.Server.Service.Room.Impl;
 using MELREVIO.Server.Service.Sms.Impl;
+using MELREVIO.Server.DataAccess;
+using MELREVIO.Server.Models.Utils;
 using Xunit;
 
 namespace MELREVIO.Tests
@@ -197,6 +199,7 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_m_activities where activities_name = @p0", name);
             ServerCall.Sql("delete from t_s_templet where templet_code = @p0", templet);
             ServerCall.Sql("delete from t_s_templetcontent where templetname = @p0", name);
+            ServerCall.Sql("delete from t_s_queue where tel = @p0", name);
             ServerCall.Sql("delete from t_m_promotionrule where oldtypecode = @p0", name);
         }
 
@@ -279,6 +282,27 @@ namespace MELREVIO.Tests
                     service.SearchTMAmountPresentRule(new TMAmountPresentRule()).Where(r => modes.Any(m => m.Id == r.StoreValueModeId)).ToList(),
                     service.SearchTMStoreValueMode(new TMStoreValueMode { ActivitiesId = stored.Id })));
                 Assert.Equal(0m, service.ComputePresnetMoney(600m, cardType));
+            }
+        }
+
+        [Fact]
+        public void SentMessagesAreFoundByDayAndDeleted()
+        {
+            using (ServerCall.Admin())
+            {
+                SmsService service = new SmsService();
+                DateTime yesterday = DateTime.Today.AddDays(-1);
+                DataMapper.Insert(new TSQueue { HotelCode = ServerCall.Hotel, Tel = name, Content = "old", Status = 1, CreateTime = yesterday.AddDays(-3).AddHours(9) });
+                DataMapper.Insert(new TSQueue { HotelCode = ServerCall.Hotel, Tel = name, Content = "yesterday", Status = 1, CreateTime = yesterday.AddHours(18) });
+
+                Page<TSQueue> page = service.SearchSQueue(new TSQueue { Tel = name, Status = 1, WhereBegintime = yesterday, WhereEndtime = yesterday }, new PageUtil { PageIndex = 1, Pagesize = 10 });
+                TSQueue found = Assert.Single(page.List);
+                Assert.Equal("yesterday", found.Content);
+                Assert.Equal(2, service.SearchSQueue(new TSQueue { Tel = name }, null).List.Count);
+
+                Assert.True(service.DeleteSQueue(new TSQueue { Id = found.Id }));
+                Assert.Single(service.SearchSQueue(new TSQueue { Tel = name }, null).List);
+                Assert.ThrowsAny<Exception>(() => service.DeleteSQueue(new TSQueue { Id = found.Id }));
             }
         }
     }

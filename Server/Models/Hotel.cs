@@ -4573,9 +4573,25 @@ namespace MELREVIO.Server.Models.Hotel
     {
         private string _hotel_code;
         private int? _id;
+        private string _parent_code;
         private string _perm_code;
+        private string _perm_name;
         private string _role_code;
         private string _user_id;
+
+        /// <summary>The right's parent in the rights tree (from t_h_permission; read only).</summary>
+        public string ParentCode
+        {
+            get { return _parent_code; }
+            set { _parent_code = value; }
+        }
+
+        /// <summary>The right's name (from t_h_permission; read only).</summary>
+        public string PermName
+        {
+            get { return _perm_name; }
+            set { _perm_name = value; }
+        }
 
         public string HotelCode
         {

@@ -453,13 +453,55 @@ namespace MELREVIO.Server.NewModel.Common
     [Serializable]
     public class GuestSystem
     {
+        private string _address;
         private string _hotel_code;
+        private string _is_open;
+        private string _parameter1;
+        private string _parameter2;
+        private string _parameter3;
+        private string _parameter4;
         private string _type_name;
+
+        public string Address
+        {
+            get { return _address; }
+            set { _address = value; }
+        }
 
         public string HotelCode
         {
             get { return _hotel_code; }
             set { _hotel_code = value; }
+        }
+
+        public string IsOpen
+        {
+            get { return _is_open; }
+            set { _is_open = value; }
+        }
+
+        public string Parameter1
+        {
+            get { return _parameter1; }
+            set { _parameter1 = value; }
+        }
+
+        public string Parameter2
+        {
+            get { return _parameter2; }
+            set { _parameter2 = value; }
+        }
+
+        public string Parameter3
+        {
+            get { return _parameter3; }
+            set { _parameter3 = value; }
+        }
+
+        public string Parameter4
+        {
+            get { return _parameter4; }
+            set { _parameter4 = value; }
         }
 
         public string TypeName
@@ -521,6 +563,13 @@ namespace MELREVIO.Server.NewModel.Common
     {
         private string _chain_id;
         private string _group_id;
+        private string _port;
+
+        public string Port
+        {
+            get { return _port; }
+            set { _port = value; }
+        }
 
         public string ChainID
         {
@@ -595,7 +644,21 @@ namespace MELREVIO.Server.NewModel.Common
     {
         private string _address;
         private string _hotel_code;
+        private bool _is_open;
         private string _port;
+        private string _type_name;
+
+        public bool IsOpen
+        {
+            get { return _is_open; }
+            set { _is_open = value; }
+        }
+
+        public string TypeName
+        {
+            get { return _type_name; }
+            set { _type_name = value; }
+        }
 
         public string Address
         {

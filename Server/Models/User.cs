@@ -836,7 +836,7 @@ namespace MELREVIO.Server.Models.User
         private DateTime? _checkintime;
         private DateTime? _create_time;
         private decimal? _credit_limit;
-        private decimal? _days;
+        private int? _days;
         private DateTime? _duecheckouttime;
         private string _email;
         private decimal? _gift_flash_limit;
@@ -950,7 +950,7 @@ namespace MELREVIO.Server.Models.User
             set { _credit_limit = value; }
         }
 
-        public decimal? Days
+        public int? Days
         {
             get { return _days; }
             set { _days = value; }
@@ -2051,7 +2051,7 @@ namespace MELREVIO.Server.Models.User
         private decimal _credit_limit;
         private string _cred_no;
         private string _cred_type_code;
-        private decimal? _days;
+        private int? _days;
         private DateTime? _due_check_out_time;
         private string _email;
         private int? _free_talk;
@@ -2180,7 +2180,7 @@ namespace MELREVIO.Server.Models.User
             set { _cred_type_code = value; }
         }
 
-        public decimal? Days
+        public int? Days
         {
             get { return _days; }
             set { _days = value; }
@@ -3229,7 +3229,7 @@ namespace MELREVIO.Server.Models.User
         private string _create_time2;
         private decimal _credit_limit;
         private string _cred_no;
-        private decimal? _daynum;
+        private int? _daynum;
         private string _displayorder;
         private decimal _gift_flash_limit;
         private string _groupname;
@@ -3317,7 +3317,7 @@ namespace MELREVIO.Server.Models.User
             set { _cred_no = value; }
         }
 
-        public decimal? Daynum
+        public int? Daynum
         {
             get { return _daynum; }
             set { _daynum = value; }

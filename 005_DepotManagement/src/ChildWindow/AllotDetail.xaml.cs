@@ -102,7 +102,7 @@ namespace DepotManagement.ChildWindow
                                 {
                                     return;
                                 }
-                                viewDataGrid.SelectedItem = viewDataGrid.Items[idx + 1];
+                                viewDataGrid.SelectedItem = viewDataGrid.Items[idx - 1];
                         }
                         
                         wGoods = new WGoods();
@@ -112,7 +112,7 @@ namespace DepotManagement.ChildWindow
             }
             else if (e.Key == Key.Return)
             {
-                PutInGoodsViewModel vm = this.DataContext as PutInGoodsViewModel;
+                AllotDetailViewModel vm = this.DataContext as AllotDetailViewModel;
                 vm.SelectWoods(wGoods);
             }
         }

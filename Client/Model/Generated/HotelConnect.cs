@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Model.ServiceConnect;
 
 namespace Model.ServiceConnect
@@ -300,7 +301,7 @@ namespace Model.ServiceConnect
 
         public static ObservableCollection<Model.HotelService.RefundAccounts> QueryConRoomTHAccounts(Model.HotelService.THAccounts hAccounts)
         {
-            return Conv.To<ObservableCollection<Model.HotelService.RefundAccounts>>(ServiceInvoker.Call<Model.HotelService.IHAccounts, List<Model.HotelService.THAccounts>>("HotelService", c => c.QueryConRoomTHAccounts(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
+            return new ObservableCollection<Model.HotelService.RefundAccounts>(ServiceInvoker.Call<Model.HotelService.IHAccounts, List<Model.HotelService.THAccounts>>("HotelService", c => c.QueryConRoomTHAccounts(Conv.To<Model.HotelService.THAccounts>(hAccounts))).Select(a => new Model.HotelService.RefundAccounts { ThAccount = a }));
         }
 
         public static ObservableCollection<Model.HotelModels.Accounts> QueryHAccounts(Model.HotelService.THAccounts hAccounts)
@@ -330,7 +331,8 @@ namespace Model.ServiceConnect
 
         public static Model.HotelModels.HSumBusinessReports QuerySumBusinessReport(Model.HotelService.THBusiness hBusiness)
         {
-            return Conv.To<Model.HotelModels.HSumBusinessReports>(ServiceInvoker.Call<Model.HotelService.IHBusinessService, List<Dictionary<object, object>>>("HotelService", c => c.QuerySumBusinessReport(Conv.To<Model.HotelService.THBusiness>(hBusiness))));
+            var rows = ServiceInvoker.Call<Model.HotelService.IHBusinessService, List<Dictionary<object, object>>>("HotelService", c => c.QuerySumBusinessReport(Conv.To<Model.HotelService.THBusiness>(hBusiness)));
+            return new Model.HotelModels.HSumBusinessReports { ThSumBusiness = rows != null && rows.Count > 0 ? Conv.To<Model.HotelModels.THSumBusiness>(rows[0]) : new Model.HotelModels.THSumBusiness() };
         }
 
         public static ObservableCollection<Model.HotelService.THSysConfig> QuerySysConfig(Model.HotelService.THSysConfig p1)
@@ -541,7 +543,8 @@ namespace Model.ServiceConnect
 
         public static ObservableCollection<Model.HotelModels.HBusinessReports> SearchHBusiness(Model.HotelService.THBusiness hBusiness)
         {
-            return Conv.To<ObservableCollection<Model.HotelModels.HBusinessReports>>(ServiceInvoker.Call<Model.HotelService.IHBusinessService, List<Model.HotelService.THBusiness>>("HotelService", c => c.SearchHBusiness(Conv.To<Model.HotelService.THBusiness>(hBusiness))));
+            var list = ServiceInvoker.Call<Model.HotelService.IHBusinessService, List<Model.HotelService.THBusiness>>("HotelService", c => c.SearchHBusiness(Conv.To<Model.HotelService.THBusiness>(hBusiness)));
+            return new ObservableCollection<Model.HotelModels.HBusinessReports>((list ?? new List<Model.HotelService.THBusiness>()).ConvertAll(b => new Model.HotelModels.HBusinessReports { TuBusiness = b }));
         }
 
         public static ObservableCollection<Model.HotelService.THBusinessRemark> SearchHBusinessRemark(Model.HotelService.THBusinessRemark hBusinessRemark)

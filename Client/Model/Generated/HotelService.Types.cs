@@ -1617,6 +1617,7 @@ namespace Model.HotelService
         [DataMember]
         public string _type_name { get; set; }
 
+        [DataMember(Name = "_address")]
         public string Address { get; set; }
 
         public string HotelCode
@@ -1625,14 +1626,19 @@ namespace Model.HotelService
             set { _hotel_code = value; }
         }
 
+        [DataMember(Name = "_is_open")]
         public string IsOpen { get; set; }
 
+        [DataMember(Name = "_parameter1")]
         public string Parameter1 { get; set; }
 
+        [DataMember(Name = "_parameter2")]
         public string Parameter2 { get; set; }
 
+        [DataMember(Name = "_parameter3")]
         public string Parameter3 { get; set; }
 
+        [DataMember(Name = "_parameter4")]
         public string Parameter4 { get; set; }
 
         public string TypeName
@@ -1714,6 +1720,7 @@ namespace Model.HotelService
             set { _group_id = value; }
         }
 
+        [DataMember(Name = "_port")]
         public string Port { get; set; }
     }
 
@@ -1855,6 +1862,7 @@ namespace Model.HotelService
             set { _hotel_code = value; }
         }
 
+        [DataMember(Name = "_is_open")]
         public bool IsOpen { get; set; }
 
         public string Port
@@ -1863,6 +1871,7 @@ namespace Model.HotelService
             set { _port = value; }
         }
 
+        [DataMember(Name = "_type_name")]
         public string TypeName { get; set; }
     }
 
@@ -3558,7 +3567,13 @@ namespace Model.HotelService
         public string _id { get; set; }
 
         [DataMember]
+        public string _parent_code { get; set; }
+
+        [DataMember]
         public string _perm_code { get; set; }
+
+        [DataMember]
+        public string _perm_name { get; set; }
 
         [DataMember]
         public string _role_code { get; set; }

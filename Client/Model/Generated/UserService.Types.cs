@@ -686,7 +686,13 @@ namespace Model.UserService
         public string _id { get; set; }
 
         [DataMember]
+        public string _parent_code { get; set; }
+
+        [DataMember]
         public string _perm_code { get; set; }
+
+        [DataMember]
+        public string _perm_name { get; set; }
 
         [DataMember]
         public string _role_code { get; set; }

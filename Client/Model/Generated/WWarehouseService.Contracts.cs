@@ -78,11 +78,27 @@ namespace Model.WWarehouseService
 
     }
 
+    [ServiceContract(Name = "IWLossOverflowService", Namespace = "http://tempuri.org/")]
+    public interface IWLossOverflowService
+    {
+        [OperationContract]
+        bool SaveWLossOverflow(Model.WWarehouseService.TWLossOverflow wLossOverflow, List<Model.WWarehouseService.TWLossOverflowDetail> wLossOverflowDetail);
+
+    }
+
     [ServiceContract(Name = "IWSaleService", Namespace = "http://tempuri.org/")]
     public interface IWSaleService
     {
         [OperationContract]
         List<Dictionary<object, object>> SearchWSale(Model.WWarehouseService.TWSale wSale);
+
+    }
+
+    [ServiceContract(Name = "IWStoreAllotService", Namespace = "http://tempuri.org/")]
+    public interface IWStoreAllotService
+    {
+        [OperationContract]
+        string SaveWStoreAllot(Model.WWarehouseService.TWStoreAllot wStoreAllot, List<Model.WWarehouseService.TWAllotDetail> wAllotDetail);
 
     }
 

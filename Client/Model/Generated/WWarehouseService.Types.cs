@@ -91,6 +91,23 @@ namespace Model.WWarehouseService
         public string WareHouseCode { get; set; }
     }
 
+    [DataContract(Name = "TWAllotDetail", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
+    public partial class TWAllotDetail
+    {
+        [DataMember]
+        public string _goods_code { get; set; }
+
+        [DataMember]
+        public double? _goods_num { get; set; }
+
+        [DataMember]
+        public string _hotel_code { get; set; }
+
+        [DataMember]
+        public int? _id { get; set; }
+
+    }
+
     [DataContract(Name = "TWGoods", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
     public partial class TWGoods
     {
@@ -291,6 +308,37 @@ namespace Model.WWarehouseService
 
     }
 
+    [DataContract(Name = "TWLossOverflow", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
+    public partial class TWLossOverflow
+    {
+        [DataMember]
+        public string _hotel_code { get; set; }
+
+        [DataMember]
+        public int? _id { get; set; }
+
+        [DataMember]
+        public int? _voucher_type { get; set; }
+
+        [DataMember]
+        public string _warehouse_code { get; set; }
+
+    }
+
+    [DataContract(Name = "TWLossOverflowDetail", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
+    public partial class TWLossOverflowDetail
+    {
+        [DataMember]
+        public string _goods_code { get; set; }
+
+        [DataMember]
+        public int? _id { get; set; }
+
+        [DataMember]
+        public double? _num { get; set; }
+
+    }
+
     [DataContract(Name = "TWSale", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
     public partial class TWSale
     {
@@ -329,6 +377,26 @@ namespace Model.WWarehouseService
 
         [DataMember]
         public DateTime? _where_endtime { get; set; }
+    }
+
+    [DataContract(Name = "TWStoreAllot", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
+    public partial class TWStoreAllot
+    {
+        [DataMember]
+        public string _creater { get; set; }
+
+        [DataMember]
+        public string _hotel_code { get; set; }
+
+        [DataMember]
+        public int? _id { get; set; }
+
+        [DataMember]
+        public string _in_ware_code { get; set; }
+
+        [DataMember]
+        public string _out_ware_code { get; set; }
+
     }
 
     [DataContract(Name = "TWSupplier", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]

@@ -53,6 +53,16 @@ namespace Model
             return Conv.To<bool>(ServiceInvoker.Call<Model.WWarehouseService.IWGoodsOutService, bool>("WWarehouseService", c => c.SaveWGoodsOut(Conv.To<Model.HotelService.TWGoodsOut>(wGoodsOut), Conv.To<List<Model.HotelService.TWGoodsOutDetail>>(wGoodsOutDetail), Conv.To<Model.WWarehouseService.TWUnitAccount>(wUnitAccount))));
         }
 
+        public static bool SaveWLossOverflow(Model.WWarehouseService.TWLossOverflow wLossOverflow, Model.WWarehouseService.TWLossOverflowDetail[] wLossOverflowDetail)
+        {
+            return Conv.To<bool>(ServiceInvoker.Call<Model.WWarehouseService.IWLossOverflowService, bool>("WWarehouseService", c => c.SaveWLossOverflow(Conv.To<Model.WWarehouseService.TWLossOverflow>(wLossOverflow), Conv.To<List<Model.WWarehouseService.TWLossOverflowDetail>>(wLossOverflowDetail))));
+        }
+
+        public static string SaveWStoreAllot(Model.WWarehouseService.TWStoreAllot wStoreAllot, Model.WWarehouseService.TWAllotDetail[] wAllotDetail)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.WWarehouseService.IWStoreAllotService, string>("WWarehouseService", c => c.SaveWStoreAllot(Conv.To<Model.WWarehouseService.TWStoreAllot>(wStoreAllot), Conv.To<List<Model.WWarehouseService.TWAllotDetail>>(wAllotDetail))));
+        }
+
         public static string SaveWGoods_in(Model.WWarehouseService.TWGoods wGoods, Model.WWarehouseService.TWGoodsIn wGoodsIn, Model.WWarehouseService.TWGoodsInDetail[] wGoodsInDetail, Model.WWarehouseService.TWUnitAccount wUnitAccount)
         {
             return Conv.To<string>(ServiceInvoker.Call<Model.WWarehouseService.IWGoodsService, string>("WWarehouseService", c => c.SaveWGoods_in(Conv.To<Model.WWarehouseService.TWGoods>(wGoods), Conv.To<Model.WWarehouseService.TWGoodsIn>(wGoodsIn), Conv.To<List<Model.WWarehouseService.TWGoodsInDetail>>(wGoodsInDetail), Conv.To<Model.WWarehouseService.TWUnitAccount>(wUnitAccount))));

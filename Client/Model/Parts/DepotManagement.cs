@@ -423,6 +423,38 @@ namespace Model.HotelService
         }
     }
 
+    /// <summary>One line of a stock count: the goods' book quantity in the warehouse and the counted quantity.</summary>
+    public partial class GoodsCheck : ModelsBase
+    {
+        private string _fGoodsName;
+        public string GoodsName
+        {
+            get { return _fGoodsName; }
+            set { _fGoodsName = value; RaisePropertyChanged("GoodsName"); }
+        }
+
+        private string _f_goods_code;
+        public string _goods_code
+        {
+            get { return _f_goods_code; }
+            set { _f_goods_code = value; RaisePropertyChanged("_goods_code"); }
+        }
+
+        private double? _f_store_num;
+        public double? _store_num
+        {
+            get { return _f_store_num; }
+            set { _f_store_num = value; RaisePropertyChanged("_store_num"); }
+        }
+
+        private double? _f_check_num;
+        public double? _check_num
+        {
+            get { return _f_check_num; }
+            set { _f_check_num = value; RaisePropertyChanged("_check_num"); }
+        }
+    }
+
     /// <summary>The head of a stock-out slip as the slip screen edits it.</summary>
     public partial class CheckOutClient : ModelsBase
     {

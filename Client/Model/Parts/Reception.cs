@@ -140,3 +140,18 @@ namespace Model.ServiceConnect
         }
     }
 }
+
+namespace Model.HotelService
+{
+    /// <summary>A refund row: the server sends the account entry's columns flat; the window reads them through ThAccount.</summary>
+    public partial class RefundAccounts : Model.ServiceConnect.IRowModel
+    {
+        public void FillFromRow(System.Collections.IDictionary row)
+        {
+            if (ThAccount == null)
+            {
+                ThAccount = (THAccounts)Model.ServiceConnect.Conv.FromRow(row, typeof(THAccounts));
+            }
+        }
+    }
+}

@@ -117,6 +117,12 @@ namespace Model.ServiceConnect
                 comm.Close();
                 return result;
             }
+            catch (FaultException)
+            {
+                // A fault is the server's answer: the channel is sound, and aborting it under Mono cancels other calls in flight.
+                comm.Close();
+                throw;
+            }
             catch
             {
                 comm.Abort();

@@ -70,10 +70,16 @@ namespace MELREVIO.Server.Business.Depot.Impl
         /// <summary>Goods with their stock in each warehouse (store_num, total_amount, warehouse_code) and the warehouse's and category's titles.</summary>
         public List<Hashtable> SelectTWGoodsStore(TWGoods obj)
         {
+            // The warehouse asked for is the stock row's: a transfer leaves the goods' own warehouse_code as it was.
+            string warehouse = obj.WarehouseCode;
+            obj.WarehouseCode = null;
             var q = new SqlText("select g.*, s.warehouse_code, s.store_num, s.total_amount, s.mini_sale, s.sale_by_zero, w.warehouse_title"
                     + " from t_w_goods g join t_w_goods_store s on s.goods_code = g.goods_code and s.hotel_code = g.hotel_code"
                     + " left join t_w_warehouse w on w.warehouse_code = s.warehouse_code and w.hotel_code = s.hotel_code where 1=1")
-                .Example(obj, "g").OrderBy("g.goods_code");
+                .Example(obj, "g")
+                .And("s.warehouse_code = {0}", warehouse)
+                .OrderBy("g.goods_code");
+            obj.WarehouseCode = warehouse;
             return AreaDb.Rows(q);
         }
 
@@ -195,7 +201,7 @@ namespace MELREVIO.Server.Business.Depot.Impl
                     + " sum(case when a.business_type = '3' and " + goodsOut + " then a.price else 0 end) as th,"
                     + " sum(case when a.business_type = '4' or (a.business_type = '3' and not " + goodsOut + ") then a.price else 0 end) as fk,"
                     + " sum(case when a.business_type = '5' then a.price else 0 end) as tk"
-                    + " from t_w_unit_account a left join t_w_supplier s on s.supplier_code = a.supplier_code and s.hotel_code = a.hotel_code where 1=1")
+                    + " from t_w_unit_account a join t_w_supplier s on s.supplier_code = a.supplier_code and s.hotel_code = a.hotel_code where 1=1")
                 .And("a.hotel_code = {0}", obj.HotelCode)
                 .And("a.supplier_code = {0}", obj.SupplierCode)
                 .And("a.create_time >= {0}", obj.CreateTime)

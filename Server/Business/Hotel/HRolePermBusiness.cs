@@ -14,11 +14,12 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             string userId = obj.UserId;
             obj.UserId = null;
-            var q = new SqlText("select * from t_h_role_perm where 1=1").Example(obj);
+            var q = new SqlText("select rp.*, p.perm_name, p.parent_code from t_h_role_perm rp"
+                + " left join t_h_permission p on p.perm_code = rp.perm_code where 1=1").Example(obj, "rp");
             obj.UserId = userId;
             if (!string.IsNullOrEmpty(userId))
-                q.Add("and role_code in (select role_code from t_h_user_role where user_id = {0})", userId);
-            q.OrderBy("id");
+                q.Add("and rp.role_code in (select role_code from t_h_user_role where user_id = {0})", userId);
+            q.OrderBy("rp.id");
             return AreaDb.List<THRolePerm>(q);
         }
 

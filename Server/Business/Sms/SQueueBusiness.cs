@@ -39,9 +39,14 @@ namespace MELREVIO.Server.Business.Sms.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Queued messages matching the example and sent (created) from WhereBegintime to WhereEndtime (a date includes its whole day).</summary>
         public List<TSQueue> SearchSQueue(TSQueue obj, PageUtil pageUtil)
         {
-            return AreaDb.Find(obj, pageUtil, "id desc");
+            DateTime? end = obj.WhereEndtime;
+            var q = new SqlText("select * from t_s_queue where 1=1").Example(obj)
+                .And("createtime >= {0}", obj.WhereBegintime)
+                .And("createtime < {0}", end == null ? (object)null : end.Value.TimeOfDay == TimeSpan.Zero ? end.Value.AddDays(1) : end.Value.AddSeconds(1));
+            return AreaDb.List<TSQueue>(q.OrderBy("id desc"), pageUtil);
         }
 
         public bool UpdateSQueue(TSQueue obj)

@@ -236,7 +236,7 @@ CREATE TABLE IF NOT EXISTS `t_h_business` (
   `member_count` decimal(18,2),
   `member_others` decimal(18,2),
   `member_present` decimal(18,2),
-  `member_w_xin` decimal(18,2),
+  `member_wxin` decimal(18,2),
   `minbar_fee` decimal(18,2),
   `others_fee` decimal(18,2),
   `private_room_total` decimal(18,2),
@@ -267,8 +267,8 @@ CREATE TABLE IF NOT EXISTS `t_h_business` (
   `unit_medi_card` decimal(18,2),
   `unit_medi_cash` decimal(18,2),
   `unit_medi_cheque` decimal(18,2),
-  `unit_medi_w_xin` decimal(18,2),
-  `we_chat_pay` decimal(18,2),
+  `unit_medi_wxin` decimal(18,2),
+  `wechat_pay` decimal(18,2),
   PRIMARY KEY (`id`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 

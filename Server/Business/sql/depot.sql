@@ -147,7 +147,7 @@ CREATE TABLE IF NOT EXISTS `t_w_supplier` (
 
 CREATE TABLE IF NOT EXISTS `t_w_supplier_schedule` (
   `id` bigint NOT NULL AUTO_INCREMENT,
-  `create_time` datetime NULL,
+  `create_time` datetime NULL DEFAULT CURRENT_TIMESTAMP,
   `hotel_code` varchar(100) NULL,
   `initial_amount` text NULL,
   `initial_balance` text NULL,

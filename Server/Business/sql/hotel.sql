@@ -98,6 +98,7 @@ CREATE TABLE IF NOT EXISTS `t_h_user_hotel` (
 CREATE TABLE IF NOT EXISTS `t_h_permission` (
   `id` bigint NOT NULL AUTO_INCREMENT,
   `hotel_code` varchar(255),
+  `parent_code` varchar(255),
   `perm_code` varchar(255),
   `perm_name` varchar(255),
   PRIMARY KEY (`id`)

@@ -2386,7 +2386,7 @@ namespace MELREVIO.Server.Service.Depot.Impl
                     var tWUnitAccount = new Models.Depot.TWUnitAccount();
                     if (supplyerSchdule!=null)
                     {
-                        createTime= supplyerSchdule["create_time"].ToString();
+                        createTime= supplyerSchdule["CreateTime"].ToString();
                         tWUnitAccount.CreateTime = DateTime.Parse(createTime);
                     }
                     //根据供应商开账日期获取信息

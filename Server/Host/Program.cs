@@ -129,7 +129,8 @@ namespace MELREVIO.Server.Host
 
         /// <summary>
         /// Plans the jobs that nothing else schedules: the every-day job and the planner of the
-        /// room-status job, which plans one "ChangeRoomStatus-&lt;hotel&gt;" job per hotel.
+        /// room-status job, which plans one "ChangeRoomStatus-&lt;hotel&gt;" job per hotel; then starts the
+        /// message listener (NMS) on the configured broker.
         /// </summary>
         private static void StartJobs()
         {
@@ -138,10 +139,20 @@ namespace MELREVIO.Server.Host
                 QuartzBusiness quartz = QuartzBusiness.GetInstance();
                 quartz.AddCronTrigger<EveryDayJobImpl>("EveryDayJob", "0 0 0 * * ?");
                 quartz.AddSimpleJobForce<AlterCheckInRoomStatusImpl>("ChangeRoomStatusTemp", 1000);
+                // Closes the business days missed while the server was down and plans the next "BusinessReport-" job.
+                SpringContextHolder<MELREVIO.Server.Service.BusinessReport.IGenerateBusinessReptSer>.GetObject("GenerateBusinessReptSer").GenerateBusinessRept();
             }
             catch (Exception ex)
             {
                 log.Error("the scheduled jobs did not start", ex);
+            }
+            try
+            {
+                MELREVIO.Server.Service.Jms.NMS.GetInstance().StartListen();
+            }
+            catch (Exception ex)
+            {
+                log.Error("the message listener did not start", ex);
             }
         }
     }

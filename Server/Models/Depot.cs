@@ -392,6 +392,7 @@ namespace MELREVIO.Server.Models.Depot
         private string _dept_code;
         private string _hotel_code;
         private int? _id;
+        private int? _module_code;
         private string _isChanged;
         private string _isDeleted;
         private string _operator;
@@ -401,7 +402,9 @@ namespace MELREVIO.Server.Models.Depot
         private string _out_type;
         private string _out_warehouse_code;
         private int? _rebate;
+        private long? _related_no;
         private string _remark;
+        private int? _state;
         private string _supplier_code;
 
         public string Creater
@@ -492,6 +495,24 @@ namespace MELREVIO.Server.Models.Depot
         {
             get { return _supplier_code; }
             set { _supplier_code = value; }
+        }
+
+        public int? ModuleCode
+        {
+            get { return _module_code; }
+            set { _module_code = value; }
+        }
+
+        public long? RelatedNo
+        {
+            get { return _related_no; }
+            set { _related_no = value; }
+        }
+
+        public int? State
+        {
+            get { return _state; }
+            set { _state = value; }
         }
     }
 

@@ -6138,6 +6138,7 @@ namespace MELREVIO.Server.Models.Hotel
         private string _is_ref;
         private int? _is_settle;
         private decimal? _money;
+        private int? _money_type;
         private string _name;
         private string _order_no;
         private string _payment_type;
@@ -6148,6 +6149,7 @@ namespace MELREVIO.Server.Models.Hotel
         private DateTime? _settle_time;
         private string _source;
         private string _third;
+        private int? _transaction_mode;
         private DateTime? _time;
         private DateTime? _time_begin;
         private DateTime? _time_end;
@@ -6362,6 +6364,18 @@ namespace MELREVIO.Server.Models.Hotel
         {
             get { return _voucher_no; }
             set { _voucher_no = value; }
+        }
+
+        public int? MoneyType
+        {
+            get { return _money_type; }
+            set { _money_type = value; }
+        }
+
+        public int? TransactionMode
+        {
+            get { return _transaction_mode; }
+            set { _transaction_mode = value; }
         }
     }
 

@@ -1600,7 +1600,7 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
         private decimal _room_price;
         private int? _room_registered;
         private string _room_status;
-        private int? _room_type_code;
+        private string _room_type_code;
         private Dictionary<string, string> _room_type_color;
         private decimal _room_type_count;
         private int? _total_room_nums_letrent_rate;
@@ -1695,7 +1695,7 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
             set { _room_status = value; }
         }
 
-        public int? RoomTypeCode
+        public string RoomTypeCode
         {
             get { return _room_type_code; }
             set { _room_type_code = value; }
@@ -1784,6 +1784,41 @@ namespace MELREVIO.Server.NewModel.Hotel.PrintModel
     [Serializable]
     public class SqlWhere
     {
+        private string _hotel_code;
+        private int? _page;
+        private int? _rows;
+        private string _sort_columns;
+        private string _where;
+
+        public string HotelCode
+        {
+            get { return _hotel_code; }
+            set { _hotel_code = value; }
+        }
+
+        public int? Page
+        {
+            get { return _page; }
+            set { _page = value; }
+        }
+
+        public int? Rows
+        {
+            get { return _rows; }
+            set { _rows = value; }
+        }
+
+        public string SortColumns
+        {
+            get { return _sort_columns; }
+            set { _sort_columns = value; }
+        }
+
+        public string Where
+        {
+            get { return _where; }
+            set { _where = value; }
+        }
     }
 
     [Serializable]

@@ -578,6 +578,7 @@ namespace MELREVIO.Server.Models.Room
         private string _room_state_code;
         private string _room_state_inCode;
         private string _room_type_code;
+        private string _sale_state;
         private int? _smokeless;
         private string _tel_ext;
         private string _toward;
@@ -845,6 +846,12 @@ namespace MELREVIO.Server.Models.Room
         {
             get { return _window; }
             set { _window = value; }
+        }
+
+        public string SaleState
+        {
+            get { return _sale_state; }
+            set { _sale_state = value; }
         }
     }
 

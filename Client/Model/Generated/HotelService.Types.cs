@@ -4104,6 +4104,12 @@ namespace Model.HotelService
     public partial class THUnitAccount
     {
         [DataMember]
+        public int? _money_type { get; set; }
+
+        [DataMember]
+        public int? _transaction_mode { get; set; }
+
+        [DataMember]
         public string _acc_attr { get; set; }
 
         [DataMember]
@@ -4916,6 +4922,15 @@ namespace Model.HotelService
     [DataContract(Name = "TWGoodsOut", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Depot")]
     public partial class TWGoodsOut
     {
+        [DataMember]
+        public int? _module_code { get; set; }
+
+        [DataMember]
+        public long? _related_no { get; set; }
+
+        [DataMember]
+        public int? _state { get; set; }
+
         [DataMember]
         public string _creater { get; set; }
 

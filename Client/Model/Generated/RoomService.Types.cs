@@ -165,6 +165,9 @@ namespace Model.RoomService
     public partial class TRRoom
     {
         [DataMember]
+        public string _sale_state { get; set; }
+
+        [DataMember]
         public string _building { get; set; }
 
         [DataMember]

@@ -21,7 +21,7 @@ namespace MELREVIO.Server.Business.Room
         TRRoomType SearchByKey(TRRoomType obj);
         List<Hashtable> SelectAllStandardByRoomType(TRRoomType obj);
         List<Hashtable> ExclusionRoomType(string hotelCode);
-        List<Hashtable> SearchRoom(int roomTypeCode, string hotelCode);
+        List<Hashtable> SearchRoom(string roomTypeCode, string hotelCode);
         List<Hashtable> QueryRoomTypeDetail(Hashtable query, int page, int rows, string sortColumns);
         List<Hashtable> QueryRoomTypeDetailForRegister(Hashtable query, int page, int rows, string sortColumns);
         List<Hashtable> QueryRoomDetail(Hashtable query, int page, int rows, string sortColumns);
@@ -67,10 +67,10 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Rows(q);
         }
 
-        /// <summary>Rooms of a type with their state as room_status.</summary>
-        public List<Hashtable> SearchRoom(int roomTypeCode, string hotelCode)
+        /// <summary>Rooms of a type with their state as room_status (hourRoomCount 0: rooms carry no hour-room mark).</summary>
+        public List<Hashtable> SearchRoom(string roomTypeCode, string hotelCode)
         {
-            var q = new SqlText("select r.*, r.room_state_code as room_status from t_r_room r where 1=1")
+            var q = new SqlText("select r.*, r.room_state_code as room_status, 0 as hourRoomCount from t_r_room r where 1=1")
                 .And("r.room_type_code = {0}", roomTypeCode)
                 .And("r.hotel_code = {0}", hotelCode).OrderBy("r.room_no");
             return AreaDb.Rows(q);

@@ -350,3 +350,6 @@ CREATE TABLE IF NOT EXISTS `t_h_inv` (
   `account_sort` int,
   PRIMARY KEY (`id`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+ALTER TABLE `t_h_unit_account` ADD COLUMN IF NOT EXISTS `money_type` int NULL, ADD COLUMN IF NOT EXISTS `transaction_mode` int NULL;
+ALTER TABLE `t_h_inv` ADD COLUMN IF NOT EXISTS `related_no` varchar(255) NULL;

@@ -210,3 +210,5 @@ CREATE TABLE IF NOT EXISTS `t_w_goods_category` (
   `parent_cate_code` varchar(100) NULL,
   PRIMARY KEY (`id`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 ROW_FORMAT=DYNAMIC;
+
+ALTER TABLE `t_w_goods_out` ADD COLUMN IF NOT EXISTS `related_no` bigint NULL, ADD COLUMN IF NOT EXISTS `module_code` int NULL, ADD COLUMN IF NOT EXISTS `state` int NULL;

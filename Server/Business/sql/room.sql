@@ -221,3 +221,5 @@ CREATE TABLE IF NOT EXISTS `t_r_global_lock_para` (
   `lock_serial_no` varchar(100) NULL,
   PRIMARY KEY (`id`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 ROW_FORMAT=DYNAMIC;
+
+ALTER TABLE `t_r_room` ADD COLUMN IF NOT EXISTS `sale_state` varchar(10) NULL DEFAULT '0';

@@ -15,6 +15,12 @@ namespace MELREVIO.Server.Common
             return JsonConvert.DeserializeObject<T>(json);
         }
 
+        /// <summary>A model from a hashtable of its property names and values.</summary>
+        public static T Deserialize<T>(System.Collections.Hashtable table)
+        {
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(table));
+        }
+
         /// <summary>An error result: {"IsError":true,"Message":…}.</summary>
         public static string FormatExceptionJson(string message)
         {

@@ -71,7 +71,7 @@ namespace MELREVIO.Server.Service.Hotel
         string GetReserveDataByRoomType(string getParameter);
 
         [OperationContract]
-        List<RoomPriceCatalog> RoomPriceAnalysis(int typeCode, string customCode, string hotelCode, int roomTypeCode, int days, int checkStandCode);
+        List<RoomPriceCatalog> RoomPriceAnalysis(int typeCode, string customCode, string hotelCode, string roomTypeCode, int days, int checkStandCode);
     }
 
     public partial interface IUserService

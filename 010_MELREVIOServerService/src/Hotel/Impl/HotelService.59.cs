@@ -49,12 +49,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         public string GetUserCost(Hashtable param)
         {
             var userAccs = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.Search(SerializeHelper.Deserialize<THUnitAccount>(param)).Where(x => x.AccountsType == (int)AccountTypeEnum.CustomerBalance);
-            System.Nullable<decimal> sumjs = null;
+            System.Nullable<decimal> sumjs = 0;
             userAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Recharge || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.DepositCash)).ToList().ForEach(y =>
             {
                 sumjs = sumjs + y.Money;
             });
-            System.Nullable<decimal> sumtk = null;
+            System.Nullable<decimal> sumtk = 0;
             userAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Refund || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.PayCash)).ToList().ForEach(y =>
             {
                 sumtk = sumtk + y.Money * (decimal)2;
@@ -69,12 +69,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         public string GetGroupCost(Hashtable param)
         {
             var groupAccs = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.Search(SerializeHelper.Deserialize<THUnitAccount>(param)).Where(x => x.AccountsType == (int)AccountTypeEnum.GroupBalance);
-            System.Nullable<decimal> sumjs = null;
+            System.Nullable<decimal> sumjs = 0;
             groupAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Recharge || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.DepositCash)).ToList().ForEach(y =>
             {
                 sumjs = sumjs + y.Money;
             });
-            System.Nullable<decimal> sumtk = null;
+            System.Nullable<decimal> sumtk = 0;
             groupAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Refund || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.PayCash)).ToList().ForEach(y =>
             {
                 sumtk = sumtk + y.Money * (decimal)2;
@@ -89,12 +89,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         public string GetSjsCost(Hashtable param)
         {
             var protocolAccs = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.Search(SerializeHelper.Deserialize<THUnitAccount>(param)).Where(x => x.AccountsType == (int)AccountTypeEnum.ProtocolBalance);
-            System.Nullable<decimal> sumjs = null;
+            System.Nullable<decimal> sumjs = 0;
             protocolAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Recharge || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.DepositCash)).ToList().ForEach(y =>
             {
                 sumjs = sumjs + y.Money;
             });
-            System.Nullable<decimal> sumtk = null;
+            System.Nullable<decimal> sumtk = 0;
             protocolAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Refund || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.PayCash)).ToList().ForEach(y =>
             {
                 sumtk = sumtk + y.Money * (decimal)2;
@@ -109,12 +109,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         public string GetZhjCost(Hashtable param)
         {
             var medaccs = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.Search(SerializeHelper.Deserialize<THUnitAccount>(param)).Where(x => x.AccountsType == (int)AccountTypeEnum.MediatorBalance);
-            System.Nullable<decimal> sumjs = null;
+            System.Nullable<decimal> sumjs = 0;
             medaccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Recharge || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.DepositCash)).ToList().ForEach(y =>
             {
                 sumjs = sumjs + y.Money;
             });
-            System.Nullable<decimal> sumtk = null;
+            System.Nullable<decimal> sumtk = 0;
             medaccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Refund || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.PayCash)).ToList().ForEach(y =>
             {
                 sumtk = sumtk + y.Money * (decimal)2;
@@ -129,7 +129,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         public string GetRoomDeposit(Hashtable param)
         {
             var model = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.Search(SerializeHelper.Deserialize<THUnitAccount>(param));
-            System.Nullable<decimal> guaMoney = null;
+            System.Nullable<decimal> guaMoney = 0;
             model.ForEach(x => {
                 guaMoney = guaMoney + x.Money;
             });
@@ -161,13 +161,13 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 List<RoomPriceCatalog> allRoomList= new List<RoomPriceCatalog>();
                 foreach (var roomTypeItem in roomTypeDetailList)
                 {
-                    var roomList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRoom(int.Parse(roomTypeItem[(object)"room_type_code"].ToString()), orderHotelCode);
+                    var roomList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRoom(roomTypeItem[(object)"room_type_code"].ToString(), orderHotelCode);
                     int pendingVer = 0, roomRegistered = 0, expectledDeparture = 0, noCheckinLock = 0, residuary = 0, pendingCheck = 0;
                     roomTypeCounts(roomList, out pendingVer, out roomRegistered, out expectledDeparture, out noCheckinLock, out residuary, out pendingCheck);
                     RoomPriceCatalog item = new RoomPriceCatalog()
                     {
                         RoomName = roomTypeItem["roomName"].ToString(),
-                        RoomTypeCode = Convert.ToInt32(roomTypeItem["roomTypeCode"]),
+                        RoomTypeCode = Convert.ToString(roomTypeItem["roomTypeCode"]),
                         RoomStatus = roomStatus(statusCodeList, roomTypeItem["room_status"].ToString()),
                         RoomTypeColor=new Dictionary<string, string>(),
                         PendingCheck = pendingCheck,
@@ -200,7 +200,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     RoomPriceCatalog roomPriceCatalog = new RoomPriceCatalog()
                     {
                         RoomName = roomTypeItem["roomName"].ToString(),
-                        RoomTypeCode = Convert.ToInt32(roomTypeItem["roomTypeCode"]),
+                        RoomTypeCode = Convert.ToString(roomTypeItem["roomTypeCode"]),
                         RoomStatus = roomStatus(statusCodeList, roomTypeItem["room_status"].ToString()),
                         RoomTypeColor = new Dictionary<string, string>(),
                         PendingCheck = pendingCheck,
@@ -221,7 +221,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
            BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchPageList(
                              new HashSet<System.Linq.Expressions.Expression<Func<TRRoom, bool>>>() 
                              { 
-                                x=> x.RoomTypeCode==int.Parse(roomTypeItem["roomTypeCode"].ToString())
+                                x=> x.RoomTypeCode==roomTypeItem["roomTypeCode"].ToString()
                              },new ModelFieldCollection().SetSortColumns("")).Select(
                              x => new RoomPriceCatalog
                              {
@@ -251,9 +251,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 {
                     try
                     {
-                        var temp = hrtstd.First(x => x.RoomType == (int)roomTypeItem[(object)"roomTypeCode"]);
-                        result.First(x => x.RoomTypeCode == (int)roomTypeItem[(object)"roomTypeCode"]).RoomTypeCount = (int)temp.RoomCounts;
-                        typeCatalogList.Find(x => x.RoomTypeCode == (int)roomTypeItem[(object)"roomTypeCode"]).RoomTypeCount = (int)temp.RoomCounts;
+                        var temp = hrtstd.First(x => Convert.ToString(x.RoomType) == roomTypeItem[(object)"roomTypeCode"].ToString());
+                        result.First(x => x.RoomTypeCode == roomTypeItem[(object)"roomTypeCode"].ToString()).RoomTypeCount = (int)temp.RoomCounts;
+                        typeCatalogList.Find(x => x.RoomTypeCode == roomTypeItem[(object)"roomTypeCode"].ToString()).RoomTypeCount = (int)temp.RoomCounts;
                     }
                     catch { }
                 }
@@ -710,7 +710,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 foreach (var roomDetail in roomDetailDynamicList)
                 {
                     int typeCode = Convert.ToInt32(roomDetail[(object)"type_code"]);
-                    typeCatalogList = RoomPriceAnalysis(typeCode, roomDetail[(object)"archives_no"] == null ? "" : roomDetail[(object)"archives_no"].ToString(), roomDetail[(object)"hotel_code"].ToString(), int.Parse(roomDetail[(object)"room_type_code"].ToString()), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]));
+                    typeCatalogList = RoomPriceAnalysis(typeCode, roomDetail[(object)"archives_no"] == null ? "" : roomDetail[(object)"archives_no"].ToString(), roomDetail[(object)"hotel_code"].ToString(), roomDetail[(object)"room_type_code"].ToString(), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]));
                 }
                 return SerializeHelper.Serialize(new Dictionary<string, object>()
                 {
@@ -754,9 +754,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 int typeCode = Convert.ToInt32(roomDetail[(object)"type_code"]),
                     customercode = Convert.ToInt32(roomDetail[(object)"MELREVIO_CustomerCode"]),
                     mediacode =Convert.ToInt32( roomDetail[(object)"MELREVIO_MediaCode"]);
-                typeCatalogList = typeCode == 1 ? RoomPriceAnalysis(typeCode, customercode.ToString(), roomDetail[(object)"hotel_code"].ToString(), int.Parse(roomDetail[(object)"room_type_code"].ToString()), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]))
-                    : mediacode.ToString() == "0" ? RoomPriceAnalysis(typeCode, customercode.ToString(), roomDetail[(object)"hotel_code"].ToString(), int.Parse(roomDetail[(object)"room_type_code"].ToString()), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]))
-                    : RoomPriceAnalysis(typeCode, mediacode.ToString(), roomDetail[(object)"hotel_code"].ToString(), int.Parse(roomDetail[(object)"room_type_code"].ToString()), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]));
+                typeCatalogList = typeCode == 1 ? RoomPriceAnalysis(typeCode, customercode.ToString(), roomDetail[(object)"hotel_code"].ToString(), roomDetail[(object)"room_type_code"].ToString(), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]))
+                    : mediacode.ToString() == "0" ? RoomPriceAnalysis(typeCode, customercode.ToString(), roomDetail[(object)"hotel_code"].ToString(), roomDetail[(object)"room_type_code"].ToString(), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]))
+                    : RoomPriceAnalysis(typeCode, mediacode.ToString(), roomDetail[(object)"hotel_code"].ToString(), roomDetail[(object)"room_type_code"].ToString(), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]));
             }
             return SerializeHelper.Serialize(new Dictionary<string, object>()
             {
@@ -776,16 +776,16 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <param name="days">天数</param>
         /// <param name="checkStandCode">入住方式</param>
         /// <returns></returns>
-        public List<RoomPriceCatalog> RoomPriceAnalysis(int typeCode, string customCode, string hotelCode, int roomTypeCode, int days, int checkStandCode)
+        public List<RoomPriceCatalog> RoomPriceAnalysis(int typeCode, string customCode, string hotelCode, string roomTypeCode, int days, int checkStandCode)
         {
             string typeCode2 = typeCode.ToString();
             List<RoomPriceCatalog> typeCatalogList = new List<RoomPriceCatalog>();
-            TRRoomType roomNum = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchByKey(new TRRoomType() { RoomTypeCode = roomTypeCode, HotelCode = hotelCode });
+            TRRoomType roomNum = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchByKey(new TRRoomType() { RoomTypeCode = roomTypeCode.ToString(), HotelCode = hotelCode });
             RoomPriceCatalog item = new RoomPriceCatalog()
             {
                 RoomFirstPrice = Convert.ToDecimal(roomNum.FirstDeposit),
                 RoomName = roomNum.RoomTypeTitle,
-                RoomTypeCode = Convert.ToInt32(roomNum.RoomTypeCode),
+                RoomTypeCode = Convert.ToString(roomNum.RoomTypeCode),
                 RoomTypeCount = 1
             };
             typeCatalogList.Add(item);

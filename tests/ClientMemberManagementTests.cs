@@ -161,5 +161,21 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(50, saved.TMPointExchangeRule._need_point);
             Assert.Equal(name, saved.TMActivities._activities_name);
         }
+
+        /// <summary>IntegrexChangeViewModel offers the gift rules of the card type's point-exchange activities in force.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PointExchangeDialogOffersTheGiftRulesInForce()
+        {
+            var user = SignIn();
+            long cardType = new Random().Next(100000, 999999);
+            string gift = "兑换礼品" + cardType;
+            var activity = new TMActivities { _activities_name = "积分兑换" + cardType, _hotel_code = user._hotel_code, _activity_type = Constants.HDLX3, _card_typeid = cardType };
+            var rule = new Model.MemberService.TMPointExchangeRule { _need_point = 20, _voucher_money = 0, _giftvoucher = gift, _exchange_type = Constants.DHLX0 };
+            Assert.Equal(Constants.SUCCESS, MemberConnect.SavePointExchangeRuleActivivies(rule, activity));
+
+            var vm = new IntegrexChangeViewModel(new Model.UserModels.MemberAndGuest { TuMemberType = new TUMemberType { _id = cardType } });
+            Assert.Equal(20, Assert.Single(vm.MemberPointExchangeModelList, m => m.TMPointExchangeRule._giftvoucher == gift).TMPointExchangeRule._need_point);
+        }
     }
 }

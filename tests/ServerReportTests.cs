@@ -41,7 +41,7 @@ namespace MELREVIO.Server.Tests
         {
             foreach (var table in new[] { "t_u_order", "t_u_history_order", "t_u_order_rela" })
                 Exec("delete from " + table + " where hotelcode = @h");
-            foreach (var table in new[] { "t_u_medi", "t_r_room", "t_h_accounts" })
+            foreach (var table in new[] { "t_u_medi", "t_r_room", "t_h_accounts", "t_h_unit_account" })
                 Exec("delete from " + table + " where hotel_code = @h");
         }
 
@@ -143,6 +143,15 @@ namespace MELREVIO.Server.Tests
 
             par.Receptionist = "R9";
             Assert.Equal(0m, Num(Assert.Single(service.SelectReceptionistRoomAndTeam(par)), "roomnum"));
+        }
+
+        [Fact]
+        public void DailyBusinessFiguresCarryTheDaysAgentCommission()
+        {
+            Exec("insert into t_h_unit_account (hotel_code, custom_acc, order_no, business_type, money, `time`) values (@h, 'M1', 'O1', 'YW-DWJS-FY', 45, @d)");
+            Hashtable row = Assert.Single(MELREVIO.Server.BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.QueryBusinessReport(
+                new THAccounts { HotelCode = hotel, ConsumeTime = day, ConsumeTime2 = day.AddDays(1).AddSeconds(-1) }));
+            Assert.Equal(45m, Num(row, "zjfy"));
         }
     }
 }

@@ -5,6 +5,7 @@ using Common.Event;
 using Common.InterfaceFile;
 using Common.InterfaceFile.DoorLock;
 using Model.HotelService;
+using Model.RoomModels;
 using Model.RoomService;
 using Model.ServiceConnect;
 

@@ -232,7 +232,7 @@ namespace MELREVIO.Server.Models.Depot
         private DateTime? _in_time;
         private string _in_type;
         private string _operator;
-        private int? _rebate;
+        private decimal? _rebate;
         private string _remark;
         private string _supplier_code;
         private string _warehouse_code;
@@ -287,7 +287,7 @@ namespace MELREVIO.Server.Models.Depot
             set { _operator = value; }
         }
 
-        public int? Rebate
+        public decimal? Rebate
         {
             get { return _rebate; }
             set { _rebate = value; }
@@ -401,7 +401,7 @@ namespace MELREVIO.Server.Models.Depot
         private DateTime? _out_time;
         private string _out_type;
         private string _out_warehouse_code;
-        private int? _rebate;
+        private decimal? _rebate;
         private long? _related_no;
         private string _remark;
         private int? _state;
@@ -479,7 +479,7 @@ namespace MELREVIO.Server.Models.Depot
             set { _out_warehouse_code = value; }
         }
 
-        public int? Rebate
+        public decimal? Rebate
         {
             get { return _rebate; }
             set { _rebate = value; }
@@ -958,14 +958,14 @@ namespace MELREVIO.Server.Models.Depot
     {
         private DateTime? _create_time;
         private string _hotel_code;
-        private string _initial_amount;
-        private string _initial_balance;
+        private decimal? _initial_amount;
+        private decimal? _initial_balance;
         private string _initial_id;
-        private string _payment_amount;
-        private string _purchase_amount;
-        private string _return_amount;
+        private decimal? _payment_amount;
+        private decimal? _purchase_amount;
+        private decimal? _return_amount;
         private string _supplier_code;
-        private string _supplier_refund;
+        private decimal? _supplier_refund;
 
         public DateTime? CreateTime
         {
@@ -979,13 +979,13 @@ namespace MELREVIO.Server.Models.Depot
             set { _hotel_code = value; }
         }
 
-        public string InitialAmount
+        public decimal? InitialAmount
         {
             get { return _initial_amount; }
             set { _initial_amount = value; }
         }
 
-        public string InitialBalance
+        public decimal? InitialBalance
         {
             get { return _initial_balance; }
             set { _initial_balance = value; }
@@ -997,19 +997,19 @@ namespace MELREVIO.Server.Models.Depot
             set { _initial_id = value; }
         }
 
-        public string PaymentAmount
+        public decimal? PaymentAmount
         {
             get { return _payment_amount; }
             set { _payment_amount = value; }
         }
 
-        public string PurchaseAmount
+        public decimal? PurchaseAmount
         {
             get { return _purchase_amount; }
             set { _purchase_amount = value; }
         }
 
-        public string ReturnAmount
+        public decimal? ReturnAmount
         {
             get { return _return_amount; }
             set { _return_amount = value; }
@@ -1021,7 +1021,7 @@ namespace MELREVIO.Server.Models.Depot
             set { _supplier_code = value; }
         }
 
-        public string SupplierRefund
+        public decimal? SupplierRefund
         {
             get { return _supplier_refund; }
             set { _supplier_refund = value; }

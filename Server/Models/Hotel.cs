@@ -2885,13 +2885,11 @@ namespace MELREVIO.Server.Models.Hotel
         private decimal? _others_fee;
         private decimal? _private_room_total;
         private decimal? _receivable_recovery_advance;
-        private decimal? _receivable_recovery_ali;
-        private int? _receivable_recovery_ali_pay;
+        private decimal? _receivable_recovery_ali_pay;
         private decimal? _receivable_recovery_card;
         private decimal? _receivable_recovery_cash;
         private decimal? _receivable_recovery_cheque;
-        private decimal? _receivable_recovery_we_chat;
-        private int? _receivable_recovery_wechat_pay;
+        private decimal? _receivable_recovery_wechat_pay;
         private decimal? _receivable_recovery_zdy;
         private decimal? _repair_room_total;
         private decimal? _rich_fee;
@@ -3092,12 +3090,6 @@ namespace MELREVIO.Server.Models.Hotel
 
         public decimal? ReceivableRecoveryAli
         {
-            get { return _receivable_recovery_ali; }
-            set { _receivable_recovery_ali = value; }
-        }
-
-        public int? ReceivableRecoveryAliPay
-        {
             get { return _receivable_recovery_ali_pay; }
             set { _receivable_recovery_ali_pay = value; }
         }
@@ -3121,12 +3113,6 @@ namespace MELREVIO.Server.Models.Hotel
         }
 
         public decimal? ReceivableRecoveryWeChat
-        {
-            get { return _receivable_recovery_we_chat; }
-            set { _receivable_recovery_we_chat = value; }
-        }
-
-        public int? ReceivableRecoveryWechatPay
         {
             get { return _receivable_recovery_wechat_pay; }
             set { _receivable_recovery_wechat_pay = value; }
@@ -5658,12 +5644,10 @@ namespace MELREVIO.Server.Models.Hotel
         private decimal? _others_fee;
         private decimal? _private_room_total;
         private decimal? _receivable_recovery_advance;
-        private decimal? _receivable_recovery_ali;
         private decimal? _receivable_recovery_ali_pay;
         private decimal? _receivable_recovery_card;
         private decimal? _receivable_recovery_cash;
         private decimal? _receivable_recovery_cheque;
-        private decimal? _receivable_recovery_we_chat;
         private decimal? _receivable_recovery_wechat_pay;
         private decimal? _receivable_recovery_zdy;
         private decimal? _repair_room_total;
@@ -5835,12 +5819,6 @@ namespace MELREVIO.Server.Models.Hotel
 
         public decimal? ReceivableRecoveryAli
         {
-            get { return _receivable_recovery_ali; }
-            set { _receivable_recovery_ali = value; }
-        }
-
-        public decimal? ReceivableRecoveryAliPay
-        {
             get { return _receivable_recovery_ali_pay; }
             set { _receivable_recovery_ali_pay = value; }
         }
@@ -5864,12 +5842,6 @@ namespace MELREVIO.Server.Models.Hotel
         }
 
         public decimal? ReceivableRecoveryWeChat
-        {
-            get { return _receivable_recovery_we_chat; }
-            set { _receivable_recovery_we_chat = value; }
-        }
-
-        public decimal? ReceivableRecoveryWechatPay
         {
             get { return _receivable_recovery_wechat_pay; }
             set { _receivable_recovery_wechat_pay = value; }

@@ -322,11 +322,11 @@ namespace CheckIn.ViewModel
             if (IsActive.Equals("1"))
             {
                 BusyContent = "亲，正在制作房卡，请稍候......";
-                var lockModels = new List<Common.DoorLockModel>();
-                Common.DoorLockModel lockmodel = null;
+                var lockModels = new List<Model.RoomModels.DoorLockModel>();
+                Model.RoomModels.DoorLockModel lockmodel = null;
                 for (int i = 0; i < cTUCheckInList.Count; i++)
                 {
-                    lockmodel = new Common.DoorLockModel();
+                    lockmodel = new Model.RoomModels.DoorLockModel();
                     // First() throws if the room code is no longer found.
                     lockmodel.TrRoom = RoomConnect.SearchRRoom(new Model.RoomService.TRRoom() { _room_code = cTUCheckInList[i]._trRoomField._room_code }).First();
                     // Every card shares the server check-in time, but each one keeps its own

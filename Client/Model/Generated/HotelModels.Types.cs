@@ -350,9 +350,6 @@ namespace Model.HotelModels
         public decimal? _receivable_recovery_advance { get; set; }
 
         [DataMember]
-        public decimal? _receivable_recovery_ali { get; set; }
-
-        [DataMember]
         public decimal? _receivable_recovery_card { get; set; }
 
         [DataMember]
@@ -360,9 +357,6 @@ namespace Model.HotelModels
 
         [DataMember]
         public decimal? _receivable_recovery_cheque { get; set; }
-
-        [DataMember]
-        public decimal? _receivable_recovery_we_chat { get; set; }
 
         [DataMember]
         public decimal? _receivable_recovery_zdy { get; set; }

@@ -2328,20 +2328,28 @@ namespace Model.HotelService
         public override string IsPintDescribe { get; set; }
     }
 
+    [DataContract(Name = "RoomPriceModelNew", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.NewModel.Hotel.BO")]
     public partial class RoomPriceModelNew
     {
+        [DataMember(Name = "_break_fast_num")]
         public string BreakFastNum { get; set; }
 
+        [DataMember(Name = "_check_in_stand_code")]
         public string CheckInStandCode { get; set; }
 
+        [DataMember(Name = "_custorm_type_code")]
         public string CustormTypeCode { get; set; }
 
+        [DataMember(Name = "_event_code")]
         public string EventCode { get; set; }
 
+        [DataMember(Name = "_room_price")]
         public decimal RoomPrice { get; set; }
 
+        [DataMember(Name = "_room_type_code")]
         public string RoomTypeCode { get; set; }
 
+        [DataMember(Name = "_type")]
         public int Type { get; set; }
     }
 
@@ -2854,9 +2862,6 @@ namespace Model.HotelService
         public decimal? _receivable_recovery_advance { get; set; }
 
         [DataMember]
-        public decimal? _receivable_recovery_ali { get; set; }
-
-        [DataMember]
         public decimal? _receivable_recovery_card { get; set; }
 
         [DataMember]
@@ -2864,9 +2869,6 @@ namespace Model.HotelService
 
         [DataMember]
         public decimal? _receivable_recovery_cheque { get; set; }
-
-        [DataMember]
-        public decimal? _receivable_recovery_we_chat { get; set; }
 
         [DataMember]
         public decimal? _receivable_recovery_zdy { get; set; }
@@ -2938,10 +2940,10 @@ namespace Model.HotelService
         public decimal? _wechat_pay { get; set; }
 
         [DataMember]
-        public int? _receivable_recovery_ali_pay { get; set; }
+        public decimal? _receivable_recovery_ali_pay { get; set; }
 
         [DataMember]
-        public int? _receivable_recovery_wechat_pay { get; set; }
+        public decimal? _receivable_recovery_wechat_pay { get; set; }
     }
 
     [DataContract(Name = "THBusinessRemark", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]

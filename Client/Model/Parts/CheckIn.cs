@@ -77,12 +77,6 @@ namespace Model.HotelService
         [DataMember]
         public long? id { get; set; }
     }
-
-    public partial class DepositPrintModelS
-    {
-        /// <summary>Title printed on the slip (押金单 / 续住押金单).</summary>
-        public string InvoiceName { get; set; }
-    }
 }
 
 namespace Model.HotelModels

@@ -664,6 +664,14 @@ namespace Model.HotelService
         public string Operator { get; set; }
 
         public string Remark { get; set; }
+
+        public string GoodsCode { get; set; }
+
+        public string GoodsTitle { get; set; }
+
+        public double? GoodsNum { get; set; }
+
+        public decimal? InPrice { get; set; }
     }
 }
 

@@ -51,6 +51,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             { "ysshwxin", new[] { "YW-DWJS-SK-WeChatPay", "-YW-DWJS-TK-WeChatPay" } },
             { "ysshzdy", new[] { "YW-DWJS-HYK", "YW-DWJS-MD" } },
             { "yskzf", new[] { "YW-DWJS-YSK", "YW-DWJS-ZFYJ" } },
+            { "zjfy", new[] { "YW-DWJS-FY" } },
         };
 
         /// <summary>

@@ -45,9 +45,14 @@ namespace MELREVIO.Server.Business.Depot.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>The slips' detail lines (goods, quantity, price, goods title), each with its slip's columns; a slip without lines gives one row.</summary>
         public List<Hashtable> SearchWGoodsIn(TWGoodsIn obj)
         {
-            return AreaDb.FindRows(obj);
+            var q = new SqlText("select i.*, d.goods_code, d.goods_num, d.in_price, d.out_num, g.goods_title from t_w_goods_in i"
+                    + " left join t_w_goods_in_detail d on d.in_code = i.in_code and d.hotel_code = i.hotel_code"
+                    + " left join t_w_goods g on g.goods_code = d.goods_code and g.hotel_code = d.hotel_code where 1=1")
+                .Example(obj, "i").OrderBy("i.id, d.id");
+            return AreaDb.Rows(q);
         }
 
         public bool UpdateWGoodsIn(TWGoodsIn obj)

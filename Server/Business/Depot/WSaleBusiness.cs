@@ -39,9 +39,13 @@ namespace MELREVIO.Server.Business.Depot.Impl
             return AreaDb.InsertId(obj);
         }
 
+        /// <summary>Sales matching the example, each with its goods title.</summary>
         public List<Hashtable> SearchWSale(TWSale obj)
         {
-            return AreaDb.FindRows(obj);
+            var q = new SqlText("select s.*, g.goods_title from t_w_sale s"
+                    + " left join t_w_goods g on g.goods_code = s.goods_code and g.hotel_code = s.hotel_code where 1=1")
+                .Example(obj, "s").OrderBy("s.id");
+            return AreaDb.Rows(q);
         }
 
         public bool UpdateWSale(TWSale obj)

@@ -100,16 +100,21 @@ namespace MELREVIO.Server.Business.Member.Impl
                 .ToList();
         }
 
-        /// <summary>Activities in force now (running today or without a period), as rows.</summary>
+        /// <summary>The point-exchange rules of the activities in force now (running today or without a period), each with its activity's columns.</summary>
         public List<Hashtable> QueryEffectiveTMActivities(TMActivities obj)
         {
-            return QueryColsestAct(obj).Select(AreaDb.ToRow).ToList();
+            return WithRules<TMPointExchangeRule>(QueryColsestAct(obj));
         }
 
         private static List<Hashtable> WithRules<TRule>(TMActivities obj) where TRule : new()
         {
+            return WithRules<TRule>(AreaDb.Find(obj));
+        }
+
+        private static List<Hashtable> WithRules<TRule>(IEnumerable<TMActivities> activities) where TRule : new()
+        {
             var rows = new List<Hashtable>();
-            foreach (var a in AreaDb.Find(obj))
+            foreach (var a in activities)
             {
                 var example = new TRule();
                 AreaDb.Set(example, "activities_id", AreaDb.Get(a, "id"));

@@ -65,7 +65,7 @@ CREATE TABLE IF NOT EXISTS `t_w_goods_in` (
   `in_time` datetime NULL,
   `in_type` varchar(100) NULL,
   `operator` varchar(100) NULL,
-  `rebate` int NULL,
+  `rebate` decimal(18,2) NULL,
   `remark` text NULL,
   `supplier_code` varchar(100) NULL,
   `warehouse_code` varchar(100) NULL,
@@ -97,7 +97,7 @@ CREATE TABLE IF NOT EXISTS `t_w_goods_out` (
   `out_time` datetime NULL,
   `out_type` varchar(100) NULL,
   `out_warehouse_code` varchar(100) NULL,
-  `rebate` int NULL,
+  `rebate` decimal(18,2) NULL,
   `remark` text NULL,
   `supplier_code` varchar(100) NULL,
   PRIMARY KEY (`id`)
@@ -149,14 +149,14 @@ CREATE TABLE IF NOT EXISTS `t_w_supplier_schedule` (
   `id` bigint NOT NULL AUTO_INCREMENT,
   `create_time` datetime NULL DEFAULT CURRENT_TIMESTAMP,
   `hotel_code` varchar(100) NULL,
-  `initial_amount` text NULL,
-  `initial_balance` text NULL,
+  `initial_amount` decimal(18,4) NULL,
+  `initial_balance` decimal(18,4) NULL,
   `initial_id` text NULL,
-  `payment_amount` text NULL,
-  `purchase_amount` text NULL,
-  `return_amount` text NULL,
+  `payment_amount` decimal(18,4) NULL,
+  `purchase_amount` decimal(18,4) NULL,
+  `return_amount` decimal(18,4) NULL,
   `supplier_code` varchar(100) NULL,
-  `supplier_refund` text NULL,
+  `supplier_refund` decimal(18,4) NULL,
   PRIMARY KEY (`id`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 ROW_FORMAT=DYNAMIC;
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Model.RoomModels;
 using Model.RoomService;
 using Model.ServiceConnect;
 

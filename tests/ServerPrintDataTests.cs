@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using MELREVIO.Server.NewModel.Hotel.BO;
+using MELREVIO.Server.Service.Hotel.Impl;
+using Xunit;
+
+namespace MELREVIO.Tests
+{
+    /// <summary>Room prices the check-in and booking screens ask for, against MariaDB.</summary>
+    public class ServerPrintDataTests : System.IDisposable
+    {
+        private readonly string hotel = ServerCall.NewCode("HP");
+
+        public void Dispose()
+        {
+            ServerCall.Sql("delete from t_r_room_type where hotel_code = @p0", hotel);
+            ServerCall.Sql("delete from t_u_room_price where hotel_code = @p0", hotel);
+            ServerCall.Sql("delete from t_u_protocol_price where hotel_code = @p0", hotel);
+            ServerCall.Sql("delete from t_r_hour_room_price where hotel_code = @p0", hotel);
+        }
+
+        private static T WireCopy<T>(object sent)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                new DataContractSerializer(sent.GetType()).WriteObject(stream, sent);
+                stream.Position = 0;
+                return (T)new DataContractSerializer(typeof(T)).ReadObject(stream);
+            }
+        }
+
+        [Fact]
+        public void RoomPriceFollowsCustomerSourceAndHourPlan()
+        {
+            ServerCall.Sql("insert into t_r_room_type (hotel_code, room_type_code, individual_price, members_price, agreement_price, hours_price) values (@p0, 'DB', 300, 280, 250, 90)", hotel);
+            ServerCall.Sql("insert into t_r_room_type (hotel_code, room_type_code, individual_price, members_price, agreement_price, hours_price) values (@p0, 'SB', 400, 380, 350, 120)", hotel);
+            ServerCall.Sql("insert into t_u_room_price (hotel_code, type_code, roomtype_code, discount_price, breakfast_num) values (@p0, 'GOLD', 'DB', 199, 2)", hotel);
+            ServerCall.Sql("insert into t_u_protocol_price (hotel_code, archives_no, room_type_code, price) values (@p0, 'UNIT1', 'SB', 320)", hotel);
+            ServerCall.Sql("insert into t_r_hour_room_price (hotel_code, z_code, room_code, start_price) values (@p0, 'Z3', 'DB', 68)", hotel);
+            List<string> types = new List<string> { "DB", "SB" };
+
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+
+                // read as the client reads the answer
+                List<Model.HotelService.RoomPriceModelNew> member = WireCopy<List<Model.HotelService.RoomPriceModelNew>>(service.GetRoomPrice(types, "1", "1", "GOLD", "S1", hotel));
+                Assert.Equal(new[] { "DB", "SB" }, member.Select(p => p.RoomTypeCode));
+                Assert.Equal(199m, member[0].RoomPrice);
+                Assert.Equal("2", member[0].BreakFastNum);
+                Assert.Equal(380m, member[1].RoomPrice);
+
+                List<RoomPriceModelNew> unit = service.GetRoomPrice(types, "1", "2", "UNIT1", "S1", hotel);
+                Assert.Equal(250m, unit[0].RoomPrice);
+                Assert.Equal(320m, unit[1].RoomPrice);
+
+                List<RoomPriceModelNew> hour = service.GetRoomPrice(types, "2", "1", "GOLD", "Z3", hotel);
+                Assert.Equal(68m, hour[0].RoomPrice);
+                Assert.Equal(120m, hour[1].RoomPrice);
+
+                Assert.Equal(0m, service.GetRoomPrice(types, "4", "1", "GOLD", "S1", hotel)[0].RoomPrice);
+            }
+        }
+    }
+}

@@ -17,49 +17,17 @@ namespace DepotManagement.ViewModels
     /// <summary>
     /// 调拨: goods moved from one warehouse (out) to another (in).
     /// </summary>
-    public class AllotDetailViewModel : Common.ViewModelBase.BaseViewModel
+    public class AllotDetailViewModel : GoodsRowsViewModel<GoodsOut>
     {
-        private ObservableCollection<TWWarehouse> _twWarehouses;
-        private TWWarehouse _selectTwWarehouse;
-        private ObservableCollection<WGoods> _obsTwGoodses;
-        private ObservableCollection<GoodsOut> _details;
-        private GoodsOut _currentGoods;
-        private bool _isOpenPop;
         private TWWarehouse _selectInWarehouse;
-        private bool _comBoxIsEnable = true;
-        private bool isEditOver;
 
-        public AllotDetailViewModel()
+        protected override void GetWarehouse()
         {
-            GetWarehouse();
-            for (int i = 0; i < 5; i++)
-            {
-                AddRow();
-            }
-        }
-
-        private void GetWarehouse()
-        {
-            TwWarehouses = WareHouseConnect.SearchWWarehouse(new TWWarehouse(), "1");
+            base.GetWarehouse();
             if (TwWarehouses.Count > 0)
             {
-                SelectTwWarehouse = TwWarehouses[0];
                 SelectInWarehouse = TwWarehouses[TwWarehouses.Count - 1];
             }
-        }
-
-        /// <summary>仓库</summary>
-        public ObservableCollection<TWWarehouse> TwWarehouses
-        {
-            get { return _twWarehouses ?? (_twWarehouses = new ObservableCollection<TWWarehouse>()); }
-            set { _twWarehouses = value; RaisePropertyChanged("TwWarehouses"); }
-        }
-
-        /// <summary>调出仓库</summary>
-        public TWWarehouse SelectTwWarehouse
-        {
-            get { return _selectTwWarehouse ?? (_selectTwWarehouse = new TWWarehouse()); }
-            set { _selectTwWarehouse = value; RaisePropertyChanged("SelectTwWarehouse"); }
         }
 
         /// <summary>调入仓库</summary>
@@ -69,115 +37,12 @@ namespace DepotManagement.ViewModels
             set { _selectInWarehouse = value; RaisePropertyChanged("SelectInWarehouse"); }
         }
 
-        /// <summary>The warehouse is locked once a row holds goods.</summary>
-        public bool ComBoxIsEnable
+        protected override void FillPicked(GoodsOut row, WGoods goods)
         {
-            get { return _comBoxIsEnable; }
-            set { _comBoxIsEnable = value; RaisePropertyChanged("ComBoxIsEnable"); }
+            row._out_num = 1;
         }
 
-        /// <summary>物品列表 (drop-down)</summary>
-        public ObservableCollection<WGoods> ObsTwGoodses
-        {
-            get { return _obsTwGoodses ?? (_obsTwGoodses = new ObservableCollection<WGoods>()); }
-            set { _obsTwGoodses = value; RaisePropertyChanged("ObsTwGoodses"); }
-        }
-
-        public bool IsOpenPop
-        {
-            get { return _isOpenPop; }
-            set { _isOpenPop = value; RaisePropertyChanged("IsOpenPop"); }
-        }
-
-        /// <summary>明细</summary>
-        public ObservableCollection<GoodsOut> ObservableCollection
-        {
-            get { return _details ?? (_details = new ObservableCollection<GoodsOut>()); }
-        }
-
-        /// <summary>当前行</summary>
-        public GoodsOut CuttentGoods
-        {
-            get { return _currentGoods; }
-            set { _currentGoods = value; RaisePropertyChanged("CuttentGoods"); }
-        }
-
-        public ICommand AddRowCommand
-        {
-            get { return new DelegateCommand<object>(o => AddRow()); }
-        }
-
-        public ICommand DelCommand
-        {
-            get { return new DelegateCommand<GoodsOut>(ExcuteDelCommand); }
-        }
-
-        public ICommand SaveCommand
-        {
-            get { return new DelegateCommand<object>(ExcuteSaveCommand); }
-        }
-
-        private void AddRow()
-        {
-            GoodsOut goods = new GoodsOut { GoodsName = "" };
-            goods.PropertyChanged += Goods_PropertyChanged;
-            ObservableCollection.Add(goods);
-        }
-
-        private void ExcuteDelCommand(GoodsOut obj)
-        {
-            ObservableCollection.Remove(obj);
-            if (ObservableCollection.Count == 0)
-            {
-                AddRow();
-            }
-            if (ObservableCollection.All(a => string.IsNullOrEmpty(a._goods_code)))
-            {
-                ComBoxIsEnable = true;
-            }
-        }
-
-        private void Goods_PropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            GoodsOut goods = sender as GoodsOut;
-            if (e.PropertyName != "GoodsName" || goods == null)
-            {
-                return;
-            }
-            if (isEditOver)
-            {
-                isEditOver = false;
-                return;
-            }
-            if (string.IsNullOrEmpty(goods.GoodsName))
-            {
-                IsOpenPop = false;
-                return;
-            }
-            CuttentGoods = goods;
-            ObsTwGoodses = WareHouseConnect.SelectTWGoodsStore(new TWGoods { _spell = goods.GoodsName, _warehouse_Code = SelectTwWarehouse._warehouse_code }, "1");
-            IsOpenPop = true;
-        }
-
-        /// <summary>
-        /// Puts the picked goods on the current row with a quantity of 1.
-        /// </summary>
-        public void SelectWoods(object wtList)
-        {
-            WGoods woods = wtList as WGoods;
-            if (woods == null || CuttentGoods == null)
-            {
-                return;
-            }
-            isEditOver = true;
-            CuttentGoods.GoodsName = woods._goods_title;
-            CuttentGoods._goods_code = woods._goods_code;
-            CuttentGoods._out_num = 1;
-            ComBoxIsEnable = false;
-            IsOpenPop = false;
-        }
-
-        private void ExcuteSaveCommand(object obj)
+        protected override void ExcuteSaveCommand(object obj)
         {
             if (string.IsNullOrEmpty(SelectTwWarehouse._warehouse_code) || string.IsNullOrEmpty(SelectInWarehouse._warehouse_code))
             {

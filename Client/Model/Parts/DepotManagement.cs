@@ -699,3 +699,22 @@ namespace Model.WWarehouseService
         }
     }
 }
+
+namespace Model.HotelService
+{
+    /// <summary>A goods row picked by name from a warehouse's stock (transfer, loss/overage and stock-count windows).</summary>
+    public interface IGoodsRow : System.ComponentModel.INotifyPropertyChanged
+    {
+        string GoodsName { get; set; }
+
+        string _goods_code { get; set; }
+    }
+
+    public partial class GoodsOut : IGoodsRow
+    {
+    }
+
+    public partial class GoodsCheck : IGoodsRow
+    {
+    }
+}

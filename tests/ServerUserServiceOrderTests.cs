@@ -64,6 +64,26 @@ namespace MELREVIO.Server.Tests
         }
 
         [Fact]
+        public void ReopenedOrderLosesItsCheckoutTimeShiftAndCreator()
+        {
+            TUOrderRela rela = CheckedOutOrder("D", "1", DateTime.Now.AddDays(-1));
+            DataMapper.Execute("update t_u_order_rela set invoic_time = now(), invoic_shift = 'BC1', invoic_creater = 'admin' where order_no = @n",
+                new Dictionary<string, object> { { "@n", rela.OrderNo } });
+            int? id = DataMapper.Search(new TUOrderRela { OrderNo = rela.OrderNo }).Single().Id;
+
+            // as the reverse checkout in HotelService.25 reopens the order
+            Assert.True(BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela(new TUOrderRela { Id = id, InState = "3", InvoicState = "1", InvoicTime = null, InvoicShift = null, InvoicCreater = null }));
+
+            TUOrderRela reopened = DataMapper.Search(new TUOrderRela { OrderNo = rela.OrderNo }).Single();
+            Assert.Equal("3", reopened.InState);
+            Assert.Equal("1", reopened.InvoicState);
+            Assert.Null(reopened.InvoicTime);
+            Assert.Null(reopened.InvoicShift);
+            Assert.Null(reopened.InvoicCreater);
+            Assert.Equal(rela.GroupMark, reopened.GroupMark);
+        }
+
+        [Fact]
         public void SettledOrBookedReSettlementIsNotCancelled()
         {
             var service = new UserService();

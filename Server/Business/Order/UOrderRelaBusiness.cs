@@ -60,7 +60,17 @@ namespace MELREVIO.Server.Business.User.Impl
         /// <summary>A whole relation row (as searched, with its order number) is written with its group mark even when cleared.</summary>
         public bool UpdateUOrderRela(TUOrderRela obj)
         {
-            return obj.OrderNo == null ? AreaDb.Update(obj, "order_no", "hotelcode") : AreaDb.Update(obj, "order_no", "hotelcode", "=group_mark");
+            var keys = new List<string> { "order_no", "hotelcode" };
+            if (obj.OrderNo != null)
+            {
+                keys.Add("=group_mark");
+            }
+            // A relation reopened as unsettled (InvoicState "1") has its checkout time, shift and creator cleared.
+            if (obj.InvoicState == "1")
+            {
+                keys.AddRange(new[] { "=invoic_time", "=invoic_shift", "=invoic_creater" });
+            }
+            return AreaDb.Update(obj, keys.ToArray());
         }
 
         public bool UpdateUOrderRela(TUOrderRela obj, string qlyHotelCode, string hotelCode)

@@ -4,9 +4,9 @@ global using Bussinesstype = MELREVIO.Server.Models.Hotel.Bussinesstype;
 global using ResultCodeEnum = MELREVIO.Server.Common.ResultCodeEnum;
 global using XmlFiles = MELREVIO.Server.Common.Utils.XmlFiles;
 global using OTA = MELREVIO.Server.Service.Common.OTA;
-// The room-service push message (sent by the room board) and the reader of its JSON body.
+global using GetPingyin = global::Common.Utils.GetPingyin;
+// The room-service push message (sent by the room board), not the server model of that name.
 global using RoomServiceModel = MsgPush.Contract.Model.RoomServiceModel;
-global using PushMsgUtils = MELREVIO.Server.Common.PushMsgUtils;
 // The zip library (served as SharpZipLib) under the names UpdateService uses.
 global using FastZip = ICSharpCode.SharpZipLib.Zip.FastZip;
 global using FastZipEvents = ICSharpCode.SharpZipLib.Zip.FastZipEvents;

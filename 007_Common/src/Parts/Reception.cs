@@ -4,6 +4,15 @@ using System.Runtime.CompilerServices;
 
 namespace System
 {
+    /// <summary>A sequence as an ObservableCollection, for the lists the screens bind to.</summary>
+    public static class ObservableCollectionExtensions
+    {
+        public static System.Collections.ObjectModel.ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> items)
+        {
+            return new System.Collections.ObjectModel.ObservableCollection<T>(items);
+        }
+    }
+
     /// <summary>
     /// Deep copy of an object graph (lists of accounts, models, streams): every reachable object and
     /// array is copied once; strings, primitives and event handlers are not.

@@ -8,6 +8,7 @@ using Model.HotelService;
 using Model;
 using Model.ServiceConnect;
 using Xunit;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -18,18 +19,6 @@ namespace MELREVIO.Client.Tests
     [Collection("CustomShowMessage")]
     public class ClientBackstageTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
-        }
-
         private static List<string> CaptureMessages()
         {
             var messages = new List<string>();

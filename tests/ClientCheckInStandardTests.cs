@@ -7,6 +7,7 @@ using Model.RoomService;
 using Model;
 using Model.ServiceConnect;
 using Xunit;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -16,18 +17,6 @@ namespace MELREVIO.Client.Tests
     /// </summary>
     public class ClientCheckInStandardTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
-        }
-
         /// <summary>A new ordinary standard as AddOrdinaryVm fills it before SaveHStandard: fixed check-out time, lengths in minutes.</summary>
         private static THStandard NewOrdinary(string name)
         {

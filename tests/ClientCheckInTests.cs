@@ -7,6 +7,7 @@ using PageUtil = Model.UserService.PageUtil;
 using TUParkingManagement = Model.UserService.TUParkingManagement;
 using TUTogether = Model.UserService.TUTogether;
 using TWParkingLots = Model.UserService.TWParkingLots;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -15,18 +16,6 @@ namespace MELREVIO.Client.Tests
     /// </summary>
     public class ClientCheckInTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
-        }
-
         [Fact]
         [Trait("Category", "Server")]
         public void CheckInOffersTheHotelsWalkInStandards()

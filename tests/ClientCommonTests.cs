@@ -6,6 +6,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Model.HotelService;
 using Model.ServiceConnect;
 using Xunit;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -15,13 +16,6 @@ namespace MELREVIO.Client.Tests
     /// </summary>
     public class ClientCommonTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
         private static THEventMain Event(string code, string roomType, params THEventTarget[] targets)
         {
             return new THEventMain

@@ -6,6 +6,7 @@ using Model.ServiceConnect;
 using Model.UserService;
 using Xunit;
 using THUser = Model.HotelService.THUser;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -15,18 +16,6 @@ namespace MELREVIO.Client.Tests
     public class ClientCustomerManagementTests
     {
         private const string Success = "Success";
-
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
-        }
 
         /// <summary>AddUnitViewModel.Save for a new company with one agreed price.</summary>
         private static TUProtocolUnit NewCompany(THUser user)

@@ -7,6 +7,7 @@ using Model.HotelService;
 using Model.ServiceConnect;
 using Model.WWarehouseService;
 using Xunit;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -16,13 +17,6 @@ namespace MELREVIO.Client.Tests
     /// </summary>
     public class ClientDepotManagementTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
         private static string Unique(string prefix)
         {
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -6,6 +6,7 @@ using Model.ServiceConnect;
 using Model.UserService;
 using Xunit;
 using THUser = Model.HotelService.THUser;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -15,13 +16,6 @@ namespace MELREVIO.Client.Tests
     public class ClientDestineManagementTests
     {
         private const string Success = "Success";
-
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
 
         /// <summary>DestineBussinessViewModel.SaveReservation for a booking without rooms yet.</summary>
         private static TUReserve NewBooking(THUser user)

@@ -9,6 +9,7 @@ using Xunit;
 using PageUtil = Model.UserService.PageUtil;
 using TUGuest = Model.UserService.TUGuest;
 using TUGuestsGoodsManagement = Model.UserService.TUGuestsGoodsManagement;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -21,11 +22,6 @@ namespace MELREVIO.Client.Tests
         private static void SignIn()
         {
             Assert.NotNull(UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin"));
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
         }
 
         /// <summary>MoreGuestInfoViewModel.AddGuestInfo: a new archive, then found by spelling as MainGuestViewModel pages it.</summary>

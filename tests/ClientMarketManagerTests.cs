@@ -11,6 +11,7 @@ using Model.ServiceConnect;
 using Model.UserService;
 using Xunit;
 using THUser = Model.HotelService.THUser;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -21,18 +22,6 @@ namespace MELREVIO.Client.Tests
     [Collection("CustomShowMessage")]
     public class ClientMarketManagerTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
-        }
-
         private static List<string> CaptureMessages()
         {
             var messages = new List<string>();

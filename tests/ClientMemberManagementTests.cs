@@ -8,6 +8,7 @@ using Model.ServiceConnect;
 using Model.UserService;
 using Xunit;
 using THUser = Model.HotelService.THUser;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -18,13 +19,6 @@ namespace MELREVIO.Client.Tests
     [Collection("CustomShowMessage")]
     public class ClientMemberManagementTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
         private static string Shown(Action action)
         {
             string shown = null;

@@ -7,6 +7,7 @@ using Xunit;
 using RoomPageUtil = Model.RoomModels.PageUtil;
 using TUOrderRela = Model.UserService.TUOrderRela;
 using UserPageUtil = Model.UserService.PageUtil;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -15,18 +16,6 @@ namespace MELREVIO.Client.Tests
     /// </summary>
     public class ClientReceptionTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
-        }
-
         /// <summary>RoomChargeVm.OkClick, full-day rent: shift, settlement item, then the charge.</summary>
         private static THAccounts PostRoomCharge(THUser user, string orderNo, decimal money)
         {

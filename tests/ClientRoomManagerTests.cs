@@ -4,6 +4,7 @@ using Model.RoomService;
 using Model.ServiceConnect;
 using Xunit;
 using PageUtil = Model.RoomModels.PageUtil;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -12,18 +13,6 @@ namespace MELREVIO.Client.Tests
     /// </summary>
     public class ClientRoomManagerTests
     {
-        private static Model.HotelService.THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
-        private static string Unique(string prefix)
-        {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
-        }
-
         /// <summary>The form AddRoomTypeViewModel.Save sends (every price is required there).</summary>
         private static TRRoomType NewRoomType(string title)
         {

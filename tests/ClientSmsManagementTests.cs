@@ -8,6 +8,7 @@ using Model.SmsService;
 using SmsManagement.ViewModel;
 using Xunit;
 using THHotel = Model.HotelService.THHotel;
+using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
 {
@@ -18,13 +19,6 @@ namespace MELREVIO.Client.Tests
     [Collection("CustomShowMessage")]
     public class ClientSmsManagementTests
     {
-        private static THUser SignIn()
-        {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            return user;
-        }
-
         [Fact]
         public void WordingWithoutNameIsRefusedBeforeSaving()
         {

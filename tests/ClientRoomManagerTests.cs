@@ -32,8 +32,8 @@ namespace MELREVIO.Client.Tests
             Assert.False(string.IsNullOrEmpty(type._room_type_code));
             Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateorAddRRoomType(type));
 
-            string roomNo = Unique("R").Substring(0, 8);
-            RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = roomNo, _room_code = roomNo, _room_type_code = type._room_type_code, _room_state_code = "VC" });
+            string roomNo = Unique("R");
+            RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = roomNo, _room_code = roomNo, _room_type_code = type._room_type_code, _room_state_code = "VC", _publish = 1 });
             var room = RoomConnect.SearchRRoom(new TRRoom { _room_no = roomNo }).Single();
             Assert.Equal(type._room_type_code, room._room_type_code);
             return room;
@@ -41,17 +41,32 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
-        public void AddedRoomTypeIsListed()
+        public void RoomTypeAddedFromTheMenuHasItsOwnCodeAndIsOfferedInCheckIn()
         {
-            SignIn();
+            var user = SignIn();
+            var messages = new System.Collections.Generic.List<string>();
+            global::Common.Event.CustomShowMessage.ShowMessage = (s, e) => { lock (messages) messages.Add(e.Message); };
             string title = Unique("房型");
-            var type = NewRoomType(title);
-            type._room_type_code = Model.WareHouseConnect.GetSerialNo("RFX");
 
-            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateorAddRRoomType(type));
+            // AddRoomTypeWindow (the menu's 新增房型) marks its view model as adding; Save draws the code.
+            var vm = new RoomManager.ViewModel.AddRoomTypeViewModel(null)
+            {
+                IsAddFlag = true, _room_type_title = title, _check_in_num = 2, _first_deposit = 100m, _market_price = 300m, _individual_price = 280m,
+                _agreement_price = 260m, _members_price = 250m, _mediation_price = 240m, _hours_price = 120m
+            };
+            vm.Save();
 
-            var saved = RoomConnect.SearchRRoomType(new TRRoomType { _room_type_code = type._room_type_code });
-            Assert.Equal(title, Assert.Single(saved)._room_type_title);
+            Assert.Contains(global::Common.Constants.SUCCESS, messages);
+            var type = Assert.Single(RoomConnect.SearchRRoomType(new TRRoomType()), t => t._room_type_title == title);
+            Assert.False(string.IsNullOrEmpty(type._room_type_code));
+            string roomNo = Unique("R");
+            RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = roomNo, _room_code = roomNo, _room_type_code = type._room_type_code, _room_state_code = "VC", _publish = 1 });
+
+            // CheckInNewVM.ExecSelectRoom: the room pick lists the type and its free room under its title.
+            var pick = new CheckIn.ViewModel.SelectRoomViewModel(new Model.UserService.SelectRoomPar { SelectBoxType = true, SelectRoomType = "2", BookTime = DateTime.Now, Days = 1 });
+            Assert.Contains(pick.RoomTypeList, t => t._room_type_code == type._room_type_code);
+            var group = Assert.Single(pick.ShowRoomObc, g => g.RoomType == title);
+            Assert.Contains(group.RoomList, r => r.Room._room_no == roomNo);
         }
 
         [Fact]
@@ -73,19 +88,72 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("VD", dirty._room_state_code);
         }
 
+        /// <summary>RoomLogViewModel.GetRoomLog: a day range (half-open) and the room number.</summary>
+        private static TRRoomStateLog[] StateLog(DateTime day, string roomNo)
+        {
+            var query = new TRRoomStateLog { _change_time_begin = day, _change_time_end = day.AddDays(1), _room_num = roomNo };
+            return RoomConnect.SearchRRoomStateLogPage(query, new PageUtil { _pageIndex = 1, _pagesize = global::Common.Constants.Pagesize }).List.ToArray();
+        }
+
+        /// <summary>RoomCleanQueryViewModel: GetQueryModel's 今日 range and filters, with the clean-state sets GetRoomCleanModelListNew adds.</summary>
+        private static TRRoomStateLog[] CleaningLog(string roomNo, string cleaner)
+        {
+            var query = new TRRoomStateLog { _change_time_begin = DateTime.Now.Date, _change_time_end = DateTime.Now.Date.AddDays(1), _clean_person = cleaner, _room_num = roomNo };
+            query._new_state = global::Common.Constants.VC;
+            query._new_state2 = global::Common.Constants.OC;
+            query._old_state1 = global::Common.Constants.VD;
+            query._old_state2 = global::Common.Constants.OD;
+            return RoomConnect.SearchRRoomStateLogPage(query, new PageUtil { _pageIndex = 1, _pagesize = global::Common.Constants.Pagesize }).List.ToArray();
+        }
+
         [Fact]
         [Trait("Category", "Server")]
-        public void RoomStateLogAndCleaningQueryPageByDate()
+        public void StateLogAndCleaningLogListTodaysCleaningAndDirtying()
         {
             SignIn();
+            TRRoom a = AddRoom(), b = AddRoom(), c = AddRoom();
+            string cleaner = Unique("保洁");
 
-            // RoomLogViewModel / RoomCleanQueryViewModel: the logs changed today, one page.
-            var query = new TRRoomStateLog { _change_time_begin = DateTime.Today, _change_time_end = DateTime.Today.AddDays(1) };
-            var page = RoomConnect.SearchRRoomStateLogPage(query, new PageUtil { _pageIndex = 1, _pagesize = 20 });
+            // RoomManageViewModel.ExecBatchMakeDirty on all three, then BatchMakeClean on two of them.
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateRRoomByBath(new[] { new TRRoom { _id = a._id }, new TRRoom { _id = b._id }, new TRRoom { _id = c._id } }));
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.MakeCleanRoomByBath(new[] { new TRRoom { _id = a._id }, new TRRoom { _id = b._id } }, cleaner));
 
-            Assert.NotNull(page);
-            Assert.True(page.List.Count <= 20);
-            Assert.All(page.List, log => Assert.True(log._change_time >= DateTime.Today));
+            var logA = StateLog(DateTime.Today, a._room_no);
+            Assert.Equal(new[] { "VD>VC", "VC>VD" }, logA.Take(2).Select(l => l._old_state + ">" + l._new_state));
+            Assert.Equal("VC>VD", StateLog(DateTime.Today, c._room_no).First()._old_state + ">" + StateLog(DateTime.Today, c._room_no).First()._new_state);
+            Assert.Empty(StateLog(DateTime.Today.AddDays(-1), a._room_no));
+
+            var cleaned = CleaningLog(null, cleaner);
+            Assert.Equal(new[] { a._room_no, b._room_no }, cleaned.Select(l => l._room_num).OrderBy(n => n));
+            Assert.All(cleaned, l => Assert.Equal("VD>VC", l._old_state + ">" + l._new_state));
+            Assert.Empty(CleaningLog(c._room_no, null));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OutOfOrderRoomIsMadeAvailableAndTurnsClean()
+        {
+            var user = SignIn();
+            var room = AddRoom();
+            // BatchRepairRoomWnd.Ok_Click: the room out of order and its plan from today.
+            RoomConnect.UpdateorAddRRoom(new TRRoom { _id = room._id, _room_code = room._room_code, _room_state_code = global::Common.Constants.OO });
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.SaveRRepairPlan(new TRRepairPlan
+            {
+                _room_code = room._room_code, _room_no = room._room_no, _start_time = DateTime.Now.Date, _end_time = DateTime.Now.Date.AddDays(1), _remark = "", _type = 1, _state = 0
+            }));
+            Assert.Equal("OO", RoomConnect.SearchRRoom(new TRRoom { _room_no = room._room_no }).Single()._room_state_code);
+
+            // RoomStateFWViewModel.AvailableRoom: the plan not in state 3, finished in RepairResultViewModel.ExecOk.
+            var plan = RoomConnect.SearchRRepairPlan(new TRRepairPlan { _room_code = room._room_code, _not_state = 3 }).FirstOrDefault();
+            Assert.NotNull(plan);
+            plan._state = 1;
+            plan._end_op = user._user_id;
+            plan._end_time = DateTime.Now;
+            plan._repair_result = "修好";
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateRRepairPlan(plan));
+
+            Assert.Equal("VC", RoomConnect.SearchRRoom(new TRRoom { _room_no = room._room_no }).Single()._room_state_code);
+            Assert.Equal(1, RoomConnect.SearchRRepairPlan(new TRRepairPlan { _id = plan._id }).Single()._state);
         }
 
         [Fact]

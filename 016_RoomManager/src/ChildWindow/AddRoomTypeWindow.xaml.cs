@@ -4,13 +4,14 @@ using RoomManager.ViewModel;
 namespace RoomManager.ChildWindow
 {
     /// <summary>
-    /// 房型: adds a room type, or edits the one the view model was filled with.
+    /// 房型: adds a room type (the menu's 新增房型).
     /// </summary>
     public partial class AddRoomTypeWindow : Window
     {
         public AddRoomTypeWindow(AddRoomTypeViewModel vm)
         {
             InitializeComponent();
+            vm.IsAddFlag = true;
             DataContext = vm;
             vm.NotfityViewEvent += (s, e) => Close();
         }

@@ -45,9 +45,12 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Plans matching the set fields; NotState keeps those whose state is another one.</summary>
         public List<TRRepairPlan> SearchRRepairPlan(TRRepairPlan obj)
         {
-            return AreaDb.Find(obj);
+            var q = new SqlText("select * from t_r_repair_plan where 1=1").Example(AreaDb.Without(obj, "not_state"))
+                .And("(state is null or state <> {0})", obj.NotState).OrderBy("id");
+            return AreaDb.List<TRRepairPlan>(q);
         }
 
         public bool UpdateRRepairPlan(TRRepairPlan obj)

@@ -46,9 +46,13 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Rooms matching the set fields; LockRoom 1 (the locked mark) asks, as the free-room lists do, for the rooms not locked.</summary>
         public List<TRRoom> SearchRRoom(TRRoom obj)
         {
-            return AreaDb.Find(obj);
+            bool free = obj.LockRoom == 1;
+            var q = new SqlText("select * from t_r_room where 1=1").Example(free ? AreaDb.Without(obj, "lock_room") : obj).OrderBy("id");
+            if (free) q.Add("and (lock_room is null or lock_room <> 1)");
+            return AreaDb.List<TRRoom>(q);
         }
 
         public bool UpdateRRoom(TRRoom obj)

@@ -147,9 +147,17 @@ namespace MELREVIO.Server.Business.Room.Impl
 
     public partial class RRoomStateLogBusiness
     {
+        /// <summary>Logs changed within ChangeTimeBegin–ChangeTimeEnd, new state NewState/NewState2, old state OldState1/OldState2, the other set fields matched.</summary>
         public List<TRRoomStateLog> SearchRRoomStateLogPage(TRRoomStateLog obj, PageUtil pageUtil)
         {
-            return AreaDb.Find(obj, pageUtil, "id desc");
+            var q = new SqlText("select * from t_r_room_state_log where 1=1")
+                .Example(AreaDb.Without(obj, "change_time_begin", "change_time_end", "new_state", "new_state2", "old_state1", "old_state2"))
+                .And("change_time >= {0}", obj.ChangeTimeBegin)
+                .And("change_time < {0}", obj.ChangeTimeEnd)
+                .In("new_state", string.Join(",", new[] { obj.NewState, obj.NewState2 }.Where(AreaDb.IsSet)))
+                .In("old_state", string.Join(",", new[] { obj.OldState1, obj.OldState2 }.Where(AreaDb.IsSet)))
+                .OrderBy("id desc");
+            return AreaDb.List<TRRoomStateLog>(q, pageUtil);
         }
     }
 }

@@ -90,9 +90,11 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.RoomMinStateModel>>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomOrder(Conv.To<Model.RoomService.TRRoom>(rRoom))));
         }
 
+        /// <summary>The room and its stay as the room panel shows it (empty when the room is not found).</summary>
         public static Model.RoomMaxStateModel QueryRoomOrderInfo(Model.RoomService.TRRoom rRoom)
         {
-            return Conv.To<Model.RoomMaxStateModel>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomOrderInfo(Conv.To<Model.RoomService.TRRoom>(rRoom))));
+            var rows = ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomOrderInfo(Conv.To<Model.RoomService.TRRoom>(rRoom)));
+            return rows != null && rows.Count > 0 ? Conv.To<Model.RoomMaxStateModel>(rows[0]) : new Model.RoomMaxStateModel();
         }
 
         /// <summary>The room's current booking as the room-state panel shows it (empty when it has none).</summary>

@@ -40,7 +40,7 @@ namespace Model
 
         public bool IsChkRoomBtnEnable { get; set; }
 
-        public List<object> RoomInfoList { get; set; }
+        public List<object> RoomInfoList { get; set; } = new List<object>();
 
         public DateTime? _check_in_time { get; set; }
 
@@ -156,9 +156,9 @@ namespace Model
 
         public bool Lived_Visibility { get; set; }
 
-        public Model.RoomMaxStateModel MaxStateModel { get; set; }
+        public Model.RoomMaxStateModel MaxStateModel { get; set; } = new Model.RoomMaxStateModel();
 
-        public Model.RoomMediumStateModel MediumStateModel { get; set; }
+        public Model.RoomMediumStateModel MediumStateModel { get; set; } = new Model.RoomMediumStateModel();
 
         public bool MinState_Visibility { get; set; }
 

@@ -44,10 +44,10 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Rows(q, pageUtil);
         }
 
-        /// <summary>All orders of the relation group the given order belongs to, with their relation rows.</summary>
+        /// <summary>All orders of the relation group the given order belongs to, with their relation rows (id is the order's, RoomNumber its room).</summary>
         public List<Hashtable> SearchAllOrderRela(TUOrder obj)
         {
-            var q = new SqlText("select o.*, r.* from t_u_order_rela r join t_u_order o on o.order_no = r.order_no where 1=1");
+            var q = new SqlText("select o.*, r.*, o.id, o.room_no as RoomNumber from t_u_order_rela r join t_u_order o on o.order_no = r.order_no where 1=1");
             if (!string.IsNullOrEmpty(obj.RelaCode))
                 q.And("r.rela_code = {0}", obj.RelaCode);
             else

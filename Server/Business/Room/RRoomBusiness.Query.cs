@@ -107,10 +107,34 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Rows(q);
         }
 
-        /// <summary>The board rows of the rooms asked for (with their order and relation).</summary>
+        /// <summary>
+        /// The room asked for with its stay (the order named by OrderNo, else the one in the room) as the room panel shows it:
+        /// the room's columns, the order's, the room type's title, the relation, the guest's sex ('' when unknown), the names of
+        /// the standard, unit, agent and price event, what the stay was charged (ff room fees, xf other charges) and its balance
+        /// (yu_e, yu_e_state).
+        /// </summary>
         public List<Hashtable> QueryRoomOrderInfo(TRRoom obj)
         {
-            return QueryRoomOrder(obj);
+            var q = new SqlText("select r.*, o.order_no, o.name, o.price, o.days, o.check_in_time, o.due_check_out_time, o.is_handprice, o.market_type,"
+                    + " o.standard_type, o.standard, o.medi_code, o.member_acc_no, o.unit_acc_no, o.activity_code, o.archives_no,"
+                    + " rl.rela_code, rl.group_mark, rl.main_mark, coalesce(g.sex, '') as sex, t.room_type_title,"
+                    + " (select s.standard_name from t_h_standard s where s.standard_code = o.standard and s.hotel_code = o.hotelcode limit 1) as standard_name,"
+                    + " (select u.name from t_u_protocol_unit u where u.archives_no = o.unit_acc_no limit 1) as pu_name,"
+                    + " (select m.medi_name from t_u_medi m where m.medi_code = o.medi_code limit 1) as medi_name,"
+                    + " (select e.event_name from t_h_event_main e where e.event_code = o.activity_code limit 1) as event_name,"
+                    + " (select sum(a.money) from t_h_accounts a where a.no = o.order_no and a.business_type like 'YW-SR-FF%') as ff,"
+                    + " (select sum(a.money) from t_h_accounts a where a.no = o.order_no and a.business_type like 'YW-SR%' and a.business_type not like 'YW-SR-FF%') as xf,"
+                    + " (select " + BalanceSum + " from t_h_accounts a where a.no = o.order_no) as yu_e,"
+                    + " (select " + BalanceSum + " from t_h_accounts a where a.no = o.order_no) as yu_e_state"
+                    + " from t_r_room r"
+                    + " left join t_u_order o on o.room_code = r.room_code and o.hotelcode = r.hotel_code"
+                    + " left join t_u_order_rela rl on rl.order_no = o.order_no"
+                    + " left join t_u_guest g on g.archives_no = o.archives_no"
+                    + " left join t_r_room_type t on t.room_type_code = r.room_type_code and t.hotel_code = r.hotel_code"
+                    + " where 1=1")
+                .Example(AreaDb.Without(obj, "order_no"), "r")
+                .And("o.order_no = {0}", obj.OrderNo).OrderBy("r.room_no");
+            return AreaDb.Rows(q);
         }
 
         /// <summary>Reservations holding the room (reserved-room rows with their reservation).</summary>

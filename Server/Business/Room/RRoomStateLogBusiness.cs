@@ -45,9 +45,11 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>The room's logs, the latest first; TopCount, when set, is how many.</summary>
         public List<TRRoomStateLog> SearchRRoomStateLog(TRRoomStateLog obj)
         {
-            return AreaDb.Find(obj);
+            int top = obj.TopCount ?? 0;
+            return AreaDb.Find(AreaDb.Without(obj, "top_count"), top > 0 ? new PageUtil { PageIndex = 1, Pagesize = top } : null, "id desc");
         }
 
         public bool UpdateRRoomStateLog(TRRoomStateLog obj)

@@ -89,16 +89,19 @@ namespace MELREVIO.Server.Business.Room.Impl
             + " when a.business_type like 'YW-JS-TK%' or a.business_type like 'YW-SR%' then -a.money else 0 end)";
 
         /// <summary>
-        /// Rooms of the board with the stay in each: the room's columns, and for an occupied room its
-        /// order (order_no, order_type, order_source, third_order_no, market_type, standard_type),
-        /// relation (rela_code, group_mark), the guest's sex and the order's balance yu_e.
+        /// Rooms of the board with the stay in each: the room's columns and its type's title, and for an occupied room its
+        /// order (order_no, order_type, order_source, third_order_no, market_type, standard_type, room_manage_state/remark,
+        /// due_check_out_time '1' when it is due out by today), relation (rela_code, group_mark), the guest's sex and the
+        /// order's balance yu_e.
         /// </summary>
         public List<Hashtable> QueryRoomOrder(TRRoom obj)
         {
-            var q = new SqlText("select r.*, o.order_no, o.order_type, o.order_source, o.third_order_no, o.market_type, o.standard_type,"
-                    + " o.name, o.check_in_time, o.due_check_out_time, o.archives_no, rl.rela_code, rl.group_mark, rl.main_mark, g.sex,"
+            var q = new SqlText("select r.*, t.room_type_title, o.order_no, o.order_type, o.order_source, o.third_order_no, o.market_type, o.standard_type,"
+                    + " o.name, o.check_in_time, case when date(o.due_check_out_time) <= curdate() then '1' else '0' end as due_check_out_time,"
+                    + " o.room_manage_state, o.room_manage_remark, o.archives_no, rl.rela_code, rl.group_mark, rl.main_mark, g.sex,"
                     + " (select " + BalanceSum + " from t_h_accounts a where a.no = o.order_no) as yu_e"
                     + " from t_r_room r"
+                    + " left join t_r_room_type t on t.room_type_code = r.room_type_code and t.hotel_code = r.hotel_code"
                     + " left join t_u_order o on o.room_code = r.room_code and o.hotelcode = r.hotel_code"
                     + " left join t_u_order_rela rl on rl.order_no = o.order_no"
                     + " left join t_u_guest g on g.archives_no = o.archives_no"

@@ -105,6 +105,14 @@ namespace Backstage.ReceptionistBasicInfoSet
             Close();
         }
 
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            if (_vm.Save())
+            {
+                Close();
+            }
+        }
+
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
             // Selecting the first radio button turns link mode off, and Refresh reloads the view

@@ -30,6 +30,7 @@ namespace Backstage.ViewModel
             IsLink = HotelConnect.IsLinkHotelVesion() && string.IsNullOrEmpty(User.GetUser()._hotel_code);
             ShowRightsCommand = new RelayCommand<HRole>(ShowRights);
             ShowRightsTreeCommand = new RelayCommand<HRole>(ShowRightsTree);
+            AddRoleCommand = new RelayCommand(AddRole);
             Refresh();
         }
 
@@ -51,6 +52,9 @@ namespace Backstage.ViewModel
         /// <summary>Opens the rights of the role passed as parameter as a tree (OperatorRightsManage).</summary>
         public RelayCommand<HRole> ShowRightsTreeCommand { get; private set; }
 
+        /// <summary>Opens LinkAddRoleWindow for a new role, then lists the roles again.</summary>
+        public RelayCommand AddRoleCommand { get; private set; }
+
         /// <summary>Reloads the roles; the group edition lists the group roles.</summary>
         public void Refresh()
         {
@@ -66,6 +70,12 @@ namespace Backstage.ViewModel
         {
             if (role == null) return;
             new LinkAddRoleWindow(role).ShowDialog();
+        }
+
+        private void AddRole()
+        {
+            new LinkAddRoleWindow().ShowDialog();
+            Refresh();
         }
 
         private void ShowRightsTree(HRole role)

@@ -11,6 +11,56 @@ namespace Model.HotelService
         string DeleteHUser(Model.HotelService.THUser hUser);
     }
 
+    /// <summary>The operations of the server's IRoleService that part 001 calls (adding a role).</summary>
+    [ServiceContract(Name = "IRoleService", Namespace = "http://tempuri.org/")]
+    public interface IBackstageRoleService
+    {
+        [OperationContract]
+        string UpdateorAddHRole(Model.HotelService.THRole obj);
+    }
+
+    /// <summary>The operations of the server's IRolePermService that part 001 calls beyond the generated contract (a role's rights).</summary>
+    [ServiceContract(Name = "IRolePermService", Namespace = "http://tempuri.org/")]
+    public interface IBackstageRolePermService
+    {
+        [OperationContract]
+        string UpdateorAddHRolePerm(Model.HotelService.THRolePerm obj);
+
+        [OperationContract]
+        string DeleteHRolePerm(Model.HotelService.THRolePerm hRolePerm);
+    }
+
+    /// <summary>The operations of the server's IPermissionService that part 001 calls (every right there is).</summary>
+    [ServiceContract(Name = "IPermissionService", Namespace = "http://tempuri.org/")]
+    public interface IBackstagePermissionService
+    {
+        [OperationContract]
+        System.Collections.Generic.List<Model.HotelService.THPermission> SearchHPermission(Model.HotelService.THPermission hPermission);
+    }
+
+    /// <summary>A right.</summary>
+    [System.Runtime.Serialization.DataContract(Name = "THPermission", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.Hotel")]
+    public partial class THPermission
+    {
+        [System.Runtime.Serialization.DataMember]
+        public string _hotel_code { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public int? _id { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public string _perm_code { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public string _perm_name { get; set; }
+    }
+
+    public partial class HRolePerm
+    {
+        /// <summary>Whether the role has (or is to have) the right: the tick in the role window.</summary>
+        public bool IsSelected { get; set; }
+    }
+
     /// <summary>The operations of the server's IHotelService that part 001 calls beyond the generated contract.</summary>
     [ServiceContract(Name = "IHotelService", Namespace = "http://tempuri.org/")]
     public interface IBackstageHotelService
@@ -36,6 +86,30 @@ namespace Model
 {
     public static partial class WareHouseConnect
     {
+        /// <summary>Adds a role (ERROR2 when its name is taken) or updates one with an id.</summary>
+        public static string UpdateorAddHRole(Model.HotelService.THRole obj)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IBackstageRoleService, string>("HotelService", c => c.UpdateorAddHRole(Conv.To<Model.HotelService.THRole>(obj))));
+        }
+
+        /// <summary>Gives a role a right (ERROR2 when it has it already).</summary>
+        public static string UpdateorAddHRolePerm(Model.HotelService.THRolePerm obj)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IBackstageRolePermService, string>("HotelService", c => c.UpdateorAddHRolePerm(Conv.To<Model.HotelService.THRolePerm>(obj))));
+        }
+
+        /// <summary>Takes rights from a role (the rows matching the example).</summary>
+        public static string DeleteHRolePerm(Model.HotelService.THRolePerm hRolePerm)
+        {
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IBackstageRolePermService, string>("HotelService", c => c.DeleteHRolePerm(Conv.To<Model.HotelService.THRolePerm>(hRolePerm))));
+        }
+
+        /// <summary>Every right there is.</summary>
+        public static System.Collections.Generic.List<Model.HotelService.THPermission> SearchHPermission(Model.HotelService.THPermission hPermission)
+        {
+            return ServiceInvoker.Call<Model.HotelService.IBackstagePermissionService, System.Collections.Generic.List<Model.HotelService.THPermission>>("HotelService", c => c.SearchHPermission(hPermission));
+        }
+
         /// <summary>Deletes an operator with its roles and hotels; ERROR2 when the operator has accounts.</summary>
         public static string DeleteHUser(Model.HotelService.THUser hUser)
         {

@@ -26,7 +26,7 @@ namespace Model.ServiceConnect
             {
                 return target.IsValueType && Nullable.GetUnderlyingType(target) == null ? Activator.CreateInstance(target) : null;
             }
-            if (target == typeof(object) || target.IsInstanceOfType(value) && !IsCollectionCopyNeeded(value, target))
+            if (target == typeof(object) || target.IsInstanceOfType(value) && !IsCollectionCopyNeeded(value, target) && !IsClientSubtype(value, target))
             {
                 return value;
             }
@@ -108,6 +108,13 @@ namespace Model.ServiceConnect
         private static bool IsCollectionCopyNeeded(object value, Type target)
         {
             return false;
+        }
+
+        /// <summary>A client model derived from a data contract (HUser from THUser) goes on the wire as a copy of the contract type.</summary>
+        private static bool IsClientSubtype(object value, Type target)
+        {
+            return value.GetType() != target && target.IsDefined(typeof(System.Runtime.Serialization.DataContractAttribute), false)
+                && !value.GetType().IsDefined(typeof(System.Runtime.Serialization.DataContractAttribute), false);
         }
 
         private static bool IsDictionaryType(Type t)

@@ -57,7 +57,7 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
-        public void HourStandardIsSavedWithItsRoomTypePrices()
+        public void HourStandardIsSavedEditedAndPricedPerRoomType()
         {
             var admin = SignIn();
             var code = WareHouseConnect.GetSerialNo(Constants.HZDF);
@@ -68,6 +68,12 @@ namespace MELREVIO.Client.Tests
                 _z_code = code, _z_name = Unique("钟点"), _time_length = 4, _half_price_time = 15, _full_price_time = 60, _is_top_flag = 0, _hotel_code = admin._hotel_code
             }));
             Assert.Contains(RoomConnect.SearchRHourRoom(new TRHourRoom()), r => r._z_code == code);
+
+            // HourStandardVm's edit: AddHourVm.HourUpdate sends the listed record (it has no id) with the changes.
+            var hour = Assert.Single(RoomConnect.SearchRHourRoom(new TRHourRoom()), r => r._z_code == code);
+            hour._time_length = 6;
+            Assert.Equal(Constants.SUCCESS, RoomConnect.UpdateRHourRoom(hour));
+            Assert.Equal(6f, Assert.Single(RoomConnect.SearchRHourRoom(new TRHourRoom()), r => r._z_code == code)._time_length);
 
             // HourSettingVm.Save: the whole list; the screen matches saved rows by room type code.
             var prices = new ObservableCollection<RoomPriceModel>
@@ -88,7 +94,7 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
-        public void SpecialStandardIsSavedWithItsRoomTypePrices()
+        public void SpecialStandardIsSavedEditedAndPricedPerRoomType()
         {
             var admin = SignIn();
             var code = WareHouseConnect.GetSerialNo(Constants.HTSF);
@@ -99,6 +105,12 @@ namespace MELREVIO.Client.Tests
                 _plan_code = code, _planname = Unique("特殊"), _charge_way = "2", _half_price_time = 15, _full_price_time = 60, _is_top_flag = 0, _hotel_code = admin._hotel_code
             }));
             Assert.Contains(RoomConnect.SearchRSpecialRoom(new TRSpecialRoom()), r => r._plan_code == code);
+
+            // SpecialStandardVm's edit: AddSpecialVm sends the listed record (it has no id) with the changes.
+            var special = Assert.Single(RoomConnect.SearchRSpecialRoom(new TRSpecialRoom()), r => r._plan_code == code);
+            special._full_price_time = 90;
+            Assert.Equal(Constants.SUCCESS, RoomConnect.UpdateRSpecialRoom(special));
+            Assert.Equal(90, Assert.Single(RoomConnect.SearchRSpecialRoom(new TRSpecialRoom()), r => r._plan_code == code)._full_price_time);
 
             Assert.NotEqual(Constants.ERROR0, RoomConnect.SaveRSpecialRoomPrice(new ObservableCollection<RoomPriceModel>
             {

@@ -52,7 +52,7 @@ namespace MELREVIO.Server.Business.Room.Impl
 
         public bool UpdateRHourRoom(TRHourRoom obj)
         {
-            return AreaDb.Update(obj);
+            return AreaDb.Update(obj, "z_code", "hotel_code");
         }
     }
 }

@@ -52,7 +52,7 @@ namespace MELREVIO.Server.Business.Room.Impl
 
         public bool UpdateRSpecialRoom(TRSpecialRoom obj)
         {
-            return AreaDb.Update(obj);
+            return AreaDb.Update(obj, "plan_code", "hotel_code");
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Backstage.ViewModel;
 using Common;
 using Common.Event;
@@ -63,48 +65,96 @@ namespace MELREVIO.Client.Tests
             Assert.DoesNotContain(HotelConnect.SearchHSettlement(new THSettlement { _parent_code = "'" + Constants.YYXM_JS_ZDY + "'" }), s => s._name == name);
         }
 
-        [Fact]
-        [Trait("Category", "Server")]
-        public void OperatorIsAddedToADepartmentDisabledAndDeleted()
+        /// <summary>Signs in as the login window does (LoginViewModel keeps the operator in Common.User); null when signed in.</summary>
+        private static string SignInAs(string loginName, string password)
         {
-            var admin = SignIn();
-            var userId = Unique("u");
-
-            // OperatorRightsMaintenanceVM.LoadDepts, then AddUserVM saves a new department and the operator.
-            var dept = new THDept { _dept_name = Unique("部门"), _dept_code = WareHouseConnect.GetSerialNo(Constants.HBM), _hotel_code = admin._hotel_code, _is_group_dept = 0 };
-            Assert.NotEqual(Constants.ERROR0, WareHouseConnect.UpdateorAddHDept(dept));
-            Assert.Contains(WareHouseConnect.SearchHDept(new THDept { _is_group_dept = 0 }), d => d._dept_code == dept._dept_code);
-            Assert.NotEqual(Constants.ERROR0, WareHouseConnect.UpdateorAddHUser(new THUser { _user_id = userId, _name = "测试员", _password = "1", _dept_code = dept._dept_code, _hotel_code = admin._hotel_code, _forbidden = 0, _isLink = 0 }));
-            Assert.Equal(Constants.ERROR2, WareHouseConnect.UpdateorAddHUser(new THUser { _user_id = userId, _name = "测试员", _password = "1", _dept_code = dept._dept_code, _hotel_code = admin._hotel_code, _forbidden = 0, _isLink = 0 }));
-
-            // OperatorRightsMaintenanceVM.Refresh lists the department's operators; ExcuteStopCommand disables one.
-            var user = Assert.Single(WareHouseConnect.SearchHUser(new THUser { _dept_code = dept._dept_code }));
-            Assert.Equal(userId, user._user_id);
-            user._forbidden = 1;
-            Assert.NotEqual(Constants.ERROR0, WareHouseConnect.UpdateorAddHUser(user));
-            Assert.Equal(1, WareHouseConnect.SearchHUser(new THUser { _dept_code = dept._dept_code }).Single()._forbidden);
-
-            // ExcuteDelCommand: an operator without accounts is deleted.
-            var deleted = WareHouseConnect.DeleteHUser(user);
-            Assert.NotEqual(Constants.ERROR0, deleted);
-            Assert.NotEqual(Constants.ERROR2, deleted);
-            Assert.Empty(WareHouseConnect.SearchHUser(new THUser { _dept_code = dept._dept_code }));
+            return new Shell.LoginViewModel { LoginName = loginName, Password = password }.SignIn();
         }
 
         [Fact]
         [Trait("Category", "Server")]
-        public void RolesAreListedWithTheirRights()
+        public void RoleIsAddedWithTwoRights()
         {
-            SignIn();
+            Assert.Null(SignInAs("admin", "admin"));
+            CaptureMessages();
+            var name = Unique("前台角色");
 
-            // LinkRoleMaintainVm.Refresh: the hotel's roles (the administrator's role is seeded).
-            var roles = WareHouseConnect.SearchHRoleAndUserRole(new THRole { _is_link_role = 0 }, new THUserRole());
-            var role = Assert.Single(roles, r => r._role_code == "HJS0001");
+            // LinkRoleMaintainVm.AddRole opens LinkAddRoleWindow(): every right, none ticked; the name and two ticks, then Save.
+            var add = new LinkAddRoleVM();
+            Assert.True(add.IsNew);
+            Assert.DoesNotContain(add.RolePermsList, p => p.IsSelected);
+            add.Role._role_name = name;
+            add.RolePermsList.Single(p => p._perm_code == "TSQX0006").IsSelected = true;
+            add.RolePermsList.Single(p => p._perm_code == "TSQX0007").IsSelected = true;
+            Assert.True(add.Save());
 
-            // LinkAddRoleVM / OperatorRightsManageVM: the role's rights.
-            var rights = WareHouseConnect.SearchHRolePerm(new THRolePerm { _role_code = role._role_code });
-            Assert.NotEmpty(rights);
-            Assert.All(rights, r => Assert.False(string.IsNullOrEmpty(r._perm_code)));
+            // LinkRoleMaintainVm.Refresh lists it with a code of its own; its rights window shows the two ticks.
+            var role = Assert.Single(WareHouseConnect.SearchHRoleAndUserRole(new THRole(), new THUserRole()), r => r._role_name == name);
+            Assert.StartsWith("HJS", role._role_code);
+            Assert.Equal(new[] { "TSQX0006", "TSQX0007" }, new LinkAddRoleVM(role).RolePermsList.Where(p => p.IsSelected).Select(p => p._perm_code).OrderBy(c => c));
+
+            // The same name again is refused by the server (ERROR2) and leaves the role unsaved.
+            var again = new LinkAddRoleVM();
+            again.Role._role_name = name;
+            Assert.False(again.Save());
+            Assert.True(again.IsNew);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OperatorIsAddedWithARoleSignsInWithItsRightsThenIsDisabledAndDeleted()
+        {
+            Assert.Null(SignInAs("admin", "admin"));
+            CaptureMessages();
+            var admin = User.GetUser();
+            var userId = Unique("u");
+            try
+            {
+                var roleVm = new LinkAddRoleVM();
+                roleVm.Role._role_name = Unique("收银角色");
+                roleVm.RolePermsList.Single(p => p._perm_code == "TSQX0009").IsSelected = true;
+                Assert.True(roleVm.Save());
+
+                // AddUserVM.Save: a new department, the operator, then one user-role call per listed role;
+                // the roles list's check (ListViewItem.IsSelected bound to HRole.IsSelected) picks the new role.
+                var dept = new THDept { _dept_name = Unique("部门"), _dept_code = WareHouseConnect.GetSerialNo(Constants.HBM), _parent_id = "0", _is_group_dept = 0 };
+                Assert.NotEqual(Constants.ERROR0, WareHouseConnect.UpdateorAddHDept(dept));
+                var user = new THUser { _user_id = userId, _name = "测试员", _password = "1", _dept_code = dept._dept_code, _link_code = admin._link_code, _forbidden = 0, _salesman = 0, _sex = 0, _allow_manual_price = 0, _isLink = 0, _hotel_code = admin._hotel_code };
+                Assert.NotEqual(Constants.ERROR0, WareHouseConnect.UpdateorAddHUser(user));
+                Assert.Equal(Constants.ERROR2, WareHouseConnect.UpdateorAddHUser(user));
+                var roles = WareHouseConnect.SearchHRoleAndUserRole(new THRole { _is_link_role = 0 }, new THUserRole { _user_id = " ", _is_link_role = 0 });
+                roles.Single(r => r._role_code == roleVm.Role._role_code).IsSelected = true;
+                foreach (HRole role in roles)
+                {
+                    var userRole = new THUserRole { _id = role._id, _user_id = userId, _role_code = role._role_code, _is_link_role = 0, _creater = admin._user_id, _hotel_code = user._hotel_code };
+                    Assert.NotEqual(Constants.ERROR0, role.IsSelected ? WareHouseConnect.UpdateorAddHUserRole(userRole) : WareHouseConnect.DeleteHUserRole(userRole));
+                }
+
+                // The new operator signs in with the role's right and no other.
+                Assert.Null(SignInAs(userId, "1"));
+                Assert.True(User.VerifyRolePerm("TSQX0009"));
+                Assert.False(User.VerifyRolePerm("TSQX0006"));
+                Assert.Null(SignInAs("admin", "admin"));
+
+                // OperatorRightsMaintenanceVM: the department's operators; ExcuteStopCommand disables the row's HUser.
+                var vm = new OperatorRightsMaintenanceVM(null, null);
+                vm.QueryWGoodsBySelectCategory(vm.DeptList.Single(d => d._dept_code == dept._dept_code));
+                var row = Assert.Single(vm.UserList);
+                vm.ExcuteStopCommand(row);
+                Assert.Equal(1, Assert.Single(vm.UserList)._forbidden);
+                Assert.NotNull(SignInAs(userId, "1"));
+
+                // ExcuteDelCommand (after its confirmation box) sends the row's HUser.
+                var deleted = WareHouseConnect.DeleteHUser(vm.UserList.Single());
+                Assert.NotEqual(Constants.ERROR0, deleted);
+                Assert.NotEqual(Constants.ERROR2, deleted);
+                vm.Refresh();
+                Assert.Empty(vm.UserList);
+            }
+            finally
+            {
+                SignInAs("admin", "admin");
+            }
         }
 
         [Fact]
@@ -132,21 +182,59 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
-        public void MobileLockLinkIsSavedAndReadBack()
+        public void LockAndOtaSuppliersArePickedSavedAndReadBack()
         {
-            var admin = SignIn();
-
-            // ThirdConfigViewModel reads the police types; ThirdCofig saves the mobile-lock link and reads it again.
-            Assert.NotNull(HotelConnect.GetGongAnTypes());
+            Assert.Null(SignInAs("admin", "admin"));
+            var hotelCode = User.GetUser()._hotel_code;
             var token = Unique("k");
+
+            // ThirdCofig's combo boxes offer the view model's lists; picking a supplier opens its page, Save sends it.
+            var vm = new ThirdConfigViewModel();
+            vm.LockMobileSeting.SelectLmType = Assert.Single(vm.LockMobileSeting.LmTypeList, t => t != "请选择对接类型");
+            vm.XiezhuSetting.SelectXiezhuType = Assert.Single(vm.XiezhuSetting.XiezhuTypeList, t => t != "请选择对接类型");
+
+            // SetLockMSystem and SetXiezhuSystem act on the BD and XieZhu suppliers, with their pages' fields.
+            Assert.Equal(Model.LockMSystem.LockMobileEnum.BD.ToString(), vm.LockMobileSeting.SelectLmType);
+            Assert.Equal(Model.XiezhuSystem.XiezhuEnum.XieZhu.ToString(), vm.XiezhuSetting.SelectXiezhuType);
             HotelConnect.SetLockMSystem(new LockMobileSystem
             {
-                TypeName = Model.LockMSystem.LockMobileEnum.BD.ToString(), IsOpen = "true", Address = "http://127.0.0.1:9/", HotelId = "1", Tokenkey = token, HotelCode = admin._hotel_code
+                TypeName = vm.LockMobileSeting.SelectLmType, IsOpen = vm.LockMobileSeting.isReboot, Address = "http://127.0.0.1:9/", HotelId = "1", Tokenkey = token, HotelCode = hotelCode
+            });
+            HotelConnect.SetXiezhuSystem(new XiezhuSystem
+            {
+                TypeName = vm.XiezhuSetting.SelectXiezhuType, IsOpen = vm.XiezhuSetting.isReboot, Url = "http://127.0.0.1:9/xz", Username = token, Password = "p", HotelCode = hotelCode
             });
 
-            var saved = HotelConnect.GetLockMSystem(new LockMobileSystem { HotelCode = admin._hotel_code });
-            Assert.Equal(Model.LockMSystem.LockMobileEnum.BD.ToString(), saved.TypeName);
-            Assert.Equal(token, saved.Tokenkey);
+            // The screen opened again shows both suppliers with their settings.
+            var again = new ThirdConfigViewModel();
+            Assert.Equal(Model.LockMSystem.LockMobileEnum.BD.ToString(), again.LockMobileSeting.SelectLmType);
+            Assert.Equal(token, again.LockMobileSeting.TokenKey);
+            Assert.Equal(Model.XiezhuSystem.XiezhuEnum.XieZhu.ToString(), again.XiezhuSetting.SelectXiezhuType);
+            Assert.Equal(token, again.XiezhuSetting.Username);
+        }
+
+        /// <summary>Each back-office tile sends its text; the shell opens the menu row of that text, so each tile whose screen is in the build has one.</summary>
+        [Fact]
+        public void LauncherTilesWithScreensInTheBuildOpenThem()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "MELREVIO.sln")))
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            var tiles = Regex.Matches(File.ReadAllText(Path.Combine(root, "001_Backstage", "src", "View", "BackGroundHomePage.xaml")), "<Button [^>]*Content=\"([^\"]+)\"")
+                             .Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            var classes = new HashSet<string>(Directory.GetFiles(root, "*.xaml", SearchOption.AllDirectories)
+                .Where(f => !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar) && !f.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar))
+                .Select(f => Regex.Match(File.ReadAllText(f), "x:Class=\"([^\"]+)\"").Groups[1].Value));
+            // No screen of the build does these jobs.
+            var withoutScreen = new[] { "集团信息", "数据初始化", "房租价格", "加班价格", "租借物品", "积分回放" };
+
+            Assert.Equal(20, tiles.Count);
+            Assert.All(tiles.Except(withoutScreen), tile =>
+            {
+                var screen = Shell.Screens.All.SingleOrDefault(s => s.Text == tile);
+                Assert.True(screen != null, tile);
+                Assert.Contains(screen.ViewType.Split(',')[0], classes);
+            });
         }
     }
 }

@@ -128,6 +128,11 @@ namespace Shell
             new Screen(Backstage, "特殊房计费", "CheckInStandard.View.SpecialStandardView, CheckInStandard"),
             new Screen(Backstage, "升级规则", "MarketManager.View.PromotionruleView, MarketManager"),
             new Screen(Backstage, "积分规则", "MarketManager.View.AccruleView, MarketManager"),
+            new Screen(Backstage, "房型设置", "RoomManager.ChildWindow.AddRoomTypeWindow, RoomManager"),
+            new Screen(Backstage, "充值赠送规则", "MemberManagement.View.MemberRechargeRule, MemberManagement"),
+            new Screen(Backstage, "积分兑换", "MemberManagement.View.MemberPointExchangeRule, MemberManagement"),
+            new Screen(Backstage, "中介信息", "CustomerManagement.View.IntermediaryView, CustomerManagement"),
+            new Screen(Backstage, "单位信息", "CustomerManagement.View.UnitMainView, CustomerManagement"),
 
             new Screen(Settings, "全局参数", "GlobalParametersSetting.View.GlobalSettingView, GlobalParametersSetting"),
             new Screen(Settings, "第三方接口", "Backstage.View.ThirdCofig, Backstage"),

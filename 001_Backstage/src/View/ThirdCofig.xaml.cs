@@ -549,7 +549,7 @@ namespace Backstage.View
             object content = null;
             switch (customertype)
             {
-                case "必达":
+                case "BD":
                     content = new LockMobileByBiDa(_vm.LockMobileSeting.Address,_vm.LockMobileSeting.HotelId,_vm.LockMobileSeting.TokenKey);
                     break;
                 default:
@@ -568,7 +568,7 @@ namespace Backstage.View
             object content = null;
             switch (customertype)
             {
-                case "携住":
+                case "XieZhu":
                     content = new XiezhuConfig(_vm.XiezhuSetting.Url, _vm.XiezhuSetting.Username, _vm.XiezhuSetting.Password);
                     break;
                 default:

@@ -170,7 +170,7 @@ namespace Backstage.ViewModel
                                         LockMobileSeting = new LockMobileSeting();
                                         LockMobileSeting.LmTypeList.Clear();
                                         LockMobileSeting.LmTypeList.Add("请选择对接类型");
-                                        LockMobileSeting.LmTypeList.Add(LockMobileEnum.Jb.ToString());
+                                        LockMobileSeting.LmTypeList.Add(LockMobileEnum.BD.ToString());
                                         LockMobileSeting.SelectLmType = "请选择对接类型";
 
                                         LockMobileSystem lockSys = HotelConnect.GetLockMSystem(new LockMobileSystem{HotelCode = User.GetUser()._hotel_code});
@@ -188,7 +188,7 @@ namespace Backstage.ViewModel
                                         XiezhuSetting = new XiezhuSetting();
                                         XiezhuSetting.XiezhuTypeList.Clear();
                                         XiezhuSetting.XiezhuTypeList.Add("请选择对接类型");
-                                        XiezhuSetting.XiezhuTypeList.Add(XiezhuEnum.Xiezhu.ToString());
+                                        XiezhuSetting.XiezhuTypeList.Add(XiezhuEnum.XieZhu.ToString());
                                         XiezhuSetting.SelectXiezhuType = "请选择对接类型";
 
                                         // The partner service block follows the same pattern and

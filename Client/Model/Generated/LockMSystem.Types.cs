@@ -9,7 +9,6 @@ namespace Model.LockMSystem
 {
     public enum LockMobileEnum
     {
-        Jb,
         BD
     }
 }

@@ -9,7 +9,6 @@ namespace Model.XiezhuSystem
 {
     public enum XiezhuEnum
     {
-        Xiezhu,
         XieZhu
     }
 }

@@ -8,6 +8,8 @@ using Model.SmsService;
 using SmsManagement.ViewModel;
 using Xunit;
 using THHotel = Model.HotelService.THHotel;
+using TUGuest = Model.UserService.TUGuest;
+using TUMember = Model.UserService.TUMember;
 using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
@@ -106,6 +108,83 @@ namespace MELREVIO.Client.Tests
             stored._issend = 0;
             Assert.True(SmsConnect.UpdateSTemplet(stored));
             Assert.Equal(0, SmsConnect.SearchSTemplet(new TSTemplet { _templet_code = 5, _hotel_code = user._hotel_code }).Single()._is_send);
+        }
+
+        /// <summary>Signs in as the login window does, so that Common.User holds the operator and the hotel the view models read.</summary>
+        private static void SignInAsAdmin()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+        }
+
+        /// <summary>SmaMainPageViewModel.Refsher: the account of the signed-in hotel with its balance, and the hotel's signature.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void SmsHomeShowsTheAccountBalanceAndTheSignature()
+        {
+            SignInAsAdmin();
+            var vm = new SmaMainPageViewModel();
+            vm.Refsher();
+
+            Assert.Equal(Constants.SMSYES, vm.TsInfo._id);
+            Assert.True(int.Parse(vm.TsInfo._msgAmount) > 0);
+            Assert.Equal(User.GetHotel()._hotel_code, vm.HotelSign._hotel_code);
+        }
+
+        /// <summary>
+        /// SelectComTemplateToHotelVM adds a published marketing template to the hotel's own; the mass-SMS window's
+        /// picker (SelectSmsTempletVm) offers it, and MassSmsVm sends it to two members.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MarketingTemplateIsChosenAndSentToTwoMembers()
+        {
+            SignInAsAdmin();
+            string shown = null;
+            CustomShowMessage.ShowMessage = (s, e) => shown = e.Message;
+
+            var common = new SelectComTemplateToHotelVM();
+            common.SelectedFirst = common.FirstType.First(t => t.name == "营销推广");
+            common.ExecSelectFirstComm();
+            common.SearchData(Constants.PageIndex, Constants.Pagesize);
+            Assert.NotEmpty(common.SelectTemplateList);
+            Assert.All(common.SelectTemplateList, t => Assert.Equal(common.SelectedFirst.typeCode, t.firstType));
+            common.SelectTemplate = common.SelectTemplateList.First();
+            common.AddToHoelComm.Execute();
+            Assert.Equal(Constants.SUCCESS, shown);
+
+            var picker = new SelectSmsTempletVm();
+            var mine = picker.SelectTemplateList.Last(t => t.commonCode == common.SelectTemplate.templateCode);
+            Assert.Equal(common.SelectTemplate.content, mine.content);
+
+            // Two members with mobile numbers, picked as recipients (MassSmsVm.GetMemberCount adds them from its member list).
+            var cards = new[] { Unique("S1"), Unique("S2") };
+            for (int i = 0; i < cards.Length; i++)
+            {
+                string tel = "13" + i + cards[i].Substring(cards[i].Length - 8);
+                Assert.True(UserConnect.SaveUMemberAndUGuest(new TUMember { _card_no = cards[i], _name = "群发", _tel = tel, _hotel_code = User.GetHotel()._hotel_code, _member_state = 1 },
+                                                             new TUGuest { _name = "群发", _mobile = tel, _cert_type = "01", _cert_no = "1101011990" + i + cards[i].Substring(cards[i].Length - 7) }) > -1);
+            }
+            var mass = new MassSmsVm();
+            mass.AllMemberList = UserConnect.SearchUMember(new TUMember { _member_state = 1 }).Where(m => cards.Contains(m._card_no)).ToList();
+            mass.CountMember = mass.AllMemberList.Count;
+            Assert.Equal(2, mass.CountMember);
+            mass.SelectMyTemplate = mine;
+            mass.SmsContent = "【" + User.GetHotel()._name + "】" + mine.content;
+            mass.SendSmsComm.Execute();
+            Assert.Equal("发送短信成功！", shown);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MassSmsWithoutRecipientsIsRefused()
+        {
+            SignInAsAdmin();
+            string shown = null;
+            CustomShowMessage.ShowMessage = (s, e) => shown = e.Message;
+
+            new MassSmsVm().SendSmsComm.Execute();
+
+            Assert.Equal("发送对象不能为空！", shown);
         }
     }
 }

@@ -49,6 +49,15 @@ namespace MELREVIO.Server.Host
                 log.Warn("the scheduled jobs are still starting");
             }
             Start("http://127.0.0.1:" + port + "/");
+            // The vendor's cloud template service (stand-in in stubs/SmsTemplateCloud) at the address the services post to.
+            try
+            {
+                SmsTemplateCloud.TemplateCloud.Start(ConfigurationManager.AppSettings["MassSmsUrl"]);
+            }
+            catch (Exception ex)
+            {
+                log.Warn("the SMS template service did not start at MassSmsUrl: " + ex.Message);
+            }
             log.Info("server started on port " + port);
             new ManualResetEvent(false).WaitOne();
         }
@@ -58,7 +67,7 @@ namespace MELREVIO.Server.Host
         {
             List<ServiceHost> hosts = new List<ServiceHost>();
             List<Type> services = typeof(QuartzBusiness).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract
-                && t.IsDefined(typeof(ServiceBehaviorAttribute), false) && Contracts(t).Any()).ToList();
+                && Contracts(t).Any()).ToList();
             foreach (Type type in services)
             {
                 ServiceHost host = new ServiceHost(type, new Uri(baseAddress + type.Name));

@@ -896,6 +896,16 @@ namespace MELREVIO.Server.Models.Hotel
         private string _create_time;
         private string _phone;
         private string _send_time;
+        private string _content;
+        private string _hotel_code;
+        private string _login_name;
+        private int _reserve;
+        private int _send_total;
+        private string _takes;
+        private string _task;
+        private int _task_status;
+        private string _template_code;
+        private int _type;
 
         public string code
         {
@@ -919,6 +929,66 @@ namespace MELREVIO.Server.Models.Hotel
         {
             get { return _send_time; }
             set { _send_time = value; }
+        }
+
+        public string content
+        {
+            get { return _content; }
+            set { _content = value; }
+        }
+
+        public string hotelCode
+        {
+            get { return _hotel_code; }
+            set { _hotel_code = value; }
+        }
+
+        public string loginName
+        {
+            get { return _login_name; }
+            set { _login_name = value; }
+        }
+
+        public int reserve
+        {
+            get { return _reserve; }
+            set { _reserve = value; }
+        }
+
+        public int sendTotal
+        {
+            get { return _send_total; }
+            set { _send_total = value; }
+        }
+
+        public string takes
+        {
+            get { return _takes; }
+            set { _takes = value; }
+        }
+
+        public string task
+        {
+            get { return _task; }
+            set { _task = value; }
+        }
+
+        public int taskStatus
+        {
+            get { return _task_status; }
+            set { _task_status = value; }
+        }
+
+        public string templateCode
+        {
+            get { return _template_code; }
+            set { _template_code = value; }
+        }
+
+        public int type
+        {
+            get { return _type; }
+            set { _type = value; }
         }
     }
 

@@ -10,7 +10,7 @@ namespace Model.ServiceConnect
     {
         public static Model.SmsService.TSInfo GetSmsId()
         {
-            return Conv.To<Model.SmsService.TSInfo>(ServiceInvoker.Call<Model.CreateSmsQueueService.ICreateQueueServcie, Model.SmsService.TSInfo>("CreateSmsQueue", c => c.GetSmsId(default(Model.HotelService.THHotel))));
+            return Conv.To<Model.SmsService.TSInfo>(ServiceInvoker.Call<Model.CreateSmsQueueService.ICreateQueueServcie, Model.SmsService.TSInfo>("CreateSmsQueue", c => c.GetSmsInfo()));
         }
     }
 }

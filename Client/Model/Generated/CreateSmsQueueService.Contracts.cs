@@ -10,7 +10,7 @@ namespace Model.CreateSmsQueueService
     public interface ICreateQueueServcie
     {
         [OperationContract]
-        Model.SmsService.TSInfo GetSmsId(Model.HotelService.THHotel thhotel);
+        Model.SmsService.TSInfo GetSmsInfo();
 
     }
 }

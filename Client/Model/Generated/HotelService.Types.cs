@@ -3367,9 +3367,6 @@ namespace Model.HotelService
         [DataMember]
         public string _name { get; set; }
 
-        [DataMember(Name = "_qlyhotelcode")]
-        public string _qly_hotel_code { get; set; }
-
         [DataMember(Name = "_regcode")]
         public string _reg_code { get; set; }
 
@@ -3403,6 +3400,7 @@ namespace Model.HotelService
         [DataMember]
         public string _linkman { get; set; }
 
+        [DataMember]
         public string _qlyhotelcode { get; set; }
 
         public string _regcode { get; set; }

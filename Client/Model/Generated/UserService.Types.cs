@@ -197,6 +197,7 @@ namespace Model.UserService
         [DataMember]
         public string _send_time { get; set; }
 
+        [DataMember(Name = "_content")]
         public string content { get; set; }
 
         public string createTime
@@ -205,10 +206,13 @@ namespace Model.UserService
             set { _create_time = value; }
         }
 
+        [DataMember(Name = "_hotel_code")]
         public string hotelCode { get; set; }
 
+        [DataMember(Name = "_login_name")]
         public string loginName { get; set; }
 
+        [DataMember(Name = "_reserve")]
         public int reserve { get; set; }
 
         public string sendTime
@@ -217,16 +221,22 @@ namespace Model.UserService
             set { _send_time = value; }
         }
 
+        [DataMember(Name = "_send_total")]
         public int sendTotal { get; set; }
 
+        [DataMember(Name = "_takes")]
         public string takes { get; set; }
 
+        [DataMember(Name = "_task")]
         public string task { get; set; }
 
+        [DataMember(Name = "_task_status")]
         public int taskStatus { get; set; }
 
+        [DataMember(Name = "_template_code")]
         public string templateCode { get; set; }
 
+        [DataMember(Name = "_type")]
         public int type { get; set; }
     }
 

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using Common.CommBusiness;
 using GalaSoft.MvvmLight.Messaging;
+using MELREVIO.Server.DataAccess;
 using Model.HotelService;
 using Model.ServiceConnect;
 using Xunit;
@@ -104,6 +106,73 @@ namespace MELREVIO.Client.Tests
             }
 
             Assert.Equal("R101,R102", codes);
+        }
+
+        /// <summary>What the check-in window reads as it opens, on the seed: the early-morning time (Single), the first
+        /// certificate type (index "0", kept in the guest's cert_type) and the first team payment plan.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CheckInWindowFindsItsSettingsOnAFreshInstall()
+        {
+            var user = SignIn();
+
+            // CheckInNewVM.CommonInit
+            string early = HotelConnect.SearchHSysConstant(new THSysConstant { _hotel_code = user._hotel_code, _code = "C-LCRZ" }).Single()._first_value;
+            Assert.Equal(TimeSpan.Parse(early), DateTime.Parse(DateTime.Today.ToShortDateString() + " " + early).TimeOfDay);
+            var certs = HotelConnect.SearchHSysConstant(new THSysConstant { _type = Constants.ZJ });
+            Assert.Equal("0", certs[0]._second_value);
+            Assert.Equal("身份证", certs[0]._name);
+            Assert.False(string.IsNullOrEmpty(CommonFun.GetTeamMaleTemplate()[0]._code));
+        }
+
+        /// <summary>The constants other screens read at once as they open (First, int.Parse, ._first_value), on the seed.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ScreensFindTheConstantsTheyReadOnOpening()
+        {
+            var user = SignIn();
+
+            // DestineManagementView: the auto-cancel minutes; MemberRechargeViewModel and BreakfastManagementVM: print switches
+            int.Parse(HotelConnect.SearchHSysConstant(new THSysConstant { _name = "客房预订自动取消" }).First()._first_value);
+            Assert.NotNull(HotelConnect.SearchHSysConstant(new THSysConstant { _code = "P-SK" }).First());
+            Assert.Equal("1", HotelConnect.SearchHSysConstant(new THSysConstant { _code = "P-ZCJ", _hotel_code = user._hotel_code }).FirstOrDefault()._first_value);
+            // ShiftNewVM, MainMember, ChangeRoomViewModel
+            Assert.InRange(int.Parse(HotelConnect.SearchHSysConstant(new THSysConstant { _code = "C_MS" }).First()._first_value), 1, 3);
+            Assert.NotNull(HotelConnect.LS_SearchHSysConstant(new THSysConstant { _code = Constants.HYEXACTCX }).FirstOrDefault()._first_value);
+            int.Parse(HotelConnect.SearchHSysConstant(new THSysConstant { _name = "脏房是否允许入住" }).First()._first_value);
+            int.Parse(HotelConnect.SearchHSysConstant(new THSysConstant { _code = "C_QFK" }).First()._first_value);
+            // RoomStateViewmodel: the four state rows by index and the colours by state; the intermediary lists' first entry
+            var states = HotelConnect.SearchHSysConstant(new THSysConstant { _type = "2" });
+            Assert.Equal(4, states.Count);
+            Assert.All(new[] { "VC", "OC", "OO" }, code => Assert.NotNull(states.FirstOrDefault(sys => sys._second_value.Equals(code))._first_value));
+            Assert.Equal("MEDI-ALL", HotelConnect.SearchHSysConstant(new THSysConstant { _type = "MEDI" })[0]._code);
+        }
+
+        /// <summary>The folio of a walk-in full-day stay (AccountsProcessVm): its automatic charge is priced from the walk-in
+        /// member type, here falling back to the room type's walk-in price (half of it as the starting price).</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void WalkInFolioShowsTheAutomaticStartingCharge()
+        {
+            var user = SignIn();
+            string no = Unique("SKF");
+            var args = new Dictionary<string, object> { { "@n", no }, { "@h", user._hotel_code } };
+            DataMapper.Execute("insert into t_r_room_type (room_type_code, room_type_title, hotel_code, individual_price, hours_price) values (@n, @n, @h, 200, 30)", args);
+            DataMapper.Execute("insert into t_u_order (order_no, hotelcode, room_no, room_type_code, market_type, standard_type, standard, is_handprice, price, check_in_time)"
+                + " values (@n, @h, @n, @n, '散客', 1, 'HSTAND150117000001', 0, 200, now())", args);
+            try
+            {
+                var balance = HotelConnect.SearchHAccountsAndBalance(new THAccounts { _no = no, _hotel_code = user._hotel_code }, "#");
+
+                var charge = Assert.Single(balance.List);
+                Assert.Equal(Constants.YYXM_SR_FF_BRZ, charge._business_type);
+                Assert.Equal(100m, charge._money);
+            }
+            finally
+            {
+                DataMapper.Execute("delete from t_u_order where order_no = @n", args);
+                DataMapper.Execute("delete from t_r_room_type where room_type_code = @n", args);
+            }
         }
     }
 }

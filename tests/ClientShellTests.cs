@@ -37,6 +37,20 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("工号或密码错误", vm.SignIn());
         }
 
+        /// <summary>The back-office launcher (BackGroundHomePage.percontrol) and the report centre (ReportCenterVM.InitPermission)
+        /// enable a tile or group only for a right of the signed-in operator: the seed's administrator holds every one.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void AdministratorHoldsEveryLauncherAndReportRight()
+        {
+            var vm = new LoginViewModel { LoginName = "admin", Password = "admin" };
+            Assert.Null(vm.SignIn());
+
+            var rights = typeof(Constants).GetFields().Where(f => f.Name.StartsWith("HTPZ") || f.Name.StartsWith("BBQX")).Select(f => (string)f.GetValue(null)).ToList();
+            Assert.Equal(31, rights.Count);
+            Assert.All(rights, right => Assert.True(User.VerifyRolePerm(right), right));
+        }
+
         [Fact]
         public void SignInWithoutAPasswordAsksForIt()
         {

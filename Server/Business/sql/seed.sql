@@ -5,8 +5,8 @@
 INSERT INTO `t_h_link` (`link_code`, `link_name`, `islink`) VALUES
   ('L0001', 'Hotel', 0);
 
-INSERT INTO `t_h_hotel` (`hotel_code`, `name`, `tel`, `address`, `link_code`, `create_time`) VALUES
-  ('H0001', 'Hotel', '00000000', '', 'L0001', NOW());
+INSERT INTO `t_h_hotel` (`hotel_code`, `name`, `tel`, `address`, `link_code`, `create_time`, `qlyhotelcode`) VALUES
+  ('H0001', 'Hotel', '00000000', '', 'L0001', NOW(), 'Q0001');
 
 INSERT INTO `t_h_user` (`user_id`, `name`, `password`, `forbidden`, `hotel_code`, `link_code`, `sex`, `salesman`, `allow_manual_price`, `discount_lower_limit`, `islink`) VALUES
   ('admin', '管理员', 'admin', 0, 'H0001', 'L0001', 1, 1, 1, 0, 0);
@@ -64,7 +64,38 @@ INSERT INTO `t_h_permission` (`perm_code`, `perm_name`, `parent_code`) VALUES
   ('TSQX0054', 'TSQX0054', '0'),
   ('TSQX0055', '负数金额入账', '0'),
   ('TSQX0056', 'TSQX0056', '0'),
-  ('TSQX0057', 'TSQX0057', '0');
+  ('TSQX0057', 'TSQX0057', '0'),
+  ('HTPZ0006', '全局参数', '0'),
+  ('HTPZ0007', '用户管理', '0'),
+  ('HTPZ0009', '集团信息', '0'),
+  ('HTPZ0010', '房租价格', '0'),
+  ('HTPZ0012', '房型设置', '0'),
+  ('HTPZ0015', '积分规则', '0'),
+  ('HTPZ0017', '租借物品', '0'),
+  ('HTPZ0020', '升级规则', '0'),
+  ('HTPZ0025', '加班价格', '0'),
+  ('HTPZ0031', '支付方式', '0'),
+  ('HTPZ0032', '数据初始化', '0'),
+  ('HTPZ0033', '充值赠送规则', '0'),
+  ('HTPZ0034', '积分兑换', '0'),
+  ('HTPZ0037', '全天房计费', '0'),
+  ('HTPZ0038', '特殊房计费', '0'),
+  ('HTPZ0039', '钟点房计费', '0'),
+  ('HTPZ0041', '中介信息', '0'),
+  ('HTPZ0042', '单位信息', '0'),
+  ('HTPZ0043', '角色管理', '0'),
+  ('HTPZ0045', '积分回放', '0'),
+  ('BBQX00cy', '通用报表', '0'),
+  ('BBQX00yy', '营业报表', '0'),
+  ('BBQX00jb', '交班报表', '0'),
+  ('BBQX00yj', '业绩报表', '0'),
+  ('BBQX00fl', '封账报表', '0'),
+  ('BBQX00kz', '结账、消费报表', '0'),
+  ('BBQX00hy', '会员报表', '0'),
+  ('BBQX00zj', '中介挂账报表', '0'),
+  ('BBQX00dw', '单位挂账报表', '0'),
+  ('BBQX00sp', '商品报表', '0'),
+  ('BBQX00dd', '订单类报表', '0');
 
 INSERT INTO `t_h_role_perm` (`role_code`, `perm_code`, `hotel_code`)
   SELECT 'HJS0001', `perm_code`, 'H0001' FROM `t_h_permission`;
@@ -72,7 +103,7 @@ INSERT INTO `t_h_role_perm` (`role_code`, `perm_code`, `hotel_code`)
 INSERT INTO `t_h_sys_constant` (`hotel_code`, `code`, `name`, `first_value`, `second_value`, `islink`, `control_type`, `parent_tab`, `can_mod`) VALUES
   ('H0001', 'YSSJ', '营业日开始时间', '06:00', '', 0, '3', 2, 1),
   ('H0001', 'T_HTIME', '营业日报生成时间', '06:00', '', 0, '3', 2, 1),
-  ('H0001', 'C_LCRZ', '凌晨入住时间', '06:00', '', 0, '3', 1, 1),
+  ('H0001', 'C-LCRZ', '凌晨入住时间', '06:00', '', 0, '3', 1, 1),
   ('H0001', 'C_ZKZZ', '在住房转脏房时间', '08:00', '', 0, '3', 1, 1),
   ('H0001', 'C_XZRZ', '限制入住', '0', '', 0, '0', 1, 1),
   ('H0001', 'PMS_LOGIN', 'PMS登录', '0', '', 0, '0', 4, 1),
@@ -80,7 +111,14 @@ INSERT INTO `t_h_sys_constant` (`hotel_code`, `code`, `name`, `first_value`, `se
   ('H0001', 'P_DISPLAYID', '打印显示证件号', '1', '', 0, '0', 4, 1),
   ('H0001', 'PCTDY', '批量冲调生成账单', '0', '', 0, '0', 2, 1),
   ('H0001', 'PRINTKNOW', '宾客须知', '', '', 0, '2', 4, 1),
-  ('H0001', 'PRINTZCJ', '早餐券备注', '', '', 0, '2', 4, 1),
+  ('H0001', 'P-ZCJ', '打印早餐券', '1', '早餐券', 0, '6', 4, 1),
+  ('H0001', 'P-SK', '收款后打印', '1', '', 0, '0', 4, 1),
+  ('H0001', 'P-TK', '退款后打印', '1', '', 0, '0', 4, 1),
+  ('H0001', 'C_MS', '交班显示模式', '3', '', 0, '0', 2, 1),
+  ('H0001', 'C_QFK', '欠费卡是否启用', '0', '', 0, '0', 1, 1),
+  ('H0001', 'ZFRZTS', '脏房是否允许入住', '1', '', 0, '0', 1, 1),
+  ('H0001', 'YDZDQX', '客房预订自动取消', '0', '', 0, '0', 1, 1),
+  ('H0001', 'HYEXACTCX', '会员精确查询', '0', '', 0, '0', 5, 1),
   ('H0001', 'SoftOpening', '不打印试营业水印', '1', '', 0, '0', 4, 1),
   ('H0001', 'PRINTYL', '打印预览', '1', '', 0, '0', 4, 1),
   ('H0001', 'JBMS', '交班模式', '0', '', 0, '0', 2, 1);
@@ -198,3 +236,35 @@ INSERT INTO `t_h_settlement` (`hotel_code`, `code`, `name`, `parent_code`, `syst
   ('H0001', 'ZFFS-QT', '其他', 'ZFFS', '1'),
   ('H0001', 'ZFFS-AliCreditIn', '信用住', 'ZFFS', '1'),
   ('H0001', 'ZFFS-CripIn', '携程', 'ZFFS', '1');
+
+-- Code lists read by type: certificate types (second_value is the index the check-in screen keeps in
+-- the guest's cert_type), intermediary types (MEDI-ALL is the "all types" entry) and the room-state
+-- colours of the room board (all, vacant, occupied, repair, in this order).
+INSERT INTO `t_h_sys_constant` (`hotel_code`, `code`, `name`, `first_value`, `second_value`, `islink`, `control_type`, `parent_tab`, `can_mod`, `type`, `sort`) VALUES
+  ('H0001', 'ZJ-0', '身份证', '', '0', 0, NULL, 0, 0, 'ZJ', 0),
+  ('H0001', 'ZJ-1', '护照', '', '1', 0, NULL, 0, 0, 'ZJ', 1),
+  ('H0001', 'ZJ-2', '驾照', '', '2', 0, NULL, 0, 0, 'ZJ', 2),
+  ('H0001', 'ZJ-3', '台胞证', '', '3', 0, NULL, 0, 0, 'ZJ', 3),
+  ('H0001', 'ZJ-4', '港澳通行证', '', '4', 0, NULL, 0, 0, 'ZJ', 4),
+  ('H0001', 'ZJ-5', '公安证件', '', '5', 0, NULL, 0, 0, 'ZJ', 5),
+  ('H0001', 'MEDI-ALL', '全部', '', '', 0, NULL, 0, 0, 'MEDI', 0),
+  ('H0001', 'MEDI-LXS', '旅行社', '', '', 0, NULL, 0, 0, 'MEDI', 1),
+  ('H0001', 'MEDI-WL', '网络中介', '', '', 0, NULL, 0, 0, 'MEDI', 2),
+  ('H0001', 'FT-ALL', '全部', '#FF9E9E9E', 'ALL', 0, '4', 3, 1, '2', 0),
+  ('H0001', 'FT-VC', '空房', '#FF4CAF50', 'VC', 0, '4', 3, 1, '2', 1),
+  ('H0001', 'FT-OC', '住人', '#FF2196F3', 'OC', 0, '4', 3, 1, '2', 2),
+  ('H0001', 'FT-OO', '维修', '#FFF44336', 'OO', 0, '4', 3, 1, '2', 3);
+
+-- The walk-in member type (system_default '0') with the walk-in check-in standard.
+INSERT INTO `t_u_member_type` (`hotel_code`, `type_code`, `type_name`, `system_default`, `checkin_standard`) VALUES
+  ('H0001', 'UHYLX150114000001', '散客', '0', 'HSTAND150117000001');
+
+-- Team payment plans ("001" room fee, "002" room fee and goods, paid by the team) and their items.
+INSERT INTO `t_u_male_model` (`hotelcode`, `code`, `name`) VALUES
+  ('H0001', '001', '房费公付'),
+  ('H0001', '002', '房费及商品公付');
+
+INSERT INTO `t_u_project_rela` (`hotelcode`, `model_code`, `project_code`) VALUES
+  ('H0001', '001', 'YW-SR-FF'),
+  ('H0001', '002', 'YW-SR-FF'),
+  ('H0001', '002', 'YW-SR-SP');

@@ -160,10 +160,11 @@ namespace MELREVIO.Server.Common
         // full-day rule (full_model: 1 at a fixed time, 2 a length after check-out time)
         public const string R_A = "1";
         public const string R_B = "2";
-        public const string PRICE_FULLDAY = "PRICE_FULLDAY";
-        public const string PRICE_STARTPRICE = "PRICE_STARTPRICE";
-        public const string PRICE_ADDTIMEPRICE = "PRICE_ADDTIMEPRICE";
-        public const string PRICE_ADDTOPMONEY = "PRICE_ADDTOPMONEY";
+        // the price GetRoomPrice reads from the price row (1 starting, 2 per added hour, 3 full day, 4 ceiling)
+        public const string PRICE_FULLDAY = "3";
+        public const string PRICE_STARTPRICE = "1";
+        public const string PRICE_ADDTIMEPRICE = "2";
+        public const string PRICE_ADDTOPMONEY = "4";
 
         // room anomalies
         public const string YDLXF = "YD-LXF";
@@ -172,7 +173,7 @@ namespace MELREVIO.Server.Common
 
         // system constants looked up by code
         public const string ZKZZ = "C_ZKZZ";
-        public const string C_LCRZ = "C_LCRZ";
+        public const string C_LCRZ = "C-LCRZ";
         public const string YSSJ = "YSSJ";
         public const string PCTDY = "PCTDY";
         public const string QJCY = "QJCY";
@@ -180,10 +181,10 @@ namespace MELREVIO.Server.Common
         public const string PRINTRZ = "PRINTRZ";
         public const string PRINTYJ = "PRINTYJ";
         public const string PRINTHF = "PRINTHF";
-        public const string PRINTSK = "PRINTSK";
-        public const string PRINTTK = "PRINTTK";
+        public const string PRINTSK = "P-SK";
+        public const string PRINTTK = "P-TK";
         public const string PRINTZD = "PRINTZD";
-        public const string PRINTZCJ = "PRINTZCJ";
+        public const string PRINTZCJ = "P-ZCJ";
         public const string PRINTKNOW = "PRINTKNOW";
         public const string PRINYDD = "PRINYDD";
 

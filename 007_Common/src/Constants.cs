@@ -44,6 +44,8 @@ namespace Common
         public const string ERROR7 = "会员卡余额不足";
         public const string ERROR8 = "操作失败,数据已存在";
         public const string ERROR9 = "名称已存在";
+        /// <summary>The server's sign-in result while the unregistered trial runs, followed by its last day.</summary>
+        public const string ERROR13 = "系统未注册,试用期至";
         public const string EXCEPTION = "远程调用失败,请检查网络连接";
         public const string FALSE = "0";
         public const string FEIQI = "废弃";

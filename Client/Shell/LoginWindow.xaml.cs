@@ -23,6 +23,10 @@ namespace Shell
                 Message.Text = message;
                 return;
             }
+            if (!string.IsNullOrEmpty(_vm.Warning))
+            {
+                MessageBox.Show(this, _vm.Warning, Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
             DialogResult = true;
         }
     }

@@ -22,10 +22,13 @@ namespace MELREVIO.Server.Common
             get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/'); }
         }
 
-        /// <summary>The full path of the server program.</summary>
+        /// <summary>
+        /// The server program's folder with a closing backslash, as the update and download code takes it: it cuts
+        /// the path at its last backslash or appends backslashed parts (here Mono's MONO_IOMAP=all reads them as "/").
+        /// </summary>
         public static string ServerInstallPath
         {
-            get { return (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location; }
+            get { return APPLICATIONDIRECTORY + "\\"; }
         }
 
         /// <summary>The server program's file name, which the updater starts again.</summary>

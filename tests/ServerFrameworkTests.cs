@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.ServiceModel;
+using System.Threading;
 using System.Transactions;
 using MELREVIO.Server.DataAccess;
+using MELREVIO.Server.Service.FilesDownload;
+using Model.ServiceConnect;
 using Xunit;
 
 namespace MELREVIO.Server.Tests
@@ -104,6 +109,118 @@ namespace MELREVIO.Server.Tests
                 Assert.Equal("changed in scope", DataMapper.Search(new TXMapperProbe { Id = id }).Single().Name);
             }
             Assert.Empty(DataMapper.Search(new TXMapperProbe { Code = prefix + "T" }));
+        }
+
+        /// <summary>The running server's folder (Server/Host/bin/Debug of this tree).</summary>
+        private static string ServerFolder()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "MELREVIO.sln")))
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            return Path.Combine(root, "Server", "Host", "bin", "Debug");
+        }
+
+        private static TChannel Channel<TChannel>(string service)
+        {
+            return new ChannelFactory<TChannel>(ServiceInvoker.CreateBinding(), ServiceInvoker.CreateAddress(service, typeof(TChannel).Name)).CreateChannel();
+        }
+
+        private static byte[] ReadAll(Stream stream)
+        {
+            using (var copy = new MemoryStream())
+            {
+                stream.CopyTo(copy);
+                return copy.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The download operations serve files under the server's folder: the client packet of the update that may be
+        /// installed (download/&lt;packet&gt;/C.zip, after the update log's file name) and a device interface file
+        /// (InterfaceFile/Lock/&lt;brand&gt;.zip); an unknown brand is refused with the path it looked for.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void UpdatePacketAndInterfaceFileAreDownloaded()
+        {
+            string packet = Path.Combine(ServerFolder(), "download", prefix, "update");
+            string lockFolder = Path.Combine(ServerFolder(), "InterfaceFile", "Lock");
+            Directory.CreateDirectory(packet);
+            Directory.CreateDirectory(lockFolder);
+            byte[] client = { 1, 2, 3, 4 }, device = { 5, 6, 7 };
+            File.WriteAllBytes(Path.Combine(packet, "C.zip"), client);
+            File.WriteAllBytes(Path.Combine(lockFolder, prefix + ".zip"), device);
+            var args = new Dictionary<string, object> { { "@f", prefix + "\\update.zip" } };
+            DataMapper.Execute("insert into t_h_update_log (can_update, file_name, s_version_no) values (1, @f, '9.9.9.9')", args);
+            try
+            {
+                Assert.Equal(client, ReadAll(Channel<IFilesDownloadService>("FilesDownloadService").DownloadFileStream("C")));
+                var interfaces = Channel<IInterfaceFilesDownloadService>("InterfaceFilesDownloadService");
+                Assert.Equal(device, ReadAll(interfaces.DownloadInterfaceFileStream("1", prefix)));
+                var refused = Assert.ThrowsAny<FaultException>(() => interfaces.DownloadInterfaceFileStream("1", prefix + "X"));
+                Assert.StartsWith("没找到文件", refused.Message);
+            }
+            finally
+            {
+                DataMapper.Execute("delete from t_h_update_log where file_name = @f", args);
+                Directory.Delete(Path.Combine(ServerFolder(), "download", prefix), true);
+                File.Delete(Path.Combine(lockFolder, prefix + ".zip"));
+            }
+        }
+
+        /// <summary>
+        /// Messages put on the seed hotel's queue (its platform code Q0001) from outside the server, as files in the
+        /// broker stand-in's folder: a cloud member message makes the guest and the member, an OTA booking (700001)
+        /// the booking and its room; a malformed one is dropped and does not hold up the ones after it.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MessagesFromOutsideOnTheHotelsQueueMakeTheirRows()
+        {
+            string queue = Path.Combine(ServerFolder(), "broker", "Q0001");
+            Directory.CreateDirectory(queue);
+            string member = prefix + "M", booking = prefix + "B";
+            string[] messages =
+            {
+                "transCode=700001\n\nnot a booking",
+                "transCode=300003\n\n<java><object class=\"com.melrevio.sysmanage.model.Member\">"
+                    + "<void property=\"hotelCode\"><string>Q0001</string></void>"
+                    + "<void property=\"memberCode\"><string>" + member + "</string></void>"
+                    + "<void property=\"cardNumber\"><string>" + member + "</string></void>"
+                    + "<void property=\"name\"><string>" + member + "</string></void>"
+                    + "<void property=\"memberStateCode\"><string>1</string></void></object></java>",
+                "transCode=700001\n\n{\"hotelNo\":\"Q0001\",\"orderNo\":\"" + booking + "\",\"channelOrderNo\":\"" + booking + "\","
+                    + "\"checkInTime\":\"2030-01-10 14:00:00\",\"checkOutTime\":\"2030-01-12 12:00:00\",\"orderDate\":\"2029-12-01 10:00:00\","
+                    + "\"contactorName\":\"guest\",\"contactTelNo\":\"13900000000\",\"channelCode\":\"QUNAR\",\"payType\":\"1\",\"statusCode\":\"2\","
+                    + "\"orderPrice\":\"396\",\"guaranteeType\":\"0\",\"guaranteeAmount\":\"0\",\"prepaidAmount\":\"0\",\"roomNum\":\"2\",\"roomTypeCode\":\"RT1\","
+                    + "\"priceDetail\":\"[{\\\"date\\\":\\\"2030-01-10\\\",\\\"price\\\":198,\\\"breakfast\\\":1}]\"}"
+            };
+            var args = new Dictionary<string, object> { { "@m", member }, { "@b", booking } };
+            try
+            {
+                for (int i = 0; i < messages.Length; i++)
+                {
+                    // written beside the folder and moved in, so that the broker takes whole files only
+                    string file = Path.Combine(ServerFolder(), prefix + i);
+                    File.WriteAllText(file, messages[i]);
+                    File.Move(file, Path.Combine(queue, prefix + i + ".msg"));
+                }
+                for (int wait = 0; wait < 60 && Convert.ToInt32(DataMapper.Scalar("select count(*) from t_u_reserve_room where main_order_no = @b", args)) < 2; wait++)
+                    Thread.Sleep(500);
+
+                Assert.Empty(Directory.GetFiles(queue, prefix + "*"));
+                Assert.Equal("H0001", DataMapper.Scalar("select hotel_code from t_u_member where acc_no = @m", args));
+                Assert.Equal(1, Convert.ToInt32(DataMapper.Scalar("select count(*) from t_u_guest g join t_u_member m on m.archives_no = g.archives_no where m.acc_no = @m", args)));
+                Assert.Equal("H0001", DataMapper.Scalar("select hotelcode from t_u_reserve where order_no = @b", args));
+                Assert.Equal(2, Convert.ToInt32(DataMapper.Scalar("select count(*) from t_u_reserve_room where main_order_no = @b", args)));
+            }
+            finally
+            {
+                DataMapper.Execute("delete g from t_u_guest g join t_u_member m on m.archives_no = g.archives_no where m.acc_no = @m", args);
+                DataMapper.Execute("delete from t_u_member where acc_no = @m", args);
+                DataMapper.Execute("delete from t_u_reserve_room where main_order_no = @b", args);
+                DataMapper.Execute("delete from t_u_reserve where order_no = @b", args);
+            }
         }
     }
 }

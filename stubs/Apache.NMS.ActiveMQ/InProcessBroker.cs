@@ -1,8 +1,15 @@
 // Stand-in for the ActiveMQ broker itself: named queues held in this process. A message waits on
 // its queue until a started consumer with a listener takes it; a message that is delivered but
 // never acknowledged returns to the queue when its consumer closes (redelivery).
+// The way in from outside the process: a file put into the folder broker/<queue name>/ under the
+// program's folder is taken off the disk and sent on that queue as a text message. Its leading
+// "name=value" lines up to the first empty line are the message's properties (e.g. transCode=700001),
+// the rest is its text; a file without an empty line is all text.
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Threading;
 using Apache.NMS.ActiveMQ.Commands;
 
@@ -28,10 +35,84 @@ namespace Apache.NMS.ActiveMQ
         private readonly object sync = new object();
         private bool pumping;
         private int next;
+        private readonly Timer intake;
+        private int taking;
 
         public BrokerQueue(string name)
         {
             Name = name;
+            intake = new Timer(_ => TakeFiles(), null, 1000, 1000);
+        }
+
+        /// <summary>The folder whose files come onto this queue from outside the process.</summary>
+        public string Folder
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "broker", Name); }
+        }
+
+        /// <summary>Sends each file of <see cref="Folder"/> (in name order) and deletes it.</summary>
+        private void TakeFiles()
+        {
+            if (Interlocked.Exchange(ref taking, 1) == 1)
+            {
+                return;
+            }
+            try
+            {
+                if (!Directory.Exists(Folder))
+                {
+                    return;
+                }
+                string[] files = Directory.GetFiles(Folder);
+                Array.Sort(files, StringComparer.Ordinal);
+                foreach (string file in files)
+                {
+                    string text;
+                    try
+                    {
+                        text = File.ReadAllText(file, Encoding.UTF8);
+                        File.Delete(file);
+                    }
+                    catch (IOException)
+                    {
+                        continue;
+                    }
+                    Enqueue(FileMessage(text));
+                }
+            }
+            finally
+            {
+                Interlocked.Exchange(ref taking, 0);
+            }
+        }
+
+        private static ActiveMQStreamMessage FileMessage(string text)
+        {
+            var message = new ActiveMQStreamMessage();
+            var properties = new List<string>();
+            string body = text;
+            using (var reader = new StringReader(text))
+            {
+                string line;
+                while ((line = reader.ReadLine()) != null && line.Length > 0)
+                {
+                    properties.Add(line);
+                }
+                if (line != null)
+                {
+                    body = reader.ReadToEnd();
+                    foreach (string property in properties)
+                    {
+                        int equals = property.IndexOf('=');
+                        if (equals > 0)
+                        {
+                            message.Properties[property.Substring(0, equals).Trim()] = property.Substring(equals + 1).Trim();
+                        }
+                    }
+                }
+            }
+            message.WriteString(body);
+            return message;
         }
 
         public string Name { get; private set; }

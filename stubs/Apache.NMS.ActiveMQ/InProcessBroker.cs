@@ -73,8 +73,9 @@ namespace Apache.NMS.ActiveMQ
                         text = File.ReadAllText(file, Encoding.UTF8);
                         File.Delete(file);
                     }
-                    catch (IOException)
+                    catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                     {
+                        // still being written or not readable: left for a later round
                         continue;
                     }
                     Enqueue(FileMessage(text));

@@ -78,20 +78,32 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(5m, row._supplier_refund);
         }
 
-        /// <summary>AddBankAccountViewModel saves the account with its opening amount; AccountMaintenanceViewModel lists it.</summary>
+        /// <summary>
+        /// AddBankAccountViewModel saves a new account with its opening amount; AccountMaintenanceViewModel lists it and
+        /// opens it for an edit, which keeps the account's code and opening amount.
+        /// </summary>
         [Fact]
         [Trait("Category", "Server")]
-        public void BankAccountIsAddedAndListed()
+        public void BankAccountIsAddedListedAndEditedKeepingItsCodeAndOpeningAmount()
         {
             SignIn();
             string code = WareHouseConnect.GetSerialNo(Constants.ZHH);
             string name = Unique("账户");
-            string msg = WareHouseConnect.UpdateAndSaveHBankAccount(
+            Assert.Equal("1", WareHouseConnect.UpdateAndSaveHBankAccount(
                 new THBankAccount { _account_name = name, _bank = "工商银行", _account_no = "6222000011112222", _state = 1, _bank_code = code, _is_cash_account = 0 },
-                new Model.ViewModel.TWUnitAccount { _code = code, _price = 1000, _supplier_code = code, _business_type = "0" });
+                new Model.ViewModel.TWUnitAccount { _code = code, _price = 1000, _supplier_code = code, _business_type = "0" }));
+            var listed = Assert.Single(WareHouseConnect.SearchHBankAccount(new THBankAccount(), "0"), a => a._account_name == name);
 
-            Assert.Equal("1", msg);
-            Assert.Contains(WareHouseConnect.SearchHBankAccount(new THBankAccount(), "1"), a => a._account_name == name);
+            // The edit window saves the listed account under its own code, its amount field left at 0.
+            Assert.Equal("1", WareHouseConnect.UpdateAndSaveHBankAccount(
+                new THBankAccount { _id = listed._id, _account_name = name, _bank = "建设银行", _account_no = listed._account_no, _remark = "改", _state = 1, _bank_code = listed._bank_code, _is_cash_account = 0 },
+                new Model.ViewModel.TWUnitAccount { _code = listed._bank_code, _price = 0, _supplier_code = listed._bank_code, _business_type = "0" }));
+
+            var edited = Assert.Single(WareHouseConnect.SearchHBankAccount(new THBankAccount(), "0"), a => a._account_name == name);
+            Assert.Equal(code, edited._bank_code);
+            Assert.Equal("建设银行", edited._bank);
+            Assert.Equal(1000m, Convert.ToDecimal(MELREVIO.Server.DataAccess.DataMapper.Scalar(
+                "select sum(price) from t_w_unit_account where code = @code and business_type = '0'", new System.Collections.Generic.Dictionary<string, object> { { "@code", code } })));
         }
 
         /// <summary>AddWareHouseViewModel.Save, then AddProductViewModel.Save for a goods item in that warehouse.</summary>
@@ -154,12 +166,101 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(Constants.SUCCESS, WareHouseConnect.UpdateorAddWWarehouse(new TWWarehouse { _warehouse_title = Unique("仓库"), _warehouse_code = warehouseCode, _temp = 0 }));
             string code = WareHouseConnect.GetSerialNo(Constants.WHP);
             Assert.Equal("1", WareHouseConnect.UpdateorAddWGoods(new TWGoods { _goods_code = code, _goods_title = Unique("毛巾"), _warehouse_Code = warehouseCode, _mini_price = 3, _stop = 0, _sale_byzero = 0 }));
+            PutIn(warehouseCode, code, num, 10);
+            return StoreOf(code, warehouseCode);
+        }
+
+        /// <summary>PutInGoodsViewModel.Save: a stock-in slip of one line.</summary>
+        private static void PutIn(string warehouseCode, string goodsCode, double num, decimal price)
+        {
             string inCode = WareHouseConnect.GetSerialNo(Constants.WRKD);
             Assert.True(WareHouseConnect.SaveWGoodsIn(
-                new TWGoodsIn { _in_code = inCode, _in_money = 10 * (decimal)num, _in_time = DateTime.Now, _in_type = "1", _warehouse_code = warehouseCode, _rebate = 100 },
-                new[] { new TWGoodsInDetail { _in_code = inCode, _goods_code = code, _goods_num = num, _in_price = 10, _warehouse_code = warehouseCode } },
+                new TWGoodsIn { _in_code = inCode, _in_money = price * (decimal)num, _in_time = DateTime.Now, _in_type = "1", _warehouse_code = warehouseCode, _rebate = 100 },
+                new[] { new TWGoodsInDetail { _in_code = inCode, _goods_code = goodsCode, _goods_num = num, _in_price = price, _warehouse_code = warehouseCode } },
                 new TWUnitAccount()));
-            return StoreOf(code, warehouseCode);
+        }
+
+        /// <summary>A warehouse (AddWareHouseViewModel.Save) and a goods category (ProductMaintenanceViewModel.SaveTreeViewItemHandle).</summary>
+        private static (string Warehouse, string Category) WarehouseAndCategory()
+        {
+            string warehouseCode = WareHouseConnect.GetSerialNo(Constants.WCK);
+            Assert.Equal(Constants.SUCCESS, WareHouseConnect.UpdateorAddWWarehouse(new TWWarehouse { _warehouse_title = Unique("仓库"), _warehouse_code = warehouseCode, _temp = 0 }));
+            string categoryCode = WareHouseConnect.GetSerialNo(Constants.WFL);
+            Assert.Equal("1", WareHouseConnect.UpdateorAddWGoodsCategory(new TWGoodsCategory { _cate_code = categoryCode, _cate_title = Unique("饮料"), _parent_cate_code = "-1", _isChanged = true, _isDeleted = false }));
+            return (warehouseCode, categoryCode);
+        }
+
+        /// <summary>AddProductViewModel.Save of goods typed in by hand: name, the first unit of the list, category and warehouse.</summary>
+        private static string GoodsByHand(string warehouseCode, string categoryCode)
+        {
+            var vm = new AddProductViewModel(null);
+            vm.Goods._goods_title = Unique("矿泉水");
+            vm.Goods._mini_price = 3;
+            vm.SelectUnit = vm.Units.FirstOrDefault();
+            vm.SelectCategory = vm.Categories.Single(c => c._cate_code == categoryCode);
+            vm.SelectWarehouse = vm.Warehouses.Single(w => w._warehouse_code == warehouseCode);
+            Assert.True(vm.Save(), vm.ErrorTip);
+            return vm.Goods._goods_code;
+        }
+
+        /// <summary>CheckOutStockViewModel.ExcuteSaveCommand: a slip of one line for the goods (its sale price) out of the warehouse.</summary>
+        private static string GoodsOut(string warehouseCode, string supplierCode, string goodsCode, double num)
+        {
+            string outCode = WareHouseConnect.GetSerialNo(Constants.WCKD);
+            var detail = new Model.HotelService.TWGoodsOutDetail { _goods_code = goodsCode, _out_num = num, _out_price = 3, _out_code = outCode };
+            var head = new Model.HotelService.TWGoodsOut { _out_code = outCode, _out_price = 3 * (decimal)num, _out_time = DateTime.Now, _out_type = "1", _supplier_code = supplierCode, _out_warehouse_code = warehouseCode };
+            Assert.True(WareHouseConnect.SaveWGoodsOut(head, new[] { detail }, new TWUnitAccount { _price = 0 }));
+            return outCode;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void GoodsAreAddedByHandInTwoCategories()
+        {
+            SignIn();
+            var first = WarehouseAndCategory();
+            var second = WarehouseAndCategory();
+
+            foreach (var place in new[] { first, second })
+            {
+                string code = GoodsByHand(place.Warehouse, place.Category);
+                var goods = Assert.Single(WareHouseConnect.SearchWGoods(new TWGoods { _goods_code = code }, "0"));
+                Assert.Equal(place.Category, goods._cate_code);
+                Assert.False(string.IsNullOrEmpty(goods._unit_code));
+            }
+        }
+
+        /// <summary>A stock out of 4 from batches of 3 at 10 and 3 at 12 takes the first batch whole and one of the second.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StockOutTakesTheOldestBatchFirst()
+        {
+            SignIn();
+            var place = WarehouseAndCategory();
+            string code = GoodsByHand(place.Warehouse, place.Category);
+            PutIn(place.Warehouse, code, 3, 10);
+            PutIn(place.Warehouse, code, 3, 12);
+
+            string outCode = GoodsOut(place.Warehouse, NewSupplier()._supplier_code, code, 4);
+
+            Assert.Equal(2d, StoreOf(code, place.Warehouse)._store_num);
+            // The slip as the stock-out detail report lists it: one line per batch taken from, at its price.
+            var lines = WareHouseConnect.SelectPutOutDetailReport(new Model.WWarehouseService.ReportInPutParStore { WareHouseCode = place.Warehouse, StartTime = DateTime.Today, EndTime = DateTime.Today.AddDays(1) })
+                .Where(l => l._code == outCode).OrderBy(l => l._out_price).ToList();
+            Assert.Equal(new[] { 10m, 12m }, lines.Select(l => l._out_price.Value));
+        }
+
+        /// <summary>CheckOutStockViewModel shows the server's refusal of an out larger than the stock; the stock stays.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StockOutBeyondStockIsRefusedAndLeavesTheStock()
+        {
+            SignIn();
+            var goods = StockedGoods(3);
+
+            var ex = Assert.ThrowsAny<Exception>(() => GoodsOut(goods._warehouse_Code, NewSupplier()._supplier_code, goods._goods_code, 5));
+            Assert.Contains("库存数量不够", ex.Message);
+            Assert.Equal(3d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
         }
 
         /// <summary>The goods drop-down of the loss/overage and count windows: SelectTWGoodsStore in the chosen warehouse.</summary>

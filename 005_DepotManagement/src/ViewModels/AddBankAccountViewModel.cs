@@ -201,9 +201,9 @@ namespace DepotManagement.ViewModels
                 });
                 return;
             }
-            // A new serial number is taken on every save, for edits as well, and is used as the
-            // bank code and the unit account code.
-            this.Code = WareHouseConnect.GetSerialNo(Common.Constants.ZHH);
+            // A new account takes a new serial number as its bank code and unit account code; an
+            // edit keeps the account's own code.
+            this.Code = ThBankAccount._id == null ? WareHouseConnect.GetSerialNo(Common.Constants.ZHH) : ThBankAccount._bank_code;
             THBankAccount tha = new THBankAccount()
             {
                 _id = ThBankAccount._id,

@@ -411,7 +411,7 @@ namespace MELREVIO.Server.Business
             return Columns(TableOf(t)).Contains("id") ? "`id`" : null;
         }
 
-        /// <summary>Inserts the set fields; an unset auto id is read back into the model.</summary>
+        /// <summary>Inserts the set fields as a new row; the id is the table's own (auto), read back into the model.</summary>
         public static bool Insert<T>(T obj)
         {
             return InsertId(obj) >= 0;
@@ -431,7 +431,7 @@ namespace MELREVIO.Server.Business
                 string col = ColumnOf(f);
                 if (!cols.Contains(col)) continue;
                 object v = f.GetValue(obj);
-                if (col == "id" && !IsWritable(f, v)) { idField = f; continue; }
+                if (col == "id") { idField = f; continue; }
                 if (!IsWritable(f, v)) continue;
                 names.Add("`" + col + "`");
                 values.Add(q.Arg(v));

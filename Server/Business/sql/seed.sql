@@ -198,3 +198,11 @@ INSERT INTO `t_h_settlement` (`hotel_code`, `code`, `name`, `parent_code`, `syst
   ('H0001', 'ZFFS-QT', '其他', 'ZFFS', '1'),
   ('H0001', 'ZFFS-AliCreditIn', '信用住', 'ZFFS', '1'),
   ('H0001', 'ZFFS-CripIn', '携程', 'ZFFS', '1');
+
+-- Goods units: the add-goods window picks its unit from this list (the goods import adds more).
+INSERT INTO `t_w_goods_unit` (`unit_code`, `unit_title`) VALUES
+  ('WDW150101000001', '个'),
+  ('WDW150101000002', '瓶'),
+  ('WDW150101000003', '包'),
+  ('WDW150101000004', '盒'),
+  ('WDW150101000005', '件');

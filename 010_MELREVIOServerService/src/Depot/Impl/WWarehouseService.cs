@@ -913,8 +913,6 @@ namespace MELREVIO.Server.Service.Depot.Impl
             foreach (MELREVIO.Server.Models.Depot.TWGoodsOutDetail w in wGoodsOutDetail)
             {
                 compareStoreNumAndOut(listerr, w.GoodsCode, w.OutNum, wGoodsOut.OutWarehouseCode);
-                decimal outTotalMoney = 0;
-                GoodsOut(wGoodsOut.OutWarehouseCode, w, out outTotalMoney);
             }
             if (listerr.Count > 0)
             {
@@ -922,6 +920,11 @@ namespace MELREVIO.Server.Service.Depot.Impl
             }
             else
             {
+                foreach (MELREVIO.Server.Models.Depot.TWGoodsOutDetail w in wGoodsOutDetail)
+                {
+                    decimal outTotalMoney = 0;
+                    GoodsOut(wGoodsOut.OutWarehouseCode, w, out outTotalMoney);
+                }
                 if (wUnitAccount != null)
                 {
                     MELREVIO.Server.Models.Depot.TWUnitAccount tWUnitAccount = new MELREVIO.Server.Models.Depot.TWUnitAccount();

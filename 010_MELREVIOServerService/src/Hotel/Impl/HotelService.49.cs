@@ -594,12 +594,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     }
                     else                                                             // save
                     {
-                        success = BusinessFacade.BankAccountBusiness.SaveHBankAccount(hBankAccount);
+                        success = BusinessFacade.BankAccountBusiness.SaveHBankAccount(hBankAccount) && BusinessFacade.WUnitAccountBusiness.SaveWUnitAccount(wUnitAccount);
                     }
                 }
                 else  //save
                 {
-                    success = BusinessFacade.BankAccountBusiness.SaveHBankAccount(hBankAccount);
+                    success = BusinessFacade.BankAccountBusiness.SaveHBankAccount(hBankAccount) && BusinessFacade.WUnitAccountBusiness.SaveWUnitAccount(wUnitAccount);
                 }
 
                 if (success)

@@ -43,14 +43,15 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>A charge booked to the customer's account (what a checkout to the company leaves).</summary>
-        private static THUnitAccount Charge(THUser user, string customer, int customType, decimal money)
+        private static THUnitAccount Charge(THUser user, string customer, int customType, decimal money, string businessType = "YW-DWJS-FY", string orderNo = null)
         {
             var entry = new THUnitAccount
             {
                 _custom_acc = customer,
                 _custom_type = customType,
-                _business_type = "YW-DWJS-FY",
+                _business_type = businessType,
                 _business_detail = "单位挂账费用",
+                _order_no = orderNo,
                 _money = money,
                 _is_settle = 0,
                 _time = DateTime.Now,
@@ -108,19 +109,26 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
-        public void OpenChargesOfACompanyAreListedWithTheirEntry()
+        public void OpenChargesOfACompanyAreListedWithTheGuestOfTheirOrder()
         {
             var user = SignIn();
             var unit = NewCompany(user);
-            Charge(user, unit._archives_no, 0, 300m);
+            // A stay moved to the company's account, and an entry whose order is not on file.
+            string orderNo = Unique("DD");
+            string guest = Unique("张三");
+            MELREVIO.Tests.ServerCall.Sql("insert into t_u_order (order_no, room_no, name, hotelcode) values (@p0, '8101', @p1, @p2)", orderNo, guest, user._hotel_code);
+            Charge(user, unit._archives_no, 0, 300m, "YW-JS-GZ-DW", orderNo);
+            Charge(user, unit._archives_no, 0, 200m, "YW-JS-GZ-DW", Unique("NONE"));
 
             // UnitAccountPrcessViewModel.RefreshUnSettled: the page and the unpaged totals.
-            var filter = new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _hotel_code = user._hotel_code };
+            var filter = new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _business_type = "YW-JS-GZ-DW", _hotel_code = user._hotel_code };
             var page = HotelConnect.SelectUnitAccountPage(filter, new Model.RoomModels.PageUtil { _pageIndex = 1, _pagesize = 20 });
-            var row = Assert.Single(page.List);
-            Assert.NotNull(row._UnitAccount);
-            Assert.Equal(300m, row._UnitAccount._money);
-            Assert.Equal(300m, HotelConnect.SelectUnitAccount(filter).Sum(x => x._UnitAccount._money));
+            Assert.Equal(2, page.List.Count);
+            var stay = page.List.Single(x => x._UnitAccount._order_no == orderNo);
+            Assert.Equal(guest, stay._name);
+            Assert.Equal("8101", stay._room_no);
+            Assert.Equal("临客", page.List.Single(x => x._UnitAccount._order_no != orderNo)._name);
+            Assert.Equal(500m, HotelConnect.SelectUnitAccount(filter).Sum(x => x._UnitAccount._money));
 
             // The company's account row: QueryUnitAttcounPage.
             var account = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 });
@@ -153,29 +161,83 @@ namespace MELREVIO.Client.Tests
             Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _business_type = "YW-DWJS-FY", _hotel_code = user._hotel_code }));
         }
 
-        [Fact]
-        [Trait("Category", "Server")]
-        public void AdvancePaymentRaisesTheCompanysBalance()
+        /// <summary>BeforehandReceivablesViewModel.Save, cash: the entry, then the balance on the company or agency.</summary>
+        private static void Advance(THUser user, string customer, int customType, decimal money)
         {
-            var user = SignIn();
-            var unit = NewCompany(user);
-
-            // BeforehandReceivablesViewModel.Save, cash: the entry, then the balance on the company.
             Assert.StartsWith(Success, HotelConnect.UpdateorAddHUnitAccount(new THUnitAccount
             {
-                _custom_type = 0,
-                _custom_acc = unit._archives_no,
+                _custom_type = customType,
+                _custom_acc = customer,
                 _time = DateTime.Now,
-                _money = 500m,
+                _money = money,
                 _creater = user._name,
                 _business_type = "YW-DWYSK-XJ",
                 _business_detail = "预收款-现金"
             }));
-            var saved = UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _archives_no = unit._archives_no }).First();
-            saved._balance = 500m + Convert.ToDecimal(saved._balance);
-            Assert.Equal(Success, UserConnect.UpdateorAddUProtocolUnit(saved, null));
+            if (customType == 0)
+            {
+                var unit = UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _archives_no = customer }).First();
+                unit._balance = money + Convert.ToDecimal(unit._balance);
+                Assert.Equal(Success, UserConnect.UpdateorAddUProtocolUnit(unit, null));
+            }
+            else
+            {
+                var medi = UserConnect.SearchUMedi(new TUMedi { _medi_code = customer }).First();
+                medi._balance = money + Convert.ToDecimal(medi._balance);
+                Assert.Equal(Success, UserConnect.UpdateorAddUMedi(medi, null));
+            }
+        }
 
-            Assert.Equal(500m, UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _archives_no = unit._archives_no }).Single()._balance);
+        /// <summary>
+        /// AccountClearingVM.Save in invoice mode: its prepaid balance (GetYskYue: the company query for a company, the
+        /// agency query for an agency), then the ticked open charges against one receipt line from the prepaid money.
+        /// </summary>
+        private static string SettleFromAdvance(THUser user, string customer, int customType, decimal money)
+        {
+            var open = HotelConnect.SelectUnitAccount(new THUnitAccount
+            {
+                _custom_acc = customer,
+                _hotel_code = user._hotel_code,
+                _is_settle = 0,
+                _business_type = customType == 0 ? "YW-JS-GZ-DW" : "YW-JS-GZ-ZJ"
+            });
+            Assert.True(money <= PrepaidBalance(customer, customType), "预收款余额不足");
+            var fromAdvance = new THUnitAccount
+            {
+                _custom_acc = customer,
+                _custom_type = customType,
+                _business_type = "YW-DWJS-YSK",
+                _money = money,
+                _is_settle = 1,
+                _creater = user._user_id,
+                _class_no = HotelConnect.SearchHShiftNo()
+            };
+            return HotelConnect.AccountsClear(open.Select(x => x._UnitAccount).ToList(), new List<THUnitAccount> { fromAdvance });
+        }
+
+        private static decimal PrepaidBalance(string customer, int customType)
+        {
+            var row = customType == 0
+                ? UserConnect.QueryUnitAttcoun(new TUMedi { _medi_code = customer, _custom_type = 0 }).FirstOrDefault()
+                : UserConnect.QueryUMedi(new TUMedi { _medi_code = customer, _custom_type = 1 }).FirstOrDefault();
+            return row == null ? 0 : row._yskye;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CompanyBillIsSettledFromItsAdvancePayment()
+        {
+            var user = SignIn();
+            var unit = NewCompany(user);
+            Advance(user, unit._archives_no, 0, 500m);
+            Charge(user, unit._archives_no, 0, 300m, "YW-JS-GZ-DW");
+            Assert.Equal(500m, PrepaidBalance(unit._archives_no, 0));
+
+            Assert.StartsWith(Success, SettleFromAdvance(user, unit._archives_no, 0, 300m));
+
+            Assert.Equal(200m, PrepaidBalance(unit._archives_no, 0));
+            Assert.Equal(200m, UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _archives_no = unit._archives_no }).Single()._balance);
+            Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _business_type = "YW-JS-GZ-DW", _hotel_code = user._hotel_code }));
         }
 
         [Fact]

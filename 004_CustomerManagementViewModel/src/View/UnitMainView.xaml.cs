@@ -17,6 +17,7 @@ namespace CustomerManagement.View
         {
             InitializeComponent();
             _vm = new UnitMainViewModel(unity, region);
+            _vm.LoadUIbyLink();
             DataContext = _vm;
         }
 

@@ -29,7 +29,7 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Protocol units (archives_no given as medi_code, name as unit_name) with unit_name, unit_attach_amount,
-        /// dwwjsze (on account, not settled) and dwgzsyed (credit left: attach_amount less dwwjsze); the service adds hotel_name.
+        /// dwwjsze (on account, not settled), dwgzsyed (credit left: attach_amount less dwwjsze) and the prepaid sums; the service adds hotel_name.
         /// </summary>
         private static List<Hashtable> UnitCredit(TUMedi obj, MELREVIO.Server.Models.Utils.PageUtil pageUtil = null)
         {
@@ -47,6 +47,7 @@ namespace MELREVIO.Server.Business.User.Impl
                 unit["unit_attach_amount"] = unit["attach_amount"];
                 unit["dwwjsze"] = onAccount;
                 unit["dwgzsyed"] = Convert.ToDecimal(unit["attach_amount"] ?? 0m) - onAccount;
+                WithAccount(unit);
             }
             return units;
         }

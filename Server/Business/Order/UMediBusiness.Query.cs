@@ -55,8 +55,8 @@ namespace MELREVIO.Server.Business.User.Impl
     public partial class UMediBusiness
     {
         /// <summary>
-        /// Prepaid money of the unit (custom_acc) by way of payment and what settlements took from it:
-        /// yskxj cash, yskyhk bank card, yskzp cheque, yskali Alipay, yskwxin WeChat, jsysk settled from prepaid.
+        /// Prepaid money of the agency or unit (custom_acc) by way of payment and what settlements took from it:
+        /// yskxj cash, yskyhk bank card, yskzp cheque, yskali Alipay, yskwxin WeChat, jsysk settled from prepaid; yskye the balance.
         /// </summary>
         private static Hashtable WithAccount(Hashtable medi)
         {
@@ -68,11 +68,12 @@ namespace MELREVIO.Server.Business.User.Impl
                     + " sum(case when business_type = 'YW-DWYSK-WXinPay' then money else 0 end) as yskwxin,"
                     + " sum(case when business_type = 'YW-DWJS-YSK' then money else 0 end) as jsysk"
                     + " from t_h_unit_account where 1=1")
-                .Add("and custom_acc = {0}", Convert.ToString(medi["medi_code"]))
+                .Add("and custom_acc = {0}", Convert.ToString(medi["medi_code"] ?? medi["archives_no"]))
                 .And("hotel_code = {0}", medi["hotel_code"]);
             var sums = AreaDb.Rows(q).FirstOrDefault() ?? new Hashtable();
             foreach (var k in new[] { "yskxj", "yskyhk", "yskzp", "yskali", "yskwxin", "jsysk" })
                 medi[k] = sums[k] ?? 0m;
+            medi["yskye"] = new[] { "yskxj", "yskyhk", "yskzp", "yskali", "yskwxin" }.Sum(k => Convert.ToDecimal(medi[k])) - Convert.ToDecimal(medi["jsysk"]);
             return medi;
         }
 

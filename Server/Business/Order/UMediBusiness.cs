@@ -35,9 +35,11 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Delete(obj);
         }
 
+        /// <summary>The unit (CustomType 0, MediCode its archives_no) or else the agency, with its credit and prepaid sums.</summary>
         public List<Hashtable> QueryUMedi(TUMedi obj)
         {
-            return AreaDb.FindRows(obj).Select(WithMediCredit).ToList();
+            if (obj.CustomType == 0) return UnitCredit(obj);
+            return AreaDb.FindRows(AreaDb.Without(obj, "custom_type")).Select(WithMediCredit).Select(WithAccount).ToList();
         }
 
         public bool SaveUMedi(TUMedi obj)

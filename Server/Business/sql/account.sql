@@ -71,7 +71,6 @@ CREATE TABLE IF NOT EXISTS `t_h_unit_account` (
   `is_ref` varchar(255),
   `is_settle` int,
   `money` decimal(18,2),
-  `name` varchar(255),
   `order_no` varchar(255),
   `payment_type` varchar(255),
   `receivables_type` varchar(255),

@@ -240,6 +240,136 @@ namespace MELREVIO.Client.Tests
             Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _business_type = "YW-JS-GZ-DW", _hotel_code = user._hotel_code }));
         }
 
+        /// <summary>An agency as the customer lists hold it (custom type 1), with one agreed commission.</summary>
+        private static TUMedi NewAgency(THUser user)
+        {
+            var medi = new TUMedi
+            {
+                _medi_name = Unique("中介"),
+                _medi_code = Model.WareHouseConnect.GetSerialNo("MEDI"),
+                _arch_mode = 1,
+                _ratio = "10|5",
+                _attach_amount = -1,
+                _is_disable = 0,
+                _hotel_code = user._hotel_code
+            };
+            Assert.Equal(Success, UserConnect.UpdateorAddUMedi(medi, new List<TUMedRakeBack>()));
+            return medi;
+        }
+
+        /// <summary>IntermediarAccountProcessViewModel.Refresh: the agency's account row, which the settle window is opened with.</summary>
+        private static Model.HotelModels.UnitAccountModel AgencyAccountRow(TUMedi medi)
+        {
+            return UserConnect.QuerUMediAccountPage(new TUMedi { _medi_name = medi._medi_name, _type_code = string.Empty }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
+                .List.Single(x => x._medi_code == medi._medi_code);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void AgencyBillIsSettledFromItsAdvancePayment()
+        {
+            var user = SignIn();
+            var medi = NewAgency(user);
+            var row = AgencyAccountRow(medi);
+            Assert.Equal(1, row._custom_type);
+            Advance(user, medi._medi_code, row._custom_type, 500m);
+            Charge(user, medi._medi_code, 1, 300m, "YW-JS-GZ-ZJ");
+            Assert.Equal(500m, AgencyAccountRow(medi)._yskye);
+
+            Assert.StartsWith(Success, SettleFromAdvance(user, medi._medi_code, row._custom_type, 300m));
+
+            Assert.Equal(200m, PrepaidBalance(medi._medi_code, 1));
+            Assert.Equal(200m, UserConnect.SearchUMedi(new TUMedi { _medi_code = medi._medi_code }).Single()._balance);
+        }
+
+        /// <summary>OTAAccountClearingVm.Save in invoice mode: the channel's open charges against a cash receipt (custom type 3).</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OtaBillIsSettledWithCash()
+        {
+            var user = SignIn();
+            var medi = NewAgency(user);
+            Charge(user, medi._medi_code, 1, 150m, "YW-JS-GZ-ZJ");
+            var open = HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = medi._medi_code, _hotel_code = user._hotel_code, _is_settle = 0, _business_type = "YW-JS-GZ-ZJ" });
+            var receipt = new THUnitAccount
+            {
+                _custom_acc = medi._medi_code,
+                _custom_type = 3,
+                _business_type = "YW-DWJS-SK-XJ",
+                _business_detail = "现金结算",
+                _money = 150m,
+                _creater = user._user_id,
+                _class_no = HotelConnect.SearchHShiftNo()
+            };
+
+            Assert.StartsWith(Success, HotelConnect.AccountsClear(open.Select(x => x._UnitAccount).ToList(), new List<THUnitAccount> { receipt }));
+
+            Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = medi._medi_code, _is_settle = 0, _business_type = "YW-JS-GZ-ZJ", _hotel_code = user._hotel_code }));
+        }
+
+        /// <summary>
+        /// UnitMainViewModel.ImportExcelToUnit: the sheet read by the importer's reader, then per row the lookup by name
+        /// and the new company with its credit limit ("无限制" is -1), contract end and validity ("是否有效" 0 disables).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CompaniesAreImportedFromAnExcelSheet()
+        {
+            var user = SignIn();
+            string[] names = { Unique("导入甲"), Unique("导入乙") };
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Unique("units") + ".xlsx");
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = book.CreateSheet("单位");
+            string[][] cells =
+            {
+                new[] { "单位名称", "负责人", "电话", "传真", "挂账上限", "协议终止日期", "是否有效" },
+                new[] { names[0], "王五", "13800000001", "", "无限制", "2030-12-31", "1" },
+                new[] { names[1], "赵六", "13800000002", "0571-1", "5000", "2031-06-30", "0" }
+            };
+            for (int r = 0; r < cells.Length; r++)
+            {
+                var row = sheet.CreateRow(r);
+                for (int c = 0; c < cells[r].Length; c++)
+                {
+                    row.CreateCell(c).SetCellValue(cells[r][c]);
+                }
+            }
+            using (var file = System.IO.File.Create(path))
+            {
+                book.Write(file);
+            }
+
+            var table = global::Common.Utils.GetDataFromExcelToDataTableByCOM.ExcelToDateTable(path);
+            Assert.Equal(2, table.Rows.Count);
+            foreach (System.Data.DataRow row in table.Rows)
+            {
+                Assert.Empty(UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _name = row["单位名称"].ToString() }));
+                string limit = row["挂账上限"].ToString();
+                var unit = new TUProtocolUnit
+                {
+                    _name = row["单位名称"].ToString(),
+                    _link_man = row["负责人"].ToString(),
+                    _mobile = row["电话"].ToString(),
+                    _fax = row["传真"].ToString(),
+                    _attach_amount = limit == "不允许挂账" ? 0 : limit == "无限制" ? -1 : Convert.ToDecimal(limit),
+                    _contract_begin = DateTime.Now,
+                    _contract_end = Convert.ToDateTime(row["协议终止日期"]),
+                    _is_disable = short.Parse(row["是否有效"].ToString()) == 0 ? 1 : 0,
+                    _archives_no = Model.WareHouseConnect.GetSerialNo(global::Common.Constants.UNIT),
+                    _creater = user._user_id
+                };
+                Assert.Equal(Success, UserConnect.UpdateorAddUProtocolUnit(unit, null));
+            }
+
+            var first = UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _name = names[0] }).Single();
+            Assert.Equal(-1m, first._attach_amount);
+            Assert.Equal(0, first._is_disable);
+            Assert.Equal(new DateTime(2030, 12, 31), first._contract_end.Value.Date);
+            var second = UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _name = names[1] }).Single();
+            Assert.Equal(5000m, second._attach_amount);
+            Assert.Equal(1, second._is_disable);
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void InvoiceIsRecordedAndDeletedOnAnEntry()

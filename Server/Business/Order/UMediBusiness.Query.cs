@@ -55,11 +55,13 @@ namespace MELREVIO.Server.Business.User.Impl
     public partial class UMediBusiness
     {
         /// <summary>
-        /// Prepaid money of the agency or unit (custom_acc) by way of payment and what settlements took from it:
-        /// yskxj cash, yskyhk bank card, yskzp cheque, yskali Alipay, yskwxin WeChat, jsysk settled from prepaid; yskye the balance.
+        /// The customer type of an agency (1) or unit (0) row, and its prepaid money (custom_acc) by way of payment and what
+        /// settlements took from it: yskxj cash, yskyhk bank card, yskzp cheque, yskali Alipay, yskwxin WeChat, jsysk settled
+        /// from prepaid; yskye the balance.
         /// </summary>
         private static Hashtable WithAccount(Hashtable medi)
         {
+            medi["custom_type"] = medi["medi_code"] != null ? 1 : 0;
             var q = new SqlText("select"
                     + " sum(case when business_type = 'YW-DWYSK-XJ' then money else 0 end) as yskxj,"
                     + " sum(case when business_type = 'YW-DWYSK-YHK' then money else 0 end) as yskyhk,"

@@ -49,8 +49,6 @@ namespace MELREVIO.Server.Business.User.Impl
 
         public bool SaveUReserveRoom(TUReserveRoom obj)
         {
-            // Always a new row: the OTA intake saves the same object once per booked room, and the insert sets its id.
-            obj.Id = null;
             return AreaDb.Insert(obj);
         }
 

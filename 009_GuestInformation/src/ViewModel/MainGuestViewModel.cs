@@ -123,7 +123,7 @@ namespace GuestInformation.ViewModel
         public bool UpdateGuestInfoB(TUGuest tuGuest)
         {
             tuGuest._black = 0;
-            tuGuest._black_reason = null;
+            tuGuest._black_reason = string.Empty;
             bool result = UserConnect.UpdateUGuest(tuGuest, null, true);
             CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = result ? Constants.SUCCESS : Constants.ERROR0 });
             return result;

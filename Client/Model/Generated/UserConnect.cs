@@ -180,7 +180,7 @@ namespace Model.ServiceConnect
 
         public static ObservableCollection<Model.UserModels.MemberAndGuest> QueryUMemberAndGuest(Model.UserService.TUMember p1)
         {
-            return Conv.To<ObservableCollection<Model.UserModels.MemberAndGuest>>(ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryUMemberAndGuest(Conv.To<Model.MemberService.TUMember>(p1))));
+            return ToMemberAndGuestPage(new ServerPage<Dictionary<object, object>> { List = ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryUMemberAndGuest(Conv.To<Model.MemberService.TUMember>(p1))) }).List;
         }
 
         public static Model.UserModels.DataPage<Model.UserModels.MemberAndGuest> QueryUMemberList(Model.UserService.TUMember uMember, Model.UserService.PageUtil pageUtil)

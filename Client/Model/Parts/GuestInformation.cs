@@ -20,6 +20,18 @@ namespace Model.UserModels
     public class GuestsGoodsManagementModel : TUGuestsGoodsManagement
     {
     }
+
+    /// <summary>A relation row carries its order's columns: the order part is filled from the same row.</summary>
+    public partial class OrderRelaModel : Model.ServiceConnect.IRowModel
+    {
+        public void FillFromRow(System.Collections.IDictionary row)
+        {
+            if (UOrder == null)
+            {
+                UOrder = (AccountsOrder)Model.ServiceConnect.Conv.FromRow(row, typeof(AccountsOrder));
+            }
+        }
+    }
 }
 
 namespace Model.UserService

@@ -64,6 +64,7 @@ namespace MELREVIO.Server.Business.User.Impl
         {
             var q = new SqlText("select t.type_name, m.* from t_u_member m left join t_u_member_type t on t.type_code = m.member_type and t.hotel_code = m.hotel_code where 1=1")
                 .Example(obj, "m").OrderBy("m.id desc");
+            if (pageUtil != null) pageUtil.setTotalCount(AreaDb.Rows(q).Count);
             return AreaDb.Rows(q, pageUtil);
         }
 

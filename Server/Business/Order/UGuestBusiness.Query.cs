@@ -68,14 +68,14 @@ namespace MELREVIO.Server.Business.User.Impl
         {
             var guest = AreaDb.FromHashtable<TUGuest>(obj);
             var order = AreaDb.FromHashtable<TUOrder>(obj);
-            var q = new SqlText("select g.*, o.order_no, o.room_no, o.room_type_code, o.check_in_time, o.due_check_out_time, o.rela_code"
+            var q = new SqlText("select g.*, o.order_no, o.room_no, o.room_type_code, o.check_in_time, o.due_check_out_time, r.rela_code"
                     + " from t_u_order o join t_u_guest g on g.archives_no = o.archives_no"
                     + " join t_u_order_rela r on r.order_no = o.order_no where 1=1")
                 .And("r.in_state = {0}", "3")
                 .And("o.hotelcode = {0}", order.Hotelcode)
                 .And("o.room_no = {0}", order.RoomNo)
                 .And("g.name like {0}", string.IsNullOrEmpty(guest.Name) ? null : "%" + guest.Name + "%")
-                .And("g.spell like {0}", string.IsNullOrEmpty(guest.Spell) ? null : "%" + guest.Spell + "%")
+                .And("(g.spell like {0} or g.name like {0})", string.IsNullOrEmpty(guest.Spell) ? null : "%" + guest.Spell + "%")
                 .And("g.mobile like {0}", string.IsNullOrEmpty(guest.Mobile) ? null : "%" + guest.Mobile + "%")
                 .And("g.cert_no = {0}", guest.CertNo)
                 .OrderBy("o.id");
@@ -103,6 +103,7 @@ namespace MELREVIO.Server.Business.User.Impl
             obj.Name = name;
             obj.Spell = spell;
             obj.Mobile = mobile;
+            if (pageUtil != null) pageUtil.setTotalCount(AreaDb.List<TUGuest>(q).Count);
             return AreaDb.List<TUGuest>(q, pageUtil);
         }
     }

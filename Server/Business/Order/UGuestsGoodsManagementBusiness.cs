@@ -39,9 +39,15 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Goods matching the example, stored from the start to the end of the end day, the name in part.</summary>
         public List<TUGuestsGoodsManagement> SearchUGuestsGoodsManagement(TUGuestsGoodsManagement obj, PageUtil pageUtil)
         {
-            return AreaDb.Find(obj, pageUtil, "id desc");
+            var q = new SqlText("select * from t_u_guests_goods_management where 1=1")
+                .Example(AreaDb.Without(obj, "storage_time_start", "storage_time_end", "googs_name"))
+                .And("storage_time >= {0}", obj.StorageTimeStart)
+                .And("storage_time < {0}", obj.StorageTimeEnd.HasValue ? obj.StorageTimeEnd.Value.Date.AddDays(1) : (DateTime?)null)
+                .And("googs_name like {0}", string.IsNullOrEmpty(obj.GoogsName) ? null : "%" + obj.GoogsName + "%");
+            return AreaDb.List<TUGuestsGoodsManagement>(q.OrderBy("id desc"), pageUtil);
         }
 
         public bool UpdateUGuestsGoodsManagement(TUGuestsGoodsManagement obj)

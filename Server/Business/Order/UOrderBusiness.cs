@@ -58,9 +58,13 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Insert(AreaDb.WithHotel(obj, hotelCode));
         }
 
+        /// <summary>Orders matching the example; a relation code finds the orders of that relation (t_u_order_rela).</summary>
         public List<TUOrder> SearchUOrder(TUOrder obj)
         {
-            return AreaDb.Find(obj);
+            if (string.IsNullOrEmpty(obj.RelaCode)) return AreaDb.Find(obj);
+            var q = new SqlText("select o.* from t_u_order o where 1=1").Example(AreaDb.Without(obj, "rela_code"), "o")
+                .And("o.order_no in (select r.order_no from t_u_order_rela r where r.rela_code = {0})", obj.RelaCode);
+            return AreaDb.List<TUOrder>(q.OrderBy("o.id"));
         }
 
         public bool UpdateUOrder(TUOrder obj)

@@ -34,12 +34,15 @@ namespace MELREVIO.Server.Business.User.Impl
     {
         public List<Hashtable> QueryUOrderRela(TUOrderRela obj)
         {
-            return AreaDb.FindRows(obj);
+            return QueryUOrderRela(obj, null);
         }
 
+        /// <summary>Relation rows with their order's columns (the relation's own win on a shared name; the name is the order's when the relation has none).</summary>
         public List<Hashtable> QueryUOrderRela(TUOrderRela obj, PageUtil pageUtil)
         {
-            return AreaDb.FindRows(obj, pageUtil);
+            var q = new SqlText("select o.*, r.*, ifnull(r.name, o.name) as name from t_u_order_rela r left join t_u_order o on o.order_no = r.order_no where 1=1")
+                .Example(obj, "r").OrderBy("r.id");
+            return AreaDb.Rows(q, pageUtil);
         }
 
         public bool SaveUOrderRela(TUOrderRela obj)

@@ -11,7 +11,7 @@ namespace Model.Member
     {
         public string HotelName { get; set; }
 
-        public Model.HotelService.TMActivities TMActivities { get; set; }
+        public Model.HotelService.TMActivities TMActivities { get; set; } = new Model.HotelService.TMActivities();
 
         public Model.MemberService.TMAmountPresentRule TMAmountPresentRule { get; set; }
 
@@ -19,13 +19,13 @@ namespace Model.Member
 
         public Model.UserService.TUMemberType TUMemberType { get; set; }
 
-        public List<object> TmAmountPresentRuleDeleteList { get; set; }
+        public List<object> TmAmountPresentRuleDeleteList { get; set; } = new List<object>();
 
-        public List<object> TmAmountPresentRuleList { get; set; }
+        public List<object> TmAmountPresentRuleList { get; set; } = new List<object>();
 
-        public List<object> TmStoreValueModeDeleteList { get; set; }
+        public List<object> TmStoreValueModeDeleteList { get; set; } = new List<object>();
 
-        public List<object> TmStoreValueModeList { get; set; }
+        public List<object> TmStoreValueModeList { get; set; } = new List<object>();
 
         public ObservableCollection<Model.UserService.TUMemberType> TuMemberTypesList { get; set; }
     }

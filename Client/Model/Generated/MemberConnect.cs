@@ -20,7 +20,7 @@ namespace Model.ServiceConnect
 
         public static string DeleteRechargeActivivies(Model.Member.MemberRechargeRuleModel mTMActivities)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.MemberService.IMemberConsumeService, string>("MemberService", c => c.DeleteRechargeActivivies(Conv.To<Model.HotelService.TMActivities>(mTMActivities), default(List<Model.MemberService.TMAmountPresentRule>), default(List<Model.MemberService.TMStoreValueMode>))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.MemberService.IMemberConsumeService, string>("MemberService", c => c.DeleteRechargeActivivies(mTMActivities.TMActivities, Conv.To<List<Model.MemberService.TMAmountPresentRule>>(mTMActivities.TmAmountPresentRuleList), Conv.To<List<Model.MemberService.TMStoreValueMode>>(mTMActivities.TmStoreValueModeList))));
         }
 
         public static ObservableCollection<Model.Member.MemberPointExchangeModel> QueryEffectiveTMActivities(Model.HotelService.TMActivities mTMActivities)
@@ -65,7 +65,7 @@ namespace Model.ServiceConnect
 
         public static string SaveRechargeActivivies(Model.Member.MemberRechargeRuleModel mTMActivities)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.MemberService.IMemberConsumeService, string>("MemberService", c => c.SaveRechargeActivivies(Conv.To<Model.HotelService.TMActivities>(mTMActivities), default(List<Model.MemberService.TMAmountPresentRule>), default(List<Model.MemberService.TMStoreValueMode>), default(List<Model.MemberService.TMAmountPresentRule>), default(List<Model.MemberService.TMStoreValueMode>))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.MemberService.IMemberConsumeService, string>("MemberService", c => c.SaveRechargeActivivies(mTMActivities.TMActivities, Conv.To<List<Model.MemberService.TMAmountPresentRule>>(mTMActivities.TmAmountPresentRuleList), Conv.To<List<Model.MemberService.TMStoreValueMode>>(mTMActivities.TmStoreValueModeList), Conv.To<List<Model.MemberService.TMAmountPresentRule>>(mTMActivities.TmAmountPresentRuleDeleteList), Conv.To<List<Model.MemberService.TMStoreValueMode>>(mTMActivities.TmStoreValueModeDeleteList))));
         }
 
         public static List<Model.HotelService.TMPointExchangeLog> SearchMPointExchangeLog(Model.HotelService.TMPointExchangeLog mPointExchangeLog)

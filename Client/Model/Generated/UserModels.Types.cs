@@ -660,7 +660,7 @@ namespace Model.UserModels
 
         public ObservableCollection<Model.HotelService.THUnitAccount> ThUnitAccountObc { get; set; }
 
-        public Model.HotelService.THUser ThUser { get; set; }
+        public Model.HotelService.THUser ThUser { get; set; } = new Model.HotelService.THUser();
 
         public ObservableCollection<Model.HotelService.THUser> ThUserObc { get; set; }
 
@@ -672,13 +672,13 @@ namespace Model.UserModels
 
         public List<Model.HotelService.TMPromotionLog> TmPromotionLogObc { get; set; }
 
-        public Model.UserService.TUGuest TuGuest { get; set; }
+        public Model.UserService.TUGuest TuGuest { get; set; } = new Model.UserService.TUGuest();
 
         public List<Model.UserModels.TUHistoryOrder> TuHistoryOrderObc { get; set; }
 
-        public Model.UserService.TUMember TuMember { get; set; }
+        public Model.UserService.TUMember TuMember { get; set; } = new Model.UserService.TUMember();
 
-        public Model.UserService.TUMemberType TuMemberType { get; set; }
+        public Model.UserService.TUMemberType TuMemberType { get; set; } = new Model.UserService.TUMemberType();
     }
 
     public partial class MemberClient : Model.MemberService.TUMember

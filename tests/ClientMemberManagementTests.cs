@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Common;
 using Common.Event;
@@ -7,6 +9,7 @@ using Model.HotelService;
 using Model.ServiceConnect;
 using Model.UserService;
 using Xunit;
+using MemberAndGuest = Model.UserModels.MemberAndGuest;
 using THUser = Model.HotelService.THUser;
 using static MELREVIO.Client.Tests.ClientSession;
 
@@ -45,6 +48,294 @@ namespace MELREVIO.Client.Tests
             var found = Assert.Single(UserConnect.SearchUMember(new TUMember { _card_no = card }));
             Assert.Equal(id, found._id);
             return found;
+        }
+
+        /// <summary>Signed in by the login window's own code, which keeps the user for the screens (Common.User).</summary>
+        private static THUser SignInAsLoginWindow()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            return (THUser)global::Common.User.GetUser();
+        }
+
+        /// <summary>
+        /// A card type as the member import makes one for an unknown type name (MainMemberViewModel.ImportExcelToMember):
+        /// a serial code, level 2, recharge allowed, no overdraw.
+        /// </summary>
+        private static TUMemberType CardType(string name)
+        {
+            var found = UserConnect.SearchUMemberType(new TUMemberType { _type_name = name });
+            if (found.Count > 0)
+            {
+                return found.First();
+            }
+            string code = Model.WareHouseConnect.GetSerialNo(Constants.UHYLX);
+            Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMemberType(new TUMemberType { _type_code = code, _type_name = name, _level = "2", _recharge = 1, _overdraw = 0 }));
+            return UserConnect.SearchUMemberType(new TUMemberType { _type_code = code }).Single();
+        }
+
+        /// <summary>
+        /// The add window (AddAndEidtMember.Init with a new MemberAndGuest, then the fields the user fills and the
+        /// card type picked) saving through AddAndEidtMemberVm.AddMember.
+        /// </summary>
+        private static bool AddFromWindow(THUser user, TUMemberType type, string card, string name, string password, out string shown)
+        {
+            var memberAndGuest = new MemberAndGuest();
+            memberAndGuest.SexList = new List<SexModel> { new SexModel { Id = 1, Sex = Constants.XBN }, new SexModel { Id = 2, Sex = Constants.XBV } };
+            memberAndGuest.SexModel = memberAndGuest.SexList[0];
+            memberAndGuest.MemberTypeObc = UserConnect.SearchUMemberType(new TUMemberType());
+            memberAndGuest.TuMemberType = memberAndGuest.MemberTypeObc.First(t => t._type_code == type._type_code);
+            memberAndGuest.ThUserObc = Model.WareHouseConnect.SearchHUser(new THUser { _salesman = 1, _hotel_code = user._hotel_code });
+            memberAndGuest.TuMember._grant_date = HotelConnect.GetDateTime();
+            memberAndGuest.TuMember._invalid_date = DateTime.Now.AddYears(20);
+            var vm = new AddAndEidtMemberVm();
+            vm.MemberAndGuest = memberAndGuest;
+            memberAndGuest.TuGuest._name = name;
+            memberAndGuest.TuGuest._cert_no = "11010119900101" + new Random().Next(1000, 9999);
+            memberAndGuest.TuMember._card_no = card;
+            memberAndGuest.TuMember._tel = "13700000000";
+            bool saved = false;
+            shown = Shown(() => saved = vm.AddMember(password));
+            return saved;
+        }
+
+        /// <summary>A member registered from the add window, as its row on the member list (MainMemberViewModel's search by card).</summary>
+        private static MemberAndGuest RegisterFromWindow(THUser user, TUMemberType type, string name = "赵六")
+        {
+            string card = "W" + DateTime.Now.ToString("HHmmssfff") + new Random().Next(10, 99);
+            string shown;
+            // AddMember saves, then prints the registration form, whose print model needs WPF here.
+            AddFromWindow(user, type, card, name, "123456", out shown);
+            var page = UserConnect.QueryUMemberList(new TUMember { _hotel_code = user._hotel_code, _card_no = card }, new Model.UserService.PageUtil { _pageIndex = Constants.PageIndex, _pagesize = Constants.Pagesize });
+            return Assert.Single(page.List);
+        }
+
+        /// <summary>What every row button of MainMember reads first: the row's member again, split into member, guest and card type.</summary>
+        private static MemberAndGuest RowAgain(MemberAndGuest row)
+        {
+            var again = UserConnect.QueryUMemberAndGuest(new TUMember { _hotel_code = row.TuMember._hotel_code, _archives_no = row.TuMember._archives_no, _id = row.TuMember._id });
+            var current = Assert.Single(again);
+            Assert.Equal(1, current.TuMember._member_state);
+            return current;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MembersRegisteredFromTheAddWindowAreListedOverPages()
+        {
+            var user = SignInAsLoginWindow();
+            var type = CardType("测试卡" + DateTime.Now.ToString("yyyyMMdd"));
+            var first = RegisterFromWindow(user, type);
+            var second = RegisterFromWindow(user, type);
+
+            Assert.Equal(first.TuGuest._archives_no, first.TuMember._archives_no);
+            Assert.Equal(type._id, first.TuMemberType._id);
+            Assert.Equal(first.TuGuest._id, RowAgain(first).TuGuest._id);
+            // MainMember's pager: a page of one row shows the total and pages on.
+            var search = new TUMember { _hotel_code = user._hotel_code };
+            var page1 = UserConnect.QueryUMemberList(search, new Model.UserService.PageUtil { _pageIndex = 1, _pagesize = 1 });
+            var page2 = UserConnect.QueryUMemberList(search, new Model.UserService.PageUtil { _pageIndex = 2, _pagesize = 1 });
+            Assert.True(page1.PageUtil._totalCount >= 2);
+            Assert.Single(page2.List);
+            Assert.NotEqual(page1.List[0].TuMember._id, page2.List[0].TuMember._id);
+            Assert.Equal(second.TuMember._id, page1.List[0].TuMember._id);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberWithoutACardNumberIsRefused()
+        {
+            var user = SignInAsLoginWindow();
+            var type = CardType("测试卡" + DateTime.Now.ToString("yyyyMMdd"));
+            string shown;
+
+            Assert.False(AddFromWindow(user, type, " ", "无卡号", "123456", out shown));
+            Assert.Equal(Constants.CARDNONOTNULL, shown);
+        }
+
+        /// <summary>MainMember's edit button: AddAndEidtMember.Init in edit mode, then AddAndEidtMemberVm.UpdateMember.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberIsEditedFromARow()
+        {
+            var user = SignInAsLoginWindow();
+            var row = RegisterFromWindow(user, CardType("测试卡" + DateTime.Now.ToString("yyyyMMdd")));
+            var current = RowAgain(row);
+            current.SexList = new List<SexModel> { new SexModel { Id = 1, Sex = Constants.XBN }, new SexModel { Id = 2, Sex = Constants.XBV } };
+            current.SexModel = current.SexList.Find(x => x.Id == current.TuGuest._sex);
+            current.MemberTypeObc = UserConnect.SearchUMemberType(new TUMemberType());
+            current.TuMemberType = current.MemberTypeObc.FirstOrDefault(x => x._type_code == current.TuMember._member_type);
+            var vm = new AddAndEidtMemberVm();
+            vm.MemberAndGuest = current;
+
+            current.TuMember._tel = "13611112222";
+            current.TuGuest._address = "新地址";
+            bool saved = false;
+            Assert.Equal(Constants.SUCCESS, Shown(() => saved = vm.UpdateMember(current.TuMember._password)));
+
+            Assert.True(saved);
+            var after = RowAgain(row);
+            Assert.Equal("13611112222", after.TuMember._tel);
+            Assert.Equal("13611112222", after.TuGuest._mobile);
+            Assert.Equal("新地址", after.TuGuest._address);
+        }
+
+        /// <summary>
+        /// MainMember's recharge button: the row again, then MemberRechargeViewModel's cash recharge (the card type's
+        /// bonus by the recharge promotion in force, then SaveRecharge; the receipt that follows needs WPF).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberIsRechargedFromARowWithThePromotionsBonus()
+        {
+            var user = SignInAsLoginWindow();
+            var type = CardType("充值卡" + ClientSession.Unique(""));
+            var row = RegisterFromWindow(user, type);
+
+            // AddAndEditRechargeActivityVm: a promotion without time limit, 30 given from 100 recharged.
+            var rule = new AddAndEditRechargeActivityVm(null);
+            rule.AddMemberRechargeRule.TMActivities._activities_name = "充值送" + type._type_name;
+            rule.AddMemberRechargeRule.TUMemberType = rule.AddMemberRechargeRule.TuMemberTypesList.First(t => t._id == type._id);
+            rule.NewRuleCommand.Execute(null);
+            var tier = rule.RuleModelList.Single();
+            tier.IsMoney = true;
+            tier.RuleTMAmountPresentRule._present_begin = 100;
+            tier.RuleTMAmountPresentRule._present_amount = 30;
+            string shown = null;
+            bool saved = false;
+            shown = Shown(() => saved = rule.OkAddOrEdit());
+            Assert.True(saved, shown);
+            // MemberRechargeRuleVm lists the recharge activities.
+            Assert.Contains(MemberConnect.SearchTMActivities(new TMActivities { _activity_type = 1 }), a => a._activities_name == "充值送" + type._type_name && a._card_typeid == type._id);
+
+            // MemberRechargeViewModel: P-SK decides the receipt; the amount typed gives the bonus.
+            HotelConnect.SearchHSysConstant(new THSysConstant { _code = "P-SK" }).First();
+            var current = RowAgain(row);
+            var cardType = UserConnect.SearchUMemberType(new TUMemberType { _type_code = current.TuMember._member_type });
+            decimal gift = MemberConnect.ComputePresnetMoney(200m, Convert.ToInt32(cardType[0]._id ?? 0));
+            Assert.Equal(30m, gift);
+            current.TuMemberType = UserConnect.SearchUMemberType(new TUMemberType { _type_code = current.TuMember._member_type }).First();
+            Assert.NotEqual(0, current.TuMemberType._recharge);
+            var result = UserConnect.SaveRecharge(current.TuMember, 200m, gift, 1, null);
+            Assert.True(Convert.ToInt64(result[0]) > -1);
+
+            var after = RowAgain(row);
+            Assert.Equal(230m, after.TuMember._overage);
+            Assert.Equal(200m, after.TuMember._total_recharge);
+            Assert.Equal(30m, after.TuMember._present);
+        }
+
+        /// <summary>
+        /// MainMember's row buttons on one member: points given (AddOrMinusPointsVM), a gift redeemed
+        /// (IntegrexChangeViewModel), the card changed (ChangCardViewModel) and the password changed (ChangPasswrodViewModel).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RowButtonsGivePointsRedeemAGiftAndChangeCardAndPassword()
+        {
+            var user = SignInAsLoginWindow();
+            var type = CardType("积分卡" + ClientSession.Unique(""));
+            var row = RegisterFromWindow(user, type);
+            string gift = "礼品" + type._type_code;
+            Assert.Equal(Constants.SUCCESS, MemberConnect.SavePointExchangeRuleActivivies(
+                new Model.MemberService.TMPointExchangeRule { _need_point = 30, _voucher_money = 0, _giftvoucher = gift, _exchange_type = Constants.DHLX0 },
+                new TMActivities { _activities_name = "换礼" + type._type_code, _hotel_code = user._hotel_code, _activity_type = Constants.HDLX3, _card_typeid = type._id }));
+
+            // AddOrMinusPointsVM's confirm (its closing message names the WPF window, so its save is made here).
+            var points = new AddOrMinusPointsVM(RowAgain(row)) { Points = 100, IsCheckedAdd = true };
+            Assert.True(UserConnect.SaveAddOrMinusPoints(points.MemAndGuest.TuMember, points.Points, points.IsCheckedAdd));
+            Assert.Equal(100, RowAgain(row).TuMember._remain_point);
+
+            var exchange = new IntegrexChangeViewModel(RowAgain(row));
+            var offer = Assert.Single(exchange.MemberPointExchangeModelList, m => m.TMPointExchangeRule._giftvoucher == gift);
+            Assert.True(exchange.RemainPointErr(30));
+            Record.Exception(() => exchange.BeginExchange(offer, 1));
+            Assert.Equal(70, RowAgain(row).TuMember._remain_point);
+
+            string newCard = row.TuMember._card_no + "N";
+            var card = new ChangCardViewModel { MemberAndGuest = RowAgain(row), NewCardNo = newCard, Remark = "换卡" };
+            Assert.Equal(Constants.SUCCESS, Shown(() => card.UpdateChangedCard()));
+            Assert.Equal(newCard, RowAgain(row).TuMember._card_no);
+
+            var password = new ChangPasswrodViewModel { MemberAndGuest = RowAgain(row) };
+            Assert.Equal(Constants.SUCCESS, Shown(() => password.UpdateChangedCard("123456", "654321", "654321", false)));
+            var again = new ChangPasswrodViewModel { MemberAndGuest = RowAgain(row) };
+            Assert.Equal("修改密码失败", Shown(() => again.UpdateChangedCard("123456", "111111", "111111", false)));
+        }
+
+        /// <summary>
+        /// MemberImport: the importer's columns in a small workbook, read and imported as MainMemberViewModel does;
+        /// the unknown card type is made and the recharge booked.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MembersAreImportedFromAWorkbook()
+        {
+            var user = SignInAsLoginWindow();
+            string typeName = "导入卡" + ClientSession.Unique("");
+            string card = "I" + DateTime.Now.ToString("HHmmssfff");
+            string[] columns = { "卡号", "卡类型", "姓名", "证件号", "手机号", "有效", "累计积分", "已兑积分", "可用积分", "充值金额", "赠送金额", "卡累计消费", "可用余额", "发卡日期", "失效日期" };
+            string[] values = { card, typeName, "孙七", "110101198801011234", "13512345678", "1", "50", "10", "40", "300", "20", "0", "320", "2024-01-01", "2044-01-01" };
+            string file = Path.Combine(Path.GetTempPath(), card + ".xls");
+            var book = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            var sheet = book.CreateSheet("会员");
+            var header = sheet.CreateRow(0);
+            var data = sheet.CreateRow(1);
+            for (int i = 0; i < columns.Length; i++)
+            {
+                header.CreateCell(i).SetCellValue(columns[i]);
+                data.CreateCell(i).SetCellValue(values[i]);
+            }
+            using (var stream = File.Create(file))
+            {
+                book.Write(stream);
+            }
+
+            // MainMemberViewModel.ImportExcelToMember (its view model needs WPF to load): the importer's reader, then
+            // for the row the card type made, the member saved, its recharge booked, its balance and points set.
+            var row = global::Common.Utils.GetDataFromExcelToDataTableByCOM.ExcelToDateTable(file).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Empty(UserConnect.SearchUMemberType(new TUMemberType { _type_name = row["卡类型"].ToString() }));
+            string code = Model.WareHouseConnect.GetSerialNo(Constants.UHYLX);
+            Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMemberType(new TUMemberType { _type_code = code, _type_name = row["卡类型"].ToString(), _level = "2", _recharge = 1, _overdraw = 0 }));
+            var temp = new MemberAndGuest();
+            temp.TuGuest._cert_no = row["证件号"].ToString();
+            temp.TuGuest._name = row["姓名"].ToString();
+            temp.TuGuest._mobile = row["手机号"].ToString();
+            temp.TuGuest._sex = 1;
+            temp.TuGuest._create_time = DateTime.Now;
+            temp.TuMember._member_type = code;
+            temp.TuMember._card_no = row["卡号"].ToString();
+            temp.TuMember._tel = row["手机号"].ToString();
+            temp.TuMember._password = "888888";
+            temp.TuMember._total_score = Convert.ToInt32(row["累计积分"].ToString());
+            temp.TuMember._total_exchange = Convert.ToInt32(row["已兑积分"].ToString());
+            temp.TuMember._remain_point = Convert.ToInt32(row["可用积分"].ToString());
+            temp.TuMember._total_recharge = 0;
+            temp.TuMember._present = 0;
+            temp.TuMember._total_money = 0;
+            temp.TuMember._consume_money = 0;
+            temp.TuMember._overage = 0;
+            temp.TuMember._freeze_money = 0;
+            temp.TuMember._total_consume = Convert.ToDecimal(row["卡累计消费"].ToString());
+            temp.TuMember._member_state = short.Parse(row["有效"].ToString());
+            temp.TuMember._grant_date = Convert.ToDateTime(row["发卡日期"].ToString());
+            temp.TuMember._invalid_date = Convert.ToDateTime(row["失效日期"].ToString());
+            temp.TuMember._create_time = DateTime.Now;
+            long id = UserConnect.SaveUMemberAndUGuest(temp.TuMember, temp.TuGuest);
+            Assert.True(id > -1);
+            temp.TuMember._id = id;
+            temp.TuMember._acc_no = UserConnect.SearchUMember(new TUMember { _id = id }).First()._acc_no;
+            var ret = UserConnect.SaveRecharge(temp.TuMember, 300m, 20m, 1, null);
+            Assert.True(Convert.ToInt32(ret[0]) + Convert.ToInt32(ret[1]) > -2);
+            Assert.True(UserConnect.UpdateUMember(new TUMember { _id = id, _consume_money = 320m, _overage = 320m, _freeze_money = 0, _total_consume = 0 }));
+            Assert.True(MemberConnect.SavePointLog(new TMPointLog { _memberId = id, _cardNumber = card, _point = 50, _operator = user._user_id, _remark = "会员导入累计积分", _operateTime = DateTime.Now, _pointType = 3, _money = 0, _checkInTime = DateTime.Now, _checkOutTime = DateTime.Now }));
+            Assert.True(MemberConnect.SaveMPointExchangeLog(new TMPointExchangeLog { _cardNumber = card, _usePoint = 10, _exchangeTime = DateTime.Now, _giftVoucher = "会员导入积分兑换", _money = 0, _operator = user._name, _memberId = id }));
+
+            var type = UserConnect.SearchUMemberType(new TUMemberType { _type_name = typeName }).Single();
+            var member = UserConnect.SearchUMember(new TUMember { _card_no = card }).Single();
+            Assert.Equal(type._type_code, member._member_type);
+            Assert.Equal(320m, member._overage);
+            Assert.Equal(40, member._remain_point);
+            Assert.Equal("孙七", UserConnect.SearchUGuest(new TUGuest { _archives_no = member._archives_no }).Single()._name);
         }
 
         [Fact]

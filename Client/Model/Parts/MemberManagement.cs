@@ -116,7 +116,7 @@ namespace Model.ServiceConnect
     {
         /// <summary>
         /// Each member-list row holds the member's, the guest's and the member type's columns together: every part
-        /// of the MemberAndGuest is filled from it.
+        /// of the MemberAndGuest is filled from it, the guest's and the type's ids from guest_id and type_id.
         /// </summary>
         private static Model.UserModels.DataPage<Model.UserModels.MemberAndGuest> ToMemberAndGuestPage(ServerPage<System.Collections.Generic.Dictionary<object, object>> page)
         {
@@ -130,6 +130,8 @@ namespace Model.ServiceConnect
                 result.List[i].TuMember = Conv.To<Model.UserService.TUMember>(page.List[i]);
                 result.List[i].TuGuest = Conv.To<Model.UserService.TUGuest>(page.List[i]);
                 result.List[i].TuMemberType = Conv.To<Model.UserService.TUMemberType>(page.List[i]);
+                result.List[i].TuGuest._id = page.List[i].ContainsKey("guest_id") ? Conv.To<int?>(page.List[i]["guest_id"]) : result.List[i].TuGuest._id;
+                result.List[i].TuMemberType._id = page.List[i].ContainsKey("type_id") ? Conv.To<long?>(page.List[i]["type_id"]) : result.List[i].TuMemberType._id;
             }
             return result;
         }

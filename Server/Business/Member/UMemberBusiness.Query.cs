@@ -59,10 +59,11 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Rows(q.OrderBy("m.id"));
         }
 
-        /// <summary>Members with their type's name, paged.</summary>
+        /// <summary>Members with their card type's and guest archive's columns as QueryUMemberAndGuest gives them, paged.</summary>
         public List<Hashtable> QueryUMemberList(TUMember obj, PageUtil pageUtil)
         {
-            var q = new SqlText("select t.type_name, m.* from t_u_member m left join t_u_member_type t on t.type_code = m.member_type and t.hotel_code = m.hotel_code where 1=1")
+            var q = new SqlText("select t.*, g.*, m.*, g.id as guest_id, t.id as type_id from t_u_member m left join t_u_member_type t on t.type_code = m.member_type and t.hotel_code = m.hotel_code"
+                    + " left join t_u_guest g on g.archives_no = m.archives_no where 1=1")
                 .Example(obj, "m").OrderBy("m.id desc");
             if (pageUtil != null) pageUtil.setTotalCount(AreaDb.Rows(q).Count);
             return AreaDb.Rows(q, pageUtil);

@@ -50,6 +50,17 @@ namespace MELREVIO.Client.Tests
             return found;
         }
 
+        /// <summary>Waits until the view model's background load (AsyncLoadData) has finished.</summary>
+        private static T Idle<T>(T vm) where T : global::Common.ViewModelBase.BaseViewModel
+        {
+            for (int i = 0; i < 300 && vm.IsBusy; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.False(vm.IsBusy);
+            return vm;
+        }
+
         /// <summary>Signed in by the login window's own code, which keeps the user for the screens (Common.User).</summary>
         private static THUser SignInAsLoginWindow()
         {
@@ -222,6 +233,28 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(230m, after.TuMember._overage);
             Assert.Equal(200m, after.TuMember._total_recharge);
             Assert.Equal(30m, after.TuMember._present);
+
+            // MemberCardConsumeVm: the card's transactions by card number, the recharge among them and open to invoicing.
+            var consume = Idle(new MemberCardConsumeVm());
+            Assert.Null(Idle(consume).ProjectList[0].ProjectType); // the screen binds the project list, choosing "all"
+            Idle(consume);
+            consume.CardNo = current.TuMember._card_no;
+            consume.SearchPage(1, Constants.Pagesize);
+            Idle(consume);
+            var recharge = Assert.Single(consume.Page.List, c => c._project_name == "会员充值");
+            Assert.Equal(200m, recharge._money);
+            Assert.True(recharge._flag);
+            Assert.Equal(30m, Assert.Single(consume.Page.List, c => c._project_name == "会员赠送")._money);
+
+            // BeInvoicedVm (its over-amount question needs WPF): the recharge's invoices, then one more saved.
+            Assert.Empty(HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = recharge._order_no }, null).List);
+            Assert.True(HotelConnect.SaveHInvoiceRecords(new THInvoiceRecords
+            {
+                _order_no = recharge._order_no, _room_no = "", _guest_name = recharge._member_name, _consume_amount = recharge._money,
+                _invoice_no = ClientSession.Unique("FP"), _invoice_type = "会员充值", _invoice_amount = 200m, _invoice_tax = 0,
+                _invoice_operator = user._name, _invoice_datetime = DateTime.Now
+            }));
+            Assert.Equal(200m, HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = recharge._order_no }, null).List.Sum(r => r._invoice_amount.Value));
         }
 
         /// <summary>

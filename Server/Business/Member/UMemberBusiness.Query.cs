@@ -194,10 +194,31 @@ namespace MELREVIO.Server.Business.User.Impl
             return rows;
         }
 
-        /// <summary>Payments made with member cards (account entries paid by card), with the stay they paid for.</summary>
+        /// <summary>
+        /// The member cards' transactions, latest first: the card account's entries (recharges and bonuses) and the
+        /// payments made with the cards, in the range (where_begintime, where_endtime) and of the project chosen.
+        /// </summary>
         public List<Hashtable> QueryTuMembeCardConsume(TUMember obj, PageUtil pageUtil)
         {
-            return Page(CardPayments(AreaDb.Find(obj), null, null), pageUtil);
+            DateTime? from = AreaDb.Get<DateTime?>(obj, "where_begintime"), to = AreaDb.Get<DateTime?>(obj, "where_endtime");
+            string project = AreaDb.Get<string>(obj, "project_name");
+            var members = AreaDb.Find(AreaDb.Without(obj, "where_begintime", "where_endtime", "project_name"));
+            var rows = CardPayments(members, from, to);
+            foreach (var m in members.Where(m => !string.IsNullOrEmpty(m.AccNo)))
+                foreach (var u in AreaDb.Find(new THUnitAccount { CustomAcc = m.AccNo }))
+                {
+                    var time = AreaDb.Get<DateTime?>(u, "time");
+                    if (u.BusinessType == Constants.YYXM12 || !UOrderBusiness.InRange(time, from, to)) continue;
+                    var row = AreaDb.ToRow(u);
+                    row["member_type"] = m.MemberType;
+                    row["card_no"] = m.CardNo;
+                    row["name"] = m.Name;
+                    rows.Add(row);
+                }
+            rows = rows.Where(r => string.IsNullOrEmpty(project) || Convert.ToString(r["business_type"]).StartsWith(project))
+                .OrderByDescending(r => r["time"] as DateTime? ?? DateTime.MinValue).ToList();
+            if (pageUtil != null) pageUtil.setTotalCount(rows.Count);
+            return Page(rows, pageUtil);
         }
 
         private static List<TUMember> Members(ReportInPutPar rip)

@@ -61,11 +61,12 @@ namespace MELREVIO.Client.Tests
             Assert.True(UserConnect.UpdateUGuest(stored, null, true));
             Assert.Equal(1, UserConnect.SearchUGuest(new TUGuest { _id = guest._id }).Single()._black);
 
-            // MainGuestViewModel.UpdateGuestInfoB lifts it.
-            stored._black = 0;
-            stored._black_reason = null;
-            Assert.True(UserConnect.UpdateUGuest(stored, null, true));
-            Assert.Equal(0, UserConnect.SearchUGuest(new TUGuest { _id = guest._id }).Single()._black);
+            // MainGuestViewModel.UpdateGuestInfoB lifts it, and the reason goes with it.
+            CustomShowMessage.ShowMessage = (s, e) => { };
+            Assert.True(new MainGuestViewModel().UpdateGuestInfoB(stored));
+            var lifted = UserConnect.SearchUGuest(new TUGuest { _id = guest._id }).Single();
+            Assert.Equal(0, lifted._black);
+            Assert.True(string.IsNullOrEmpty(lifted._black_reason));
         }
 
         [Fact]
@@ -121,6 +122,66 @@ namespace MELREVIO.Client.Tests
             var item = Assert.Single(page.List);
             Assert.Equal("WPLX-YL", item._googs_type);
             Assert.Equal("8001", item._room_no);
+        }
+
+        /// <summary>MainGuestViewModel pages the archive: a page of one row carries the total, so the pager goes on.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void GuestArchiveIsPagedWithItsTotal()
+        {
+            SignIn();
+            string spell = Unique("fy");
+            AddGuest(spell + "a");
+            AddGuest(spell + "b");
+
+            var page1 = UserConnect.SearchUGuestPage(new TUGuest { _spell = spell }, new PageUtil { _pageIndex = 1, _pagesize = 1 });
+            var page2 = UserConnect.SearchUGuestPage(new TUGuest { _spell = spell }, new PageUtil { _pageIndex = 2, _pagesize = 1 });
+
+            Assert.Equal(2, page1.PageUtil._totalCount);
+            Assert.NotEqual(Assert.Single(page1.List)._id, Assert.Single(page2.List)._id);
+        }
+
+        /// <summary>
+        /// Two guests' belongings stored (StoreGuestGoodsVM), then found by GuestGoodsManagementVM's advanced search by
+        /// 今天 and part of the name, and not by 昨天.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BelongingsAreFoundByDayAndPartOfTheName()
+        {
+            SignIn();
+            string name = Unique("雨伞");
+            CustomShowMessage.ShowMessage = (s, e) => { };
+            foreach (var guest in new[] { "张三", "李四" })
+            {
+                var store = new StoreGuestGoodsVM();
+                store.Init();
+                store.Goods._googs_name = name + guest;
+                store.Goods._guest_name = guest;
+                store.Goods._room_no = "8002";
+                Assert.True(store.SaveGoodsInfo());
+            }
+
+            var vm = Idle(new GuestGoodsManagementVM());
+            vm.GoodsName = name;
+            vm.QueryGoodsBySelect(vm.TypeList[0], vm.DateList.Single(d => d.OrderDate == global::Common.Constants.Orderdate1), 1, 20, true);
+            var found = Idle(vm).GoodsPage.List.Select(g => g._guest_name).ToList();
+            Assert.Equal(2, found.Count);
+            Assert.Contains("张三", found);
+            Assert.Contains("李四", found);
+
+            vm.QueryGoodsBySelect(vm.TypeList[0], vm.DateList.Single(d => d.OrderDate == global::Common.Constants.Orderdate2), 1, 20, true);
+            Assert.Empty(Idle(vm).GoodsPage.List);
+        }
+
+        private static T Idle<T>(T vm) where T : global::Common.ViewModelBase.BaseViewModel
+        {
+            for (int i = 0; i < 300 && vm.IsBusy; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.False(vm.IsBusy);
+            return vm;
         }
 
         [Fact]

@@ -268,3 +268,11 @@ INSERT INTO `t_u_project_rela` (`hotelcode`, `model_code`, `project_code`) VALUE
   ('H0001', '001', 'YW-SR-FF'),
   ('H0001', '002', 'YW-SR-FF'),
   ('H0001', '002', 'YW-SR-SP');
+
+-- Goods units: the add-goods window picks its unit from this list (the goods import adds more).
+INSERT INTO `t_w_goods_unit` (`unit_code`, `unit_title`) VALUES
+  ('WDW150101000001', '个'),
+  ('WDW150101000002', '瓶'),
+  ('WDW150101000003', '包'),
+  ('WDW150101000004', '盒'),
+  ('WDW150101000005', '件');

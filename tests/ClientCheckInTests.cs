@@ -1,12 +1,20 @@
+extern alias common;
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using CheckIn.ViewModel;
 using Model.HotelService;
+using Model.RoomService;
 using Model.ServiceConnect;
+using Model.UserService;
 using Xunit;
+using CommonConstants = global::Common.Constants;
 using PageUtil = Model.UserService.PageUtil;
 using TUParkingManagement = Model.UserService.TUParkingManagement;
 using TUTogether = Model.UserService.TUTogether;
 using TWParkingLots = Model.UserService.TWParkingLots;
+using THSysConstant = Model.HotelService.THSysConstant;
+using TUBreakfastVoucher = Model.HotelService.TUBreakfastVoucher;
 using static MELREVIO.Client.Tests.ClientSession;
 
 namespace MELREVIO.Client.Tests
@@ -16,6 +24,248 @@ namespace MELREVIO.Client.Tests
     /// </summary>
     public class ClientCheckInTests
     {
+        /// <summary>
+        /// What CheckInNewVM holds and sends. The view model keeps WPF types in its fields and does not load under
+        /// Mono, so its steps are made here with the objects it builds: its start (CommonInit), a room row
+        /// (InitWithRoom, selectRoom_ReturnSelect, InitWithDestine) and CheckIn(true) — the team and booking parts
+        /// (CtorTeamReserveReserveRoomCheckInTypeModel), the rows (CtorCheckInList), DataCheck's server calls and
+        /// UserConnect.CheckInNew.
+        /// </summary>
+        private sealed class CheckInWindow
+        {
+            private readonly global::Common.CommBusiness.CommEventMain commEventMain = new global::Common.CommBusiness.CommEventMain();
+            private readonly int creditInNetSignFlag;
+            private readonly string hotelCode;
+            public readonly List<CTUCheckIn> CheckInList = new List<CTUCheckIn>();
+            public TUGuest MainGuest = new TUGuest();
+            public int SelectedCheckInIndex;
+            public string GroupName;
+            public TUMaleModel SelectTuMale;
+            public int CheckInType = 1;
+            public int DayNum = 1;
+            public DateTime? OutTime;
+            public string StandardCode;
+            public string CertType;
+            public string GuestSource = CommonConstants.KYSK;
+            public string CheckInChannel = CommonConstants.BRSK;
+            public string Receptionist;
+            public bool IsDestineCheckIn;
+            public TUReserve ReserveModel = new TUReserve();
+            public List<TUReserveRoom> ReserveRoomListModel = new List<TUReserveRoom>();
+
+            /// <summary>CommonInit for a walk-in guest (no customer chosen): the first standard, one night.</summary>
+            public CheckInWindow(string hotelCode)
+            {
+                this.hotelCode = hotelCode;
+                commEventMain.GetInUseEventMain(DateTime.Now);
+                creditInNetSignFlag = global::Common.CommonFun.GetAuthorizedConfig();
+                // CertTypeList[0], the first certificate type of the hotel's list.
+                CertType = HotelConnect.SearchHSysConstant(new THSysConstant { _type = CommonConstants.ZJ }).Select(c => c._second_value).FirstOrDefault();
+                SelectTuMale = global::Common.CommonFun.GetTeamMaleTemplate().FirstOrDefault();
+                // ResetCheckinStand, ResetOuttime.
+                var standard = HotelConnect.GetThStandard(hotelCode, CheckInType.ToString(), "", "", HotelConnect.GetDateTime()).First();
+                StandardCode = standard._standard_code;
+                OutTime = (standard._out_time ?? DateTime.Now.AddHours(24)).AddDays(DayNum - 1);
+            }
+
+            /// <summary>A new row for a room, with the room's event, price and price plan (ResetRoomEvent, ResetRoomPrice, ResetHousePlan).</summary>
+            public CTUCheckIn AddRoom(TRRoom room, string roomTypeName)
+            {
+                var row = new CTUCheckIn { RoomTypeName = roomTypeName };
+                row._trRoomField = room;
+                ResetRoom(row);
+                CheckInList.Add(row);
+                CheckInList[0]._tuGestField = MainGuest;
+                return row;
+            }
+
+            private void ResetRoom(CTUCheckIn row)
+            {
+                string roomType = row._trRoomField._room_type_code;
+                var events = commEventMain.GetEventMain(roomType, "8", "targetcode");
+                row.EventRoomPriceTypeList.Clear();
+                if (events.Count > 0 && CheckInType == 1 && row._tuOrderField._order_type != "8")
+                {
+                    events.ForEach(main => row.EventRoomPriceTypeList.Add(new EventRoomPriceType(main, roomType)));
+                }
+                else
+                {
+                    row.EventRoomPriceTypeList.Add(new EventRoomPriceType { Event_pattern_id = 5, Event_name = "无" });
+                }
+                row.SelectActivitytype = row.EventRoomPriceTypeList[0];
+                var price = commEventMain.GetRoomPrice(roomType, CheckInType, null, "", StandardCode, row.SelectActivitytype.Event_code, hotelCode);
+                row._tuOrderField._price = price.RoomPrice;
+                row._tuOrderField._breakfast = price.BreakFastNum.ToString();
+                row.RoomPricePlan = row.SelectActivitytype.Event_name != "无" ? CommonConstants.FJFAHDFJ : CommonConstants.FJFASK;
+            }
+
+            /// <summary>CheckIn(true) up to the server's answer.</summary>
+            public CheckInResponse CheckIn()
+            {
+                TUTeam team = null;
+                TUReserve reserve = null;
+                TUReserveRoom[] reserveRooms = null;
+                var checkintype = CheckIntype.Standard;
+                if (SelectedCheckInIndex == 0)
+                {
+                    checkintype = IsDestineCheckIn ? CheckIntype.Reserve_member : CheckIntype.CtorIn_member;
+                }
+                else
+                {
+                    team = new TUTeam
+                    {
+                        _team_name = GroupName, _channel = CheckInChannel, _male_code = SelectTuMale._code,
+                        _name = CheckInList[0]._tuGestField._name, _cred_no = CheckInList[0]._tuGestField._cert_no,
+                        _mobile = CheckInList[0]._tuGestField._mobile, _menber_no = string.Empty, _out_time = OutTime,
+                        _daynum = DayNum == 0 ? 1 : DayNum, _market_type = GuestSource, _unit_acc_no = string.Empty,
+                        _isgroup = 1, _standard_type = CheckInType == 4 ? "1" : CheckInType.ToString(), _standard = StandardCode
+                    };
+                    checkintype = IsDestineCheckIn ? CheckIntype.ReTeamIn_group : CheckIntype.TeamIn_group;
+                }
+                if (IsDestineCheckIn)
+                {
+                    reserve = ReserveModel;
+                    reserveRooms = ReserveRoomListModel.ToArray();
+                }
+
+                var pinyin = new common::Common.Utils.GetPingyin();
+                foreach (var row in CheckInList)
+                {
+                    if (string.IsNullOrWhiteSpace(row._tuGestField._name) || string.IsNullOrWhiteSpace(row._tuGestField._cert_no))
+                    {
+                        row._tuGestField = CheckInList[0]._tuGestField.Copy();
+                    }
+                    if (row._tuGestField._sex == null)
+                    {
+                        row._tuGestField._sex = 1;
+                    }
+                    row._tuGestField._cert_type = CertType;
+                    row._tuGestField._spell = pinyin.Convert(row._tuGestField._name, false);
+                    foreach (var roommate in row._Tutogethers.Where(g => g != null))
+                    {
+                        roommate._sex = roommate._sex ?? 1;
+                        roommate._cert_type = roommate._cert_type ?? CertType;
+                        roommate._spell = pinyin.Convert(roommate._name, false);
+                    }
+                    var order = row._tuOrderField;
+                    order._name = row._tuGestField._name;
+                    order._cred_type_code = row._tuGestField._cert_type;
+                    order._cred_no = row._tuGestField._cert_no;
+                    order._spell = row._tuGestField._spell;
+                    order._email = row._tuGestField._email;
+                    order._room_no = row._trRoomField._room_no;
+                    order._room_type_code = row._trRoomField._room_type_code;
+                    order._standard_type = (short)CheckInType;
+                    order._standard = StandardCode;
+                    order._is_handprice = (short)(row.RoomPricePlan == CommonConstants.FJFASGFJ ? 1 : row.RoomPricePlan == CommonConstants.FJFAHDFJ ? 2 : 0);
+                    if (row.RoomPricePlan == CommonConstants.FJFAHDFJ)
+                    {
+                        order._activity_code = row.SelectActivitytype.Event_code;
+                    }
+                    order._market_type = GuestSource;
+                    order._channel = CheckInChannel;
+                    order._receptionist = Receptionist;
+                    order._due_check_out_time = OutTime;
+                    order._days = DayNum == 0 ? 1 : DayNum;
+                    order._call_level = 0;
+                    order._account_to = 1;
+                    order._free_talk = 1;
+                    if (string.IsNullOrWhiteSpace(order._order_source))
+                    {
+                        order._order_source = "0";
+                    }
+                }
+                var checkInList = CheckInList.Select(x => new TUCheckIn { _tuOrderField = x._tuOrderField, _tuGestField = x._tuGestField, _Tutogethers = x._Tutogethers, _trRoomField = x._trRoomField }).ToArray();
+
+                // DataCheck's server calls: the one-certificate-one-room setting (its count of rooms by type,
+                // UserConnect.RoomTypeNum, waits for the booked-room state of issue 36).
+                global::Common.Control.HousekeepSetControl.SameRoomControl();
+                // CreditInVerification is offered for one walk-in room only where the hotel has signed the credit stay.
+                Assert.NotEqual(1, creditInNetSignFlag);
+
+                return UserConnect.CheckInNew(checkintype, reserve, team, reserveRooms, checkInList, new TUBreakfastVoucher { _type = 1, _price = 0 });
+            }
+        }
+
+        /// <summary>Vacant rooms of a new room type, open for sale (AddRoomTypeViewModel, then each room).</summary>
+        private static TRRoom[] VacantRooms(int count)
+        {
+            var type = ClientRoomManagerTests.NewRoomType(Unique("房型"));
+            type._room_type_code = Model.WareHouseConnect.GetSerialNo("RFX");
+            Assert.Equal(CommonConstants.SUCCESS, RoomConnect.UpdateorAddRRoomType(type));
+            string prefix = Unique("R");
+            for (int i = 1; i <= count; i++)
+            {
+                RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = prefix + i, _room_code = prefix + i, _room_type_code = type._room_type_code, _room_state_code = CommonConstants.VC, _publish = 1 });
+            }
+            return RoomConnect.SearchRRoom(new TRRoom { _room_type_code = type._room_type_code }).OrderBy(r => r._room_no).ToArray();
+        }
+
+        /// <summary>What the room map shows of a room and the order inquiry lists under a relation (OrderInquiryVm.QueryInfo, linked orders).</summary>
+        private static IEnumerable<Model.UserModels.OrderQueryModel> AssertCheckedIn(CheckInResponse response, params TRRoom[] rooms)
+        {
+            Assert.True(response.IsSuccess, response.Result);
+            foreach (var room in rooms)
+            {
+                Assert.Equal(CommonConstants.OC, RoomConnect.SearchRRoom(new TRRoom { _room_code = room._room_code }).Single()._room_state_code);
+            }
+            var orders = UserConnect.QueryAllTUOrderRelaPage(new TUOrderRela { _rela_code = response.RelaCode }).List.Where(o => response.OrderNoList.Contains(o._order_no)).ToList();
+            Assert.Equal(rooms.Length, response.OrderNoList.Count);
+            Assert.Equal(response.OrderNoList.OrderBy(o => o), orders.Select(o => o._order_no).OrderBy(o => o));
+            return orders;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void WalkInGuestAndRoommateAreCheckedIn()
+        {
+            var user = SignIn();
+            var room = VacantRooms(1)[0];
+
+            // RoomStateView opens CheckInNew on a vacant room of the room map (InitWithRoom); the guest is typed in.
+            var window = new CheckInWindow(user._hotel_code);
+            var row = window.AddRoom(new TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
+            window.MainGuest._name = Unique("散客");
+            window.MainGuest._cert_no = Unique("110");
+
+            // AddTogetherCommand: the roommate entered in TogetherNew, handed back as ten places.
+            var together = new TogetherNewViewModel(row._Tutogethers);
+            together.TogetherObc[0].TuGuest._name = Unique("同住");
+            together.TogetherObc[0].TuGuest._cert_no = Unique("120");
+            together.TogetherObc.Where(t => t.CertModel != null).ToList().ForEach(t => t.TuGuest._cert_type = t.CertModel.CertType);
+            var roommates = new TUGuest[10];
+            for (int i = 0; i < together.TogetherObc.Count; i++)
+            {
+                roommates[i] = together.TogetherObc[i].TuGuest;
+            }
+            row._Tutogethers = roommates;
+
+            var response = window.CheckIn();
+
+            AssertCheckedIn(response, room);
+            // TogetherViewModel lists the roommate under the order.
+            Assert.Contains(UserConnect.SearchUTogether(new TUTogether { _checkinno = response.OrderNoList.Single() }), t => t._name == roommates[0]._name);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CheckInWithoutAGuestNameIsRefused()
+        {
+            var user = SignIn();
+            var room = VacantRooms(1)[0];
+            var window = new CheckInWindow(user._hotel_code);
+            window.AddRoom(new TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
+            window.MainGuest._cert_no = Unique("110");
+
+            // CheckInNewVM.DataCheck refuses a main guest without a name before anything is sent ("主客姓名或证件号不能为空"),
+            // but the view model does not load under Mono; the same rule holds in the server's first check (BatchVerifyData).
+            var response = window.CheckIn();
+
+            Assert.False(response.IsSuccess);
+            Assert.Equal(CommonConstants.GUESTNAMENOTNULL, response.Result);
+            Assert.Equal(CommonConstants.VC, RoomConnect.SearchRRoom(new TRRoom { _room_code = room._room_code }).Single()._room_state_code);
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void CheckInOffersTheHotelsWalkInStandards()

@@ -14,7 +14,7 @@ namespace MELREVIO.Client.Tests
     public class ClientRoomManagerTests
     {
         /// <summary>The form AddRoomTypeViewModel.Save sends (every price is required there).</summary>
-        private static TRRoomType NewRoomType(string title)
+        internal static TRRoomType NewRoomType(string title)
         {
             return new TRRoomType
             {

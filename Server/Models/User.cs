@@ -178,7 +178,7 @@ namespace MELREVIO.Server.Models.User
         private string _standard_name;
         private string _state;
         private int? _type;
-        private DateTime _valid_date;
+        private DateTime? _valid_date;
         private DateTime? _valid_date2;
         private DateTime? _valid_date1;
 
@@ -278,7 +278,7 @@ namespace MELREVIO.Server.Models.User
             set { _type = value; }
         }
 
-        public DateTime Valid_date
+        public DateTime? Valid_date
         {
             get { return _valid_date; }
             set { _valid_date = value; }
@@ -300,21 +300,12 @@ namespace MELREVIO.Server.Models.User
     [Serializable]
     public class TUCheckIn
     {
-        private TRRoom _tr_room;
         private TRRoom _trRoomField;
-        private TUGuest _tu_gest;
         private TUGuest _tuGestField;
-        private TUOrder _tu_order;
         private TUOrder _tuOrderField;
         private List<TUGuest> _Tutogethers;
 
         public TRRoom TrRoom
-        {
-            get { return _tr_room; }
-            set { _tr_room = value; }
-        }
-
-        public TRRoom TrRoomField
         {
             get { return _trRoomField; }
             set { _trRoomField = value; }
@@ -322,23 +313,11 @@ namespace MELREVIO.Server.Models.User
 
         public TUGuest TuGest
         {
-            get { return _tu_gest; }
-            set { _tu_gest = value; }
-        }
-
-        public TUGuest TuGestField
-        {
             get { return _tuGestField; }
             set { _tuGestField = value; }
         }
 
         public TUOrder TuOrder
-        {
-            get { return _tu_order; }
-            set { _tu_order = value; }
-        }
-
-        public TUOrder TuOrderField
         {
             get { return _tuOrderField; }
             set { _tuOrderField = value; }

@@ -4754,25 +4754,16 @@ namespace Model.HotelService
     public partial class TUCheckIn
     {
         [DataMember]
-        public Model.RoomService.TRRoom _tr_room { get; set; }
+        public Model.RoomService.TRRoom _trRoomField { get; set; } = new Model.RoomService.TRRoom();
 
         [DataMember]
-        public Model.RoomService.TRRoom _trRoomField { get; set; }
+        public Model.UserService.TUGuest _tuGestField { get; set; } = new Model.UserService.TUGuest();
 
         [DataMember]
-        public Model.UserService.TUGuest _tu_gest { get; set; }
+        public Model.UserService.TUOrder _tuOrderField { get; set; } = new Model.UserService.TUOrder();
 
         [DataMember]
-        public Model.UserService.TUGuest _tuGestField { get; set; }
-
-        [DataMember]
-        public Model.UserService.TUOrder _tu_order { get; set; }
-
-        [DataMember]
-        public Model.UserService.TUOrder _tuOrderField { get; set; }
-
-        [DataMember]
-        public Model.UserService.TUGuest[] _Tutogethers { get; set; }
+        public Model.UserService.TUGuest[] _Tutogethers { get; set; } = new Model.UserService.TUGuest[0];
     }
 
     [DataContract(Name = "TULeaseManger", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]

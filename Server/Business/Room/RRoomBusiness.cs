@@ -48,7 +48,15 @@ namespace MELREVIO.Server.Business.Room.Impl
 
         public List<TRRoom> SearchRRoom(TRRoom obj)
         {
-            return AreaDb.Find(obj);
+            // LockRoom = 1 in a search asks for the rooms not locked (the room pickers: FilterRoom, the forward room state).
+            if (obj.LockRoom != 1)
+            {
+                return AreaDb.Find(obj);
+            }
+            obj.LockRoom = null;
+            List<TRRoom> rooms = AreaDb.Find(obj).Where(r => r.LockRoom != 1).ToList();
+            obj.LockRoom = 1;
+            return rooms;
         }
 
         public bool UpdateRRoom(TRRoom obj)

@@ -212,6 +212,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 List<THStandard> all = BusinessDataAccessFacade.BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard { HotelCode = hotelCode });
                 List<THStandard> chosen = string.IsNullOrEmpty(bound) ? new List<THStandard>() : all.Where(x => x.StandardCode == bound).ToList();
+                // A standard stores only its departure time of day; the callers read OutTime as the departure of one night from inTime.
+                (chosen.Count > 0 ? chosen : all).ForEach(x => x.OutTime = x.OutTime.HasValue ? inTime.Date.AddDays(1).Add(x.OutTime.Value.TimeOfDay) : x.OutTime);
                 return chosen.Count > 0 ? chosen : all;
             }
             catch (Exception ex)

@@ -36,6 +36,7 @@ namespace MELREVIO.Client.Tests
             private readonly global::Common.CommBusiness.CommEventMain commEventMain = new global::Common.CommBusiness.CommEventMain();
             private readonly int creditInNetSignFlag;
             private readonly string hotelCode;
+            private readonly string lcCheckInTime;
             public readonly List<CTUCheckIn> CheckInList = new List<CTUCheckIn>();
             public TUGuest MainGuest = new TUGuest();
             public int SelectedCheckInIndex;
@@ -58,14 +59,28 @@ namespace MELREVIO.Client.Tests
             {
                 this.hotelCode = hotelCode;
                 commEventMain.GetInUseEventMain(DateTime.Now);
+                lcCheckInTime = HotelConnect.SearchHSysConstant(new THSysConstant { _hotel_code = hotelCode, _code = "C-LCRZ" }).Single()._first_value;
                 creditInNetSignFlag = global::Common.CommonFun.GetAuthorizedConfig();
                 // CertTypeList[0], the first certificate type of the hotel's list.
                 CertType = HotelConnect.SearchHSysConstant(new THSysConstant { _type = CommonConstants.ZJ }).Select(c => c._second_value).FirstOrDefault();
                 SelectTuMale = global::Common.CommonFun.GetTeamMaleTemplate().FirstOrDefault();
-                // ResetCheckinStand, ResetOuttime.
-                var standard = HotelConnect.GetThStandard(hotelCode, CheckInType.ToString(), "", "", HotelConnect.GetDateTime()).First();
+                ResetCheckinStand(null);
+            }
+
+            /// <summary>ResetCheckinStand (the first standard, or the booking's) and ResetOuttime.</summary>
+            private void ResetCheckinStand(string bookedStandard)
+            {
+                var standards = HotelConnect.GetThStandard(hotelCode, CheckInType.ToString(), "", "", HotelConnect.GetDateTime());
+                var standard = standards.FirstOrDefault(x => x._standard_code == bookedStandard) ?? standards.First();
                 StandardCode = standard._standard_code;
-                OutTime = (standard._out_time ?? DateTime.Now.AddHours(24)).AddDays(DayNum - 1);
+                DateTime standardOut = standard._out_time ?? DateTime.Now.AddHours(24);
+                DateTime now = HotelConnect.GetDateTime();
+                OutTime = standardOut.AddDays(DayNum - 1);
+                if (CheckInType == 1 && "1".Equals(standard._out_room_model) && now < DateTime.Parse(now.ToShortDateString() + " " + lcCheckInTime)
+                    && standardOut.AddDays(-1).AddDays(DayNum - 1) >= DateTime.Now)
+                {
+                    OutTime = standardOut.AddDays(-1).AddDays(DayNum - 1);
+                }
             }
 
             /// <summary>A new row for a room, with the room's event, price and price plan (ResetRoomEvent, ResetRoomPrice, ResetHousePlan).</summary>
@@ -94,9 +109,50 @@ namespace MELREVIO.Client.Tests
                 }
                 row.SelectActivitytype = row.EventRoomPriceTypeList[0];
                 var price = commEventMain.GetRoomPrice(roomType, CheckInType, null, "", StandardCode, row.SelectActivitytype.Event_code, hotelCode);
-                row._tuOrderField._price = price.RoomPrice;
+                if (!IsDestineCheckIn)
+                {
+                    row._tuOrderField._price = price.RoomPrice;
+                }
                 row._tuOrderField._breakfast = price.BreakFastNum.ToString();
-                row.RoomPricePlan = row.SelectActivitytype.Event_name != "无" ? CommonConstants.FJFAHDFJ : CommonConstants.FJFASK;
+                row.RoomPricePlan = row._tuOrderField._is_handprice == 1 ? CommonConstants.FJFASGFJ
+                    : row.SelectActivitytype.Event_name != "无" ? CommonConstants.FJFAHDFJ : CommonConstants.FJFASK;
+            }
+
+            /// <summary>
+            /// InitWithDestine: the booking's guest, stay and standard, and a row for each booked room with a room number
+            /// not yet checked in, at the booked price (ResetRoomEvent, ResetBreakFastNum, ResetHousePlan).
+            /// </summary>
+            public void OpenBooking(Model.UserModels.DestineManagementBusModel model)
+            {
+                IsDestineCheckIn = true;
+                ReserveModel = model._Reserve;
+                ReserveRoomListModel = model._ReserveRoomList.Select(x => x._ReserveRoom).ToList();
+                SelectedCheckInIndex = model._Reserve._isgroup == 0 ? 0 : 1;
+                GroupName = model._Reserve._isgroup == 0 ? null : model._Reserve._groupname;
+                MainGuest._name = model._Reserve._name;
+                MainGuest._mobile = model._Reserve._mobile;
+                MainGuest._cert_no = model._Reserve._cred_no;
+                Assert.Null(UserConnect.SearchUGuest(new TUGuest { _name = MainGuest._name, _cert_no = MainGuest._cert_no }).FirstOrDefault());
+                DayNum = model._Reserve._daynum.Value;
+                CheckInChannel = MarkType.柜台.ToString();
+                CheckInType = int.Parse(model._Reserve._standard_type);
+                ResetCheckinStand(model._Reserve._standard);
+                foreach (var item in model._ReserveRoomList.Where(x => !string.IsNullOrEmpty(x._RoomNumber) && x._ReserveRoom._state == "0").OrderBy(x => x._RoomNumber))
+                {
+                    var row = new CTUCheckIn { RoomTypeName = item._RoomTypeTitle, IsAlter = false };
+                    row._trRoomField._room_no = item._RoomNumber;
+                    row._trRoomField._room_code = item._ReserveRoom._room_code;
+                    row._trRoomField._room_type_code = item._ReserveRoom._roomtype_code;
+                    row._trRoomField._room_state_code = item.RoomStateCode;
+                    row._tuOrderField._remark = item._ReserveRoom._remark;
+                    row._tuOrderField._price = item._ReserveRoom._price;
+                    row._tuOrderField._activity_code = item._ReserveRoom._activity_code;
+                    row._tuOrderField._is_handprice = item._ReserveRoom._is_handprice;
+                    row._tuOrderField._order_no = item._ReserveRoom._order_no;
+                    CheckInList.Add(row);
+                }
+                CheckInList[0]._tuGestField = MainGuest;
+                CheckInList.ForEach(ResetRoom);
             }
 
             /// <summary>CheckIn(true) up to the server's answer.</summary>
@@ -245,6 +301,34 @@ namespace MELREVIO.Client.Tests
             AssertCheckedIn(response, room);
             // TogetherViewModel lists the roommate under the order.
             Assert.Contains(UserConnect.SearchUTogether(new TUTogether { _checkinno = response.OrderNoList.Single() }), t => t._name == roommates[0]._name);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TeamOfTwoRoomsIsCheckedIn()
+        {
+            var user = SignIn();
+            var rooms = VacantRooms(2);
+
+            // CheckInNew from the menu, the team tab; both rooms ticked in SelectRoom (ExecSelectRoom, selectRoom_ReturnSelect).
+            var window = new CheckInWindow(user._hotel_code) { SelectedCheckInIndex = 1, GroupName = Unique("团队") };
+            var select = new SelectRoomViewModel(new SelectRoomPar { SelectBoxType = true, SelectRoomType = "2", BookTime = DateTime.Now, Days = window.DayNum, StandardType = window.CheckInType });
+            select.SelectedRoomType = select.RoomTypeList.Single(t => t._room_type_code == rooms[0]._room_type_code);
+            select.ShowRoomObc.SelectMany(g => g.RoomList).ToList().ForEach(r => r.IsCheck = true);
+            Assert.True(select.Confirm());
+            foreach (var chosen in select.SelectRoomClientObc.OrderBy(r => r.Room._room_no))
+            {
+                window.AddRoom(global::Common.Utils.EquivelantStructureConversion<TRRoom, TRRoom>.Convert(chosen.Room), chosen.RoomType);
+            }
+            window.MainGuest._name = Unique("领队");
+            window.MainGuest._cert_no = Unique("130");
+
+            var response = window.CheckIn();
+
+            // Both orders are marked as one team (group mark "2").
+            Assert.All(AssertCheckedIn(response, rooms), o => Assert.Equal("2", o._group_mark));
+            // PayDeposit finds the team by the relation code for the team's deposit.
+            Assert.Equal(window.GroupName, UserConnect.SearchUTeam(new TUTeam { _rela_code = response.RelaCode }).Single()._team_name);
         }
 
         [Fact]

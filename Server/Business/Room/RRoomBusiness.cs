@@ -46,17 +46,12 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Rooms matching the example; LockRoom 1 in it, as its callers set it, asks for the rooms not locked.</summary>
         public List<TRRoom> SearchRRoom(TRRoom obj)
         {
-            // LockRoom = 1 in a search asks for the rooms not locked (the room pickers: FilterRoom, the forward room state).
-            if (obj.LockRoom != 1)
-            {
-                return AreaDb.Find(obj);
-            }
-            obj.LockRoom = null;
-            List<TRRoom> rooms = AreaDb.Find(obj).Where(r => r.LockRoom != 1).ToList();
-            obj.LockRoom = 1;
-            return rooms;
+            if (obj.LockRoom != 1) return AreaDb.Find(obj);
+            var q = new SqlText("select * from t_r_room where (lock_room is null or lock_room <> 1)").Example(AreaDb.Without(obj, "lock_room"));
+            return AreaDb.List<TRRoom>(q.OrderBy("id"));
         }
 
         public bool UpdateRRoom(TRRoom obj)

@@ -28,6 +28,11 @@ namespace CheckIn.ChildWindow
         {
         }
 
+        /// <summary>Opened on a booking of the booking board: its rooms with a room number, checked in from the booking.</summary>
+        public CheckInNew(DestineManagementBusModel booking) : this(new CheckInNewVM(booking))
+        {
+        }
+
         private CheckInNew(CheckInNewVM vm)
         {
             InitializeComponent();

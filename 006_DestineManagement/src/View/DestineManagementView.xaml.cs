@@ -649,6 +649,15 @@ namespace DestineManagement.View
             }
         }
         /// <summary>
+        /// 入住: the booking of the row in the check-in window; the board is then read again.
+        /// </summary>
+        private void Btn_CheckIn_Click(object sender, RoutedEventArgs e)
+        {
+            new CheckIn.ChildWindow.CheckInNew((sender as FrameworkElement).DataContext as DestineManagementBusModel).ShowDialog();
+            LBoxOrderDate_SelectionChanged(LBoxOrderDate, null);
+        }
+
+        /// <summary>
         /// 预订日期LISTBOX选中变更
         /// </summary>
         /// <param name="sender"></param>

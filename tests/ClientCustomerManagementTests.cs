@@ -116,7 +116,7 @@ namespace MELREVIO.Client.Tests
             // A stay moved to the company's account, and an entry whose order is not on file.
             string orderNo = Unique("DD");
             string guest = Unique("张三");
-            MELREVIO.Tests.ServerCall.Sql("insert into t_u_order (order_no, room_no, name, hotelcode) values (@p0, '8101', @p1, @p2)", orderNo, guest, user._hotel_code);
+            MELREVIO.Tests.ServerCall.Sql("insert into t_u_order (order_no, room_no, room_type_code, name, hotelcode) values (@p0, '8101', 'RT8101', @p1, @p2)", orderNo, guest, user._hotel_code);
             Charge(user, unit._archives_no, 0, 300m, "YW-JS-GZ-DW", orderNo);
             Charge(user, unit._archives_no, 0, 200m, "YW-JS-GZ-DW", Unique("NONE"));
 

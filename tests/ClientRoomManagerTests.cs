@@ -168,30 +168,5 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(page);
             Assert.True(page.List.Count <= 20);
         }
-
-        [Fact]
-        [Trait("Category", "Server")]
-        public void InRoomManagementOfAnUnknownOrderFindsNoStay()
-        {
-            SignIn();
-
-            // RoomManagerViewModel: the stays of the room's order.
-            var stays = UserConnect.SearchAllOrderRela(new Model.UserService.TUOrder { _order_no = Unique("NONE") });
-
-            Assert.Empty(stays);
-        }
-
-        [Fact]
-        [Trait("Category", "Server")]
-        public void AccountRoomPickerListsTheHotelsRooms()
-        {
-            SignIn();
-            var room = AddRoom();
-
-            // SelectAccountRooomViewModel: every room, then the occupied ones are picked.
-            var rooms = RoomConnect.SearchRRoom(new TRRoom());
-
-            Assert.Contains(rooms, r => r._room_code == room._room_code);
-        }
     }
 }

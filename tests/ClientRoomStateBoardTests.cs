@@ -6,6 +6,9 @@ using Model.ServiceConnect;
 using Model.UserService;
 using Xunit;
 using TRAnomaly = Model.HotelService.TRAnomaly;
+using TRRoom = Model.RoomService.TRRoom;
+using THSysConstant = Model.HotelService.THSysConstant;
+using CheckInRoomPara = Model.HotelService.CheckInRoomPara;
 
 namespace MELREVIO.Client.Tests
 {
@@ -45,8 +48,8 @@ namespace MELREVIO.Client.Tests
             string no = _tag + suffix;
             var args = new Dictionary<string, object> { { "@n", no }, { "@h", _hotel } };
             DataMapper.Execute("insert into t_r_room (room_code, room_no, hotel_code, room_state_code) values (@n, @n, @h, 'OC')", args);
-            DataMapper.Execute("insert into t_u_order (order_no, hotelcode, room_code, room_no, name, archives_no, price, standard_type, is_handprice,"
-                + " check_in_time, due_check_out_time) values (@n, @h, @n, @n, 'guest', @n, 198, 1, 0, now(), date_add(now(), interval 1 day))", args);
+            DataMapper.Execute("insert into t_u_order (order_no, hotelcode, room_code, room_no, room_type_code, name, archives_no, price, standard_type, is_handprice,"
+                + " check_in_time, due_check_out_time) values (@n, @h, @n, @n, @n, 'guest', @n, 198, 1, 0, now(), date_add(now(), interval 1 day))", args);
             DataMapper.Execute("insert into t_u_order_rela (order_no, rela_code, hotelcode, in_state, main_mark) values (@n, @n, @h, '3', '1')", args);
             DataMapper.Execute("insert into t_u_guest (archives_no, name, cert_no) values (@n, 'guest', '110101199001011234')", args);
             return no;
@@ -170,6 +173,202 @@ namespace MELREVIO.Client.Tests
             Assert.NotEqual(global::Common.Constants.SUCCESS, result.Split(':')[0]);
             Assert.StartsWith("创建信用住订单失败", result);
             Assert.Equal("", UserConnect.SearchUOrder(new TUOrder { _order_no = a }).Single()._order_type ?? "");
+        }
+
+        /// <summary>A walk-in guest checked in from CheckInNew on each room, as the check-in window does it; the orders by room.</summary>
+        private string[] CheckIn(params TRRoom[] rooms)
+        {
+            return rooms.Select(room =>
+            {
+                var window = new ClientCheckInTests.CheckInWindow(_hotel);
+                window.AddRoom(new TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
+                window.MainGuest._name = ClientSession.Unique("散客");
+                window.MainGuest._cert_no = ClientSession.Unique("110");
+                var response = window.CheckIn();
+                Assert.True(response.IsSuccess, response.Result);
+                return response.OrderNoList.Single();
+            }).ToArray();
+        }
+
+        /// <summary>RoomStateViewmodel.RefreshMax: the room panel of a room and its stay (RoomMaxStateModel holds WPF types and does not load here).</summary>
+        private static Dictionary<object, object> Panel(string roomCode, string orderNo)
+        {
+            return ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService",
+                c => c.QueryRoomOrderInfo(new TRRoom { _room_code = roomCode, _order_no = orderNo })).Single();
+        }
+
+        /// <summary>The board's tile of a room (RoomStateFWViewModel.Refresh_Implement, QueryRoomOrder of every room).</summary>
+        private static Dictionary<object, object> Tile(List<Dictionary<object, object>> board, TRRoom room)
+        {
+            return board.Single(r => Convert.ToString(r["room_code"]) == room._room_code);
+        }
+
+        private static List<Dictionary<object, object>> Board()
+        {
+            return ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomOrder(new TRRoom()));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void InHouseRoomIsChangedAndExtendedAndTheBoardShowsBoth()
+        {
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            string order = CheckIn(rooms[0])[0];
+            var panel = Panel(rooms[0]._room_code, order);
+            decimal price = Convert.ToDecimal(panel["price"]);
+
+            // ChangeRoomWindow: the new room typed in, SaveChangeRoom's calls with the price kept.
+            var newRoom = RoomConnect.SearchRRoom(new TRRoom { _room_no = rooms[1]._room_no }).FirstOrDefault();
+            var oldRoom = RoomConnect.SearchRRoom(new TRRoom { _room_code = Convert.ToString(panel["room_code"]) }).FirstOrDefault();
+            Assert.Equal(0, int.Parse(HotelConnect.SearchHSysConstant(new THSysConstant { _code = "C_QFK" }).First()._first_value));
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.ChangeRoom(order, oldRoom, newRoom, price, 0, null));
+            Assert.True(RoomConnect.SaveRAnomaly(new TRAnomaly
+            {
+                _anomalytypecode = "YD-HF", _roomcode = oldRoom._room_code, _oldroom = oldRoom._room_no, _newroom = newRoom._room_no, _newpriceplan = global::Common.Constants.FJFASK,
+                _oldpriceplan = global::Common.Constants.FJFASK, _oldprice = Convert.ToString(price), _newprice = Convert.ToString(price), _employee = "admin", _remark = "", _createtime = DateTime.Now
+            }) > 0);
+
+            // ProlongLivedWindow on the new room: the order's stays, one more night (SaveProliveNew).
+            var stay = UserConnect.SearchAllOrderRela(new TUOrder { _order_no = order, _in_state1 = "3" }).Single();
+            var o = stay.UOrder;
+            DateTime due = o._due_check_out_time.Value;
+            DateTime date = due.AddDays(1);
+            int days = (date - due).Days;
+            var para = new CheckInRoomPara { _checkin_type = 2, _day = days, _destine_source = false, _room_type_code = o._room_type_code, _room_code = o._room_code, _room_no = stay.RoomNumber, _start_time = due, _end_time = date, _destine_day = 0 };
+            Assert.Null(UserConnect.RoomTypeNum(new[] { para }).roomTypeTip);
+            var prolive = new ProliveOrder
+            {
+                _plivedays = days, _plivedate = date, _id = o._id, _order_no = o._order_no, _hotelcode = o._hotelcode, _name = o._name, _spell = o._spell, _cred_type_code = o._cred_type_code,
+                _cred_no = o._cred_no, _email = o._email, _room_no = stay.RoomNumber, _room_code = o._room_code, _room_type_code = o._room_type_code, _standard_type = o._standard_type,
+                _standard = o._standard, _price = o._price, _market_type = o._market_type, _channel = o._channel, _check_in_time = o._check_in_time, _due_check_out_time = o._due_check_out_time,
+                _days = o._days, _secrecy = o._secrecy, _address = o._address, _others = o._others, _is_handprice = o._is_handprice, _call_level = o._call_level, _account_to = o._account_to,
+                _free_talk = o._free_talk, _create_time = o._create_time, _member_acc_no = o._member_acc_no, _unit_acc_no = o._unit_acc_no, _in_class_no = o._in_class_no, _in_creater = o._in_creater,
+                _salesman = o._salesman, _invoice_no = o._invoice_no, _park_no = o._park_no, _need_breakfast = o._need_breakfast, _breakfast = o._breakfast, _remark = o._remark,
+                _activity_code = o._activity_code, _guarantee_no = o._guarantee_no, _archives_no = o._archives_no, _medi_code = o._medi_code, _room_manage_state = o._room_manage_state,
+                _room_manage_remark = o._room_manage_remark, _rela_code = o._rela_code
+            };
+            var keys = new Dictionary<string, bool>();
+            string errmsg = string.Empty, thirdresult = string.Empty;
+            var saved = new ProliveOrder[0];
+            Assert.Equal(global::Common.Constants.SUCCESS, UserConnect.SaveProLived(new[] { prolive }, ref keys, ref errmsg, ref thirdresult, ref saved));
+            Assert.Equal(global::Common.Constants.SUCCESS, thirdresult);
+            Assert.Single(saved);
+
+            // The board: the old room dirty and empty, the guest in the new one; its panel shows the later departure.
+            var board = Board();
+            Assert.Equal("VD", Tile(board, rooms[0])["room_state_code"]);
+            Assert.Null(Tile(board, rooms[0])["order_no"]);
+            Assert.Equal("OC", Tile(board, rooms[1])["room_state_code"]);
+            Assert.Equal(order, Tile(board, rooms[1])["order_no"]);
+            var moved = Panel(rooms[1]._room_code, order);
+            Assert.Equal(date, Convert.ToDateTime(moved["due_check_out_time"]));
+            Assert.Equal(price, Convert.ToDecimal(moved["price"]));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ChangeToAnOccupiedRoomIsRefused()
+        {
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            var orders = CheckIn(rooms);
+            var newRoom = RoomConnect.SearchRRoom(new TRRoom { _room_no = rooms[1]._room_no }).FirstOrDefault();
+            var oldRoom = RoomConnect.SearchRRoom(new TRRoom { _room_code = rooms[0]._room_code }).FirstOrDefault();
+
+            // ChangeRoom's own check of the room moved into; SaveChangeRoom shows the message.
+            var refused = Assert.ThrowsAny<Exception>(() => RoomConnect.ChangeRoom(orders[0], oldRoom, newRoom, 0m, 0, null));
+
+            Assert.Contains("换入的房间状态发生变化", refused.Message);
+            Assert.Equal(rooms[0]._room_code, UserConnect.SearchUOrder(new TUOrder { _order_no = orders[0] }).Single()._room_code);
+            Assert.Equal("OC", RoomConnect.SearchRRoom(new TRRoom { _room_code = rooms[0]._room_code }).Single()._room_state_code);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StandardChangeGivesTheStayItsNewPriceAndDeparture()
+        {
+            var room = ClientCheckInTests.VacantRooms(1)[0];
+            string order = CheckIn(room)[0];
+            var standard = HotelConnect.SearchHStandard(new Model.HotelService.THStandard()).First();
+            DateTime departure = DateTime.Now.Date.AddDays(2).AddHours(12);
+
+            // ChangedStandardView, a full-day standard: ChangedStandardViewModel.Save's calls.
+            var before = UserConnect.SearchUOrder(new TUOrder { _order_no = order }).Single();
+            Assert.Empty(HotelConnect.SearchHAccounts(new Model.HotelService.THAccounts { _no = order, _business_type = "YW-SR-FF-QRZ" }));
+            Assert.True(UserConnect.ChangeInStandard(new TUOrder { _standard_type = 1, _order_no = order, _price = 168m, _due_check_out_time = departure, _standard = standard._standard_code }));
+
+            var after = UserConnect.SearchUOrder(new TUOrder { _order_no = order }).Single();
+            Assert.Equal(168m, after._price);
+            Assert.Equal(departure, after._due_check_out_time);
+            Assert.Equal(standard._standard_code, after._standard);
+            Assert.Equal(before._room_code, after._room_code);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void InRoomManagementMarksTheStayOnTheBoard()
+        {
+            var room = ClientCheckInTests.VacantRooms(1)[0];
+            string order = CheckIn(room)[0];
+
+            // RoomManagerViewModel: the order's in-house stays, the room that opened it ticked; SaveHandle(true).
+            var stays = UserConnect.SearchAllOrderRela(new TUOrder { _order_no = order }).Where(c => c._in_state == "3").ToList();
+            var stay = Assert.Single(stays, m => m.RoomNumber == room._room_no);
+            RoomConnect.SearchULeaseManger(new Model.HotelService.TULeaseManger());
+            var o = stay.UOrder;
+            UserConnect.SetRoomManager(new[]
+            {
+                new TUOrder
+                {
+                    _id = o._id, _order_no = o._order_no, _hotelcode = o._hotelcode, _name = o._name, _spell = o._spell, _cred_type_code = o._cred_type_code, _cred_no = o._cred_no,
+                    _email = o._email, _room_no = o._room_no, _room_type_code = o._room_type_code, _standard_type = o._standard_type, _standard = o._standard, _price = o._price,
+                    _market_type = o._market_type, _channel = o._channel, _check_in_time = o._check_in_time, _due_check_out_time = o._due_check_out_time, _days = o._days,
+                    _secrecy = o._secrecy, _address = o._address, _others = o._others, _call_level = o._call_level, _account_to = o._account_to, _free_talk = o._free_talk,
+                    _create_time = o._create_time, _member_acc_no = o._member_acc_no, _unit_acc_no = o._unit_acc_no, _in_class_no = o._in_class_no, _in_creater = o._in_creater,
+                    _salesman = o._salesman, _invoice_no = o._invoice_no, _park_no = o._park_no, _need_breakfast = o._need_breakfast, _breakfast = o._breakfast, _remark = o._remark,
+                    _activity_code = o._activity_code, _guarantee_no = o._guarantee_no, _archives_no = o._archives_no, _medi_code = o._medi_code, _room_manage_state = "1",
+                    _room_manage_remark = o._room_manage_remark, _rela_code = o._rela_code, _room_code = o._room_code
+                }
+            });
+
+            Assert.Equal("1", Tile(Board(), room)["room_manage_state"]);
+            Assert.Equal(o._due_check_out_time, UserConnect.SearchUOrder(new TUOrder { _order_no = order }).Single()._due_check_out_time);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void AccountRoomPickOffersTheOccupiedRooms()
+        {
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            CheckIn(rooms[0]);
+
+            // SelectAccountRooom: every room, of which the occupied ones are offered.
+            var pick = new RoomManager.ViewModel.SelectAccountRooomViewModel();
+
+            Assert.Contains(pick.Rooms, r => r._room_code == rooms[0]._room_code);
+            Assert.DoesNotContain(pick.Rooms, r => r._room_code == rooms[1]._room_code);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TeamManagementListsTheTeamWithItsRooms()
+        {
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            var window = new ClientCheckInTests.CheckInWindow(_hotel) { SelectedCheckInIndex = 1, GroupName = ClientSession.Unique("团队") };
+            foreach (var room in rooms)
+            {
+                window.AddRoom(new TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
+            }
+            window.MainGuest._name = ClientSession.Unique("领队");
+            window.MainGuest._cert_no = ClientSession.Unique("130");
+            var response = window.CheckIn();
+            Assert.True(response.IsSuccess, response.Result);
+
+            // TeamManagerView: Refresh by the team's name (GetQueryCondition), then RefreshTeamDetails without the team's own row.
+            var page = UserConnect.SearchUTeamPage(new TUTeam { _team_name = window.GroupName, _isgroup = 1 }, new PageUtil { _pageIndex = 1, _pagesize = global::Common.Constants.Pagesize });
+            var team = Assert.Single(page.List);
+            Assert.Equal(response.RelaCode, team._rela_code);
+            var details = UserConnect.QueryUOrderRelaPage(new TUOrderRela { _rela_code = team._rela_code }, null).List.Where(i => i._main_mark != "1" && i._invoic_state != "2").ToList();
+            Assert.Equal(rooms.Select(r => r._room_no).OrderBy(n => n), details.Select(d => d.UOrder._room_no).OrderBy(n => n));
         }
     }
 }

@@ -123,10 +123,6 @@ INSERT INTO `t_h_sys_constant` (`hotel_code`, `code`, `name`, `first_value`, `se
   ('H0001', 'PRINTYL', '打印预览', '1', '', 0, '0', 4, 1),
   ('H0001', 'JBMS', '交班模式', '0', '', 0, '0', 2, 1);
 
-INSERT INTO `t_h_sys_constant` (`hotel_code`, `code`, `name`, `first_value`, `second_value`, `islink`, `control_type`, `parent_tab`, `can_mod`) VALUES
-  ('H0001', 'C_QFK', '欠费卡是否启用', '0', '', 0, '0', 1, 1),
-  ('H0001', 'C_ZFRZ', '脏房是否允许入住', '1', '', 0, '0', 1, 1);
-
 INSERT INTO `t_h_serial` (`hotel_code`, `serial_code`, `serial_factor`) VALUES
   ('H0001', 'YDPCH', 19000101001);
 

@@ -122,6 +122,30 @@ namespace MELREVIO.Server.Models.Utils
         private decimal? _zdy;
         private decimal? _zfb_pay;
         private decimal? _zp;
+        private decimal? _wx_zfb_pay;
+        private decimal? _zxf;
+        private decimal? _zsk;
+        private decimal? _other_receivables;
+        private decimal? _ye;
+        private string _ys_yt;
+        private decimal? _dis_ye;
+
+        /// <summary>
+        /// The figures the folio shows besides the totals, taken from them as the folio goes out: consumption
+        /// (room charges and sales), receipts, the third-party and personal-ledger charges, and the balance
+        /// (receipts less both), to refund when above zero, otherwise to collect.
+        /// </summary>
+        [global::System.Runtime.Serialization.OnSerializing]
+        private void Derive(global::System.Runtime.Serialization.StreamingContext context)
+        {
+            _wx_zfb_pay = (_wx_pay ?? 0) + (_zfb_pay ?? 0);
+            _zxf = (_ff ?? 0) + (_sp ?? 0);
+            _zsk = (_xj ?? 0) + (_yhk ?? 0) + (_hyk ?? 0) + (_qtsk ?? 0) + _wx_zfb_pay;
+            _other_receivables = (_third ?? 0) + (_grc ?? 0);
+            _ye = _zsk - _zxf - _other_receivables;
+            _ys_yt = _ye > 0 ? "应退" : "应收";
+            _dis_ye = _ye > 0 ? _ye : -_ye;
+        }
 
         public decimal? Cy { get { return _cy; } set { _cy = value; } }
         public decimal? Djq { get { return _djq; } set { _djq = value; } }

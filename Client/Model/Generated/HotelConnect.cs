@@ -281,7 +281,7 @@ namespace Model.ServiceConnect
 
         public static Model.HotelService.CheckOutResponse OutCustomer(Model.AutoChargingService.TUOrder tUOrder, string hotelCode)
         {
-            return Conv.To<Model.HotelService.CheckOutResponse>(ServiceInvoker.Call<Model.HotelService.ISaveOutService, string>("HotelService", c => c.SaveOutCustomer(Conv.To<List<Model.AutoChargingService.TUOrder>>(tUOrder), Conv.To<string>(hotelCode), default(string))));
+            return Conv.To<Model.HotelService.CheckOutResponse>(ServiceInvoker.Call<Model.HotelService.ISaveOutService, Model.HotelService.CheckOutResponse>("HotelService", c => c.SaveCheckOutCustomer(tUOrder, Conv.To<string>(hotelCode), default(string))));
         }
 
         public static Model.HotelService.CheckOutResponse OutTeam(List<Model.AutoChargingService.TUOrder> tuOrderList, bool flag, string hotelCode)

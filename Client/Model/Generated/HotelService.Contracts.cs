@@ -671,7 +671,7 @@ namespace Model.HotelService
         string SaveOut(Model.UserService.TUOrderRela uOrderRela, Model.AutoChargingService.TUOrder Order, Model.RoomService.TRRoom Room, Model.UserModels.TUHistoryOrder historyOrder);
 
         [OperationContract]
-        string SaveOutCustomer(List<Model.AutoChargingService.TUOrder> tUOrder, string hotelCode, string thirdType);
+        Model.HotelService.CheckOutResponse SaveCheckOutCustomer(Model.AutoChargingService.TUOrder tuOrder, string hotelCode, string thirdType);
 
     }
 

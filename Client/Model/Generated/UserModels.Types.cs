@@ -85,6 +85,7 @@ namespace Model.UserModels
             set { _cy = value; }
         }
 
+        [DataMember(Name = "_dis_ye")]
         public decimal? DisYe { get; set; }
 
         public decimal? Djq
@@ -155,6 +156,7 @@ namespace Model.UserModels
             set { _medi = value; }
         }
 
+        [DataMember(Name = "_other_receivables")]
         public decimal? OtherReceivables { get; set; }
 
         public decimal? Qtsk
@@ -189,6 +191,7 @@ namespace Model.UserModels
             set { _wx_pay = value; }
         }
 
+        [DataMember(Name = "_wx_zfb_pay")]
         public decimal? WxZfbPay { get; set; }
 
         public decimal? Xj
@@ -197,6 +200,7 @@ namespace Model.UserModels
             set { _xj = value; }
         }
 
+        [DataMember(Name = "_ye")]
         public decimal? Ye { get; set; }
 
         public decimal? Yhk
@@ -205,6 +209,7 @@ namespace Model.UserModels
             set { _yhk = value; }
         }
 
+        [DataMember(Name = "_ys_yt")]
         public string YsYt { get; set; }
 
         public decimal? Ysq
@@ -231,8 +236,10 @@ namespace Model.UserModels
             set { _zp = value; }
         }
 
+        [DataMember(Name = "_zsk")]
         public decimal? Zsk { get; set; }
 
+        [DataMember(Name = "_zxf")]
         public decimal? Zxf { get; set; }
     }
 

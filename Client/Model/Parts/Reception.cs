@@ -63,8 +63,15 @@ namespace Model.HotelService
 
 namespace Model.UserModels
 {
-    public partial class AccountsOrder
+    public partial class AccountsOrder : Model.ServiceConnect.IRowModel
     {
+        /// <summary>An order row gives the folio's relation code and guest name as well as the order's own fields.</summary>
+        public void FillFromRow(System.Collections.IDictionary row)
+        {
+            RelaCode = RelaCode ?? _rela_code;
+            Name = Name ?? _name;
+        }
+
         /// <summary>The folio's order as the user service's order record (the folio order carries the order's fields).</summary>
         public static implicit operator Model.UserService.TUOrder(AccountsOrder order)
         {

@@ -162,9 +162,9 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             var fields = new Dictionary<string, decimal>
             {
                 { "ff", v("ff") }, { "sp", v("sp") + v("cy") }, { "cy", v("cy") }, { "xj", v("xj") }, { "yhk", v("yhk") }, { "hyk", v("hyk") },
-                { "qtsk", v("qtsk") - v("alipay") - v("wechatpay") }, { "wx_pay", v("wechatpay") }, { "zfb_pay", v("alipay") },
+                { "qtsk", v("qtsk") - v("alipay") - v("wechatpay") }, { "wxpay", v("wechatpay") }, { "zfbpay", v("alipay") },
                 { "grc", v("grc") }, { "grr", v("grr") }, { "groupc", v("groupc") }, { "groupr", v("groupr") }, { "thirdxf", v("third") },
-                { "ysq", v("ysq") }, { "hydb", v("hydb") }, { "exist_deposit", v("existDeposit") },
+                { "ysq", v("ysq") }, { "hydb", v("hydb") }, { "existdeposit", v("existDeposit") },
             };
             foreach (var f in AreaDb.Fields(typeof(AccStatData)))
             {

@@ -40,12 +40,26 @@ namespace MELREVIO.Server.Business.User.Impl
 
         public List<Hashtable> QueryUOrder(TUOrder obj)
         {
-            return AreaDb.FindRows(obj);
+            return QueryUOrder(obj, null);
         }
 
+        /// <summary>
+        /// Orders matching the example, each with its relation row's relation code, group and main marks (a relation
+        /// code filters on the relation), its room type's title and its standard's name (day, hourly or special plan).
+        /// </summary>
         public List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil)
         {
-            return AreaDb.FindRows(obj, pageUtil);
+            string relaCode = obj.RelaCode;
+            obj.RelaCode = null;
+            var q = new SqlText("select o.*, r.rela_code, r.group_mark, r.main_mark,"
+                    + " (select t.room_type_title from t_r_room_type t where t.room_type_code = o.room_type_code and t.hotel_code = o.hotelcode limit 1) as room_type_title,"
+                    + " case o.standard_type when 2 then (select h.z_name from t_r_hour_room h where h.z_code = o.standard limit 1)"
+                    + " when 3 then (select p.planname from t_r_special_room p where p.plan_code = o.standard limit 1)"
+                    + " else (select s.standard_name from t_h_standard s where s.standard_code = o.standard limit 1) end as standard_name"
+                    + " from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1")
+                .Example(obj, "o").And("r.rela_code = {0}", relaCode).OrderBy("o.id");
+            obj.RelaCode = relaCode;
+            return AreaDb.Rows(q, pageUtil);
         }
 
         public bool SaveUOrder(TUOrder obj)
@@ -58,9 +72,17 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Insert(AreaDb.WithHotel(obj, hotelCode));
         }
 
+        /// <summary>Orders matching the example; a relation code finds the orders of that relation (their relation rows).</summary>
         public List<TUOrder> SearchUOrder(TUOrder obj)
         {
-            return AreaDb.Find(obj);
+            string relaCode = obj.RelaCode;
+            if (!AreaDb.IsSet(relaCode))
+                return AreaDb.Find(obj);
+            obj.RelaCode = null;
+            var q = new SqlText("select o.* from t_u_order o where 1=1").Example(obj, "o")
+                .Add("and o.order_no in (select r.order_no from t_u_order_rela r where r.rela_code = {0})", relaCode).OrderBy("o.id");
+            obj.RelaCode = relaCode;
+            return AreaDb.List<TUOrder>(q);
         }
 
         public bool UpdateUOrder(TUOrder obj)

@@ -145,6 +145,9 @@ namespace MELREVIO.Server.Business.User.Impl
         /// <summary>Writes the set fields to the relation row of the order.</summary>
         public bool UpdateUOrderRela_no(TUOrderRela obj, string qlyHotelCode, string hotelCode)
         {
+            // The row is found by its order number; an empty relation code leaves the row's relation as it is.
+            if (!AreaDb.IsSet(obj.RelaCode))
+                return AreaDb.UpdateWhere(obj, "order_no", "hotelcode", "!rela_code");
             return AreaDb.UpdateWhere(obj, "order_no", "hotelcode");
         }
     }

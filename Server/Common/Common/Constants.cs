@@ -56,7 +56,7 @@ namespace MELREVIO.Server.Common
         public const string OLDPWDERROR = "修改密码失败";
         public const string EXISTSACTIVITY = "该时间段已存在活动";
         public const string INVALIDACTIVITY = "活动时间无效";
-        public const string DefaultId = "admin";
+        public const string DefaultId = "System";
 
         // business items (营业项目)
         public const string YYXM1 = "YW-JS-ZDY";

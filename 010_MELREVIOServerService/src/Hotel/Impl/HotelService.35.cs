@@ -464,8 +464,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
 
             // Shift type is fixed at "1" for every room type.
             string shiftType = "1";//都是中式不区分房间类型
-            // relaCode is empty, so the relation searches below filter on an empty relation code.
-            string relaCode = ""; //订单关系代码						
+            // The linked rooms' relation code, which each order of the request carries.
+            string relaCode = orderList[0].RelaCode; //订单关系代码						
             // This assumes an open shift exists (Whether = 0). If there is none, FirstOrDefault
             // returns null and reading No throws.
             string shiftNo = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift() { Whether = Convert.ToInt16(0), Hotelcode = hotelCode }).FirstOrDefault().No;

@@ -311,3 +311,231 @@ namespace MELREVIO.Client.Tests
         }
     }
 }
+
+namespace MELREVIO.Client.Tests
+{
+    using System.Collections.Generic;
+    using MELREVIO.Server.DataAccess;
+    using Model.UserModels;
+    using AccountsOrder = Model.UserModels.AccountsOrder;
+    using Accounts = Model.HotelModels.Accounts;
+    using TUOrder = Model.AutoChargingService.TUOrder;
+
+    /// <summary>
+    /// The reception jobs on orders checked in from the client: the folio (AccountsProcessVm) and the windows it opens,
+    /// checkout, order inquiry and the shift, each through the calls its view model makes, against a running server.
+    /// </summary>
+    public class ClientReceptionStayTests
+    {
+        private readonly THUser user = SignIn();
+
+        /// <summary>Rooms of a new room type, vacant and clean, checked in together; the folio's orders of the stay.</summary>
+        private List<AccountsOrder> CheckIn(int rooms)
+        {
+            string tag = Unique("S");
+            var args = new Dictionary<string, object> { { "@t", tag }, { "@h", user._hotel_code } };
+            DataMapper.Execute("insert into t_r_room_type (hotel_code, room_type_code, room_type_title, individual_price, first_deposit) values (@h, @t, 'std', 268, 100)", args);
+            var list = new List<MELREVIO.Server.Models.User.TUCheckIn>();
+            for (int i = 0; i < rooms; i++)
+            {
+                var room = new Dictionary<string, object> { { "@t", tag }, { "@h", user._hotel_code }, { "@r", tag + i } };
+                DataMapper.Execute("insert into t_r_room (room_code, room_no, hotel_code, room_type_code, room_state_code) values (@r, @r, @h, @t, 'VC')", room);
+                list.Add(new MELREVIO.Server.Models.User.TUCheckIn
+                {
+                    TuOrder = new MELREVIO.Server.Models.User.TUOrder { StandardType = 1, Standard = "HSTAND150117000001", Price = 268m, DueCheckOutTime = DateTime.Now.AddDays(1), MarketType = "KYSK", Receptionist = user._user_id, Days = 1, IsHandPrice = 0, OrderSource = "0" },
+                    TuGest = new MELREVIO.Server.Models.User.TUGuest { Name = "张三", CertNo = "110101199001011234", CertType = "0", Sex = 1 },
+                    TrRoom = new MELREVIO.Server.Models.Room.TRRoom { RoomCode = tag + i, RoomNo = tag + i, RoomTypeCode = tag },
+                    Tutogethers = new List<MELREVIO.Server.Models.User.TUGuest>()
+                });
+            }
+            var response = ServiceInvoker.Call<MELREVIO.Server.Service.User.ICheckInService, MELREVIO.Server.Models.Response.CheckInResponse>("UserService",
+                c => c.CheckInNew(MELREVIO.Server.Common.CheckIntype.普通入住, null, null, null, list, new MELREVIO.Server.Models.User.TUBreakfastVoucher { Valid_date = DateTime.Now }));
+            Assert.True(response.IsSuccess, response.Result);
+            // AccountsProcessVm.Refresh: the stay's orders by its relation code.
+            return UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = response.RelaCode }).OrderBy(o => o._room_no).ToList();
+        }
+
+        /// <summary>AccountsProcessVm.ComputeSingleAccAndStat: the order's folio and figures.</summary>
+        private static BalanceMode<Model.HotelModels.Accounts> Folio(AccountsOrder order)
+        {
+            return HotelConnect.SearchHAccountsAndBalance(new THAccounts { _no = order._order_no, _rela_code = order.RelaCode }, "#");
+        }
+
+        private static void AssertBalanced(BalanceMode<Model.HotelModels.Accounts> folio)
+        {
+            var stat = folio.OrderAccount;
+            Assert.Equal(folio.List.Where(a => a._business_type.StartsWith("YW-SR")).Sum(a => a._money ?? 0), stat.Zxf);
+            Assert.Equal(folio.List.Where(a => a._business_type.StartsWith("YW-JS")).Sum(a => a._money ?? 0), stat.Zsk);
+            Assert.Equal(stat.Zsk - stat.Zxf, stat.Ye);
+        }
+
+        /// <summary>RoomChargeVm.OkClick, full-day rent by the signed-in operator.</summary>
+        private THAccounts RoomCharge(AccountsOrder order, decimal money)
+        {
+            var charge = new THAccounts
+            {
+                _no = order._order_no ?? order.RelaCode, _room_no = order._room_no, _room_code = order._room_code, _money = money,
+                _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _num = 1, _hotel_code = user._hotel_code,
+                _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+            };
+            Assert.True(HotelConnect.SaveHAccounts(charge));
+            return charge;
+        }
+
+        /// <summary>PayDepositVm.OkClick, cash.</summary>
+        private void CashDeposit(AccountsOrder order, decimal money)
+        {
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveYjAccounts(new THAccounts
+            {
+                _no = order._order_no, _money = money, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _num = 1,
+                _hotel_code = user._hotel_code, _business_type = Constants.YYXM_JS_YJ_XJ, _payment_method = "ZFFS-XJ"
+            }));
+        }
+
+        /// <summary>AccountsProcessVm.CheckOut: the order as the folio row gives it.</summary>
+        private static TUOrder CheckOutOrder(AccountsOrder order)
+        {
+            return new TUOrder
+            {
+                _rela_code = order.RelaCode, _order_no = order._order_no, _room_no = order._room_no, _room_code = order._room_code,
+                _member_acc_no = order._member_acc_no, _name = order.Name, _unit_acc_no = order._unit_acc_no, _check_in_time = order._check_in_time,
+                _due_check_out_time = order._due_check_out_time, _price = order._price, _remark = order._remark, _standard_type = order._standard_type,
+                _standard = order._standard, _medi_code = order._medi_code, _order_source = order._order_source, _order_type = order._order_type,
+                _cancel_auto = order._cancel_auto, _receptionist = order._receptionist
+            };
+        }
+
+        private static Model.UserService.TUOrderRela Relation(string orderNo)
+        {
+            return UserConnect.SearchUOrderRela(new Model.UserService.TUOrderRela { _order_no = orderNo }).Single();
+        }
+
+        private static string RoomState(string roomCode)
+        {
+            return RoomConnect.SearchRRoom(new Model.RoomService.TRRoom { _room_code = roomCode }).Single()._room_state_code;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void FolioBalanceFollowsChargesDepositMinibarSplitAndTransfer()
+        {
+            var stay = CheckIn(2);
+            AccountsOrder guest = stay[0], other = stay[1];
+            AssertBalanced(Folio(guest));
+
+            RoomCharge(guest, 300m);
+            CashDeposit(guest, 500m);
+            // PayCashVm.OkClick from the folio's minibar button: the cash line, posted with the shift and archive number.
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveMinibarHAccounts(new System.Collections.ObjectModel.ObservableCollection<THAccounts>
+            {
+                new THAccounts
+                {
+                    _no = guest._order_no, _room_code = guest._room_code, _room_no = guest._room_no, _num = 1, _money = 30m,
+                    _class_no = HotelConnect.SearchHShiftNo(), _archives_no = guest._archives_no, _creater = user._user_id,
+                    _business_type = Constants.YYXM_JS_SK_XJ, _business_detail = "结算-收款-现金", _payment_method = Constants.Paymethod2
+                }
+            }));
+            var folio = Folio(guest);
+            AssertBalanced(folio);
+            Assert.Equal(530m - 300m, folio.OrderAccount.Ye);
+
+            // SplitAccVM.Save: the room charge as 100 + 200.
+            var charge = folio.List.Single(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money == 300m);
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveSplitAcc(
+                new THAccounts { _hotel_code = user._hotel_code, _id = charge._id, _money = charge._money, _no = charge._no, _business_detail = charge._business_detail },
+                new[]
+                {
+                    new THAccounts { _money = 100m, _no = charge._no, _business_type = charge._business_type, _business_detail = charge._business_detail },
+                    new THAccounts { _money = 200m, _no = charge._no, _business_type = charge._business_type, _business_detail = charge._business_detail }
+                }));
+            AssertBalanced(Folio(guest));
+
+            // AccountsTransferVM.SaveTransfer: the 100 part moves to the other room of the stay.
+            var part = AccountsTransferVMRows(guest.RelaCode).Single(a => a._no == guest._order_no && a._money == 100m);
+            Assert.True(HotelConnect.SaveTransferAccounts(new[] { part }, new TUOrder { _order_no = other._order_no, _archives_no = other._archives_no, _room_code = other._room_code, _room_no = other._room_no }));
+
+            folio = Folio(guest);
+            AssertBalanced(folio);
+            Assert.Equal(530m - 200m, folio.OrderAccount.Ye);
+            var otherFolio = Folio(other);
+            AssertBalanced(otherFolio);
+            Assert.Equal(-100m, otherFolio.OrderAccount.Ye);
+        }
+
+        /// <summary>AccountsTransferVM(relacode): the stay's lines that may move, copied as SaveTransfer copies them.</summary>
+        private static List<THAccounts> AccountsTransferVMRows(string relaCode)
+        {
+            return HotelConnect.QueryHAccounts(new THAccounts { _rela_code = relaCode })
+                .Where(x => x.InvoicState != "1" && x._red != 1 && x.IsAuto != "yes")
+                .Select(x => new THAccounts
+                {
+                    _id = x._id, _archives_no = x._archives_no, _business_detail = x._business_detail, _business_type = x._business_type,
+                    _class_no = x._class_no, _consume_time = x._consume_time, _create_time = x._create_time, _creater = x._creater,
+                    _custom_acc_no = x._custom_acc_no, _no = x._no, _num = x._num, _page = x._page, _payment_method = x._payment_method,
+                    _red = x._red, _rela_code = x._rela_code, _money = x._money, _remark = x._remark, _room_night_no = x._room_night_no,
+                    _room_no = x._room_no, _serial_no = x._serial_no, _voucher_no = x._voucher_no, _flag = x._flag, _info = x._info,
+                    _hUnitAccount = x._hUnitAccount, _hAccounts_paid = x._hAccounts_paid, _warehousecode = x._warehousecode,
+                    _room_code = x._room_code, _hotel_code = x._hotel_code, _transfer_state = x._transfer_state, _transfer_id = x._transfer_id
+                }).ToList();
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void SettledSingleRoomIsCheckedOutAndItsRoomTurnsDirty()
+        {
+            var order = CheckIn(1).Single();
+            RoomCharge(order, 268m);
+            CashDeposit(order, 268m);
+            Assert.Equal(0m, Folio(order).OrderAccount.Ye);
+
+            var result = HotelConnect.OutCustomer(CheckOutOrder(order), user._hotel_code);
+
+            Assert.Equal(ResultCodeEnum.ResultSuccess, result.ResultCode);
+            Assert.Equal("退房成功", result.ResultRemark);
+            Assert.Equal("VD", RoomState(order._room_code));
+            Assert.Empty(UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }));
+            // OrderInquiryVm: the stay's relation rows, now checked out and settled.
+            var row = UserConnect.QueryAllTUOrderRelaPage(new Model.UserService.TUOrderRela { _rela_code = order.RelaCode }).List.Single();
+            Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, row._in_state);
+            Assert.Equal(order._order_no, row._order_no);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CheckoutOfAnUnsettledFolioIsRefused()
+        {
+            var order = CheckIn(1).Single();
+            RoomCharge(order, 268m);
+            Assert.Equal(-268m, Folio(order).OrderAccount.Ye);
+
+            var fault = Assert.ThrowsAny<System.ServiceModel.FaultException>(() => HotelConnect.OutCustomer(CheckOutOrder(order), user._hotel_code));
+
+            Assert.Contains("账务未平不能退房", fault.Message);
+            Assert.Single(UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }));
+            Assert.Equal("3", Relation(order._order_no)._in_state);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void LinkedRoomsAreCheckedOutTogetherOnceTheirFolioIsSettled()
+        {
+            var stay = CheckIn(2);
+            Assert.All(stay, o => Assert.Equal("1", o.GroupMark));
+            RoomCharge(stay[0], 200m);
+
+            var refused = HotelConnect.OutUnionRoom(stay.Select(CheckOutOrder).ToList(), user._hotel_code);
+            Assert.NotEqual(ResultCodeEnum.ResultSuccess, refused.ResultCode);
+            Assert.Equal("账务未平不能退房!", refused.ResultRemark);
+
+            CashDeposit(stay[1], 200m);
+            Assert.Equal(0m, HotelConnect.GetAllianceAccStat(stay[0].RelaCode).Ye);
+            var result = HotelConnect.OutUnionRoom(stay.Select(CheckOutOrder).ToList(), user._hotel_code);
+
+            Assert.Equal(ResultCodeEnum.ResultSuccess, result.ResultCode);
+            Assert.Equal("联房退房成功", result.ResultRemark);
+            Assert.All(stay, o => Assert.Equal("VD", RoomState(o._room_code)));
+            Assert.All(stay, o => Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, Relation(o._order_no)._in_state));
+            Assert.All(stay, o => Assert.Equal(MELREVIO.Server.Common.Constants.JZZT3, Relation(o._order_no)._invoic_state));
+        }
+    }
+}

@@ -35,6 +35,9 @@ namespace MELREVIO.Server.Business.User.Impl
     {
         public bool DeleteUOrder(TUOrder obj, string qlyHotelCode, string hotelCode)
         {
+            // An order given by its number is deleted by that number: the other fields a checkout passes are the request's.
+            if (AreaDb.IsSet(obj.OrderNo))
+                return AreaDb.Delete(AreaDb.WithHotel(new TUOrder { OrderNo = obj.OrderNo }, hotelCode));
             return AreaDb.Delete(AreaDb.WithHotel(obj, hotelCode));
         }
 

@@ -321,18 +321,13 @@ namespace MELREVIO.Client.Tests
     using Accounts = Model.HotelModels.Accounts;
     using TUOrder = Model.AutoChargingService.TUOrder;
 
-    /// <summary>
-    /// The reception jobs on orders checked in from the client: the folio (AccountsProcessVm) and the windows it opens,
-    /// checkout, order inquiry and the shift, each through the calls its view model makes, against a running server.
-    /// </summary>
-    public class ClientReceptionStayTests
+    /// <summary>Stays checked in from the client for the reception and print tests.</summary>
+    internal static class Stays
     {
-        private readonly THUser user = SignIn();
-
         /// <summary>Rooms of a new room type, vacant and clean, checked in together; the folio's orders of the stay.</summary>
-        private List<AccountsOrder> CheckIn(int rooms)
+        public static List<AccountsOrder> CheckIn(THUser user, int rooms)
         {
-            string tag = Unique("S");
+            string tag = "S" + Guid.NewGuid().ToString("N").Substring(0, 10);
             var args = new Dictionary<string, object> { { "@t", tag }, { "@h", user._hotel_code } };
             DataMapper.Execute("insert into t_r_room_type (hotel_code, room_type_code, room_type_title, individual_price, first_deposit) values (@h, @t, 'std', 268, 100)", args);
             var list = new List<MELREVIO.Server.Models.User.TUCheckIn>();
@@ -353,6 +348,20 @@ namespace MELREVIO.Client.Tests
             Assert.True(response.IsSuccess, response.Result);
             // AccountsProcessVm.Refresh: the stay's orders by its relation code.
             return UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = response.RelaCode }).OrderBy(o => o._room_no).ToList();
+        }
+    }
+
+    /// <summary>
+    /// The reception jobs on orders checked in from the client: the folio (AccountsProcessVm) and the windows it opens,
+    /// checkout, order inquiry and the shift, each through the calls its view model makes, against a running server.
+    /// </summary>
+    public class ClientReceptionStayTests
+    {
+        private readonly THUser user = SignIn();
+
+        private List<AccountsOrder> CheckIn(int rooms)
+        {
+            return Stays.CheckIn(user, rooms);
         }
 
         /// <summary>AccountsProcessVm.ComputeSingleAccAndStat: the order's folio and figures.</summary>

@@ -65,3 +65,56 @@ namespace MELREVIO.Tests
         }
     }
 }
+
+namespace MELREVIO.Tests
+{
+    using System;
+    using System.Linq;
+    using MELREVIO.Client.Tests;
+    using MELREVIO.Server.Service.Hotel.Impl;
+    using Model.ServiceConnect;
+    using Xunit;
+
+    /// <summary>
+    /// The print data (013) of a stay checked in from the client: asked of the service class, as the client's print
+    /// models carry WPF members that do not load under Mono.
+    /// </summary>
+    public class ServerStayPrintDataTests
+    {
+        [Fact]
+        [Trait("Category", "Server")]
+        public void DepositSlipAndCheckInSheetCarryTheStaysLines()
+        {
+            var user = ClientSession.SignIn();
+            var stay = Stays.CheckIn(user, 2);
+            var order = stay[0];
+            // PayDepositVm.OkClick, cash; PrintDeposit then takes the order's first line.
+            Assert.Equal("Success", HotelConnect.SaveYjAccounts(new Model.HotelService.THAccounts
+            {
+                _no = order._order_no, _money = 500m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _num = 1,
+                _hotel_code = user._hotel_code, _business_type = "YW-JS-YJ-XJ", _payment_method = "ZFFS-XJ"
+            }));
+            var line = HotelConnect.SearchHAccounts(new Model.HotelService.THAccounts { _no = order._order_no, _hotel_code = user._hotel_code }).First();
+
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                foreach (bool again in new[] { false, true })
+                {
+                    var slip = service.GetDepositPrintDataSource(line._id.ToString(), user._hotel_code, again);
+                    Assert.Equal(500m, decimal.Parse(slip.Deposit));
+                    Assert.Equal(order._room_no, slip.RoomNo);
+                    Assert.Equal(order._order_no, slip.OrderNo);
+                    Assert.Equal(string.Join(",", stay.Select(o => o._room_no)) + ",", slip.RoomTogether);
+                }
+
+                var sheet = service.GetCheckinPrintDataSource(order._order_no, user._hotel_code, true);
+                Assert.Equal(order._room_no, sheet.RoomNo);
+                Assert.Equal(order._name, sheet.ClientName);
+                Assert.Equal("std", sheet.RoomType);
+                Assert.False(string.IsNullOrEmpty(sheet.InStandard));
+                Assert.False(string.IsNullOrEmpty(sheet.CertType));
+            }
+        }
+    }
+}

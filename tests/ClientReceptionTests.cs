@@ -546,5 +546,95 @@ namespace MELREVIO.Client.Tests
             Assert.All(stay, o => Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, Relation(o._order_no)._in_state));
             Assert.All(stay, o => Assert.Equal(MELREVIO.Server.Common.Constants.JZZT3, Relation(o._order_no)._invoic_state));
         }
+
+        /// <summary>A single room checked in, charged, paid and checked out from its folio.</summary>
+        private AccountsOrder CheckedOut()
+        {
+            var order = CheckIn(1).Single();
+            RoomCharge(order, 268m);
+            CashDeposit(order, 268m);
+            Assert.Equal("退房成功", HotelConnect.OutCustomer(CheckOutOrder(order), user._hotel_code).ResultRemark);
+            return order;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CheckedOutBillIsReopenedFromOrderInquiryAndSettledAgain()
+        {
+            var order = CheckedOut();
+
+            // OrderInquiry.BtnAntiSet_Click: the order's relation row, its balance, no reopened bill yet.
+            var inquiry = UserConnect.QueryUOrderRelaPage(new Model.UserService.TUOrderRela { _order_no = order._order_no }).List.First();
+            Assert.Equal(0m, HotelConnect.SearchHAccountsAndBalance(new THAccounts { _rela_code = inquiry._rela_code }, "#").OrderAccount.Ye);
+            Assert.Null(UserConnect.SearchUOrderRela(new Model.UserService.TUOrderRela { _related_order_no = order._order_no, _in_state = "6", _invoic_state = "1" }).SingleOrDefault());
+
+            // FCheckOutVM: the reopened bill beside the settled one.
+            var old = UserConnect.SearchUOrderRela(new Model.UserService.TUOrderRela { _order_no = inquiry._order_no }).Single();
+            var reopened = UserConnect.SaveFCheckOutUOrderRela(old);
+            Assert.Equal(order._order_no, reopened._related_order_no);
+            Assert.NotNull(UserConnect.SearchUOrderRela(new Model.UserService.TUOrderRela { _related_order_no = order._order_no, _in_state = "6", _invoic_state = "1" }).SingleOrDefault());
+
+            // FCheckOutVM.Save: a late room charge (RoomChargeVm) and its cash payment (CollectionVM), posted on the reopened bill.
+            string shift = HotelConnect.SearchHShiftNo();
+            var lines = new[]
+            {
+                new THAccounts { _no = reopened._order_no, _page = order._order_no, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _money = 50m, _num = 1, _class_no = shift, _creater = user._user_id, _room_no = order._room_no, _room_code = order._room_code },
+                new THAccounts { _no = reopened._order_no, _page = order._order_no, _business_type = Constants.YYXM_JS_SK_XJ, _business_detail = "现金收款", _payment_method = "ZFFS-XJ", _money = 50m, _num = 1, _class_no = shift, _creater = user._user_id, _room_no = order._room_no, _room_code = order._room_code }
+            };
+            var bill = new Model.UserService.TUOrderRela
+            {
+                _id = reopened._id, _rela_code = reopened._rela_code, _order_no = reopened._order_no, _invoic_state = reopened._invoic_state,
+                _in_state = reopened._in_state, _source = reopened._source, _main_mark = reopened._main_mark, _group_mark = reopened._group_mark,
+                _create_time = reopened._create_time, _hotelcode = reopened._hotelcode, _ledger = reopened._ledger, _go_why = reopened._go_why,
+                _related_order_no = reopened._related_order_no
+            };
+
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveFCheckOut(lines, bill));
+            Assert.Null(UserConnect.SearchUOrderRela(new Model.UserService.TUOrderRela { _related_order_no = order._order_no, _in_state = "6", _invoic_state = "1" }).SingleOrDefault());
+            Assert.Equal(2, HotelConnect.SearchHAccounts(new THAccounts { _no = reopened._order_no }).Count);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CheckoutIsRolledBackFromOrderInquiry()
+        {
+            var order = CheckedOut();
+            var inquiry = UserConnect.QueryUOrderRelaPage(new Model.UserService.TUOrderRela { _order_no = order._order_no }).List.First();
+            var history = inquiry.UOrder;
+
+            // OrderInquiryVm.RoolBackCheckOut: the room is free and the bill of this shift; the order as inquiry shows it.
+            Assert.Empty(UserConnect.SearchUOrder(new Model.UserService.TUOrder { _room_no = inquiry.RoomNumber }));
+            Assert.Equal(HotelConnect.SearchHShift(new THShift { _whether = 0 }).First()._no, inquiry.Outorder);
+            bool done = HotelConnect.RoolBackCheckOutService(inquiry._rela_code, new TUOrder
+            {
+                _id = history._id, _order_no = history._order_no, _hotelcode = inquiry._hotelcode, _name = history._name, _cred_type_code = history._cred_type_code,
+                _cred_no = history._cred_no, _room_no = history._room_no, _room_type_code = history._room_type_code, _standard_type = history._standard_type,
+                _standard = history._standard, _is_handprice = history._is_handprice, _price = history._price, _market_type = history._market_type,
+                _channel = history._channel, _check_in_time = history._check_in_time, _due_check_out_time = history._due_check_out_time, _days = history._days,
+                _create_time = history._create_time, _member_acc_no = history._member_acc_no, _unit_acc_no = history._unit_acc_no,
+                _in_class_no = history._in_class_no, _in_creater = history._in_creater, _remark = history._remark, _archives_no = history._archives_no,
+                _medi_code = history._medi_code, _room_code = history._room_code, _order_type = history._order_type, _order_source = history._order_source
+            }, inquiry._group_mark);
+
+            Assert.True(done);
+            Assert.Single(UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }));
+            Assert.Equal("3", Relation(order._order_no)._in_state);
+            Assert.NotEqual("VD", RoomState(order._room_code));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ShiftIsHandedOver()
+        {
+            var order = CheckIn(1).Single();
+            CashDeposit(order, 100m);
+
+            // ShiftNewVM.SaveHShiftReport: the open shift with the hotel's handover mode.
+            var param = new THAccounts { _class_no = HotelConnect.SearchHShiftNo(), _model = HotelConnect.SearchHSysConstant(new THSysConstant { _code = Constants.JBMS }).First()._first_value };
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveHShiftReport(param));
+
+            Assert.NotEqual(param._class_no, HotelConnect.SearchHShiftNo());
+            Assert.Equal(1, HotelConnect.SearchHShiftObject(new THShift { _no = param._class_no })._whether);
+        }
     }
 }

@@ -37,9 +37,10 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.FindRows(obj);
         }
 
+        /// <summary>Relation rows with their orders' columns (live or checked out), as the order inquiry reads them.</summary>
         public List<Hashtable> QueryUOrderRela(TUOrderRela obj, PageUtil pageUtil)
         {
-            return AreaDb.FindRows(obj, pageUtil);
+            return AreaDb.FindRows(obj, pageUtil).Select(WithOrder).ToList();
         }
 
         public bool SaveUOrderRela(TUOrderRela obj)

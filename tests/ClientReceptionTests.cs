@@ -636,5 +636,47 @@ namespace MELREVIO.Client.Tests
             Assert.NotEqual(param._class_no, HotelConnect.SearchHShiftNo());
             Assert.Equal(1, HotelConnect.SearchHShiftObject(new THShift { _no = param._class_no })._whether);
         }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ChargeIsReversedAndAnotherRoomPaysOnAccount()
+        {
+            var stay = CheckIn(2);
+            AccountsOrder guest = stay[0], payer = stay[1];
+            RoomCharge(guest, 300m);
+            var charge = Folio(guest).List.Single(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money == 300m);
+
+            // RichVM.Save, complete reversal: the line again with the red flag, under the shift.
+            var reversal = new THAccounts
+            {
+                _id = charge._id, _archives_no = charge._archives_no, _business_detail = "完全冲调-" + charge._business_detail, _business_type = charge._business_type,
+                _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _custom_acc_no = charge._custom_acc_no, _no = charge._no, _num = charge._num,
+                _page = charge._page, _payment_method = charge._payment_method, _red = 1, _rela_code = charge._rela_code, _money = charge._money,
+                _remark = charge._remark, _room_night_no = charge._room_night_no, _room_no = charge._room_no, _serial_no = charge._serial_no,
+                _voucher_no = charge._voucher_no, _flag = "1", _info = "", _warehousecode = charge._warehousecode
+            };
+            Assert.Equal(Constants.SUCCESS, HotelConnect.RichHAccounts(reversal, "1", ""));
+            var folio = Folio(guest);
+            AssertBalanced(folio);
+            Assert.Equal(0m, folio.OrderAccount.Ye);
+
+            // GuaVM.Save, paid by another room: the guest's line and the payer's counter line.
+            RoomCharge(guest, 200m);
+            string shift = HotelConnect.SearchHShiftNo();
+            var paid = new THAccounts
+            {
+                _business_type = "YW-JS-GZ-GRC", _money = 200m, _room_no = payer._room_no, _no = payer._order_no, _remark = null, _payment_method = Constants.ZFFS_QT,
+                _creater = user._user_id, _class_no = shift, _archives_no = payer._archives_no, _custom_acc_no = guest._order_no, _num = 1
+            };
+            Assert.Equal(Constants.SUCCESS, HotelConnect.GuaHAccounts(new THAccounts
+            {
+                _money = 200m, _no = guest._order_no, _room_code = guest._room_code, _room_no = guest._room_no, _business_type = "YW-JS-GZ-GRR",
+                _business_detail = "被" + payer._room_no + "代付", _class_no = shift, _payment_method = Constants.ZFFS_QT, _custom_acc_no = payer._order_no,
+                _hAccounts_paid = paid, _hUnitAccount = new THUnitAccount(), _archives_no = guest._archives_no, _creater = user._user_id, _num = 1
+            }, new THUnitAccount(), paid));
+
+            Assert.Equal(0m, Folio(guest).OrderAccount.Ye);
+            Assert.Equal(-200m, Folio(payer).OrderAccount.Ye);
+        }
     }
 }

@@ -63,8 +63,8 @@ namespace MELREVIO.Server.Common
         public const string YYXM2 = "YW-JS-DJJ";
         public const string YYXM3 = "YW-JS-GZ-ZJ";
         public const string YYXM4 = "YW-JS-GZ-DW";
-        public const string YYXM5 = "YW-JS-GZ-GFR";
-        public const string YYXM6 = "YW-JS-GZ-GFC";
+        public const string YYXM5 = "YW-JS-GZ-GRR";
+        public const string YYXM6 = "YW-JS-GZ-GRC";
         public const string YYXM7 = "YW-JS-MD";
         public const string YYXM8 = "YW-JS-TK-XJ";
         public const string YYXM9 = "YW-JS-TK-YHK";

@@ -52,16 +52,13 @@ namespace MELREVIO.Server.Business.User.Impl
         /// </summary>
         public List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil)
         {
-            string relaCode = obj.RelaCode;
-            obj.RelaCode = null;
             var q = new SqlText("select o.*, r.rela_code, r.group_mark, r.main_mark,"
                     + " (select t.room_type_title from t_r_room_type t where t.room_type_code = o.room_type_code and t.hotel_code = o.hotelcode limit 1) as room_type_title,"
                     + " case o.standard_type when 2 then (select h.z_name from t_r_hour_room h where h.z_code = o.standard limit 1)"
                     + " when 3 then (select p.planname from t_r_special_room p where p.plan_code = o.standard limit 1)"
                     + " else (select s.standard_name from t_h_standard s where s.standard_code = o.standard limit 1) end as standard_name"
                     + " from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1")
-                .Example(obj, "o").And("r.rela_code = {0}", relaCode).OrderBy("o.id");
-            obj.RelaCode = relaCode;
+                .Example(AreaDb.Without(obj, "rela_code"), "o").And("r.rela_code = {0}", obj.RelaCode).OrderBy("o.id");
             return AreaDb.Rows(q, pageUtil);
         }
 
@@ -75,17 +72,13 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Insert(AreaDb.WithHotel(obj, hotelCode));
         }
 
-        /// <summary>Orders matching the example; a relation code finds the orders of that relation (their relation rows).</summary>
+        /// <summary>Orders matching the example; a relation code finds the orders of that relation (t_u_order_rela).</summary>
         public List<TUOrder> SearchUOrder(TUOrder obj)
         {
-            string relaCode = obj.RelaCode;
-            if (!AreaDb.IsSet(relaCode))
-                return AreaDb.Find(obj);
-            obj.RelaCode = null;
-            var q = new SqlText("select o.* from t_u_order o where 1=1").Example(obj, "o")
-                .Add("and o.order_no in (select r.order_no from t_u_order_rela r where r.rela_code = {0})", relaCode).OrderBy("o.id");
-            obj.RelaCode = relaCode;
-            return AreaDb.List<TUOrder>(q);
+            if (string.IsNullOrEmpty(obj.RelaCode)) return AreaDb.Find(obj);
+            var q = new SqlText("select o.* from t_u_order o where 1=1").Example(AreaDb.Without(obj, "rela_code"), "o")
+                .And("o.order_no in (select r.order_no from t_u_order_rela r where r.rela_code = {0})", obj.RelaCode);
+            return AreaDb.List<TUOrder>(q.OrderBy("o.id"));
         }
 
         public bool UpdateUOrder(TUOrder obj)

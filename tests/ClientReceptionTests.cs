@@ -327,24 +327,15 @@ namespace MELREVIO.Client.Tests
         /// <summary>Rooms of a new room type, vacant and clean, checked in together; the folio's orders of the stay.</summary>
         public static List<AccountsOrder> CheckIn(THUser user, int rooms)
         {
-            string tag = "S" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            var args = new Dictionary<string, object> { { "@t", tag }, { "@h", user._hotel_code } };
-            DataMapper.Execute("insert into t_r_room_type (hotel_code, room_type_code, room_type_title, individual_price, first_deposit) values (@h, @t, 'std', 268, 100)", args);
-            var list = new List<MELREVIO.Server.Models.User.TUCheckIn>();
-            for (int i = 0; i < rooms; i++)
+            // CheckInNewVM: vacant rooms of the room map added to the window, the guest typed in, CheckIn(true).
+            var window = new ClientCheckInTests.CheckInWindow(user._hotel_code);
+            foreach (var room in ClientCheckInTests.VacantRooms(rooms))
             {
-                var room = new Dictionary<string, object> { { "@t", tag }, { "@h", user._hotel_code }, { "@r", tag + i } };
-                DataMapper.Execute("insert into t_r_room (room_code, room_no, hotel_code, room_type_code, room_state_code) values (@r, @r, @h, @t, 'VC')", room);
-                list.Add(new MELREVIO.Server.Models.User.TUCheckIn
-                {
-                    TuOrder = new MELREVIO.Server.Models.User.TUOrder { StandardType = 1, Standard = "HSTAND150117000001", Price = 268m, DueCheckOutTime = DateTime.Now.AddDays(1), MarketType = "KYSK", Receptionist = user._user_id, Days = 1, IsHandPrice = 0, OrderSource = "0" },
-                    TuGest = new MELREVIO.Server.Models.User.TUGuest { Name = "张三", CertNo = "110101199001011234", CertType = "0", Sex = 1 },
-                    TrRoom = new MELREVIO.Server.Models.Room.TRRoom { RoomCode = tag + i, RoomNo = tag + i, RoomTypeCode = tag },
-                    Tutogethers = new List<MELREVIO.Server.Models.User.TUGuest>()
-                });
+                window.AddRoom(new Model.RoomService.TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
             }
-            var response = ServiceInvoker.Call<MELREVIO.Server.Service.User.ICheckInService, MELREVIO.Server.Models.Response.CheckInResponse>("UserService",
-                c => c.CheckInNew(MELREVIO.Server.Common.CheckIntype.普通入住, null, null, null, list, new MELREVIO.Server.Models.User.TUBreakfastVoucher { Valid_date = DateTime.Now }));
+            window.MainGuest._name = Unique("宾客");
+            window.MainGuest._cert_no = Unique("110");
+            var response = window.CheckIn();
             Assert.True(response.IsSuccess, response.Result);
             // AccountsProcessVm.Refresh: the stay's orders by its relation code.
             return UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = response.RelaCode }).OrderBy(o => o._room_no).ToList();
@@ -430,7 +421,10 @@ namespace MELREVIO.Client.Tests
         {
             var stay = CheckIn(2);
             AccountsOrder guest = stay[0], other = stay[1];
-            AssertBalanced(Folio(guest));
+            // The folio opens with the stay's pending automatic room charge.
+            var opened = Folio(guest);
+            AssertBalanced(opened);
+            decimal? start = opened.OrderAccount.Ye, otherStart = Folio(other).OrderAccount.Ye;
 
             RoomCharge(guest, 300m);
             CashDeposit(guest, 500m);
@@ -446,7 +440,7 @@ namespace MELREVIO.Client.Tests
             }));
             var folio = Folio(guest);
             AssertBalanced(folio);
-            Assert.Equal(530m - 300m, folio.OrderAccount.Ye);
+            Assert.Equal(start + 530m - 300m, folio.OrderAccount.Ye);
 
             // SplitAccVM.Save: the room charge as 100 + 200.
             var charge = folio.List.Single(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money == 300m);
@@ -465,10 +459,10 @@ namespace MELREVIO.Client.Tests
 
             folio = Folio(guest);
             AssertBalanced(folio);
-            Assert.Equal(530m - 200m, folio.OrderAccount.Ye);
+            Assert.Equal(start + 530m - 200m, folio.OrderAccount.Ye);
             var otherFolio = Folio(other);
             AssertBalanced(otherFolio);
-            Assert.Equal(-100m, otherFolio.OrderAccount.Ye);
+            Assert.Equal(otherStart - 100m, otherFolio.OrderAccount.Ye);
         }
 
         /// <summary>AccountsTransferVM(relacode): the stay's lines that may move, copied as SaveTransfer copies them.</summary>
@@ -494,7 +488,7 @@ namespace MELREVIO.Client.Tests
         {
             var order = CheckIn(1).Single();
             RoomCharge(order, 268m);
-            CashDeposit(order, 268m);
+            CashDeposit(order, -Folio(order).OrderAccount.Ye.Value);
             Assert.Equal(0m, Folio(order).OrderAccount.Ye);
 
             var result = HotelConnect.OutCustomer(CheckOutOrder(order), user._hotel_code);
@@ -514,8 +508,9 @@ namespace MELREVIO.Client.Tests
         public void CheckoutOfAnUnsettledFolioIsRefused()
         {
             var order = CheckIn(1).Single();
+            decimal? start = Folio(order).OrderAccount.Ye;
             RoomCharge(order, 268m);
-            Assert.Equal(-268m, Folio(order).OrderAccount.Ye);
+            Assert.Equal(start - 268m, Folio(order).OrderAccount.Ye);
 
             var fault = Assert.ThrowsAny<System.ServiceModel.FaultException>(() => HotelConnect.OutCustomer(CheckOutOrder(order), user._hotel_code));
 
@@ -552,7 +547,7 @@ namespace MELREVIO.Client.Tests
         {
             var order = CheckIn(1).Single();
             RoomCharge(order, 268m);
-            CashDeposit(order, 268m);
+            CashDeposit(order, -Folio(order).OrderAccount.Ye.Value);
             Assert.Equal("退房成功", HotelConnect.OutCustomer(CheckOutOrder(order), user._hotel_code).ResultRemark);
             return order;
         }
@@ -643,6 +638,7 @@ namespace MELREVIO.Client.Tests
         {
             var stay = CheckIn(2);
             AccountsOrder guest = stay[0], payer = stay[1];
+            decimal? start = Folio(guest).OrderAccount.Ye, payerStart = Folio(payer).OrderAccount.Ye;
             RoomCharge(guest, 300m);
             var charge = Folio(guest).List.Single(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money == 300m);
 
@@ -658,7 +654,7 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(Constants.SUCCESS, HotelConnect.RichHAccounts(reversal, "1", ""));
             var folio = Folio(guest);
             AssertBalanced(folio);
-            Assert.Equal(0m, folio.OrderAccount.Ye);
+            Assert.Equal(start, folio.OrderAccount.Ye);
 
             // GuaVM.Save, paid by another room: the guest's line and the payer's counter line.
             RoomCharge(guest, 200m);
@@ -675,8 +671,8 @@ namespace MELREVIO.Client.Tests
                 _hAccounts_paid = paid, _hUnitAccount = new THUnitAccount(), _archives_no = guest._archives_no, _creater = user._user_id, _num = 1
             }, new THUnitAccount(), paid));
 
-            Assert.Equal(0m, Folio(guest).OrderAccount.Ye);
-            Assert.Equal(-200m, Folio(payer).OrderAccount.Ye);
+            Assert.Equal(start, Folio(guest).OrderAccount.Ye);
+            Assert.Equal(payerStart - 200m, Folio(payer).OrderAccount.Ye);
         }
     }
 }

@@ -111,7 +111,7 @@ namespace MELREVIO.Tests
                 var sheet = service.GetCheckinPrintDataSource(order._order_no, user._hotel_code, true);
                 Assert.Equal(order._room_no, sheet.RoomNo);
                 Assert.Equal(order._name, sheet.ClientName);
-                Assert.Equal("std", sheet.RoomType);
+                Assert.Equal(order.RoomTypeTitle, sheet.RoomType);
                 Assert.False(string.IsNullOrEmpty(sheet.InStandard));
                 Assert.False(string.IsNullOrEmpty(sheet.CertType));
             }

@@ -30,6 +30,9 @@ namespace Model.UserModels
             {
                 UOrder = (AccountsOrder)Model.ServiceConnect.Conv.FromRow(row, typeof(AccountsOrder));
             }
+            // The order inquiry's room number and the shift the order was checked out in.
+            RoomNumber = RoomNumber ?? row["room_no"] as string;
+            Outorder = Outorder ?? row["invoic_shift"] as string;
         }
     }
 }

@@ -162,17 +162,3 @@ namespace Model.HotelService
         }
     }
 }
-
-namespace Model.UserModels
-{
-    public partial class OrderRelaModel : Model.ServiceConnect.IRowModel
-    {
-        /// <summary>A relation row with its order's columns gives the order, its room number and the shift it was checked out in.</summary>
-        public void FillFromRow(System.Collections.IDictionary row)
-        {
-            UOrder = UOrder ?? (AccountsOrder)Model.ServiceConnect.Conv.FromRow(row, typeof(AccountsOrder));
-            RoomNumber = RoomNumber ?? row["room_no"] as string;
-            Outorder = Outorder ?? row["invoic_shift"] as string;
-        }
-    }
-}

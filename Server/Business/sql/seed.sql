@@ -239,7 +239,8 @@ INSERT INTO `t_h_settlement` (`hotel_code`, `code`, `name`, `parent_code`, `syst
 
 -- Code lists read by type: certificate types (second_value is the index the check-in screen keeps in
 -- the guest's cert_type), intermediary types (MEDI-ALL is the "all types" entry) and the room-state
--- colours of the room board (all, vacant, occupied, repair, in this order).
+-- colours of the room board (all, vacant, occupied, repair, in this order), and the room board's deposit
+-- warning amount QJ-CY (type '0': an in-house room whose balance is below it is to be asked for more deposit).
 INSERT INTO `t_h_sys_constant` (`hotel_code`, `code`, `name`, `first_value`, `second_value`, `islink`, `control_type`, `parent_tab`, `can_mod`, `type`, `sort`) VALUES
   ('H0001', 'ZJ-0', '身份证', '', '0', 0, NULL, 0, 0, 'ZJ', 0),
   ('H0001', 'ZJ-1', '护照', '', '1', 0, NULL, 0, 0, 'ZJ', 1),
@@ -253,7 +254,8 @@ INSERT INTO `t_h_sys_constant` (`hotel_code`, `code`, `name`, `first_value`, `se
   ('H0001', 'FT-ALL', '全部', '#FF9E9E9E', 'ALL', 0, '4', 3, 1, '2', 0),
   ('H0001', 'FT-VC', '空房', '#FF4CAF50', 'VC', 0, '4', 3, 1, '2', 1),
   ('H0001', 'FT-OC', '住人', '#FF2196F3', 'OC', 0, '4', 3, 1, '2', 2),
-  ('H0001', 'FT-OO', '维修', '#FFF44336', 'OO', 0, '4', 3, 1, '2', 3);
+  ('H0001', 'FT-OO', '维修', '#FFF44336', 'OO', 0, '4', 3, 1, '2', 3),
+  ('H0001', 'QJ-CY', '催押金额', '0', '', 0, '2', 2, 1, '0', 0);
 
 -- The walk-in member type (system_default '0') with the walk-in check-in standard.
 INSERT INTO `t_u_member_type` (`hotel_code`, `type_code`, `type_name`, `system_default`, `checkin_standard`) VALUES

@@ -176,7 +176,7 @@ namespace MELREVIO.Server.Common
         public const string C_LCRZ = "C-LCRZ";
         public const string YSSJ = "YSSJ";
         public const string PCTDY = "PCTDY";
-        public const string QJCY = "QJCY";
+        public const string QJCY = "QJ-CY";
         public const string CONSTANT_TYPE_0 = "0";
         public const string PRINTRZ = "PRINTRZ";
         public const string PRINTYJ = "PRINTYJ";

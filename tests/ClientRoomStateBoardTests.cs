@@ -20,13 +20,14 @@ namespace MELREVIO.Client.Tests
     {
         private readonly string _tag = "RB" + new Random().Next(100000, 999999);
         private readonly string _hotel;
+        private readonly Model.HotelService.THUser _user;
         private readonly Dictionary<string, object> _like;
 
         public ClientRoomStateBoardTests()
         {
-            var user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
-            Assert.NotNull(user);
-            _hotel = user._hotel_code;
+            _user = UserConnect.VerifySuccess(new Random().Next(100000, 999999).ToString(), "admin", "admin");
+            Assert.NotNull(_user);
+            _hotel = _user._hotel_code;
             _like = new Dictionary<string, object> { { "@t", _tag + "%" } };
         }
 
@@ -332,6 +333,78 @@ namespace MELREVIO.Client.Tests
 
             Assert.Equal("1", Tile(Board(), room)["room_manage_state"]);
             Assert.Equal(o._due_check_out_time, UserConnect.SearchUOrder(new TUOrder { _order_no = order }).Single()._due_check_out_time);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TileShowsWhetherTheStayOwesOrIsCovered()
+        {
+            var room = ClientCheckInTests.VacantRooms(1)[0];
+            string order = CheckIn(room)[0];
+            var account = new Model.HotelService.THAccounts
+            {
+                _no = order, _room_no = room._room_no, _room_code = room._room_code, _class_no = HotelConnect.SearchHShiftNo(), _creater = _user._user_id, _num = 1, _hotel_code = _hotel
+            };
+
+            // RoomChargeVm: a night's rent; the room's tile carries the arrears mark. The tile's balance state is the row's
+            // yu_e, which RoomMinStateModel takes as its _Balance (that model holds WPF types and does not load here).
+            account._money = 280m;
+            account._business_type = global::Common.Constants.YYXM_SR_FF_QRZ;
+            account._room_night_no = 1.0f;
+            Assert.True(HotelConnect.SaveHAccounts(account));
+            Assert.Equal(global::Common.Constants.YEZT3, Tile(Board(), room)["yu_e"]);
+
+            // PayDepositVm, cash: a deposit above the rent; the balance is in order and the board loads with it.
+            account._money = 500m;
+            account._business_type = global::Common.Constants.YYXM_JS_YJ_XJ;
+            account._room_night_no = null;
+            account._payment_method = "ZFFS-XJ";
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.SaveYjAccounts(account));
+            Assert.Equal("YEZT1", Tile(Board(), room)["yu_e"]);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StayWhoseCheckoutIsUndoneIsBackInItsRoomWithItsRoomType()
+        {
+            var order = Stays.CheckIn(_user, 1).Single();
+            // The folio (AccountsProcessVm): a night's rent, settled in cash, checked out.
+            var account = new Model.HotelService.THAccounts
+            {
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _class_no = HotelConnect.SearchHShiftNo(), _creater = _user._user_id,
+                _num = 1, _hotel_code = _hotel, _money = 268m, _business_type = global::Common.Constants.YYXM_SR_FF_QRZ, _room_night_no = 1.0f
+            };
+            Assert.True(HotelConnect.SaveHAccounts(account));
+            account._money = -HotelConnect.SearchHAccountsAndBalance(new Model.HotelService.THAccounts { _no = order._order_no, _rela_code = order.RelaCode }, "#").OrderAccount.Ye;
+            account._business_type = global::Common.Constants.YYXM_JS_YJ_XJ;
+            account._room_night_no = null;
+            account._payment_method = "ZFFS-XJ";
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.SaveYjAccounts(account));
+            Assert.Equal("退房成功", HotelConnect.OutCustomer(new Model.AutoChargingService.TUOrder
+            {
+                _rela_code = order.RelaCode, _order_no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _name = order.Name,
+                _check_in_time = order._check_in_time, _due_check_out_time = order._due_check_out_time, _price = order._price, _standard_type = order._standard_type,
+                _standard = order._standard, _order_source = order._order_source
+            }, _hotel).ResultRemark);
+
+            // OrderInquiryVm.RoolBackCheckOut: the order as the inquiry's row gives it.
+            var row = UserConnect.QueryUOrderRelaPage(new TUOrderRela { _order_no = order._order_no }).List.First();
+            var o = row.UOrder;
+            Assert.True(HotelConnect.RoolBackCheckOutService(row._rela_code, new Model.AutoChargingService.TUOrder
+            {
+                _id = o._id, _order_no = o._order_no, _hotelcode = row._hotelcode, _name = o._name, _room_no = o._room_no, _room_type_code = o._room_type_code,
+                _standard_type = o._standard_type, _standard = o._standard, _is_handprice = o._is_handprice, _price = o._price, _market_type = o._market_type,
+                _channel = o._channel, _check_in_time = o._check_in_time, _due_check_out_time = o._due_check_out_time, _days = o._days, _create_time = o._create_time,
+                _archives_no = o._archives_no, _room_code = o._room_code, _order_type = o._order_type, _order_source = o._order_source
+            }, row._group_mark));
+
+            var room = new TRRoom { _room_code = order._room_code };
+            Assert.Equal(order._order_no, Tile(Board(), room)["order_no"]);
+            Assert.Equal(order._room_type_code, UserConnect.SearchUOrder(new TUOrder { _order_no = order._order_no }).Single()._room_type_code);
+            // ProlongLivedWindow: one more night is counted against the hotel's room types.
+            var due = order._due_check_out_time.Value;
+            Assert.Null(UserConnect.RoomTypeNum(new[] { new CheckInRoomPara { _checkin_type = 2, _day = 1, _destine_source = false, _room_type_code = order._room_type_code,
+                _room_code = order._room_code, _room_no = order._room_no, _start_time = due, _end_time = due.AddDays(1), _destine_day = 0 } }).roomTypeTip);
         }
 
         [Fact]

@@ -174,6 +174,9 @@ namespace Model
 
         public string _Balance { get; set; }
 
+        /// <summary>The board row's balance state comes as yu_e.</summary>
+        public string _yu_e { set { _Balance = value; } }
+
         public bool _IsOpen { get; set; }
 
         public string _building { get; set; }

@@ -31,7 +31,7 @@ namespace MELREVIO.Client.Tests
         /// (CtorTeamReserveReserveRoomCheckInTypeModel), the rows (CtorCheckInList), DataCheck's server calls and
         /// UserConnect.CheckInNew.
         /// </summary>
-        private sealed class CheckInWindow
+        internal sealed class CheckInWindow
         {
             private readonly global::Common.CommBusiness.CommEventMain commEventMain = new global::Common.CommBusiness.CommEventMain();
             private readonly int creditInNetSignFlag;
@@ -244,7 +244,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>Vacant rooms of a new room type, open for sale (AddRoomTypeViewModel, then each room).</summary>
-        private static TRRoom[] VacantRooms(int count)
+        internal static TRRoom[] VacantRooms(int count)
         {
             var type = ClientRoomManagerTests.NewRoomType(Unique("房型"));
             type._room_type_code = Model.WareHouseConnect.GetSerialNo("RFX");

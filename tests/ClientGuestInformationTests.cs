@@ -184,6 +184,78 @@ namespace MELREVIO.Client.Tests
             return vm;
         }
 
+        /// <summary>
+        /// A team of two rooms checked in as CheckInNewVM does it, each room with its own guest; then the guest
+        /// jobs on a real stay: belongings stored against a guest picked among the in-house guests (GuestInfoVM,
+        /// StoreGuestGoodsVM.GetGuestInfo), the guest found by Chinese name with the stay's 同来标志
+        /// (CheckInGuestInfoVM), and the team's guests batch-edited from the room map (BatchAlterGuestModel).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void InHouseGuestHasBelongingsStoredIsFoundByNameAndIsBatchEdited()
+        {
+            var user = ClientSession.SignIn();
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            var window = new ClientCheckInTests.CheckInWindow(user._hotel_code) { SelectedCheckInIndex = 1, GroupName = Unique("团队") };
+            window.AddRoom(rooms[0], "房型");
+            var second = window.AddRoom(rooms[1], "房型");
+            window.MainGuest._name = Unique("领队");
+            window.MainGuest._cert_no = Unique("130");
+            string name = Unique("住客");
+            second._tuGestField._name = name;
+            second._tuGestField._cert_no = Unique("140");
+            var response = window.CheckIn();
+            Assert.True(response.IsSuccess, response.Result);
+            string orderNo = UserConnect.SearchUOrder(new Model.UserService.TUOrder { _room_code = rooms[1]._room_code }).Single()._order_no;
+
+            // StoreGuestGoods' 选择客人: GuestInfo on the in-house guests, paged on to the stay, which is picked.
+            CustomShowMessage.ShowMessage = (s, e) => { };
+            var store = new StoreGuestGoodsVM();
+            store.Init();
+            var pick = new GuestInfoVM("在住客人", new PageUtil { _pageIndex = 1, _pagesize = 20 });
+            for (int p = 2; !pick.GuestList.Any(g => g._order_no == orderNo) && (p - 1) * 20 < pick.Page.PageUtil._totalCount; p++)
+            {
+                pick.SearchGuestInfo("在住客人", new PageUtil { _pageIndex = p, _pagesize = 20 });
+            }
+            pick.SelectGuest = pick.GuestList.Single(g => g._order_no == orderNo);
+            store.GetGuestInfo(pick.SelectGuest);
+            store.Goods._googs_name = Unique("行李");
+            Assert.True(store.SaveGoodsInfo());
+            var goods = Assert.Single(UserConnect.SearchUGuestsGoods(new TUGuestsGoodsManagement { _googs_name = store.Goods._googs_name }, new PageUtil { _pageIndex = 1, _pagesize = 20 }).List);
+            Assert.Equal(name, goods._guest_name);
+            Assert.Equal(rooms[1]._room_no, goods._room_no);
+
+            // CheckInGuestInfo: the search box (姓名/拼音) with the Chinese name.
+            var inHouse = Idle(new CheckInGuestInfoVM());
+            inHouse.SearchText = name;
+            inHouse.CheckInGuestSearch(global::Common.Constants.PageIndex, global::Common.Constants.Pagesize);
+            var found = Assert.Single(Idle(inHouse).CheckInGuestList);
+            Assert.Equal(name, found.TuGuest._name);
+            Assert.Equal(rooms[1]._room_no, found.OrderObc._room_no);
+            Assert.Equal(response.RelaCode, found.Flag);
+
+            // RoomStateView's 入住人信息 on the team's room: the room's stay as the room map reads it (RefreshMax's
+            // QueryRoomOrderInfo; its RoomMaxStateModel holds WPF types and, like BatchAlterGuestModel over it, does not
+            // load under Mono, so the row is read as sent), then BatchAlterGuestModel.Init on its relation: the
+            // relation's guests, the room's guest selected.
+            var stay = ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService",
+                c => c.QueryRoomOrderInfo(new Model.RoomService.TRRoom { _room_code = rooms[1]._room_code, _order_no = orderNo })).Single();
+            Assert.Equal(response.RelaCode, stay["rela_code"]);
+            var guests = UserConnect.GetGuestInfoByRoom((string)stay["rela_code"]);
+            Assert.Equal(2, guests.Count);
+            var selected = guests.Where(cc => cc._roomnum == (string)stay["room_no"]).First();
+            Assert.Equal(name, selected._tuguest._name);
+
+            // The guest edited in the row; ExecSave sends the rows that differ from the copy taken at Init.
+            selected._tuguest._address = "批量修改地址";
+            selected._tuguest._mobile = "13600001111";
+            Assert.True(UserConnect.SaveGuestByBatch(new[] { selected }));
+
+            var edited = Assert.Single(UserConnect.SearchUGuest(new TUGuest { _name = name }));
+            Assert.Equal("批量修改地址", edited._address);
+            Assert.Equal("13600001111", edited._mobile);
+        }
+
         [Fact]
         public void BelongingsWithoutANameAreNotStored()
         {

@@ -371,6 +371,95 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("孙七", UserConnect.SearchUGuest(new TUGuest { _archives_no = member._archives_no }).Single()._name);
         }
 
+        /// <summary>
+        /// MainMember's 积分换房 opens PointExchangRoom on the member list row; its view model is internal to its part,
+        /// so it is made and driven by reflection: the events of the day for the card type, the one picked (ExentCommand:
+        /// its room type, points and the rooms still free), then 确定 (SavePointLog; ConfirmCommand closes a WPF window).
+        /// </summary>
+        private static void PointsForRoomDialog(MemberAndGuest row, string eventName, out Func<string, object> read, out Func<string> confirm)
+        {
+            Type type = typeof(AddAndEidtMemberVm).Assembly.GetType("MemberManagement.ViewModel.PointExchangRoomVM");
+            object vm = Activator.CreateInstance(type, row);
+            read = name => type.GetProperty(name).GetValue(vm);
+            if (eventName != null)
+            {
+                type.GetProperty("EventName").SetValue(vm, eventName);
+                ((System.Windows.Input.ICommand)read("ExentCommand")).Execute(null);
+            }
+            var save = type.GetMethod("SavePointLog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            confirm = () => Shown(() => save.Invoke(vm, null));
+        }
+
+        /// <summary>The member list row again, as MainMember reloads its page after a dialog.</summary>
+        private static MemberAndGuest ListRow(THUser user, MemberAndGuest row)
+        {
+            var page = UserConnect.QueryUMemberList(new TUMember { _hotel_code = user._hotel_code, _card_no = row.TuMember._card_no }, new Model.UserService.PageUtil { _pageIndex = Constants.PageIndex, _pagesize = Constants.Pagesize });
+            return Assert.Single(page.List);
+        }
+
+        /// <summary>
+        /// Points for a room: a points-for-room event for the card type, set up by the server's own operation
+        /// (HotelService.SaveTHEventMainByEventPoint; no screen of the client sets one up), a member of that type with
+        /// points, then the dialog: the event offered, its room type and price, 确定 books the room and takes the points.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PointsAreExchangedForARoomUnderTheCardTypesEvent()
+        {
+            var user = SignInAsLoginWindow();
+            var room = ClientCheckInTests.VacantRooms(1)[0];
+            string roomTitle = RoomConnect.SearchRRoomType(new Model.RoomService.TRRoomType { _room_type_code = room._room_type_code }).Single()._room_type_title;
+            // The card type's check-in standard, which the booking takes.
+            var type = CardType("换房卡" + ClientSession.Unique(""));
+            type._checkin_standard = HotelConnect.GetThStandard(user._hotel_code, "1", "", "", HotelConnect.GetDateTime()).First()._standard_code;
+            Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMemberType(type));
+            var row = RegisterFromWindow(user, type);
+            Assert.True(UserConnect.SaveAddOrMinusPoints(RowAgain(row).TuMember, 500, true));
+            string eventName = "积分换房" + type._type_code;
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                Assert.True(new MELREVIO.Server.Service.Hotel.Impl.HotelService().SaveTHEventMainByEventPoint(new MELREVIO.Server.NewModel.Hotel.THEventMain
+                {
+                    EventName = eventName, EventType = "1", IsEnable = 1, StartDate = DateTime.Today.AddDays(-1), EndDate = DateTime.Today.AddDays(30),
+                    THEventTarget = new List<MELREVIO.Server.NewModel.Hotel.THEventTarget> { new MELREVIO.Server.NewModel.Hotel.THEventTarget { TargetType = 4, TargetCode = type._type_code } },
+                    THEventPointExchRoom = new List<MELREVIO.Server.NewModel.Hotel.THEventPointExchRoom> { new MELREVIO.Server.NewModel.Hotel.THEventPointExchRoom { RoomTypeCode = room._room_type_code, NeedPoints = 200, ValidDays = 127 } }
+                }));
+            }
+
+            Func<string, object> read;
+            Func<string> confirm;
+            PointsForRoomDialog(ListRow(user, row), eventName, out read, out confirm);
+            Assert.Equal(new[] { eventName }, (System.Collections.ObjectModel.ObservableCollection<string>)read("EventList"));
+            Assert.Equal(roomTitle, read("RoomState"));
+            Assert.Equal(200, read("NeedPoint"));
+            Assert.Equal(1, read("CanDestineNum"));
+            Assert.Equal(Constants.SUCCESS, confirm());
+
+            var member = RowAgain(row).TuMember;
+            Assert.Equal(300, member._remain_point);
+            var booking = Assert.Single(UserConnect.SearchUReserve(new TUReserve { _menber_no = member._acc_no }));
+            Assert.Equal("积分换房", booking._channel);
+        }
+
+        /// <summary>A card type without a points-for-room event: the dialog offers none and 确定 books nothing.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PointsForARoomWithoutAnEventAreRefused()
+        {
+            var user = SignInAsLoginWindow();
+            var row = RegisterFromWindow(user, CardType("无活动卡" + ClientSession.Unique("")));
+            Assert.True(UserConnect.SaveAddOrMinusPoints(RowAgain(row).TuMember, 500, true));
+
+            Func<string, object> read;
+            Func<string> confirm;
+            PointsForRoomDialog(ListRow(user, row), null, out read, out confirm);
+            Assert.Empty((System.Collections.ObjectModel.ObservableCollection<string>)read("EventList"));
+            Assert.Null(read("EventName"));
+            // The room count is checked before the event: with no event no room is free, and that is what is shown.
+            Assert.Equal("可预订间数不足！", confirm());
+            Assert.Equal(500, RowAgain(row).TuMember._remain_point);
+        }
+
         [Fact]
         public void BlankNewPasswordIsRefusedBeforeSaving()
         {

@@ -223,11 +223,34 @@ namespace MELREVIO.Server.NewModel.Hotel
         private string _event_rule_code;
         private string _hotel_code;
         private int? _id;
+        private int? _need_points;
+        private string _room_type_code;
+        private int? _valid_days;
 
         public string EventCode
         {
             get { return _event_code; }
             set { _event_code = value; }
+        }
+
+        /// <summary>The points one room night costs.</summary>
+        public int? NeedPoints
+        {
+            get { return _need_points; }
+            set { _need_points = value; }
+        }
+
+        public string RoomTypeCode
+        {
+            get { return _room_type_code; }
+            set { _room_type_code = value; }
+        }
+
+        /// <summary>The weekdays the rule holds, a bit each from Monday (64) to Sunday (1).</summary>
+        public int? ValidDays
+        {
+            get { return _valid_days; }
+            set { _valid_days = value; }
         }
 
         public string EventRuleCode

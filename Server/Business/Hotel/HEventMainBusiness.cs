@@ -106,11 +106,12 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             return q.OrderBy("m.id desc");
         }
 
-        /// <summary>Points-for-room rules in force on "Date" for the member type ("TargetType"/"TargetCode", or every guest).</summary>
+        /// <summary>Points-for-room rules in force on "Date" for the member type ("TargetType"/"TargetCode", or every guest), with the room type's title.</summary>
         public IList<Hashtable> QueryTHEventExchInfo(Hashtable h)
         {
-            var q = new SqlText("select p.*, m.event_name, m.event_code, m.event_type, m.start_date, m.end_date, m.is_enable"
-                + " from t_h_event_main m join t_h_event_point_exch_room p on p.event_code = m.event_code and p.hotel_code = m.hotel_code where 1=1");
+            var q = new SqlText("select p.*, m.event_name, m.event_code, m.event_type, m.start_date, m.end_date, m.is_enable, t.room_type_title"
+                + " from t_h_event_main m join t_h_event_point_exch_room p on p.event_code = m.event_code and p.hotel_code = m.hotel_code"
+                + " left join t_r_room_type t on t.room_type_code = p.room_type_code and t.hotel_code = p.hotel_code where 1=1");
             return AreaDb.Rows(Filter(q, h));
         }
 

@@ -40,12 +40,16 @@ namespace MELREVIO.Server.Business.User.Impl
 
         public List<Hashtable> QueryUOrder(TUOrder obj)
         {
-            return AreaDb.FindRows(obj);
+            return QueryUOrder(obj, null);
         }
 
+        /// <summary>Order rows matching the example; a relation code finds the orders of that relation, with its code.</summary>
         public List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil)
         {
-            return AreaDb.FindRows(obj, pageUtil);
+            if (string.IsNullOrEmpty(obj.RelaCode)) return AreaDb.FindRows(obj, pageUtil);
+            var q = new SqlText("select o.*, r.rela_code from t_u_order o join t_u_order_rela r on r.order_no = o.order_no where 1=1")
+                .Example(AreaDb.Without(obj, "rela_code"), "o").And("r.rela_code = {0}", obj.RelaCode);
+            return AreaDb.Rows(q.OrderBy("o.id"), pageUtil);
         }
 
         public bool SaveUOrder(TUOrder obj)

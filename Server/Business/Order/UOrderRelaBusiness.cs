@@ -37,11 +37,17 @@ namespace MELREVIO.Server.Business.User.Impl
             return QueryUOrderRela(obj, null);
         }
 
-        /// <summary>Relation rows with their order's columns (the relation's own win on a shared name; the name is the order's when the relation has none).</summary>
+        /// <summary>
+        /// Relation rows with their order's columns and room type title (the relation's own win on a shared name; the
+        /// name and room are the order's when the relation has none, in the filters too).
+        /// </summary>
         public List<Hashtable> QueryUOrderRela(TUOrderRela obj, PageUtil pageUtil)
         {
-            var q = new SqlText("select o.*, r.*, ifnull(r.name, o.name) as name from t_u_order_rela r left join t_u_order o on o.order_no = r.order_no where 1=1")
-                .Example(obj, "r").OrderBy("r.id");
+            var q = new SqlText("select o.*, r.*, ifnull(r.name, o.name) as name, t.room_type_title from t_u_order_rela r left join t_u_order o on o.order_no = r.order_no"
+                    + " left join t_r_room_type t on t.room_type_code = o.room_type_code and t.hotel_code = o.hotelcode where 1=1")
+                .Example(AreaDb.Without(obj, "name", "roomn"), "r")
+                .And("ifnull(r.name, o.name) = {0}", obj.Name)
+                .And("ifnull(r.roomn, o.room_no) = {0}", obj.Roomn).OrderBy("r.id");
             return AreaDb.Rows(q, pageUtil);
         }
 

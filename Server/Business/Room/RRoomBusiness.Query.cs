@@ -92,6 +92,7 @@ namespace MELREVIO.Server.Business.Room.Impl
         /// Rooms of the board with the stay in each: the room's columns, and for an occupied room its
         /// order (order_no, order_type, order_source, third_order_no, market_type, standard_type),
         /// relation (rela_code, group_mark), the guest's sex and the order's balance yu_e.
+        /// An order number asks for that stay (the order's, not the room's column).
         /// </summary>
         public List<Hashtable> QueryRoomOrder(TRRoom obj)
         {
@@ -103,7 +104,7 @@ namespace MELREVIO.Server.Business.Room.Impl
                     + " left join t_u_order_rela rl on rl.order_no = o.order_no"
                     + " left join t_u_guest g on g.archives_no = o.archives_no"
                     + " where 1=1")
-                .Example(obj, "r").OrderBy("r.room_no");
+                .Example(AreaDb.Without(obj, "order_no"), "r").And("o.order_no = {0}", obj.OrderNo).OrderBy("r.room_no");
             return AreaDb.Rows(q);
         }
 

@@ -386,7 +386,7 @@ CREATE TABLE IF NOT EXISTS `t_h_event_point_exch_room` (
   `event_code` varchar(255),
   `hotel_code` varchar(255),
   `room_type_code` varchar(255),
-  `point` int,
+  `need_points` int,
   `valid_days` int,
   PRIMARY KEY (`id`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -35,6 +35,9 @@ namespace MELREVIO.Server.Business.User.Impl
     {
         public bool DeleteUOrder(TUOrder obj, string qlyHotelCode, string hotelCode)
         {
+            // An order given by its number is deleted by that number: the other fields a checkout passes are the request's.
+            if (AreaDb.IsSet(obj.OrderNo))
+                return AreaDb.Delete(AreaDb.WithHotel(new TUOrder { OrderNo = obj.OrderNo }, hotelCode));
             return AreaDb.Delete(AreaDb.WithHotel(obj, hotelCode));
         }
 
@@ -43,13 +46,20 @@ namespace MELREVIO.Server.Business.User.Impl
             return QueryUOrder(obj, null);
         }
 
-        /// <summary>Order rows matching the example; a relation code finds the orders of that relation, with its code.</summary>
+        /// <summary>
+        /// Orders matching the example, each with its relation row's relation code, group and main marks (a relation
+        /// code filters on the relation), its room type's title and its standard's name (day, hourly or special plan).
+        /// </summary>
         public List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil)
         {
-            if (string.IsNullOrEmpty(obj.RelaCode)) return AreaDb.FindRows(obj, pageUtil);
-            var q = new SqlText("select o.*, r.rela_code from t_u_order o join t_u_order_rela r on r.order_no = o.order_no where 1=1")
-                .Example(AreaDb.Without(obj, "rela_code"), "o").And("r.rela_code = {0}", obj.RelaCode);
-            return AreaDb.Rows(q.OrderBy("o.id"), pageUtil);
+            var q = new SqlText("select o.*, r.rela_code, r.group_mark, r.main_mark,"
+                    + " (select t.room_type_title from t_r_room_type t where t.room_type_code = o.room_type_code and t.hotel_code = o.hotelcode limit 1) as room_type_title,"
+                    + " case o.standard_type when 2 then (select h.z_name from t_r_hour_room h where h.z_code = o.standard limit 1)"
+                    + " when 3 then (select p.planname from t_r_special_room p where p.plan_code = o.standard limit 1)"
+                    + " else (select s.standard_name from t_h_standard s where s.standard_code = o.standard limit 1) end as standard_name"
+                    + " from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1")
+                .Example(AreaDb.Without(obj, "rela_code"), "o").And("r.rela_code = {0}", obj.RelaCode).OrderBy("o.id");
+            return AreaDb.Rows(q, pageUtil);
         }
 
         public bool SaveUOrder(TUOrder obj)

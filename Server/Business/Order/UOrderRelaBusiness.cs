@@ -39,7 +39,8 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Relation rows with their order's columns and room type title (the relation's own win on a shared name; the
-        /// name and room are the order's when the relation has none, in the filters too).
+        /// name and room are the order's when the relation has none, in the filters too); a checked-out order's columns
+        /// come from its history order.
         /// </summary>
         public List<Hashtable> QueryUOrderRela(TUOrderRela obj, PageUtil pageUtil)
         {
@@ -48,7 +49,7 @@ namespace MELREVIO.Server.Business.User.Impl
                 .Example(AreaDb.Without(obj, "name", "roomn"), "r")
                 .And("ifnull(r.name, o.name) = {0}", obj.Name)
                 .And("ifnull(r.roomn, o.room_no) = {0}", obj.Roomn).OrderBy("r.id");
-            return AreaDb.Rows(q, pageUtil);
+            return AreaDb.Rows(q, pageUtil).Select(WithOrder).ToList();
         }
 
         public bool SaveUOrderRela(TUOrderRela obj)

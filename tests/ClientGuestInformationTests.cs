@@ -234,13 +234,13 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(rooms[1]._room_no, found.OrderObc._room_no);
             Assert.Equal(response.RelaCode, found.Flag);
 
-            // RoomStateView's 入住人信息 on the team's room: the room's stay as the room map reads it (RefreshMax's
-            // QueryRoomOrderInfo; its RoomMaxStateModel holds WPF types and, like BatchAlterGuestModel over it, does not
-            // load under Mono, so the row is read as sent), then BatchAlterGuestModel.Init on its relation: the
-            // relation's guests, the room's guest selected.
-            var stay = ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService",
-                c => c.QueryRoomOrderInfo(new Model.RoomService.TRRoom { _room_code = rooms[1]._room_code, _order_no = orderNo })).Single();
+            // RoomStateView's 入住人信息 on the team's room: the room panel's stay (RefreshMax; BatchAlterGuestModel holds
+            // the panel's RoomMaxStateModel, which holds WPF types and does not load here), then BatchAlterGuestModel.Init
+            // on its relation: the relation's guests, the room's guest selected.
+            var stay = ClientRoomStateBoardTests.Panel(rooms[1]._room_code, orderNo);
             Assert.Equal(response.RelaCode, stay["rela_code"]);
+            // A team's relation (group mark "2") opens the batch editor rather than the one guest's window.
+            Assert.Equal("2", UserConnect.SearchUOrderRela(new Model.UserService.TUOrderRela { _rela_code = (string)stay["rela_code"] }).First()._group_mark);
             var guests = UserConnect.GetGuestInfoByRoom((string)stay["rela_code"]);
             Assert.Equal(2, guests.Count);
             var selected = guests.Where(cc => cc._roomnum == (string)stay["room_no"]).First();

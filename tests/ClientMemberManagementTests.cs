@@ -258,6 +258,46 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// MemberRechargeRule's edit button on a promotion of the list (MemberRechargeRuleVm.Refresh's rows; the view model
+        /// holds a WPF Visibility and does not load here): AddAndEditRechargeActivityVm opens it with its tier and card type,
+        /// the tier's bonus is changed and saved, and the recharge bonus follows.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RechargePromotionIsEditedFromTheList()
+        {
+            var user = SignInAsLoginWindow();
+            var type = CardType("改促销卡" + ClientSession.Unique(""));
+            var rule = new AddAndEditRechargeActivityVm(null);
+            rule.AddMemberRechargeRule.TMActivities._activities_name = "充值送" + type._type_name;
+            rule.AddMemberRechargeRule.TUMemberType = rule.AddMemberRechargeRule.TuMemberTypesList.First(t => t._id == type._id);
+            rule.NewRuleCommand.Execute(null);
+            rule.RuleModelList.Single().IsMoney = true;
+            rule.RuleModelList.Single().RuleTMAmountPresentRule._present_begin = 100;
+            rule.RuleModelList.Single().RuleTMAmountPresentRule._present_amount = 30;
+            bool saved = false;
+            Assert.Null(Shown(() => saved = rule.OkAddOrEdit()));
+            Assert.True(saved);
+
+            var activity = MemberConnect.SearchTMActivities(new TMActivities { _activity_type = 1 }).Single(a => a._card_typeid == type._id);
+            var listed = new Model.Member.MemberRechargeRuleModel { TMActivities = activity, TUMemberType = UserConnect.SearchUMemberType(new TUMemberType { _id = activity._card_typeid }).Single() };
+            var edit = new AddAndEditRechargeActivityVm(listed);
+            var tier = Assert.Single(edit.RuleModelList);
+            Assert.True(tier.IsMoney);
+            Assert.Equal(100, tier.RuleTMAmountPresentRule._present_begin);
+            Assert.Equal(30, tier.RuleTMAmountPresentRule._present_amount);
+            Assert.Equal(type._id, edit.AddMemberRechargeRule.TUMemberType._id);
+            Assert.True(edit.IsNormal);
+
+            tier.RuleTMAmountPresentRule._present_amount = 50;
+            Assert.Null(Shown(() => saved = edit.OkAddOrEdit()));
+            Assert.True(saved);
+
+            Assert.Equal(50, Assert.Single(MemberConnect.QueryTMActivities(new TMActivities { _id = activity._id })).TMAmountPresentRule._present_amount);
+            Assert.Equal(50m, MemberConnect.ComputePresnetMoney(200m, Convert.ToInt32(type._id ?? 0)));
+        }
+
+        /// <summary>
         /// MainMember's row buttons on one member: points given (AddOrMinusPointsVM), a gift redeemed
         /// (IntegrexChangeViewModel), the card changed (ChangCardViewModel) and the password changed (ChangPasswrodViewModel).
         /// </summary>

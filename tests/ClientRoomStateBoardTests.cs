@@ -191,7 +191,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>RoomStateViewmodel.RefreshMax: the room panel of a room and its stay (RoomMaxStateModel holds WPF types and does not load here).</summary>
-        private static Dictionary<object, object> Panel(string roomCode, string orderNo)
+        internal static Dictionary<object, object> Panel(string roomCode, string orderNo)
         {
             return ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService",
                 c => c.QueryRoomOrderInfo(new TRRoom { _room_code = roomCode, _order_no = orderNo })).Single();

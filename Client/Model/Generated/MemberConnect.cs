@@ -30,7 +30,7 @@ namespace Model.ServiceConnect
 
         public static ObservableCollection<Model.Member.MemberRechargeRuleModel> QueryTMActivities(Model.HotelService.TMActivities mTMActivities)
         {
-            return Conv.To<ObservableCollection<Model.Member.MemberRechargeRuleModel>>(ServiceInvoker.Call<Model.MemberService.ITMActivitiesService, List<Dictionary<object, object>>>("MemberService", c => c.QueryTMActivities(Conv.To<Model.HotelService.TMActivities>(mTMActivities))));
+            return ToRechargeRuleModels(ServiceInvoker.Call<Model.MemberService.ITMActivitiesService, List<Dictionary<object, object>>>("MemberService", c => c.QueryTMActivities(Conv.To<Model.HotelService.TMActivities>(mTMActivities))));
         }
 
         public static ObservableCollection<Model.Member.MemberPointExchangeModel> QueryTmPointExchangeRule(Model.HotelService.TMActivities mTMActivities)

@@ -107,6 +107,31 @@ namespace Model.ServiceConnect
             }
             return models;
         }
+
+        /// <summary>
+        /// Each row holds a tier of a recharge promotion (its store value mode and amount present rule, their own ids as
+        /// mode_id and rule_id) with the promotion's columns: the promotion, both parts of the tier and the card type (the
+        /// promotion's card_typeid) are filled from it.
+        /// </summary>
+        private static System.Collections.ObjectModel.ObservableCollection<Model.Member.MemberRechargeRuleModel> ToRechargeRuleModels(System.Collections.Generic.List<System.Collections.Generic.Dictionary<object, object>> rows)
+        {
+            var models = new System.Collections.ObjectModel.ObservableCollection<Model.Member.MemberRechargeRuleModel>();
+            foreach (var row in rows ?? new System.Collections.Generic.List<System.Collections.Generic.Dictionary<object, object>>())
+            {
+                var model = new Model.Member.MemberRechargeRuleModel
+                {
+                    TMActivities = Conv.To<Model.HotelService.TMActivities>(row),
+                    TMStoreValueMode = Conv.To<Model.MemberService.TMStoreValueMode>(row),
+                    TMAmountPresentRule = Conv.To<Model.MemberService.TMAmountPresentRule>(row),
+                    TUMemberType = new Model.UserService.TUMemberType()
+                };
+                model.TMStoreValueMode._id = row.ContainsKey("mode_id") ? Conv.To<long?>(row["mode_id"]) : null;
+                model.TMAmountPresentRule._id = row.ContainsKey("rule_id") ? Conv.To<int?>(row["rule_id"]) : null;
+                model.TUMemberType._id = row.ContainsKey("card_typeid") ? Conv.To<long?>(row["card_typeid"]) : null;
+                models.Add(model);
+            }
+            return models;
+        }
     }
 }
 

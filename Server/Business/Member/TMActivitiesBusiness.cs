@@ -35,9 +35,13 @@ namespace MELREVIO.Server.Business.Member.Impl
             return AreaDb.Delete(obj);
         }
 
+        /// <summary>The tiers of the activities: each store value mode with its amount present rule and the activity's columns, the tier's own ids as mode_id and rule_id.</summary>
         public List<Hashtable> QueryTMActivities(TMActivities obj)
         {
-            return AreaDb.FindRows(obj);
+            var q = new SqlText("select a.*, s.id as mode_id, s.activitiesid, s.present_mode, s.ratio, p.id as rule_id, p.point, p.present_amount, p.present_begin, p.store_value_mode_id"
+                    + " from t_m_activities a join t_m_store_value_mode s on s.activitiesid = a.id join t_m_amount_present_rule p on p.store_value_mode_id = s.id where 1=1")
+                .Example(obj, "a").OrderBy("s.id");
+            return AreaDb.Rows(q);
         }
 
         public long SaveTMActivities(TMActivities obj)

@@ -137,12 +137,12 @@ namespace MELREVIO.Server.Business.User.Impl
         }
 
         /// <summary>
-        /// Reserved rooms of open reservations with the stay they occupy: RoomTypeCode, ChusiTime
-        /// (arrival), InTime (leaving), RoomStat, plus the room row's own columns.
+        /// Reserved rooms of open reservations with the stay they occupy: RoomTypeCode (also as room_type_code),
+        /// ChusiTime (arrival), InTime (leaving), RoomStat, plus the room row's own columns.
         /// </summary>
         public List<Hashtable> SelectDestineRoom(TUReserve obj, string orderNos)
         {
-            var q = new SqlText("select rr.*, r.in_time as ChusiTime, r.out_time as InTime, rr.roomtype_code as RoomTypeCode"
+            var q = new SqlText("select rr.*, r.in_time as ChusiTime, r.out_time as InTime, rr.roomtype_code as RoomTypeCode, rr.roomtype_code as room_type_code"
                     + " from t_u_reserve_room rr join t_u_reserve r on r.order_no = rr.main_order_no where 1=1")
                 .And("r.state = {0}", obj.State)
                 .And("r.hotelcode = {0}", obj.Hotelcode)

@@ -53,6 +53,8 @@ namespace MELREVIO.Client.Tests
             public bool IsDestineCheckIn;
             public TUReserve ReserveModel = new TUReserve();
             public List<TUReserveRoom> ReserveRoomListModel = new List<TUReserveRoom>();
+            /// <summary>SelectedCustomer: its type ("1" a member), code (the member's account) and member type.</summary>
+            public string CustomerType, CustomerCode, MemberType;
 
             /// <summary>CommonInit for a walk-in guest (no customer chosen): the first standard, one night.</summary>
             public CheckInWindow(string hotelCode)
@@ -70,7 +72,7 @@ namespace MELREVIO.Client.Tests
             /// <summary>ResetCheckinStand (the first standard, or the booking's) and ResetOuttime.</summary>
             private void ResetCheckinStand(string bookedStandard)
             {
-                var standards = HotelConnect.GetThStandard(hotelCode, CheckInType.ToString(), "", "", HotelConnect.GetDateTime());
+                var standards = HotelConnect.GetThStandard(hotelCode, CheckInType.ToString(), CustomerType ?? "", MemberType ?? "", HotelConnect.GetDateTime());
                 var standard = standards.FirstOrDefault(x => x._standard_code == bookedStandard) ?? standards.First();
                 StandardCode = standard._standard_code;
                 DateTime standardOut = standard._out_time ?? DateTime.Now.AddHours(24);
@@ -97,7 +99,7 @@ namespace MELREVIO.Client.Tests
             private void ResetRoom(CTUCheckIn row)
             {
                 string roomType = row._trRoomField._room_type_code;
-                var events = commEventMain.GetEventMain(roomType, "8", "targetcode");
+                var events = commEventMain.GetEventMain(roomType, CustomerType == "1" ? "4" : "8", MemberType ?? "targetcode");
                 row.EventRoomPriceTypeList.Clear();
                 if (events.Count > 0 && CheckInType == 1 && row._tuOrderField._order_type != "8")
                 {
@@ -108,7 +110,7 @@ namespace MELREVIO.Client.Tests
                     row.EventRoomPriceTypeList.Add(new EventRoomPriceType { Event_pattern_id = 5, Event_name = "无" });
                 }
                 row.SelectActivitytype = row.EventRoomPriceTypeList[0];
-                var price = commEventMain.GetRoomPrice(roomType, CheckInType, null, "", StandardCode, row.SelectActivitytype.Event_code, hotelCode);
+                var price = commEventMain.GetRoomPrice(roomType, CheckInType, CustomerType, CustomerCode ?? "", StandardCode, row.SelectActivitytype.Event_code, hotelCode);
                 if (!IsDestineCheckIn)
                 {
                     row._tuOrderField._price = price.RoomPrice;
@@ -152,6 +154,22 @@ namespace MELREVIO.Client.Tests
                     CheckInList.Add(row);
                 }
                 CheckInList[0]._tuGestField = MainGuest;
+                CheckInList.ForEach(ResetRoom);
+            }
+
+            /// <summary>
+            /// SelectCustomer's return with a member (ExecSelectCustomer): the member as the customer, its guest as the main
+            /// guest, then the standard, the guest source and each room's event and price anew.
+            /// </summary>
+            public void ChooseMember(Model.UserService.TUMember member)
+            {
+                CustomerType = "1";
+                CustomerCode = member._acc_no;
+                MemberType = member._member_type;
+                MainGuest = UserConnect.SearchUGuest(new TUGuest { _archives_no = member._archives_no }).First();
+                CheckInList[0]._tuGestField = MainGuest;
+                ResetCheckinStand(null);
+                GuestSource = CommonConstants.KYHY;
                 CheckInList.ForEach(ResetRoom);
             }
 
@@ -219,6 +237,10 @@ namespace MELREVIO.Client.Tests
                         order._activity_code = row.SelectActivitytype.Event_code;
                     }
                     order._market_type = GuestSource;
+                    if (CommonConstants.KYHY.Equals(GuestSource))
+                    {
+                        order._member_acc_no = CustomerCode;
+                    }
                     order._channel = CheckInChannel;
                     order._receptionist = Receptionist;
                     order._due_check_out_time = OutTime;

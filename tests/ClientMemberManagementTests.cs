@@ -258,6 +258,52 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// MemberConsume on a member who has spent: the member recharged, checked in as the customer of a room
+        /// (CheckInNewVM with the member chosen), the folio paid from the card (CollectionVM's member card payment with
+        /// VerifyPasswordVm's check), checked out; the consumption query by card number lists the stay and its card payment.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberConsumptionListsAStayPaidByTheCard()
+        {
+            var user = SignInAsLoginWindow();
+            var row = RegisterFromWindow(user, CardType("消费卡" + ClientSession.Unique("")));
+            var member = RowAgain(row).TuMember;
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(member, 1000m, 0m, 1, null)[0]) > -1);
+
+            var room = ClientCheckInTests.VacantRooms(1)[0];
+            var window = new ClientCheckInTests.CheckInWindow(user._hotel_code);
+            window.AddRoom(room, "房型");
+            window.ChooseMember(member);
+            var response = window.CheckIn();
+            Assert.True(response.IsSuccess, response.Result);
+            var order = UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = response.RelaCode }).Single();
+            Assert.Equal(member._acc_no, order._member_acc_no);
+
+            decimal due = -ClientReceptionStayTests.Folio(order).OrderAccount.Ye.Value;
+            Assert.True(due > 0);
+            var verify = new Reception.ViewModel.VerifyPasswordVm(order) { Password = "123456" };
+            Assert.True(verify.OkClick());
+            long? id;
+            Assert.Equal(Constants.SUCCESS, HotelConnect.CollectionHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_code = order._room_code, _room_no = order._room_no, _business_type = Constants.YYXM_JS_SK_HYK,
+                _business_detail = member._card_no + "会员卡收款", _money = due, _custom_acc_no = order._member_acc_no, _num = 1,
+                _class_no = HotelConnect.SearchHShiftNo(), _archives_no = order._archives_no, _creater = user._user_id, _payment_method = Constants.ZFFS_HYK
+            }, new Model.MemberService.TUMember { _acc_no = order._member_acc_no }, out id));
+            Assert.Equal("退房成功", HotelConnect.OutCustomer(ClientReceptionStayTests.CheckOutOrder(order), user._hotel_code).ResultRemark);
+
+            var consume = Idle(new MemberConsumeViewModel());
+            consume.CardNo = member._card_no;
+            consume.SelectOrderDate = consume._OrderDateList[0];
+            var stay = Assert.Single(Idle(consume).TmemberCousumeObc).TuMemberCousume;
+            Assert.Equal(order._order_no, stay._order_no);
+            Assert.Equal(room._room_no, stay._room_no);
+            Assert.Equal(due, stay._cards_account);
+            Assert.Equal(1, consume.Page.PageUtil._totalCount);
+        }
+
+        /// <summary>
         /// MemberRechargeRule's edit button on a promotion of the list (MemberRechargeRuleVm.Refresh's rows; the view model
         /// holds a WPF Visibility and does not load here): AddAndEditRechargeActivityVm opens it with its tier and card type,
         /// the tier's bonus is changed and saved, and the recharge bonus follows.

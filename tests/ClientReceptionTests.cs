@@ -356,7 +356,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>AccountsProcessVm.ComputeSingleAccAndStat: the order's folio and figures.</summary>
-        private static BalanceMode<Model.HotelModels.Accounts> Folio(AccountsOrder order)
+        internal static BalanceMode<Model.HotelModels.Accounts> Folio(AccountsOrder order)
         {
             return HotelConnect.SearchHAccountsAndBalance(new THAccounts { _no = order._order_no, _rela_code = order.RelaCode }, "#");
         }
@@ -393,7 +393,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>AccountsProcessVm.CheckOut: the order as the folio row gives it.</summary>
-        private static TUOrder CheckOutOrder(AccountsOrder order)
+        internal static TUOrder CheckOutOrder(AccountsOrder order)
         {
             return new TUOrder
             {

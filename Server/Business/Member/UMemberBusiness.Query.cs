@@ -121,13 +121,19 @@ namespace MELREVIO.Server.Business.User.Impl
             return rows;
         }
 
-        /// <summary>Stays of members (their history orders), with the member's card, type and name.</summary>
+        /// <summary>
+        /// Stays of members (their history orders) that ended from WhereBeginTime up to WhereEndTime, with the member's card,
+        /// type and name; the page carries their total.
+        /// </summary>
         public List<Hashtable> QueryTuMembeConsume(TUMember obj, PageUtil pageUtil)
         {
             var rows = new List<Hashtable>();
-            foreach (var m in AreaDb.Find(obj))
+            DateTime? from = AreaDb.Get<DateTime?>(obj, "where_begintime"), to = AreaDb.Get<DateTime?>(obj, "where_endtime");
+            foreach (var m in AreaDb.Find(AreaDb.Without(obj, "where_begintime", "where_endtime")))
                 foreach (var h in Stays(m))
                 {
+                    var outTime = AreaDb.Get<DateTime?>(h, "out_time");
+                    if ((from.HasValue && !(outTime >= from)) || (to.HasValue && !(outTime < to))) continue;
                     var row = new Hashtable();
                     row["order_no"] = AreaDb.Get(h, "checkinno");
                     row["member_type"] = m.MemberType;
@@ -139,6 +145,7 @@ namespace MELREVIO.Server.Business.User.Impl
                     row["hotelcode"] = AreaDb.Get(h, "hotelcode");
                     rows.Add(row);
                 }
+            if (pageUtil != null) pageUtil.setTotalCount(rows.Count);
             return Page(rows, pageUtil);
         }
 

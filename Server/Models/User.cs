@@ -82,7 +82,7 @@ namespace MELREVIO.Server.Models.User
         private int _canpassroomnum;
         private int _canroomnum;
         private string _roomtype;
-        private TRRoomType _trroomtype;
+        private TRRoomType _trroomtype = new TRRoomType();
 
         public int Canpassroomnum
         {

@@ -300,7 +300,7 @@ namespace DestineManagement.ViewModel
 
 
                 //判断预定房型状态 是否有未排房的
-                if (item._IsTownHouse.Equals("是"))
+                if (bus._IsTownHouse.Equals("是"))
                 {
                     // An order enables _isenable when fewer than all of its room lines are in
                     // state "2". With no room lines, 0 < 0 is false and nothing changes.
@@ -642,7 +642,7 @@ namespace DestineManagement.ViewModel
                 #endregion
 
                 //判断预定房型状态 是否有未排房的
-                if (item._IsTownHouse.Equals("是"))
+                if (bus._IsTownHouse.Equals("是"))
                 {
                     if (bus._ReserveRoomList.Where(p => p._ReserveRoom._state == "2").Count() < bus._ReserveRoomList.Count)
                     {

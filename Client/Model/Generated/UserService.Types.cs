@@ -565,7 +565,7 @@ namespace Model.UserService
 
         public Model.HotelService.EventRoomPriceType SelectActivitytype { get; set; }
 
-        public Model.UserService.TUReserveRoom _ReserveRoom { get; set; }
+        public Model.UserService.TUReserveRoom _ReserveRoom { get; set; } = new Model.UserService.TUReserveRoom();
 
         public string _RoomNumber { get; set; }
 
@@ -575,7 +575,7 @@ namespace Model.UserService
 
         public Model.UserModels.CheckInStandard _SelectStandard { get; set; }
 
-        public Model.RoomService.TRRoomType _SelectrRoomType { get; set; }
+        public Model.RoomService.TRRoomType _SelectrRoomType { get; set; } = new Model.RoomService.TRRoomType();
 
         public DateTime? _in_time { get; set; }
 

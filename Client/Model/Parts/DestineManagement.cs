@@ -93,3 +93,30 @@ namespace Model.UserModels
     }
 }
 
+
+namespace Model.UserService
+{
+    /// <summary>A booked-room row (SelectDestineRoom, the order search's room rows): the room's columns flat, with its booking's in_time/out_time and the room's room_no.</summary>
+    public partial class ResserveRoomModel : Model.ServiceConnect.IRowModel
+    {
+        public void FillFromRow(System.Collections.IDictionary row)
+        {
+            _ReserveRoom = (TUReserveRoom)Model.ServiceConnect.Conv.FromRow(row, typeof(TUReserveRoom));
+            _SelectrRoomType._room_type_code = _ReserveRoom._roomtype_code;
+            _RoomNumber = Model.ServiceConnect.Conv.To<string>(row["room_no"]);
+            _in_time = Model.ServiceConnect.Conv.To<System.DateTime?>(row["in_time"]);
+            _out_time = Model.ServiceConnect.Conv.To<System.DateTime?>(row["out_time"]);
+        }
+    }
+
+    /// <summary>A row of the booked-rooms list (SelectDestineRoomInfo, QueryReserveRoomInfo): the room's and its booking's columns flat, the room's where the names clash.</summary>
+    public partial class DestineRoomModel : Model.ServiceConnect.IRowModel
+    {
+        public void FillFromRow(System.Collections.IDictionary row)
+        {
+            _ReserveRoom = (TUReserveRoom)Model.ServiceConnect.Conv.FromRow(row, typeof(TUReserveRoom));
+            _Reserve = (TUReserve)Model.ServiceConnect.Conv.FromRow(row, typeof(TUReserve));
+            _Reserve._order_no = _ReserveRoom._main_order_no;
+        }
+    }
+}

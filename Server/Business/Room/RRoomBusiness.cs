@@ -46,9 +46,12 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Rooms matching the example; LockRoom 1 in it, as its callers set it, asks for the rooms not locked.</summary>
         public List<TRRoom> SearchRRoom(TRRoom obj)
         {
-            return AreaDb.Find(obj);
+            if (obj.LockRoom != 1) return AreaDb.Find(obj);
+            var q = new SqlText("select * from t_r_room where (lock_room is null or lock_room <> 1)").Example(AreaDb.Without(obj, "lock_room"));
+            return AreaDb.List<TRRoom>(q.OrderBy("id"));
         }
 
         public bool UpdateRRoom(TRRoom obj)

@@ -422,7 +422,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
                     for (var i = 0; i < list.Count; i++)
                     {
-                        var _u_Reserve_roomList = u_Reserve_roomList.ToList().Where(x => x["order_no"].ToString().Equals(list[i]["order_no"].ToString()))
+                        var _u_Reserve_roomList = u_Reserve_roomList.ToList().Where(x => x["main_order_no"].ToString().Equals(list[i]["order_no"].ToString()))
                             .Where(m => !m["RoomStat"].ToString().Equals("房已退")).ToList();
                         decimal reservation = 0;
                         var SASUAWAKE = _u_Reserve_roomList.Where(x => x["state"].ToString().Equals("2")).ToList();

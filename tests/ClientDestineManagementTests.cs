@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using Common.ViewModelBase;
+using DestineManagement.ViewModel;
 using Model.HotelService;
+using Model.RoomService;
 using Model.ServiceConnect;
+using Model.UserModels;
 using Model.UserService;
 using Xunit;
 using THUser = Model.HotelService.THUser;
@@ -11,11 +16,83 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The booking part (006): each job's server calls as its view model makes them, against a running server.
+    /// The booking part (006): each job's server calls as its view model makes them, against a running server;
+    /// the booking window, the board, the order search and the booked-rooms list run their own view models.
     /// </summary>
+    [Collection("CustomShowMessage")]
     public class ClientDestineManagementTests
     {
         private const string Success = "Success";
+
+        /// <summary>Signs in as the login window does (LoginViewModel.SignIn): the operator and hotel the view models read.</summary>
+        private static THUser SignInAtTheLoginWindow()
+        {
+            var user = SignIn();
+            global::Common.User.SetUser(global::Common.User.ConverthUser(user));
+            return user;
+        }
+
+        private static List<string> CaptureMessages()
+        {
+            var messages = new List<string>();
+            global::Common.Event.CustomShowMessage.ShowMessage = (sender, e) => { lock (messages) messages.Add(e.Message); };
+            return messages;
+        }
+
+        /// <summary>A new room type (AddRoomTypeViewModel.Save) with two published rooms, so two bookings of it fit.</summary>
+        private static TRRoomType RoomTypeWithTwoRooms()
+        {
+            var type = new TRRoomType
+            {
+                _room_type_code = Model.WareHouseConnect.GetSerialNo("RFX"), _room_type_title = Unique("房型"), _check_in_num = 2, _first_deposit = 100m,
+                _market_price = 300m, _individual_price = 280m, _agreement_price = 260m, _members_price = 250m, _mediation_price = 240m,
+                _hours_price = 120m, _over_reserve_num = 0, _reservation = 1
+            };
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateorAddRRoomType(type));
+            foreach (var roomNo in new[] { Unique("A").Substring(0, 8), Unique("B").Substring(0, 8) })
+            {
+                RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = roomNo, _room_code = roomNo, _room_type_code = type._room_type_code, _room_state_code = "VC", _publish = 1 });
+            }
+            return type;
+        }
+
+        /// <summary>
+        /// The booking window (DestineBussinessViewModel) as staff fill it: guest, tomorrow's stay, one room of the type
+        /// typed into the room-type count (and its room number, when given), then Save.
+        /// </summary>
+        private static string BookThroughTheWindow(THUser user, TRRoomType type, string guest, string roomNo)
+        {
+            var messages = CaptureMessages();
+            var tomorrow = DateTime.Now.Date.AddDays(1);
+            var window = new DestineBussinessViewModel(null, user._hotel_code, null);
+            window._uReserve._name = guest;
+            window._uReserve._mobile = "13900000000";
+            window._uReserve._in_time = tomorrow.AddHours(14);
+            window._uReserve._out_time = tomorrow.AddDays(1).AddHours(12);
+            window._uReserve._keep_time = tomorrow.AddHours(18);
+            window.DestinRoomLeft.Single(d => d.Roomtype == type._room_type_title).Makeroomnum = 1;
+            window._StandardDestineRoomList.Single()._RoomNumber = roomNo;
+            var orderNo = window.StandardDestineSave();
+            Assert.False(string.IsNullOrEmpty(orderNo), string.Join("|", messages));
+            return orderNo;
+        }
+
+        /// <summary>DestineManagementView.Btn_Update_Click: the board row read again, then the booking window on it.</summary>
+        private static DestineBussinessViewModel OpenForChange(THUser user, DestineManagementBusModel row)
+        {
+            row._Reserve = UserConnect.SearchUReserve(new TUReserve { _order_no = row._Reserve._order_no }).First();
+            row._ReserveRoomList = UserConnect.SelectDestineRoom(new TUReserve { _order_no = row._Reserve._order_no });
+            return new DestineBussinessViewModel(row, user._hotel_code, null);
+        }
+
+        private static void WaitUntilLoaded(BaseViewModel vm)
+        {
+            for (int i = 0; i < 300 && vm.IsBusy; i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.False(vm.IsBusy);
+        }
 
         /// <summary>DestineBussinessViewModel.SaveReservation for a booking without rooms yet.</summary>
         private static TUReserve NewBooking(THUser user)
@@ -41,21 +118,148 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
-        public void NewBookingShowsOnTheBoardAndInTheOrderSearch()
+        public void BookingsAreMadeAndChangedInTheBookingWindow()
         {
-            var user = SignIn();
+            var user = SignInAtTheLoginWindow();
+            CaptureMessages();
+            var type = RoomTypeWithTwoRooms();
+            var roomNo = RoomConnect.SearchRRoom(new TRRoom { _room_type_code = type._room_type_code }).First()._room_no;
+            var guest = Unique("客");
+            var first = BookThroughTheWindow(user, type, guest, roomNo);
+            var second = BookThroughTheWindow(user, type, guest, null);
+
+            // Each booking is changed from its board row: a new mobile, the rooms kept as they are.
+            var board = new DestineManagementViewModel(null, null);
+            board.Refresh(1, 100);
+            foreach (var orderNo in new[] { first, second })
+            {
+                var window = OpenForChange(user, board._ReserveBusList.Single(b => b._Reserve._order_no == orderNo));
+                window._uReserve._mobile = "13911111111";
+                Assert.Equal(orderNo, window.StandardDestineSave());
+                Assert.Equal("13911111111", UserConnect.SearchUReserve(new TUReserve { _order_no = orderNo }).Single()._mobile);
+            }
+
+            var firstRoom = UserConnect.SelectDestineRoom(new TUReserve { _order_no = first }).Single();
+            Assert.Equal(type._room_type_code, firstRoom._ReserveRoom._roomtype_code);
+            Assert.Equal(roomNo, firstRoom._RoomNumber);
+            Assert.True(string.IsNullOrEmpty(UserConnect.SelectDestineRoom(new TUReserve { _order_no = second }).Single()._ReserveRoom._room_code));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BookingsShowWithTheirRoomsOnTheBoardInTheOrderSearchAndInTheBookedRoomsList()
+        {
+            var user = SignInAtTheLoginWindow();
+            CaptureMessages();
+            var type = RoomTypeWithTwoRooms();
+            var guest = Unique("客");
+            var orders = new[] { BookThroughTheWindow(user, type, guest, null), BookThroughTheWindow(user, type, guest, null) };
+            var tomorrow = DateTime.Now.Date.AddDays(1);
+
+            // The board: each booking with its one room, and tomorrow's count of booked rooms.
+            var board = new DestineManagementViewModel(null, null);
+            board.Refresh(1, 100);
+            foreach (var orderNo in orders)
+            {
+                var row = board._ReserveBusList.Single(b => b._Reserve._order_no == orderNo);
+                Assert.Equal(1, row._DestineRoomCount);
+                Assert.Equal(type._room_type_code, row._ReserveRoomList.Single()._ReserveRoom._roomtype_code);
+            }
+            var day = board._DestineTimeList.Single(d => d._DestineTime == tomorrow);
+            Assert.True(int.Parse(day._RoomDestine.Split('/')[0].Trim()) >= 2);
+
+            // The order search, advanced: tomorrow's arrivals by the guest's name, with their room rows.
+            var search = new DestineOrderManagementVM();
+            WaitUntilLoaded(search);
+            search.InBeginTime = tomorrow;
+            search.InEndTime = tomorrow.AddDays(1);
+            search.DestinePerson = guest;
+            search.SelectReseveOrderList(search.SelectedReserveIntime, search.SelectedCheckState, search.SelectedDestineType, true, 1, 100);
+            WaitUntilLoaded(search);
+            Assert.Equal(orders.OrderBy(o => o), search.ReserveBusList.Select(b => b._Reserve._order_no).OrderBy(o => o));
+            Assert.All(search.ReserveBusList, b => Assert.Equal("0/1", b._StrDestineRoomCount));
+
+            // The booked-rooms list: one row per booked room, with its booking.
+            var list = new DestineRoomVM();
+            WaitUntilLoaded(list);
+            list.ReserveRoomSearch(1, 100);
+            WaitUntilLoaded(list);
+            foreach (var orderNo in orders)
+            {
+                var row = list.ReserveRoomList.Single(r => r._Reserve._order_no == orderNo);
+                Assert.Equal(guest, row._Reserve._name);
+                Assert.Equal(type._room_type_code, row._ReserveRoom._roomtype_code);
+                Assert.Equal("0", row._ReserveRoom._state);
+            }
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BoardCancelsAndRestoresABookingWithItsRooms()
+        {
+            var user = SignInAtTheLoginWindow();
+            CaptureMessages();
+            var orderNo = BookThroughTheWindow(user, RoomTypeWithTwoRooms(), Unique("客"), null);
+            var board = new DestineManagementViewModel(null, null);
+            board.Refresh(1, 100);
+            var row = board._ReserveBusList.Single(b => b._Reserve._order_no == orderNo);
+
+            // DestineManagementViewModel.CanCelDestine: the booking and each of its rooms take the state.
+            board.CanCelDestine(row, "1");
+            Assert.Equal("1", UserConnect.SearchUReserve(new TUReserve { _order_no = orderNo }).Single()._state);
+            Assert.Equal("1", UserConnect.SelectDestineRoom(new TUReserve { _order_no = orderNo }).Single()._ReserveRoom._state);
+
+            board.CanCelDestine(row, "0");
+            Assert.Equal("0", UserConnect.SearchUReserve(new TUReserve { _order_no = orderNo }).Single()._state);
+            Assert.Equal("0", UserConnect.SelectDestineRoom(new TUReserve { _order_no = orderNo }).Single()._ReserveRoom._state);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BookingWithoutGuestNameIsRefusedByTheWindow()
+        {
+            var user = SignInAtTheLoginWindow();
+            var messages = CaptureMessages();
+
+            var window = new DestineBussinessViewModel(null, user._hotel_code, null);
+            window._uReserve._mobile = "13900000000";
+
+            Assert.Equal(string.Empty, window.StandardDestineSave());
+            Assert.Contains("名称不能为空", messages);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void DepositAdjustmentPostsTheAmountEntered()
+        {
+            var user = SignInAtTheLoginWindow();
             var booking = NewBooking(user);
+            var row = new DestineManagementBusModel { _Reserve = booking };
 
-            // DestineManagementViewModel: bookings arriving from now to the 16th day.
-            var now = HotelConnect.GetDateTime();
-            var board = UserConnect.QueryUReservePage(new TUReserve { _in_time = now, _in_time1 = now.Date.AddDays(15) },
-                new Model.RoomModels.PageUtil { _pageIndex = 1, _pagesize = 100 });
-            Assert.Contains(board.List, b => b._Reserve._order_no == booking._order_no);
+            // PayReservationVM.OkClick, cash.
+            Assert.Equal(Success, HotelConnect.SaveDjAccounts(new THAccounts
+            {
+                _no = booking._order_no, _money = 100m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _serial_no = Model.WareHouseConnect.GetSerialNo("DJ"), _num = 1, _business_type = "YW-JS-DJ-XJ", _business_detail = "现金订金", _payment_method = "ZFFS-XJ"
+            }));
 
-            // DestineOrderManagementVM / DestineBussinessViewModel read the booking back by its number.
-            var found = Assert.Single(UserConnect.SearchUReserve(new TUReserve { _order_no = booking._order_no }));
-            Assert.Equal("李四", found._name);
-            Assert.Equal("0", found._state);
+            // DepositManagementVm selects the deposit; DepositRich posts 30 of it as a partial adjustment.
+            var deposits = new DepositManagementVm(row);
+            Assert.Equal(100m, deposits.CashDeposit);
+            var line = (THAccounts)deposits.SelectDepositAccountList;
+            var adjustment = new THAccounts
+            {
+                _id = line._id, _archives_no = line._archives_no, _business_detail = line._business_detail, _business_type = line._business_type,
+                _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _custom_acc_no = line._custom_acc_no, _no = line._no, _num = line._num,
+                _page = line._page, _payment_method = line._payment_method, _red = 1, _rela_code = line._rela_code, _money = 30m, _remark = line._remark,
+                _room_no = line._room_no, _serial_no = line._serial_no, _voucher_no = line._voucher_no, _flag = "2", _info = "客人要求"
+            };
+            Assert.Equal(Success, HotelConnect.RichHAccounts(adjustment, "2", "客人要求"));
+
+            var lines = HotelConnect.QueryHAccounts(new THAccounts { _no = booking._order_no }).Cast<THAccounts>().ToList();
+            Assert.Equal(1, lines.Single(a => a._id == line._id)._red);
+            Assert.Equal(-30m, lines.Single(a => a._rich_id == line._id)._money);
+            Assert.Equal(70m, new DepositManagementVm(row).CashDeposit);
         }
 
         [Fact]
@@ -109,21 +313,6 @@ namespace MELREVIO.Client.Tests
             SignIn();
 
             Assert.Equal("未找到此订单号", UserConnect.UpdateCancelReserve("YD-NO-SUCH-ORDER", "1"));
-        }
-
-        [Fact]
-        [Trait("Category", "Server")]
-        public void BookedRoomsArePagedByArrival()
-        {
-            SignIn();
-            var today = HotelConnect.GetDateTime().Date;
-
-            // DestineRoomVM.ReserveRoomSearch with the default range (today) and no state.
-            var page = UserConnect.SelectDestineRoomInfo(new Dictionary<object, object> { { "InTime1", today }, { "InTime2", today.AddDays(1) } },
-                new PageUtil { _pageIndex = 1, _pagesize = 20 });
-
-            Assert.NotNull(page);
-            Assert.True(page.List.Count <= 20);
         }
     }
 }

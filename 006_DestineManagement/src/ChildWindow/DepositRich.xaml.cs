@@ -8,7 +8,7 @@ using Model.ServiceConnect;
 
 namespace DestineManagement.ChildWindow
 {
-    /// <summary>Adjusts (reverses) one booking deposit entry: amount and reason go to HotelConnect.RichHAccounts.</summary>
+    /// <summary>Adjusts (reverses) one booking deposit entry: amount and reason go to HotelConnect.RichHAccounts as a partial adjustment (flag "2").</summary>
     public partial class DepositRich : Telerik.Windows.Controls.RadWindow
     {
         private readonly Accounts _accounts;
@@ -52,10 +52,10 @@ namespace DestineManagement.ChildWindow
                 _room_no = _accounts._room_no,
                 _serial_no = _accounts._serial_no,
                 _voucher_no = _accounts._voucher_no,
-                _flag = "",
+                _flag = "2",
                 _info = remark
             };
-            string result = HotelConnect.RichHAccounts(taccounts, "", remark);
+            string result = HotelConnect.RichHAccounts(taccounts, "2", remark);
             CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = result });
             if (result.Equals(Constants.SUCCESS))
             {

@@ -56,15 +56,15 @@ namespace MELREVIO.Server.Common
         public const string OLDPWDERROR = "修改密码失败";
         public const string EXISTSACTIVITY = "该时间段已存在活动";
         public const string INVALIDACTIVITY = "活动时间无效";
-        public const string DefaultId = "admin";
+        public const string DefaultId = "System";
 
         // business items (营业项目)
         public const string YYXM1 = "YW-JS-ZDY";
         public const string YYXM2 = "YW-JS-DJJ";
         public const string YYXM3 = "YW-JS-GZ-ZJ";
         public const string YYXM4 = "YW-JS-GZ-DW";
-        public const string YYXM5 = "YW-JS-GZ-GFR";
-        public const string YYXM6 = "YW-JS-GZ-GFC";
+        public const string YYXM5 = "YW-JS-GZ-GRR";
+        public const string YYXM6 = "YW-JS-GZ-GRC";
         public const string YYXM7 = "YW-JS-MD";
         public const string YYXM8 = "YW-JS-TK-XJ";
         public const string YYXM9 = "YW-JS-TK-YHK";

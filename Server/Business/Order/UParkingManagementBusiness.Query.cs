@@ -90,9 +90,12 @@ namespace MELREVIO.Server.Business.User.Impl
 
     public partial class UBreakfastVoucherBusiness
     {
+        /// <summary>Vouchers matching the example, valid from Valid_date1 to Valid_date (the screen's range, both ends included), newest first.</summary>
         public List<TUBreakfastVoucher> SearchBreakfastVoucherPage(TUBreakfastVoucher obj, PageUtil pageUtil)
         {
-            return AreaDb.Find(obj, pageUtil, "id desc");
+            var q = new SqlText("select * from t_u_breakfast_voucher where 1=1").Example(AreaDb.Without(obj, "valid_date"))
+                .And("valid_date <= {0}", obj.Valid_date);
+            return AreaDb.List<TUBreakfastVoucher>(q.OrderBy("id desc"), pageUtil);
         }
 
         /// <summary>Breakfast vouchers of the report's days, counted per day, state and room.</summary>

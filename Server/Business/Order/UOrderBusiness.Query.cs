@@ -75,12 +75,13 @@ namespace MELREVIO.Server.Business.User.Impl
             return rows;
         }
 
-        /// <summary>A history order as a row, with the live order's names for its order number, room and times.</summary>
+        /// <summary>A history order as a row, with the live order's names for its order number, room, room type and times.</summary>
         internal static Hashtable HistoryRow(TUHistoryOrder h)
         {
             var row = AreaDb.ToRow(h);
             row["order_no"] = row["checkinno"];
             row["room_no"] = row["roomno"];
+            row["room_type_code"] = row["roomtypecode"];
             row["check_in_time"] = row["checkintime"];
             row["due_check_out_time"] = row["duecheckouttime"];
             return row;

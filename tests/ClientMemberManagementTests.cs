@@ -258,6 +258,92 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// MemberConsume on a member who has spent: the member recharged, checked in as the customer of a room
+        /// (CheckInNewVM with the member chosen), the folio paid from the card (CollectionVM's member card payment with
+        /// VerifyPasswordVm's check), checked out; the consumption query by card number lists the stay and its card payment.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberConsumptionListsAStayPaidByTheCard()
+        {
+            var user = SignInAsLoginWindow();
+            var row = RegisterFromWindow(user, CardType("消费卡" + ClientSession.Unique("")));
+            var member = RowAgain(row).TuMember;
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(member, 1000m, 0m, 1, null)[0]) > -1);
+
+            var room = ClientCheckInTests.VacantRooms(1)[0];
+            var window = new ClientCheckInTests.CheckInWindow(user._hotel_code);
+            window.AddRoom(room, "房型");
+            window.ChooseMember(member);
+            var response = window.CheckIn();
+            Assert.True(response.IsSuccess, response.Result);
+            var order = UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = response.RelaCode }).Single();
+            Assert.Equal(member._acc_no, order._member_acc_no);
+
+            decimal due = -ClientReceptionStayTests.Folio(order).OrderAccount.Ye.Value;
+            Assert.True(due > 0);
+            var verify = new Reception.ViewModel.VerifyPasswordVm(order) { Password = "123456" };
+            Assert.True(verify.OkClick());
+            long? id;
+            Assert.Equal(Constants.SUCCESS, HotelConnect.CollectionHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_code = order._room_code, _room_no = order._room_no, _business_type = Constants.YYXM_JS_SK_HYK,
+                _business_detail = member._card_no + "会员卡收款", _money = due, _custom_acc_no = order._member_acc_no, _num = 1,
+                _class_no = HotelConnect.SearchHShiftNo(), _archives_no = order._archives_no, _creater = user._user_id, _payment_method = Constants.ZFFS_HYK
+            }, new Model.MemberService.TUMember { _acc_no = order._member_acc_no }, out id));
+            Assert.Equal("退房成功", HotelConnect.OutCustomer(ClientReceptionStayTests.CheckOutOrder(order), user._hotel_code).ResultRemark);
+
+            var consume = Idle(new MemberConsumeViewModel());
+            consume.CardNo = member._card_no;
+            consume.SelectOrderDate = consume._OrderDateList[0];
+            var stay = Assert.Single(Idle(consume).TmemberCousumeObc).TuMemberCousume;
+            Assert.Equal(order._order_no, stay._order_no);
+            Assert.Equal(room._room_no, stay._room_no);
+            Assert.Equal(due, stay._cards_account);
+            Assert.Equal(1, consume.Page.PageUtil._totalCount);
+        }
+
+        /// <summary>
+        /// MemberRechargeRule's edit button on a promotion of the list (MemberRechargeRuleVm.Refresh's rows; the view model
+        /// holds a WPF Visibility and does not load here): AddAndEditRechargeActivityVm opens it with its tier and card type,
+        /// the tier's bonus is changed and saved, and the recharge bonus follows.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RechargePromotionIsEditedFromTheList()
+        {
+            var user = SignInAsLoginWindow();
+            var type = CardType("改促销卡" + ClientSession.Unique(""));
+            var rule = new AddAndEditRechargeActivityVm(null);
+            rule.AddMemberRechargeRule.TMActivities._activities_name = "充值送" + type._type_name;
+            rule.AddMemberRechargeRule.TUMemberType = rule.AddMemberRechargeRule.TuMemberTypesList.First(t => t._id == type._id);
+            rule.NewRuleCommand.Execute(null);
+            rule.RuleModelList.Single().IsMoney = true;
+            rule.RuleModelList.Single().RuleTMAmountPresentRule._present_begin = 100;
+            rule.RuleModelList.Single().RuleTMAmountPresentRule._present_amount = 30;
+            bool saved = false;
+            Assert.Null(Shown(() => saved = rule.OkAddOrEdit()));
+            Assert.True(saved);
+
+            var activity = MemberConnect.SearchTMActivities(new TMActivities { _activity_type = 1 }).Single(a => a._card_typeid == type._id);
+            var listed = new Model.Member.MemberRechargeRuleModel { TMActivities = activity, TUMemberType = UserConnect.SearchUMemberType(new TUMemberType { _id = activity._card_typeid }).Single() };
+            var edit = new AddAndEditRechargeActivityVm(listed);
+            var tier = Assert.Single(edit.RuleModelList);
+            Assert.True(tier.IsMoney);
+            Assert.Equal(100, tier.RuleTMAmountPresentRule._present_begin);
+            Assert.Equal(30, tier.RuleTMAmountPresentRule._present_amount);
+            Assert.Equal(type._id, edit.AddMemberRechargeRule.TUMemberType._id);
+            Assert.True(edit.IsNormal);
+
+            tier.RuleTMAmountPresentRule._present_amount = 50;
+            Assert.Null(Shown(() => saved = edit.OkAddOrEdit()));
+            Assert.True(saved);
+
+            Assert.Equal(50, Assert.Single(MemberConnect.QueryTMActivities(new TMActivities { _id = activity._id })).TMAmountPresentRule._present_amount);
+            Assert.Equal(50m, MemberConnect.ComputePresnetMoney(200m, Convert.ToInt32(type._id ?? 0)));
+        }
+
+        /// <summary>
         /// MainMember's row buttons on one member: points given (AddOrMinusPointsVM), a gift redeemed
         /// (IntegrexChangeViewModel), the card changed (ChangCardViewModel) and the password changed (ChangPasswrodViewModel).
         /// </summary>
@@ -369,6 +455,95 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(320m, member._overage);
             Assert.Equal(40, member._remain_point);
             Assert.Equal("孙七", UserConnect.SearchUGuest(new TUGuest { _archives_no = member._archives_no }).Single()._name);
+        }
+
+        /// <summary>
+        /// MainMember's 积分换房 opens PointExchangRoom on the member list row; its view model is internal to its part,
+        /// so it is made and driven by reflection: the events of the day for the card type, the one picked (ExentCommand:
+        /// its room type, points and the rooms still free), then 确定 (SavePointLog; ConfirmCommand closes a WPF window).
+        /// </summary>
+        private static void PointsForRoomDialog(MemberAndGuest row, string eventName, out Func<string, object> read, out Func<string> confirm)
+        {
+            Type type = typeof(AddAndEidtMemberVm).Assembly.GetType("MemberManagement.ViewModel.PointExchangRoomVM");
+            object vm = Activator.CreateInstance(type, row);
+            read = name => type.GetProperty(name).GetValue(vm);
+            if (eventName != null)
+            {
+                type.GetProperty("EventName").SetValue(vm, eventName);
+                ((System.Windows.Input.ICommand)read("ExentCommand")).Execute(null);
+            }
+            var save = type.GetMethod("SavePointLog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            confirm = () => Shown(() => save.Invoke(vm, null));
+        }
+
+        /// <summary>The member list row again, as MainMember reloads its page after a dialog.</summary>
+        private static MemberAndGuest ListRow(THUser user, MemberAndGuest row)
+        {
+            var page = UserConnect.QueryUMemberList(new TUMember { _hotel_code = user._hotel_code, _card_no = row.TuMember._card_no }, new Model.UserService.PageUtil { _pageIndex = Constants.PageIndex, _pagesize = Constants.Pagesize });
+            return Assert.Single(page.List);
+        }
+
+        /// <summary>
+        /// Points for a room: a points-for-room event for the card type, set up by the server's own operation
+        /// (HotelService.SaveTHEventMainByEventPoint; no screen of the client sets one up), a member of that type with
+        /// points, then the dialog: the event offered, its room type and price, 确定 books the room and takes the points.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PointsAreExchangedForARoomUnderTheCardTypesEvent()
+        {
+            var user = SignInAsLoginWindow();
+            var room = ClientCheckInTests.VacantRooms(1)[0];
+            string roomTitle = RoomConnect.SearchRRoomType(new Model.RoomService.TRRoomType { _room_type_code = room._room_type_code }).Single()._room_type_title;
+            // The card type's check-in standard, which the booking takes.
+            var type = CardType("换房卡" + ClientSession.Unique(""));
+            type._checkin_standard = HotelConnect.GetThStandard(user._hotel_code, "1", "", "", HotelConnect.GetDateTime()).First()._standard_code;
+            Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMemberType(type));
+            var row = RegisterFromWindow(user, type);
+            Assert.True(UserConnect.SaveAddOrMinusPoints(RowAgain(row).TuMember, 500, true));
+            string eventName = "积分换房" + type._type_code;
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                Assert.True(new MELREVIO.Server.Service.Hotel.Impl.HotelService().SaveTHEventMainByEventPoint(new MELREVIO.Server.NewModel.Hotel.THEventMain
+                {
+                    EventName = eventName, EventType = "1", IsEnable = 1, StartDate = DateTime.Today.AddDays(-1), EndDate = DateTime.Today.AddDays(30),
+                    THEventTarget = new List<MELREVIO.Server.NewModel.Hotel.THEventTarget> { new MELREVIO.Server.NewModel.Hotel.THEventTarget { TargetType = 4, TargetCode = type._type_code } },
+                    THEventPointExchRoom = new List<MELREVIO.Server.NewModel.Hotel.THEventPointExchRoom> { new MELREVIO.Server.NewModel.Hotel.THEventPointExchRoom { RoomTypeCode = room._room_type_code, NeedPoints = 200, ValidDays = 127 } }
+                }));
+            }
+
+            Func<string, object> read;
+            Func<string> confirm;
+            PointsForRoomDialog(ListRow(user, row), eventName, out read, out confirm);
+            Assert.Equal(new[] { eventName }, (System.Collections.ObjectModel.ObservableCollection<string>)read("EventList"));
+            Assert.Equal(roomTitle, read("RoomState"));
+            Assert.Equal(200, read("NeedPoint"));
+            Assert.Equal(1, read("CanDestineNum"));
+            Assert.Equal(Constants.SUCCESS, confirm());
+
+            var member = RowAgain(row).TuMember;
+            Assert.Equal(300, member._remain_point);
+            var booking = Assert.Single(UserConnect.SearchUReserve(new TUReserve { _menber_no = member._acc_no }));
+            Assert.Equal("积分换房", booking._channel);
+        }
+
+        /// <summary>A card type without a points-for-room event: the dialog offers none and 确定 books nothing.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PointsForARoomWithoutAnEventAreRefused()
+        {
+            var user = SignInAsLoginWindow();
+            var row = RegisterFromWindow(user, CardType("无活动卡" + ClientSession.Unique("")));
+            Assert.True(UserConnect.SaveAddOrMinusPoints(RowAgain(row).TuMember, 500, true));
+
+            Func<string, object> read;
+            Func<string> confirm;
+            PointsForRoomDialog(ListRow(user, row), null, out read, out confirm);
+            Assert.Empty((System.Collections.ObjectModel.ObservableCollection<string>)read("EventList"));
+            Assert.Null(read("EventName"));
+            // The room count is checked before the event: with no event no room is free, and that is what is shown.
+            Assert.Equal("可预订间数不足！", confirm());
+            Assert.Equal(500, RowAgain(row).TuMember._remain_point);
         }
 
         [Fact]

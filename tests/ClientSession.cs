@@ -14,9 +14,11 @@ namespace MELREVIO.Client.Tests
             return user;
         }
 
+        private static int unique;
+
         public static string Unique(string prefix)
         {
-            return prefix + DateTime.Now.ToString("HHmmssfff");
+            return prefix + DateTime.Now.ToString("HHmmssfff") + System.Threading.Interlocked.Increment(ref unique);
         }
     }
 }

@@ -259,7 +259,7 @@ CREATE TABLE IF NOT EXISTS `t_u_reserve_room` (
   `order_no` varchar(100) NULL,
   `price` decimal(18,4) NULL,
   `remark` text NULL,
-  `room_code` varchar(100) NULL,
+  `room_code` varchar(100) NOT NULL DEFAULT '',
   `roomtype_code` varchar(100) NULL,
   `state` varchar(100) NULL,
   `unit_acc_no` varchar(100) NULL,

@@ -64,7 +64,7 @@ namespace MELREVIO.Client.Tests
                 lcCheckInTime = HotelConnect.SearchHSysConstant(new THSysConstant { _hotel_code = hotelCode, _code = "C-LCRZ" }).Single()._first_value;
                 creditInNetSignFlag = global::Common.CommonFun.GetAuthorizedConfig();
                 // CertTypeList[0], the first certificate type of the hotel's list.
-                CertType = HotelConnect.SearchHSysConstant(new THSysConstant { _type = CommonConstants.ZJ }).Select(c => c._second_value).FirstOrDefault();
+                CertType = HotelConnect.SearchHSysConstant(new THSysConstant { _type = CommonConstants.ZJ }).First()._second_value;
                 SelectTuMale = global::Common.CommonFun.GetTeamMaleTemplate().FirstOrDefault();
                 ResetCheckinStand(null);
             }
@@ -136,7 +136,7 @@ namespace MELREVIO.Client.Tests
                 MainGuest._cert_no = model._Reserve._cred_no;
                 Assert.Null(UserConnect.SearchUGuest(new TUGuest { _name = MainGuest._name, _cert_no = MainGuest._cert_no }).FirstOrDefault());
                 DayNum = model._Reserve._daynum.Value;
-                CheckInChannel = MarkType.柜台.ToString();
+                CheckInChannel = MarkType.柜台.ToString(); // GetCheckInChannel: a booking taken at the counter (source "0")
                 CheckInType = int.Parse(model._Reserve._standard_type);
                 ResetCheckinStand(model._Reserve._standard);
                 foreach (var item in model._ReserveRoomList.Where(x => !string.IsNullOrEmpty(x._RoomNumber) && x._ReserveRoom._state == "0").OrderBy(x => x._RoomNumber))
@@ -255,9 +255,14 @@ namespace MELREVIO.Client.Tests
                 }
                 var checkInList = CheckInList.Select(x => new TUCheckIn { _tuOrderField = x._tuOrderField, _tuGestField = x._tuGestField, _Tutogethers = x._Tutogethers, _trRoomField = x._trRoomField }).ToArray();
 
-                // DataCheck's server calls: the one-certificate-one-room setting (its count of rooms by type,
-                // UserConnect.RoomTypeNum, waits for the booked-room state of issue 36).
+                // DataCheck's server calls: the one-certificate-one-room setting, then the rooms' count by type (no warning for free rooms).
                 global::Common.Control.HousekeepSetControl.SameRoomControl();
+                var verify = UserConnect.RoomTypeNum(checkInList.Select(x => new CheckInRoomPara
+                {
+                    _checkin_type = 1, _day = DayNum, _room_type_code = x._trRoomField._room_type_code, _room_code = x._trRoomField._room_code, _room_no = x._trRoomField._room_no,
+                    _start_time = DateTime.Now.Date, _end_time = OutTime.Value, _destine_source = IsDestineCheckIn, _destine_day = IsDestineCheckIn ? ReserveModel._daynum : 0
+                }).ToArray());
+                Assert.True(string.IsNullOrWhiteSpace(verify.roomTypeTip) && string.IsNullOrWhiteSpace(verify.roomTip), verify.roomTypeTip + verify.roomTip);
                 // CreditInVerification is offered for one walk-in room only where the hotel has signed the credit stay.
                 Assert.NotEqual(1, creditInNetSignFlag);
 
@@ -271,7 +276,8 @@ namespace MELREVIO.Client.Tests
             var type = ClientRoomManagerTests.NewRoomType(Unique("房型"));
             type._room_type_code = Model.WareHouseConnect.GetSerialNo("RFX");
             Assert.Equal(CommonConstants.SUCCESS, RoomConnect.UpdateorAddRRoomType(type));
-            string prefix = Unique("R");
+            // Room numbers from the room type's serial code: tests running side by side never share one.
+            string prefix = "R" + type._room_type_code.Substring(3) + "-";
             for (int i = 1; i <= count; i++)
             {
                 RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = prefix + i, _room_code = prefix + i, _room_type_code = type._room_type_code, _room_state_code = CommonConstants.VC, _publish = 1 });
@@ -351,6 +357,47 @@ namespace MELREVIO.Client.Tests
             Assert.All(AssertCheckedIn(response, rooms), o => Assert.Equal("2", o._group_mark));
             // PayDeposit finds the team by the relation code for the team's deposit.
             Assert.Equal(window.GroupName, UserConnect.SearchUTeam(new TUTeam { _rela_code = response.RelaCode }).Single()._team_name);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BookedRoomIsCheckedInFromTheBookingBoard()
+        {
+            var user = SignIn();
+            var room = VacantRooms(1)[0];
+
+            // DestineBussinessViewModel.SaveReservation: a walk-in booking for one night, arriving shortly, its room
+            // chosen (SaveDestine: one row per room, the standard in _unit_acc_no).
+            var now = HotelConnect.GetDateTime();
+            var standard = HotelConnect.GetThStandard(user._hotel_code, "1", "", "", now).First();
+            var booking = new TUReserve
+            {
+                _order_no = Model.WareHouseConnect.GetSerialNo("YD"), _name = Unique("预订"), _mobile = "13800000000",
+                _in_time = now.AddMinutes(5), _out_time = standard._out_time, _keep_time = now.Date.AddHours(23).AddMinutes(59), _daynum = 1,
+                _state = "0", _standard_type = "1", _menber_no = "", _unit_acc_no = "", _medi_code = "", _market_type = CommonConstants.SK,
+                _channel = "本地预订", _order_source = "0", _isgroup = 0, _standard = standard._standard_code, _hotelcode = user._hotel_code
+            };
+            var bookedRoom = new TUReserveRoom
+            {
+                _unit_acc_no = standard._standard_code, _price = 280m, _roomtype_code = room._room_type_code, _is_handprice = 0,
+                _room_code = room._room_code, _amount = 1, _state = "0", _main_order_no = booking._order_no, _hotelcode = user._hotel_code
+            };
+            Assert.Equal(CommonConstants.SUCCESS, UserConnect.UpdateorAddUReserve_new(booking, new[] { bookedRoom }, new TUReserveRoom[0]));
+
+            // DestineManagementViewModel.Refresh: the booking's row on the board with its booked rooms; 入住 opens CheckInNew on it.
+            var row = UserConnect.QueryUReservePage(new TUReserve { _in_time = now, _in_time1 = now.Date.AddDays(15) }, new Model.RoomModels.PageUtil { _pageIndex = 1, _pagesize = 100 })
+                .List.Single(b => b._Reserve._order_no == booking._order_no);
+            row._ReserveRoomList = UserConnect.SelectDestineRoom(new TUReserve { _order_no = booking._order_no });
+            var window = new CheckInWindow(user._hotel_code);
+            window.OpenBooking(row);
+            window.MainGuest._cert_no = Unique("140");
+
+            var response = window.CheckIn();
+
+            AssertCheckedIn(response, room);
+            // The booking's orders are linked under the booking's number, and its room counts as checked in on the board.
+            Assert.Equal(booking._order_no, response.RelaCode);
+            Assert.All(UserConnect.SelectDestineRoom(new TUReserve { _order_no = booking._order_no }), r => Assert.Equal("2", r._ReserveRoom._state));
         }
 
         [Fact]

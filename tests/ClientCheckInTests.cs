@@ -280,7 +280,7 @@ namespace MELREVIO.Client.Tests
             string prefix = "R" + type._room_type_code.Substring(3) + "-";
             for (int i = 1; i <= count; i++)
             {
-                RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = prefix + i, _room_code = prefix + i, _room_type_code = type._room_type_code, _room_state_code = CommonConstants.VC, _publish = 1 });
+                RoomConnect.UpdateorAddRRoom(ClientRoomManagerTests.NewRoom(prefix + i, type._room_type_code));
             }
             return RoomConnect.SearchRRoom(new TRRoom { _room_type_code = type._room_type_code }).OrderBy(r => r._room_no).ToArray();
         }

@@ -51,7 +51,7 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateorAddRRoomType(type));
             foreach (var roomNo in new[] { Unique("A").Substring(0, 8), Unique("B").Substring(0, 8) })
             {
-                RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = roomNo, _room_code = roomNo, _room_type_code = type._room_type_code, _room_state_code = "VC", _publish = 1 });
+                RoomConnect.UpdateorAddRRoom(ClientRoomManagerTests.NewRoom(roomNo, type._room_type_code));
             }
             return type;
         }

@@ -23,6 +23,33 @@ namespace MELREVIO.Client.Tests
             };
         }
 
+        /// <summary>
+        /// The hotel's building and floor (区域, 楼层): the client makes no room, building or floor, and its screens that list
+        /// the hotel's rooms take each room's building and floor from the hotel's list (RoomStateFWViewModel.Refresh_Implement,
+        /// RoomStatePrintViewModel). Made once through the server's building service, a floor under its building.
+        /// </summary>
+        private static readonly Lazy<string[]> buildingAndFloor = new Lazy<string[]>(() =>
+        {
+            string building = Unique("B"), floor = Unique("F");
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                var service = new MELREVIO.Server.Service.Room.Impl.RoomService();
+                Assert.Equal(global::Common.Constants.SUCCESS, service.UpdateorAddRBuilding(new MELREVIO.Server.Models.Room.TRBuilding { Code = building, Title = "楼" + building, ParentCode = "0" }));
+                Assert.Equal(global::Common.Constants.SUCCESS, service.UpdateorAddRBuilding(new MELREVIO.Server.Models.Room.TRBuilding { Code = floor, Title = "层" + floor, ParentCode = building }));
+            }
+            return new[] { building, floor };
+        });
+
+        /// <summary>A vacant room of a type, open for sale, in the hotel's building and floor.</summary>
+        internal static TRRoom NewRoom(string roomNo, string roomTypeCode)
+        {
+            return new TRRoom
+            {
+                _room_no = roomNo, _room_code = roomNo, _room_type_code = roomTypeCode, _room_state_code = "VC", _publish = 1,
+                _building = buildingAndFloor.Value[0], _floor = buildingAndFloor.Value[1]
+            };
+        }
+
         /// <summary>AddRoomTypeViewModel.Save (new type): a serial code, then the type; a second room adds a room of it.</summary>
         private static TRRoom AddRoom()
         {
@@ -33,7 +60,7 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateorAddRRoomType(type));
 
             string roomNo = Unique("R");
-            RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = roomNo, _room_code = roomNo, _room_type_code = type._room_type_code, _room_state_code = "VC", _publish = 1 });
+            RoomConnect.UpdateorAddRRoom(NewRoom(roomNo, type._room_type_code));
             var room = RoomConnect.SearchRRoom(new TRRoom { _room_no = roomNo }).Single();
             Assert.Equal(type._room_type_code, room._room_type_code);
             return room;
@@ -60,7 +87,7 @@ namespace MELREVIO.Client.Tests
             var type = Assert.Single(RoomConnect.SearchRRoomType(new TRRoomType()), t => t._room_type_title == title);
             Assert.False(string.IsNullOrEmpty(type._room_type_code));
             string roomNo = Unique("R");
-            RoomConnect.UpdateorAddRRoom(new TRRoom { _room_no = roomNo, _room_code = roomNo, _room_type_code = type._room_type_code, _room_state_code = "VC", _publish = 1 });
+            RoomConnect.UpdateorAddRRoom(NewRoom(roomNo, type._room_type_code));
 
             // CheckInNewVM.ExecSelectRoom: the room pick lists the type and its free room under its title.
             var pick = new CheckIn.ViewModel.SelectRoomViewModel(new Model.UserService.SelectRoomPar { SelectBoxType = true, SelectRoomType = "2", BookTime = DateTime.Now, Days = 1 });
@@ -86,6 +113,46 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateRRoomByBath(new[] { new TRRoom { _id = row.RoomID } }));
             var dirty = RoomConnect.SearchRRoom(new TRRoom { _room_no = room._room_no }).Single();
             Assert.Equal("VD", dirty._room_state_code);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StatePrintListsRoomsCheckedInFromTheClientByFloorAndState()
+        {
+            var user = SignIn();
+            var rooms = ClientCheckInTests.VacantRooms(3);
+            foreach (var room in rooms.Take(2))
+            {
+                var window = new ClientCheckInTests.CheckInWindow(user._hotel_code);
+                window.AddRoom(new TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
+                window.MainGuest._name = Unique("散客");
+                window.MainGuest._cert_no = Unique("110");
+                var response = window.CheckIn();
+                Assert.True(response.IsSuccess, response.Result);
+            }
+
+            // RoomStatePrintView: its view model lists the published rooms, one row per building, floor and state.
+            var vm = new RoomManager.ViewModel.RoomStatePrintViewModel();
+            var occupied = Assert.Single(vm.RoomStateModelList, r => r.RoomNoList.Contains(rooms[0]._room_no));
+            Assert.Equal(global::Common.Constants.OC, occupied.RoomState);
+            Assert.Equal("住净", occupied.RoomStateTitle);
+            Assert.Equal(rooms[0]._building, occupied.Building);
+            Assert.Equal("楼" + rooms[0]._building, occupied.BuildingTitle);
+            Assert.Equal("层" + rooms[0]._floor, occupied.FloorTitle);
+            Assert.Contains(rooms[1]._room_no, occupied.RoomNoList);
+            Assert.Equal(occupied.RoomNoList.Count, occupied.RoomCount);
+            Assert.Contains(rooms[1]._room_no + "】", occupied.RoomStr);
+            var vacant = Assert.Single(vm.RoomStateModelList, r => r.RoomNoList.Contains(rooms[2]._room_no));
+            Assert.Equal(global::Common.Constants.VC, vacant.RoomState);
+            Assert.Equal(occupied.Floor, vacant.Floor);
+            Assert.Contains(vm.FloorList, f => f._ConditionTitile == occupied.FloorTitle);
+
+            // 查询 with only 住净 checked: the occupied rows alone.
+            vm.RoomStateList.Single(s => s._ConditionCode == global::Common.Constants.OC)._IsChecked = true;
+            vm.QueryCommand.Execute();
+            Assert.All(vm.RoomStateModelList, r => Assert.Equal(global::Common.Constants.OC, r.RoomState));
+            Assert.Contains(vm.RoomStateModelList, r => r.RoomNoList.Contains(rooms[0]._room_no) && r.RoomNoList.Contains(rooms[1]._room_no));
+            Assert.DoesNotContain(vm.RoomStateModelList, r => r.RoomNoList.Contains(rooms[2]._room_no));
         }
 
         /// <summary>RoomLogViewModel.GetRoomLog: a day range (half-open) and the room number.</summary>

@@ -552,6 +552,35 @@ namespace MELREVIO.Client.Tests
             return order;
         }
 
+        /// <summary>OrderInquiryVm.QueryBySelectOrderList, run as the screen runs it: the order type's button, today, every stay type.</summary>
+        private static List<string> Inquiry(string orderType)
+        {
+            var vm = new Reception.ViewModel.OrderInquiryVm(null, null);
+            vm.QueryBySelectOrderList(vm.OrderTypeList.Single(t => t.OrderType == orderType), vm.SelectOrderDate, vm.SelectStandardType, 1, 100000);
+            for (int i = 0; i < 600 && vm.IsBusy; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.False(vm.IsBusy);
+            return vm.OrdersList.Select(o => o._order_no).ToList();
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OrderInquiryListsTheStayUnderCheckedInThenUnderLeft()
+        {
+            var order = CheckIn(1).Single();
+            Assert.Contains(order._order_no, Inquiry(Constants.Ordertype4));
+            Assert.DoesNotContain(order._order_no, Inquiry(Constants.Ordertype5));
+
+            RoomCharge(order, 268m);
+            CashDeposit(order, -Folio(order).OrderAccount.Ye.Value);
+            Assert.Equal("退房成功", HotelConnect.OutCustomer(CheckOutOrder(order), user._hotel_code).ResultRemark);
+
+            Assert.Contains(order._order_no, Inquiry(Constants.Ordertype5));
+            Assert.DoesNotContain(order._order_no, Inquiry(Constants.Ordertype4));
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void CheckedOutBillIsReopenedFromOrderInquiryAndSettledAgain()

@@ -111,7 +111,7 @@ namespace Common
         public const string ISVAILD = "该会员卡无效";
         public const string JBMS = "JBMS";
         public const string JZD = "结账单";
-        public const string JZZT0 = "JZZT0";
+        public const string JZZT0 = "0";
         public const string KYDW = "单位";
         public const string KYHY = "会员";
         public const string KYSK = "散客";
@@ -183,9 +183,9 @@ namespace Common
         public const string RZSCFL2 = "RZSCFL2";
         public const string RZSCFL3 = "RZSCFL3";
         public const string RZSCFL4 = "RZSCFL4";
-        public const string RZZT3 = "RZZT3";
-        public const string RZZT4 = "RZZT4";
-        public const string RZZT5 = "RZZT5";
+        public const string RZZT3 = "2";
+        public const string RZZT4 = "3";
+        public const string RZZT5 = "4";
         public const string RZZTFZ = "RZZTFZ";
         public const string SamePWD = "新密码不能与原密码相同";
         public const string SElECTWWAREHOUSE = "请选择仓库";

@@ -120,11 +120,11 @@ namespace MELREVIO.Server.Common
         public const string FKFS2 = "FKFS2";
 
         // order, account and room states
-        public const string RZZT4 = "RZZT4";
-        public const string RZZT5 = "RZZT5";
-        public const string JZZT0 = "JZZT0";
-        public const string JZZT1 = "JZZT1";
-        public const string JZZT3 = "JZZT3";
+        public const string RZZT4 = "4";
+        public const string RZZT5 = "5";
+        public const string JZZT0 = "0";
+        public const string JZZT1 = "1";
+        public const string JZZT3 = "3";
         public const string ZSX0 = "ZSXN0";
         public const string ZSX2 = "ZSXN2";
         public const string ZSX4 = "ZSXN4";

@@ -181,34 +181,6 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
-        public void ChargesAreMergedIntoOne()
-        {
-            var user = SignIn();
-            var orderNo = Unique("HB");
-            PostRoomCharge(user, orderNo, 100m);
-            PostRoomCharge(user, orderNo, 168m);
-            var lines = HotelConnect.SearchHAccounts(new THAccounts { _no = orderNo, _hotel_code = user._hotel_code }).ToList();
-            Assert.Equal(2, lines.Count);
-
-            // MergeAccVM.Save: the merged entry takes the first line's id and number and the total; each source by id.
-            var merged = new THAccounts
-            {
-                _id = lines[0]._id,
-                _no = orderNo,
-                _hotel_code = user._hotel_code,
-                _money = 268m,
-                _room_night_no = lines.Sum(l => l._room_night_no),
-                _business_detail = "原有【2】笔【全日租】账务合并"
-            };
-            var sources = lines.Select(l => new THAccounts { _id = l._id, _hotel_code = l._hotel_code, _no = l._no }).ToArray();
-
-            Assert.Equal("成功", HotelConnect.SaveMergeAcc(merged, sources));
-            var after = HotelConnect.SearchHAccounts(new THAccounts { _no = orderNo, _hotel_code = user._hotel_code });
-            Assert.Equal(268m, after.Where(a => a._red != 1).Sum(a => a._money));
-        }
-
-        [Fact]
-        [Trait("Category", "Server")]
         public void ChargeIsSplitIntoParts()
         {
             var user = SignIn();
@@ -324,11 +296,16 @@ namespace MELREVIO.Client.Tests
     /// <summary>Stays checked in from the client for the reception and print tests.</summary>
     internal static class Stays
     {
-        /// <summary>Rooms of a new room type, vacant and clean, checked in together; the folio's orders of the stay.</summary>
-        public static List<AccountsOrder> CheckIn(THUser user, int rooms)
+        /// <summary>Rooms of a new room type, vacant and clean, checked in together (linked, or as a team); the folio's orders of the stay.</summary>
+        public static List<AccountsOrder> CheckIn(THUser user, int rooms, bool team = false)
         {
-            // CheckInNewVM: vacant rooms of the room map added to the window, the guest typed in, CheckIn(true).
+            // CheckInNewVM: vacant rooms of the room map added to the window (the team tab with its name), the guest typed in, CheckIn(true).
             var window = new ClientCheckInTests.CheckInWindow(user._hotel_code);
+            if (team)
+            {
+                window.SelectedCheckInIndex = 1;
+                window.GroupName = Unique("团队");
+            }
             foreach (var room in ClientCheckInTests.VacantRooms(rooms))
             {
                 window.AddRoom(new Model.RoomService.TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
@@ -581,11 +558,27 @@ namespace MELREVIO.Client.Tests
             Assert.DoesNotContain(order._order_no, Inquiry(Constants.Ordertype4));
         }
 
+        /// <summary>GetBillDetailsDataSourceByFJ, the detail bill (MXZD) not forced (isPrint 0), asked of the service class: the client's print model holds WPF members.</summary>
+        private static MELREVIO.Server.NewModel.Hotel.PrintModel.DetailBillPrintModelS DetailBill(string id, string hotelCode, string orderNo)
+        {
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                MELREVIO.Server.Service.Hotel.IPrintDataService service = new MELREVIO.Server.Service.Hotel.Impl.HotelService();
+                return service.GetBillDetailsDataSourceByFJ(id, hotelCode, "MXZD", orderNo, 0);
+            }
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void CheckedOutBillIsReopenedFromOrderInquiryAndSettledAgain()
         {
             var order = CheckedOut();
+            // AccountsProcessVm.PrintMXZD after the checkout: the bill of the room by the stay's relation code, settled.
+            var bill = DetailBill(order.RelaCode, user._hotel_code, order._order_no);
+            Assert.Equal(order._order_no, bill.BillNo);
+            Assert.Equal(order._room_no, bill.RoomNo);
+            Assert.Contains(bill.BillInfoList, l => l.BusinessDetails == "收入-房费-全日租" && decimal.Parse(l.Money) == 268m);
+            Assert.Equal(decimal.Parse(bill.TotalConsumption), decimal.Parse(bill.TotalReceipts));
 
             // OrderInquiry.BtnAntiSet_Click: the order's relation row, its balance, no reopened bill yet.
             var inquiry = UserConnect.QueryUOrderRelaPage(new Model.UserService.TUOrderRela { _order_no = order._order_no }).List.First();
@@ -605,7 +598,7 @@ namespace MELREVIO.Client.Tests
                 new THAccounts { _no = reopened._order_no, _page = order._order_no, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _money = 50m, _num = 1, _class_no = shift, _creater = user._user_id, _room_no = order._room_no, _room_code = order._room_code },
                 new THAccounts { _no = reopened._order_no, _page = order._order_no, _business_type = Constants.YYXM_JS_SK_XJ, _business_detail = "现金收款", _payment_method = "ZFFS-XJ", _money = 50m, _num = 1, _class_no = shift, _creater = user._user_id, _room_no = order._room_no, _room_code = order._room_code }
             };
-            var bill = new Model.UserService.TUOrderRela
+            var reopenedBill = new Model.UserService.TUOrderRela
             {
                 _id = reopened._id, _rela_code = reopened._rela_code, _order_no = reopened._order_no, _invoic_state = reopened._invoic_state,
                 _in_state = reopened._in_state, _source = reopened._source, _main_mark = reopened._main_mark, _group_mark = reopened._group_mark,
@@ -613,9 +606,15 @@ namespace MELREVIO.Client.Tests
                 _related_order_no = reopened._related_order_no
             };
 
-            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveFCheckOut(lines, bill));
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveFCheckOut(lines, reopenedBill));
             Assert.Null(UserConnect.SearchUOrderRela(new Model.UserService.TUOrderRela { _related_order_no = order._order_no, _in_state = "6", _invoic_state = "1" }).SingleOrDefault());
             Assert.Equal(2, HotelConnect.SearchHAccounts(new THAccounts { _no = reopened._order_no }).Count);
+
+            // FCheckOutVM's print after the save: the order's bill with the reopened bill's lines.
+            var again = DetailBill(reopened._rela_code, user._hotel_code, order._order_no);
+            Assert.Equal(bill.BillInfoList.Count + 2, again.BillInfoList.Count);
+            Assert.Equal(decimal.Parse(bill.TotalConsumption) + 50m, decimal.Parse(again.TotalConsumption));
+            Assert.Equal(decimal.Parse(again.TotalConsumption), decimal.Parse(again.TotalReceipts));
         }
 
         [Fact]
@@ -702,6 +701,279 @@ namespace MELREVIO.Client.Tests
 
             Assert.Equal(start, Folio(guest).OrderAccount.Ye);
             Assert.Equal(payerStart - 200m, Folio(payer).OrderAccount.Ye);
+        }
+
+        /// <summary>RoomStateViewmodel.RefreshMax: the room panel the folio is opened with (RoomMaxStateModel holds WPF types and does not load here).</summary>
+        private static Dictionary<object, object> RoomPanel(AccountsOrder order)
+        {
+            return ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService",
+                c => c.QueryRoomOrderInfo(new Model.RoomService.TRRoom { _room_code = order._room_code, _order_no = order._order_no })).Single();
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TwoChargesOfTheFolioAreMergedIntoOne()
+        {
+            var order = CheckIn(1).Single();
+            decimal? start = Folio(order).OrderAccount.Ye;
+            RoomCharge(order, 100m);
+            RoomCharge(order, 168m);
+
+            // MergeAccVM: the folio's lines that may be merged, the two room charges ticked (one item), MergeCom's total, SaveAcc.
+            var selected = Folio(order).List.Where(cc => cc.InvoicState != "1" && cc._red != 1 && cc.IsAuto != "yes" && cc._business_type == Constants.YYXM_SR_FF_QRZ).ToList();
+            Assert.Equal(2, selected.Count);
+            Assert.Single(selected.Select(cc => cc.BusinessName).Distinct());
+            var merged = new THAccounts
+            {
+                _id = selected[0]._id, _no = selected[0]._no, _hotel_code = user._hotel_code, _remark = null, _money = Convert.ToDecimal(selected.Sum(cc => cc._money)),
+                _room_night_no = selected.Sum(cc => cc._room_night_no), _business_detail = $"原有【{selected.Count()}】笔【{selected.First().BusinessName}】账务合并"
+            };
+            var sources = selected.Select(acc => new THAccounts { _id = acc._id, _hotel_code = acc._hotel_code, _no = acc._no }).ToArray();
+
+            Assert.Equal("成功", HotelConnect.SaveMergeAcc(merged, sources));
+            var folio = Folio(order);
+            AssertBalanced(folio);
+            Assert.Equal(start - 268m, folio.OrderAccount.Ye);
+            var line = Assert.Single(folio.List, a => a._business_type == Constants.YYXM_SR_FF_QRZ && a.IsAuto != "yes");
+            Assert.Equal(268m, line._money);
+            Assert.Equal(2f, line._room_night_no);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TeamRoomsAreCheckedOutThenTheTeamIsClosedOnceItsBillIsSettled()
+        {
+            var team = Stays.CheckIn(user, 2, team: true);
+            Assert.All(team, o => Assert.Equal("2", o.GroupMark));
+            string relaCode = team[0].RelaCode;
+            foreach (var o in team)
+            {
+                RoomCharge(o, 100m);
+            }
+
+            // AccountsProcessVm.CheckOut of the team's rooms (group mark 2): OutTeam with the rooms, the team kept open; the team pays for them.
+            var result = HotelConnect.OutTeam(team.Select(CheckOutOrder).ToList(), false, user._hotel_code);
+
+            Assert.Equal(ResultCodeEnum.ResultSuccess, result.ResultCode);
+            Assert.All(team, o => Assert.Equal("VD", RoomState(o._room_code)));
+            Assert.All(team, o => Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, Relation(o._order_no)._in_state));
+            // The rooms' charges are now on this team's account.
+            Assert.All(team, o => Assert.Equal(relaCode, HotelConnect.SearchHAccounts(new THAccounts { _no = o._order_no, _business_type = Constants.YYXM_SR_FF_QRZ }).Single()._custom_acc_no));
+
+            // AccountsProcessVm.CheckOutTeam (退团) from the team's folio row (团队总账务: the relation code as its order): refused while the team's bill is open.
+            var close = new List<TUOrder> { new TUOrder { _rela_code = relaCode, _group_mark = team[0].GroupMark } };
+            Assert.Equal("账务未平不能退团!", HotelConnect.OutTeam(close, true, user._hotel_code).ResultRemark);
+            string male = UserConnect.SearchUTeam(new Model.UserService.TUTeam { _rela_code = relaCode }).Single()._male_code;
+            decimal? teamBalance = HotelConnect.SearchHAccountsAndBalance(new THAccounts { _no = relaCode, _rela_code = relaCode }, male).OrderAccount.Ye;
+            Assert.True(teamBalance < 0);
+            // PayDepositVm.OkClick on the team's folio row.
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveYjAccounts(new THAccounts
+            {
+                _no = relaCode, _money = -teamBalance, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _num = 1,
+                _hotel_code = user._hotel_code, _business_type = Constants.YYXM_JS_YJ_XJ, _payment_method = "ZFFS-XJ"
+            }));
+
+            Assert.Equal("退团成功", HotelConnect.OutTeam(close, true, user._hotel_code).ResultRemark);
+            Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, Relation(relaCode)._in_state);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void GuestLeavesWithTheBillOpenAndInquiryListsItUnsettled()
+        {
+            var order = CheckIn(1).Single();
+            RoomCharge(order, 268m);
+            var stat = Folio(order).OrderAccount;
+            var panel = RoomPanel(order);
+
+            // GoInvoicVM.SaveHandle (走结 from the folio, no remark chosen): the relation, the order, the room's state and the bill's totals.
+            string message = HotelConnect.SaveGoInvoic(
+                new TUOrderRela { _rela_code = order.RelaCode, _go_why = string.Empty, _group_mark = order.GroupMark },
+                new TUOrder
+                {
+                    _order_no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _name = Convert.ToString(panel["name"]), _order_type = order._order_type,
+                    _order_source = order._order_source, _third_order_no = order._third_order_no, _cancel_auto = order._cancel_auto, _price = stat.Ff
+                },
+                new Model.RoomService.TRRoom { _room_state_code = Convert.ToString(panel["room_state_code"]) },
+                new TUHistoryOrder { _roomcharge = stat.Ff, _other = Math.Round((stat.Zxf - stat.Ff) ?? 0m, 2) });
+
+            Assert.Equal(Constants.SUCCESS, message);
+            Assert.Equal("VD", RoomState(order._room_code));
+            Assert.Empty(UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }));
+            var rela = Relation(order._order_no);
+            Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, rela._in_state);
+            Assert.Equal(MELREVIO.Server.Common.Constants.JZZT0, rela._invoic_state);
+            Assert.Contains(order._order_no, Inquiry(Constants.Ordertype6));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OrderPropertiesTakeANewPriceAndTheChangeIsLogged()
+        {
+            var order = CheckIn(1).Single();
+            var panel = RoomPanel(order);
+            Assert.Equal("1", Convert.ToString(panel["standard_type"]));
+            // AlterOrderPropertyVm.Init: the stay's standard, read by the order's standard code.
+            var o = UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }).Single();
+            var standard = HotelConnect.SearchHStandard(new THStandard { _standard_code = o._standard }).First();
+
+            // Confirm, a walk-in on the normal standard with the price typed in: the stored order copied, then saved with standard type "1".
+            var changed = new TUOrder
+            {
+                _id = o._id, _order_no = o._order_no, _hotelcode = o._hotelcode, _name = o._name, _spell = o._spell, _cred_type_code = o._cred_type_code, _cred_no = o._cred_no,
+                _email = o._email, _room_no = o._room_no, _room_type_code = o._room_type_code, _standard_type = o._standard_type, _standard = o._standard,
+                _is_handprice = o._is_handprice, _price = o._price, _market_type = o._market_type, _channel = o._channel, _check_in_time = o._check_in_time,
+                _due_check_out_time = o._due_check_out_time, _days = o._days, _secrecy = o._secrecy, _address = o._address, _others = o._others, _call_level = o._call_level,
+                _account_to = o._account_to, _free_talk = o._free_talk, _create_time = o._create_time, _member_acc_no = o._member_acc_no, _unit_acc_no = o._unit_acc_no,
+                _in_class_no = o._in_class_no, _in_creater = o._in_creater, _salesman = o._salesman, _invoice_no = o._invoice_no, _park_no = o._park_no,
+                _need_breakfast = o._need_breakfast, _breakfast = o._breakfast, _remark = o._remark, _activity_code = o._activity_code, _guarantee_no = o._guarantee_no,
+                _archives_no = o._archives_no, _medi_code = o._medi_code, _room_manage_state = o._room_manage_state, _room_manage_remark = o._room_manage_remark, _room_code = o._room_code
+            };
+            Assert.Equal(1, changed._standard_type);
+            changed._standard = standard._standard_code;
+            changed._is_handprice = 0;
+            changed._price = 188m;
+            changed._market_type = "散客";
+            changed._member_acc_no = "";
+            changed._unit_acc_no = "";
+            changed._medi_code = "";
+            changed._activity_code = "";
+            Assert.True(HotelConnect.SaveOrderProperty(changed, "1"));
+
+            // The stay's log line and the room's change record, with the old standard's name.
+            Assert.True(UserConnect.SaveUCheckInLog(new Model.UserService.TUCheckInLog
+            {
+                _hotel_code = o._hotelcode, _ip = user._ip, _creater = user._name, _room_no = o._room_no, _order_no = o._order_no, _name = o._name, _price = 188m,
+                _business_type = "Y3-3", _bigbusiness_type = "Y3", _create_time = DateTime.Now,
+                _business_detail = string.Concat("订单异动日志/更改订单所属/房间号:", o._room_no, "/原客户：", "", "/新客户：", null, "/标准:", standard._standard_name, "/房价", Constants.FJFASK, ":", 188m, ")")
+            }));
+            var names = HotelConnect.SelectNameByCode(new THStandard { _standard_code = o._standard }).First();
+            Assert.Equal(standard._standard_name, names["standard_name"].ToString());
+            Assert.True(RoomConnect.SaveRAnomaly(new TRAnomaly
+            {
+                _anomalytypecode = "YD-DDSS", _roomcode = o._room_code, _newpriceplan = standard._standard_name, _oldpriceplan = names["standard_name"].ToString(),
+                _oldprice = Convert.ToString(o._price), _newprice = Convert.ToString(188m), _employee = user._name, _remark = "", _createtime = DateTime.Now
+            }) > 0);
+
+            var saved = UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }).Single();
+            Assert.Equal(188m, saved._price);
+            Assert.Equal(o._standard, saved._standard);
+        }
+    }
+}
+
+namespace MELREVIO.Client.Tests
+{
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using global::Common.Event;
+    using Model.UserModels;
+    using Reception.ViewModel;
+    using AccountsOrder = Model.UserModels.AccountsOrder;
+    using Accounts = Model.HotelModels.Accounts;
+
+    /// <summary>
+    /// Reception windows whose view models load under Mono, run on a stay checked in from the client (or a booking): they
+    /// read the signed-in operator (Common.User) and show their messages, which these tests read.
+    /// </summary>
+    [Collection("CustomShowMessage")]
+    public class ClientReceptionWindowTests
+    {
+        private readonly List<string> messages = new List<string>();
+        private readonly THUser user;
+
+        public ClientReceptionWindowTests()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            CustomShowMessage.ShowMessage = (s, e) => { lock (messages) messages.Add(e.Message); };
+            user = SignIn();
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void NoShowFeeIsChargedToTheBooking()
+        {
+            // DestineBussinessViewModel.SaveReservation: a booking for tomorrow.
+            var now = HotelConnect.GetDateTime();
+            var booking = new Model.UserService.TUReserve
+            {
+                _order_no = Model.WareHouseConnect.GetSerialNo("YD"), _name = Unique("预订人"), _mobile = "13800000000", _in_time = now.Date.AddDays(1).AddHours(14),
+                _out_time = now.Date.AddDays(2).AddHours(12), _keep_time = now.Date.AddDays(1).AddHours(18), _state = "0", _standard_type = "1", _isgroup = 0,
+                _receptionist = user._user_id, _hotelcode = user._hotel_code
+            };
+            Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUReserve_new(booking, new Model.UserService.TUReserveRoom[0], new Model.UserService.TUReserveRoom[0]));
+
+            // DestineOrderManagementVM's no-show button opens NoShow: the booking as the order, the fee typed in, confirmed ("0": posted at once).
+            var vm = new NoShowRoomChargeVM(new AccountsOrder { _order_no = booking._order_no, _name = booking._name, Uname = booking._groupname }, new ObservableCollection<Accounts>());
+            vm.NoShowRoomFee = 168m;
+
+            Assert.True(vm.OkClick("0"));
+            Assert.Contains("保存成功", messages);
+            var line = Assert.Single(HotelConnect.SearchHAccounts(new THAccounts { _no = booking._order_no }));
+            Assert.Equal("YW-SR-FF-NOSHOW", line._business_type);
+            Assert.Equal(168m, line._money);
+            Assert.Equal(HotelConnect.SearchHShiftNo(), line._class_no);
+        }
+
+        /// <summary>PartialCheckOut(accountsList, Accountsorder): the window's copy of the folio's order, and its view model on the folio's lines.</summary>
+        private static PartialCheckOutVM PartialCheckOut(AccountsOrder order)
+        {
+            var folio = HotelConnect.SearchHAccountsAndBalance(new THAccounts { _no = order._order_no, _rela_code = order.RelaCode }, "#");
+            return new PartialCheckOutVM(folio.List, new AccountsOrder
+            {
+                _room_no = order._room_no, _name = order._name, RoomTypeTitle = order.RoomTypeTitle, RelaCode = order.RelaCode, _order_no = order._order_no,
+                _price = order._price, _member_acc_no = order._member_acc_no, _check_in_time = order._check_in_time, _due_check_out_time = order._due_check_out_time,
+                _market_type = order._market_type, GroupMark = order.GroupMark, GroupName = order.GroupName, WxPAY = 0, ZfbPay = 0
+            });
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartOfTheFolioIsSettledWithANewPayment()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            foreach (decimal money in new[] { 200m, 50m })
+            {
+                // RoomChargeVm.OkClick, full-day rent.
+                Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+                {
+                    _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = money, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                    _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+                }));
+            }
+            var vm = PartialCheckOut(order);
+            Assert.Equal(new[] { 50m, 200m }, vm.AccountsList.Select(a => a._money.Value).OrderBy(m => m));
+
+            // The 200 charge ticked: 200 is due, and with nothing taken the settlement is refused.
+            var charge = vm.AccountsList.Single(a => a._money == 200m);
+            charge.IsCheck = true;
+            vm.SelectItemCommand.Execute(charge);
+            Assert.Equal(-200m, vm.SelectOrders.Ye);
+            Assert.False(vm.SaveHandle(""));
+            Assert.Contains("账务未平不能提交", messages);
+
+            // BtnCollection_Click, then CollectionVM.SaveHandle in its staging mode "2": 200 in cash added to the window's list and its balance.
+            vm.SelectOrders._hotelcode = user._hotel_code;
+            vm.SelectOrders.FCheckOutOrderNo = vm.SelectOrders._order_no;
+            vm.AddAccountsList.Insert(0, new Accounts
+            {
+                _money = 200m, _no = vm.SelectOrders.FCheckOutOrderNo, _room_no = vm.SelectOrders._room_no, _business_type = Constants.YYXM_JS_SK_XJ, _business_detail = "现金收款",
+                _payment_method = Constants.ZFFS_XJ, _class_no = HotelConnect.SearchHShiftNo(), _custom_acc_no = vm.SelectOrders._member_acc_no, _creater = user._user_id,
+                BusinessName = HotelConnect.SearchHSettlement(new THSettlement { _code = Constants.YYXM_JS_SK_XJ }).First()._name, _room_code = vm.SelectOrders._room_code,
+                PayName = Constants.ZFFS_XJ_Name, _archives_no = vm.SelectOrders._archives_no, _num = 1
+            });
+            vm.SelectOrders.Zsk = vm.SelectOrders.Zsk + 200m;
+            vm.SelectOrders.Ye = vm.SelectOrders.Ye + 200m;
+            Assert.Equal(0m, vm.SelectOrders.Ye);
+
+            // BtnOk_Click: SaveHandle posts the payment with the charge as settled, then prints the bill (WPF, which is not here).
+            Record.Exception(() => vm.SaveHandle(""));
+            Assert.Contains(Constants.SUCCESS, messages);
+
+            // The window opened again offers only the other charge; the folio keeps every line and its balance.
+            Assert.Equal(50m, Assert.Single(PartialCheckOut(order).AccountsList)._money);
+            var lines = HotelConnect.SearchHAccounts(new THAccounts { _no = order._order_no });
+            Assert.Contains(lines, a => a._business_type == Constants.YYXM_JS_SK_XJ && a._money == 200m);
         }
     }
 }

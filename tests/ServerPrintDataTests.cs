@@ -104,6 +104,7 @@ namespace MELREVIO.Tests
                     var slip = service.GetDepositPrintDataSource(line._id.ToString(), user._hotel_code, again);
                     Assert.Equal(500m, decimal.Parse(slip.Deposit));
                     Assert.Equal(order._room_no, slip.RoomNo);
+                    Assert.Equal(order.RoomTypeTitle, slip.RoomType);
                     Assert.Equal(order._order_no, slip.OrderNo);
                     Assert.Equal(string.Join(",", stay.Select(o => o._room_no)) + ",", slip.RoomTogether);
                 }

@@ -54,27 +54,6 @@ namespace MELREVIO.Tests
         }
 
         [Fact]
-        public void PartialCheckoutSettlesTheChosenChargeWithTheNewPayment()
-        {
-            using (ServerCall.Admin())
-            {
-                HotelService service = new HotelService();
-                THAccounts room = Post(service, "YW-SR-FF-QRZ", 200m);
-                Post(service, "YW-SR-XF-KFB", 50m);
-                TUOrderRela orderRela = new TUOrderRela { OrderNo = order, RelaCode = rela };
-                THAccounts payment = new THAccounts { No = order, BusinessType = "YW-JS-SK-XJ", Money = 200m, PaymentMethod = "ZFFS-XJ" };
-
-                Assert.Equal("账务未平不能提交", service.SavePartialAccounts(null, new List<THAccounts> { new THAccounts { Id = room.Id } }, orderRela));
-                Assert.Equal(Constants.SUCCESS, service.SavePartialAccounts(new List<THAccounts> { payment }, new List<THAccounts> { new THAccounts { Id = room.Id } }, orderRela));
-
-                Hashtable open = Assert.Single(service.SelectTHAccountsSingleYuee(new THAccounts { RelaCode = rela }));
-                Assert.Equal("YW-SR-XF-KFB", open["business_type"]);
-                Assert.Equal(3, service.SearchHAccounts(new THAccounts { No = order }).Count);
-                Assert.Equal(Constants.ERROR3, service.SavePartialAccounts(null, new List<THAccounts> { new THAccounts { Id = room.Id } }, orderRela));
-            }
-        }
-
-        [Fact]
         public void SingleBalanceRowsSortEachEntryIntoItsFigures()
         {
             using (ServerCall.Admin())

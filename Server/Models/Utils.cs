@@ -132,8 +132,8 @@ namespace MELREVIO.Server.Models.Utils
 
         /// <summary>
         /// The figures the folio shows besides the totals, taken from them as the folio goes out: consumption
-        /// (room charges and sales), receipts, the third-party and personal-ledger charges, and the balance
-        /// (receipts less both), to refund when above zero, otherwise to collect.
+        /// (room charges and sales), receipts, the third-party, personal-ledger and team-paid charges, and the balance
+        /// (receipts less those charges), to refund when above zero, otherwise to collect.
         /// </summary>
         [global::System.Runtime.Serialization.OnSerializing]
         private void Derive(global::System.Runtime.Serialization.StreamingContext context)
@@ -141,7 +141,7 @@ namespace MELREVIO.Server.Models.Utils
             _wx_zfb_pay = (_wx_pay ?? 0) + (_zfb_pay ?? 0);
             _zxf = (_ff ?? 0) + (_sp ?? 0);
             _zsk = (_xj ?? 0) + (_yhk ?? 0) + (_hyk ?? 0) + (_qtsk ?? 0) + _wx_zfb_pay;
-            _other_receivables = (_third ?? 0) + (_grc ?? 0);
+            _other_receivables = (_third ?? 0) + (_grc ?? 0) + (_groupc ?? 0);
             _ye = _zsk - _zxf - _other_receivables;
             _ys_yt = _ye > 0 ? "应退" : "应收";
             _dis_ye = _ye > 0 ? _ye : -_ye;

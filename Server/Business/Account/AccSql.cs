@@ -38,8 +38,11 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             { "wechatpay", new[] { "YW-JS-YJ-WXinPay", "YW-JS-DJ-WXinPay", "YW-JS-SK-WXinPay", "-YW-JS-TK-WeChatPay", "-YW-JS-TK-WXinPay" } },
         };
 
-        /// <summary>Payments that settle an account (all "YW-JS" but pre-authorisations, refunds subtracted).</summary>
-        internal static readonly string[] Paid = { "YW-JS%", "-YW-JS-TK%", "!YW-JS-YJ-YSQ", "!YW-JS-DJ-YSQ" };
+        /// <summary>
+        /// Payments that settle an account (all "YW-JS" but pre-authorisations; refunds and what the account pays for
+        /// another room, for the team's rooms or to a third party subtracted).
+        /// </summary>
+        internal static readonly string[] Paid = { "YW-JS%", "-YW-JS-TK%", "!YW-JS-YJ-YSQ", "!YW-JS-DJ-YSQ", "-YW-JS-GZ-GRC", "-YW-JS-GZ-GFC", "-YW-JS-GZ-THIRD" };
 
         /// <summary>Charges (all "YW-SR").</summary>
         internal static readonly string[] Charged = { "YW-SR%" };

@@ -34,7 +34,7 @@ namespace MELREVIO.Server.Business.User.Impl
     {
         /// <summary>
         /// Adds to a relation row the columns of its order (live, or else checked out) that the row
-        /// does not have, and the team name as groupname.
+        /// does not have, its room type's title, and the team name as groupname.
         /// </summary>
         private static Hashtable WithOrder(Hashtable rela)
         {
@@ -57,6 +57,9 @@ namespace MELREVIO.Server.Business.User.Impl
                 foreach (DictionaryEntry e in order)
                     if (!rela.ContainsKey(e.Key) || rela[e.Key] == null) rela[e.Key] = e.Value;
             if (!rela.ContainsKey("room_no")) rela["room_no"] = rela["roomn"];
+            string roomType = Convert.ToString(rela["room_type_code"] ?? rela["roomtypecode"]);
+            if (roomType.Length > 0)
+                rela["room_type_title"] = AreaDb.Find(new TRRoomType { RoomTypeCode = roomType, HotelCode = Convert.ToString(rela["hotelcode"]) }).Select(t => t.RoomTypeTitle).FirstOrDefault();
             string relaCode = Convert.ToString(rela["rela_code"]);
             if (relaCode.Length > 0)
             {

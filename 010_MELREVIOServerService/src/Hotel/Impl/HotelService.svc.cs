@@ -103,7 +103,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             if (tuOrderList.Count <= 0) throw new Exception("没有可操作的退房订单！");
             string type = "2";                                                                                                 //操作类型为团队退房
 
-            string relaCode = "";
+            string relaCode = tuOrderList[0].RelaCode;
 
 
             List<TUOrder> tuorderList = new List<TUOrder>();                                               //  退房前订单

@@ -966,8 +966,8 @@ namespace MELREVIO.Client.Tests
             vm.SelectOrders.Ye = vm.SelectOrders.Ye + 200m;
             Assert.Equal(0m, vm.SelectOrders.Ye);
 
-            // BtnOk_Click: SaveHandle posts the payment with the charge as settled, then prints the bill (WPF, which is not here).
-            Record.Exception(() => vm.SaveHandle(""));
+            // BtnOk_Click: SaveHandle posts the payment with the charge as settled, then prints the bill, whose WPF types do not load here.
+            Assert.IsType<TypeLoadException>(Record.Exception(() => vm.SaveHandle("")));
             Assert.Contains(Constants.SUCCESS, messages);
 
             // The window opened again offers only the other charge; the folio keeps every line and its balance.

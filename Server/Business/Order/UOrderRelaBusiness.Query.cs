@@ -57,7 +57,7 @@ namespace MELREVIO.Server.Business.User.Impl
                 foreach (DictionaryEntry e in order)
                     if (!rela.ContainsKey(e.Key) || rela[e.Key] == null) rela[e.Key] = e.Value;
             if (!rela.ContainsKey("room_no")) rela["room_no"] = rela["roomn"];
-            string roomType = Convert.ToString(rela["room_type_code"] ?? rela["roomtypecode"]);
+            string roomType = Convert.ToString(rela["room_type_code"]);
             if (roomType.Length > 0)
                 rela["room_type_title"] = AreaDb.Find(new TRRoomType { RoomTypeCode = roomType, HotelCode = Convert.ToString(rela["hotelcode"]) }).Select(t => t.RoomTypeTitle).FirstOrDefault();
             string relaCode = Convert.ToString(rela["rela_code"]);

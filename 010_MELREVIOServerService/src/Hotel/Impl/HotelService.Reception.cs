@@ -183,7 +183,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             AccountStatistics m = single.TuOrderAcc;
             decimal zxf = (m.Ff ?? 0) + (m.Sp ?? 0);
             decimal zsk = (m.Xj ?? 0) + (m.Yhk ?? 0) + (m.Hyk ?? 0) + (m.Qtsk ?? 0) + (m.WxPay ?? 0) + (m.ZfbPay ?? 0);
-            decimal other = (m.Third ?? 0) + (m.Grc ?? 0);
+            decimal other = (m.Third ?? 0) + (m.Grc ?? 0) + (m.Groupc ?? 0);
             decimal ye = zsk - zxf - other;
             return new Hashtable
             {

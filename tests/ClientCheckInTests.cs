@@ -76,13 +76,32 @@ namespace MELREVIO.Client.Tests
                 var standard = standards.FirstOrDefault(x => x._standard_code == bookedStandard) ?? standards.First();
                 StandardCode = standard._standard_code;
                 DateTime standardOut = standard._out_time ?? DateTime.Now.AddHours(24);
+                if (CheckInType == 3)
+                {
+                    // A special standard's departure is its time of day, today while still ahead, else tomorrow (noon today without one).
+                    standardOut = !standard._out_time.HasValue ? DateTime.Today.AddHours(12)
+                        : (DateTime.Now.TimeOfDay < standard._out_time.Value.TimeOfDay ? DateTime.Today : DateTime.Today.AddDays(1)).Add(standard._out_time.Value.TimeOfDay);
+                }
                 DateTime now = HotelConnect.GetDateTime();
-                OutTime = standardOut.AddDays(DayNum - 1);
+                OutTime = CheckInType == 1 ? standardOut.AddDays(DayNum - 1) : standardOut;
                 if (CheckInType == 1 && "1".Equals(standard._out_room_model) && now < DateTime.Parse(now.ToShortDateString() + " " + lcCheckInTime)
                     && standardOut.AddDays(-1).AddDays(DayNum - 1) >= DateTime.Now)
                 {
                     OutTime = standardOut.AddDays(-1).AddDays(DayNum - 1);
                 }
+            }
+
+            /// <summary>
+            /// The 开房方式 box (ExecCheckInTypeChang: the kind's standards, the departure and day count, each room's event and
+            /// price), then the 标准 box on the given standard (CheckInStandardChange: each room priced by it, ResetOuttime).
+            /// </summary>
+            public void ChangeKind(int checkInType, string standardCode)
+            {
+                CheckInType = checkInType;
+                DayNum = checkInType == 1 ? DayNum : 1;
+                ResetCheckinStand(standardCode);
+                Assert.Equal(standardCode, StandardCode);
+                CheckInList.ForEach(ResetRoom);
             }
 
             /// <summary>A new row for a room, with the room's event, price and price plan (ResetRoomEvent, ResetRoomPrice, ResetHousePlan).</summary>
@@ -173,8 +192,11 @@ namespace MELREVIO.Client.Tests
                 CheckInList.ForEach(ResetRoom);
             }
 
-            /// <summary>CheckIn(true) up to the server's answer.</summary>
-            public CheckInResponse CheckIn()
+            /// <summary>
+            /// CheckIn(true) up to the server's answer. DataCheck's room-type or room warning is put to answerPrompt (the
+            /// UMessageBox's 是/否); without one no warning is expected, and 否 ends the check-in with nothing sent (null).
+            /// </summary>
+            public CheckInResponse CheckIn(Func<string, bool> answerPrompt = null)
             {
                 TUTeam team = null;
                 TUReserve reserve = null;
@@ -262,7 +284,15 @@ namespace MELREVIO.Client.Tests
                     _checkin_type = 1, _day = DayNum, _room_type_code = x._trRoomField._room_type_code, _room_code = x._trRoomField._room_code, _room_no = x._trRoomField._room_no,
                     _start_time = DateTime.Now.Date, _end_time = OutTime.Value, _destine_source = IsDestineCheckIn, _destine_day = IsDestineCheckIn ? ReserveModel._daynum : 0
                 }).ToArray());
-                Assert.True(string.IsNullOrWhiteSpace(verify.roomTypeTip) && string.IsNullOrWhiteSpace(verify.roomTip), verify.roomTypeTip + verify.roomTip);
+                string prompt = !string.IsNullOrWhiteSpace(verify.roomTypeTip) ? verify.roomTypeTip : verify.roomTip;
+                if (!string.IsNullOrWhiteSpace(prompt))
+                {
+                    Assert.True(answerPrompt != null, prompt);
+                    if (!answerPrompt(prompt))
+                    {
+                        return null;
+                    }
+                }
                 // CreditInVerification is offered for one walk-in room only where the hotel has signed the credit stay.
                 Assert.NotEqual(1, creditInNetSignFlag);
 
@@ -359,15 +389,12 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(window.GroupName, UserConnect.SearchUTeam(new TUTeam { _rela_code = response.RelaCode }).Single()._team_name);
         }
 
-        [Fact]
-        [Trait("Category", "Server")]
-        public void BookedRoomIsCheckedInFromTheBookingBoard()
+        /// <summary>
+        /// DestineBussinessViewModel.SaveReservation: a walk-in booking for one night, arriving shortly, its room chosen
+        /// (SaveDestine: one row per room, the standard in _unit_acc_no).
+        /// </summary>
+        private static TUReserve BookRoom(Model.HotelService.THUser user, TRRoom room)
         {
-            var user = SignIn();
-            var room = VacantRooms(1)[0];
-
-            // DestineBussinessViewModel.SaveReservation: a walk-in booking for one night, arriving shortly, its room
-            // chosen (SaveDestine: one row per room, the standard in _unit_acc_no).
             var now = HotelConnect.GetDateTime();
             var standard = HotelConnect.GetThStandard(user._hotel_code, "1", "", "", now).First();
             var booking = new TUReserve
@@ -383,6 +410,17 @@ namespace MELREVIO.Client.Tests
                 _room_code = room._room_code, _amount = 1, _state = "0", _main_order_no = booking._order_no, _hotelcode = user._hotel_code
             };
             Assert.Equal(CommonConstants.SUCCESS, UserConnect.UpdateorAddUReserve_new(booking, new[] { bookedRoom }, new TUReserveRoom[0]));
+            return booking;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BookedRoomIsCheckedInFromTheBookingBoard()
+        {
+            var user = SignIn();
+            var room = VacantRooms(1)[0];
+            var now = HotelConnect.GetDateTime();
+            var booking = BookRoom(user, room);
 
             // DestineManagementViewModel.Refresh: the booking's row on the board with its booked rooms; 入住 opens CheckInNew on it.
             var row = UserConnect.QueryUReservePage(new TUReserve { _in_time = now, _in_time1 = now.Date.AddDays(15) }, new Model.RoomModels.PageUtil { _pageIndex = 1, _pagesize = 100 })
@@ -398,6 +436,80 @@ namespace MELREVIO.Client.Tests
             // The booking's orders are linked under the booking's number, and its room counts as checked in on the board.
             Assert.Equal(booking._order_no, response.RelaCode);
             Assert.All(UserConnect.SelectDestineRoom(new TUReserve { _order_no = booking._order_no }), r => Assert.Equal("2", r._ReserveRoom._state));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void WalkInIntoARoomBookedByAnotherGuestIsWarnedOfTheBooking()
+        {
+            var user = SignIn();
+            // Two rooms of a type, one booked tonight by another guest: the type still has a room free, so only the room's booking is told.
+            var room = VacantRooms(2)[0];
+            var booking = BookRoom(user, room);
+
+            // A walk-in into the booked room from the room map, for tonight.
+            var window = new CheckInWindow(user._hotel_code);
+            window.AddRoom(new TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
+            window.MainGuest._name = Unique("散客");
+            window.MainGuest._cert_no = Unique("110");
+
+            // DataCheck puts RoomCheck's room warning to the operator; 否 sends nothing.
+            string warning = null;
+            Assert.Null(window.CheckIn(prompt => { warning = prompt; return false; }));
+            Assert.Equal(room._room_no + "在" + DateTime.Today.ToString("MM/dd") + "已被" + booking._name + "预订;\n是否继续入住?", warning);
+            Assert.Equal(CommonConstants.VC, RoomConnect.SearchRRoom(new TRRoom { _room_code = room._room_code }).Single()._room_state_code);
+
+            // 是 checks the guest in all the same.
+            AssertCheckedIn(window.CheckIn(prompt => prompt == warning), room);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void HourlyAndSpecialStandardsAreOfferedAndCheckedIn()
+        {
+            var user = SignIn();
+            var rooms = VacantRooms(2);
+            string roomType = rooms[0]._room_type_code;
+
+            // AddHourVm.Save and HourSettingVm.Save: a three-hour standard priced for the room type.
+            string hourCode = Model.WareHouseConnect.GetSerialNo(CommonConstants.HZDF);
+            Assert.NotEqual(CommonConstants.ERROR0, RoomConnect.SaveRHourRoom(new Model.RoomService.TRHourRoom
+            {
+                _z_code = hourCode, _z_name = Unique("钟点"), _time_length = 3, _half_price_time = 15, _full_price_time = 60, _is_top_flag = 0, _limit_logo = "0", _hotel_code = user._hotel_code
+            }));
+            Assert.NotEqual(CommonConstants.ERROR0, RoomConnect.SaveRHourRoomPrice(new System.Collections.ObjectModel.ObservableCollection<Model.RoomService.RoomPriceModel>
+            {
+                new Model.RoomService.RoomPriceModel { Code = hourCode, RoomTypeCode = roomType, FullPrice = 88, StartPrice = 44 }
+            }));
+            // AddSpecialVm.Save and SpecialSettingVm.Save: a special standard leaving at noon, priced for the room type.
+            string specialCode = Model.WareHouseConnect.GetSerialNo(CommonConstants.HTSF);
+            Assert.NotEqual(CommonConstants.ERROR0, RoomConnect.SaveRSpecialRoom(new Model.RoomService.TRSpecialRoom
+            {
+                _plan_code = specialCode, _planname = Unique("特殊"), _charge_way = "2", _half_price_time = 15, _full_price_time = 60, _is_top_flag = 0, _limit_logo = "0",
+                _out_time = DateTime.Today.AddHours(12), _hotel_code = user._hotel_code
+            }));
+            Assert.NotEqual(CommonConstants.ERROR0, RoomConnect.SaveRSpecialRoomPrice(new System.Collections.ObjectModel.ObservableCollection<Model.RoomService.RoomPriceModel>
+            {
+                new Model.RoomService.RoomPriceModel { Code = specialCode, RoomTypeCode = roomType, FullPrice = 128, StartPrice = 64 }
+            }));
+
+            // A walk-in in each room, the check-in kind (钟点房 2, 特殊房价 3) offering that kind's standards.
+            var kinds = new[] { Tuple.Create(2, hourCode, rooms[0]), Tuple.Create(3, specialCode, rooms[1]) };
+            foreach (var kind in kinds)
+            {
+                var window = new CheckInWindow(user._hotel_code);
+                window.AddRoom(new TRRoom { _room_code = kind.Item3._room_code, _room_no = kind.Item3._room_no, _room_type_code = roomType }, "房型");
+                window.MainGuest._name = Unique("散客");
+                window.MainGuest._cert_no = Unique("150");
+                window.ChangeKind(kind.Item1, kind.Item2);
+
+                var response = window.CheckIn();
+
+                AssertCheckedIn(response, kind.Item3);
+                var order = UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = response.OrderNoList.Single() }).Single();
+                Assert.Equal(kind.Item1, (int)order._standard_type);
+                Assert.Equal(kind.Item2, order._standard);
+            }
         }
 
         [Fact]

@@ -190,13 +190,24 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         }
 
         /// <summary>
-        /// 入住可选标准：客户（会员类型、协议单位、中介；散客为默认会员类型）绑定了入住标准时为该标准，否则为本店全部标准
+        /// 入住可选标准：钟点房（2）为本店钟点方案（ZCode，离店为入住起方案时长），特殊房价（3）为本店特殊方案（PlanCode）；
+        /// 其余为客户（会员类型、协议单位、中介；散客为默认会员类型）绑定了入住标准时为该标准，否则为本店全部标准
         /// </summary>
         public List<THStandard> GetThStandard(string hotelCode, string checkInType, string customerType, string memberType, DateTime inTime)
         {
             try
             {
                 hotelCode = SettingsHotelCode(hotelCode);
+                if (checkInType == "2")
+                {
+                    return BusinessDataAccessFacade.BusinessFacade.RHourRoomBusiness.SearchRHourRoom(new MELREVIO.Server.Models.Room.TRHourRoom { HotelCode = hotelCode })
+                        .Select(h => new THStandard { StandardCode = h.ZCode, StandardName = h.ZName, OutTime = h.TimeLength.HasValue ? inTime.AddHours(h.TimeLength.Value) : (DateTime?)null }).ToList();
+                }
+                if (checkInType == "3")
+                {
+                    return BusinessDataAccessFacade.BusinessFacade.RSpecialRoomBusiness.SearchRSpecialRoom(new MELREVIO.Server.Models.Room.TRSpecialRoom { HotelCode = hotelCode })
+                        .Select(s => new THStandard { StandardCode = s.PlanCode, StandardName = s.Planname, OutTime = s.OutTime }).ToList();
+                }
                 string bound = null;
                 if (!string.IsNullOrEmpty(memberType))
                 {

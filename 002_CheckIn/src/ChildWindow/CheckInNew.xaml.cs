@@ -45,7 +45,10 @@ namespace CheckIn.ChildWindow
         {
             var vm = DataContext as CheckInNewVM;
             if (vm != null && vm.SelectedCheckInStandardChange.CanExecute(CbStandard.SelectedItem))
+            {
                 vm.SelectedCheckInStandardChange.Execute(CbStandard.SelectedItem);
+                if (CbStandard.SelectedItem != null) vm.CheckInStandardChange();
+            }
         }
 
         private void CbCheckInType_SelectionChanged(object sender, SelectionChangedEventArgs e)

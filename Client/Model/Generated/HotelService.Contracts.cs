@@ -656,6 +656,12 @@ namespace Model.HotelService
         [OperationContract]
         List<Model.HotelService.THRolePerm> SearchHRolePerm(Model.HotelService.THRolePerm hRolePerm);
 
+        [OperationContract]
+        string UpdateorAddHRolePerm(Model.HotelService.THRolePerm obj);
+
+        [OperationContract]
+        string DeleteHRolePerm(Model.HotelService.THRolePerm hRolePerm);
+
     }
 
     [ServiceContract(Name = "ISaveOutService", Namespace = "http://tempuri.org/")]
@@ -697,6 +703,9 @@ namespace Model.HotelService
 
         [OperationContract]
         string UpdateorAddHUser(Model.HotelService.THUser obj);
+
+        [OperationContract]
+        string DeleteHUser(Model.HotelService.THUser hUser);
 
     }
 }

@@ -3,31 +3,12 @@ using Model.ServiceConnect;
 
 namespace Model.HotelService
 {
-    /// <summary>The operations of the server's IUserService that part 001 calls beyond the generated contract.</summary>
-    [ServiceContract(Name = "IUserService", Namespace = "http://tempuri.org/")]
-    public interface IBackstageUserService
-    {
-        [OperationContract]
-        string DeleteHUser(Model.HotelService.THUser hUser);
-    }
-
     /// <summary>The operations of the server's IRoleService that part 001 calls (adding a role).</summary>
     [ServiceContract(Name = "IRoleService", Namespace = "http://tempuri.org/")]
     public interface IBackstageRoleService
     {
         [OperationContract]
         string UpdateorAddHRole(Model.HotelService.THRole obj);
-    }
-
-    /// <summary>The operations of the server's IRolePermService that part 001 calls beyond the generated contract (a role's rights).</summary>
-    [ServiceContract(Name = "IRolePermService", Namespace = "http://tempuri.org/")]
-    public interface IBackstageRolePermService
-    {
-        [OperationContract]
-        string UpdateorAddHRolePerm(Model.HotelService.THRolePerm obj);
-
-        [OperationContract]
-        string DeleteHRolePerm(Model.HotelService.THRolePerm hRolePerm);
     }
 
     /// <summary>The operations of the server's IPermissionService that part 001 calls (every right there is).</summary>
@@ -95,13 +76,13 @@ namespace Model
         /// <summary>Gives a role a right (ERROR2 when it has it already).</summary>
         public static string UpdateorAddHRolePerm(Model.HotelService.THRolePerm obj)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IBackstageRolePermService, string>("HotelService", c => c.UpdateorAddHRolePerm(Conv.To<Model.HotelService.THRolePerm>(obj))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IRolePermService, string>("HotelService", c => c.UpdateorAddHRolePerm(Conv.To<Model.HotelService.THRolePerm>(obj))));
         }
 
         /// <summary>Takes rights from a role (the rows matching the example).</summary>
         public static string DeleteHRolePerm(Model.HotelService.THRolePerm hRolePerm)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IBackstageRolePermService, string>("HotelService", c => c.DeleteHRolePerm(Conv.To<Model.HotelService.THRolePerm>(hRolePerm))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IRolePermService, string>("HotelService", c => c.DeleteHRolePerm(Conv.To<Model.HotelService.THRolePerm>(hRolePerm))));
         }
 
         /// <summary>Every right there is.</summary>
@@ -113,7 +94,7 @@ namespace Model
         /// <summary>Deletes an operator with its roles and hotels; ERROR2 when the operator has accounts.</summary>
         public static string DeleteHUser(Model.HotelService.THUser hUser)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IBackstageUserService, string>("HotelService", c => c.DeleteHUser(Conv.To<Model.HotelService.THUser>(hUser))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IUserService, string>("HotelService", c => c.DeleteHUser(Conv.To<Model.HotelService.THUser>(hUser))));
         }
     }
 }

@@ -105,8 +105,7 @@ namespace MELREVIO.Client.Tests
         public void OperatorIsAddedWithARoleSignsInWithItsRightsThenIsDisabledAndDeleted()
         {
             Assert.Null(SignInAs("admin", "admin"));
-            CaptureMessages();
-            var admin = User.GetUser();
+            var messages = CaptureMessages();
             var userId = Unique("u");
             try
             {
@@ -115,20 +114,22 @@ namespace MELREVIO.Client.Tests
                 roleVm.RolePermsList.Single(p => p._perm_code == "TSQX0009").IsSelected = true;
                 Assert.True(roleVm.Save());
 
-                // AddUserVM.Save: a new department, the operator, then one user-role call per listed role;
-                // the roles list's check (ListViewItem.IsSelected bound to HRole.IsSelected) picks the new role.
-                var dept = new THDept { _dept_name = Unique("部门"), _dept_code = WareHouseConnect.GetSerialNo(Constants.HBM), _parent_id = "0", _is_group_dept = 0 };
-                Assert.NotEqual(Constants.ERROR0, WareHouseConnect.UpdateorAddHDept(dept));
-                var user = new THUser { _user_id = userId, _name = "测试员", _password = "1", _dept_code = dept._dept_code, _link_code = admin._link_code, _forbidden = 0, _salesman = 0, _sex = 0, _allow_manual_price = 0, _isLink = 0, _hotel_code = admin._hotel_code };
-                Assert.NotEqual(Constants.ERROR0, WareHouseConnect.UpdateorAddHUser(user));
-                Assert.Equal(Constants.ERROR2, WareHouseConnect.UpdateorAddHUser(user));
-                var roles = WareHouseConnect.SearchHRoleAndUserRole(new THRole { _is_link_role = 0 }, new THUserRole { _user_id = " ", _is_link_role = 0 });
-                roles.Single(r => r._role_code == roleVm.Role._role_code).IsSelected = true;
-                foreach (HRole role in roles)
-                {
-                    var userRole = new THUserRole { _id = role._id, _user_id = userId, _role_code = role._role_code, _is_link_role = 0, _creater = admin._user_id, _hotel_code = user._hotel_code };
-                    Assert.NotEqual(Constants.ERROR0, role.IsSelected ? WareHouseConnect.UpdateorAddHUserRole(userRole) : WareHouseConnect.DeleteHUserRole(userRole));
-                }
+                // OperatorRightsMaintenance.BtnAdd_Click opens LinkAddUserWindow on a new HUser of the page's department and mode;
+                // the form gets an account, a name, a password, a new department typed in, and the new role ticked.
+                var page = new OperatorRightsMaintenanceVM(null, null);
+                var add = new AddUserVM(new HUser { _dept_code = page._dept, _allow_manual_price = 1, _discount_lower_limit = 0f, _isLink = page.IsLink ? 1 : 0 });
+                add.HUser._user_id = userId;
+                add.HUser._name = "测试员";
+                add.HUser._password = "1";
+                add.SelectDepts = null;
+                add.ManualDept = Unique("部门");
+                add.RoleList.Single(r => r._role_code == roleVm.Role._role_code).IsSelected = true;
+                Assert.True(add.Save());
+
+                // The same account again is refused as a duplicate.
+                var again = new AddUserVM(new HUser { _isLink = add.HUser._isLink, _user_id = userId, _name = "测试员", _password = "1" });
+                Assert.False(again.Save());
+                Assert.Equal("账号已存在", messages.Last());
 
                 // The new operator signs in with the role's right and no other.
                 Assert.Null(SignInAs(userId, "1"));
@@ -138,7 +139,7 @@ namespace MELREVIO.Client.Tests
 
                 // OperatorRightsMaintenanceVM: the department's operators; ExcuteStopCommand disables the row's HUser.
                 var vm = new OperatorRightsMaintenanceVM(null, null);
-                vm.QueryWGoodsBySelectCategory(vm.DeptList.Single(d => d._dept_code == dept._dept_code));
+                vm.QueryWGoodsBySelectCategory(vm.DeptList.Single(d => d._dept_name == add.ManualDept));
                 var row = Assert.Single(vm.UserList);
                 vm.ExcuteStopCommand(row);
                 Assert.Equal(1, Assert.Single(vm.UserList)._forbidden);
@@ -155,6 +156,21 @@ namespace MELREVIO.Client.Tests
             {
                 SignInAs("admin", "admin");
             }
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OperatorWithABlankAccountIsRefusedBeforeAnythingIsWritten()
+        {
+            Assert.Null(SignInAs("admin", "admin"));
+            CaptureMessages();
+
+            // LinkAddUserWindow OK with a blank account: AddUserVM.Save stops before the typed department is created.
+            var add = new AddUserVM(new HUser { _isLink = 0, _user_id = "  ", _name = "测试员", _password = "1" });
+            add.ManualDept = Unique("部门");
+            Assert.False(add.Save());
+            Assert.Equal("账号或姓名或密码不能为空！", add.ErrorTip);
+            Assert.Empty(WareHouseConnect.QueryHDept(new THDept { _dept_name = add.ManualDept, _is_group_dept = 0 }));
         }
 
         [Fact]

@@ -244,10 +244,15 @@ namespace MELREVIO.Client.Tests
             string outCode = GoodsOut(place.Warehouse, NewSupplier()._supplier_code, code, 4);
 
             Assert.Equal(2d, StoreOf(code, place.Warehouse)._store_num);
-            // The slip as the stock-out detail report lists it: one line per batch taken from, at its price.
-            var lines = WareHouseConnect.SelectPutOutDetailReport(new Model.WWarehouseService.ReportInPutParStore { WareHouseCode = place.Warehouse, StartTime = DateTime.Today, EndTime = DateTime.Today.AddDays(1) })
-                .Where(l => l._code == outCode).OrderBy(l => l._out_price).ToList();
+            // The slip as the stock-out detail report lists it: one line per batch taken from, at its price and count;
+            // the stock-out summary adds them up.
+            var par = new Model.WWarehouseService.ReportInPutParStore { WareHouseCode = place.Warehouse, StartTime = DateTime.Today, EndTime = DateTime.Today.AddDays(1) };
+            var lines = WareHouseConnect.SelectPutOutDetailReport(par).Where(l => l._code == outCode).OrderBy(l => l._out_price).ToList();
             Assert.Equal(new[] { 10m, 12m }, lines.Select(l => l._out_price.Value));
+            Assert.Equal(new[] { 3d, 1d }, lines.Select(l => l._goods_num.Value));
+            var sum = Assert.Single(WareHouseConnect.SelectPutOutSummaryReport(par), l => l._goods_code == code);
+            Assert.Equal(4d, sum._goods_num);
+            Assert.Equal(42m, sum._total_money);
         }
 
         /// <summary>CheckOutStockViewModel shows the server's refusal of an out larger than the stock; the stock stays.</summary>

@@ -179,18 +179,26 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(orders.OrderBy(o => o), search.ReserveBusList.Select(b => b._Reserve._order_no).OrderBy(o => o));
             Assert.All(search.ReserveBusList, b => Assert.Equal("0/1", b._StrDestineRoomCount));
 
-            // The booked-rooms list: one row per booked room, with its booking.
+            // The booked-rooms list, searched for tomorrow's arrivals by the booker: one row per booked room, with its booking.
             var list = new DestineRoomVM();
             WaitUntilLoaded(list);
+            list.InTime = tomorrow;
+            list.InEndTime = tomorrow;
+            list.DestinePerson = guest;
             list.ReserveRoomSearch(1, 100);
             WaitUntilLoaded(list);
-            foreach (var orderNo in orders)
+            Assert.Equal(orders.OrderBy(o => o), list.ReserveRoomList.Select(r => r._Reserve._order_no).OrderBy(o => o));
+            Assert.All(list.ReserveRoomList, row =>
             {
-                var row = list.ReserveRoomList.Single(r => r._Reserve._order_no == orderNo);
-                Assert.Equal(guest, row._Reserve._name);
                 Assert.Equal(type._room_type_code, row._ReserveRoom._roomtype_code);
                 Assert.Equal("0", row._ReserveRoom._state);
-            }
+            });
+
+            // Today's arrivals leave them out.
+            list.InTime = list.InEndTime = DateTime.Today;
+            list.ReserveRoomSearch(1, 100);
+            WaitUntilLoaded(list);
+            Assert.DoesNotContain(list.ReserveRoomList, r => r._Reserve._name == guest);
         }
 
         [Fact]

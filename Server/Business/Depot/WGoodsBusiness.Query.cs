@@ -93,9 +93,10 @@ namespace MELREVIO.Server.Business.Depot.Impl
                 .And("h." + time + " < {0}", end.HasValue ? (object)end.Value.Date.AddDays(1) : null);
         }
 
-        private static SqlText Moves(string head, string detail, string code, string warehouse, string time, ReportInPutParStore par)
+        /// <summary>The detail rows with their quantity column (goods_num on a goods-in line, out_num on a goods-out line) as goods_num.</summary>
+        private static SqlText Moves(string head, string detail, string code, string warehouse, string time, string num, ReportInPutParStore par)
         {
-            var q = new SqlText("select h." + time + " as time, h." + code + " as code, h." + warehouse + " as warehouse_code, w.warehouse_title, g.goods_title, g.unit_code, d.*"
+            var q = new SqlText("select h." + time + " as time, h." + code + " as code, h." + warehouse + " as warehouse_code, w.warehouse_title, g.goods_title, g.unit_code, d.*, d." + num + " as goods_num"
                     + " from " + detail + " d join " + head + " h on h." + code + " = d." + code + " and h.hotel_code = d.hotel_code"
                     + " left join t_w_goods g on g.goods_code = d.goods_code and g.hotel_code = d.hotel_code"
                     + " left join t_w_warehouse w on w.warehouse_code = h." + warehouse + " and w.hotel_code = h.hotel_code where 1=1");
@@ -105,19 +106,19 @@ namespace MELREVIO.Server.Business.Depot.Impl
         /// <summary>Goods-in detail rows of the report's warehouse and days.</summary>
         public List<PutInOutDetailReport> SelectPutInDetailReport(ReportInPutParStore par)
         {
-            return AreaDb.List<PutInOutDetailReport>(Moves("t_w_goods_in", "t_w_goods_in_detail", "in_code", "warehouse_code", "in_time", par));
+            return AreaDb.List<PutInOutDetailReport>(Moves("t_w_goods_in", "t_w_goods_in_detail", "in_code", "warehouse_code", "in_time", "goods_num", par));
         }
 
         /// <summary>Goods-out detail rows of the report's warehouse and days.</summary>
         public List<PutInOutDetailReport> SelectPutOutDetailReport(ReportInPutParStore par)
         {
-            return AreaDb.List<PutInOutDetailReport>(Moves("t_w_goods_out", "t_w_goods_out_detail", "out_code", "out_warehouse_code", "out_time", par));
+            return AreaDb.List<PutInOutDetailReport>(Moves("t_w_goods_out", "t_w_goods_out_detail", "out_code", "out_warehouse_code", "out_time", "out_num", par));
         }
 
-        private static List<PutInOutSummaryReport> Summary(string head, string detail, string code, string warehouse, string time, string price, ReportInPutParStore par)
+        private static List<PutInOutSummaryReport> Summary(string head, string detail, string code, string warehouse, string time, string num, string price, ReportInPutParStore par)
         {
             var q = new SqlText("select d.goods_code, g.goods_title, g.unit_code, h." + warehouse + " as warehouse_code, w.warehouse_title,"
-                    + " sum(d.goods_num) as goods_num, sum(d.goods_num * d." + price + ") as total_money"
+                    + " sum(d." + num + ") as goods_num, sum(d." + num + " * d." + price + ") as total_money"
                     + " from " + detail + " d join " + head + " h on h." + code + " = d." + code + " and h.hotel_code = d.hotel_code"
                     + " left join t_w_goods g on g.goods_code = d.goods_code and g.hotel_code = d.hotel_code"
                     + " left join t_w_warehouse w on w.warehouse_code = h." + warehouse + " and w.hotel_code = h.hotel_code where 1=1");
@@ -130,13 +131,13 @@ namespace MELREVIO.Server.Business.Depot.Impl
         /// <summary>Goods taken in per goods and warehouse over the report's days.</summary>
         public List<PutInOutSummaryReport> SelectPutInSummaryReport(ReportInPutParStore par)
         {
-            return Summary("t_w_goods_in", "t_w_goods_in_detail", "in_code", "warehouse_code", "in_time", "in_price", par);
+            return Summary("t_w_goods_in", "t_w_goods_in_detail", "in_code", "warehouse_code", "in_time", "goods_num", "in_price", par);
         }
 
         /// <summary>Goods given out per goods and warehouse over the report's days.</summary>
         public List<PutInOutSummaryReport> SelectPutOutSummaryReport(ReportInPutParStore par)
         {
-            return Summary("t_w_goods_out", "t_w_goods_out_detail", "out_code", "out_warehouse_code", "out_time", "out_price", par);
+            return Summary("t_w_goods_out", "t_w_goods_out_detail", "out_code", "out_warehouse_code", "out_time", "out_num", "out_price", par);
         }
     }
 

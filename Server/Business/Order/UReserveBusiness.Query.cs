@@ -179,12 +179,22 @@ namespace MELREVIO.Server.Business.User.Impl
             }
         }
 
-        /// <summary>Reserved rooms with their reservation, filter keyed by TUReserveRoom property names, paged.</summary>
+        /// <summary>Reserved rooms with their reservation, paged: filter keyed by TUReserveRoom property names, and the booked-room
+        /// list's arrival range (InTime1 up to InTime2), booker, mobile, room, group name and batch.</summary>
         public List<Hashtable> SelectDestineRoomInfo(Hashtable obj, PageUtil pageUtil)
         {
             var room = AreaDb.FromHashtable<TUReserveRoom>(obj);
+            Func<string, object> key = k => obj == null ? null : obj[k];
             var q = new SqlText("select r.*, rr.* from t_u_reserve_room rr join t_u_reserve r on r.order_no = rr.main_order_no where 1=1")
-                .Example(room, "rr").OrderBy("rr.id desc");
+                .Example(room, "rr")
+                .And("r.in_time >= {0}", key("InTime1"))
+                .And("r.in_time < {0}", key("InTime2"))
+                .And("r.name = {0}", key("Name"))
+                .And("r.mobile = {0}", key("Mobile"))
+                .And("rr.room_code = {0}", key("RoomNo"))
+                .And("r.groupname = {0}", key("Groupname"))
+                .And("r.batch_no = {0}", key("BatchNo"))
+                .OrderBy("rr.id desc");
             return AreaDb.Rows(q, pageUtil);
         }
     }

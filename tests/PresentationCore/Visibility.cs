@@ -1,0 +1,13 @@
+// Test stand-in for WPF's PresentationCore, which Mono lacks: copied beside the tests only, so that view models
+// with Visibility fields (AddUserVM) load under Mono. The client itself builds against the real WPF.
+[assembly: System.Reflection.AssemblyVersion("4.0.0.0")]
+
+namespace System.Windows
+{
+    public enum Visibility
+    {
+        Visible = 0,
+        Hidden = 1,
+        Collapsed = 2
+    }
+}

@@ -184,16 +184,16 @@ namespace MELREVIO.Server.Business.User.Impl
         public List<Hashtable> SelectDestineRoomInfo(Hashtable obj, PageUtil pageUtil)
         {
             var room = AreaDb.FromHashtable<TUReserveRoom>(obj);
-            Func<string, object> key = k => obj == null ? null : obj[k];
+            obj = obj ?? new Hashtable();
             var q = new SqlText("select r.*, rr.* from t_u_reserve_room rr join t_u_reserve r on r.order_no = rr.main_order_no where 1=1")
                 .Example(room, "rr")
-                .And("r.in_time >= {0}", key("InTime1"))
-                .And("r.in_time < {0}", key("InTime2"))
-                .And("r.name = {0}", key("Name"))
-                .And("r.mobile = {0}", key("Mobile"))
-                .And("rr.room_code = {0}", key("RoomNo"))
-                .And("r.groupname = {0}", key("Groupname"))
-                .And("r.batch_no = {0}", key("BatchNo"))
+                .And("r.in_time >= {0}", obj["InTime1"])
+                .And("r.in_time < {0}", obj["InTime2"])
+                .And("r.name = {0}", obj["Name"])
+                .And("r.mobile = {0}", obj["Mobile"])
+                .And("rr.room_code = {0}", obj["RoomNo"])
+                .And("r.groupname = {0}", obj["Groupname"])
+                .And("r.batch_no = {0}", obj["BatchNo"])
                 .OrderBy("rr.id desc");
             return AreaDb.Rows(q, pageUtil);
         }

@@ -106,19 +106,53 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(order._price, saved._price);
         }
 
+        /// <summary>TeamManagerViewModel.Refresh with the state (全部/未结账/已结账) and check-in day picked; the teams' relation codes.</summary>
+        private static List<string> TeamManagement(string state, DateTime? checkIn)
+        {
+            var vm = new RoomManager.ViewModel.TeamManagerViewModel(null, null) { _TeamStateItem = state, _StratTime = checkIn };
+            vm.Refresh(1, global::Common.Constants.Pagesize);
+            for (int i = 0; i < 300 && vm.IsBusy; i++) System.Threading.Thread.Sleep(100);
+            return vm._TeamList.Select(t => t._uTeam._rela_code).ToList();
+        }
+
         [Fact]
         [Trait("Category", "Server")]
-        public void TeamWindowPutsTheRoomIntoATeam()
+        public void TeamsAreListedInHouseOrLeftByCheckInDayAndARoomJoinsOneInHouse()
         {
-            string a = Stay("A");
-            string team = _tag + "T";
-            DataMapper.Execute("insert into t_u_team (rela_code, hotelcode, team_name, state) values (@r, @h, 'tour', '3')", new Dictionary<string, object> { { "@r", team }, { "@h", _hotel } });
-            Assert.Contains(UserConnect.SearchUTeam(new TUTeam { _in_state = "3" }), t => t._rela_code == team);
+            var teams = Enumerable.Range(0, 3).Select(i => Stays.CheckIn(_user, 1, team: true).Single()).ToList();
+            // AccountsProcessVm: the third team's room checked out (OutTeam), its bill paid in cash (PayDepositVm), then the team itself (退团).
+            var left = teams[2];
+            var close = new List<Model.AutoChargingService.TUOrder> { new Model.AutoChargingService.TUOrder { _rela_code = left.RelaCode, _group_mark = left.GroupMark } };
+            Assert.Equal(Model.HotelService.ResultCodeEnum.ResultSuccess, HotelConnect.OutTeam(new[] { ClientReceptionStayTests.CheckOutOrder(left) }.ToList(), false, _hotel).ResultCode);
+            string male = UserConnect.SearchUTeam(new TUTeam { _rela_code = left.RelaCode }).Single()._male_code;
+            decimal? owed = HotelConnect.SearchHAccountsAndBalance(new Model.HotelService.THAccounts { _no = left.RelaCode, _rela_code = left.RelaCode }, male).OrderAccount.Ye;
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.SaveYjAccounts(new Model.HotelService.THAccounts
+            {
+                _no = left.RelaCode, _money = -owed, _class_no = HotelConnect.SearchHShiftNo(), _creater = _user._user_id, _num = 1, _hotel_code = _hotel,
+                _business_type = global::Common.Constants.YYXM_JS_YJ_XJ, _payment_method = "ZFFS-XJ"
+            }));
+            Assert.Equal("退团成功", HotelConnect.OutTeam(close, true, _hotel).ResultRemark);
+            string[] inHouse = { teams[0].RelaCode, teams[1].RelaCode };
 
-            Assert.Equal(global::Common.Constants.SUCCESS, UserConnect.JoinTeam(new TUTeam { _rela_code = team }, new[] { a }));
+            // TeamManagerView: 未结账 and 已结账, then 入住时间 today and yesterday.
+            var unsettled = TeamManagement(global::Common.Constants.TEAM1, null);
+            Assert.Subset(new HashSet<string>(unsettled), new HashSet<string>(inHouse));
+            Assert.DoesNotContain(left.RelaCode, unsettled);
+            var settled = TeamManagement(global::Common.Constants.TEAM2, null);
+            Assert.Contains(left.RelaCode, settled);
+            Assert.Empty(settled.Intersect(inHouse));
+            Assert.Subset(new HashSet<string>(TeamManagement(global::Common.Constants.TEAM1, DateTime.Today)), new HashSet<string>(inHouse));
+            Assert.Empty(TeamManagement(global::Common.Constants.TEAM, DateTime.Today.AddDays(-1)).Intersect(teams.Select(t => t.RelaCode)));
+
+            // TeamWindow (加入团队 on the board): the teams in house ("3") are offered; 加入 puts the room's order into the chosen one.
+            string a = Stay("A");
+            var offered = UserConnect.SearchUTeam(new TUTeam { _in_state = "3" });
+            Assert.Contains(offered, t => t._rela_code == teams[0].RelaCode);
+            Assert.DoesNotContain(offered, t => t._rela_code == left.RelaCode);
+            Assert.Equal(global::Common.Constants.SUCCESS, UserConnect.JoinTeam(new TUTeam { _rela_code = teams[0].RelaCode }, new[] { a }));
 
             var rela = Rela(a);
-            Assert.Equal(team, rela._rela_code);
+            Assert.Equal(teams[0].RelaCode, rela._rela_code);
             Assert.Equal("2", rela._group_mark);
         }
 
@@ -204,7 +238,7 @@ namespace MELREVIO.Client.Tests
             return board.Single(r => Convert.ToString(r["room_code"]) == room._room_code);
         }
 
-        private static List<Dictionary<object, object>> Board()
+        internal static List<Dictionary<object, object>> Board()
         {
             return ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomOrder(new TRRoom()));
         }
@@ -405,6 +439,31 @@ namespace MELREVIO.Client.Tests
             var due = order._due_check_out_time.Value;
             Assert.Null(UserConnect.RoomTypeNum(new[] { new CheckInRoomPara { _checkin_type = 2, _day = 1, _destine_source = false, _room_type_code = order._room_type_code,
                 _room_code = order._room_code, _room_no = order._room_no, _start_time = due, _end_time = due.AddDays(1), _destine_day = 0 } }).roomTypeTip);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BoardPickersListTheTeamsAndLinkedRoomsAndNarrowTheBoardToTheirRooms()
+        {
+            var team = Stays.CheckIn(_user, 2, team: true);
+            var linked = Stays.CheckIn(_user, 2);
+
+            // RoomStateView's 团队 and 联房 pickers show the view model's _TeamObc/_UnionObc with their selection (WPF does not load here: its compiled markup is read).
+            var resources = new System.Resources.ResourceSet(typeof(RoomManager.ViewModel.TeamManagerViewModel).Assembly.GetManifestResourceStream("RoomManager.g.resources"));
+            var view = new System.IO.StreamReader((System.IO.Stream)resources.GetObject("src/view/roomstateview.baml")).ReadToEnd();
+            Assert.All(new[] { "_TeamObc", "_SelectTeam", "_UnionObc", "_SelectUnion" }, name => Assert.Contains(name, view));
+
+            // RoomStateViewModel.InitializeCondition fills them from the board: relation codes of group mark 2 (named by SearchUTeam) and 1.
+            var board = Board();
+            Func<string, IEnumerable<string>> groups = mark => board.Where(r => Convert.ToString(r["group_mark"]) == mark).Select(r => Convert.ToString(r["rela_code"])).Distinct();
+            Assert.Contains(team[0].RelaCode, groups("2"));
+            Assert.Single(UserConnect.SearchUTeam(new TUTeam { _rela_code = team[0].RelaCode }));
+            Assert.Contains(linked[0].RelaCode, groups("1"));
+            // SelectTeamHandle: the rooms of the picked relation code.
+            foreach (var stay in new[] { team, linked })
+            {
+                Assert.Equal(stay.Select(o => o._room_code).OrderBy(c => c), board.Where(r => Convert.ToString(r["rela_code"]) == stay[0].RelaCode).Select(r => Convert.ToString(r["room_code"])).OrderBy(c => c));
+            }
         }
 
         [Fact]

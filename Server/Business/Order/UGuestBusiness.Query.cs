@@ -146,7 +146,16 @@ namespace MELREVIO.Server.Business.User.Impl
     {
         public List<TUTeam> SearchUTeamPage(TUTeam obj, PageUtil pageUtil)
         {
-            return AreaDb.Find(obj, pageUtil, "id desc");
+            return AreaDb.List<TUTeam>(TeamQuery(obj).OrderBy("t.id desc"), pageUtil);
+        }
+
+        /// <summary>Teams matching the set fields; InState is that of the team's own relation row (3 in house, 4 left), InTime/OutTime match the day.</summary>
+        private static SqlText TeamQuery(TUTeam obj)
+        {
+            return new SqlText("select t.* from t_u_team t where 1=1").Example(AreaDb.Without(obj, "in_state", "in_time", "out_time"), "t")
+                .And("exists (select 1 from t_u_order_rela r where r.rela_code = t.rela_code and r.main_mark = '1' and r.in_state = {0})", obj.InState)
+                .And("date(t.in_time) = date({0})", obj.InTime)
+                .And("date(t.out_time) = date({0})", obj.OutTime);
         }
     }
 

@@ -41,7 +41,7 @@ namespace MELREVIO.Server.Business.User.Impl
 
         public List<TUTeam> SearchUTeam(TUTeam obj)
         {
-            return AreaDb.Find(obj);
+            return AreaDb.List<TUTeam>(TeamQuery(obj).OrderBy("t.id"));
         }
 
         public bool UpdateUTeam(TUTeam obj)

@@ -468,7 +468,7 @@ namespace MELREVIO.Client.Tests
         public void HourlyAndSpecialStandardsAreOfferedAndCheckedIn()
         {
             var user = SignIn();
-            var rooms = VacantRooms(2);
+            var rooms = VacantRooms(3);
             string roomType = rooms[0]._room_type_code;
 
             // AddHourVm.Save and HourSettingVm.Save: a three-hour standard priced for the room type.
@@ -493,8 +493,8 @@ namespace MELREVIO.Client.Tests
                 new Model.RoomService.RoomPriceModel { Code = specialCode, RoomTypeCode = roomType, FullPrice = 128, StartPrice = 64 }
             }));
 
-            // A walk-in in each room, the check-in kind (钟点房 2, 特殊房价 3) offering that kind's standards.
-            var kinds = new[] { Tuple.Create(2, hourCode, rooms[0]), Tuple.Create(3, specialCode, rooms[1]) };
+            // A walk-in in each room, the check-in kind (钟点房 2, 特殊房价 3, 全天房 1) offering that kind's standards.
+            var kinds = new[] { Tuple.Create(2, hourCode, rooms[0]), Tuple.Create(3, specialCode, rooms[1]), Tuple.Create(1, new CheckInWindow(user._hotel_code).StandardCode, rooms[2]) };
             foreach (var kind in kinds)
             {
                 var window = new CheckInWindow(user._hotel_code);
@@ -510,6 +510,10 @@ namespace MELREVIO.Client.Tests
                 Assert.Equal(kind.Item1, (int)order._standard_type);
                 Assert.Equal(kind.Item2, order._standard);
             }
+            // The room-status board (RoomStateViewModel, RoomStateFWViewModel) counts a room under, and its 标准 filter keeps it for,
+            // 钟点房, 特殊房 and 全天房 by the tile's standard type "钟点房", "特殊入住" and "正常入住".
+            var board = ClientRoomStateBoardTests.Board();
+            Assert.Equal(new[] { "钟点房", "特殊入住", "正常入住" }, kinds.Select(k => Convert.ToString(board.Single(r => Convert.ToString(r["room_code"]) == k.Item3._room_code)["standard_type"])));
         }
 
         [Fact]

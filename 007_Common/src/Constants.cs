@@ -176,9 +176,9 @@ namespace Common
         public const string ReadCardError = "读卡失败";
         public const string ReadCardSuccess = "读卡成功";
         public const string RFX = "RFX";
-        public const string RZBZLX1 = "RZBZLX1";
-        public const string RZBZLX2 = "RZBZLX2";
-        public const string RZBZLX3 = "RZBZLX3";
+        public const string RZBZLX1 = "正常入住";
+        public const string RZBZLX2 = "钟点房";
+        public const string RZBZLX3 = "特殊入住";
         public const string RZSCFL1 = "RZSCFL1";
         public const string RZSCFL2 = "RZSCFL2";
         public const string RZSCFL3 = "RZSCFL3";

@@ -146,9 +146,9 @@ namespace MELREVIO.Server.Common
         public const string RZSCFL3 = "RZSCFL3";
         public const string RZSCFL4 = "RZSCFL4";
         public const string RZSCFL5 = "RZSCFL5";
-        public const string RZBZLX1 = "RZBZLX1";
-        public const string RZBZLX2 = "RZBZLX2";
-        public const string RZBZLX3 = "RZBZLX3";
+        public const string RZBZLX1 = "正常入住";
+        public const string RZBZLX2 = "钟点房";
+        public const string RZBZLX3 = "特殊入住";
 
         // check-in standard rules: check-out rule (out_room_model: 1 fixed time, 2 24 hours, 3 custom)
         public const string C_DAY = "1";

@@ -163,9 +163,9 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>RoomCleanQueryViewModel: GetQueryModel's 今日 range and filters, with the clean-state sets GetRoomCleanModelListNew adds.</summary>
-        private static TRRoomStateLog[] CleaningLog(string roomNo, string cleaner)
+        private static TRRoomStateLog[] CleaningLog(string roomNo, string cleaner, string roomType = null)
         {
-            var query = new TRRoomStateLog { _change_time_begin = DateTime.Now.Date, _change_time_end = DateTime.Now.Date.AddDays(1), _clean_person = cleaner, _room_num = roomNo };
+            var query = new TRRoomStateLog { _change_time_begin = DateTime.Now.Date, _change_time_end = DateTime.Now.Date.AddDays(1), _clean_person = cleaner, _room_num = roomNo, _room_type = roomType };
             query._new_state = global::Common.Constants.VC;
             query._new_state2 = global::Common.Constants.OC;
             query._old_state1 = global::Common.Constants.VD;
@@ -178,7 +178,8 @@ namespace MELREVIO.Client.Tests
         public void StateLogAndCleaningLogListTodaysCleaningAndDirtying()
         {
             SignIn();
-            TRRoom a = AddRoom(), b = AddRoom(), c = AddRoom();
+            var rooms = ClientCheckInTests.VacantRooms(3);
+            TRRoom a = rooms[0], b = rooms[1], c = rooms[2];
             string cleaner = Unique("保洁");
 
             // RoomManageViewModel.ExecBatchMakeDirty on all three, then BatchMakeClean on two of them.
@@ -194,33 +195,44 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(new[] { a._room_no, b._room_no }, cleaned.Select(l => l._room_num).OrderBy(n => n));
             Assert.All(cleaned, l => Assert.Equal("VD>VC", l._old_state + ">" + l._new_state));
             Assert.Empty(CleaningLog(c._room_no, null));
+            // 房型 picked (RoomTypeConditon): both cleanings of the type, its column filled.
+            var byType = CleaningLog(null, null, a._room_type_code);
+            Assert.Equal(new[] { a._room_no, b._room_no }, byType.Select(l => l._room_num).OrderBy(n => n));
+            Assert.All(byType, l => Assert.Equal(a._room_type_code, l._room_type));
         }
 
         [Fact]
         [Trait("Category", "Server")]
-        public void OutOfOrderRoomIsMadeAvailableAndTurnsClean()
+        public void OutOfOrderRoomIsMadeAvailableOnItsCurrentRepairAndTurnsClean()
         {
             var user = SignIn();
             var room = AddRoom();
-            // BatchRepairRoomWnd.Ok_Click: the room out of order and its plan from today.
-            RoomConnect.UpdateorAddRRoom(new TRRoom { _id = room._id, _room_code = room._room_code, _room_state_code = global::Common.Constants.OO });
-            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.SaveRRepairPlan(new TRRepairPlan
+            var plans = new System.Collections.Generic.List<TRRepairPlan>();
+            foreach (string result in new[] { "修好", "又修好" })
             {
-                _room_code = room._room_code, _room_no = room._room_no, _start_time = DateTime.Now.Date, _end_time = DateTime.Now.Date.AddDays(1), _remark = "", _type = 1, _state = 0
-            }));
-            Assert.Equal("OO", RoomConnect.SearchRRoom(new TRRoom { _room_no = room._room_no }).Single()._room_state_code);
+                // BatchRepairRoomWnd.Ok_Click: the room out of order and its plan from today.
+                RoomConnect.UpdateorAddRRoom(new TRRoom { _id = room._id, _room_code = room._room_code, _room_state_code = global::Common.Constants.OO });
+                Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.SaveRRepairPlan(new TRRepairPlan
+                {
+                    _room_code = room._room_code, _room_no = room._room_no, _start_time = DateTime.Now.Date, _end_time = DateTime.Now.Date.AddDays(1), _remark = result, _type = 1, _state = 0
+                }));
+                Assert.Equal("OO", RoomConnect.SearchRRoom(new TRRoom { _room_no = room._room_no }).Single()._room_state_code);
 
-            // RoomStateFWViewModel.AvailableRoom: the plan not in state 3, finished in RepairResultViewModel.ExecOk.
-            var plan = RoomConnect.SearchRRepairPlan(new TRRepairPlan { _room_code = room._room_code, _not_state = 3 }).FirstOrDefault();
-            Assert.NotNull(plan);
-            plan._state = 1;
-            plan._end_op = user._user_id;
-            plan._end_time = DateTime.Now;
-            plan._repair_result = "修好";
-            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateRRepairPlan(plan));
+                // RoomStateFWViewModel.AvailableRoom (可用): the plan not in state 3, finished in RepairResultViewModel.ExecOk.
+                var plan = RoomConnect.SearchRRepairPlan(new TRRepairPlan { _room_code = room._room_code, _not_state = 3 }).FirstOrDefault();
+                Assert.Equal(result, plan._remark);
+                plan._state = 1;
+                plan._end_op = user._user_id;
+                plan._end_time = DateTime.Now;
+                plan._repair_result = result;
+                Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateRRepairPlan(plan));
+                Assert.Equal("VC", RoomConnect.SearchRRoom(new TRRoom { _room_no = room._room_no }).Single()._room_state_code);
+                plans.Add(plan);
+            }
 
-            Assert.Equal("VC", RoomConnect.SearchRRoom(new TRRoom { _room_no = room._room_no }).Single()._room_state_code);
-            Assert.Equal(1, RoomConnect.SearchRRepairPlan(new TRRepairPlan { _id = plan._id }).Single()._state);
+            // Each repair finished on its own plan; the first keeps its result.
+            Assert.Equal(new[] { "修好", "又修好" }, plans.Select(p => RoomConnect.SearchRRepairPlan(new TRRepairPlan { _id = p._id }).Single()._repair_result));
+            Assert.All(plans, p => Assert.Equal(1, RoomConnect.SearchRRepairPlan(new TRRepairPlan { _id = p._id }).Single()._state));
         }
 
         [Fact]

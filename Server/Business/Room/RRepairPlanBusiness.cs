@@ -45,11 +45,11 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Insert(obj);
         }
 
-        /// <summary>Plans matching the set fields; NotState keeps those whose state is another one.</summary>
+        /// <summary>Plans matching the set fields, the latest first; NotState keeps those whose state is another one.</summary>
         public List<TRRepairPlan> SearchRRepairPlan(TRRepairPlan obj)
         {
             var q = new SqlText("select * from t_r_repair_plan where 1=1").Example(AreaDb.Without(obj, "not_state"))
-                .And("(state is null or state <> {0})", obj.NotState).OrderBy("id");
+                .And("(state is null or state <> {0})", obj.NotState).OrderBy("id desc");
             return AreaDb.List<TRRepairPlan>(q);
         }
 

@@ -40,8 +40,11 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.FindRows(obj);
         }
 
+        /// <summary>Saves the log row with the room's type (清洁查询 filters and shows it), taken from the room when not given.</summary>
         public bool SaveRRoomStateLog(TRRoomStateLog obj)
         {
+            if (string.IsNullOrEmpty(obj.RoomType))
+                obj.RoomType = Convert.ToString(AreaDb.Scalar(new SqlText("select room_type_code from t_r_room where room_no = {0} and hotel_code = {1}", obj.RoomNum, obj.HotelCode)));
             return AreaDb.Insert(obj);
         }
 

@@ -419,13 +419,11 @@ namespace MELREVIO.Client.Tests
         {
             var user = SignIn();
             var room = VacantRooms(1)[0];
-            var now = HotelConnect.GetDateTime();
             var booking = BookRoom(user, room);
 
-            // DestineManagementViewModel.Refresh: the booking's row on the board with its booked rooms; 入住 opens CheckInNew on it.
-            var row = UserConnect.QueryUReservePage(new TUReserve { _in_time = now, _in_time1 = now.Date.AddDays(15) }, new Model.RoomModels.PageUtil { _pageIndex = 1, _pagesize = 100 })
-                .List.Single(b => b._Reserve._order_no == booking._order_no);
-            row._ReserveRoomList = UserConnect.SelectDestineRoom(new TUReserve { _order_no = booking._order_no });
+            // DestineManagementViewModel.Refresh: the booking's row on the board with its booked rooms, 入住 enabled; it opens CheckInNew on the row.
+            var row = BoardRow(booking._order_no);
+            Assert.True(row._Reserve._isenable);
             var window = new CheckInWindow(user._hotel_code);
             window.OpenBooking(row);
             window.MainGuest._cert_no = Unique("140");
@@ -436,6 +434,15 @@ namespace MELREVIO.Client.Tests
             // The booking's orders are linked under the booking's number, and its room counts as checked in on the board.
             Assert.Equal(booking._order_no, response.RelaCode);
             Assert.All(UserConnect.SelectDestineRoom(new TUReserve { _order_no = booking._order_no }), r => Assert.Equal("2", r._ReserveRoom._state));
+            Assert.False(BoardRow(booking._order_no)._Reserve._isenable);
+        }
+
+        /// <summary>DestineManagementViewModel.Refresh: the booking's row on the board's first page.</summary>
+        private static Model.UserModels.DestineManagementBusModel BoardRow(string orderNo)
+        {
+            var board = new DestineManagement.ViewModel.DestineManagementViewModel(null, null);
+            board.Refresh(1, 100);
+            return board._ReserveBusList.Single(b => b._Reserve._order_no == orderNo);
         }
 
         [Fact]

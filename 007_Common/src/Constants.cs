@@ -47,7 +47,7 @@ namespace Common
         /// <summary>The server's sign-in result while the unregistered trial runs, followed by its last day.</summary>
         public const string ERROR13 = "系统未注册,试用期至";
         public const string EXCEPTION = "远程调用失败,请检查网络连接";
-        public const string FALSE = "0";
+        public const string FALSE = "否";
         public const string FEIQI = "废弃";
         public const string FFANG = "发放";
         public const string FIXEDTIME = "固定时间";
@@ -220,7 +220,7 @@ namespace Common
         public const string TOOLTIPDEL = "确定要删除吗?";
         public const string TOOLTIPSLEEP = "正在加载,请稍候...";
         public const string TOOLTIPTITLE = "提示";
-        public const string TRUE = "1";
+        public const string TRUE = "是";
         public const string TSQX0002 = "TSQX0002";
         public const string TSQX0003 = "TSQX0003";
         public const string TSQX0004 = "TSQX0004";

@@ -529,11 +529,14 @@ namespace MELREVIO.Client.Tests
             return order;
         }
 
-        /// <summary>OrderInquiryVm.QueryBySelectOrderList, run as the screen runs it: the order type's button, today, every stay type.</summary>
-        private static List<string> Inquiry(string orderType)
+        /// <summary>
+        /// OrderInquiryVm.QueryBySelectOrderList, run as the screen runs it: the order type's button, today, every stay type;
+        /// with a guest name or room number typed in, the advanced search.
+        /// </summary>
+        private static List<string> Inquiry(string orderType, string name = null, string roomNo = null)
         {
-            var vm = new Reception.ViewModel.OrderInquiryVm(null, null);
-            vm.QueryBySelectOrderList(vm.OrderTypeList.Single(t => t.OrderType == orderType), vm.SelectOrderDate, vm.SelectStandardType, 1, 100000);
+            var vm = new Reception.ViewModel.OrderInquiryVm(null, null) { Name = name, Roomn = roomNo };
+            vm.QueryBySelectOrderList(vm.OrderTypeList.Single(t => t.OrderType == orderType), vm.SelectOrderDate, vm.SelectStandardType, 1, 100000, name != null || roomNo != null);
             for (int i = 0; i < 600 && vm.IsBusy; i++)
             {
                 System.Threading.Thread.Sleep(100);
@@ -556,6 +559,18 @@ namespace MELREVIO.Client.Tests
 
             Assert.Contains(order._order_no, Inquiry(Constants.Ordertype5));
             Assert.DoesNotContain(order._order_no, Inquiry(Constants.Ordertype4));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OrderInquiryFindsStaysByGuestNameAndRoomNumber()
+        {
+            foreach (var order in new[] { CheckedOut(), CheckIn(1).Single() })
+            {
+                Assert.Equal(new[] { order._order_no }, Inquiry(Constants.Ordertype7, order.Name));
+                Assert.Contains(order._order_no, Inquiry(Constants.Ordertype7, null, order._room_no));
+            }
+            Assert.Empty(Inquiry(Constants.Ordertype7, Unique("宾客")));
         }
 
         /// <summary>GetBillDetailsDataSourceByFJ, the detail bill (MXZD) not forced (isPrint 0), asked of the service class: the client's print model holds WPF members.</summary>

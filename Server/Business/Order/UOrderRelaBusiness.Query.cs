@@ -83,7 +83,14 @@ namespace MELREVIO.Server.Business.User.Impl
 
         public List<Hashtable> QueryAllTUOrderRela(TUOrderRela obj, PageUtil pageUtil)
         {
-            return AreaDb.FindRows(obj, pageUtil).Select(WithOrder).ToList();
+            // The guest name and room number asked for are those of the row's order (live or checked out).
+            var q = new SqlText("select r.* from t_u_order_rela r where 1=1").Example(AreaDb.Without(obj, "name", "roomn"), "r")
+                .And("(exists (select 1 from t_u_order o where o.order_no = r.order_no and o.name = {0})"
+                    + " or exists (select 1 from t_u_history_order h where h.checkinno = r.order_no and h.name = {0}))", obj.Name)
+                .And("(exists (select 1 from t_u_order o where o.order_no = r.order_no and o.room_no = {0})"
+                    + " or exists (select 1 from t_u_history_order h where h.checkinno = r.order_no and h.roomno = {0}))", obj.Roomn)
+                .OrderBy("r.id");
+            return AreaDb.Rows(q, pageUtil).Select(WithOrder).ToList();
         }
 
         /// <summary>

@@ -269,7 +269,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>The goods drop-down of the loss/overage and count windows: SelectTWGoodsStore in the chosen warehouse.</summary>
-        private static WGoods StoreOf(string goodsCode, string warehouseCode)
+        internal static WGoods StoreOf(string goodsCode, string warehouseCode)
         {
             return Assert.Single(WareHouseConnect.SelectTWGoodsStore(new TWGoods { _goods_code = goodsCode, _warehouse_Code = warehouseCode }, "1"));
         }

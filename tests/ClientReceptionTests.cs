@@ -886,6 +886,7 @@ namespace MELREVIO.Client.Tests
     using Reception.ViewModel;
     using AccountsOrder = Model.UserModels.AccountsOrder;
     using Accounts = Model.HotelModels.Accounts;
+    using Depot = Model.WWarehouseService;
 
     /// <summary>
     /// Reception windows whose view models load under Mono, run on a stay checked in from the client (or a booking): they
@@ -928,6 +929,64 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("YW-SR-FF-NOSHOW", line._business_type);
             Assert.Equal(168m, line._money);
             Assert.Equal(HotelConnect.SearchHShiftNo(), line._class_no);
+        }
+
+        /// <summary>
+        /// ProductMaintenanceViewModel.ImportExcelToRoom, one row of the sheet: goods sold in the minibar (_mini_sale 1) at 5, 3 of them
+        /// put into the warehouse (SaveWGoods_in); MinibarsWindow's list of minibar goods then offers them.
+        /// </summary>
+        private static Model.WGoods MinibarGoods(string warehouseCode)
+        {
+            string code = Model.WareHouseConnect.GetSerialNo(Constants.WHP), inCode = Model.WareHouseConnect.GetSerialNo(Constants.WRKD);
+            Assert.Equal("1", Model.WareHouseConnect.SaveWGoods_in(
+                new Depot.TWGoods { _goods_code = code, _goods_title = Unique("可乐"), _mini_sale = 1, _mini_price = 5, _sale = 1, _stop = 1, _sale_byzero = 0 },
+                new Depot.TWGoodsIn { _in_code = inCode, _in_money = 6, _in_time = DateTime.Now, _in_type = "2", _rebate = 100, _warehouse_code = warehouseCode },
+                new[] { new Depot.TWGoodsInDetail { _goods_code = code, _in_price = 2, _in_code = inCode, _goods_num = 3, _warehouse_code = warehouseCode } },
+                new Depot.TWUnitAccount { _price = 2 }));
+            return Assert.Single(Model.WareHouseConnect.SelectTWGoodsStore(new Depot.TWGoods { _mini_sale = 1 }, "1"), g => g._goods_code == code);
+        }
+
+        /// <summary>MinibarsWindow: the goods double-clicked, its quantity confirmed in CustomGoodsWindow, the line added to the window's list.</summary>
+        private static void Pick(PayCashVm vm, Model.WGoods goods, int num)
+        {
+            var picked = new GoodsStoreClient { _goods_code = goods._goods_code, _warehouse_Code = goods._warehouse_Code, _mini_price = goods._mini_price };
+            var dialog = new CustomGoodsVm(picked);
+            picked.CustomNum = num;
+            Assert.True(dialog.OkClick());
+            vm.AddGoods(picked, goods._goods_title);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MinibarGoodsAreSoldFromTheFolioForCashWithinTheirStock()
+        {
+            string warehouse = Model.WareHouseConnect.GetSerialNo(Constants.WCK);
+            Assert.Equal(Constants.SUCCESS, Model.WareHouseConnect.UpdateorAddWWarehouse(new Depot.TWWarehouse { _warehouse_title = Unique("迷你吧"), _warehouse_code = warehouse, _temp = 0 }));
+            var cola = MinibarGoods(warehouse);
+            var water = MinibarGoods(warehouse);
+            var order = Stays.CheckIn(user, 1).Single();
+
+            // The folio's 小酒吧 button: two of one goods and one of the other, 15 taken in cash (the slip printed after the save does not load here).
+            var vm = new PayCashVm(order, new ObservableCollection<Accounts>());
+            Pick(vm, cola, 2);
+            Pick(vm, water, 1);
+            order.PayDeposit = 15m;
+            vm.OkClick();
+            var folio = ClientReceptionStayTests.Folio(order).List;
+            Assert.Contains(folio, a => a._business_type == Constants.YYXM_SR_XF && a._business_detail == cola._goods_title && a._num == 2 && a._money == 10m);
+            Assert.Contains(folio, a => a._business_type == Constants.YYXM_SR_XF && a._business_detail == water._goods_title && a._num == 1 && a._money == 5m);
+            Assert.Contains(folio, a => a._business_type == Constants.YYXM_JS_SK_XJ && a._money == 15m);
+            Assert.Equal(1d, ClientDepotManagementTests.StoreOf(cola._goods_code, warehouse)._store_num);
+            Assert.Equal(2d, ClientDepotManagementTests.StoreOf(water._goods_code, warehouse)._store_num);
+
+            // Two more of the one left: refused, nothing posted, the stock kept.
+            vm = new PayCashVm(order, new ObservableCollection<Accounts>());
+            Pick(vm, cola, 2);
+            order.PayDeposit = 10m;
+            Assert.False(vm.OkClick());
+            Assert.Contains(Constants.ERROR6, messages);
+            Assert.Equal(folio.Count, ClientReceptionStayTests.Folio(order).List.Count);
+            Assert.Equal(1d, ClientDepotManagementTests.StoreOf(cola._goods_code, warehouse)._store_num);
         }
 
         /// <summary>PartialCheckOut(accountsList, Accountsorder): the window's copy of the folio's order, and its view model on the folio's lines.</summary>

@@ -72,6 +72,27 @@ namespace Reception.ViewModel
         }
 
         /// <summary>
+        /// 添加选中的迷你吧商品：商品编码为付款方式，其库存所在仓库
+        /// </summary>
+        public void AddGoods(GoodsStoreClient goods, string title)
+        {
+            ThAccountsList.Add(new Accounts
+            {
+                _no = AccountsOrders._order_no ?? AccountsOrders.RelaCode,
+                _room_code = AccountsOrders._room_code,
+                _room_no = AccountsOrders._room_no,
+                _business_type = Constants.YYXM_SR_XF,
+                _business_detail = title,
+                _payment_method = goods._goods_code,
+                _warehousecode = goods._warehouse_Code,
+                _num = goods.CustomNum,
+                _money = goods.CustomPrice * goods.CustomNum,
+                _creater = User.GetUser()._user_id,
+                _remark = goods.CustomMemo,
+            });
+        }
+
+        /// <summary>
         /// 确认
         /// </summary>
         /// <returns></returns>

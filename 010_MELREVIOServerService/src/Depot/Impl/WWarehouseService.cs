@@ -673,6 +673,10 @@ namespace MELREVIO.Server.Service.Depot.Impl
                     goodsStore.WarehouseCode = wGoodsIn.WarehouseCode;
                     goodsStore.HotelCode = hotel_code;
                     goodsStore.GoodsCode = w.GoodsCode;
+                    //库存是否迷你吧商品、可否零库存销售，随商品
+                    var goods = SearchTWGoods(new MELREVIO.Server.Models.Depot.TWGoods { GoodsCode = w.GoodsCode }).FirstOrDefault();
+                    goodsStore.MiniSale = goods?.MiniSale;
+                    goodsStore.SaleByZero = goods?.SaleByZero;
                     BusinessDataAccessFacade.BusinessFacade.WGoodsStoreBusiness.SaveWGoodsStore(goodsStore);
                 }
 

@@ -947,13 +947,17 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>MinibarsWindow: the goods double-clicked, its quantity confirmed in CustomGoodsWindow, the line added to the window's list.</summary>
-        private static void Pick(PayCashVm vm, Model.WGoods goods, int num)
+        private static bool Pick(PayCashVm vm, Model.WGoods goods, int num)
         {
             var picked = new GoodsStoreClient { _goods_code = goods._goods_code, _warehouse_Code = goods._warehouse_Code, _mini_price = goods._mini_price };
             var dialog = new CustomGoodsVm(picked);
             picked.CustomNum = num;
-            Assert.True(dialog.OkClick());
+            if (!dialog.OkClick())
+            {
+                return false;
+            }
             vm.AddGoods(picked, goods._goods_title);
+            return true;
         }
 
         [Fact]
@@ -968,8 +972,8 @@ namespace MELREVIO.Client.Tests
 
             // The folio's 小酒吧 button: two of one goods and one of the other, 15 taken in cash (the slip printed after the save does not load here).
             var vm = new PayCashVm(order, new ObservableCollection<Accounts>());
-            Pick(vm, cola, 2);
-            Pick(vm, water, 1);
+            Assert.True(Pick(vm, cola, 2));
+            Assert.True(Pick(vm, water, 1));
             order.PayDeposit = 15m;
             vm.OkClick();
             var folio = ClientReceptionStayTests.Folio(order).List;
@@ -979,14 +983,21 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(1d, ClientDepotManagementTests.StoreOf(cola._goods_code, warehouse)._store_num);
             Assert.Equal(2d, ClientDepotManagementTests.StoreOf(water._goods_code, warehouse)._store_num);
 
-            // Two more of the one left: refused, nothing posted, the stock kept.
+            // Two more of the one left: refused at the pick.
             vm = new PayCashVm(order, new ObservableCollection<Accounts>());
-            Pick(vm, cola, 2);
-            order.PayDeposit = 10m;
+            Assert.False(Pick(vm, cola, 2));
+            Assert.Contains("库存不足!", messages);
+
+            // The last one picked, but sold from another window before this one is saved: the server refuses it, nothing posted.
+            Assert.True(Pick(vm, cola, 1));
+            var other = new PayCashVm(order, new ObservableCollection<Accounts>());
+            Assert.True(Pick(other, cola, 1));
+            order.PayDeposit = 5m;
+            other.OkClick();
             Assert.False(vm.OkClick());
             Assert.Contains(Constants.ERROR6, messages);
-            Assert.Equal(folio.Count, ClientReceptionStayTests.Folio(order).List.Count);
-            Assert.Equal(1d, ClientDepotManagementTests.StoreOf(cola._goods_code, warehouse)._store_num);
+            Assert.Equal(folio.Count + 2, ClientReceptionStayTests.Folio(order).List.Count);
+            Assert.Equal(0d, ClientDepotManagementTests.StoreOf(cola._goods_code, warehouse)._store_num);
         }
 
         /// <summary>PartialCheckOut(accountsList, Accountsorder): the window's copy of the folio's order, and its view model on the folio's lines.</summary>

@@ -1599,6 +1599,9 @@ namespace Model.HotelService
 
         public decimal? GoodsStoreNum { get; set; }
 
+        /// <summary>The stock row's store_num, which the dialogs read as GoodsStoreNum.</summary>
+        public decimal? _store_num { get { return GoodsStoreNum; } set { GoodsStoreNum = value; } }
+
         public string _goods_code { get; set; }
 
         public decimal? _mini_price { get; set; }

@@ -112,7 +112,7 @@ namespace MELREVIO.Server.Common
         public const string KZF = "会员卡支付";
 
         // payment methods
-        public const string ZFFS3 = "ZFFS-DW";
+        public const string ZFFS3 = "ZFFS-HYK";
         public const string ZFFS4 = "ZFFS-QT";
         public const string ZFFS_AliPay = "ZFFS-AliPay";
         public const string ZFFS_WXinPay = "ZFFS-WXinPay";

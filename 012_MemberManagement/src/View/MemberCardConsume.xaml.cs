@@ -15,6 +15,7 @@ namespace MemberManagement.View
         public MemberCardConsume()
         {
             InitializeComponent();
+            DataContext = new MemberCardConsumeVm();
         }
 
         private MemberCardConsumeVm Vm

@@ -13,6 +13,7 @@ namespace MemberManagement.View
         public MemberConsume()
         {
             InitializeComponent();
+            DataContext = new MemberConsumeViewModel();
         }
 
         private MemberConsumeViewModel Vm

@@ -14,6 +14,7 @@ namespace MemberManagement.View
         public MemberPointExchangeRule()
         {
             InitializeComponent();
+            DataContext = new MemberPointExchangeRuleVm();
         }
 
         private void AddButton_Click(object sender, RoutedEventArgs e)

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using MemberManagement.ViewModel;
 
 namespace MemberManagement.View
 {
@@ -10,6 +11,7 @@ namespace MemberManagement.View
         public MemberRechargeRule()
         {
             InitializeComponent();
+            DataContext = new MemberRechargeRuleVm();
         }
     }
 }

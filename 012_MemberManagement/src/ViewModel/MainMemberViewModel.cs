@@ -978,7 +978,7 @@ namespace MemberManagement.ViewModel
 
             {//先进行数据验证
                 string checkResult = CheckImportingData(tempDt);
-                if (!checkResult.Contains(Constants.SUCCESS))//如果验证不通过直接退出  
+                if (!checkResult.Contains("全部验证成功"))//如果验证不通过直接退出  
                 {
 
                     saveOk = false;

@@ -361,12 +361,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 THEventPointExchRoomLog.ExchTime = DateTime.Now;
                 #endregion
 
-                BusinessFacade.HEventPointExchRoomLogBusiness.SaveTHEventPointExchRoomLog(THEventPointExchRoomLog);
                 TUMember member = BusinessFacade.UMemberBusiness.SearchUMember(new TUMember { AccNo = THEventPointExchRoomLog.AccNo }).FirstOrDefault();
                 TUGuest guest = BusinessFacade.UGuestBusiness.SearchUGuest(new TUGuest { ArchivesNo = member.ArchivesNo }).FirstOrDefault();
-                member.RemainPoint -= THEventPointExchRoomLog.UsePoints;
-                member.TotalExchange += THEventPointExchRoomLog.UsePoints;
-                BusinessFacade.UMemberBusiness.UpdateUMember(member, QlyHotelCode, hotelCode);
 
                 #region 预订
                 IUReserveService userReserveService = SpringContextHolder<IUReserveService>.GetObject("UserService");
@@ -397,6 +393,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     result = "此会员卡类型未设置入住标准";
                     throw new Exception(result);
                 }
+                BusinessFacade.HEventPointExchRoomLogBusiness.SaveTHEventPointExchRoomLog(THEventPointExchRoomLog);
+                member.RemainPoint -= THEventPointExchRoomLog.UsePoints;
+                member.TotalExchange += THEventPointExchRoomLog.UsePoints;
+                BusinessFacade.UMemberBusiness.UpdateUMember(member, QlyHotelCode, hotelCode);
                 ures.Standard = xlst.StandardCode;
                 DateTime? outTime = xlst.OutTime;
                 ures.MarketType = "会员";

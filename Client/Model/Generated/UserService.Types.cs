@@ -617,7 +617,7 @@ namespace Model.UserService
 
     public partial class SmsCheckState
     {
-        public int Code { get; set; }
+        public int? Code { get; set; }
 
         public string State { get; set; }
     }

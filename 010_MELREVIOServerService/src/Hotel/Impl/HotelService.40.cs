@@ -88,7 +88,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 List<string> flows = new List<string>();
                 #region 保存结算本金
                 decimal? guaMoney = 0;
-                pendingAccountsList.ForEach(l => { guaMoney += l.Value == null ? 0 : l.Value; });
+                pendingAccountsList.ForEach(l => { guaMoney += l.Money == null ? 0 : l.Money; });
                 THAccountBook book = new THAccountBook();
                 string accountBookCode = BusinessFacade.SerialNoBusiness.GetSerialNo("ZT");
                 book.AccountBookCode = accountBookCode;

@@ -135,13 +135,19 @@ namespace MELREVIO.Client.Tests
             Assert.Contains(account.List, a => a._archives_no == unit._archives_no);
         }
 
+        /// <summary>
+        /// AccountClearingVM.Save: two open charges of a company settled with cash; the company's 账簿 tab
+        /// (UnitAccountPrcessViewModel.RefreshAccount on its account row) shows the book with their sum as 挂账金额 and 核对金额.
+        /// </summary>
         [Fact]
         [Trait("Category", "Server")]
-        public void OpenChargeIsSettledWithCash()
+        public void OpenChargesAreSettledWithCashIntoABook()
         {
-            var user = SignIn();
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
             var unit = NewCompany(user);
             Charge(user, unit._archives_no, 0, 120m);
+            Charge(user, unit._archives_no, 0, 80m);
             var open = HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _hotel_code = user._hotel_code });
 
             // AccountClearingVM.Save: the ticked entries against the receipt lines (SettlementList).
@@ -149,7 +155,7 @@ namespace MELREVIO.Client.Tests
             {
                 _business_type = "YW-DWJS-SK-XJ",
                 _business_detail = "单位结算-现金",
-                _money = 120m,
+                _money = 200m,
                 _custom_acc = unit._archives_no,
                 _custom_type = 0,
                 _creater = user._user_id,
@@ -159,6 +165,12 @@ namespace MELREVIO.Client.Tests
             Assert.StartsWith(Success, HotelConnect.AccountsClear(open.Select(x => x._UnitAccount).ToList(), new List<THUnitAccount> { receipt }));
 
             Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _business_type = "YW-DWJS-FY", _hotel_code = user._hotel_code }));
+            var row = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
+                .List.Single(a => a._archives_no == unit._archives_no);
+            new CustomerManagement.ViewModel.UnitAccountPrcessViewModel(null, null).RefreshAccount(row);
+            var book = Assert.Single(row.AccSetManageList)._AccountBook;
+            Assert.Equal(200m, book._gua_moeny);
+            Assert.Equal(200m, book._check_money);
         }
 
         /// <summary>BeforehandReceivablesViewModel.Save, cash: the entry, then the balance on the company or agency.</summary>

@@ -260,7 +260,8 @@ namespace MELREVIO.Client.Tests
         /// <summary>
         /// MemberConsume on a member who has spent: the member recharged, checked in as the customer of a room
         /// (CheckInNewVM with the member chosen), the folio paid from the card (CollectionVM's member card payment with
-        /// VerifyPasswordVm's check), checked out; the consumption query by card number lists the stay and its card payment.
+        /// VerifyPasswordVm's check), which lowers the card's balance by what was paid, checked out; the consumption query by
+        /// card number lists the stay and its card payment, and the card-transaction screen the payment, invoiced from there.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -291,6 +292,7 @@ namespace MELREVIO.Client.Tests
                 _business_detail = member._card_no + "会员卡收款", _money = due, _custom_acc_no = order._member_acc_no, _num = 1,
                 _class_no = HotelConnect.SearchHShiftNo(), _archives_no = order._archives_no, _creater = user._user_id, _payment_method = Constants.ZFFS_HYK
             }, new Model.MemberService.TUMember { _acc_no = order._member_acc_no }, out id));
+            Assert.Equal(1000m - due, RowAgain(row).TuMember._overage);
             Assert.Equal("退房成功", HotelConnect.OutCustomer(ClientReceptionStayTests.CheckOutOrder(order), user._hotel_code).ResultRemark);
 
             var consume = Idle(new MemberConsumeViewModel());
@@ -301,16 +303,32 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(room._room_no, stay._room_no);
             Assert.Equal(due, stay._cards_account);
             Assert.Equal(1, consume.Page.PageUtil._totalCount);
+
+            // MemberCardConsume lists the card payment; its 开票 opens BeInvoiced, whose save (BeInvoicedVm.SaveHInvoiceRecords,
+            // which needs WPF to load here) records an invoice for what was paid.
+            var cards = Idle(new MemberCardConsumeVm());
+            Assert.Null(Idle(cards).ProjectList[0].ProjectType); // the screen binds the project list, choosing "all"
+            Idle(cards).CardNo = member._card_no;
+            cards.SearchPage(1, Constants.Pagesize);
+            var paid = Assert.Single(Idle(cards).Page.List, c => c._project_name == "会员卡支付");
+            Assert.Equal(due, paid._money);
+            Assert.True(HotelConnect.SaveHInvoiceRecords(new THInvoiceRecords // an amount typed in whole yuan, as the server keeps it
+            {
+                _order_no = paid._order_no, _room_no = "", _guest_name = paid._member_name, _consume_amount = paid._money,
+                _invoice_no = ClientSession.Unique("FP"), _invoice_type = "会员充值", _invoice_amount = decimal.Truncate(due), _invoice_tax = 0,
+                _invoice_operator = user._name, _invoice_datetime = DateTime.Now
+            }));
+            Assert.Equal(decimal.Truncate(due), Assert.Single(HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = paid._order_no }, null).List)._invoice_amount);
         }
 
         /// <summary>
-        /// MemberRechargeRule's edit button on a promotion of the list (MemberRechargeRuleVm.Refresh's rows; the view model
-        /// holds a WPF Visibility and does not load here): AddAndEditRechargeActivityVm opens it with its tier and card type,
-        /// the tier's bonus is changed and saved, and the recharge bonus follows.
+        /// MemberRechargeRule's page (MemberRechargeRuleVm): a promotion added (新增's AddAndEditRechargeActivityVm) is
+        /// listed; 修改 on its row opens it with its tier and card type, the tier's bonus is changed and saved, and the
+        /// recharge bonus follows; 删除 on the row (DelCommand) removes it from the list and from recharges.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
-        public void RechargePromotionIsEditedFromTheList()
+        public void RechargePromotionIsAddedEditedAndRemovedFromItsPage()
         {
             var user = SignInAsLoginWindow();
             var type = CardType("改促销卡" + ClientSession.Unique(""));
@@ -325,8 +343,9 @@ namespace MELREVIO.Client.Tests
             Assert.Null(Shown(() => saved = rule.OkAddOrEdit()));
             Assert.True(saved);
 
-            var activity = MemberConnect.SearchTMActivities(new TMActivities { _activity_type = 1 }).Single(a => a._card_typeid == type._id);
-            var listed = new Model.Member.MemberRechargeRuleModel { TMActivities = activity, TUMemberType = UserConnect.SearchUMemberType(new TUMemberType { _id = activity._card_typeid }).Single() };
+            var page = new MemberRechargeRuleVm();
+            var listed = Assert.Single(page.MemberRechargeRuleList, r => r.TMActivities._card_typeid == type._id);
+            Assert.Equal(type._type_name, listed.TUMemberType._type_name);
             var edit = new AddAndEditRechargeActivityVm(listed);
             var tier = Assert.Single(edit.RuleModelList);
             Assert.True(tier.IsMoney);
@@ -339,8 +358,13 @@ namespace MELREVIO.Client.Tests
             Assert.Null(Shown(() => saved = edit.OkAddOrEdit()));
             Assert.True(saved);
 
-            Assert.Equal(50, Assert.Single(MemberConnect.QueryTMActivities(new TMActivities { _id = activity._id })).TMAmountPresentRule._present_amount);
+            Assert.Equal(50, Assert.Single(MemberConnect.QueryTMActivities(new TMActivities { _id = listed.TMActivities._id })).TMAmountPresentRule._present_amount);
             Assert.Equal(50m, MemberConnect.ComputePresnetMoney(200m, Convert.ToInt32(type._id ?? 0)));
+
+            page.Refresh();
+            Assert.Equal(Constants.SUCCESS, Shown(() => page.DelCommand.Execute(page.MemberRechargeRuleList.Single(r => r.TMActivities._card_typeid == type._id))));
+            Assert.DoesNotContain(page.MemberRechargeRuleList, r => r.TMActivities._card_typeid == type._id);
+            Assert.Equal(0m, MemberConnect.ComputePresnetMoney(200m, Convert.ToInt32(type._id ?? 0)));
         }
 
         /// <summary>
@@ -381,80 +405,63 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("修改密码失败", Shown(() => again.UpdateChangedCard("123456", "111111", "111111", false)));
         }
 
-        /// <summary>
-        /// MemberImport: the importer's columns in a small workbook, read and imported as MainMemberViewModel does;
-        /// the unknown card type is made and the recharge booked.
-        /// </summary>
-        [Fact]
-        [Trait("Category", "Server")]
-        public void MembersAreImportedFromAWorkbook()
+        /// <summary>A workbook with the importer's columns (MemberImport's template) and one row per member.</summary>
+        private static string ImportFile(params string[][] rows)
         {
-            var user = SignInAsLoginWindow();
-            string typeName = "导入卡" + ClientSession.Unique("");
-            string card = "I" + DateTime.Now.ToString("HHmmssfff");
-            string[] columns = { "卡号", "卡类型", "姓名", "证件号", "手机号", "有效", "累计积分", "已兑积分", "可用积分", "充值金额", "赠送金额", "卡累计消费", "可用余额", "发卡日期", "失效日期" };
-            string[] values = { card, typeName, "孙七", "110101198801011234", "13512345678", "1", "50", "10", "40", "300", "20", "0", "320", "2024-01-01", "2044-01-01" };
-            string file = Path.Combine(Path.GetTempPath(), card + ".xls");
+            string[] columns = { "卡号", "卡类型", "姓名", "证件号", "手机号", "有效", "累计积分", "已兑积分", "可用积分", "充值金额", "赠送金额", "充值赠送合计", "卡累计消费", "可用余额", "发卡日期", "失效日期" };
+            string file = Path.Combine(Path.GetTempPath(), ClientSession.Unique("members") + ".xls");
             var book = new NPOI.HSSF.UserModel.HSSFWorkbook();
             var sheet = book.CreateSheet("会员");
-            var header = sheet.CreateRow(0);
-            var data = sheet.CreateRow(1);
-            for (int i = 0; i < columns.Length; i++)
+            for (int r = 0; r <= rows.Length; r++)
             {
-                header.CreateCell(i).SetCellValue(columns[i]);
-                data.CreateCell(i).SetCellValue(values[i]);
+                var line = sheet.CreateRow(r);
+                for (int i = 0; i < columns.Length; i++)
+                {
+                    line.CreateCell(i).SetCellValue(r == 0 ? columns[i] : rows[r - 1][i]);
+                }
             }
             using (var stream = File.Create(file))
             {
                 book.Write(stream);
             }
+            return file;
+        }
 
-            // MainMemberViewModel.ImportExcelToMember (its view model needs WPF to load): the importer's reader, then
-            // for the row the card type made, the member saved, its recharge booked, its balance and points set.
-            var row = global::Common.Utils.GetDataFromExcelToDataTableByCOM.ExcelToDateTable(file).Rows.Cast<System.Data.DataRow>().Single();
-            Assert.Empty(UserConnect.SearchUMemberType(new TUMemberType { _type_name = row["卡类型"].ToString() }));
-            string code = Model.WareHouseConnect.GetSerialNo(Constants.UHYLX);
-            Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMemberType(new TUMemberType { _type_code = code, _type_name = row["卡类型"].ToString(), _level = "2", _recharge = 1, _overdraw = 0 }));
-            var temp = new MemberAndGuest();
-            temp.TuGuest._cert_no = row["证件号"].ToString();
-            temp.TuGuest._name = row["姓名"].ToString();
-            temp.TuGuest._mobile = row["手机号"].ToString();
-            temp.TuGuest._sex = 1;
-            temp.TuGuest._create_time = DateTime.Now;
-            temp.TuMember._member_type = code;
-            temp.TuMember._card_no = row["卡号"].ToString();
-            temp.TuMember._tel = row["手机号"].ToString();
-            temp.TuMember._password = "888888";
-            temp.TuMember._total_score = Convert.ToInt32(row["累计积分"].ToString());
-            temp.TuMember._total_exchange = Convert.ToInt32(row["已兑积分"].ToString());
-            temp.TuMember._remain_point = Convert.ToInt32(row["可用积分"].ToString());
-            temp.TuMember._total_recharge = 0;
-            temp.TuMember._present = 0;
-            temp.TuMember._total_money = 0;
-            temp.TuMember._consume_money = 0;
-            temp.TuMember._overage = 0;
-            temp.TuMember._freeze_money = 0;
-            temp.TuMember._total_consume = Convert.ToDecimal(row["卡累计消费"].ToString());
-            temp.TuMember._member_state = short.Parse(row["有效"].ToString());
-            temp.TuMember._grant_date = Convert.ToDateTime(row["发卡日期"].ToString());
-            temp.TuMember._invalid_date = Convert.ToDateTime(row["失效日期"].ToString());
-            temp.TuMember._create_time = DateTime.Now;
-            long id = UserConnect.SaveUMemberAndUGuest(temp.TuMember, temp.TuGuest);
-            Assert.True(id > -1);
-            temp.TuMember._id = id;
-            temp.TuMember._acc_no = UserConnect.SearchUMember(new TUMember { _id = id }).First()._acc_no;
-            var ret = UserConnect.SaveRecharge(temp.TuMember, 300m, 20m, 1, null);
-            Assert.True(Convert.ToInt32(ret[0]) + Convert.ToInt32(ret[1]) > -2);
-            Assert.True(UserConnect.UpdateUMember(new TUMember { _id = id, _consume_money = 320m, _overage = 320m, _freeze_money = 0, _total_consume = 0 }));
-            Assert.True(MemberConnect.SavePointLog(new TMPointLog { _memberId = id, _cardNumber = card, _point = 50, _operator = user._user_id, _remark = "会员导入累计积分", _operateTime = DateTime.Now, _pointType = 3, _money = 0, _checkInTime = DateTime.Now, _checkOutTime = DateTime.Now }));
-            Assert.True(MemberConnect.SaveMPointExchangeLog(new TMPointExchangeLog { _cardNumber = card, _usePoint = 10, _exchangeTime = DateTime.Now, _giftVoucher = "会员导入积分兑换", _money = 0, _operator = user._name, _memberId = id }));
+        /// <summary>
+        /// MemberImport's 预导入 and 导入 (MainMemberViewModel.PreImportingCheck and ImportExcelToMember): a file of two
+        /// members under an unknown card type is checked and imported (the type made, each member with its opening
+        /// balance and points); a file with an empty name is refused by the check and imports nothing.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MembersAreImportedFromAWorkbook()
+        {
+            SignInAsLoginWindow();
+            string typeName = "导入卡" + ClientSession.Unique("");
+            string[] cards = { ClientSession.Unique("I"), ClientSession.Unique("I") };
+            var vm = new MainMemberViewModel();
+            string good = ImportFile(
+                new[] { cards[0], typeName, "孙七", "110101198801011234", "13512345678", "1", "50", "10", "40", "300", "20", "320", "0", "320", "2024-01-01", "2044-01-01" },
+                new[] { cards[1], typeName, "周八", "110101198802021234", "13512345679", "1", "0", "0", "0", "100", "0", "100", "30", "70", "2024-01-01", "2044-01-01" });
+            Assert.Equal("全部验证成功", vm.PreImportingCheck(good));
+            Assert.True(vm.ImportExcelToMember(good));
+            Assert.True(vm.IsImportOk);
 
             var type = UserConnect.SearchUMemberType(new TUMemberType { _type_name = typeName }).Single();
-            var member = UserConnect.SearchUMember(new TUMember { _card_no = card }).Single();
-            Assert.Equal(type._type_code, member._member_type);
-            Assert.Equal(320m, member._overage);
-            Assert.Equal(40, member._remain_point);
-            Assert.Equal("孙七", UserConnect.SearchUGuest(new TUGuest { _archives_no = member._archives_no }).Single()._name);
+            var first = UserConnect.SearchUMember(new TUMember { _card_no = cards[0] }).Single();
+            var second = UserConnect.SearchUMember(new TUMember { _card_no = cards[1] }).Single();
+            Assert.Equal(type._type_code, first._member_type);
+            Assert.Equal(type._type_code, second._member_type);
+            Assert.Equal(320m, first._overage);
+            Assert.Equal(70m, second._overage);
+            Assert.Equal(40, first._remain_point);
+            Assert.Equal("孙七", UserConnect.SearchUGuest(new TUGuest { _archives_no = first._archives_no }).Single()._name);
+
+            string card = ClientSession.Unique("I");
+            string unnamed = ImportFile(new[] { card, typeName, "", "110101198803031234", "13512345670", "1", "0", "0", "0", "0", "0", "0", "0", "0", "2024-01-01", "2044-01-01" });
+            Assert.Equal("2行,姓名不能为空", vm.PreImportingCheck(unnamed));
+            Assert.False(vm.ImportExcelToMember(unnamed));
+            Assert.Empty(UserConnect.SearchUMember(new TUMember { _card_no = card }));
         }
 
         /// <summary>
@@ -486,7 +493,8 @@ namespace MELREVIO.Client.Tests
         /// <summary>
         /// Points for a room: a points-for-room event for the card type, set up by the server's own operation
         /// (HotelService.SaveTHEventMainByEventPoint; no screen of the client sets one up), a member of that type with
-        /// points, then the dialog: the event offered, its room type and price, 确定 books the room and takes the points.
+        /// points, then the dialog: while the card type has no check-in standard 确定 is refused and the points stay; with
+        /// one, the event offered, its room type and price, 确定 books the room and takes the points.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -495,10 +503,7 @@ namespace MELREVIO.Client.Tests
             var user = SignInAsLoginWindow();
             var room = ClientCheckInTests.VacantRooms(1)[0];
             string roomTitle = RoomConnect.SearchRRoomType(new Model.RoomService.TRRoomType { _room_type_code = room._room_type_code }).Single()._room_type_title;
-            // The card type's check-in standard, which the booking takes.
             var type = CardType("换房卡" + ClientSession.Unique(""));
-            type._checkin_standard = HotelConnect.GetThStandard(user._hotel_code, "1", "", "", HotelConnect.GetDateTime()).First()._standard_code;
-            Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMemberType(type));
             var row = RegisterFromWindow(user, type);
             Assert.True(UserConnect.SaveAddOrMinusPoints(RowAgain(row).TuMember, 500, true));
             string eventName = "积分换房" + type._type_code;
@@ -514,6 +519,15 @@ namespace MELREVIO.Client.Tests
 
             Func<string, object> read;
             Func<string> confirm;
+            // The card type has no check-in standard yet: refused, the member keeps the points and no exchange is logged.
+            PointsForRoomDialog(ListRow(user, row), eventName, out read, out confirm);
+            Assert.Equal("此会员卡类型未设置入住标准", confirm());
+            Assert.Equal(500, RowAgain(row).TuMember._remain_point);
+            Assert.Empty(HotelConnect.QueryTHEventPointExchRoomLog(new THEventPointExchRoomLog { _acc_no = row.TuMember._acc_no }, null).List);
+
+            // The card type's check-in standard, which the booking takes.
+            type._checkin_standard = HotelConnect.GetThStandard(user._hotel_code, "1", "", "", HotelConnect.GetDateTime()).First()._standard_code;
+            Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMemberType(type));
             PointsForRoomDialog(ListRow(user, row), eventName, out read, out confirm);
             Assert.Equal(new[] { eventName }, (System.Collections.ObjectModel.ObservableCollection<string>)read("EventList"));
             Assert.Equal(roomTitle, read("RoomState"));
@@ -525,6 +539,7 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(300, member._remain_point);
             var booking = Assert.Single(UserConnect.SearchUReserve(new TUReserve { _menber_no = member._acc_no }));
             Assert.Equal("积分换房", booking._channel);
+            Assert.Single(HotelConnect.QueryTHEventPointExchRoomLog(new THEventPointExchRoomLog { _acc_no = member._acc_no }, null).List);
         }
 
         /// <summary>A card type without a points-for-room event: the dialog offers none and 确定 books nothing.</summary>
@@ -636,23 +651,37 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(1, UserConnect.SearchUMember(new TUMember { _card_no = member._card_no }).Single()._member_state);
         }
 
-        /// <summary>AddAndEditPointExchangeActivityVm saves a rule with its activity; MemberPointExchangeRuleVm lists it.</summary>
+        /// <summary>
+        /// MemberPointExchangeRule's page (MemberPointExchangeRuleVm): a rule added (新增's AddAndEditPointExchangeActivityVm)
+        /// is listed with its card type; 修改 on its row changes the points it needs; 删除 (DelCommand, after its WPF
+        /// question) deletes the row's rule, and the page lists it no more.
+        /// </summary>
         [Fact]
         [Trait("Category", "Server")]
-        public void PointExchangeRuleIsSavedAndListedWithItsActivity()
+        public void PointExchangeRuleIsAddedEditedAndRemovedFromItsPage()
         {
-            var user = SignIn();
-            string gift = "兑换礼品" + new Random().Next(1000, 9999);
-            string name = "积分兑换" + new Random().Next(1000, 9999);
-            var activity = new TMActivities { _activities_name = name, _hotel_code = user._hotel_code, _activity_type = 2 };
-            var rule = new Model.MemberService.TMPointExchangeRule { _need_point = 50, _voucher_money = 0, _giftvoucher = gift, _exchange_type = Constants.DHLX0 };
+            SignInAsLoginWindow();
+            var type = CardType("兑换卡" + ClientSession.Unique(""));
+            var add = new AddAndEditPointExchangeActivityVm(null);
+            add.AddMemberPointExchangeModel.TMActivities._activities_name = "积分兑换" + type._type_code;
+            add.AddMemberPointExchangeModel.SelectTuMemberType = add.TuMemberTypesList.First(t => t._id == type._id);
+            add.AddMemberPointExchangeModel.TMPointExchangeRule._need_point = 50;
+            add.AddMemberPointExchangeModel.TMPointExchangeRule._giftvoucher = "礼品" + type._type_code;
+            Assert.True(add.OkAddOrEdit());
 
-            Assert.Equal(Constants.SUCCESS, MemberConnect.SavePointExchangeRuleActivivies(rule, activity));
+            var page = new MemberPointExchangeRuleVm();
+            var listed = Assert.Single(page.MemberPointExchangeModelList, m => m.TMActivities._card_typeid == type._id);
+            Assert.Equal(type._type_name, listed.SelectTuMemberType._type_name);
+            var edit = new AddAndEditPointExchangeActivityVm(listed);
+            edit.AddMemberPointExchangeModel.TMPointExchangeRule._need_point = 80;
+            Assert.True(edit.OkAddOrEdit());
 
-            var listed = MemberConnect.QueryTmPointExchangeRule(new TMActivities { _hotel_code = user._hotel_code, _activity_type = 2 });
-            var saved = Assert.Single(listed, m => m.TMPointExchangeRule._giftvoucher == gift);
-            Assert.Equal(50, saved.TMPointExchangeRule._need_point);
-            Assert.Equal(name, saved.TMActivities._activities_name);
+            page.Refresh();
+            listed = Assert.Single(page.MemberPointExchangeModelList, m => m.TMActivities._card_typeid == type._id);
+            Assert.Equal(80, listed.TMPointExchangeRule._need_point);
+            Assert.Equal(Constants.SUCCESS, MemberConnect.DeletePointExchangeRuleActivivies(listed.TMPointExchangeRule));
+            page.Refresh();
+            Assert.DoesNotContain(page.MemberPointExchangeModelList, m => m.TMActivities._card_typeid == type._id);
         }
 
         /// <summary>IntegrexChangeViewModel offers the gift rules of the card type's point-exchange activities in force.</summary>

@@ -174,6 +174,43 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("发送短信成功！", shown);
         }
 
+        /// <summary>
+        /// TemplateManageView opens on "全部" (TemplateManageVM): two published templates added to the hotel's own
+        /// (SelectComTemplateToHotelVM), one of them then submitted for review (CheckTemplate); the list on "全部" holds
+        /// what the lists of all states hold together.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TemplatesOfEveryStateAreListedUnderAll()
+        {
+            SignInAsAdmin();
+            string shown = null;
+            CustomShowMessage.ShowMessage = (s, e) => shown = e.Message;
+            var common = new SelectComTemplateToHotelVM();
+            common.SearchData(Constants.PageIndex, Constants.Pagesize);
+            foreach (var template in common.SelectTemplateList.Take(2).ToList())
+            {
+                common.SelectTemplate = template;
+                common.AddToHoelComm.Execute();
+                Assert.Equal(Constants.SUCCESS, shown);
+            }
+            var mine = new SelectSmsTempletVm().SelectTemplateList.Last(t => t.commonCode == common.SelectTemplate.templateCode);
+            new TemplateManageVM().CheckTemplate.Execute(int.Parse(mine.id));
+            Assert.Equal(Constants.SUCCESS, shown);
+
+            var manage = new TemplateManageVM();
+            Assert.Equal("全部", manage.SelectedState.State);
+            int all = manage.Page.PageUtil._totalCount;
+            var byState = manage.StateList.Skip(1).Select(state =>
+            {
+                manage.SelectedState = state;
+                manage.SearchData(Constants.PageIndex, Constants.Pagesize);
+                return manage.Page.PageUtil._totalCount;
+            }).ToList();
+            Assert.True(byState[1] > 0 && byState[2] > 0, "审核中 and 已审核");
+            Assert.Equal(byState.Sum(), all);
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void MassSmsWithoutRecipientsIsRefused()

@@ -503,12 +503,16 @@ namespace MELREVIO.Client.Tests
             var stay = CheckIn(2);
             Assert.All(stay, o => Assert.Equal("1", o.GroupMark));
             RoomCharge(stay[0], 200m);
+            CashDeposit(stay[1], 200m);
 
+            // The posted charge is paid, the pending automatic room charges of the two rooms are not.
             var refused = HotelConnect.OutUnionRoom(stay.Select(CheckOutOrder).ToList(), user._hotel_code);
             Assert.NotEqual(ResultCodeEnum.ResultSuccess, refused.ResultCode);
             Assert.Equal("账务未平不能退房!", refused.ResultRemark);
+            decimal? pending = HotelConnect.GetAllianceAccStat(stay[0].RelaCode).Ye;
+            Assert.True(pending < 0);
 
-            CashDeposit(stay[1], 200m);
+            CashDeposit(stay[1], -pending.Value);
             Assert.Equal(0m, HotelConnect.GetAllianceAccStat(stay[0].RelaCode).Ye);
             var result = HotelConnect.OutUnionRoom(stay.Select(CheckOutOrder).ToList(), user._hotel_code);
 
@@ -517,6 +521,8 @@ namespace MELREVIO.Client.Tests
             Assert.All(stay, o => Assert.Equal("VD", RoomState(o._room_code)));
             Assert.All(stay, o => Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, Relation(o._order_no)._in_state));
             Assert.All(stay, o => Assert.Equal(MELREVIO.Server.Common.Constants.JZZT3, Relation(o._order_no)._invoic_state));
+            // The automatic charges posted at checkout are the ones paid for.
+            Assert.Equal(0m, HotelConnect.GetAllianceAccStat(stay[0].RelaCode).Ye);
         }
 
         /// <summary>A single room checked in, charged, paid and checked out from its folio.</summary>

@@ -283,7 +283,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             decimal autoFf = 0M;
             if (theaccounts != null && theaccounts.Count > 0)
             {
-                theaccounts.ForEach(accountsItem => { autoFf += Convert.ToDecimal(accountsItem.Cny); });
+                theaccounts.ForEach(accountsItem => { autoFf += Convert.ToDecimal(accountsItem.Money); });
             }
             // Builds the persisted totals for the linked-room group. The steps below derive the
             // summary fields from them, and each step depends on the one before it.

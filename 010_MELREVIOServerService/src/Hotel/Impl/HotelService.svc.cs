@@ -383,7 +383,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
 
             decimal autoFf = 0;
             if (autoFfSums != null && autoFfSums.Count > 0)
-                autoFfSums.ForEach(x => autoFf += x.AdditionalFees ?? 0);
+                autoFfSums.ForEach(x => autoFf += x.Money ?? 0);
 
             var acc = BusinessFacade.HAccountsBusiness.GetAllianceAccStat(new TUOrderRela() { RelaCode = relaCode, Hotelcode = hotelCode });
             acc.AutoFf = autoFf;

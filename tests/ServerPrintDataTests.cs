@@ -88,12 +88,20 @@ namespace MELREVIO.Tests
             var user = ClientSession.SignIn();
             var stay = Stays.CheckIn(user, 2);
             var order = stay[0];
-            // PayDepositVm.OkClick, cash; PrintDeposit then takes the order's first line.
-            Assert.Equal("Success", HotelConnect.SaveYjAccounts(new Model.HotelService.THAccounts
+            // RoomChargeVm.OkClick, full-day rent; then PayDepositVm.OkClick, cash, twice: PrintDeposit takes the order's first line, the deposit just taken.
+            Assert.True(HotelConnect.SaveHAccounts(new Model.HotelService.THAccounts
             {
-                _no = order._order_no, _money = 500m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _num = 1,
-                _hotel_code = user._hotel_code, _business_type = "YW-JS-YJ-XJ", _payment_method = "ZFFS-XJ"
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 268m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _num = 1, _hotel_code = user._hotel_code, _business_type = "YW-SR-FF-QRZ", _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
             }));
+            foreach (decimal money in new[] { 100m, 500m })
+            {
+                Assert.Equal("Success", HotelConnect.SaveYjAccounts(new Model.HotelService.THAccounts
+                {
+                    _no = order._order_no, _money = money, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _num = 1,
+                    _hotel_code = user._hotel_code, _business_type = "YW-JS-YJ-XJ", _payment_method = "ZFFS-XJ"
+                }));
+            }
             var line = HotelConnect.SearchHAccounts(new Model.HotelService.THAccounts { _no = order._order_no, _hotel_code = user._hotel_code }).First();
 
             using (ServerCall.Admin())

@@ -18,7 +18,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
 
         public List<THAccounts> SearchHAccounts(THAccounts obj)
         {
-            var q = AccSql.Where(new SqlText("select a.* from " + From + " where 1=1"), obj).OrderBy("a.id");
+            var q = AccSql.Where(new SqlText("select a.* from " + From + " where 1=1"), obj).OrderBy("a.id desc");
             return AreaDb.List<THAccounts>(q);
         }
 

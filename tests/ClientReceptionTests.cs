@@ -689,6 +689,8 @@ namespace MELREVIO.Client.Tests
             var folio = Folio(guest);
             AssertBalanced(folio);
             Assert.Equal(start, folio.OrderAccount.Ye);
+            // The folio's 冲调 button refuses the fully reversed line ("0") and the reversing line ("4").
+            Assert.Equal(new[] { "0", "4" }, folio.List.Where(a => a._business_type == Constants.YYXM_SR_FF_QRZ && (a._id == charge._id || a._rich_id == charge._id)).Select(a => a._acc_attr).OrderBy(s => s));
 
             // GuaVM.Save, paid by another room: the guest's line and the payer's counter line.
             RoomCharge(guest, 200m);
@@ -919,6 +921,43 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("YW-SR-FF-NOSHOW", line._business_type);
             Assert.Equal(168m, line._money);
             Assert.Equal(HotelConnect.SearchHShiftNo(), line._class_no);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void LineIsReversedInPartsOnceAndTheReversalsNotAgain()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            decimal? start = ClientReceptionStayTests.Folio(order).OrderAccount.Ye;
+            // RoomChargeVm.OkClick, full-day rent.
+            Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 300m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+            }));
+            // The folio's 冲调 button on the 300 line opens RichWindow (tag ""): its view model on the line, 部分冲调 of the amount typed in.
+            Func<Accounts> line = () => ClientReceptionStayTests.Folio(order).List.Single(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money == 300m);
+            Func<Accounts, decimal?, RichVM> rich = (a, part) =>
+            {
+                var vm = new RichVM(order, new THAccounts(), a, new ObservableCollection<Accounts>());
+                vm.IsCompletely = part == null;
+                vm.IsPart = part != null;
+                vm.AddHAccounts._money = part;
+                return vm;
+            };
+            foreach (decimal part in new[] { 40m, 260m })
+            {
+                Assert.True(rich(line(), part).SaveHandle(""));
+            }
+            Assert.Equal(start, ClientReceptionStayTests.Folio(order).OrderAccount.Ye);
+
+            // The reversed line is refused by the server, the two reversing lines by the window.
+            Assert.Contains("被冲调过的数据不能再进行完全冲调", Assert.ThrowsAny<System.ServiceModel.FaultException>(() => rich(line(), null).SaveHandle("")).Message);
+            var reversals = ClientReceptionStayTests.Folio(order).List.Where(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money < 0).ToList();
+            Assert.Equal(new[] { -260m, -40m }, reversals.Select(a => a._money.Value).OrderBy(m => m));
+            messages.Clear();
+            Assert.All(reversals, a => Assert.False(rich(a, null).SaveHandle("")));
+            Assert.Equal(new[] { "该数据不能冲调", "该数据不能冲调" }, messages);
         }
 
         /// <summary>PartialCheckOut(accountsList, Accountsorder): the window's copy of the folio's order, and its view model on the folio's lines.</summary>

@@ -2,7 +2,7 @@
 
 CREATE TABLE IF NOT EXISTS `t_h_accounts` (
   `id` bigint NOT NULL AUTO_INCREMENT,
-  `acc_attr` varchar(255),
+  `acc_attr` varchar(255) DEFAULT '1',
   `additional_fees` int,
   `archives_no` varchar(255),
   `business_detail` varchar(2000),

@@ -125,10 +125,10 @@ namespace MELREVIO.Server.Common
         public const string JZZT0 = "0";
         public const string JZZT1 = "1";
         public const string JZZT3 = "3";
-        public const string ZSX0 = "ZSXN0";
-        public const string ZSX2 = "ZSXN2";
-        public const string ZSX4 = "ZSXN4";
-        public const string ZSX5 = "ZSXN5";
+        public const string ZSX0 = "0";
+        public const string ZSX2 = "2";
+        public const string ZSX4 = "4";
+        public const string ZSX5 = "5";
         public const string YEZT1 = "YEZT1";
         public const string YEZT2 = "YEZT2";
         public const string YEZT3 = "YEZT3";

@@ -647,6 +647,8 @@ namespace MELREVIO.Client.Tests
 
             Assert.True(done);
             Assert.Single(UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }));
+            // The checkout's automatic charge is reversed: the folio is settled as before the checkout.
+            Assert.Equal(0m, Folio(order).OrderAccount.Ye);
             Assert.Equal("3", Relation(order._order_no)._in_state);
             Assert.NotEqual("VD", RoomState(order._room_code));
         }

@@ -135,7 +135,7 @@ namespace Model.ServiceConnect
             return null;
         }
 
-        /// <summary>Fills a new object of the target type from a Hashtable row (keys with or without the leading underscore).</summary>
+        /// <summary>Fills a new object of the target type from a Hashtable row (keys with or without the leading underscore; a key spelt otherwise only when it holds a value).</summary>
         public static object FromRow(IDictionary row, Type target)
         {
             var obj = Activator.CreateInstance(target);
@@ -147,7 +147,7 @@ namespace Model.ServiceConnect
                 {
                     continue;
                 }
-                if (members.TryGetValue(key, out var m) || members.TryGetValue("_" + key, out m) || members.TryGetValue(Normalize(key), out m))
+                if (members.TryGetValue(key, out var m) || members.TryGetValue("_" + key, out m) || (entry.Value != null && members.TryGetValue(Normalize(key), out m)))
                 {
                     SetMember(obj, m, entry.Value);
                 }

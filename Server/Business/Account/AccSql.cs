@@ -90,7 +90,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             { "wechatpay", new[] { "YW-JS-YJ-WXinPay", "YW-JS-DJ-WXinPay", "YW-JS-SK-WXinPay", "-YW-JS-TK-WeChatPay", "-YW-JS-TK-WXinPay" } },
         };
 
-        /// <summary>The filters of an account example: its set columns, BusinessTypeLike (prefix), WhereInNo (order list) and ConsumeTime…ConsumeTime2.</summary>
+        /// <summary>The filters of an account example: its set columns, BusinessTypeLike (prefix), BusinessDetaillike (part of the detail), WhereInNo (order list) and ConsumeTime…ConsumeTime2.</summary>
         internal static SqlText Where(SqlText q, THAccounts a, string alias = "a")
         {
             if (a == null) return q;
@@ -115,6 +115,8 @@ namespace MELREVIO.Server.Business.Hotel.Impl
              .And(p + "consume_time <= {0}", V(a.ConsumeTime2));
             if (!string.IsNullOrEmpty(a.BusinessTypeLike))
                 q.And(p + "business_type like {0}", a.BusinessTypeLike.Trim() + "%");
+            if (!string.IsNullOrEmpty(a.BusinessDetaillike))
+                q.And(p + "business_detail like {0}", "%" + a.BusinessDetaillike.Trim() + "%");
             if (a.WhereInNo != null)
             {
                 var nos = AreaDb.SplitList(a.WhereInNo);

@@ -503,12 +503,16 @@ namespace MELREVIO.Client.Tests
             var stay = CheckIn(2);
             Assert.All(stay, o => Assert.Equal("1", o.GroupMark));
             RoomCharge(stay[0], 200m);
+            CashDeposit(stay[1], 200m);
 
+            // The posted charge is paid, the pending automatic room charges of the two rooms are not.
             var refused = HotelConnect.OutUnionRoom(stay.Select(CheckOutOrder).ToList(), user._hotel_code);
             Assert.NotEqual(ResultCodeEnum.ResultSuccess, refused.ResultCode);
             Assert.Equal("账务未平不能退房!", refused.ResultRemark);
+            decimal? pending = HotelConnect.GetAllianceAccStat(stay[0].RelaCode).Ye;
+            Assert.True(pending < 0);
 
-            CashDeposit(stay[1], 200m);
+            CashDeposit(stay[1], -pending.Value);
             Assert.Equal(0m, HotelConnect.GetAllianceAccStat(stay[0].RelaCode).Ye);
             var result = HotelConnect.OutUnionRoom(stay.Select(CheckOutOrder).ToList(), user._hotel_code);
 
@@ -517,6 +521,8 @@ namespace MELREVIO.Client.Tests
             Assert.All(stay, o => Assert.Equal("VD", RoomState(o._room_code)));
             Assert.All(stay, o => Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, Relation(o._order_no)._in_state));
             Assert.All(stay, o => Assert.Equal(MELREVIO.Server.Common.Constants.JZZT3, Relation(o._order_no)._invoic_state));
+            // The automatic charges posted at checkout are the ones paid for.
+            Assert.Equal(0m, HotelConnect.GetAllianceAccStat(stay[0].RelaCode).Ye);
         }
 
         /// <summary>A single room checked in, charged, paid and checked out from its folio.</summary>
@@ -656,6 +662,8 @@ namespace MELREVIO.Client.Tests
 
             Assert.True(done);
             Assert.Single(UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }));
+            // The checkout's automatic charge is reversed: the folio is settled as before the checkout.
+            Assert.Equal(0m, Folio(order).OrderAccount.Ye);
             Assert.Equal("3", Relation(order._order_no)._in_state);
             Assert.NotEqual("VD", RoomState(order._room_code));
         }
@@ -698,6 +706,8 @@ namespace MELREVIO.Client.Tests
             var folio = Folio(guest);
             AssertBalanced(folio);
             Assert.Equal(start, folio.OrderAccount.Ye);
+            // The folio's 冲调 button refuses the fully reversed line ("0") and the reversing line ("4").
+            Assert.Equal(new[] { "0", "4" }, folio.List.Where(a => a._business_type == Constants.YYXM_SR_FF_QRZ && (a._id == charge._id || a._rich_id == charge._id)).Select(a => a._acc_attr).OrderBy(s => s));
 
             // GuaVM.Save, paid by another room: the guest's line and the payer's counter line.
             RoomCharge(guest, 200m);
@@ -998,6 +1008,43 @@ namespace MELREVIO.Client.Tests
             Assert.Contains(Constants.ERROR6, messages);
             Assert.Equal(folio.Count + 2, ClientReceptionStayTests.Folio(order).List.Count);
             Assert.Equal(0d, ClientDepotManagementTests.StoreOf(cola._goods_code, warehouse)._store_num);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void LineIsReversedInPartsOnceAndTheReversalsNotAgain()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            decimal? start = ClientReceptionStayTests.Folio(order).OrderAccount.Ye;
+            // RoomChargeVm.OkClick, full-day rent.
+            Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 300m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+            }));
+            // The folio's 冲调 button on the 300 line opens RichWindow (tag ""): its view model on the line, 部分冲调 of the amount typed in.
+            Func<Accounts> line = () => ClientReceptionStayTests.Folio(order).List.Single(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money == 300m);
+            Func<Accounts, decimal?, RichVM> rich = (a, part) =>
+            {
+                var vm = new RichVM(order, new THAccounts(), a, new ObservableCollection<Accounts>());
+                vm.IsCompletely = part == null;
+                vm.IsPart = part != null;
+                vm.AddHAccounts._money = part;
+                return vm;
+            };
+            foreach (decimal part in new[] { 40m, 260m })
+            {
+                Assert.True(rich(line(), part).SaveHandle(""));
+            }
+            Assert.Equal(start, ClientReceptionStayTests.Folio(order).OrderAccount.Ye);
+
+            // The reversed line is refused by the server, the two reversing lines by the window.
+            Assert.Contains("被冲调过的数据不能再进行完全冲调", Assert.ThrowsAny<System.ServiceModel.FaultException>(() => rich(line(), null).SaveHandle("")).Message);
+            var reversals = ClientReceptionStayTests.Folio(order).List.Where(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money < 0).ToList();
+            Assert.Equal(new[] { -260m, -40m }, reversals.Select(a => a._money.Value).OrderBy(m => m));
+            messages.Clear();
+            Assert.All(reversals, a => Assert.False(rich(a, null).SaveHandle("")));
+            Assert.Equal(new[] { "该数据不能冲调", "该数据不能冲调" }, messages);
         }
 
         /// <summary>PartialCheckOut(accountsList, Accountsorder): the window's copy of the folio's order, and its view model on the folio's lines.</summary>

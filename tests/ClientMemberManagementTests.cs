@@ -312,13 +312,13 @@ namespace MELREVIO.Client.Tests
             cards.SearchPage(1, Constants.Pagesize);
             var paid = Assert.Single(Idle(cards).Page.List, c => c._project_name == "会员卡支付");
             Assert.Equal(due, paid._money);
-            Assert.True(HotelConnect.SaveHInvoiceRecords(new THInvoiceRecords // an amount typed in whole yuan, as the server keeps it
+            Assert.True(HotelConnect.SaveHInvoiceRecords(new THInvoiceRecords
             {
                 _order_no = paid._order_no, _room_no = "", _guest_name = paid._member_name, _consume_amount = paid._money,
-                _invoice_no = ClientSession.Unique("FP"), _invoice_type = "会员充值", _invoice_amount = decimal.Truncate(due), _invoice_tax = 0,
+                _invoice_no = ClientSession.Unique("FP"), _invoice_type = "会员充值", _invoice_amount = due, _invoice_tax = 0,
                 _invoice_operator = user._name, _invoice_datetime = DateTime.Now
             }));
-            Assert.Equal(decimal.Truncate(due), Assert.Single(HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = paid._order_no }, null).List)._invoice_amount);
+            Assert.Equal(due, Assert.Single(HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = paid._order_no }, null).List)._invoice_amount);
         }
 
         /// <summary>

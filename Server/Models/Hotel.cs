@@ -4186,12 +4186,12 @@ namespace MELREVIO.Server.Models.Hotel
         private decimal? _consume_amount;
         private string _guest_name;
         private string _hotel_code;
-        private int? _invoice_amount;
+        private decimal? _invoice_amount;
         private DateTime? _invoice_datetime;
         private string _invoice_no;
         private string _invoice_operator;
         private string _invoice_remark;
-        private int? _invoice_tax;
+        private decimal? _invoice_tax;
         private string _invoice_type;
         private string _order_no;
         private string _rela_code;
@@ -4215,7 +4215,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _hotel_code = value; }
         }
 
-        public int? InvoiceAmount
+        public decimal? InvoiceAmount
         {
             get { return _invoice_amount; }
             set { _invoice_amount = value; }
@@ -4245,7 +4245,7 @@ namespace MELREVIO.Server.Models.Hotel
             set { _invoice_remark = value; }
         }
 
-        public int? InvoiceTax
+        public decimal? InvoiceTax
         {
             get { return _invoice_tax; }
             set { _invoice_tax = value; }

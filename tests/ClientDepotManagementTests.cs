@@ -230,6 +230,32 @@ namespace MELREVIO.Client.Tests
             }
         }
 
+        /// <summary>
+        /// The goods cells of PutInGoodsViewModel and CheckOutStockViewModel offer goods added in 新增货品 (AddProductViewModel)
+        /// for the first letters of their spelling.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void GoodsAddedByHandAreOfferedForTheFirstLettersOfTheirSpelling()
+        {
+            SignIn();
+            NewSupplier();
+            var place = WarehouseAndCategory();
+            string code = GoodsByHand(place.Warehouse, place.Category);
+            PutIn(place.Warehouse, code, 1, 10);
+            string typed = Assert.Single(WareHouseConnect.SearchWGoods(new TWGoods { _goods_code = code }, "0"))._spell.Substring(0, 5);
+            Assert.StartsWith("kqs", typed);
+
+            var putIn = new PutInGoodsViewModel();
+            putIn.ObservableCollection[0].GoodsName = typed;
+            Assert.Contains(putIn.ObsTwGoodses, g => g._goods_code == code);
+
+            var checkOut = new CheckOutStockViewModel();
+            checkOut.SelectTwWarehouse = checkOut.TwWarehouses.Single(w => w._warehouse_code == place.Warehouse);
+            checkOut.ObservableCollection[0].GoodsName = typed;
+            Assert.Contains(checkOut.ObsTwGoodses, g => g._goods_code == code);
+        }
+
         /// <summary>A stock out of 4 from batches of 3 at 10 and 3 at 12 takes the first batch whole and one of the second.</summary>
         [Fact]
         [Trait("Category", "Server")]

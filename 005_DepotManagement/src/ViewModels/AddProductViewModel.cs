@@ -138,6 +138,7 @@ namespace DepotManagement.ViewModels
             _goods._cate_code = SelectCategory._cate_code;
             _goods._warehouse_Code = SelectWarehouse == null ? _goods._warehouse_Code : SelectWarehouse._warehouse_code;
             _goods._sale_size = SelectSaleSize == null ? _goods._sale_size : SelectSaleSize._code;
+            _goods._spell = new Common.Utils.GetPingyin().Convert(_goods._goods_title, false);
             if (string.IsNullOrEmpty(_goods._goods_code))
             {
                 _goods._goods_code = WareHouseConnect.GetSerialNo(Constants.WHP);

@@ -45,9 +45,11 @@ namespace MELREVIO.Server.Business.Depot.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Goods matching the example; the spelling typed in a slip's goods cell matches the goods whose spelling contains it.</summary>
         public List<Hashtable> SearchWGoods(TWGoods obj)
         {
-            return AreaDb.FindRows(obj);
+            return AreaDb.Rows(new SqlText("select * from t_w_goods where 1=1").Example(AreaDb.Without(obj, "spell"))
+                .And("spell like {0}", string.IsNullOrEmpty(obj.Spell) ? null : "%" + obj.Spell + "%").OrderBy("id"));
         }
 
         public bool UpdateWGoods(TWGoods obj)

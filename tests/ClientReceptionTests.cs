@@ -979,6 +979,7 @@ namespace MELREVIO.Client.Tests
             var cola = MinibarGoods(warehouse);
             var water = MinibarGoods(warehouse);
             var order = Stays.CheckIn(user, 1).Single();
+            var before = ClientReceptionStayTests.Folio(order).OrderAccount;
 
             // The folio's 小酒吧 button: two of one goods and one of the other, 15 taken in cash (the slip printed after the save does not load here).
             var vm = new PayCashVm(order, new ObservableCollection<Accounts>());
@@ -987,8 +988,11 @@ namespace MELREVIO.Client.Tests
             order.PayDeposit = 15m;
             vm.OkClick();
             var folio = ClientReceptionStayTests.Folio(order).List;
-            Assert.Contains(folio, a => a._business_type == Constants.YYXM_SR_XF && a._business_detail == cola._goods_title && a._num == 2 && a._money == 10m);
-            Assert.Contains(folio, a => a._business_type == Constants.YYXM_SR_XF && a._business_detail == water._goods_title && a._num == 1 && a._money == 5m);
+            Assert.Contains(folio, a => a._business_type == Constants.YYXM_SR_XF_KFB && a._business_detail == cola._goods_title && a._num == 2 && a._money == 10m);
+            Assert.Contains(folio, a => a._business_type == Constants.YYXM_SR_XF_KFB && a._business_detail == water._goods_title && a._num == 1 && a._money == 5m);
+            // Paid in full: the balance stays, the consumption rises by the goods' price.
+            Assert.Equal(before.Ye, ClientReceptionStayTests.Folio(order).OrderAccount.Ye);
+            Assert.Equal(before.Zxf + 15m, ClientReceptionStayTests.Folio(order).OrderAccount.Zxf);
             Assert.Contains(folio, a => a._business_type == Constants.YYXM_JS_SK_XJ && a._money == 15m);
             Assert.Equal(1d, ClientDepotManagementTests.StoreOf(cola._goods_code, warehouse)._store_num);
             Assert.Equal(2d, ClientDepotManagementTests.StoreOf(water._goods_code, warehouse)._store_num);
@@ -1032,14 +1036,17 @@ namespace MELREVIO.Client.Tests
                 vm.AddHAccounts._money = part;
                 return vm;
             };
-            foreach (decimal part in new[] { 40m, 260m })
-            {
-                Assert.True(rich(line(), part).SaveHandle(""));
-            }
+            Assert.True(rich(line(), 40m).SaveHandle(""));
+
+            // A full reversal of the line reversed in part, and a part above the 260 left: the server's refusals are shown, the window stays open.
+            messages.Clear();
+            Assert.False(rich(line(), null).SaveHandle(""));
+            Assert.False(rich(line(), 280m).SaveHandle(""));
+            Assert.Equal(new[] { "被冲调过的数据不能再进行完全冲调", "冲调数不能大于总数" }, messages);
+            Assert.True(rich(line(), 260m).SaveHandle(""));
             Assert.Equal(start, ClientReceptionStayTests.Folio(order).OrderAccount.Ye);
 
-            // The reversed line is refused by the server, the two reversing lines by the window.
-            Assert.Contains("被冲调过的数据不能再进行完全冲调", Assert.ThrowsAny<System.ServiceModel.FaultException>(() => rich(line(), null).SaveHandle("")).Message);
+            // The reversing lines are refused by the window.
             var reversals = ClientReceptionStayTests.Folio(order).List.Where(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money < 0).ToList();
             Assert.Equal(new[] { -260m, -40m }, reversals.Select(a => a._money.Value).OrderBy(m => m));
             messages.Clear();

@@ -81,7 +81,7 @@ namespace Reception.ViewModel
                 _no = AccountsOrders._order_no ?? AccountsOrders.RelaCode,
                 _room_code = AccountsOrders._room_code,
                 _room_no = AccountsOrders._room_no,
-                _business_type = Constants.YYXM_SR_XF,
+                _business_type = Constants.YYXM_SR_XF_KFB,
                 _business_detail = title,
                 _payment_method = goods._goods_code,
                 _warehousecode = goods._warehouse_Code,

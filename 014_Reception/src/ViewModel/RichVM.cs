@@ -393,7 +393,17 @@ namespace Reception.ViewModel
             #endregion
 
             #region 远程数据库对json影响
-            var retcode = HotelConnect.RichHAccounts(taccounts, flag, _SelectRemark);
+            string retcode;
+            try
+            {
+                retcode = HotelConnect.RichHAccounts(taccounts, flag, _SelectRemark);
+            }
+            catch (Exception ex)
+            {
+                // The server refuses by throwing (e.g. a line reversed in part asked for a full reversal): its message is shown, the window stays open.
+                CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = ex.Message });
+                return false;
+            }
             // The server's reply is shown whether it succeeded or not.
             CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = retcode });
             if (retcode.Equals(Constants.SUCCESS))

@@ -58,18 +58,18 @@ namespace MELREVIO.Client.Tests
 
         /// <summary>
         /// The booking window (DestineBussinessViewModel) as staff fill it: guest, tomorrow's stay, one room of the type
-        /// typed into the room-type count (and its room number, when given), then Save.
+        /// typed into the room-type count (and its room number, when given), then Save; arriving at 14:00 unless told.
         /// </summary>
-        private static string BookThroughTheWindow(THUser user, TRRoomType type, string guest, string roomNo)
+        private static string BookThroughTheWindow(THUser user, TRRoomType type, string guest, string roomNo, DateTime? arrival = null)
         {
             var messages = CaptureMessages();
-            var tomorrow = DateTime.Now.Date.AddDays(1);
+            var arrives = arrival ?? DateTime.Now.Date.AddDays(1).AddHours(14);
             var window = new DestineBussinessViewModel(null, user._hotel_code, null);
             window._uReserve._name = guest;
             window._uReserve._mobile = "13900000000";
-            window._uReserve._in_time = tomorrow.AddHours(14);
-            window._uReserve._out_time = tomorrow.AddDays(1).AddHours(12);
-            window._uReserve._keep_time = tomorrow.AddHours(18);
+            window._uReserve._in_time = arrives;
+            window._uReserve._out_time = arrives.Date.AddDays(1).AddHours(12);
+            window._uReserve._keep_time = arrives.AddHours(4);
             window.DestinRoomLeft.Single(d => d.Roomtype == type._room_type_title).Makeroomnum = 1;
             window._StandardDestineRoomList.Single()._RoomNumber = roomNo;
             var orderNo = window.StandardDestineSave();
@@ -199,6 +199,28 @@ namespace MELREVIO.Client.Tests
             list.ReserveRoomSearch(1, 100);
             WaitUntilLoaded(list);
             Assert.DoesNotContain(list.ReserveRoomList, r => r._Reserve._name == guest);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TodaysTileListsTheBookingsArrivingTodayAtAnyHour()
+        {
+            var user = SignInAtTheLoginWindow();
+            CaptureMessages();
+            var type = RoomTypeWithTwoRooms();
+            var guest = Unique("客");
+            var today = new[] { BookThroughTheWindow(user, type, guest, null, DateTime.Today.AddHours(9)), BookThroughTheWindow(user, type, guest, null, DateTime.Today.AddHours(19)) };
+            var tomorrow = BookThroughTheWindow(user, RoomTypeWithTwoRooms(), guest, null);
+
+            // DestineManagementView: today's tile ticked, the list reloaded by it (CheckTimeRefresh).
+            var board = new DestineManagementViewModel(null, null);
+            board.Refresh(1, 100);
+            board._DestineTimeList.Single(d => d._DestineTime == DateTime.Today)._IsChecked = true;
+            board.CheckTimeRefresh(1, 100);
+
+            var listed = board._ReserveBusList.Select(b => b._Reserve._order_no).ToList();
+            Assert.Subset(new HashSet<string>(listed), new HashSet<string>(today));
+            Assert.DoesNotContain(tomorrow, listed);
         }
 
         [Fact]

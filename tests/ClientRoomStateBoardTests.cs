@@ -468,6 +468,24 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
+        public void BoardSearchFindsARoomByNumberAndAnOccupiedRoomByItsGuestWithVacantRoomsOnTheBoard()
+        {
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            string guest = UserConnect.SearchUOrder(new TUOrder { _order_no = CheckIn(rooms[0])[0] }).Single()._name;
+
+            // RoomStateViewModel.Refresh_Implement's lists (it hands them on through WPF's dispatcher, which does not load here):
+            // the buildings and the board's rooms (QueryRoomOrder) by floor; then the search box (SearchRoomResult).
+            var vm = new RoomManager.ViewModel.RoomStateViewModel(null, null) { BuildingCategoryList = RoomConnect.SearchRBuilding(new TRBuilding()) };
+            vm.LatestAllRoomStateList = new System.Collections.ObjectModel.ObservableCollection<RoomManager.Bussiness.RoomStateModel>(RoomConnect.QueryRoomOrder(new TRRoom())
+                .GroupBy(r => r._floor).Select(f => new RoomManager.Bussiness.RoomStateModel { FloorCode = f.Key, RModelList = new System.Collections.ObjectModel.ObservableCollection<Model.RoomMinStateModel>(f) }));
+            Func<string, IEnumerable<string>> search = text => vm.SearchRoomResult(text).SelectMany(f => f.RModelList).Select(r => r._room_code);
+
+            Assert.Equal(new[] { rooms[1]._room_code }, search(rooms[1]._room_no));
+            Assert.Equal(new[] { rooms[0]._room_code }, search(guest));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
         public void AccountRoomPickOffersTheOccupiedRooms()
         {
             var rooms = ClientCheckInTests.VacantRooms(2);

@@ -56,9 +56,12 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.FindRows(obj, pageUtil, "id desc");
         }
 
+        /// <summary>Reservations matching the example; InTime matches the arrival day.</summary>
         public List<TUReserve> SearchUReservePage(TUReserve obj, PageUtil pageUtil)
         {
-            return AreaDb.Find(obj, pageUtil, "id desc");
+            var q = new SqlText("select * from t_u_reserve where 1=1").Example(AreaDb.Without(obj, "in_time"))
+                .And("date(in_time) = date({0})", obj.InTime);
+            return AreaDb.List<TUReserve>(q.OrderBy("id desc"), pageUtil);
         }
 
         /// <summary>

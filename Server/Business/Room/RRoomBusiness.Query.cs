@@ -91,13 +91,13 @@ namespace MELREVIO.Server.Business.Room.Impl
         /// <summary>
         /// Rooms of the board with the stay in each: the room's columns and its type's title, and for an occupied room its
         /// order (order_no, order_type, order_source, third_order_no, market_type, standard_type, room_manage_state/remark,
-        /// due_check_out_time '1' when it is due out by today), relation (rela_code, group_mark), the guest's sex and the
-        /// order's balance yu_e.
+        /// due_check_out_time '1' when it is due out by today, name: '' for a vacant room), relation (rela_code, group_mark), the
+        /// guest's sex and the order's balance yu_e.
         /// </summary>
         public List<Hashtable> QueryRoomOrder(TRRoom obj)
         {
             var q = new SqlText("select r.*, t.room_type_title, o.order_no, o.order_type, o.order_source, o.third_order_no, o.market_type, o.standard_type,"
-                    + " o.name, o.check_in_time, case when date(o.due_check_out_time) <= curdate() then '1' else '0' end as due_check_out_time,"
+                    + " coalesce(o.name, '') as name, o.check_in_time, case when date(o.due_check_out_time) <= curdate() then '1' else '0' end as due_check_out_time,"
                     + " o.room_manage_state, o.room_manage_remark, o.archives_no, rl.rela_code, rl.group_mark, rl.main_mark, g.sex,"
                     + " (select " + BalanceSum + " from t_h_accounts a where a.no = o.order_no) as yu_e"
                     + " from t_r_room r"

@@ -581,13 +581,13 @@ namespace MELREVIO.Client.Tests
         public void CashDepositIsBookedOnTheOrder()
         {
             var user = SignIn();
-            var orderNo = Unique("YJ");
+            var orderNo = Stays.CheckIn(user, 1)[0]._order_no;
 
             // PayDepositCheckinVm.Save, cash: shift, serial, the account line, then the line is read back for the slip.
             var account = new THAccounts
             {
                 _no = orderNo,
-                _money = 100m,
+                _money = 300m,
                 _class_no = HotelConnect.SearchHShiftNo(),
                 _creater = user._user_id,
                 _serial_no = Model.WareHouseConnect.GetSerialNo("YJ"),
@@ -602,7 +602,12 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("Success", HotelConnect.SaveYjAccounts(account));
 
             var line = HotelConnect.SearchHAccounts(new THAccounts { _no = orderNo, _hotel_code = user._hotel_code }).First();
-            Assert.Equal(100m, line._money);
+            Assert.Equal(300m, line._money);
+            var dep = HotelConnect.GetDepositPrintDataSource(line._id.ToString(), user._hotel_code, false);
+            Assert.Equal(300m, decimal.Parse(dep.Deposit1));
+            dep.Deposit = dep.Deposit1 + global::Common.MoneyStringExtensions.GetCnString(dep.Deposit1);
+            Assert.Equal(300m, decimal.Parse(dep.Deposit1));
+            Assert.EndsWith("叁佰元整", dep.Deposit);
         }
 
         [Fact]

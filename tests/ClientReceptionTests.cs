@@ -58,7 +58,7 @@ namespace MELREVIO.Client.Tests
         public void CashDepositIsCollected()
         {
             var user = SignIn();
-            var orderNo = Unique("YJ");
+            var orderNo = Stays.CheckIn(user, 1)[0]._order_no;
 
             // PayDepositVm.OkClick, cash: shift, settlement item, the deposit line.
             var deposit = new THAccounts
@@ -75,7 +75,15 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(HotelConnect.SearchHSettlement(new THSettlement { _code = deposit._business_type }).FirstOrDefault());
 
             Assert.Equal(Constants.SUCCESS, HotelConnect.SaveYjAccounts(deposit));
-            Assert.Equal(500m, HotelConnect.SearchHAccounts(new THAccounts { _no = orderNo, _hotel_code = user._hotel_code }).Single()._money);
+            var line = HotelConnect.SearchHAccounts(new THAccounts { _no = orderNo, _hotel_code = user._hotel_code }).Single();
+            Assert.Equal(500m, line._money);
+
+            // PrintDeposit: the slip of that line carries the amount in Deposit1; Deposit is set to it and its Chinese form.
+            var slip = HotelConnect.GetDepositPrintDataSource(line._id.ToString(), user._hotel_code, false);
+            Assert.Equal(500m, decimal.Parse(slip.Deposit1));
+            slip.Deposit = slip.Deposit1 + MoneyToString.GetCnString(slip.Deposit1);
+            Assert.Equal(500m, decimal.Parse(slip.Deposit1));
+            Assert.EndsWith("伍佰元整", slip.Deposit);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Test stand-in for WPF's PresentationCore, which Mono lacks: copied beside the tests only, so that view models
-// with Visibility fields (AddUserVM) load under Mono. The client itself builds against the real WPF.
+// with Visibility fields (AddUserVM) and the print models with their logo images load under Mono. The client itself
+// builds against the real WPF.
 [assembly: System.Reflection.AssemblyVersion("4.0.0.0")]
 
 namespace System.Windows
@@ -9,5 +10,12 @@ namespace System.Windows
         Visible = 0,
         Hidden = 1,
         Collapsed = 2
+    }
+}
+
+namespace System.Windows.Media
+{
+    public abstract class ImageSource
+    {
     }
 }

@@ -1134,13 +1134,11 @@ namespace Model.HotelService
 
         public override string[] DataID { get; set; }
 
-        public new string Deposit
+        public string Deposit1
         {
             get { return _deposit; }
             set { _deposit = value; }
         }
-
-        public string Deposit1 { get; set; }
 
         public override string IsPintDescribe { get; set; }
 

@@ -1,6 +1,6 @@
 // Test stand-in for WPF's PresentationCore, which Mono lacks: copied beside the tests only, so that view models
-// with Visibility fields (AddUserVM) and the board's room tiles (RoomMinStateModel, its BitmapImage) load under Mono.
-// The client itself builds against the real WPF.
+// with Visibility fields (AddUserVM), the board's room tiles (RoomMinStateModel, its BitmapImage) and the print models
+// with their logo images load under Mono. The client itself builds against the real WPF.
 [assembly: System.Reflection.AssemblyVersion("4.0.0.0")]
 
 namespace System.Windows
@@ -13,9 +13,16 @@ namespace System.Windows
     }
 }
 
+namespace System.Windows.Media
+{
+    public abstract class ImageSource
+    {
+    }
+}
+
 namespace System.Windows.Media.Imaging
 {
-    public class BitmapImage
+    public class BitmapImage : System.Windows.Media.ImageSource
     {
     }
 }

@@ -319,6 +319,111 @@ namespace MELREVIO.Client.Tests
             Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = medi._medi_code, _is_settle = 0, _business_type = "YW-JS-GZ-ZJ", _hotel_code = user._hotel_code }));
         }
 
+        /// <summary>ReceiptWindow OK on 收款 (cash): its line goes back to the settling screen as "收款Model".</summary>
+        private static void Receive(decimal money)
+        {
+            var rebate = new CustomerManagement.Bussiness.RebateModel { _RebateCode = "YW-DWJS-SK-XJ", _RebateDetial = "单位结算-现金", _RebateTitle = "现金" };
+            var line = new CustomerManagement.Bussiness.ReceivablesModel
+            {
+                UnitAccount = new THUnitAccount { _business_type = rebate._RebateCode, _business_detail = rebate._RebateDetial, _money = money, _card_no = "", _settle_time = DateTime.Now },
+                _Rebate = rebate,
+                _Money = money,
+                _CardNo = ""
+            };
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(new GalaSoft.MvvmLight.Messaging.NotificationMessage<CustomerManagement.Bussiness.ReceivablesModel>(line, "收款Model"));
+        }
+
+        /// <summary>
+        /// A settling screen's view model. Its GetAccount names the window (AccountClearing) in the "IsCheck" message, so Mono
+        /// fails the first compile of it on the missing WPF (and builds it the next time): compiled once on a blank one.
+        /// </summary>
+        private static T Open<T>(Func<T> open)
+        {
+            Record.Exception(() => typeof(T).GetMethod("GetAccount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T)), null));
+            return open();
+        }
+
+        /// <summary>
+        /// 结算 once 差额 is 0 (Save itself names the print renderer, which does not load under Mono): its calls, with the
+        /// screen's receipt lines (SettlementList) and the ticked entries to AccountsClear, or the lines to SaveUnitAccountSet(…, 1) for a book.
+        /// </summary>
+        private static string Settle(object vm, IEnumerable<CustomerManagement.Bussiness.AClearingModel> entries, bool book = false)
+        {
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(vm);
+            var lines = (List<THUnitAccount>)vm.GetType().GetMethod("SettlementList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(vm, null);
+            return book ? HotelConnect.SaveUnitAccountSet(lines.ToArray(), 1) : HotelConnect.AccountsClear(entries.Where(x => x._IsChecked).Select(x => x._UnitAccount).ToList(), lines);
+        }
+
+        /// <summary>
+        /// 挂账结算 (AccountClearingVM) of a company: ticked entries and cash lines keep 笔数/金额/差额 (Save refuses "所选账务未平"
+        /// while 差额 is not 0); then the book it made, picked through 选择账簿 and paid in full, is settled.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CompanySettlementKeepsItsTotalsAndSettlesWhenEven()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            var unit = NewCompany(user);
+            Charge(user, unit._archives_no, 0, 180.50m, "YW-JS-GZ-DW");
+            Charge(user, unit._archives_no, 0, 219.50m, "YW-JS-GZ-DW");
+            var row = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
+                .List.Single(a => a._archives_no == unit._archives_no);
+
+            var vm = Open(() => new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()));
+            vm._UnitAccountList.ToList().ForEach(x => x._IsChecked = true);
+            Assert.Equal(new[] { 2m, 400m, -400m }, new[] { vm._AccountCount, vm._AccountSum, vm._Mean });
+            Receive(300m);
+            Assert.Equal(-100m, vm._Mean);
+            Receive(100m);
+            Assert.Equal(0m, vm._Mean);
+            Assert.StartsWith(Success, Settle(vm, vm._UnitAccountList));
+            Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _hotel_code = user._hotel_code }));
+
+            // 账簿账务, then SelectAccSetCom once AccountBook closes on the company's book; the window ticks a book's entries.
+            var set = new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()) { InvoiceType = (int)CustomerManagement.Bussiness.InvoiceMode.AccountSet };
+            set.AccSet = new CustomerManagement.ViewModel.AccountBookVM(new List<string> { unit._archives_no, unit._name, "单位名称：" }).AccountBookList.Single();
+            set.InvoiceTypeCommand.Execute(null);
+            set._AccountCount = set._UnitAccountList.Count;
+            set._AccountSum = Convert.ToDecimal(set.AccSet.GuaMoeny);
+            set._Mean = -set._AccountSum;
+            set._UnitAccountList.ToList().ForEach(x => x._IsChecked = true);
+            Assert.Equal(new[] { 2m, 400m, -400m }, new[] { set._AccountCount, set._AccountSum, set._Mean });
+            Receive(400m);
+            Assert.Equal(0m, set._Mean);
+            Assert.StartsWith(Success, Settle(set, set._UnitAccountList, true));
+        }
+
+        /// <summary>The same for an agency (AccountClearingVM on its medi code) and for an OTA (OTAAccountClearingVm on an agency's row).</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void AgencyAndOtaSettlementsKeepTheirTotals()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            var agency = NewAgency(user);
+            var ota = NewAgency(user);
+            Charge(user, agency._medi_code, 1, 150m, "YW-JS-GZ-ZJ");
+            Charge(user, ota._medi_code, 1, 90m, "YW-JS-GZ-ZJ");
+
+            var vm = Open(() => new CustomerManagement.ViewModel.AccountClearingVM(AgencyAccountRow(agency), new THAccountBook()));
+            vm._UnitAccountList.ToList().ForEach(x => x._IsChecked = true);
+            Assert.Equal(new[] { 1m, 150m, -150m }, new[] { vm._AccountCount, vm._AccountSum, vm._Mean });
+            Receive(150m);
+            Assert.StartsWith(Success, Settle(vm, vm._UnitAccountList));
+
+            var otaVm = Open(() => new CustomerManagement.ViewModel.OTAAccountClearingVm(AgencyAccountRow(ota), new THAccountBook()));
+            otaVm._UnitAccountList.ToList().ForEach(x => x._IsChecked = true);
+            Assert.Equal(new[] { 1m, 90m, -90m }, new[] { otaVm._AccountCount, otaVm._AccountSum, otaVm._Mean });
+            Receive(90m);
+            Assert.Equal(0m, otaVm._Mean);
+            Assert.StartsWith(Success, Settle(otaVm, otaVm._UnitAccountList));
+
+            Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = agency._medi_code, _is_settle = 0, _hotel_code = user._hotel_code }));
+            Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = ota._medi_code, _is_settle = 0, _hotel_code = user._hotel_code }));
+        }
+
         /// <summary>
         /// UnitMainViewModel.ImportExcelToUnit: the sheet read by the importer's reader, then per row the lookup by name
         /// and the new company with its credit limit ("无限制" is -1), contract end and validity ("是否有效" 0 disables).

@@ -188,8 +188,24 @@ namespace CustomerManagement.ViewModel
                 else
                 {
                     item._Money += obj.Content._Money;
+                    Count(false);
                 }
             }
+        }
+
+        /// <summary>
+        /// 笔数/金额 of the ticked entries (on a tick) and 差额: the receipt lines added here (no _acc_attr), a
+        /// refund against them, less 金额. Lines listed from a book were booked before and are not counted again
+        /// (a picked book counts whole as open).
+        /// </summary>
+        private void Count(bool ticked)
+        {
+            if (ticked)
+            {
+                _AccountCount = _UnitAccountList.Count(x => x._IsChecked);
+                _AccountSum = _UnitAccountList.Where(x => x._IsChecked).Sum(x => x._UnitAccount._money ?? 0);
+            }
+            _Mean = _ReceivablesList.Where(r => r.UnitAccount._acc_attr == null).Sum(r => r._Rebate._RebateCode.Contains("-TK-") ? -r._Money : r._Money) - _AccountSum;
         }
         #endregion
 
@@ -204,6 +220,9 @@ namespace CustomerManagement.ViewModel
             // Receivables created by the receipt window come back through the messenger, not as a
             // return value of ShowDialog.
             Messenger.Default.Register<GalaSoft.MvvmLight.Messaging.NotificationMessage<ReceivablesModel>>(this, action);
+            // The totals follow each tick of an entry and each receipt line added.
+            _UnitAccountList.CollectionChanged += (s, e) => { foreach (AClearingModel x in e.NewItems ?? new AClearingModel[0]) x.PropertyChanged += (o, a) => Count(true); Count(true); };
+            _ReceivablesList.CollectionChanged += (s, e) => Count(false);
             _UnitAccount = unitaccount;
             // InvoiceType is set before AccSet. Setting it to Invoice would null AccSet, so the
             // book must be assigned after the mode.

@@ -358,6 +358,9 @@ namespace CustomerManagement.ViewModel
             // Payment lines added in ReceiptWindow come back through this message and are handled
             // in action.
             Messenger.Default.Register<GalaSoft.MvvmLight.Messaging.NotificationMessage<ReceivablesModel>>(this, action);
+            // The totals follow each tick of an entry and each payment line added.
+            _UnitAccountList.CollectionChanged += (s, e) => { foreach (AClearingModel x in e.NewItems ?? new AClearingModel[0]) x.PropertyChanged += (o, a) => Count(true); Count(true); };
+            _ReceivablesList.CollectionChanged += (s, e) => Count(false);
             _UnitAccount = unitaccount;
             // A book with a code opens the screen locked to that book (AccountSetSource false).
             // Otherwise the screen starts in open-charges mode.
@@ -545,7 +548,22 @@ namespace CustomerManagement.ViewModel
                     return;
                 }
                 item._Money += (obj as GenericMessage<ReceivablesModel>).Content._Money;
+                Count(false);
             }
+        }
+        /// <summary>
+        /// 笔数/金额 of the ticked entries (on a tick) and 差额: the payment lines added here (no _acc_attr), a
+        /// refund against them, less 金额. Lines listed from a book were booked before and are not counted again
+        /// (a picked book counts whole as open).
+        /// </summary>
+        private void Count(bool ticked)
+        {
+            if (ticked)
+            {
+                _AccountCount = _UnitAccountList.Count(x => x._IsChecked);
+                _AccountSum = _UnitAccountList.Where(x => x._IsChecked).Sum(x => x._UnitAccount._money ?? 0);
+            }
+            _Mean = _ReceivablesList.Where(r => r.UnitAccount._acc_attr == null).Sum(r => r._Rebate._RebateCode.Contains("-TK-") ? -r._Money : r._Money) - _AccountSum;
         }
         /// <summary>
         /// 此处进行 包价账务转单 在进行结算

@@ -6300,10 +6300,10 @@ namespace MELREVIO.Server.Models.Hotel
             set { _info = value; }
         }
 
-        public string IsRef
+        /// <summary>1 for an entry not stored yet (no id), which SaveUnitAccountSet records; a line its pay call stored comes with id 0.</summary>
+        public int? IsRef
         {
-            get { return _is_ref; }
-            set { _is_ref = value; }
+            get { return _id == null ? 1 : 0; }
         }
 
         public int? IsSettle

@@ -53,7 +53,7 @@ CREATE TABLE IF NOT EXISTS `t_h_accounts` (
 
 CREATE TABLE IF NOT EXISTS `t_h_unit_account` (
   `id` bigint NOT NULL AUTO_INCREMENT,
-  `acc_attr` varchar(255),
+  `acc_attr` varchar(255) DEFAULT '1',
   `account_book_code` varchar(255),
   `accounts_type` int,
   `business_detail` varchar(2000),

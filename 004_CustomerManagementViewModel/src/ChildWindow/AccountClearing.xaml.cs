@@ -13,6 +13,7 @@ namespace CustomerManagement.ChildWindow
     {
         private readonly Func<bool> _save;
         private readonly Func<bool> _saveAdd;
+        private readonly Action<bool> _bookMode;
 
         public AccountClearing(UnitAccountModel unitAccount, THAccountBook accountBook, bool isOta = false)
         {
@@ -30,6 +31,8 @@ namespace CustomerManagement.ChildWindow
                 var vm = new OTAAccountClearingVm(unitAccount, accountBook ?? new THAccountBook());
                 _save = vm.Save;
                 _saveAdd = vm.SaveAddAccount;
+                _bookMode = book => { vm.InvoiceType = book ? 2 : 1; vm.InvoiceTypeCommand.Execute(null); };
+                BookMode.IsChecked = !vm.AccountSetSource;
                 DataContext = vm;
             }
             else
@@ -37,6 +40,8 @@ namespace CustomerManagement.ChildWindow
                 var vm = new AccountClearingVM(unitAccount, accountBook ?? new THAccountBook());
                 _save = vm.Save;
                 _saveAdd = vm.SaveAddAccount;
+                _bookMode = book => { vm.InvoiceType = (int)(book ? Bussiness.InvoiceMode.AccountSet : Bussiness.InvoiceMode.Invoice); vm.InvoiceTypeCommand.Execute(null); };
+                BookMode.IsChecked = !vm.AccountSetSource;
                 DataContext = vm;
             }
             Closed += (s, e) => Messenger.Default.Unregister(this);
@@ -48,6 +53,12 @@ namespace CustomerManagement.ChildWindow
             {
                 DialogResult = true;
             }
+        }
+
+        /// <summary>结算账务 / 账簿账务: the screen's mode (open charges, or a book picked through 选择账簿), listed again.</summary>
+        private void Mode_Click(object sender, RoutedEventArgs e)
+        {
+            _bookMode(BookMode.IsChecked == true);
         }
 
         private void Btn_SaveAdd_Click(object sender, RoutedEventArgs e)

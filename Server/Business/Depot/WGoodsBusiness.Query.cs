@@ -72,18 +72,13 @@ namespace MELREVIO.Server.Business.Depot.Impl
         {
             // The warehouse asked for is the stock row's: a transfer leaves the goods' own warehouse_code as it was.
             // The spelling typed in a slip's goods cell matches the goods whose spelling contains it.
-            string warehouse = obj.WarehouseCode, spell = obj.Spell;
-            obj.WarehouseCode = null;
-            obj.Spell = null;
             var q = new SqlText("select g.*, s.warehouse_code, s.store_num, s.total_amount, s.mini_sale, s.sale_by_zero, w.warehouse_title"
                     + " from t_w_goods g join t_w_goods_store s on s.goods_code = g.goods_code and s.hotel_code = g.hotel_code"
                     + " left join t_w_warehouse w on w.warehouse_code = s.warehouse_code and w.hotel_code = s.hotel_code where 1=1")
-                .Example(obj, "g")
-                .And("s.warehouse_code = {0}", warehouse)
-                .And("g.spell like {0}", string.IsNullOrEmpty(spell) ? null : "%" + spell + "%")
+                .Example(AreaDb.Without(obj, "warehouse_code", "spell"), "g")
+                .And("s.warehouse_code = {0}", obj.WarehouseCode)
+                .And("g.spell like {0}", string.IsNullOrEmpty(obj.Spell) ? null : "%" + obj.Spell + "%")
                 .OrderBy("g.goods_code");
-            obj.WarehouseCode = warehouse;
-            obj.Spell = spell;
             return AreaDb.Rows(q);
         }
 

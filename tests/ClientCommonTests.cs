@@ -174,5 +174,35 @@ namespace MELREVIO.Client.Tests
                 DataMapper.Execute("delete from t_r_room_type where room_type_code = @n", args);
             }
         }
+
+        [Fact]
+        public void MinibarBillAndExtensionSlipLayoutsBindOnlyWhatTheirCallersGather()
+        {
+            // PrintClass.ConvertToDic does not load under Mono (PresentationFramework), so its dictionary is gathered as it
+            // gathers it: _title, the rows as List, the caller's Dic values and the record's properties; the bill's rows are its Accounts.
+            Type row = typeof(Reception.ViewModel.PayCashVm).GetProperty("ThAccountsList").PropertyType.GetGenericArguments()[0];
+            var callers = new[]
+            {
+                new { Layouts = new[] { "MyXmlGoods.xml", "MyXmlGoods76.xml" }, Record = typeof(Reception.ViewModel.PayCashVm).GetProperty("AccountsOrders").PropertyType, Dic = new string[0] },
+                new { Layouts = new[] { "MyXmlDeposit.xml", "MyXmlDeposit76.xml" }, Record = typeof(RoomManager.ViewModel.ProlongLivedViewModel).GetProperty("AccountsOrders").PropertyType, Dic = new[] { "_togroomno", "_header" } }
+            };
+            foreach (var caller in callers)
+            {
+                var keys = new HashSet<string>(caller.Record.GetProperties().Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name).Concat(caller.Dic)) { "_title", "List" };
+                foreach (string layout in caller.Layouts)
+                {
+                    var document = System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Print", layout));
+                    Assert.Equal("{http://schemas.microsoft.com/winfx/2006/xaml/presentation}FlowDocument", document.Root.Name.ToString());
+                    var bindings = document.Descendants().SelectMany(e => e.Attributes()).Where(a => a.Value.StartsWith("{Binding ")).ToList();
+                    Assert.NotEmpty(bindings);
+                    foreach (var binding in bindings)
+                    {
+                        string path = binding.Value.Substring(9).Split(',', '}')[0].Trim();
+                        bool inRow = binding.Parent.Ancestors().Any(e => e.Name.LocalName == "DataTemplate");
+                        Assert.True(inRow ? row.GetProperty(path) != null : path.StartsWith("[") && keys.Contains(path.Trim('[', ']')), layout + ": " + path);
+                    }
+                }
+            }
+        }
     }
 }

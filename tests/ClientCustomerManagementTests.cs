@@ -425,6 +425,69 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// A book's 核对金额 (AccountBookVM) follows its lines' cash codes: 400 from 结算账务, then in 账簿账务 a 保存收款 of 100, and, listed again, a cash refund of 30 (RefundManageVm "3", its line added as ExecRefundCommand adds it).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BookCheckMoneyCountsItsReceiptsLessRefunds()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            var unit = NewCompany(user);
+            Charge(user, unit._archives_no, 0, 400m, "YW-JS-GZ-DW");
+            var row = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
+                .List.Single(a => a._archives_no == unit._archives_no);
+            var vm = Open(() => new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()));
+            vm._UnitAccountList.ToList().ForEach(x => x._IsChecked = true);
+            Receive(400m);
+            Assert.StartsWith(Success, Settle(vm, vm._UnitAccountList));
+            Func<THAccountBook> book = () => new CustomerManagement.ViewModel.AccountBookVM(new List<string> { unit._archives_no, unit._name, "单位名称：" }).AccountBookList.Single();
+            Assert.Equal(400m, book().CheckMoney);
+
+            var set = new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()) { InvoiceType = (int)CustomerManagement.Bussiness.InvoiceMode.AccountSet };
+            set.AccSet = book();
+            set.InvoiceTypeCommand.Execute(null);
+            // SaveAddAccount's call (its message box does not load under Mono): the screen's lines to SaveUnitAccountSet(…, 0).
+            Func<string> saveAdd = () => HotelConnect.SaveUnitAccountSet(((List<THUnitAccount>)set.GetType().GetMethod("SettlementList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(set, null)).ToArray(), 0);
+            Receive(100m);
+            Assert.Equal(Success, saveAdd());
+            Assert.Equal(500m, book().CheckMoney);
+
+            set.InvoiceTypeCommand.Execute(null);
+            var order = new Model.UserModels.AccountsOrder { Ye = set._Mean, Xj = 500m, Yhk = 0, WxPAY = 0, ZfbPay = 0, _medi_code = set.AccSet.AccountBookCode, CustomAccNo = unit._archives_no, _hotelcode = user._hotel_code };
+            var refund = new Reception.ViewModel.RefundManageVm(order, new System.Collections.ObjectModel.ObservableCollection<Model.HotelModels.Accounts>(), "3") { RefundMoney = 30m };
+            Assert.True(refund.SaveAccounts());
+            var line = refund.UnitAddAccountsList.First();
+            set._ReceivablesList.Add(new CustomerManagement.Bussiness.ReceivablesModel { UnitAccount = line, _Rebate = new CustomerManagement.Bussiness.RebateModel { _RebateCode = line._business_type, _RebateTitle = line._business_detail }, _Money = line._money.Value });
+            Assert.Equal(Success, saveAdd());
+            Assert.Equal(470m, book().CheckMoney);
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(set);
+        }
+
+        /// <summary>
+        /// A company settlement window closed (its close handler unregisters the window and its view model) takes no receipt of
+        /// the next one: cash 100 then 50 make one line of 150 there.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ClosedSettlementWindowTakesNoMoreReceipts()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            var unit = NewCompany(user);
+            Charge(user, unit._archives_no, 0, 150m, "YW-JS-GZ-DW");
+            var row = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
+                .List.Single(a => a._archives_no == unit._archives_no);
+            var closed = Open(() => new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()));
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(closed);
+            var vm = new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook());
+            Receive(100m);
+            Receive(50m);
+            Assert.Equal(150m, vm._ReceivablesList.Single()._Money);
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(vm);
+        }
+
+        /// <summary>
         /// UnitMainViewModel.ImportExcelToUnit: the sheet read by the importer's reader, then per row the lookup by name
         /// and the new company with its credit limit ("无限制" is -1), contract end and validity ("是否有效" 0 disables).
         /// </summary>

@@ -552,6 +552,8 @@ namespace CustomerManagement.ViewModel
                
                 // Values already on the account win. Only nulls are filled from the rebate.
                 modal._business_type = item.UnitAccount._business_type == null ? item._Rebate._RebateCode : item.UnitAccount._business_type;
+                // A receipt is cash code 0, a refund (-TK-) 1: SaveUnitAccountSet sums a book's 核对金额 from them.
+                modal._cash_code = item._Rebate._RebateCode.Contains("-TK-") ? 1 : 0;
                 modal._money = item._Money;
                 // Every row sent from here is marked settled.
                 modal._is_settle = 1;

@@ -608,6 +608,8 @@ namespace CustomerManagement.ViewModel
                 unitaccount._custom_type = _UnitAccount._custom_type;
                 unitaccount._order_no = _UnitAccount._order_no;
                 unitaccount._business_type = item._Rebate._RebateCode;
+                // A receipt is cash code 0, a refund (-TK-) 1: SaveUnitAccountSet sums a book's 核对金额 from them.
+                unitaccount._cash_code = item._Rebate._RebateCode.Contains("-TK-") ? 1 : 0;
                 unitaccount._business_detail = item._Rebate._RebateDetial;
                 unitaccount._money = item._Money;
                 unitaccount._creater = ((THUser)User.GetUser())._user_id;

@@ -44,7 +44,7 @@ namespace CustomerManagement.ChildWindow
                 BookMode.IsChecked = !vm.AccountSetSource;
                 DataContext = vm;
             }
-            Closed += (s, e) => Messenger.Default.Unregister(this);
+            Closed += (s, e) => { Messenger.Default.Unregister(this); Messenger.Default.Unregister(DataContext); };
         }
 
         private void Btn_Save_Click(object sender, RoutedEventArgs e)

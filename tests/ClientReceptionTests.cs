@@ -88,6 +88,29 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
+        public void TeamDepositSlipCarriesTheTeamAndItsRooms()
+        {
+            var user = SignIn();
+            var team = Stays.CheckIn(user, 2, team: true);
+            string relaCode = team[0].RelaCode;
+            string teamName = UserConnect.SearchUTeam(new Model.UserService.TUTeam { _rela_code = relaCode }).Single()._team_name;
+
+            // CheckInNewVM opens PayDepositVm on the team's master account (no order, the relation code); OkClick, cash, then PrintDeposit.
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveYjAccounts(new THAccounts
+            {
+                _no = relaCode, _money = 300m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _serial_no = Model.WareHouseConnect.GetSerialNo(Constants.YJ),
+                _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_JS_YJ_XJ, _business_detail = "现金押金", _payment_method = Constants.ZFFS_XJ
+            }));
+            var line = HotelConnect.SearchHAccounts(new THAccounts { _no = relaCode, _hotel_code = user._hotel_code }).First();
+            var slip = HotelConnect.GetDepositPrintDataSource(line._id.ToString(), user._hotel_code, false);
+
+            Assert.Equal("300.00", slip.Deposit1);
+            Assert.Equal(teamName, slip._client_name);
+            Assert.Equal(team.Select(o => o._room_no), slip._room_no.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
         public void CashPaymentIsTakenOnTheFolio()
         {
             var user = SignIn();

@@ -56,7 +56,9 @@ namespace MELREVIO.Server.Business.User.Impl
             if (order != null)
                 foreach (DictionaryEntry e in order)
                     if (!rela.ContainsKey(e.Key) || rela[e.Key] == null) rela[e.Key] = e.Value;
-            if (!rela.ContainsKey("room_no")) rela["room_no"] = rela["roomn"];
+            // A row without an order (a team's main row) has an empty room and guest file, and the team's name and stay, as the deposit slip reads them.
+            if (!rela.ContainsKey("room_no")) rela["room_no"] = rela["roomn"] ?? "";
+            if (!rela.ContainsKey("archives_no")) rela["archives_no"] = "";
             string roomType = Convert.ToString(rela["room_type_code"]);
             if (roomType.Length > 0)
                 rela["room_type_title"] = AreaDb.Find(new TRRoomType { RoomTypeCode = roomType, HotelCode = Convert.ToString(rela["hotelcode"]) }).Select(t => t.RoomTypeTitle).FirstOrDefault();
@@ -70,6 +72,12 @@ namespace MELREVIO.Server.Business.User.Impl
                     rela["team_name"] = rela["groupname"];
                     rela["team_in_time"] = AreaDb.Get(team, "in_time");
                     rela["team_out_time"] = AreaDb.Get(team, "out_time");
+                    if (order == null)
+                    {
+                        rela["name"] = rela["name"] ?? rela["groupname"];
+                        rela["check_in_time"] = rela["team_in_time"];
+                        rela["due_check_out_time"] = rela["team_out_time"];
+                    }
                 }
             }
             return rela;

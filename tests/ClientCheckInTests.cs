@@ -664,5 +664,25 @@ namespace MELREVIO.Client.Tests
             var page = UserConnect.SearchParkingManagementPage(new TUParkingManagement { _carNo = car._carNo }, new PageUtil { _pageIndex = 1, _pagesize = 20 });
             Assert.Contains(page.List, p => p._parkingNo == car._parkingNo);
         }
+
+        /// <summary>
+        /// 入住押金 (PayDepositCheckinWindow) on a checked-in order: BtnSelectMember_Click's pick, a member as SelectKyViewMode lists
+        /// it, through ChangedCust loads the member's card number and balance into the order (what a member-card deposit is
+        /// named by and checked against).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberPickedForACheckInDepositIsLoadedIntoTheOrder()
+        {
+            var user = SignIn();
+            var order = Stays.CheckIn(user, 1).Single();
+            var member = ClientMemberManagementTests.Register(user, "123456");
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(member, 500m, 0m, 1, null)[0]) > -1);
+
+            var vm = new PayDepositCheckinVm(order, new System.Collections.ObjectModel.ObservableCollection<Model.HotelModels.Accounts>());
+            vm.SelectCustomer = new Model.UserModels.CheckInCustomer { CustomerType = "1", CustomerCode = member._acc_no, CustormerOther = member._card_no };
+            vm.ChangedCust();
+            Assert.Equal(new object[] { member._card_no, 500m }, new object[] { order.CardNo, order.ConsumeMoney });
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace MELREVIO.Client.Tests
         private const string Success = "Success";
 
         /// <summary>AddUnitViewModel.Save for a new company with one agreed price.</summary>
-        private static TUProtocolUnit NewCompany(THUser user)
+        internal static TUProtocolUnit NewCompany(THUser user)
         {
             var unit = new TUProtocolUnit
             {
@@ -253,7 +253,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>An agency as the customer lists hold it (custom type 1), with one agreed commission.</summary>
-        private static TUMedi NewAgency(THUser user)
+        internal static TUMedi NewAgency(THUser user)
         {
             var medi = new TUMedi
             {

@@ -39,7 +39,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>AddAndEidtMemberVm: a new member with its guest record; found again by card number.</summary>
-        private static TUMember Register(THUser user, string password)
+        internal static TUMember Register(THUser user, string password)
         {
             string card = "T" + DateTime.Now.ToString("HHmmssfff") + new Random().Next(10, 99);
             var member = new TUMember { _card_no = card, _name = "王五", _tel = "13900000000", _password = password, _hotel_code = user._hotel_code, _member_state = 1 };
@@ -698,6 +698,24 @@ namespace MELREVIO.Client.Tests
 
             var vm = new IntegrexChangeViewModel(new Model.UserModels.MemberAndGuest { TuMemberType = new TUMemberType { _id = cardType } });
             Assert.Equal(20, Assert.Single(vm.MemberPointExchangeModelList, m => m.TMPointExchangeRule._giftvoucher == gift).TMPointExchangeRule._need_point);
+        }
+
+        /// <summary>
+        /// The add window's 读卡 (AddAndEidtMember.ReadCard: AddAndEidtMemberVm.ReadMemberCard, which needs WPF to load here, sets the
+        /// number the reader returns): the card box, bound to MemberAndGuest.TuMember._card_no, is told of it, and the window rechecks
+        /// its input (IsOk).
+        /// </summary>
+        [Fact]
+        public void CardReadInTheAddWindowShowsInTheCardBox()
+        {
+            var vm = new AddAndEidtMemberVm { MemberAndGuest = new MemberAndGuest() };
+            var changed = new List<string>();
+            vm.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            vm.MemberAndGuest.TuMember.PropertyChanged += (s, e) => changed.Add(e.PropertyName + "=" + ((TUMember)s)._card_no);
+
+            vm.MemberAndGuest.TuMember._card_no = "RC000001";
+
+            Assert.Equal(new[] { "IsOk", "_card_no=RC000001" }, changed);
         }
     }
 }

@@ -1122,5 +1122,74 @@ namespace MELREVIO.Client.Tests
             var lines = HotelConnect.SearchHAccounts(new THAccounts { _no = order._order_no });
             Assert.Contains(lines, a => a._business_type == Constants.YYXM_JS_SK_XJ && a._money == 200m);
         }
+
+        /// <summary>
+        /// GuaWindow on the folio's order (with its figures): BtnSelect_Click's pick, a company as SelectDWVm lists it, then under
+        /// 中介 an agency as SelectZJVm lists it, through GuaVM.Changed, the amount typed in and 确定 (SaveHandle): each charge goes
+        /// to the account picked.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ChargeGoesToTheCompanyOrAgencyPickedInTheGuaWindow()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            var unit = ClientCustomerManagementTests.NewCompany(user);
+            var medi = ClientCustomerManagementTests.NewAgency(user);
+            Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 300m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+            }));
+            order.Zxf = ClientReceptionStayTests.Folio(order).OrderAccount.Zxf;
+
+            var gua = new GuaVM(order, new THAccounts(), new ObservableCollection<Accounts>());
+            gua.SelectCustomer = new CheckInCustomer { CustomerType = "2", CustomerCode = unit._archives_no, CustormerName = unit._name };
+            gua.Changed();
+            gua.AddHAccounts._money = 100m;
+            Assert.True(gua.SaveHandle(""));
+            gua = new GuaVM(order, new THAccounts(), new ObservableCollection<Accounts>()) { IsUnit = false, IsMedi = true };
+            gua.SelectCustomer = new CheckInCustomer { CustomerType = "3", CustomerCode = medi._medi_code, CustormerName = medi._medi_name };
+            gua.Changed();
+            gua.AddHAccounts._money = 50m;
+            Assert.True(gua.SaveHandle(""));
+
+            Assert.Equal(100m, Assert.Single(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _hotel_code = user._hotel_code }))._UnitAccount._money);
+            Assert.Equal(50m, Assert.Single(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = medi._medi_code, _hotel_code = user._hotel_code }))._UnitAccount._money);
+        }
+
+        /// <summary>
+        /// 收款 (CollectionWindow) and 押金 (PayDepositWindow) on the folio's order: SelectMember_Click's pick, a member as SelectHYVm
+        /// lists it, through ChangedCust loads the member's card number and balance into the order, and a member-card deposit is
+        /// booked under that card's number.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberPickedInCollectionAndDepositIsLoadedIntoTheOrder()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            var member = ClientMemberManagementTests.Register(user, "123456");
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(member, 500m, 0m, 1, null)[0]) > -1);
+            var picked = new CheckInCustomer { CustomerType = "1", CustomerCode = member._acc_no, CustormerOther = member._card_no };
+
+            var collection = new CollectionVM(order, new THAccounts(), new ObservableCollection<Accounts>(), "#") { SelectCustomer = picked };
+            collection.ChangedCust();
+            Assert.Equal(new object[] { member._card_no, 500m }, new object[] { order.CardNo, order.ConsumeMoney });
+
+            var again = UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = order.RelaCode }).Single();
+            var deposit = new PayDepositVm(again, new ObservableCollection<Accounts>()) { SelectCustomer = picked };
+            deposit.ChangedCust();
+            Assert.Equal(new object[] { member._card_no, 500m }, new object[] { again.CardNo, again.ConsumeMoney });
+
+            // 会员卡 and 确定: OkClick (whose password window, VerifyPasswordVm, needs WPF to load here) books the deposit it builds.
+            Assert.True(new VerifyPasswordVm(again) { Password = "123456" }.OkClick());
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveYjAccounts(new THAccounts
+            {
+                _no = again._order_no, _room_code = again._room_code, _room_no = again._room_no, _money = 200m, _class_no = HotelConnect.SearchHShiftNo(), _archives_no = again._archives_no,
+                _creater = user._user_id, _serial_no = Model.WareHouseConnect.GetSerialNo(Constants.YJ), _num = 1, _hotel_code = again._hotelcode, _business_type = Constants.YYXM_JS_YJ_HYDB,
+                _business_detail = again.CardNo + "会员担保", _payment_method = Constants.ZFFS_HYK, _custom_acc_no = again._member_acc_no
+            }));
+            var line = HotelConnect.SearchHAccounts(new THAccounts { _no = order._order_no }).Single(a => a._business_type == Constants.YYXM_JS_YJ_HYDB);
+            Assert.Equal(member._card_no + "会员担保", line._business_detail);
+        }
     }
 }

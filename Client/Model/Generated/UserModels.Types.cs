@@ -243,8 +243,11 @@ namespace Model.UserModels
         public decimal? Zxf { get; set; }
     }
 
-    public partial class AccountsOrder
+    public partial class AccountsOrder : System.ComponentModel.INotifyPropertyChanged
     {
+        private string member_acc_no;
+        private string unit_acc_no;
+
         public string CardNo { get; set; }
 
         public decimal? ConsumeMoney { get; set; }
@@ -323,7 +326,7 @@ namespace Model.UserModels
 
         public decimal? PayDeposit { get; set; }
 
-        public System.ComponentModel.PropertyChangedEventHandler PropertyChanged { get; set; }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public decimal? Qtsk { get; set; }
 
@@ -431,7 +434,12 @@ namespace Model.UserModels
 
         public string _medi_code { get; set; }
 
-        public string _member_acc_no { get; set; }
+        /// <summary>The member's account; a change is announced to the windows that load the member.</summary>
+        public string _member_acc_no
+        {
+            get { return member_acc_no; }
+            set { member_acc_no = value; OnPropertyChanged("_member_acc_no"); }
+        }
 
         public string _name { get; set; }
 
@@ -477,7 +485,21 @@ namespace Model.UserModels
 
         public string _third_order_no { get; set; }
 
-        public string _unit_acc_no { get; set; }
+        /// <summary>The unit's account; a change is announced to the window that charges to it.</summary>
+        public string _unit_acc_no
+        {
+            get { return unit_acc_no; }
+            set { unit_acc_no = value; OnPropertyChanged("_unit_acc_no"); }
+        }
+
+        private void OnPropertyChanged(string name)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new System.ComponentModel.PropertyChangedEventArgs(name));
+            }
+        }
     }
 
     public partial class CarParkingManagement

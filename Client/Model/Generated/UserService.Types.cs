@@ -1082,8 +1082,10 @@ namespace Model.UserService
     }
 
     [DataContract(Name = "TUMember", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]
-    public partial class TUMember
+    public partial class TUMember : System.ComponentModel.INotifyPropertyChanged
     {
+        private string card_no;
+
         [DataMember]
         public string _acc_no { get; set; }
 
@@ -1093,8 +1095,13 @@ namespace Model.UserService
         [DataMember]
         public decimal? _balance_s { get; set; }
 
+        /// <summary>The card number; a change is announced to the screen (the card box, the add window's check).</summary>
         [DataMember]
-        public string _card_no { get; set; }
+        public string _card_no
+        {
+            get { return card_no; }
+            set { card_no = value; OnPropertyChanged("_card_no"); }
+        }
 
         [DataMember(Name = "_CardNos")]
         public string _card_nos { get; set; }
@@ -1213,7 +1220,7 @@ namespace Model.UserService
         [DataMember]
         public DateTime? _where_endtime { get; set; }
 
-        public string PropertyChanged { get; set; }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public string _CardNos { get; set; }
 
@@ -1222,6 +1229,15 @@ namespace Model.UserService
         public int _isissue { get; set; }
 
         public string creater { get; set; }
+
+        private void OnPropertyChanged(string name)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new System.ComponentModel.PropertyChangedEventArgs(name));
+            }
+        }
     }
 
     [DataContract(Name = "TUMemberType", Namespace = "http://schemas.datacontract.org/2004/07/MELREVIO.Server.Models.User")]

@@ -1214,5 +1214,28 @@ namespace MELREVIO.Client.Tests
             var line = HotelConnect.SearchHAccounts(new THAccounts { _no = order._order_no }).Single(a => a._business_type == Constants.YYXM_JS_YJ_HYDB);
             Assert.Equal(member._card_no + "会员担保", line._business_detail);
         }
+
+        /// <summary>
+        /// 修改订单属性 (AlterOrderProperty) on the room panel's stay (QueryRoomOrderInfo): 选择客户 picks a member as SelectHYVm
+        /// lists it (ChangedCust), then the customer's name is cleared in its box: the stay goes back to walk-in and 确定 saves it so.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ClearingTheCustomerNameTurnsTheStayBackToWalkIn()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            var member = ClientMemberManagementTests.Register(user, "123456");
+            var vm = new AlterOrderPropertyVm();
+            vm.Init(RoomConnect.QueryRoomOrderInfo(new Model.RoomService.TRRoom { _room_code = order._room_code, _order_no = order._order_no }));
+            vm.SelectCustomer = new CheckInCustomer { CustomerType = "1", MemberType = member._member_type, CustomerCode = member._acc_no, CustormerName = member._name, CustormerOther = member._card_no };
+            vm.ChangedCust();
+
+            vm.SelectCustomer.CustormerName = "";
+            vm.Confirm();
+
+            Assert.True(vm.IsOk);
+            var saved = UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }).Single();
+            Assert.Equal(new[] { "散客", "" }, new[] { saved._market_type, saved._member_acc_no ?? "" });
+        }
     }
 }

@@ -549,8 +549,10 @@ namespace Model.UserModels
         public DateTime? UpdateTime { get; set; }
     }
 
-    public partial class CheckInCustomer
+    public partial class CheckInCustomer : System.ComponentModel.INotifyPropertyChanged
     {
+        private string custormerName;
+
         public string ArchivesNo { get; set; }
 
         public decimal? AttachAmount { get; set; }
@@ -561,7 +563,20 @@ namespace Model.UserModels
 
         public string CustomerType { get; set; }
 
-        public string CustormerName { get; set; }
+        /// <summary>The customer's name; a change is announced to the window that goes back to walk-in when it is cleared.</summary>
+        public string CustormerName
+        {
+            get { return custormerName; }
+            set
+            {
+                custormerName = value;
+                var handler = PropertyChanged;
+                if (handler != null)
+                {
+                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("CustormerName"));
+                }
+            }
+        }
 
         public string CustormerOther { get; set; }
 
@@ -577,7 +592,7 @@ namespace Model.UserModels
 
         public string Mobile { get; set; }
 
-        public string PropertyChanged { get; set; }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public string Remark { get; set; }
 

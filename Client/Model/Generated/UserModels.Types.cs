@@ -243,7 +243,7 @@ namespace Model.UserModels
         public decimal? Zxf { get; set; }
     }
 
-    public partial class AccountsOrder : System.ComponentModel.INotifyPropertyChanged
+    public partial class AccountsOrder : ModelsBase
     {
         private string member_acc_no;
         private string unit_acc_no;
@@ -325,8 +325,6 @@ namespace Model.UserModels
         public string Password { get; set; }
 
         public decimal? PayDeposit { get; set; }
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public decimal? Qtsk { get; set; }
 
@@ -438,7 +436,7 @@ namespace Model.UserModels
         public string _member_acc_no
         {
             get { return member_acc_no; }
-            set { member_acc_no = value; OnPropertyChanged("_member_acc_no"); }
+            set { member_acc_no = value; RaisePropertyChanged("_member_acc_no"); }
         }
 
         public string _name { get; set; }
@@ -489,16 +487,7 @@ namespace Model.UserModels
         public string _unit_acc_no
         {
             get { return unit_acc_no; }
-            set { unit_acc_no = value; OnPropertyChanged("_unit_acc_no"); }
-        }
-
-        private void OnPropertyChanged(string name)
-        {
-            var handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new System.ComponentModel.PropertyChangedEventArgs(name));
-            }
+            set { unit_acc_no = value; RaisePropertyChanged("_unit_acc_no"); }
         }
     }
 
@@ -549,7 +538,7 @@ namespace Model.UserModels
         public DateTime? UpdateTime { get; set; }
     }
 
-    public partial class CheckInCustomer : System.ComponentModel.INotifyPropertyChanged
+    public partial class CheckInCustomer : ModelsBase
     {
         private string custormerName;
 
@@ -567,15 +556,7 @@ namespace Model.UserModels
         public string CustormerName
         {
             get { return custormerName; }
-            set
-            {
-                custormerName = value;
-                var handler = PropertyChanged;
-                if (handler != null)
-                {
-                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("CustormerName"));
-                }
-            }
+            set { custormerName = value; RaisePropertyChanged("CustormerName"); }
         }
 
         public string CustormerOther { get; set; }
@@ -591,8 +572,6 @@ namespace Model.UserModels
         public string MemberType { get; set; }
 
         public string Mobile { get; set; }
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public string Remark { get; set; }
 

@@ -390,17 +390,17 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
-        /// DestineBussinessViewModel.SaveReservation: a walk-in booking for one night, arriving shortly, its room chosen
-        /// (SaveDestine: one row per room, the standard in _unit_acc_no).
+        /// DestineBussinessViewModel.SaveReservation: a walk-in booking for one night, arriving shortly (or at the arrival
+        /// given), its room chosen (SaveDestine: one row per room, the standard in _unit_acc_no).
         /// </summary>
-        private static TUReserve BookRoom(Model.HotelService.THUser user, TRRoom room)
+        private static TUReserve BookRoom(Model.HotelService.THUser user, TRRoom room, DateTime? arrival = null)
         {
             var now = HotelConnect.GetDateTime();
             var standard = HotelConnect.GetThStandard(user._hotel_code, "1", "", "", now).First();
             var booking = new TUReserve
             {
                 _order_no = Model.WareHouseConnect.GetSerialNo("YD"), _name = Unique("预订"), _mobile = "13800000000",
-                _in_time = now.AddMinutes(5), _out_time = standard._out_time, _keep_time = now.Date.AddHours(23).AddMinutes(59), _daynum = 1,
+                _in_time = arrival ?? now.AddMinutes(5), _out_time = arrival.HasValue ? arrival.Value.Date.AddDays(1).AddHours(12) : standard._out_time, _keep_time = now.Date.AddHours(23).AddMinutes(59), _daynum = 1,
                 _state = "0", _standard_type = "1", _menber_no = "", _unit_acc_no = "", _medi_code = "", _market_type = CommonConstants.SK,
                 _channel = "本地预订", _order_source = "0", _isgroup = 0, _standard = standard._standard_code, _hotelcode = user._hotel_code
             };
@@ -411,6 +411,21 @@ namespace MELREVIO.Client.Tests
             };
             Assert.Equal(CommonConstants.SUCCESS, UserConnect.UpdateorAddUReserve_new(booking, new[] { bookedRoom }, new TUReserveRoom[0]));
             return booking;
+        }
+
+        /// <summary>SelectRoomViewModel for tonight (CheckInNewVM.ExecSelectRoom): a room booked only from tomorrow is offered, one booked for tonight is not.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RoomPickForTonightLeavesOutOnlyTheRoomBookedForTonight()
+        {
+            var user = SignIn();
+            var rooms = VacantRooms(2);
+            BookRoom(user, rooms[0]);
+            BookRoom(user, rooms[1], HotelConnect.GetDateTime().Date.AddDays(1).AddHours(14));
+
+            var select = new SelectRoomViewModel(new SelectRoomPar { SelectBoxType = true, SelectRoomType = "2", BookTime = DateTime.Now, Days = 1, StandardType = 1 });
+            select.SelectedRoomType = select.RoomTypeList.Single(t => t._room_type_code == rooms[0]._room_type_code);
+            Assert.Equal(new[] { rooms[1]._room_no }, select.ShowRoomObc.SelectMany(g => g.RoomList).Select(r => r.Room._room_no));
         }
 
         [Fact]

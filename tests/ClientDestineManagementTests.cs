@@ -145,6 +145,28 @@ namespace MELREVIO.Client.Tests
             Assert.True(string.IsNullOrEmpty(UserConnect.SelectDestineRoom(new TUReserve { _order_no = second }).Single()._ReserveRoom._room_code));
         }
 
+        /// <summary>
+        /// The booking window's remaining rooms (GetRoooms → SelectDestineRoomState): a room of the type put under repair from today
+        /// (BatchRepairRoomWnd.Ok_Click: the room out of order and its plan) is one fewer to book.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RoomUnderRepairIsTakenOffTheRoomsLeftToBook()
+        {
+            var user = SignInAtTheLoginWindow();
+            var type = RoomTypeWithTwoRooms();
+            Func<int> left = () => new DestineBussinessViewModel(null, user._hotel_code, null).DestinRoomLeft.Single(d => d.Roomtype == type._room_type_title).Canroomnum;
+            Assert.Equal(2, left());
+
+            var room = RoomConnect.SearchRRoom(new TRRoom { _room_type_code = type._room_type_code }).First();
+            RoomConnect.UpdateorAddRRoom(new TRRoom { _id = room._id, _room_code = room._room_code, _room_state_code = global::Common.Constants.OO });
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.SaveRRepairPlan(new TRRepairPlan
+            {
+                _room_code = room._room_code, _room_no = room._room_no, _start_time = DateTime.Now.Date, _end_time = DateTime.Now.Date.AddDays(1), _remark = "修空调", _type = 1, _state = 0
+            }));
+            Assert.Equal(1, left());
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void BookingsShowWithTheirRoomsOnTheBoardInTheOrderSearchAndInTheBookedRoomsList()

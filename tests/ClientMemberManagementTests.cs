@@ -405,6 +405,32 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("修改密码失败", Shown(() => again.UpdateChangedCard("123456", "111111", "111111", false)));
         }
 
+        /// <summary>
+        /// The partner member interface (ThirdpartyService's web binding, as a partner calls it) on a card the hotel registered:
+        /// a card payment of 50 with the card's password is posted and takes 50 off the card; the card's number is changed.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartnerPaysByCardAndChangesTheCardsNumber()
+        {
+            var user = SignInAsLoginWindow();
+            var row = RegisterFromWindow(user, CardType("储值卡" + ClientSession.Unique("")));
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(RowAgain(row).TuMember, 200m, 0m, 1, null)[0]) > -1);
+            decimal before = RowAgain(row).TuMember._consume_money.Value;
+            string card = row.TuMember._card_no;
+            Func<string, string, string> partner = (operation, fields) =>
+            {
+                string message = "<root><SUVERL>" + fields + "<hotel_code>" + user._hotel_code + "</hotel_code><Source>YiDangJia_Canying</Source></SUVERL></root>";
+                using (var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+                    return System.Xml.Linq.XElement.Parse(web.DownloadString(ServiceInvoker.CreateAddress("ThirdpartyService", "IThirdpartyService").Uri + "/" + operation + "?message=" + Uri.EscapeDataString(message))).Value;
+            };
+
+            Assert.Contains("<Msg ID=\"OK\">", partner("SetMemberCoustomer", "<acc_no>" + card + "</acc_no><ConstumeMoney>50</ConstumeMoney><password>123456</password><score>0</score><third_order>" + ClientSession.Unique("P") + "</third_order>"));
+            Assert.Equal(before - 50m, RowAgain(row).TuMember._consume_money);
+            Assert.Contains("<Msg ID=\"OK\">", partner("SetExchangeMemberCardNo", "<oldacc_no>" + card + "</oldacc_no><newacc_no>" + card + "P</newacc_no><Remark>换卡</Remark>"));
+            Assert.Equal(card + "P", RowAgain(row).TuMember._card_no);
+        }
+
         /// <summary>A workbook with the importer's columns (MemberImport's template) and one row per member.</summary>
         private static string ImportFile(params string[][] rows)
         {

@@ -235,6 +235,28 @@ namespace MELREVIO.Client.Tests
             Assert.All(plans, p => Assert.Equal(1, RoomConnect.SearchRRepairPlan(new TRRepairPlan { _id = p._id }).Single()._state));
         }
 
+        /// <summary>
+        /// A room put out of order (BatchRepairRoomWnd) is queued for head office (t_h_xml_updown, flag 0); the server's upload thread
+        /// (XmlService.StartHearBeat_Qly) hands it to the cloud stand-in and marks it sent (flag 1).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RoomStateChangeIsUploadedToHeadOffice()
+        {
+            var user = SignIn();
+            var room = AddRoom();
+            RoomConnect.UpdateorAddRRoom(new TRRoom { _id = room._id, _room_code = room._room_code, _room_state_code = global::Common.Constants.OO });
+
+            var queued = new MELREVIO.Server.Models.Hotel.THXmlUpdown { Hotelcode = user._hotel_code, Yt = ((int)MELREVIO.Server.Models.Hotel.Bussinesstype.BusinessType.RoomStateChange).ToString() };
+            queued.Id = MELREVIO.Server.DataAccess.DataMapper.Search(queued).Last(x => x.SXml.Contains("<id>" + room._id + "</id>")).Id;
+            queued.Yt = null;
+            for (int i = 0; i < 60 && MELREVIO.Server.DataAccess.DataMapper.Search(queued).Single().Flag != 1; i++)
+            {
+                System.Threading.Thread.Sleep(1000);
+            }
+            Assert.Equal(1, MELREVIO.Server.DataAccess.DataMapper.Search(queued).Single().Flag);
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void RepairRecordsPage()

@@ -112,7 +112,7 @@ namespace MELREVIO.Server.Tests
         }
 
         /// <summary>The running server's folder (Server/Host/bin/Debug of this tree).</summary>
-        private static string ServerFolder()
+        internal static string ServerFolder()
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "MELREVIO.sln")))

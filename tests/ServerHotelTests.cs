@@ -143,6 +143,9 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_h_bank_account where account_no = @p0", role);
             ServerCall.Sql("delete from t_h_settlement where code = @p0", "YW-JS-ZDY-" + role);
             ServerCall.Sql("delete from t_h_accounts where business_type = @p0", "YW-JS-ZDY-" + role);
+            ServerCall.Sql("delete from t_h_hotel where hotel_code = @p0", role);
+            ServerCall.Sql("delete from t_u_reserve where hotelcode = @p0", role);
+            ServerCall.Sql("delete from t_h_xml_updown where hotelcode = @p0", role);
         }
 
         private static int? RoleRowId(Hashtable row)
@@ -278,6 +281,27 @@ namespace MELREVIO.Tests
                 Assert.Equal("1", service.UpdateorAddHBankAccount(stored, new TWUnitAccount()));
                 Assert.Equal("备用户", service.SearchHBankAccount(new THBankAccount { AccountNo = role }).Single().AccountName);
             }
+        }
+
+        /// <summary>
+        /// The base-data upload after registration (HotelRegisterCodes → SaveXmlBasebussinesss) of a hotel that head office knows by
+        /// its phone (the cloud stand-in's hotel-codes.txt): its open booking is queued for upload, one that has ended is not.
+        /// </summary>
+        [Fact]
+        public void BaseUploadAfterRegistrationCarriesTheOpenBookings()
+        {
+            string cloud = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cloud");
+            System.IO.Directory.CreateDirectory(cloud);
+            System.IO.File.AppendAllText(System.IO.Path.Combine(cloud, "hotel-codes.txt"), role + "\tQ" + role + Environment.NewLine);
+            DataMapper.Insert(new THHotel { HotelCode = role, Name = role, Tel = role });
+            long open = DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserve { OrderNo = role + "A", Hotelcode = role, State = "0", InTime = DateTime.Today, OutTime = DateTime.Today.AddDays(1).AddHours(12) });
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserve { OrderNo = role + "B", Hotelcode = role, State = "0", InTime = DateTime.Today.AddDays(-2), OutTime = DateTime.Today.AddDays(-1).AddHours(12) });
+            using (ServerCall.Admin())
+            {
+                new HotelService().SaveXmlBasebussinesss(new THHotel { HotelCode = role });
+            }
+            var queued = DataMapper.Search(new THXmlUpdown { Hotelcode = role, Yt = ((int)MELREVIO.Server.Models.Hotel.Bussinesstype.BusinessType.Reserve).ToString() });
+            Assert.Equal(new[] { open.ToString() }, queued.Select(x => System.Xml.Linq.XElement.Parse(x.SXml).Descendants("id").Single().Value));
         }
 
         [Fact]

@@ -285,6 +285,32 @@ namespace MELREVIO.Tests
             }
         }
 
+        /// <summary>
+        /// The SMS job (AccountImpl "sms-…" → CreateSmsQueue.SendSms) on the account GetSmsId opens: a message of a template sent at
+        /// once (即时发送, 25) goes out at once, one of a template timed at 9 (定时发送) goes out at 9:00.
+        /// </summary>
+        [Fact]
+        public void QueuedMessagesGoOutAtOnceOrAtTheirTemplatesHour()
+        {
+            using (ServerCall.Admin())
+            {
+                SmsService service = new SmsService();
+                Assert.True(service.SaveSTemplet(new TSTemplet { TempletCode = templet, IsSend = 1, SendTime = 25 }));
+                Assert.True(service.SaveSTemplet(new TSTemplet { TempletCode = templet + 1, IsSend = 1, SendTime = 9 }));
+                CreateSmsQueue job = new CreateSmsQueue();
+                Assert.NotNull(job.GetSmsId(new MELREVIO.Server.Service.Hotel.Impl.HotelService().SearchHHotel_qly(new THHotel { HotelCode = ServerCall.Hotel }).Single()));
+                foreach (int code in new[] { templet, templet + 1 })
+                    DataMapper.Insert(new TSQueue { HotelCode = ServerCall.Hotel, Tel = name, Content = name + code, Status = (int)MsgStatus.Enter, CreateTime = DateTime.Now, TemplateId = code });
+                job.SendSms();
+
+                // The cloud's message log (this process's stand-in, or the server's when its own job took them first): type, time.
+                string[] sent = new[] { AppDomain.CurrentDomain.BaseDirectory, MELREVIO.Server.Tests.ServerFrameworkTests.ServerFolder() }
+                    .Select(f => System.IO.Path.Combine(f, "cloud", "sms", "sent.log")).Where(System.IO.File.Exists).SelectMany(System.IO.File.ReadAllLines).ToArray();
+                Assert.StartsWith("1\t" + DateTime.Now.ToString("yyyy-MM-dd"), string.Join("\t", sent.Single(l => l.EndsWith(name + templet)).Split('\t').Skip(3)));
+                Assert.StartsWith("2\t" + DateTime.Now.ToString("yyyy-MM-dd") + " 9:00:00\t", string.Join("\t", sent.Single(l => l.EndsWith(name + (templet + 1))).Split('\t').Skip(3)));
+            }
+        }
+
         [Fact]
         public void SentMessagesAreFoundByDayAndDeleted()
         {

@@ -139,7 +139,7 @@ namespace MELREVIO.Server.Host
         /// <summary>
         /// Plans the jobs that nothing else schedules: the every-day job and the planner of the
         /// room-status job, which plans one "ChangeRoomStatus-&lt;hotel&gt;" job per hotel; then starts the
-        /// message listener (NMS) on the configured broker.
+        /// cloud heartbeat and upload threads and the message listener (NMS) on the configured broker.
         /// </summary>
         private static void StartJobs()
         {
@@ -155,6 +155,9 @@ namespace MELREVIO.Server.Host
             {
                 log.Error("the scheduled jobs did not start", ex);
             }
+            // The heartbeat to the vendor's cloud and the upload of the queued rows (t_h_xml_updown) to head office.
+            MELREVIO.Server.Common.XmlService.StartHearBeat();
+            MELREVIO.Server.Common.XmlService.StartHearBeat_Qly();
             try
             {
                 MELREVIO.Server.Service.Jms.NMS.GetInstance().StartListen();

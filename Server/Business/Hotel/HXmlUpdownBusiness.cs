@@ -11,9 +11,10 @@ namespace MELREVIO.Server.Business.Hotel.Impl
     /// <summary>Queue of data uploads to the cloud (rows of t_h_xml_updown, sent later and marked by Flag).</summary>
     public class HXmlUpdownBusiness : IHXmlUpdownBusiness
     {
+        /// <summary>Rows matching the set fields; Flags is the list of flags asked for ("0,2": queued and retried).</summary>
         public List<THXmlUpdown> SearchHXmlUpdown(THXmlUpdown obj)
         {
-            return AreaDb.Find(obj);
+            return AreaDb.List<THXmlUpdown>(new SqlText("select * from t_h_xml_updown where 1=1").Example(AreaDb.Without(obj, "flags")).In("flag", obj.Flags).OrderBy("id"));
         }
 
         /// <summary>Queues an upload: not yet sent (Flag 0), no tries yet (Num 0) unless set.</summary>
@@ -68,7 +69,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             var sb = new StringBuilder();
             foreach (var id in ids)
             {
-                sb.Append("<obj>")
+                sb.Append("<obj name=\"").Append(SecurityElement.Escape(yt.ToString())).Append("\">")
                   .Append(Element("yt", Convert.ToString((int)yt)))
                   .Append(Element("action", action))
                   .Append(Element("id", id))
@@ -85,7 +86,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         public bool SetOrderByAl(TUOrder order, string hotelCode, string qlyHotelCode)
         {
             string xml = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><upload>" + Element("hotelCode", qlyHotelCode)
-                + "<objs><obj>" + Element("orderNo", order.OrderNo) + Element("orderSource", order.OrderSource)
+                + "<objs><obj name=\"AlOrder\">" + Element("orderNo", order.OrderNo) + Element("orderSource", order.OrderSource)
                 + Element("inState", order.InState1) + "</obj></objs></upload>";
             return SaveHXmlUpdown(new THXmlUpdown { Hotelcode = hotelCode, QlyHotelcode = qlyHotelCode, Yt = "AlOrder", SXml = xml });
         }

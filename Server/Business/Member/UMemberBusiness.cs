@@ -46,9 +46,10 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.InsertId(AreaDb.WithHotel(obj, hotelCode));
         }
 
+        /// <summary>Members matching the set fields; a partner's transaction (Source, Thirdmoney, Thirdorder, Thirdscore) does not filter.</summary>
         public List<TUMember> SearchUMember(TUMember obj)
         {
-            return AreaDb.Find(obj);
+            return AreaDb.Find(AreaDb.Without(obj, "source", "thirdmoney", "thirdorder", "thirdscore"));
         }
 
         public bool UpdateUMember(TUMember obj)

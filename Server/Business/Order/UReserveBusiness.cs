@@ -45,9 +45,12 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Bookings matching the set fields; InTime1 asks for those holding a room on that night, OutTime for those not ended by then.</summary>
         public List<TUReserve> SearchUReserve(TUReserve obj)
         {
-            return AreaDb.Find(obj);
+            var q = new SqlText("select * from t_u_reserve where 1=1").Example(AreaDb.Without(obj, "in_time1", "out_time"))
+                .And("date(in_time) <= date({0})", obj.InTime1).And("date(out_time) > date({0})", obj.InTime1).And("out_time > {0}", obj.OutTime);
+            return AreaDb.List<TUReserve>(q.OrderBy("id"));
         }
 
         public bool UpdateUReserve(TUReserve obj)

@@ -35,9 +35,10 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.Delete(obj);
         }
 
+        /// <summary>Plans matching the set fields; Remark is the list of states asked for ("0,3": not started and in progress).</summary>
         public List<Hashtable> QueryRRepairPlan(TRRepairPlan obj)
         {
-            return AreaDb.FindRows(obj);
+            return AreaDb.Rows(new SqlText("select * from t_r_repair_plan where 1=1").Example(AreaDb.Without(obj, "remark")).In("state", obj.Remark).OrderBy("id"));
         }
 
         public bool SaveRRepairPlan(TRRepairPlan obj)

@@ -33,9 +33,10 @@ namespace MELREVIO.Server.Business.Sms.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Templates matching the set fields; SendTime 25 (即时发送) asks for the timed ones, sent at an hour 0–23.</summary>
         public List<TSTemplet> SearchSTemplet(TSTemplet obj)
         {
-            return AreaDb.Find(obj);
+            return AreaDb.List<TSTemplet>(new SqlText("select * from t_s_templet where 1=1").Example(AreaDb.Without(obj, "sendtime")).And("sendtime <> {0}", obj.SendTime).OrderBy("id"));
         }
 
         public bool UpdateSTemplet(TSTemplet obj)

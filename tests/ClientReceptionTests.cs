@@ -572,6 +572,11 @@ namespace MELREVIO.Client.Tests
         /// </summary>
         private static List<string> Inquiry(string orderType, string name = null, string roomNo = null)
         {
+            return InquiryVm(orderType, name, roomNo).OrdersList.Select(o => o._order_no).ToList();
+        }
+
+        private static Reception.ViewModel.OrderInquiryVm InquiryVm(string orderType, string name = null, string roomNo = null)
+        {
             var vm = new Reception.ViewModel.OrderInquiryVm(null, null) { Name = name, Roomn = roomNo };
             vm.QueryBySelectOrderList(vm.OrderTypeList.Single(t => t.OrderType == orderType), vm.SelectOrderDate, vm.SelectStandardType, 1, 100000, name != null || roomNo != null);
             for (int i = 0; i < 600 && vm.IsBusy; i++)
@@ -579,7 +584,38 @@ namespace MELREVIO.Client.Tests
                 System.Threading.Thread.Sleep(100);
             }
             Assert.False(vm.IsBusy);
-            return vm.OrdersList.Select(o => o._order_no).ToList();
+            return vm;
+        }
+
+        /// <summary>
+        /// OrderInquiry's row details (OrderInquiryVm.QueryInfo, 联房/账务/日志 tabs) for each room of a linked pair and a walk-in,
+        /// and the order's columns the export reads (UOrder).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OrderInquiryRowsOpenTheirLinkedRoomsAccountsAndLog()
+        {
+            var pair = CheckIn(2);
+            var walkIn = CheckIn(1).Single();
+            foreach (var order in pair.Concat(new[] { walkIn }))
+            {
+                RoomCharge(order, 268m);
+                CashDeposit(order, 100m);
+            }
+            var vm = InquiryVm(Constants.Ordertype4);
+            foreach (var order in pair.Concat(new[] { walkIn }))
+            {
+                var row = vm.OrdersList.Single(o => o._order_no == order._order_no);
+                vm.QueryInfo(0, row);
+                var linked = order == walkIn ? new[] { walkIn } : pair.ToArray();
+                Assert.Equal(linked.Select(o => o._room_no), row.RelaOrdersList.Select(r => r._room_no).OrderBy(n => n));
+                vm.QueryInfo(1, row);
+                Assert.Equal(linked.Length * 2, row.ThAccountsList.Count(a => a._money == 268m || a._money == 100m));
+                vm.QueryInfo(2, row);
+                Assert.NotEmpty(row.TuCheckInLogList);
+                Assert.Equal(order._room_no, row.UOrder._room_no);
+                Assert.Equal(order.Name, row.UOrder._name);
+            }
         }
 
         [Fact]

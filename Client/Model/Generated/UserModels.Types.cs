@@ -717,21 +717,32 @@ namespace Model.UserModels
         public Model.UserService.TUOrder tUOrder { get; set; }
     }
 
-    public partial class OrderQueryModel
+    public partial class OrderQueryModel : ModelsBase
     {
+        private ObservableCollection<Model.UserModels.OrderQueryModel> relaOrdersList = new ObservableCollection<Model.UserModels.OrderQueryModel>();
+        private ObservableCollection<Model.HotelModels.Accounts> thAccountsList = new ObservableCollection<Model.HotelModels.Accounts>();
+
         public string GroupMarkName { get; set; }
 
-        public System.Collections.ObjectModel.ObservableCollection<Model.UserModels.OrderQueryModel> RelaOrdersList { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<Model.UserModels.OrderQueryModel> RelaOrdersList
+        {
+            get { return relaOrdersList; }
+            set { relaOrdersList = value; RaisePropertyChanged("RelaOrdersList"); }
+        }
 
         public string RoomNumber { get; set; }
 
         public Model.UserModels.OrderQueryModel SelectRelaOrders { get; set; }
 
-        public ObservableCollection<Model.HotelModels.Accounts> ThAccountsList { get; set; }
+        public ObservableCollection<Model.HotelModels.Accounts> ThAccountsList
+        {
+            get { return thAccountsList; }
+            set { thAccountsList = value; RaisePropertyChanged("ThAccountsList"); }
+        }
 
-        public List<object> TuCheckInLogList { get; set; }
+        public List<object> TuCheckInLogList { get; set; } = new List<object>();
 
-        public Model.RoomMaxStateModel UOrder { get; set; }
+        public Model.UserModels.AccountsOrder UOrder { get; set; }
 
         public string _group_mark { get; set; }
 
@@ -750,6 +761,8 @@ namespace Model.UserModels
         public string _rela_code { get; set; }
 
         public string _related_order_no { get; set; }
+
+        public string _room_no { get; set; }
     }
 
     public partial class OrderRelaModel

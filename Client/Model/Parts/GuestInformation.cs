@@ -35,6 +35,16 @@ namespace Model.UserModels
             Outorder = Outorder ?? row["invoic_shift"] as string;
         }
     }
+
+    /// <summary>An order inquiry row carries its order's columns flat, as a relation row does.</summary>
+    public partial class OrderQueryModel : Model.ServiceConnect.IRowModel
+    {
+        public void FillFromRow(System.Collections.IDictionary row)
+        {
+            UOrder = UOrder ?? (AccountsOrder)Model.ServiceConnect.Conv.FromRow(row, typeof(AccountsOrder));
+            RoomNumber = RoomNumber ?? row["room_no"] as string;
+        }
+    }
 }
 
 namespace Model.UserService

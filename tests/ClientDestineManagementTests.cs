@@ -168,7 +168,14 @@ namespace MELREVIO.Client.Tests
             var day = board._DestineTimeList.Single(d => d._DestineTime == tomorrow);
             Assert.True(int.Parse(day._RoomDestine.Split('/')[0].Trim()) >= 2);
 
-            // The order search, advanced: tomorrow's arrivals by the guest's name, with their room rows.
+            // PayReservationVM.OkClick: a cash deposit of 100 on the first booking.
+            Assert.Equal(Success, HotelConnect.SaveDjAccounts(new THAccounts
+            {
+                _no = orders[0], _money = 100m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _serial_no = Model.WareHouseConnect.GetSerialNo("DJ"), _num = 1, _business_type = "YW-JS-DJ-XJ", _business_detail = "现金订金", _payment_method = "ZFFS-XJ"
+            }));
+
+            // The order search, advanced: tomorrow's arrivals by the guest's name, with their room rows, deposits and method.
             var search = new DestineOrderManagementVM();
             WaitUntilLoaded(search);
             search.InBeginTime = tomorrow;
@@ -178,6 +185,8 @@ namespace MELREVIO.Client.Tests
             WaitUntilLoaded(search);
             Assert.Equal(orders.OrderBy(o => o), search.ReserveBusList.Select(b => b._Reserve._order_no).OrderBy(o => o));
             Assert.All(search.ReserveBusList, b => Assert.Equal("0/1", b._StrDestineRoomCount));
+            Assert.Equal(new decimal?[] { 100m, 0m }, orders.Select(o => search.ReserveBusList.Single(b => b._Reserve._order_no == o).Reservation));
+            Assert.All(search.ReserveBusList, b => Assert.Equal("本地预订", b._Reserve._order_method));
 
             // The booked-rooms list, searched for tomorrow's arrivals by the booker: one row per booked room, with its booking.
             var list = new DestineRoomVM();

@@ -11,6 +11,13 @@ namespace Model.UserService
 
         /// <summary>How the booking was made, as the board shows it (personal, team, online …).</summary>
         public string _reserverMode { get; set; }
+
+        /// <summary>预订方式: the channel the booking came through (本地预订, 中央预订 …).</summary>
+        public string _order_method
+        {
+            get { return _channel; }
+            set { _channel = value; }
+        }
     }
 
     /// <summary>Order states sent to the channel auditing operation (UserConnect.AlneRiaOrderAuditing), by their wire names.</summary>
@@ -89,6 +96,8 @@ namespace Model.UserModels
             {
                 _Reserve = (Model.UserService.TUReserve)Model.ServiceConnect.Conv.FromRow(row, typeof(Model.UserService.TUReserve));
             }
+            // The booking's deposit, as the order search's query sends it.
+            Reservation = Reservation ?? Model.ServiceConnect.Conv.To<decimal?>(row["resevation"]);
         }
     }
 }

@@ -227,6 +227,14 @@ namespace MELREVIO.Client.Tests
                 var goods = Assert.Single(WareHouseConnect.SearchWGoods(new TWGoods { _goods_code = code }, "0"));
                 Assert.Equal(place.Category, goods._cate_code);
                 Assert.False(string.IsNullOrEmpty(goods._unit_code));
+
+                // 商品维护: the category picked in the tree (a top one: all goods) lists the goods with its category's and unit's titles.
+                var screen = new ProductMaintenanceViewModel();
+                var category = screen.GoodsCategoryList.Single(c => c._cate_code == place.Category);
+                screen.QueryWGoodsBySelectCategory(category);
+                var row = screen.GoodsesList.Single(g => g._goods_code == code);
+                Assert.Equal(category._cate_title, row._cate_title);
+                Assert.Equal(WareHouseConnect.SearchWGoodsUnit(new TWGoodsUnit { _unit_code = goods._unit_code }).Single()._unit_title, row._unit_title);
             }
         }
 

@@ -45,11 +45,15 @@ namespace MELREVIO.Server.Business.Depot.Impl
             return AreaDb.Insert(obj);
         }
 
-        /// <summary>Goods matching the example; the spelling typed in a slip's goods cell matches the goods whose spelling contains it.</summary>
+        /// <summary>
+        /// Goods matching the example, with their category's and unit's titles; the spelling typed in a slip's goods cell
+        /// matches the goods whose spelling contains it.
+        /// </summary>
         public List<Hashtable> SearchWGoods(TWGoods obj)
         {
-            return AreaDb.Rows(new SqlText("select * from t_w_goods where 1=1").Example(AreaDb.Without(obj, "spell"))
-                .And("spell like {0}", string.IsNullOrEmpty(obj.Spell) ? null : "%" + obj.Spell + "%").OrderBy("id"));
+            return AreaDb.Rows(new SqlText("select g.*, (select c.cate_title from t_w_goods_category c where c.cate_code = g.cate_code and c.hotel_code = g.hotel_code limit 1) as cate_title,"
+                    + " (select u.unit_title from t_w_goods_unit u where u.unit_code = g.unit_code limit 1) as unit_title from t_w_goods g where 1=1").Example(AreaDb.Without(obj, "spell"), "g")
+                .And("g.spell like {0}", string.IsNullOrEmpty(obj.Spell) ? null : "%" + obj.Spell + "%").OrderBy("g.id"));
         }
 
         public bool UpdateWGoods(TWGoods obj)

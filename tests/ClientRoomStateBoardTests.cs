@@ -510,13 +510,16 @@ namespace MELREVIO.Client.Tests
             }
             window.MainGuest._name = ClientSession.Unique("领队");
             window.MainGuest._cert_no = ClientSession.Unique("130");
+            window.MainGuest._mobile = "13700000000";
             var response = window.CheckIn();
             Assert.True(response.IsSuccess, response.Result);
 
-            // TeamManagerView: Refresh by the team's name (GetQueryCondition), then RefreshTeamDetails without the team's own row.
+            // TeamManagerView: Refresh by the team's name (GetQueryCondition), with its contact and phone, then RefreshTeamDetails without the team's own row.
             var page = UserConnect.SearchUTeamPage(new TUTeam { _team_name = window.GroupName, _isgroup = 1 }, new PageUtil { _pageIndex = 1, _pagesize = global::Common.Constants.Pagesize });
             var team = Assert.Single(page.List);
             Assert.Equal(response.RelaCode, team._rela_code);
+            Assert.Equal(window.MainGuest._name, team._name);
+            Assert.Equal("13700000000", team._mobile);
             var details = UserConnect.QueryUOrderRelaPage(new TUOrderRela { _rela_code = team._rela_code }, null).List.Where(i => i._main_mark != "1" && i._invoic_state != "2").ToList();
             Assert.Equal(rooms.Select(r => r._room_no).OrderBy(n => n), details.Select(d => d.UOrder._room_no).OrderBy(n => n));
         }

@@ -4904,6 +4904,10 @@ namespace Model.HotelService
 
         public string _team_name { get; set; }
 
+        public string _name { get; set; }
+
+        public string _mobile { get; set; }
+
         public string male_name { get; set; }
 
         public DateTime? _in_time { get; set; }

@@ -45,7 +45,7 @@ namespace MELREVIO.Client.Tests
             public int CheckInType = 1;
             public int DayNum = 1;
             public DateTime? OutTime;
-            public string StandardCode;
+            public string StandardCode, StandardName;
             public string CertType;
             public string GuestSource = CommonConstants.KYSK;
             public string CheckInChannel = CommonConstants.BRSK;
@@ -72,9 +72,10 @@ namespace MELREVIO.Client.Tests
             /// <summary>ResetCheckinStand (the first standard, or the booking's) and ResetOuttime.</summary>
             private void ResetCheckinStand(string bookedStandard)
             {
-                var standards = HotelConnect.GetThStandard(hotelCode, CheckInType.ToString(), CustomerType ?? "", MemberType ?? "", HotelConnect.GetDateTime());
+                var standards = HotelConnect.GetThStandard(hotelCode, CheckInType.ToString(), CustomerType ?? "", MemberType ?? CustomerCode ?? "", HotelConnect.GetDateTime());
                 var standard = standards.FirstOrDefault(x => x._standard_code == bookedStandard) ?? standards.First();
                 StandardCode = standard._standard_code;
+                StandardName = standard._standard_name;
                 DateTime standardOut = standard._out_time ?? DateTime.Now.AddHours(24);
                 if (CheckInType == 3)
                 {
@@ -192,6 +193,16 @@ namespace MELREVIO.Client.Tests
                 CheckInList.ForEach(ResetRoom);
             }
 
+            /// <summary>SelectCustomer's return with a company ("2") or an agency ("3"): the standard by its code, the guest source, each room's price.</summary>
+            public void ChooseCustomer(string customerType, string code)
+            {
+                CustomerType = customerType;
+                CustomerCode = code;
+                ResetCheckinStand(null);
+                GuestSource = customerType == "2" ? CommonConstants.KYDW : CommonConstants.KYZJ;
+                CheckInList.ForEach(ResetRoom);
+            }
+
             /// <summary>
             /// CheckIn(true) up to the server's answer. DataCheck's room-type or room warning is put to answerPrompt (the
             /// UMessageBox's 是/否); without one no warning is expected, and 否 ends the check-in with nothing sent (null).
@@ -262,6 +273,14 @@ namespace MELREVIO.Client.Tests
                     if (CommonConstants.KYHY.Equals(GuestSource))
                     {
                         order._member_acc_no = CustomerCode;
+                    }
+                    else if (CommonConstants.KYDW.Equals(GuestSource))
+                    {
+                        order._unit_acc_no = CustomerCode;
+                    }
+                    else if (CommonConstants.KYZJ.Equals(GuestSource))
+                    {
+                        order._medi_code = CustomerCode;
                     }
                     order._channel = CheckInChannel;
                     order._receptionist = Receptionist;
@@ -516,6 +535,8 @@ namespace MELREVIO.Client.Tests
                 var order = UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = response.OrderNoList.Single() }).Single();
                 Assert.Equal(kind.Item1, (int)order._standard_type);
                 Assert.Equal(kind.Item2, order._standard);
+                // AlterOrderPropertyVm's save, for the room's change record: the old plan's name by the order's standard code.
+                Assert.Equal(window.StandardName, HotelConnect.SelectNameByCode(new THStandard { _standard_code = order._standard }).First()["standard_name"]);
             }
             // The room-status board (RoomStateViewModel, RoomStateFWViewModel) counts a room under, and its 标准 filter keeps it for,
             // 钟点房, 特殊房 and 全天房 by the tile's standard type "钟点房", "特殊入住" and "正常入住".

@@ -119,16 +119,20 @@ namespace MELREVIO.Client.Tests
             MELREVIO.Tests.ServerCall.Sql("insert into t_u_order (order_no, room_no, room_type_code, name, hotelcode) values (@p0, '8101', 'RT8101', @p1, @p2)", orderNo, guest, user._hotel_code);
             Charge(user, unit._archives_no, 0, 300m, "YW-JS-GZ-DW", orderNo);
             Charge(user, unit._archives_no, 0, 200m, "YW-JS-GZ-DW", Unique("NONE"));
+            // GuaVM.SaveHandle on a team's master account (团队总账务: the relation code as its order).
+            string team = Stays.CheckIn(user, 1, team: true).Single().RelaCode;
+            Charge(user, unit._archives_no, 0, 100m, "YW-JS-GZ-DW", team);
 
             // UnitAccountPrcessViewModel.RefreshUnSettled: the page and the unpaged totals.
             var filter = new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _business_type = "YW-JS-GZ-DW", _hotel_code = user._hotel_code };
             var page = HotelConnect.SelectUnitAccountPage(filter, new Model.RoomModels.PageUtil { _pageIndex = 1, _pagesize = 20 });
-            Assert.Equal(2, page.List.Count);
+            Assert.Equal(3, page.List.Count);
             var stay = page.List.Single(x => x._UnitAccount._order_no == orderNo);
             Assert.Equal(guest, stay._name);
             Assert.Equal("8101", stay._room_no);
-            Assert.Equal("临客", page.List.Single(x => x._UnitAccount._order_no != orderNo)._name);
-            Assert.Equal(500m, HotelConnect.SelectUnitAccount(filter).Sum(x => x._UnitAccount._money));
+            Assert.Equal("临客", page.List.Single(x => x._UnitAccount._order_no != orderNo && x._UnitAccount._order_no != team)._name);
+            Assert.Equal(UserConnect.SearchUTeam(new TUTeam { _rela_code = team }).Single()._team_name, page.List.Single(x => x._UnitAccount._order_no == team)._name);
+            Assert.Equal(600m, HotelConnect.SelectUnitAccount(filter).Sum(x => x._UnitAccount._money));
 
             // The company's account row: QueryUnitAttcounPage.
             var account = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 });

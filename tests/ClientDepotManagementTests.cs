@@ -126,18 +126,21 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(3m, goods._mini_price);
         }
 
-        /// <summary>PutInGoodsViewModel.Save: a stock-in slip with one line; PutInStockViewModel lists it by its number.</summary>
+        /// <summary>PutInGoodsViewModel.Save: a stock-in slip with one line, printed with its supplier; PutInStockViewModel lists it by its number.</summary>
         [Fact]
         [Trait("Category", "Server")]
         public void StockInSlipIsSavedAndListed()
         {
-            SignIn();
+            var user = SignIn();
             var supplier = NewSupplier();
             string inCode = WareHouseConnect.GetSerialNo(Constants.WRKD);
             var head = new TWGoodsIn { _in_code = inCode, _in_money = 20, _in_time = DateTime.Now, _in_type = "1", _supplier_code = supplier._supplier_code, _rebate = 100 };
-            var line = new TWGoodsInDetail { _in_code = inCode, _goods_code = WareHouseConnect.GetSerialNo(Constants.WHP), _goods_num = 2, _in_price = 10 };
+            string goods = WareHouseConnect.GetSerialNo(Constants.WHP);
+            Assert.Equal("1", WareHouseConnect.UpdateorAddWGoods(new TWGoods { _goods_code = goods, _goods_title = Unique("毛巾"), _mini_price = 3, _stop = 0, _sale_byzero = 0 }));
+            var line = new TWGoodsInDetail { _in_code = inCode, _goods_code = goods, _goods_num = 2, _in_price = 10 };
 
             Assert.True(WareHouseConnect.SaveWGoodsIn(head, new[] { line }, new TWUnitAccount()));
+            Assert.Equal(supplier._supplier_title, HotelConnect.GetGoodInDataSource(inCode, user._hotel_code)._supplier);
 
             var slip = Assert.Single(WareHouseConnect.QueryWGoodsIn(new TWGoodsIn { _in_code = inCode }));
             Assert.Equal(inCode, slip.InCode);

@@ -171,7 +171,8 @@ namespace MELREVIO.Server.Tests
         /// <summary>
         /// Messages put on the seed hotel's queue (its platform code Q0001) from outside the server, as files in the
         /// broker stand-in's folder: a cloud member message makes the guest and the member, an OTA booking (700001)
-        /// the booking and its room; a malformed one is dropped and does not hold up the ones after it.
+        /// the booking and its room, which the partner API's reservation query (ThirdpartyService.GetReserve) then gives with
+        /// its guarantee type and room type; a malformed one is dropped and does not hold up the ones after it.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -192,10 +193,11 @@ namespace MELREVIO.Server.Tests
                 "transCode=700001\n\n{\"hotelNo\":\"Q0001\",\"orderNo\":\"" + booking + "\",\"channelOrderNo\":\"" + booking + "\","
                     + "\"checkInTime\":\"2030-01-10 14:00:00\",\"checkOutTime\":\"2030-01-12 12:00:00\",\"orderDate\":\"2029-12-01 10:00:00\","
                     + "\"contactorName\":\"guest\",\"contactTelNo\":\"13900000000\",\"channelCode\":\"QUNAR\",\"payType\":\"1\",\"statusCode\":\"2\","
-                    + "\"orderPrice\":\"396\",\"guaranteeType\":\"0\",\"guaranteeAmount\":\"0\",\"prepaidAmount\":\"0\",\"roomNum\":\"2\",\"roomTypeCode\":\"RT1\","
+                    + "\"orderPrice\":\"396\",\"guaranteeType\":\"0\",\"guaranteeAmount\":\"0\",\"prepaidAmount\":\"0\",\"roomNum\":\"2\",\"roomTypeCode\":\"" + booking + "\","
                     + "\"priceDetail\":\"[{\\\"date\\\":\\\"2030-01-10\\\",\\\"price\\\":198,\\\"breakfast\\\":1}]\"}"
             };
             var args = new Dictionary<string, object> { { "@m", member }, { "@b", booking } };
+            DataMapper.Execute("insert into t_r_room_type (hotel_code, room_type_code, room_type_title) values ('H0001', @b, @m)", args);
             try
             {
                 for (int i = 0; i < messages.Length; i++)
@@ -213,9 +215,17 @@ namespace MELREVIO.Server.Tests
                 Assert.Equal(1, Convert.ToInt32(DataMapper.Scalar("select count(*) from t_u_guest g join t_u_member m on m.archives_no = g.archives_no where m.acc_no = @m", args)));
                 Assert.Equal("H0001", DataMapper.Scalar("select hotelcode from t_u_reserve where order_no = @b", args));
                 Assert.Equal(2, Convert.ToInt32(DataMapper.Scalar("select count(*) from t_u_reserve_room where main_order_no = @b", args)));
+                using (MELREVIO.Tests.ServerCall.Anonymous())
+                {
+                    var reply = System.Xml.Linq.XDocument.Parse(new MELREVIO.Server.Service.Common.ThirdpartyService().GetReserve("<Context><SUVERL><hotel_code>H0001</hotel_code><order_no>" + booking
+                        + "</order_no><in_time>2030-01-10</in_time><cred_no /><key>DaQi_Zuyu</key><order_type /><order_source /><Mobile /></SUVERL></Context>"));
+                    Assert.Equal(2, reply.Descendants("SUVERL").Count());
+                    Assert.All(reply.Descendants("SUVERL"), room => Assert.Equal(new[] { "0", member }, new[] { (string)room.Element("guarantee_type"), (string)room.Element("room_type_title") }));
+                }
             }
             finally
             {
+                DataMapper.Execute("delete from t_r_room_type where room_type_code = @b", args);
                 DataMapper.Execute("delete g from t_u_guest g join t_u_member m on m.archives_no = g.archives_no where m.acc_no = @m", args);
                 DataMapper.Execute("delete from t_u_member where acc_no = @m", args);
                 DataMapper.Execute("delete from t_u_reserve_room where main_order_no = @b", args);

@@ -103,6 +103,7 @@ namespace MELREVIO.Tests
                 }));
             }
             var line = HotelConnect.SearchHAccounts(new Model.HotelService.THAccounts { _no = order._order_no, _hotel_code = user._hotel_code }).First();
+            string standardName = HotelConnect.SearchHStandard(new Model.HotelService.THStandard { _standard_code = order._standard }).Single()._standard_name;
 
             using (ServerCall.Admin())
             {
@@ -115,15 +116,44 @@ namespace MELREVIO.Tests
                     Assert.Equal(order.RoomTypeTitle, slip.RoomType);
                     Assert.Equal(order._order_no, slip.OrderNo);
                     Assert.Equal(string.Join(",", stay.Select(o => o._room_no)) + ",", slip.RoomTogether);
+                    Assert.Equal(standardName, slip.InStandard);
                 }
 
                 var sheet = service.GetCheckinPrintDataSource(order._order_no, user._hotel_code, true);
                 Assert.Equal(order._room_no, sheet.RoomNo);
                 Assert.Equal(order._name, sheet.ClientName);
                 Assert.Equal(order.RoomTypeTitle, sheet.RoomType);
-                Assert.False(string.IsNullOrEmpty(sheet.InStandard));
+                Assert.Equal(standardName, sheet.InStandard);
                 Assert.False(string.IsNullOrEmpty(sheet.CertType));
             }
+        }
+
+        /// <summary>CheckInNewVM.CheckIn of a company's and of an agency's guest (the customer picked), then its PrintSingleRoomVoucher.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CompanyAndAgencyGuestsSheetsCarryTheirNames()
+        {
+            var user = ClientSession.SignIn();
+            var unit = ClientCustomerManagementTests.NewCompany(user);
+            var agency = ClientCustomerManagementTests.NewAgency(user);
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            var sheets = new[] { Tuple.Create("2", unit._archives_no, rooms[0]), Tuple.Create("3", agency._medi_code, rooms[1]) }.Select(customer =>
+            {
+                var window = new ClientCheckInTests.CheckInWindow(user._hotel_code);
+                window.AddRoom(new Model.RoomService.TRRoom { _room_code = customer.Item3._room_code, _room_no = customer.Item3._room_no, _room_type_code = customer.Item3._room_type_code }, "房型");
+                window.MainGuest._name = ClientSession.Unique("宾客");
+                window.MainGuest._cert_no = ClientSession.Unique("110");
+                window.ChooseCustomer(customer.Item1, customer.Item2);
+                var response = window.CheckIn();
+                Assert.True(response.IsSuccess, response.Result);
+                using (ServerCall.Admin())
+                {
+                    return new HotelService().GetCheckinPrintDataSource(response.OrderNoList.Single(), user._hotel_code, false);
+                }
+            }).ToList();
+
+            Assert.Equal(new[] { unit._name, null }, new[] { sheets[0].Company, sheets[0].Mediation });
+            Assert.Equal(new[] { null, agency._medi_name }, new[] { sheets[1].Company, sheets[1].Mediation });
         }
     }
 }

@@ -73,18 +73,22 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             return AreaDb.Rows(Where(new SqlText("select * from " + Table + " where 1=1"), filter).OrderBy("id"));
         }
 
-        /// <summary>Entries of the example as rows (in time order).</summary>
+        /// <summary>The entries, each with its order's relation columns (in_state, invoic_state, main_mark, related_order_no).</summary>
+        private const string WithRela = "select * from (select a.*, r.in_state, r.invoic_state, r.main_mark, r.related_order_no from " + Table
+            + " a left join t_u_order_rela r on r.id = (select min(x.id) from t_u_order_rela x where x.order_no = a.order_no and x.hotelcode = a.hotel_code)) a where 1=1";
+
+        /// <summary>Entries of the example as rows (in time order), with their orders' relation columns.</summary>
         public IList<Hashtable> SelectUnitAccount(THUnitAccount obj)
         {
-            return AreaDb.Rows(Where(new SqlText("select * from " + Table + " where 1=1"), obj).OrderBy("`time`, id"));
+            return AreaDb.Rows(Where(new SqlText(WithRela), obj).OrderBy("`time`, id"));
         }
 
-        /// <summary>One page of the example's entries as rows; the page's total count is set.</summary>
+        /// <summary>One page of the example's entries as rows, with their orders' relation columns; the page's total count is set.</summary>
         public IList<Hashtable> SelectUnitAccountPage(THUnitAccount obj, PageUtil pageUtil)
         {
             if (pageUtil != null)
                 pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(Where(new SqlText("select count(*) from " + Table + " where 1=1"), obj)));
-            return AreaDb.Rows(Where(new SqlText("select * from " + Table + " where 1=1"), obj).OrderBy("`time` desc, id desc"), pageUtil);
+            return AreaDb.Rows(Where(new SqlText(WithRela), obj).OrderBy("`time` desc, id desc"), pageUtil);
         }
 
         /// <summary>Takes the entry (by id) out of its account book.</summary>

@@ -35,9 +35,12 @@ namespace MELREVIO.Server.Business.Depot.Impl
             return AreaDb.Delete(obj);
         }
 
+        /// <summary>The slips, each with its supplier's name (supplier_title).</summary>
         public List<Hashtable> QueryWGoodsIn(TWGoodsIn obj)
         {
-            return AreaDb.FindRows(obj);
+            var q = new SqlText("select i.*, (select s.supplier_title from t_w_supplier s where s.supplier_code = i.supplier_code and s.hotel_code = i.hotel_code limit 1) as supplier_title"
+                    + " from t_w_goods_in i where 1=1").Example(obj, "i").OrderBy("i.id");
+            return AreaDb.Rows(q);
         }
 
         public bool SaveWGoodsIn(TWGoodsIn obj)

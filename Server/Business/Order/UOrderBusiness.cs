@@ -41,6 +41,11 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Delete(AreaDb.WithHotel(obj, hotelCode));
         }
 
+        /// <summary>The name of the standard of an order (alias o): its hourly or special plan's, else its day standard's.</summary>
+        internal const string StandardName = "case o.standard_type when 2 then (select h.z_name from t_r_hour_room h where h.z_code = o.standard limit 1)"
+            + " when 3 then (select p.planname from t_r_special_room p where p.plan_code = o.standard limit 1)"
+            + " else (select s.standard_name from t_h_standard s where s.standard_code = o.standard limit 1) end";
+
         public List<Hashtable> QueryUOrder(TUOrder obj)
         {
             return QueryUOrder(obj, null);
@@ -48,15 +53,15 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Orders matching the example, each with its relation row's relation code, group and main marks (a relation
-        /// code filters on the relation), its room type's title and its standard's name (day, hourly or special plan).
+        /// code filters on the relation), its room type's title, its standard's name (day, hourly or special plan) and its company's (uname) and agency's (medi_name) names.
         /// </summary>
         public List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil)
         {
             var q = new SqlText("select o.*, r.rela_code, r.group_mark, r.main_mark,"
                     + " (select t.room_type_title from t_r_room_type t where t.room_type_code = o.room_type_code and t.hotel_code = o.hotelcode limit 1) as room_type_title,"
-                    + " case o.standard_type when 2 then (select h.z_name from t_r_hour_room h where h.z_code = o.standard limit 1)"
-                    + " when 3 then (select p.planname from t_r_special_room p where p.plan_code = o.standard limit 1)"
-                    + " else (select s.standard_name from t_h_standard s where s.standard_code = o.standard limit 1) end as standard_name"
+                    + " " + StandardName + " as standard_name,"
+                    + " (select u.name from t_u_protocol_unit u where u.archives_no = o.unit_acc_no limit 1) as uname,"
+                    + " (select m.medi_name from t_u_medi m where m.medi_code = o.medi_code limit 1) as medi_name"
                     + " from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1")
                 .Example(AreaDb.Without(obj, "rela_code"), "o").And("r.rela_code = {0}", obj.RelaCode).OrderBy("o.id");
             return AreaDb.Rows(q, pageUtil);

@@ -34,7 +34,7 @@ namespace MELREVIO.Server.Business.User.Impl
     {
         /// <summary>
         /// Adds to a relation row the columns of its order (live, or else checked out) that the row
-        /// does not have, its room type's title, and the team name as groupname.
+        /// does not have, its room type's title, its standard's name, and the team name as groupname.
         /// </summary>
         private static Hashtable WithOrder(Hashtable rela)
         {
@@ -59,6 +59,8 @@ namespace MELREVIO.Server.Business.User.Impl
             // A row without an order (a team's main row) has an empty room and guest file, and the team's name and stay, as the deposit slip reads them.
             if (!rela.ContainsKey("room_no")) rela["room_no"] = rela["roomn"] ?? "";
             if (!rela.ContainsKey("archives_no")) rela["archives_no"] = "";
+            var stay = order ?? rela;
+            rela["standard_name"] = AreaDb.Scalar(new SqlText("select " + UOrderBusiness.StandardName + " from (select {0} as standard_type, {1} as standard) o", stay["standard_type"], stay["standard"]));
             string roomType = Convert.ToString(rela["room_type_code"]);
             if (roomType.Length > 0)
                 rela["room_type_title"] = AreaDb.Find(new TRRoomType { RoomTypeCode = roomType, HotelCode = Convert.ToString(rela["hotelcode"]) }).Select(t => t.RoomTypeTitle).FirstOrDefault();

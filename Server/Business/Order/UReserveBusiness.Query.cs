@@ -103,12 +103,15 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Reserved rooms joined with their reservation (reservation columns win where names clash), with the room's
-        /// room_no, also under the key 3, and the booked nights from start_time (arrival date) to end_time (departure date).
+        /// room_no, also under the key 3, the booked nights from start_time (arrival date) to end_time (departure date), the
+        /// guarantee type (guarantee_type) and the room type's title.
         /// </summary>
         public List<Hashtable> SelectReserveByReserveRoom(TUReserve obj)
         {
-            var q = new SqlText("select rr.*, r.*, rm.room_no, date(r.in_time) as start_time, date(r.out_time) as end_time from t_u_reserve r join t_u_reserve_room rr on rr.main_order_no = r.order_no"
-                    + " left join t_r_room rm on rm.room_code = rr.room_code and rm.hotel_code = r.hotelcode where 1=1")
+            var q = new SqlText("select rr.*, r.*, rm.room_no, date(r.in_time) as start_time, date(r.out_time) as end_time, r.guarantee_tpye as guarantee_type, rt.room_type_title"
+                    + " from t_u_reserve r join t_u_reserve_room rr on rr.main_order_no = r.order_no"
+                    + " left join t_r_room rm on rm.room_code = rr.room_code and rm.hotel_code = r.hotelcode"
+                    + " left join t_r_room_type rt on rt.room_type_code = rr.roomtype_code and rt.hotel_code = r.hotelcode where 1=1")
                 .Example(obj, "r").OrderBy("r.id desc");
             var rows = AreaDb.Rows(q);
             rows.ForEach(row => row[3] = Convert.ToString(row["room_no"]));

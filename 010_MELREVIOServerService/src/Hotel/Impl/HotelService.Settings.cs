@@ -234,7 +234,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         }
 
         /// <summary>
-        /// 按标准编码取标准名称
+        /// 按标准编码取标准名称 (a day standard's, else the hourly or special plan's of that code)
         /// </summary>
         public string SelectNameByCode(THStandard hStandard)
         {
@@ -242,6 +242,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 hStandard.HotelCode = SettingsHotelCode(hStandard.HotelCode);
                 THStandard stand = BusinessDataAccessFacade.BusinessFacade.HStandardBusiness.SearchHStandard(hStandard).FirstOrDefault();
+                if (stand == null && !string.IsNullOrEmpty(hStandard.StandardCode))
+                {
+                    stand = GetThStandard(hStandard.HotelCode, "2", null, null, DateTime.Now).Concat(GetThStandard(hStandard.HotelCode, "3", null, null, DateTime.Now))
+                        .FirstOrDefault(x => x.StandardCode == hStandard.StandardCode);
+                }
                 return stand == null ? null : stand.StandardName;
             }
             catch (Exception ex)

@@ -89,6 +89,9 @@ namespace MELREVIO.Client.Tests
             Assert.True(UserConnect.UpdateBreakfastVoucher(issued));
             Assert.Equal(voucher._breakfastNo, Search(room._room_no, tomorrow, tomorrow.AddDays(1), CommonConstants.HSHOU).Single()._breakfastNo);
             Assert.Single(Search(room._room_no, tomorrow, tomorrow.AddDays(1), CommonConstants.FFANG));
+            // 早餐券回收明细表 of the voucher's day (BreakFastRecycleRpt.load_data: 回收, the hotel, 00:00:00 to 23:59:59) lists it.
+            var report = UserConnect.SearchBreakfastVoucher(new TUBreakfastVoucher { _state = "回收", _hotelCode = user._hotel_code, _valid_date1 = tomorrow, _valid_date = tomorrow.AddDays(1).AddSeconds(-1) });
+            Assert.Contains(report, v => v._breakfastNo == voucher._breakfastNo);
         }
     }
 }

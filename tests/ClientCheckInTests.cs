@@ -663,6 +663,42 @@ namespace MELREVIO.Client.Tests
             // ParkingManagementVM.Search by plate number.
             var page = UserConnect.SearchParkingManagementPage(new TUParkingManagement { _carNo = car._carNo }, new PageUtil { _pageIndex = 1, _pagesize = 20 });
             Assert.Contains(page.List, p => p._parkingNo == car._parkingNo);
+
+            // ParkingManagementVM's 今天 and 昨天 (登记时间, RegisteredTimeCommand): the car registered now, and one registered yesterday.
+            var old = new TUParkingManagement { _registerTime = DateTime.Now.AddDays(-1), _parkingNo = SerialNoConnect.GetSerialNo("TCQ"), _carNo = Unique("B"), _hotelCode = user._hotel_code };
+            Assert.True(UserConnect.SaveParkingManagement(old));
+            var vm = new ParkingManagementVM();
+            foreach (var day in new[] { new[] { CommonConstants.Orderdate1, car._carNo, old._carNo }, new[] { CommonConstants.Orderdate2, old._carNo, car._carNo } })
+            {
+                for (int i = 0; i < 300 && vm.IsBusy; i++) System.Threading.Thread.Sleep(100);
+                vm.SelectedRegisteredTime = vm.Time.Single(t => t.Date == day[0]);
+                vm.RegisteredTimeCommand.Execute(null);
+                for (int i = 0; i < 300 && vm.IsBusy; i++) System.Threading.Thread.Sleep(100);
+                Assert.Contains(day[1], vm.ParkingList.Select(p => p._carNo));
+                Assert.DoesNotContain(day[2], vm.ParkingList.Select(p => p._carNo));
+            }
+        }
+
+        /// <summary>
+        /// 在住订单 (OrderRoomVM "3", which 停车登记 and 补发早餐券 open): the stay's room typed in and searched lists its order; the
+        /// pick goes into the car registration (CarRegistration.BtnSelectGuest_Click, CarRegistrationVM.ChangedGuest) and the
+        /// reissue (ReissueBreakfastVM.SelectRoom, Init on its room).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void InHouseOrderPickerListsTheStayForTheCarRegistrationAndTheReissue()
+        {
+            var user = SignIn();
+            var stay = Stays.CheckIn(user, 1).Single();
+            var picker = new OrderRoomVM("3") { SearchText = stay._room_no };
+            picker.SearchCommand.Execute(null);
+
+            var order = Assert.Single(picker.OrderList).tUOrder;
+            Assert.Equal(stay._order_no, order._order_no);
+            var car = new CarRegistrationVM { SelectGuest = new LivingGuest { OrderNo = order._order_no, RoomNo = order._room_no, RoomCode = order._room_code, Name = order._name, ArchivesNo = order._archives_no } };
+            car.ChangedGuest();
+            Assert.Equal(new[] { stay._order_no, stay._room_no }, new[] { car.OrderNo, car.RoomNo });
+            new ReissueBreakfastVM().Init(order._room_no);
         }
 
         /// <summary>

@@ -69,6 +69,54 @@ namespace MELREVIO.Client.Tests
             Assert.Empty(UserConnect.QueryUOrder(new Model.UserService.TUOrder { _room_no = "NO" + DateTime.Now.Ticks }));
         }
 
+        /// <summary>
+        /// 选择单位 (SelectDWVm.Refresh; its GuestState holds a WPF type and does not load here): the picker's query as it sends
+        /// it, the typed text as _spell with the time and the operator's own hotel, on opening and with part of a spelling typed in.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CompanyPickerListsTheCompaniesAndFindsOneByPartOfItsSpelling()
+        {
+            var user = SignIn();
+            var unit = ClientCustomerManagementTests.NewCompany(user);
+            Func<string, List<Model.UserService.TUProtocolUnit>> picker = text => UserConnect.SearchUProtocolUnitPageByguestsource(
+                new Model.UserService.TUProtocolUnit { _spell = text, _is_disable = 0, _create_time = DateTime.Now, _current_code = user._hotel_code },
+                new Model.UserService.PageUtil { _pageIndex = Constants.PageIndex, _pagesize = Constants.Pagesize }, true).List.ToList();
+
+            Assert.NotEmpty(picker(null));
+            string part = unit._spell.Substring(2);
+            var found = picker(part);
+            Assert.Contains(found, u => u._archives_no == unit._archives_no);
+            Assert.All(found, u => Assert.Contains(part, u._spell));
+        }
+
+        /// <summary>
+        /// 选择中介 (SelectZJVm.Refresh, GuestState as above): the name typed in, enabled agencies "未超过合同期限" (_contract_end now):
+        /// one whose contract ends next year and one with no contract end are listed, one whose contract ended yesterday is not.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void AgencyPickerListsTheAgenciesWhoseContractHasNotEnded()
+        {
+            var user = SignIn();
+            string name = Unique("中介");
+            var codes = new DateTime?[] { DateTime.Today.AddYears(1), null, DateTime.Today.AddDays(-1) }.Select(end =>
+            {
+                var medi = new Model.UserService.TUMedi
+                {
+                    _medi_name = name + (end == null ? "无" : end.Value.ToString("yyyyMMdd")), _medi_code = Model.WareHouseConnect.GetSerialNo("MEDI"), _type_code = "MEDI-LXS",
+                    _arch_mode = 1, _ratio = "10|5", _attach_amount = -1, _is_disable = 0, _contract_end = end, _hotel_code = user._hotel_code
+                };
+                Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMedi(medi, new List<TUMedRakeBack>()));
+                return medi._medi_code;
+            }).ToList();
+
+            var listed = UserConnect.SearchUMediPage(new Model.UserService.TUMedi { _medi_name = name, _is_disable = 0, _contract_end = DateTime.Now },
+                new Model.UserService.PageUtil { _pageIndex = Constants.PageIndex, _pagesize = Constants.Pagesize }).List;
+
+            Assert.Equal(codes.Take(2), listed.Select(m => m._medi_code));
+        }
+
         [Fact]
         public void EventsForAllCustomersOrTheChosenOneApplyToTheRoomType()
         {

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,6 +39,7 @@ namespace MELREVIO.Client.Tests
             {
                 new TUProtocolPrice { _price = 188m, _first_deposit = 100m, _room_type_code = "RT01", _archives_no = unit._archives_no }
             };
+            unit._spell = new common::Common.Utils.GetPingyin().Convert(unit._name, false);
             Assert.Equal(Success, UserConnect.UpdateorAddUProtocolUnit(unit, prices));
             return unit;
         }

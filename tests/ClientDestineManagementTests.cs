@@ -199,6 +199,13 @@ namespace MELREVIO.Client.Tests
             list.ReserveRoomSearch(1, 100);
             WaitUntilLoaded(list);
             Assert.DoesNotContain(list.ReserveRoomList, r => r._Reserve._name == guest);
+
+            // The order search, advanced, by the room type picked: the bookings holding a room of that type, not a booking of another type.
+            BookThroughTheWindow(user, RoomTypeWithTwoRooms(), guest, null);
+            search.RoomTypeConditon = search.RoomTypeList.First(t => t._room_type_code == type._room_type_code);
+            search.SelectReseveOrderList(search.SelectedReserveIntime, search.SelectedCheckState, search.SelectedDestineType, true, 1, 100);
+            WaitUntilLoaded(search);
+            Assert.Equal(orders.OrderBy(o => o), search.ReserveBusList.Select(b => b._Reserve._order_no).OrderBy(o => o));
         }
 
         [Fact]

@@ -272,19 +272,25 @@ namespace MELREVIO.Client.Tests
             Assert.True(page.List.Count <= 20);
         }
 
+        /// <summary>交班数据查询 (ShiftDateQueryVm): a day picked in both date boxes, then 查询 (QueryCom), lists the handed-over shifts of that day only.</summary>
         [Fact]
         [Trait("Category", "Server")]
         public void PastShiftsAreListedByDate()
         {
-            SignIn();
+            var user = SignIn();
+            string yesterday = Unique("BC"), today = Unique("BC");
+            MELREVIO.Tests.ServerCall.Sql("insert into t_h_shift (no, hotelcode, starttime, endtime, whether) values"
+                + " (@p0, @p2, curdate() - interval 12 hour, curdate() - interval 11 hour, 1), (@p1, @p2, curdate() + interval 1 minute, curdate() + interval 2 minute, 1)", yesterday, today, user._hotel_code);
 
-            // ShiftDateQueryVm.Refresh: handed-over shifts (_whether 1) in the chosen range, first page.
-            var page = HotelConnect.SearchHShiftPage(
-                new THShift { _WhereBeginTime = DateTime.Today.AddDays(-30), _WhereEndTime = DateTime.Now, _whether = 1 },
-                new RoomPageUtil { _pageIndex = 1, _pagesize = 20 });
+            var vm = new Reception.ViewModel.ShiftDateQueryVm(null, null);
+            for (int i = 0; i < 300 && vm.IsBusy; i++) System.Threading.Thread.Sleep(100);
+            vm.BeginDateTime = vm.EndDateTime = DateTime.Today;
+            vm.QueryCom();
+            for (int i = 0; i < 300 && vm.IsBusy; i++) System.Threading.Thread.Sleep(100);
 
-            Assert.NotNull(page);
-            Assert.All(page.List, s => Assert.Equal(1, s._whether));
+            Assert.Contains(today, vm.ShiftList.Select(s => s._no));
+            Assert.DoesNotContain(yesterday, vm.ShiftList.Select(s => s._no));
+            Assert.All(vm.ShiftList, s => Assert.Equal(1, s._whether));
         }
 
         [Fact]
@@ -545,7 +551,11 @@ namespace MELREVIO.Client.Tests
 
             CashDeposit(stay[1], -pending.Value);
             Assert.Equal(0m, HotelConnect.GetAllianceAccStat(stay[0].RelaCode).Ye);
-            var result = HotelConnect.OutUnionRoom(stay.Select(CheckOutOrder).ToList(), user._hotel_code);
+            // 退房 on 全部订单: CheckOutChooseViewModel.Init (its window field does not load here) lists the relation's in-house rooms;
+            // both are chosen and AccountsProcessVm.CheckOut sends them.
+            var chosen = UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = stay[0].RelaCode, _in_state1 = "3", _in_state2 = "#" });
+            Assert.Equal(stay.Select(o => o._order_no).OrderBy(o => o), chosen.Select(o => o._order_no).OrderBy(o => o));
+            var result = HotelConnect.OutUnionRoom(chosen.Select(CheckOutOrder).ToList(), user._hotel_code);
 
             Assert.Equal(ResultCodeEnum.ResultSuccess, result.ResultCode);
             Assert.Equal("联房退房成功", result.ResultRemark);

@@ -338,6 +338,24 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(before._room_code, after._room_code);
         }
 
+        /// <summary>
+        /// ProlongLivedWindow (ProlongLivedViewModel; its RoomMaxStateModel does not load here) on a room of a relation whose other
+        /// room's relation row is no longer in house (state 4; no checkout of this client leaves its order on file, so it is made
+        /// here): SearchAllOrderRela with _in_state1 "3" offers the in-house room only.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ExtensionOffersOnlyTheRelationsInHouseRooms()
+        {
+            string stay = Stay("E1"), left = Stay("E2");
+            DataMapper.Execute("update t_u_order_rela set rela_code = @s, in_state = if(order_no = @l, '4', in_state) where order_no in (@s, @l)",
+                new Dictionary<string, object> { { "@s", stay }, { "@l", left } });
+
+            var offered = UserConnect.SearchAllOrderRela(new TUOrder { _order_no = stay, _in_state1 = "3" });
+
+            Assert.Equal(stay, Assert.Single(offered).UOrder._order_no);
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void InRoomManagementMarksTheStayOnTheBoard()

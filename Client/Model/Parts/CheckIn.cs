@@ -109,4 +109,13 @@ namespace Model.UserModels
         /// <summary>The standard's check-out mode (THStandard._out_room_model).</summary>
         public string OutRoomModel { get; set; }
     }
+
+    /// <summary>An order picker's row (SearchAllOrderPage): the order the pickers' callers read is filled from the same row.</summary>
+    public partial class OrderInfo : Model.ServiceConnect.IRowModel
+    {
+        public void FillFromRow(System.Collections.IDictionary row)
+        {
+            tUOrder = tUOrder ?? (Model.UserService.TUOrder)Model.ServiceConnect.Conv.FromRow(row, typeof(Model.UserService.TUOrder));
+        }
+    }
 }

@@ -15,10 +15,12 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             return SearchHShift(obj, null);
         }
 
-        /// <summary>Matching shifts, newest first; one page of them when a page is given.</summary>
+        /// <summary>Matching shifts started on the days from WhereBeginTime to WhereEndTime, newest first; one page of them when a page is given.</summary>
         public List<THShift> SearchHShift(THShift obj, PageUtil pageUtil)
         {
-            return AreaDb.Find(obj, pageUtil, "id desc");
+            var q = new SqlText("select * from t_h_shift where 1=1").Example(obj)
+                .And("date(starttime) >= date({0})", obj.WhereBeginTime).And("date(starttime) <= date({0})", obj.WhereEndTime);
+            return AreaDb.List<THShift>(q.OrderBy("id desc"), pageUtil);
         }
 
         public IList<Hashtable> QueryHShift(THShift obj)

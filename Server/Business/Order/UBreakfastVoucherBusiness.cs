@@ -39,9 +39,12 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Insert(obj);
         }
 
+        /// <summary>Vouchers matching the example, valid from Valid_date1 to Valid_date (both ends included).</summary>
         public List<TUBreakfastVoucher> SearchBreakfastVoucher(TUBreakfastVoucher obj)
         {
-            return AreaDb.Find(obj);
+            var q = new SqlText("select * from t_u_breakfast_voucher where 1=1").Example(AreaDb.Without(obj, "valid_date"))
+                .And("valid_date <= {0}", obj.Valid_date);
+            return AreaDb.List<TUBreakfastVoucher>(q.OrderBy("id"));
         }
 
         public bool UpdateBreakfastVoucher(TUBreakfastVoucher obj)

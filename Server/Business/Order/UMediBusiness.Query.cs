@@ -82,8 +82,9 @@ namespace MELREVIO.Server.Business.User.Impl
         private static SqlText Like(TUMedi obj)
         {
             string name = obj.MediName;
-            var q = new SqlText("select * from t_u_medi where 1=1").Example(AreaDb.Without(obj, "medi_name"))
-                .And("medi_name like {0}", string.IsNullOrEmpty(name) ? null : "%" + name + "%");
+            var q = new SqlText("select * from t_u_medi where 1=1").Example(AreaDb.Without(obj, "medi_name", "contract_end"))
+                .And("medi_name like {0}", string.IsNullOrEmpty(name) ? null : "%" + name + "%")
+                .And("(contract_end is null or contract_end >= {0})", obj.ContractEnd);
             return q.OrderBy("id");
         }
 
@@ -166,9 +167,10 @@ namespace MELREVIO.Server.Business.User.Impl
             string name = obj.Name, spells = obj.Spells;
             obj.Name = null;
             obj.Spells = null;
-            var q = new SqlText("select * from t_u_protocol_unit where 1=1").Example(obj)
+            var q = new SqlText("select * from t_u_protocol_unit where 1=1").Example(AreaDb.Without(obj, "spell", "create_time", "current_code"))
                 .And("name like {0}", string.IsNullOrEmpty(name) ? null : "%" + name + "%")
-                .And("spells like {0}", string.IsNullOrEmpty(spells) ? null : "%" + spells + "%");
+                .And("spells like {0}", string.IsNullOrEmpty(spells) ? null : "%" + spells + "%")
+                .And("spell like {0}", string.IsNullOrEmpty(obj.Spell) ? null : "%" + obj.Spell + "%");
             obj.Name = name;
             obj.Spells = spells;
             return q.OrderBy("id");

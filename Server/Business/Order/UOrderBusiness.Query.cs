@@ -37,14 +37,14 @@ namespace MELREVIO.Server.Business.User.Impl
         private const string OrderWithRela =
             "select r.*, o.* from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1";
 
-        /// <summary>In-house orders with their relation row (rela_code, main_mark, group_mark, in_state), paged.</summary>
+        /// <summary>Orders with their relation row (rela_code, main_mark, group_mark, in_state), InState1 being the relation row's state, paged.</summary>
         public List<Hashtable> SearchAllOrder(TUOrder obj, PageUtil pageUtil)
         {
-            var q = new SqlText(OrderWithRela).Example(obj, "o").OrderBy("o.id");
+            var q = new SqlText(OrderWithRela).Example(AreaDb.Without(obj, "in_state1"), "o").And("r.in_state = {0}", obj.InState1).OrderBy("o.id");
             return AreaDb.Rows(q, pageUtil);
         }
 
-        /// <summary>All orders of the relation group the given order belongs to, with their relation rows (id is the order's, RoomNumber its room).</summary>
+        /// <summary>All orders of the relation group the given order belongs to (in the relation state InState1, when given), with their relation rows (id is the order's, RoomNumber its room).</summary>
         public List<Hashtable> SearchAllOrderRela(TUOrder obj)
         {
             var q = new SqlText("select o.*, r.*, o.id, o.room_no as RoomNumber from t_u_order_rela r join t_u_order o on o.order_no = r.order_no where 1=1");
@@ -52,7 +52,7 @@ namespace MELREVIO.Server.Business.User.Impl
                 q.And("r.rela_code = {0}", obj.RelaCode);
             else
                 q.Add("and r.rela_code in (select x.rela_code from t_u_order_rela x where x.order_no = {0})", obj.OrderNo);
-            q.And("o.hotelcode = {0}", obj.Hotelcode);
+            q.And("o.hotelcode = {0}", obj.Hotelcode).And("r.in_state = {0}", obj.InState1);
             return AreaDb.Rows(q.OrderBy("r.id"));
         }
 

@@ -48,7 +48,8 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Orders matching the example, each with its relation row's relation code, group and main marks (a relation
-        /// code filters on the relation), its room type's title and its standard's name (day, hourly or special plan).
+        /// code and InState1, the relation row's state, filter on the relation; InState2 "#" is no second state), its room type's
+        /// title and its standard's name (day, hourly or special plan).
         /// </summary>
         public List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil)
         {
@@ -58,7 +59,7 @@ namespace MELREVIO.Server.Business.User.Impl
                     + " when 3 then (select p.planname from t_r_special_room p where p.plan_code = o.standard limit 1)"
                     + " else (select s.standard_name from t_h_standard s where s.standard_code = o.standard limit 1) end as standard_name"
                     + " from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1")
-                .Example(AreaDb.Without(obj, "rela_code"), "o").And("r.rela_code = {0}", obj.RelaCode).OrderBy("o.id");
+                .Example(AreaDb.Without(obj, "rela_code", "in_state1", "in_state2"), "o").And("r.rela_code = {0}", obj.RelaCode).And("r.in_state = {0}", obj.InState1).OrderBy("o.id");
             return AreaDb.Rows(q, pageUtil);
         }
 

@@ -52,9 +52,12 @@ namespace MELREVIO.Server.Business.User.Impl
 {
     public partial class UParkingManagementBusiness
     {
+        /// <summary>Parking records matching the example, registered from Validdate1 to Validdate2 (the screen's 登记时间), latest first.</summary>
         public List<TUParkingManagement> SearchParkingManagementPage(TUParkingManagement obj, PageUtil pageUtil)
         {
-            return AreaDb.Find(obj, pageUtil, "id desc");
+            var q = new SqlText("select * from t_u_parking_management where 1=1").Example(AreaDb.Without(obj, "validdate1", "validdate2"))
+                .And("registertime >= {0}", obj.Validdate1).And("registertime <= {0}", obj.Validdate2);
+            return AreaDb.List<TUParkingManagement>(q.OrderBy("id desc"), pageUtil);
         }
 
         /// <summary>Parking records to renew, latest first.</summary>

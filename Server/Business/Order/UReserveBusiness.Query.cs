@@ -42,12 +42,16 @@ namespace MELREVIO.Server.Business.User.Impl
 {
     public partial class UReserveBusiness
     {
-        /// <summary>Reservations matching the example, arriving from InTime to InTime1 (both ends included), newest first.</summary>
+        /// <summary>
+        /// Reservations matching the example, arriving from InTime to InTime1 (both ends included), holding a room of the room type
+        /// given as StandardType (the advanced search's room type), newest first.
+        /// </summary>
         public List<Hashtable> QueryUReservePage(TUReserve obj, PageUtil pageUtil)
         {
-            var q = new SqlText("select * from t_u_reserve where 1=1").Example(AreaDb.Without(obj, "in_time", "in_time1"))
+            var q = new SqlText("select * from t_u_reserve where 1=1").Example(AreaDb.Without(obj, "in_time", "in_time1", "standard_type"))
                 .And("in_time >= {0}", obj.InTime)
-                .And("in_time <= {0}", obj.InTime1);
+                .And("in_time <= {0}", obj.InTime1)
+                .And("exists (select 1 from t_u_reserve_room rr where rr.main_order_no = t_u_reserve.order_no and rr.roomtype_code = {0})", obj.StandardType);
             return AreaDb.Rows(q.OrderBy("id desc"), pageUtil);
         }
 

@@ -53,7 +53,8 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Orders matching the example, each with its relation row's relation code, group and main marks (a relation
-        /// code filters on the relation), its room type's title, its standard's name (day, hourly or special plan) and its company's (uname) and agency's (medi_name) names.
+        /// code and InState1, the relation row's state, filter on the relation; InState2 "#" is no second state), its room type's
+        /// title, its standard's name (day, hourly or special plan) and its company's (uname) and agency's (medi_name) names.
         /// </summary>
         public List<Hashtable> QueryUOrder(TUOrder obj, PageUtil pageUtil)
         {
@@ -63,7 +64,7 @@ namespace MELREVIO.Server.Business.User.Impl
                     + " (select u.name from t_u_protocol_unit u where u.archives_no = o.unit_acc_no limit 1) as uname,"
                     + " (select m.medi_name from t_u_medi m where m.medi_code = o.medi_code limit 1) as medi_name"
                     + " from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1")
-                .Example(AreaDb.Without(obj, "rela_code"), "o").And("r.rela_code = {0}", obj.RelaCode).OrderBy("o.id");
+                .Example(AreaDb.Without(obj, "rela_code", "in_state1", "in_state2"), "o").And("r.rela_code = {0}", obj.RelaCode).And("r.in_state = {0}", obj.InState1).OrderBy("o.id");
             return AreaDb.Rows(q, pageUtil);
         }
 

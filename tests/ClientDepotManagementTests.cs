@@ -126,22 +126,26 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(3m, goods._mini_price);
         }
 
-        /// <summary>PutInGoodsViewModel.Save: a stock-in slip with one line; PutInStockViewModel lists it by its number.</summary>
+        /// <summary>PutInGoodsViewModel.Save: a stock-in slip with two lines, then its printed slip; PutInStockViewModel lists it by its number.</summary>
         [Fact]
         [Trait("Category", "Server")]
         public void StockInSlipIsSavedAndListed()
         {
-            SignIn();
+            var user = SignIn();
             var supplier = NewSupplier();
             string inCode = WareHouseConnect.GetSerialNo(Constants.WRKD);
-            var head = new TWGoodsIn { _in_code = inCode, _in_money = 20, _in_time = DateTime.Now, _in_type = "1", _supplier_code = supplier._supplier_code, _rebate = 100 };
-            var line = new TWGoodsInDetail { _in_code = inCode, _goods_code = WareHouseConnect.GetSerialNo(Constants.WHP), _goods_num = 2, _in_price = 10 };
+            var head = new TWGoodsIn { _in_code = inCode, _in_money = 25, _in_time = DateTime.Now, _in_type = "1", _supplier_code = supplier._supplier_code, _rebate = 100 };
+            var line = new TWGoodsInDetail { _in_code = inCode, _goods_code = StockedGoods(1)._goods_code, _goods_num = 2, _in_price = 10 };
+            var other = new TWGoodsInDetail { _in_code = inCode, _goods_code = StockedGoods(1)._goods_code, _goods_num = 1, _in_price = 5 };
 
-            Assert.True(WareHouseConnect.SaveWGoodsIn(head, new[] { line }, new TWUnitAccount()));
+            Assert.True(WareHouseConnect.SaveWGoodsIn(head, new[] { line, other }, new TWUnitAccount()));
+            var print = HotelConnect.GetGoodInDataSource(inCode, user._hotel_code);
+            var shown = ClientPrintDocumentTests.Shown(print, "GoodsInDoc", "OrderNo", "Sum");
+            Assert.Equal(new object[] { inCode, 25m }, new object[] { shown[0], decimal.Parse(shown[1]) });
 
             var slip = Assert.Single(WareHouseConnect.QueryWGoodsIn(new TWGoodsIn { _in_code = inCode }));
             Assert.Equal(inCode, slip.InCode);
-            Assert.Equal(20m, slip.InMoney);
+            Assert.Equal(25m, slip.InMoney);
         }
 
         /// <summary>ProductMaintenanceViewModel.SaveTreeViewItemHandle adds a category; the tree reads it back by code.</summary>

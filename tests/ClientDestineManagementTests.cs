@@ -127,6 +127,9 @@ namespace MELREVIO.Client.Tests
             var guest = Unique("客");
             var first = BookThroughTheWindow(user, type, guest, roomNo);
             var second = BookThroughTheWindow(user, type, guest, null);
+            // StandardDestineSave prints the booking slip (GetDestineDataSource "YDD").
+            Assert.Equal(new[] { HotelConnect.SearchHHotel(new Model.HotelService.THHotel { _hotel_code = user._hotel_code }).First()._name, first, guest, "13900000000", user._name },
+                ClientPrintDocumentTests.Shown(HotelConnect.GetDestineDataSource(first, user._hotel_code, "YDD"), "DestineDoc", "HotelName", "OrderNo", "Name", "Tel", "Cashier"));
 
             // Each booking is changed from its board row: a new mobile, the rooms kept as they are.
             var board = new DestineManagementViewModel(null, null);

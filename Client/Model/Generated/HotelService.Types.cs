@@ -1574,6 +1574,9 @@ namespace Model.HotelService
         public string _payment { get; set; }
 
         [DataMember]
+        public string _sum { get; set; }
+
+        [DataMember]
         public string _supplier { get; set; }
 
         public List<Model.HotelService.BillInfoS> GoodsList

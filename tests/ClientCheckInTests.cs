@@ -555,6 +555,34 @@ namespace MELREVIO.Client.Tests
             Assert.All(standards, s => Assert.False(string.IsNullOrEmpty(s._standard_code)));
         }
 
+        /// <summary>
+        /// 散客入住's 客源, 性别, 民族 and 销售员 boxes (CheckInNew.xaml) each show a member of their items' type, and the items
+        /// CheckInNewVM gives them (its own lists; CommonInit's nations and the hotel's salesmen) show their text by it.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void WalkInDropDownsShowTheirItemsText()
+        {
+            global::Common.User.SetUser(global::Common.User.ConverthUser(SignIn()));
+            var vm = (CheckInNewVM)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(CheckInNewVM));
+            var boxes = new Dictionary<string, System.Collections.IEnumerable>
+            {
+                { "CustomerType", vm.CustomerType }, { "SexList", vm.SexList }, { "NationList", global::Common.CommonFun.InitNation() },
+                { "ReUserList", global::Common.CommonFun.GetAllUserByHotel().Where(u => u._salesman == 1) }
+            };
+            var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "002_CheckIn"))) dir = dir.Parent;
+            string xaml = System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, "002_CheckIn", "src", "ChildWindow", "CheckInNew.xaml"));
+            foreach (var box in boxes)
+            {
+                string member = System.Text.RegularExpressions.Regex.Match(xaml, "\\{Binding " + box.Key + "\\}\" DisplayMemberPath=\"(\\w+)\"").Groups[1].Value;
+                var shown = typeof(CheckInNewVM).GetProperty(box.Key).PropertyType.GetGenericArguments()[0].GetProperty(member);
+                Assert.True(shown != null, box.Key + " shows " + member);
+                Assert.NotEmpty(box.Value.Cast<object>());
+                Assert.All(box.Value.Cast<object>(), item => Assert.False(string.IsNullOrEmpty(Convert.ToString(shown.GetValue(item)))));
+            }
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void RoommatesOfAnOccupiedRoomAreSavedAndDeleted()

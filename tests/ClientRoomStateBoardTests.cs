@@ -243,6 +243,35 @@ namespace MELREVIO.Client.Tests
             return ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomOrder(new TRRoom()));
         }
 
+        /// <summary>
+        /// A door card written for a room (DoorLockNew, lock type 1, through the encoder stand-in: its record, then UpdateRoomLock
+        /// with the room's id and count) counts on that room alone; the same card written again (ret 1) moves its record's times;
+        /// 换房's 无卡退房 (ChangeRoomViewModel.SaveChangeRoom) takes the card off that room alone.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void DoorCardCountsOnItsOwnRoomOnly()
+        {
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            Func<int[]> cards = () => rooms.Select(r => RoomConnect.SearchRRoom(new TRRoom { _room_code = r._room_code }).Single()._card_num ?? 0).ToArray();
+            string card = ClientSession.Unique("CARD");
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.SavaTRLockRecord(new Model.HotelService.TRLockRecord
+            {
+                _room_no = rooms[0]._room_no, _hotel_code = _hotel, _card_data = card, _room_code = rooms[0]._room_code, _start_time = DateTime.Now, _end_time = DateTime.Today.AddDays(1).AddHours(12)
+            }));
+            RoomConnect.UpdateRoomLock(new TRRoom { _id = rooms[0]._id, _card_num = (rooms[0]._card_num ?? 0) + 1 });
+            Assert.Equal(new[] { 1, 0 }, cards());
+
+            DateTime due = DateTime.Today.AddDays(3).AddHours(12);
+            Assert.Equal(global::Common.Constants.SUCCESS, RoomConnect.UpdateTRLockRecord(new Model.HotelService.TRLockRecord { _card_data = card, _start_time = DateTime.Now, _end_time = due }));
+            Assert.Equal(due, RoomConnect.SearchTRLockRecord(new Model.HotelService.TRLockRecord { _card_data = card }).Single()._end_time);
+
+            RoomConnect.UpdateRoomLock(new TRRoom { _id = rooms[1]._id, _card_num = 1 });
+            var list = RoomConnect.SearchRRoom(new TRRoom { _room_no = rooms[0]._room_no }).ToList();
+            RoomConnect.UpdateRoomLock(new TRRoom { _id = list.First()._id, _card_num = (list.First()._card_num ?? 0) - 1 });
+            Assert.Equal(new[] { 0, 1 }, cards());
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void InHouseRoomIsChangedAndExtendedAndTheBoardShowsBoth()

@@ -55,7 +55,7 @@ namespace MELREVIO.Server.Business.Room.Impl
 
         public bool UpdateTRLockRecord(TRLockRecord obj)
         {
-            return AreaDb.Update(obj, "room_no", "hotel_code");
+            return AreaDb.Update(obj, "card_data", "room_code", "room_no", "hotel_code");
         }
 
         public bool DeleteTRLockRecord(TRLockRecord obj)
@@ -191,10 +191,10 @@ namespace MELREVIO.Server.Business.Room.Impl
             return AreaDb.UpdateWhere(obj, "room_code", "hotel_code");
         }
 
-        /// <summary>Locks or unlocks the room named by its room code.</summary>
+        /// <summary>Locks or unlocks the room named by its id, else by its room code.</summary>
         public bool UpdateRoomLock(TRRoom obj)
         {
-            return AreaDb.UpdateWhere(obj, "room_code", "hotel_code");
+            return AreaDb.Update(obj, "room_code", "hotel_code");
         }
 
         /// <summary>Sets the lock fields given on every room of the hotel.</summary>

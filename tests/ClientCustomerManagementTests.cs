@@ -43,7 +43,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>A charge booked to the customer's account (what a checkout to the company leaves).</summary>
-        private static THUnitAccount Charge(THUser user, string customer, int customType, decimal money, string businessType = "YW-DWJS-FY", string orderNo = null)
+        internal static THUnitAccount Charge(THUser user, string customer, int customType, decimal money, string businessType = "YW-DWJS-FY", string orderNo = null)
         {
             var entry = new THUnitAccount
             {
@@ -174,7 +174,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>BeforehandReceivablesViewModel.Save, cash: the entry, then the balance on the company or agency.</summary>
-        private static void Advance(THUser user, string customer, int customType, decimal money)
+        internal static void Advance(THUser user, string customer, int customType, decimal money)
         {
             Assert.StartsWith(Success, HotelConnect.UpdateorAddHUnitAccount(new THUnitAccount
             {

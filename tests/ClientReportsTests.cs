@@ -49,6 +49,46 @@ namespace MELREVIO.Client.Tests
             return Path.Combine(dir.FullName, "015_Reports", "Reports", "AR");
         }
 
+        /// <summary>The rows a layout's data set is handed, each of its fields read by name as the report reads a row (a field naming no member prints blank).</summary>
+        private static void AssertFieldsAreMembers(string layout, string dataSet, Type row)
+        {
+            var fields = XDocument.Load(Path.Combine(LayoutFolder(), layout + ".rdlx")).Descendants().Single(e => e.Name.LocalName == "DataSet" && (string)e.Attribute("Name") == dataSet)
+                .Descendants().Where(e => e.Name.LocalName == "DataField").Select(e => e.Value).ToList();
+            Assert.NotEmpty(fields);
+            Assert.All(fields, f => Assert.True(row.GetProperty(f) != null, layout + " " + dataSet + ": " + f));
+        }
+
+        /// <summary>Each drill-down link of a layout worked out for a row (its literals and Fields!x.Value joined), split as the screens split it.</summary>
+        private static List<Dictionary<object, object>> Links(string layout, object row)
+        {
+            Func<string, string> field = name =>
+            {
+                object v = row.GetType().GetProperty(name).GetValue(row);
+                return v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss") : Convert.ToString(v);
+            };
+            return XDocument.Load(Path.Combine(LayoutFolder(), layout + ".rdlx")).Descendants().Where(e => e.Name.LocalName == "Hyperlink")
+                .Select(e => CommStaticMethod.HyperLinkToDictionary(string.Concat(Regex.Matches(e.Value.TrimStart('='), "\"([^\"]*)\"|Fields!(\\w+)\\.Value").Cast<Match>()
+                    .Select(m => m.Groups[1].Success ? m.Groups[1].Value : field(m.Groups[2].Value))))).ToList();
+        }
+
+        /// <summary>ReportViewer_HyperLink of the business reports: the detail a link opens, one query per business code of the link.</summary>
+        private static List<object> Detail(Dictionary<object, object> link, string hotel)
+        {
+            var lines = new List<object>();
+            foreach (string type in link["Business_Type"].ToString().Split(','))
+            {
+                DateTime start = Convert.ToDateTime(link["StartTime"].ToString()), end = Convert.ToDateTime(link["EndTime"].ToString());
+                var range = new Dictionary<object, object> { { "HotelCode", hotel }, { "StartCreateTime", start }, { "EndCreateTime", end }, { "BusinessType", type } };
+                if ("BusinessUnitChildrenRpt".Equals(link["ChildrenReportName"]))
+                    lines.AddRange(HotelConnect.QueryHUnitAccountPage(range, null).List);
+                else if ("BusinessUnitYSKChildrenRpt".Equals(link["ChildrenReportName"]))
+                    lines.AddRange(HotelConnect.SelectTHUnitAndMediYSKAcc(range));
+                else
+                    lines.AddRange(HotelConnect.QueryHAccountsPage(new THAccounts { _business_type = type, _consume_time = start, _consume_time2 = end, _hotel_code = hotel }, null).List);
+            }
+            return lines;
+        }
+
         [Fact, Trait("Category", "Server")]
         public void AccountDetailReportReadsInvoicedAccounts()
         {
@@ -63,20 +103,42 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(HotelConnect.SelectInvoicedSummaryAccounts(new THAccounts { _consume_time = MonthStart, _consume_time2 = DayEnd, _hotel_code = hotel }));
         }
 
+        /// <summary>冲调报表 of today after a stay's room charge is reversed (RichVM.Save): the reversal's row shows its room, business name and operator.</summary>
         [Fact, Trait("Category", "Server")]
         public void AccountRedReportReadsReversedAccounts()
         {
             string hotel = SignIn();
-            Assert.NotNull(HotelConnect.SelectRedHaccounts(new THAccounts { _hotel_code = hotel, _consume_time = MonthStart, _consume_time2 = DateTime.Now }));
+            var user = ClientSession.SignIn();
+            var order = Stays.CheckIn(user, 1).Single();
+            Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 268m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _num = 1, _hotel_code = hotel, _business_type = "YW-SR-FF-QRZ", _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+            }));
+            var charge = HotelConnect.SearchHAccounts(new THAccounts { _no = order._order_no, _hotel_code = hotel }).Single(a => a._business_type == "YW-SR-FF-QRZ");
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.RichHAccounts(new THAccounts
+            {
+                _id = charge._id, _business_detail = "完全冲调-" + charge._business_detail, _business_type = charge._business_type, _class_no = HotelConnect.SearchHShiftNo(),
+                _creater = user._user_id, _no = charge._no, _num = charge._num, _red = 1, _money = charge._money, _room_no = charge._room_no, _flag = "1", _info = ""
+            }, "1", ""));
+
+            var rows = HotelConnect.SelectRedHaccounts(new THAccounts { _hotel_code = hotel, _consume_time = DateTime.Today, _consume_time2 = DateTime.Now });
+            AssertFieldsAreMembers("AccountRedRpt", "DataSet1", typeof(RedHaccounts));
+            var row = rows.First(r => r._roomno == order._room_no);
+            Assert.Equal(new[] { "全日租", "管理员" }, new[] { row._business_name, row._optator });
         }
 
         [Fact, Trait("Category", "Server")]
         public void ShiftReportListsShiftsAndTheirAccounts()
         {
             string hotel = SignIn();
-            var shifts = HotelConnect.SearchHShiftPage(new THShift { _whether = 1, _hotelcode = hotel }, new Model.RoomModels.PageUtil { _pagesize = global::Common.Constants.Pagesize, _pageIndex = global::Common.Constants.PageIndex });
-            Assert.NotNull(shifts.List);
-            string classNo = shifts.List.Select(s => s._no).FirstOrDefault();
+            // A shift handed over (ShiftNewVM.SaveHShiftReport), then the report by its number: the shift's row shows its start and end.
+            string classNo = HotelConnect.SearchHShiftNo();
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.SaveHShiftReport(new THAccounts { _class_no = classNo, _model = "0" }));
+            var shifts = HotelConnect.SearchHShiftPage(new THShift { _no = classNo, _hotelcode = hotel }, new Model.RoomModels.PageUtil { _pagesize = global::Common.Constants.Pagesize, _pageIndex = global::Common.Constants.PageIndex });
+            AssertFieldsAreMembers("CheckoutShiftSchedueByOrderRpt", "DataSet1", typeof(THShift));
+            AssertFieldsAreMembers("CheckoutShiftSchedueByOrderRpt", "DataSet2", typeof(Accounts));
+            Assert.True(shifts.List.Single()._starttime < shifts.List.Single()._endtime);
             Assert.NotNull(HotelConnect.QueryHAccountsPage(new THAccounts { _hotel_code = hotel, _class_no = classNo }, null).List);
             Assert.NotNull(HotelConnect.SearchHUnitAccount(new THUnitAccount { _hotel_code = hotel, _class_no = classNo, _business_type = "YW-CZ-SR" }));
         }
@@ -165,11 +227,25 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(compute.HBusinessReportPeriod);
         }
 
+        /// <summary>营业年报 of a year whose business days fall in two months: one row a month, its figures read by the layout.</summary>
         [Fact, Trait("Category", "Server")]
         public void BusinessYearReportSumsTheYear()
         {
-            string hotel = SignIn();
-            Assert.NotNull(HotelConnect.QuerySumBusinessForYear(new THBusiness { _hotel_code = hotel, _business_date = DateTime.Today }));
+            SignIn();
+            var hotel = new Dictionary<string, object> { { "@h", ClientSession.Unique("HY") } };
+            MELREVIO.Server.DataAccess.DataMapper.Execute("insert into t_h_business (hotel_code, business_date, minbar_fee, full_room_fee, stage_cash, all_room_total, private_room_total)"
+                + " values (@h, '2001-03-10', 8, 300, 500, 10, 2), (@h, '2001-03-11', 2, 200, 0, 10, 1), (@h, '2001-04-02', 5, 100, 50, 10, 1)", hotel);
+            try
+            {
+                var months = HotelConnect.QuerySumBusinessForYear(new THBusiness { _hotel_code = (string)hotel["@h"], _business_date = new DateTime(2001, 1, 1) });
+                AssertFieldsAreMembers("BusinessReportByYearRpt", "DataSet1", typeof(THBusiness));
+                AssertFieldsAreMembers("BusinessReportByYearRpt", "DataSet2", typeof(Reports.ReportDateModel));
+                Assert.Equal(new[] { "2001-03 10 500 500", "2001-04 5 100 50" }, months.Select(m => m._business_date.Value.ToString("yyyy-MM") + " " + m._minbar_fee.Value.ToString("0") + " " + m._full_room_fee.Value.ToString("0") + " " + m._stage_cash.Value.ToString("0")));
+            }
+            finally
+            {
+                MELREVIO.Server.DataAccess.DataMapper.Execute("delete from t_h_business where hotel_code = @h", hotel);
+            }
         }
 
         [Fact, Trait("Category", "Server")]
@@ -187,6 +263,41 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(HotelConnect.QueryHAccountsPage(new THAccounts { _business_type = "YW-SR-FF", _consume_time = MonthStart, _consume_time2 = DayEnd, _hotel_code = hotel }, null).List);
             Assert.NotNull(HotelConnect.QueryHUnitAccountPage(filter, null).List);
             Assert.NotNull(HotelConnect.SelectTHUnitAndMediYSKAcc(filter));
+        }
+
+        /// <summary>
+        /// A day with a stay's room charge and minibar sale, a company's charge and its cash advance, closed by the nightly report job:
+        /// in 营业日报 (its layout serves the month and period reports too) and 联号营业日报 each figure's link opens that day's lines.
+        /// </summary>
+        [Fact, Trait("Category", "Server")]
+        public void BusinessFiguresOpenTheirDetailWithTheDaysLines()
+        {
+            string hotel = SignIn();
+            var user = ClientSession.SignIn();
+            var order = Stays.CheckIn(user, 1).Single();
+            foreach (var charge in new[] { new { Type = "YW-SR-FF-QRZ", Detail = "收入-房费-全日租" }, new { Type = "YW-SR-XF-KFB", Detail = "客房吧" } })
+                Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+                {
+                    _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 10m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                    _num = 1, _hotel_code = hotel, _business_type = charge.Type, _business_detail = charge.Detail
+                }));
+            var company = ClientCustomerManagementTests.NewCompany(user);
+            ClientCustomerManagementTests.Charge(user, company._archives_no, 0, 120m, "YW-JS-GZ-DW", order._order_no);
+            ClientCustomerManagementTests.Advance(user, company._archives_no, 0, 100m);
+            using (MELREVIO.Tests.ServerCall.Admin())
+                new MELREVIO.Server.Service.BusinessReport.Impl.GenerateBusinessReptSer().ProcessData(DateTime.Today, DateTime.Today.AddDays(1), hotel);
+
+            var day = new BusinessByCompute().QueryDays("日报", DateTime.Today).TuBusiness;
+            var row = new Reports.ReportModels.BusinessByRptModels { StartTime = day._business_start_datetime.Value, EndTime = day._business_end_datetime.Value };
+            var linked = HotelConnect.QueryBusinessForAllHotel(new THBusiness { _business_date = DateTime.Today }).Single(b => b._hotel_code == hotel);
+            var links = Links("BusinessDayRpt", row).Concat(Links("BusinessReportByLinkDayRpt", linked)).ToList();
+            Assert.Equal(new[] { "BusinessFFChildrenRpt", "BusinessChildrenRpt", "BusinessUnitChildrenRpt", "BusinessUnitYSKChildrenRpt", "BusinessChildrenRpt", "BusinessUnitChildrenRpt", "BusinessUnitYSKChildrenRpt" },
+                links.Select(l => l["ChildrenReportName"]));
+            foreach (var link in links)
+            {
+                string key = link["ChildrenReportName"].Equals("BusinessUnitYSKChildrenRpt") ? company._archives_no : order._order_no;
+                Assert.Contains(Detail(link, hotel), l => new[] { "_no", "_order_no", "_custom_acc" }.Any(k => key.Equals(l.GetType().GetProperty(k)?.GetValue(l))));
+            }
         }
 
         [Fact, Trait("Category", "Server")]
@@ -207,6 +318,9 @@ namespace MELREVIO.Client.Tests
             Assert.NotEmpty(HotelConnect.SearchHHotelList(new THHotel { _hotel_code = hotel }));
             Assert.NotNull(HotelConnect.SearchHCheckinAnalysisByGuest(new THCheckinAnalysisByGuest { BusinessDate = DateTime.Today, HotelCode = hotel }));
             Assert.NotNull(HotelConnect.SearchHCheckinAnalysisByRoomtype(new THCheckinAnalysisByRoomtype { BusinessDate = DateTime.Today, HotelCode = hotel }));
+            // ManagerDaily.Load_Reprot titles the layout with the hotel's name.
+            var report = new GrapeCity.ActiveReports.PageReport(new FileInfo(Path.Combine(LayoutFolder(), "ManagerDailyRpt.rdlx")));
+            report.Report.ReportParameters[0].DefaultValue.Values[0] = "Hotel";
         }
 
         [Fact, Trait("Category", "Server")]

@@ -1,6 +1,6 @@
 // Stand-in for ActiveReports 10's WPF viewer (GrapeCity.ActiveReports.Viewer.Wpf.Viewer): shows each data set of the
 // loaded document as a read-only grid, in place of the rendered report; double-clicking a row of a table that has a
-// drill-down link raises HyperLink with the link worked out for that row.
+// drill-down link raises HyperLink with the clicked cell's link (else the table's first) worked out for that row.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -39,8 +39,11 @@ namespace GrapeCity.ActiveReports.Viewer.Wpf
                     string expression = layout.Hyperlink;
                     grid.MouseDoubleClick += (s, e) =>
                     {
+                        string cellLink;
+                        if (grid.CurrentColumn == null || !layout.Hyperlinks.TryGetValue(grid.CurrentColumn.SortMemberPath ?? "", out cellLink))
+                            cellLink = expression;
                         if (grid.SelectedItem != null && HyperLink != null)
-                            HyperLink(this, new HyperLinkEventArgs(Evaluate(expression, grid.SelectedItem, document.Report.Report)));
+                            HyperLink(this, new HyperLinkEventArgs(Evaluate(cellLink, grid.SelectedItem, document.Report.Report)));
                     };
                 }
                 pages.Children.Add(grid);

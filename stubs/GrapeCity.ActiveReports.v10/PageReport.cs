@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using GrapeCity.ActiveReports.PageReportModel;
 
@@ -36,6 +37,13 @@ namespace GrapeCity.ActiveReports
                 DataSet target = dataSetName == null ? null : Report.DataSets.FirstOrDefault(d => d.Name == dataSetName.Value);
                 if (target != null && hyperlink != null && target.Hyperlink == null)
                     target.Hyperlink = hyperlink.Value;
+                foreach (XElement box in region.Descendants().Where(e => e.Name.LocalName == "Textbox" && target != null))
+                {
+                    XElement link = box.Descendants().FirstOrDefault(e => e.Name.LocalName == "Hyperlink");
+                    Match field = Regex.Match((string)box.Elements().FirstOrDefault(e => e.Name.LocalName == "Value") ?? "", @"^=Fields!(\w+)\.Value$");
+                    if (link != null && field.Success)
+                        target.Hyperlinks[field.Groups[1].Value] = link.Value;
+                }
             }
         }
 
@@ -91,5 +99,8 @@ namespace GrapeCity.ActiveReports.PageReportModel
         /// <summary>The drill-down link expression of the data set's table rows (an RDL expression such as
         /// ="No=" &amp; Fields!_no.Value &amp; "&amp;ChildrenReportName=X"), or null.</summary>
         public string Hyperlink { get; set; }
+
+        /// <summary>The drill-down link of each cell that shows a field, by the field's name.</summary>
+        public Dictionary<string, string> Hyperlinks { get; } = new Dictionary<string, string>();
     }
 }

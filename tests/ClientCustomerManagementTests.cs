@@ -173,8 +173,8 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(200m, book._check_money);
         }
 
-        /// <summary>BeforehandReceivablesViewModel.Save, cash: the entry, then the balance on the company or agency.</summary>
-        private static void Advance(THUser user, string customer, int customType, decimal money)
+        /// <summary>BeforehandReceivablesViewModel.Save, cash unless told: the entry, then the balance on the company or agency.</summary>
+        private static void Advance(THUser user, string customer, int customType, decimal money, string businessType = "YW-DWYSK-XJ")
         {
             Assert.StartsWith(Success, HotelConnect.UpdateorAddHUnitAccount(new THUnitAccount
             {
@@ -183,7 +183,7 @@ namespace MELREVIO.Client.Tests
                 _time = DateTime.Now,
                 _money = money,
                 _creater = user._name,
-                _business_type = "YW-DWYSK-XJ",
+                _business_type = businessType,
                 _business_detail = "预收款-现金"
             }));
             if (customType == 0)
@@ -579,19 +579,65 @@ namespace MELREVIO.Client.Tests
             Assert.Empty(HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = entry._id.ToString() }).List);
         }
 
+        private static void Idle(global::Common.ViewModelBase.BaseViewModel vm)
+        {
+            for (int i = 0; i < 300 && vm.IsBusy; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.False(vm.IsBusy);
+        }
+
+        /// <summary>The view model's 查询 (QueryCommand) on a receipt kind and method, once it is idle; its rows.</summary>
+        private static List<THUnitAccount> Receipts(global::Common.ViewModelBase.BaseViewModel vm, string kind, string method)
+        {
+            dynamic screen = vm;
+            Idle(vm);
+            screen.SelectedReceivablesType = kind;
+            screen.SelectedPaymentType = method;
+            screen.QueryCommand.Execute();
+            Idle(vm);
+            return ((Model.UserModels.DataPage<THUnitAccount>)screen.ReceivablesModel).List.ToList();
+        }
+
+        /// <summary>
+        /// 单位应收查询 (the company typed in) and 中介应收查询 (the agency picked) on a settlement receipt of 400 in cash
+        /// (AccountClearingVM.Save) and an advance receipt of 500 by bank card of each customer: each kind and method, with its name.
+        /// </summary>
         [Fact]
         [Trait("Category", "Server")]
-        public void ReceiptsOfTheDayArePagedByCustomer()
+        public void ReceiptQueriesListEachKindAndMethodWithTheCustomersName()
         {
-            var user = SignIn();
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            var unit = NewCompany(user);
+            var agency = NewAgency(user);
+            foreach (var customer in new[] { Tuple.Create(unit._archives_no, 0), Tuple.Create(NewCompany(user)._archives_no, 0), Tuple.Create(agency._medi_code, 1) })
+            {
+                Charge(user, customer.Item1, customer.Item2, 400m, customer.Item2 == 0 ? "YW-JS-GZ-DW" : "YW-JS-GZ-ZJ");
+                var open = HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = customer.Item1, _is_settle = 0, _hotel_code = user._hotel_code }).Select(x => x._UnitAccount).ToList();
+                var receipt = new THUnitAccount
+                {
+                    _business_type = "YW-DWJS-SK-XJ", _business_detail = "单位结算-现金", _money = 400m, _custom_acc = customer.Item1, _custom_type = customer.Item2,
+                    _creater = user._user_id, _class_no = HotelConnect.SearchHShiftNo(), _hotel_code = user._hotel_code
+                };
+                Assert.StartsWith(Success, HotelConnect.AccountsClear(open, new List<THUnitAccount> { receipt }));
+                Advance(user, customer.Item1, customer.Item2, 500m, "YW-DWYSK-YHK");
+            }
 
-            // UnitReceivablesQueryViewModel.GetReceivablesModel: receipts (custom type 5) of today for the hotel.
-            var page = HotelConnect.SearchHUnitAccountByNamePage(
-                new THUnitAccount { _custom_type = 5, _hotel_code = user._hotel_code, _time_begin = DateTime.Today, _time_end = DateTime.Today.AddDays(1) },
-                new PageUtil { _pageIndex = 1, _pagesize = 20 });
-
-            Assert.NotNull(page);
-            Assert.True(page.List.Count <= 20);
+            var company = new CustomerManagement.ViewModel.UnitReceivablesQueryViewModel { UnitName = unit._name };
+            var medi = new CustomerManagement.ViewModel.IntermediarReceivablesQueryViewModel { BillIntermediaryCondition = agency };
+            Receipts(medi, "全部", "全部");
+            Receipts(medi, "全部", "全部");
+            foreach (var choice in new[] { Tuple.Create("全部", "全部", 900m), Tuple.Create("结算", "现金", 400m), Tuple.Create("预收款", "银行卡", 500m), Tuple.Create("预收款", "全部", 500m) })
+            {
+                var rows = Receipts(company, choice.Item1, choice.Item2);
+                Assert.Equal(choice.Item3, rows.Sum(x => x._money));
+                Assert.All(rows, x => Assert.Equal(unit._name, x._custom_name));
+                rows = Receipts(medi, choice.Item1, choice.Item2);
+                Assert.Equal(choice.Item3, rows.Sum(x => x._money));
+                Assert.All(rows, x => Assert.Equal(agency._medi_name, x._custom_name));
+            }
         }
     }
 }

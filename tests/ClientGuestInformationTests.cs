@@ -256,6 +256,24 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("13600001111", edited._mobile);
         }
 
+        /// <summary>GuestInfoVM's 离店客人 (StoreGuestGoods' 选择客人): the stays checked out in the last seven days, not one before.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void DepartedGuestsAreThoseOfTheLastWeek()
+        {
+            var left = new[] { 0, 8 }.Select(daysAgo =>
+            {
+                var order = new ClientReceptionStayTests().CheckedOut();
+                MELREVIO.Server.DataAccess.DataMapper.Execute("update t_u_history_order set out_time = now() - interval " + daysAgo + " day where checkinno = @n",
+                    new Dictionary<string, object> { { "@n", order._order_no } });
+                return order._order_no;
+            }).ToArray();
+
+            var departed = new GuestInfoVM("离店客人", new PageUtil { _pageIndex = 1, _pagesize = 100000 }).GuestList.Select(g => g._order_no).ToList();
+            Assert.Contains(left[0], departed);
+            Assert.DoesNotContain(left[1], departed);
+        }
+
         [Fact]
         public void BelongingsWithoutANameAreNotStored()
         {

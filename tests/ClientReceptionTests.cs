@@ -557,7 +557,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>A single room checked in, charged, paid and checked out from its folio.</summary>
-        private AccountsOrder CheckedOut()
+        internal AccountsOrder CheckedOut()
         {
             var order = CheckIn(1).Single();
             RoomCharge(order, 268m);
@@ -567,13 +567,14 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
-        /// OrderInquiryVm.QueryBySelectOrderList, run as the screen runs it: the order type's button, today, every stay type;
-        /// with a guest name or room number typed in, the advanced search.
+        /// OrderInquiryVm.QueryBySelectOrderList, run as the screen runs it: the order type's button, the date's (全部 unless told),
+        /// every stay type; with a guest name, room number or check-in range given, the advanced search.
         /// </summary>
-        private static List<string> Inquiry(string orderType, string name = null, string roomNo = null)
+        private static List<string> Inquiry(string orderType, string name = null, string roomNo = null, string date = Constants.Orderdate7, DateTime? checkInFrom = null, DateTime? checkInTo = null)
         {
-            var vm = new Reception.ViewModel.OrderInquiryVm(null, null) { Name = name, Roomn = roomNo };
-            vm.QueryBySelectOrderList(vm.OrderTypeList.Single(t => t.OrderType == orderType), vm.SelectOrderDate, vm.SelectStandardType, 1, 100000, name != null || roomNo != null);
+            var vm = new Reception.ViewModel.OrderInquiryVm(null, null) { Name = name, Roomn = roomNo, BeginDateTime = checkInFrom, EndDateTime = checkInTo };
+            vm.QueryBySelectOrderList(vm.OrderTypeList.Single(t => t.OrderType == orderType), vm.OrderDateList.Single(d => d.OrderDate == date), vm.SelectStandardType, 1, 100000,
+                name != null || roomNo != null || checkInFrom != null);
             for (int i = 0; i < 600 && vm.IsBusy; i++)
             {
                 System.Threading.Thread.Sleep(100);
@@ -596,6 +597,67 @@ namespace MELREVIO.Client.Tests
 
             Assert.Contains(order._order_no, Inquiry(Constants.Ordertype5));
             Assert.DoesNotContain(order._order_no, Inquiry(Constants.Ordertype4));
+
+            // 今天 lists today's departures only; a stay checked out the day before comes under 昨天.
+            var earlier = CheckedOut();
+            DataMapper.Execute("update t_u_history_order set out_time = now() - interval 1 day where checkinno = @n", new Dictionary<string, object> { { "@n", earlier._order_no } });
+            var today = Inquiry(Constants.Ordertype5, date: Constants.Orderdate1);
+            Assert.Contains(order._order_no, today);
+            Assert.DoesNotContain(earlier._order_no, today);
+            Assert.Equal(new[] { earlier._order_no }, Inquiry(Constants.Ordertype5, date: Constants.Orderdate2).Intersect(new[] { order._order_no, earlier._order_no }));
+        }
+
+        private static void SetOrder(string orderNo, string column, object value)
+        {
+            DataMapper.Execute("update t_u_order set " + column + " = @v where order_no = @n", new Dictionary<string, object> { { "@v", value }, { "@n", orderNo } });
+        }
+
+        /// <summary>预期未退: in-house stays due out before the screen opened; 逾期未到: bookings (relation rows left by a no-show) whose arrival has passed.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OrderInquiryListsOverdueDeparturesAndArrivals()
+        {
+            var due = CheckIn(1).Single();
+            var staying = CheckIn(1).Single();
+            SetOrder(due._order_no, "due_check_out_time", DateTime.Now.AddHours(-1));
+            var overdue = Inquiry(Constants.Ordertype3);
+            Assert.Contains(due._order_no, overdue);
+            Assert.DoesNotContain(staying._order_no, overdue);
+
+            var bookings = new[] { -1, 1 }.Select(days =>
+            {
+                var booking = new Model.UserService.TUReserve
+                {
+                    _order_no = Model.WareHouseConnect.GetSerialNo("YD"), _name = Unique("客"), _mobile = "13800000000", _in_time = DateTime.Now.AddDays(days),
+                    _out_time = DateTime.Now.AddDays(days + 1), _state = "0", _standard_type = "1", _isgroup = 0, _receptionist = user._user_id, _hotelcode = user._hotel_code
+                };
+                Assert.Equal("Success", UserConnect.UpdateorAddUReserve_new(booking, new Model.UserService.TUReserveRoom[0], new Model.UserService.TUReserveRoom[0]));
+                // HotelService.SaveNoShow's relation row for the booking.
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUOrderRela { RelaCode = Unique("DDGX"), OrderNo = booking._order_no, InvoicState = "3", InState = "2", Hotelcode = user._hotel_code });
+                return booking._order_no;
+            }).ToArray();
+            var notArrived = Inquiry(Constants.Ordertype2);
+            Assert.Contains(bookings[0], notArrived);
+            Assert.DoesNotContain(bookings[1], notArrived);
+        }
+
+        /// <summary>高级查询's check-in range, and the OTA orders split by whether they carry the channel's order number.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OrderInquiryBoundsTheCheckInAndSplitsOtaOrders()
+        {
+            var stay = CheckIn(2);
+            SetOrder(stay[0]._order_no, "check_in_time", DateTime.Today.AddDays(-3).AddHours(15));
+            var range = Inquiry(Constants.Ordertype7, checkInFrom: DateTime.Today.AddDays(-4), checkInTo: DateTime.Today.AddDays(-2));
+            Assert.Contains(stay[0]._order_no, range);
+            Assert.DoesNotContain(stay[1]._order_no, range);
+
+            // The room board reads an OTA order's channel number as a string: the manual one's is empty.
+            stay.ForEach(o => SetOrder(o._order_no, "order_type", "6"));
+            SetOrder(stay[0]._order_no, "third_order_no", "");
+            SetOrder(stay[1]._order_no, "third_order_no", Unique("QN"));
+            Assert.Equal(new[] { stay[0]._order_no }, Inquiry(Constants.Ordertype8).Intersect(stay.Select(o => o._order_no)));
+            Assert.Equal(new[] { stay[1]._order_no }, Inquiry(Constants.Ordertype9).Intersect(stay.Select(o => o._order_no)));
         }
 
         [Fact]

@@ -94,7 +94,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
                 return q;
             };
             if (pageUtil != null) pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(make("select count(*)")));
-            var list = AreaDb.List<THUnitAccount>(make("select *").OrderBy("`time` desc, id desc"), pageUtil);
+            var list = AreaDb.List<THUnitAccount>(make(SelectNamed).OrderBy("`time` desc, id desc"), pageUtil);
             obj.CustomName = name;
             return list;
         }

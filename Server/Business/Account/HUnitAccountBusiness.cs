@@ -49,8 +49,12 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             if (pageUtil != null)
                 pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(Where(new SqlText("select count(*) from " + Table + " where 1=1"), obj)));
-            return AreaDb.List<THUnitAccount>(Where(new SqlText("select * from " + Table + " where 1=1"), obj).OrderBy("id desc"), pageUtil);
+            return AreaDb.List<THUnitAccount>(Where(new SqlText(SelectNamed + " from " + Table + " where 1=1"), obj).OrderBy("id desc"), pageUtil);
         }
+
+        /// <summary>The entries with the name of their company (t_u_protocol_unit) or agency (t_u_medi) as custom_name.</summary>
+        private const string SelectNamed = "select *, ifnull(custom_name, coalesce((select u.name from t_u_protocol_unit u where u.archives_no = " + Table + ".custom_acc limit 1), "
+            + "(select m.medi_name from t_u_medi m where m.medi_code = " + Table + ".custom_acc limit 1))) as custom_name";
 
         /// <summary>Matching entries as rows, one page of them when a page is given (filters as in QueryHUnitAccount).</summary>
         public IList<Hashtable> SearchHUnitAccountPage(Hashtable filter, PageUtil pageUtil)
@@ -119,11 +123,33 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             return AreaDb.Rows(q.OrderBy("`time`, id"));
         }
 
+        /// <summary>The receipt queries' methods (PaymentType, ReceivablesType) → the ends of their business types.</summary>
+        private static readonly Dictionary<string, string[]> Methods = new Dictionary<string, string[]>
+        {
+            { "全部", new[] { "" } }, { "现金", new[] { "-XJ" } }, { "银行卡", new[] { "-YHK" } }, { "支票", new[] { "-ZP" } }, { "会员卡", new[] { "-HYK" } },
+            { "预收款", new[] { "-YSK" } }, { "佣金", new[] { "-ZFYJ" } }, { "微信", new[] { "-WeChatPay", "-WXinPay" } }, { "支付宝", new[] { "-AliPay" } }, { "自定义", new string[0] }
+        };
+
+        /// <summary>
+        /// The example's columns and the time range; the receipt queries' selectors as their screens set them: CustomType 5 the
+        /// companies' entries, Name part of the company's name, PaymentType the kind (结算… settlement receipts, 预收款全部 advance
+        /// receipts with the method in ReceivablesType, a bare method or 全部 both) and the method.
+        /// </summary>
         private static SqlText Where(SqlText q, THUnitAccount obj)
         {
-            q.Example(obj);
+            var example = AreaDb.Without(obj, "payment_type", "receivables_type");
+            if (example.CustomType == 5) example.CustomType = 0;
+            q.Example(example);
             q.And("`time` >= {0}", obj.TimeBegin).And("`time` <= {0}", obj.TimeEnd);
-            return q;
+            if (!string.IsNullOrEmpty(obj.Name)) q.Add("and custom_acc in (select u.archives_no from t_u_protocol_unit u where u.name like {0})", "%" + obj.Name + "%");
+            if (string.IsNullOrEmpty(obj.PaymentType)) return q;
+            bool advance = obj.PaymentType == "预收款全部", settle = obj.PaymentType.StartsWith("结算");
+            string method = advance ? obj.ReceivablesType : settle ? obj.PaymentType.Substring(2) : obj.PaymentType;
+            string[] ends;
+            if (!Methods.TryGetValue(method ?? "全部", out ends)) ends = new string[0];
+            var likes = ends.SelectMany(e => new[] { advance ? null : "YW-DWJS%" + e, settle ? null : "YW-DWYSK%" + e }).Where(l => l != null).ToList();
+            if (!advance && (method == "全部" || method == "自定义")) likes.Add("YW-JS-ZDY%");
+            return q.Add("and business_type <> 'YW-DWJS-FY' and (" + (likes.Count == 0 ? "1=0" : string.Join(" or ", likes.Select(l => "business_type like " + q.Arg(l)))) + ")");
         }
 
         private static SqlText Where(SqlText q, Hashtable filter)

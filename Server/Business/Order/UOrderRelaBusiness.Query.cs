@@ -92,13 +92,49 @@ namespace MELREVIO.Server.Business.User.Impl
         public List<Hashtable> QueryAllTUOrderRela(TUOrderRela obj, PageUtil pageUtil)
         {
             // The guest name and room number asked for are those of the row's order (live or checked out).
-            var q = new SqlText("select r.* from t_u_order_rela r where 1=1").Example(AreaDb.Without(obj, "name", "roomn"), "r")
+            var q = new SqlText("select r.* from t_u_order_rela r where 1=1").Example(Unselected(obj), "r")
                 .And("(exists (select 1 from t_u_order o where o.order_no = r.order_no and o.name = {0})"
                     + " or exists (select 1 from t_u_history_order h where h.checkinno = r.order_no and h.name = {0}))", obj.Name)
                 .And("(exists (select 1 from t_u_order o where o.order_no = r.order_no and o.room_no = {0})"
                     + " or exists (select 1 from t_u_history_order h where h.checkinno = r.order_no and h.roomno = {0}))", obj.Roomn)
                 .OrderBy("r.id");
-            return AreaDb.Rows(q, pageUtil).Select(WithOrder).ToList();
+            return AreaDb.Rows(Selected(obj, q), pageUtil).Select(WithOrder).ToList();
+        }
+
+        /// <summary>The relation row's filters less the name and room (the order's) and the selectors that <see cref="Selected"/> reads.</summary>
+        private static TUOrderRela Unselected(TUOrderRela obj)
+        {
+            return AreaDb.Without(obj, "name", "roomn", "where_begintime", "where_endtime", "order_type", "third_order_no");
+        }
+
+        /// <summary>
+        /// The selectors of the order inquiry and the guest screens, on the row's order (live, else checked out):
+        /// _where_outtime–_where_outtime2 bound its departure (due, or checked out; one instant stands for its day, and with
+        /// _where_begintime it is the stays due before that time), _where_endtime its arrival (check-in, or the booking's),
+        /// _where_checkIntime–_where_checkIntime2 its check-in; _order_type is the order's type, and _third_order_no "1" or
+        /// _where_condition "1" ask for an order without or with the channel's order number.
+        /// </summary>
+        private static SqlText Selected(TUOrderRela obj, SqlText q)
+        {
+            Func<string, string, string> ofOrder = (live, history) => "coalesce((select lo." + live + " from t_u_order lo where lo.order_no = r.order_no limit 1), "
+                + "(select ho." + history + " from t_u_history_order ho where ho.checkinno = r.order_no limit 1)";
+            string departure = ofOrder("due_check_out_time", "out_time") + ")", thirdNo = "ifnull(" + ofOrder("third_order_no", "third_order_no") + "), '')";
+            string arrival = ofOrder("check_in_time", "checkintime") + ", (select v.in_time from t_u_reserve v where v.order_no = r.order_no limit 1))";
+            DateTime? from = obj.WhereOuttime, to = DayEnd(obj.WhereOuttime2);
+            if (obj.WhereBegintime != null) { from = null; to = obj.WhereBegintime; }
+            else if (from != null && from == obj.WhereOuttime2) { from = from.Value.Date; to = from.Value.AddDays(1); }
+            q.And(departure + " >= {0}", from).And(departure + " < {0}", to).And(arrival + " < {0}", obj.WhereEndtime)
+                .And(arrival + " >= {0}", obj.WhereCheckIntime).And(arrival + " < {0}", DayEnd(obj.WhereCheckIntime2))
+                .And(ofOrder("order_type", "order_type") + ") = {0}", obj.OrderType);
+            if (obj.ThirdOrderNo == "1") q.Add("and " + thirdNo + " = ''");
+            if (obj.WhereCondition == "1") q.Add("and " + thirdNo + " <> ''");
+            return q;
+        }
+
+        /// <summary>A bound given as a day (midnight) takes that whole day.</summary>
+        private static DateTime? DayEnd(DateTime? d)
+        {
+            return d != null && d.Value.TimeOfDay == TimeSpan.Zero ? d.Value.AddDays(1) : d;
         }
 
         /// <summary>

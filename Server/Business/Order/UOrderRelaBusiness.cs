@@ -46,10 +46,10 @@ namespace MELREVIO.Server.Business.User.Impl
         {
             var q = new SqlText("select o.*, r.*, ifnull(r.name, o.name) as name, t.room_type_title from t_u_order_rela r left join t_u_order o on o.order_no = r.order_no"
                     + " left join t_r_room_type t on t.room_type_code = o.room_type_code and t.hotel_code = o.hotelcode where 1=1")
-                .Example(AreaDb.Without(obj, "name", "roomn"), "r")
+                .Example(Unselected(obj), "r")
                 .And("ifnull(r.name, o.name) = {0}", obj.Name)
                 .And("ifnull(r.roomn, o.room_no) = {0}", obj.Roomn).OrderBy("r.id");
-            return AreaDb.Rows(q, pageUtil).Select(WithOrder).ToList();
+            return AreaDb.Rows(Selected(obj, q), pageUtil).Select(WithOrder).ToList();
         }
 
         public bool SaveUOrderRela(TUOrderRela obj)

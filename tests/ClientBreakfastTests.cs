@@ -90,5 +90,47 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(voucher._breakfastNo, Search(room._room_no, tomorrow, tomorrow.AddDays(1), CommonConstants.HSHOU).Single()._breakfastNo);
             Assert.Single(Search(room._room_no, tomorrow, tomorrow.AddDays(1), CommonConstants.FFANG));
         }
+
+        /// <summary>
+        /// 补发 of a charged voucher without billing to a room (ReissueBreakfastVM.TempAcount): the day's voucher, copied from the screen's
+        /// blank one and given its issue time and the operator's hotel, and its 餐饮 line go to TemporaryWindow (TemporaryVM), whose 挂账
+        /// (SaveHandle "0") saves them with SaveTemporary; the voucher is stored with its time and hotel.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ReissuedVoucherIsStoredWithItsTimeAndHotel()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            // The goods TemporaryVM sells the line as (the hotel's code + "000001", in the warehouse of that code), sold without stock.
+            MELREVIO.Server.DataAccess.DataMapper.Execute("insert into t_w_goods_store (goods_code, hotel_code, mini_sale, sale_by_zero, store_num, warehouse_code)"
+                + " select @g, @h, 1, 1, 0, @g from dual where not exists (select 1 from t_w_goods_store where goods_code = @g)",
+                new System.Collections.Generic.Dictionary<string, object> { { "@g", user._hotel_code + "000001" }, { "@h", user._hotel_code } });
+            var voucher = new TUBreakfastVoucher();
+            global::Common.Utils.DeepCopyHelper.CopyPropertiesValue(new TUBreakfastVoucher { _type = 1, _price = 20m }, voucher);
+            voucher._num = 1;
+            voucher._valid_date = DateTime.Today;
+            voucher._createTime = DateTime.Now;
+            voucher._hotelCode = user._hotel_code;
+            voucher._state = CommonConstants.FFANG;
+            var vouchers = new ObservableCollection<TUBreakfastVoucher> { voucher };
+            var vm = new Reception.ViewModel.TemporaryVM(null, new ObservableCollection<Model.HotelModels.Accounts>
+            {
+                new Model.HotelModels.Accounts { BusinessName = "餐饮", _business_type = "YW-SR-XF-CY", PayName = "早餐券", _business_detail = "早餐券", _num = 1, _money = 20m }
+            }, vouchers);
+            var line = vm.GoodAccountsList.Single();
+            Assert.StartsWith(CommonConstants.SUCCESS, HotelConnect.SaveTemporary(new[]
+            {
+                new THAccounts
+                {
+                    _no = line._no, _business_type = line._business_type, _business_detail = line._business_detail, _money = line._money, _num = line._num,
+                    _class_no = line._class_no, _creater = line._creater, _payment_method = line._payment_method, _warehousecode = line._warehousecode
+                }
+            }, "0", vm.SelectOrders._order_no, vouchers.ToArray()));
+
+            var stored = UserConnect.SearchBreakfastVoucher(new TUBreakfastVoucher { _orderNo = vm.SelectOrders._order_no }).Single();
+            Assert.Equal(user._hotel_code, stored._hotelCode);
+            Assert.NotNull(stored._createTime);
+        }
     }
 }

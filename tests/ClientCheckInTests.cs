@@ -681,8 +681,11 @@ namespace MELREVIO.Client.Tests
 
             var vm = new PayDepositCheckinVm(order, new System.Collections.ObjectModel.ObservableCollection<Model.HotelModels.Accounts>());
             vm.SelectCustomer = new Model.UserModels.CheckInCustomer { CustomerType = "1", CustomerCode = member._acc_no, CustormerOther = member._card_no };
+            var told = new List<string>();
+            vm.AccountsOrders.PropertyChanged += (s, e) => told.Add(e.PropertyName);
             vm.ChangedCust();
             Assert.Equal(new object[] { member._card_no, 500m }, new object[] { order.CardNo, order.ConsumeMoney });
+            Assert.Contains("CardNo", told); // the window's card box (AccountsOrders.CardNo) shows it
         }
     }
 }

@@ -425,7 +425,9 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
-        /// A book's 核对金额 (AccountBookVM) follows its lines' cash codes: 400 from 结算账务, then in 账簿账务 a 保存收款 of 100, and, listed again, a cash refund of 30 (RefundManageVm "3", its line added as ExecRefundCommand adds it).
+        /// A book's 核对金额 (AccountBookVM) follows its lines' cash codes: 400 from 结算账务, then in 账簿账务 a 保存收款 of 100, which closes
+        /// the window (the saved line is left there without its id), and, in the window opened again on the book (the line listed
+        /// with its id), a cash refund of 30 (RefundManageVm "3", its line added as ExecRefundCommand adds it), saved alone.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -444,16 +446,24 @@ namespace MELREVIO.Client.Tests
             Func<THAccountBook> book = () => new CustomerManagement.ViewModel.AccountBookVM(new List<string> { unit._archives_no, unit._name, "单位名称：" }).AccountBookList.Single();
             Assert.Equal(400m, book().CheckMoney);
 
-            var set = new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()) { InvoiceType = (int)CustomerManagement.Bussiness.InvoiceMode.AccountSet };
-            set.AccSet = book();
-            set.InvoiceTypeCommand.Execute(null);
+            Func<CustomerManagement.ViewModel.AccountClearingVM> open = () =>
+            {
+                var window = new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()) { InvoiceType = (int)CustomerManagement.Bussiness.InvoiceMode.AccountSet };
+                window.AccSet = book();
+                window.InvoiceTypeCommand.Execute(null);
+                return window;
+            };
+            var set = open();
             // SaveAddAccount's call (its message box does not load under Mono): the screen's lines to SaveUnitAccountSet(…, 0).
             Func<string> saveAdd = () => HotelConnect.SaveUnitAccountSet(((List<THUnitAccount>)set.GetType().GetMethod("SettlementList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(set, null)).ToArray(), 0);
             Receive(100m);
             Assert.Equal(Success, saveAdd());
             Assert.Equal(500m, book().CheckMoney);
+            Assert.Null(set._ReceivablesList.Single(r => r._Money == 100m).UnitAccount._id);
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(set);
 
-            set.InvoiceTypeCommand.Execute(null);
+            set = open();
+            Assert.NotNull(set._ReceivablesList.Single(r => r._Money == 100m).UnitAccount._id);
             var order = new Model.UserModels.AccountsOrder { Ye = set._Mean, Xj = 500m, Yhk = 0, WxPAY = 0, ZfbPay = 0, _medi_code = set.AccSet.AccountBookCode, CustomAccNo = unit._archives_no, _hotelcode = user._hotel_code };
             var refund = new Reception.ViewModel.RefundManageVm(order, new System.Collections.ObjectModel.ObservableCollection<Model.HotelModels.Accounts>(), "3") { RefundMoney = 30m };
             Assert.True(refund.SaveAccounts());

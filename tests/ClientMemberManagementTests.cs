@@ -268,7 +268,8 @@ namespace MELREVIO.Client.Tests
         public void MemberConsumptionListsAStayPaidByTheCard()
         {
             var user = SignInAsLoginWindow();
-            var row = RegisterFromWindow(user, CardType("消费卡" + ClientSession.Unique("")));
+            var type = CardType("消费卡" + ClientSession.Unique(""));
+            var row = RegisterFromWindow(user, type);
             var member = RowAgain(row).TuMember;
             Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(member, 1000m, 0m, 1, null)[0]) > -1);
 
@@ -281,11 +282,20 @@ namespace MELREVIO.Client.Tests
             var order = UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = response.RelaCode }).Single();
             Assert.Equal(member._acc_no, order._member_acc_no);
 
+            // Another member of the card type pays a bill of its own by card.
+            var other = RowAgain(RegisterFromWindow(user, type)).TuMember;
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(other, 100m, 0m, 1, null)[0]) > -1);
+            long? id;
+            Assert.Equal(Constants.SUCCESS, HotelConnect.CollectionHAccounts(new THAccounts
+            {
+                _no = ClientSession.Unique("HY"), _business_type = Constants.YYXM_JS_SK_HYK, _business_detail = other._card_no + "会员卡收款", _money = 1m,
+                _custom_acc_no = other._acc_no, _num = 1, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _payment_method = Constants.ZFFS_HYK
+            }, new Model.MemberService.TUMember { _acc_no = other._acc_no }, out id));
+
             decimal due = -ClientReceptionStayTests.Folio(order).OrderAccount.Ye.Value;
             Assert.True(due > 0);
             var verify = new Reception.ViewModel.VerifyPasswordVm(order) { Password = "123456" };
             Assert.True(verify.OkClick());
-            long? id;
             Assert.Equal(Constants.SUCCESS, HotelConnect.CollectionHAccounts(new THAccounts
             {
                 _no = order._order_no, _room_code = order._room_code, _room_no = order._room_no, _business_type = Constants.YYXM_JS_SK_HYK,
@@ -303,6 +313,10 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(room._room_no, stay._room_no);
             Assert.Equal(due, stay._cards_account);
             Assert.Equal(1, consume.Page.PageUtil._totalCount);
+
+            // MainMember's 持卡人消费详情 on the member's row (GetCardConsumeDetailObc): that card's payment only.
+            typeof(MainMemberViewModel).GetMethod("GetCardConsumeDetailObc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(new MainMemberViewModel(), new object[] { row });
+            Assert.Equal(new object[] { member._card_no, due }, new object[] { Assert.Single(row.CardConsumeDetailObc)._card_no, row.CardConsumeDetailObc[0]._money });
 
             // MemberCardConsume lists the card payment; its 开票 opens BeInvoiced, whose save (BeInvoicedVm.SaveHInvoiceRecords,
             // which needs WPF to load here) records an invoice for what was paid.
@@ -587,10 +601,12 @@ namespace MELREVIO.Client.Tests
         {
             var user = SignIn();
             var member = Register(user, "123456");
+            // A member of the chain, as the cloud's member message stores one (isgroup 1).
+            MELREVIO.Server.DataAccess.DataMapper.Execute("update t_u_member set isgroup = 1 where card_no = @c", new Dictionary<string, object> { { "@c", member._card_no } });
 
-            // MainMemberViewModel: the member list by card number, with the guest joined.
+            // MainMemberViewModel: the member list by card number, with the guest joined; a chain member shows the chain's name (_isgroup 1).
             var page = UserConnect.QueryUMemberList(new TUMember { _card_no = member._card_no }, new Model.UserService.PageUtil { _pageIndex = 1, _pagesize = 10 });
-            Assert.Contains(page.List, m => m.TuMember._card_no == member._card_no);
+            Assert.Equal(1, page.List.Single(m => m.TuMember._card_no == member._card_no).TuMember._isgroup);
         }
 
         [Fact]
@@ -701,6 +717,41 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// 添加会员 with 立即发卡 (AddAndEidtMember.Button_Click after AddMember): the member read again by card is not issued yet
+        /// (_isissue null), so with a reader set up the card is written (AddAndEidtMemberVm.MakeMemberCard; a reader that accepts the
+        /// write), the card made logged and the member saved as issued.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberAddedWithItsCardMadeAtOnceIsSavedIssued()
+        {
+            var user = SignInAsLoginWindow();
+            string card = "I" + DateTime.Now.ToString("HHmmssfff") + new Random().Next(10, 99), shown;
+            AddFromWindow(user, CardType("测试卡" + DateTime.Now.ToString("yyyyMMdd")), card, "发卡", "123456", out shown);
+            AcceptingCardReader.With(() =>
+            {
+                var tumember = UserConnect.SearchUMember(new TUMember { _card_no = card }).First();
+                int isissue = tumember._isissue == null ? 0 : 1;
+                if (isissue == 0 && !string.IsNullOrEmpty(LocalConfigProperties.GetLocalSettingMemberReaderType()))
+                {
+                    // MakeMemberCard's calls (its messages need WPF to load here): the write, then the log of a card made.
+                    string result = null;
+                    Assert.True(global::Common.InterfaceFile.Mcard.McardInterface.FileExists());
+                    global::Common.InterfaceFile.Mcard.McardInterface.MakeCard(ref result, card);
+                    Assert.Equal("Success", result);
+                    Assert.True(UserConnect.SaveUCheckInLog(new TUCheckInLog
+                    {
+                        _ip = user._ip, _name = user._name, _business_type = "Y7-0", _business_detail = "会员日志(制会员卡成功:/卡号:" + card + "/操作时间：" + DateTime.Now + ")",
+                        _bigbusiness_type = "Y7", _create_time = DateTime.Now
+                    }));
+                    tumember._isissue = 1;
+                    UserConnect.UpdateUMember(tumember);
+                }
+            });
+            Assert.Equal(1, UserConnect.SearchUMember(new TUMember { _card_no = card }).Single()._isissue);
+        }
+
+        /// <summary>
         /// The add window's 读卡 (AddAndEidtMember.ReadCard: AddAndEidtMemberVm.ReadMemberCard, which needs WPF to load here, sets the
         /// number the reader returns): the card box, bound to MemberAndGuest.TuMember._card_no, is told of it, and the window rechecks
         /// its input (IsOk).
@@ -716,6 +767,44 @@ namespace MELREVIO.Client.Tests
             vm.MemberAndGuest.TuMember._card_no = "RC000001";
 
             Assert.Equal(new[] { "IsOk", "_card_no=RC000001" }, changed);
+        }
+    }
+
+    /// <summary>
+    /// Test stand-in for a member-card reader (McardInterface loads McardReader\&lt;type&gt;\&lt;type&gt;.dll, type from the local
+    /// setting MemberReaderType): a driver made here whose MakeCard accepts every write, named in the settings while installed.
+    /// </summary>
+    internal static class AcceptingCardReader
+    {
+        private const string Name = "AcceptingCardReader";
+
+        public static void With(Action action)
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "McardReader", Name);
+            if (!File.Exists(Path.Combine(dir, Name + ".dll")))
+            {
+                Directory.CreateDirectory(dir);
+                var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new System.Reflection.AssemblyName(Name), System.Reflection.Emit.AssemblyBuilderAccess.Save, dir);
+                var type = assembly.DefineDynamicModule(Name, Name + ".dll").DefineType("Reader", System.Reflection.TypeAttributes.Public);
+                var il = type.DefineMethod("MakeCard", System.Reflection.MethodAttributes.Public | System.Reflection.MethodAttributes.Static, typeof(string), new[] { typeof(string) }).GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Ldstr, "Success");
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                type.CreateType();
+                assembly.Save(Name + ".dll");
+            }
+            // Mono's configuration system keeps the settings it has read: the key goes into them.
+            System.Configuration.ConfigurationManager.AppSettings.Get("MemberReaderType");
+            object system = typeof(System.Configuration.ConfigurationManager).GetProperty("ConfigurationSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            var settings = ((System.Configuration.Configuration)system.GetType().GetProperty("Configuration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(system)).AppSettings.Settings;
+            settings.Add("MemberReaderType", Name);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                settings.Remove("MemberReaderType");
+            }
         }
     }
 }

@@ -91,8 +91,13 @@ namespace MELREVIO.Client.Tests
         public void TeamDepositSlipCarriesTheTeamAndItsRooms()
         {
             var user = SignIn();
+            Stays.CheckIn(user, 1, team: true); // another team's guest is in the guest table before this team's
             var team = Stays.CheckIn(user, 2, team: true);
             string relaCode = team[0].RelaCode;
+            // The guest of the team's first member order gets a phone (the guest file's edit, MainGuestViewModel).
+            var guest = UserConnect.SearchUGuest(new Model.UserService.TUGuest { _archives_no = team[0]._archives_no }).Single();
+            guest._mobile = "135" + relaCode.Substring(relaCode.Length - 8);
+            Assert.True(UserConnect.UpdateUGuest(guest, null, true));
             string teamName = UserConnect.SearchUTeam(new Model.UserService.TUTeam { _rela_code = relaCode }).Single()._team_name;
 
             // CheckInNewVM opens PayDepositVm on the team's master account (no order, the relation code); OkClick, cash, then PrintDeposit.
@@ -107,6 +112,7 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("300.00", slip.Deposit1);
             Assert.Equal(teamName, slip._client_name);
             Assert.Equal(team.Select(o => o._room_no), slip._room_no.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+            Assert.Equal(guest._mobile, slip._client_tel);
         }
 
         [Fact]
@@ -1200,8 +1206,11 @@ namespace MELREVIO.Client.Tests
 
             var again = UserConnect.QueryUOrder(new Model.UserService.TUOrder { _rela_code = order.RelaCode }).Single();
             var deposit = new PayDepositVm(again, new ObservableCollection<Accounts>()) { SelectCustomer = picked };
+            var told = new List<string>();
+            deposit.AccountsOrders.PropertyChanged += (s, e) => told.Add(e.PropertyName);
             deposit.ChangedCust();
             Assert.Equal(new object[] { member._card_no, 500m }, new object[] { again.CardNo, again.ConsumeMoney });
+            Assert.Contains("CardNo", told); // the window's card box (AccountsOrders.CardNo) shows it
 
             // 会员卡 and 确定: OkClick (whose password window, VerifyPasswordVm, needs WPF to load here) books the deposit it builds.
             Assert.True(new VerifyPasswordVm(again) { Password = "123456" }.OkClick());

@@ -165,11 +165,23 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(compute.HBusinessReportPeriod);
         }
 
+        /// <summary>
+        /// 营业年报 and 营业月报 offer the years of the nightly business report's rows (SelectAllYear; rows written for days of 2025
+        /// and 2026) and load for the year picked: BusinessReportByYear's query from the year's text, BusinessByCompute's month report.
+        /// </summary>
         [Fact, Trait("Category", "Server")]
         public void BusinessYearReportSumsTheYear()
         {
             string hotel = SignIn();
-            Assert.NotNull(HotelConnect.QuerySumBusinessForYear(new THBusiness { _hotel_code = hotel, _business_date = DateTime.Today }));
+            using (MELREVIO.Tests.ServerCall.Admin())
+                foreach (var day in new[] { new DateTime(2025, 6, 1), new DateTime(2026, 6, 1) })
+                    new MELREVIO.Server.Service.BusinessReport.Impl.GenerateBusinessReptSer().ProcessData(day, day.AddDays(1), hotel);
+            var years = HotelConnect.SelectAllYear();
+            Assert.Contains("2026", years);
+            string year = Assert.Single(years, y => y == "2025");
+            Assert.NotNull(HotelConnect.QuerySumBusinessForYear(new THBusiness { _hotel_code = hotel, _business_date = DateTime.Parse(year + "-" + "01" + "-" + "01") }));
+            Assert.NotNull(new BusinessByCompute().QueryBusiness("年报", year, null));
+            Assert.NotNull(new BusinessByCompute().QueryBusiness("月报", year, "6"));
         }
 
         [Fact, Trait("Category", "Server")]

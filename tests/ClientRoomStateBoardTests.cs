@@ -243,6 +243,23 @@ namespace MELREVIO.Client.Tests
             return ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Dictionary<object, object>>>("RoomService", c => c.QueryRoomOrder(new TRRoom()));
         }
 
+        /// <summary>SaveProliveNew's order for a checked row: the stay's order with the nights added (_plivedays) and the new departure.</summary>
+        private static ProliveOrder Prolive(Model.UserModels.OrderRelaModel stay, DateTime date)
+        {
+            var o = stay.UOrder;
+            return new ProliveOrder
+            {
+                _plivedays = (date - o._due_check_out_time.Value).Days, _plivedate = date, _id = o._id, _order_no = o._order_no, _hotelcode = o._hotelcode, _name = o._name, _spell = o._spell, _cred_type_code = o._cred_type_code,
+                _cred_no = o._cred_no, _email = o._email, _room_no = stay.RoomNumber, _room_code = o._room_code, _room_type_code = o._room_type_code, _standard_type = o._standard_type,
+                _standard = o._standard, _price = o._price, _market_type = o._market_type, _channel = o._channel, _check_in_time = o._check_in_time, _due_check_out_time = o._due_check_out_time,
+                _days = o._days, _secrecy = o._secrecy, _address = o._address, _others = o._others, _is_handprice = o._is_handprice, _call_level = o._call_level, _account_to = o._account_to,
+                _free_talk = o._free_talk, _create_time = o._create_time, _member_acc_no = o._member_acc_no, _unit_acc_no = o._unit_acc_no, _in_class_no = o._in_class_no, _in_creater = o._in_creater,
+                _salesman = o._salesman, _invoice_no = o._invoice_no, _park_no = o._park_no, _need_breakfast = o._need_breakfast, _breakfast = o._breakfast, _remark = o._remark,
+                _activity_code = o._activity_code, _guarantee_no = o._guarantee_no, _archives_no = o._archives_no, _medi_code = o._medi_code, _room_manage_state = o._room_manage_state,
+                _room_manage_remark = o._room_manage_remark, _rela_code = o._rela_code
+            };
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void InHouseRoomIsChangedAndExtendedAndTheBoardShowsBoth()
@@ -271,17 +288,7 @@ namespace MELREVIO.Client.Tests
             int days = (date - due).Days;
             var para = new CheckInRoomPara { _checkin_type = 2, _day = days, _destine_source = false, _room_type_code = o._room_type_code, _room_code = o._room_code, _room_no = stay.RoomNumber, _start_time = due, _end_time = date, _destine_day = 0 };
             Assert.Null(UserConnect.RoomTypeNum(new[] { para }).roomTypeTip);
-            var prolive = new ProliveOrder
-            {
-                _plivedays = days, _plivedate = date, _id = o._id, _order_no = o._order_no, _hotelcode = o._hotelcode, _name = o._name, _spell = o._spell, _cred_type_code = o._cred_type_code,
-                _cred_no = o._cred_no, _email = o._email, _room_no = stay.RoomNumber, _room_code = o._room_code, _room_type_code = o._room_type_code, _standard_type = o._standard_type,
-                _standard = o._standard, _price = o._price, _market_type = o._market_type, _channel = o._channel, _check_in_time = o._check_in_time, _due_check_out_time = o._due_check_out_time,
-                _days = o._days, _secrecy = o._secrecy, _address = o._address, _others = o._others, _is_handprice = o._is_handprice, _call_level = o._call_level, _account_to = o._account_to,
-                _free_talk = o._free_talk, _create_time = o._create_time, _member_acc_no = o._member_acc_no, _unit_acc_no = o._unit_acc_no, _in_class_no = o._in_class_no, _in_creater = o._in_creater,
-                _salesman = o._salesman, _invoice_no = o._invoice_no, _park_no = o._park_no, _need_breakfast = o._need_breakfast, _breakfast = o._breakfast, _remark = o._remark,
-                _activity_code = o._activity_code, _guarantee_no = o._guarantee_no, _archives_no = o._archives_no, _medi_code = o._medi_code, _room_manage_state = o._room_manage_state,
-                _room_manage_remark = o._room_manage_remark, _rela_code = o._rela_code
-            };
+            var prolive = Prolive(stay, date);
             var keys = new Dictionary<string, bool>();
             string errmsg = string.Empty, thirdresult = string.Empty;
             var saved = new ProliveOrder[0];
@@ -298,6 +305,30 @@ namespace MELREVIO.Client.Tests
             var moved = Panel(rooms[1]._room_code, order);
             Assert.Equal(date, Convert.ToDateTime(moved["due_check_out_time"]));
             Assert.Equal(price, Convert.ToDecimal(moved["price"]));
+        }
+
+        /// <summary>
+        /// ProlongLivedWindow on two rooms, 2 and 1 more nights (SaveProliveNew): saved, then its deposit step (PayDepositNews,
+        /// the orders by id) asks GetProliveDespoit, the room type's advance fee for each added night.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TwoRoomsAreExtendedAndTheDepositStepGetsTheAdvanceFeeOfTheirNights()
+        {
+            var orders = CheckIn(ClientCheckInTests.VacantRooms(2));
+            var list = orders.Select((order, i) =>
+            {
+                var stay = UserConnect.SearchAllOrderRela(new TUOrder { _order_no = order, _in_state1 = "3" }).Single();
+                return Prolive(stay, stay.UOrder._due_check_out_time.Value.AddDays(2 - i));
+            }).ToArray();
+            var keys = new Dictionary<string, bool>();
+            string errmsg = string.Empty, thirdresult = string.Empty;
+            var saved = new ProliveOrder[0];
+            Assert.Equal(global::Common.Constants.SUCCESS, UserConnect.SaveProLived(list, ref keys, ref errmsg, ref thirdresult, ref saved));
+            Assert.Equal(2, saved.Length);
+
+            // The room type's individual price 280 gives an advance fee of 300 a night.
+            Assert.Equal(900m, UserConnect.GetProliveDespoit(list.OrderBy(p => p._id).ToArray()));
         }
 
         [Fact]

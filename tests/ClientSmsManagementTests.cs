@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Common.Event;
@@ -148,9 +149,16 @@ namespace MELREVIO.Client.Tests
             common.SearchData(Constants.PageIndex, Constants.Pagesize);
             Assert.NotEmpty(common.SelectTemplateList);
             Assert.All(common.SelectTemplateList, t => Assert.Equal(common.SelectedFirst.typeCode, t.firstType));
+            // 添加到本店 refused without a template, then done: the window (SelectComTemplateToHotel) closes on what a done add sends.
+            var sent = new List<string>();
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<string>(sent, sent.Add, true);
+            common.SelectTemplate = new ComTemplate();
+            common.AddToHoelComm.Execute();
+            Assert.Equal(new[] { "请选择要添加的模板!" }, new[] { shown }.Concat(sent));
             common.SelectTemplate = common.SelectTemplateList.First();
             common.AddToHoelComm.Execute();
             Assert.Equal(Constants.SUCCESS, shown);
+            Assert.True(Handles("SelectComTemplateToHotel", sent.Single()));
 
             var picker = new SelectSmsTempletVm();
             var mine = picker.SelectTemplateList.Last(t => t.commonCode == common.SelectTemplate.templateCode);
@@ -172,6 +180,18 @@ namespace MELREVIO.Client.Tests
             mass.SmsContent = "【" + User.GetHotel()._name + "】" + mine.content;
             mass.SendSmsComm.Execute();
             Assert.Equal("发送短信成功！", shown);
+            // The 群发短信 tab (MassSmsView) acts on what a done send asks: it comes back empty, so 发送 cannot repeat it.
+            Assert.True(Handles("MassSmsView", sent.Last()));
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(sent);
+        }
+
+        /// <summary>Whether a view's code-behind acts on a message (its msg compared with the text); WPF views do not load here.</summary>
+        private static bool Handles(string view, string message)
+        {
+            var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "017_SmsManagement")))
+                dir = dir.Parent;
+            return System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, "017_SmsManagement", "src", "View", view + ".xaml.cs")).Contains("msg == \"" + message + "\"");
         }
 
         /// <summary>

@@ -61,9 +61,13 @@ namespace CustomerManagement.ChildWindow
             _bookMode(BookMode.IsChecked == true);
         }
 
+        /// <summary>保存收款: a saved receipt line stays on screen without its id, so the window closes once it is saved (as InvoicingWindow does).</summary>
         private void Btn_SaveAdd_Click(object sender, RoutedEventArgs e)
         {
-            _saveAdd();
+            if (_saveAdd())
+            {
+                Close();
+            }
         }
 
         private void Btn_Close_Click(object sender, RoutedEventArgs e)

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using GalaSoft.MvvmLight.Messaging;
 using SmsManagement.ViewModel;
 
 namespace SmsManagement.View
@@ -10,6 +11,14 @@ namespace SmsManagement.View
         {
             InitializeComponent();
             DataContext = new MassSmsVm();
+            // After a successful send the view model asks to close the mass SMS: the tab comes back empty, so it is not sent twice.
+            Messenger.Default.Register<string>(this, msg =>
+            {
+                if (msg == "CloseMassSms")
+                {
+                    DataContext = new MassSmsVm();
+                }
+            });
         }
     }
 }

@@ -17,7 +17,8 @@ namespace SmsManagement.View
             DataContext = _vm;
             Messenger.Default.Register<string>(this, msg =>
             {
-                if (msg == "CloseSelectTemplate")
+                // 确定 closes it, and so does a template added to the hotel's own (添加到本店).
+                if (msg == "CloseSelectTemplate" || msg == "CloseSelectComTemplateToHotel")
                 {
                     Close();
                 }

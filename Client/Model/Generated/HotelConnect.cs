@@ -695,7 +695,8 @@ namespace Model.ServiceConnect
 
         public static ObservableCollection<string> SelectAllYear()
         {
-            return Conv.To<ObservableCollection<string>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectAllYear()));
+            // Each row the server returns is {year}: the list is the rows' years.
+            return new ObservableCollection<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectAllYear()).Select(r => Convert.ToString(r["year"])));
         }
 
         public static Model.HotelService.CommChildReport[] SelectChannelDetail(Model.HotelService.THAccounts p1)

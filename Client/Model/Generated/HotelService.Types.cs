@@ -3368,8 +3368,8 @@ namespace Model.HotelService
         [DataMember]
         public string _name { get; set; }
 
-        [DataMember(Name = "_regcode")]
-        public string _reg_code { get; set; }
+        [DataMember]
+        public string _regcode { get; set; }
 
         [DataMember]
         public string _reserve_tel { get; set; }
@@ -3403,8 +3403,6 @@ namespace Model.HotelService
 
         [DataMember]
         public string _qlyhotelcode { get; set; }
-
-        public string _regcode { get; set; }
 
         [DataMember]
         public string _remark { get; set; }
@@ -4693,11 +4691,11 @@ namespace Model.HotelService
         [DataMember]
         public string _creater { get; set; }
 
-        [DataMember(Name = "_createTime")]
-        public DateTime? _create_time { get; set; }
+        [DataMember]
+        public DateTime? _createTime { get; set; }
 
-        [DataMember(Name = "_hotelCode")]
-        public string _hotel_code { get; set; }
+        [DataMember]
+        public string _hotelCode { get; set; }
 
         [DataMember]
         public string _id { get; set; }
@@ -4740,10 +4738,6 @@ namespace Model.HotelService
 
         [DataMember]
         public DateTime? _valid_date1 { get; set; }
-
-        public DateTime _createTime { get; set; }
-
-        public string _hotelCode { get; set; }
 
         [DataMember]
         public string _shiftno { get; set; }

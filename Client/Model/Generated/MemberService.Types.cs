@@ -79,8 +79,8 @@ namespace Model.MemberService
         [DataMember]
         public string _card_no { get; set; }
 
-        [DataMember(Name = "_CardNos")]
-        public string _card_nos { get; set; }
+        [DataMember]
+        public string _CardNos { get; set; }
 
         [DataMember]
         public string _card_serial_no { get; set; }
@@ -112,11 +112,11 @@ namespace Model.MemberService
         [DataMember]
         public DateTime? _invalid_date { get; set; }
 
-        [DataMember(Name = "_isgroup")]
-        public int? _is_group { get; set; }
+        [DataMember]
+        public int? _isgroup { get; set; }
 
-        [DataMember(Name = "_isissue")]
-        public int? _is_issue { get; set; }
+        [DataMember]
+        public int? _isissue { get; set; }
 
         [DataMember]
         public DateTime? _last_mod_time { get; set; }
@@ -197,12 +197,6 @@ namespace Model.MemberService
         public DateTime? _where_endtime { get; set; }
 
         public string PropertyChanged { get; set; }
-
-        public string _CardNos { get; set; }
-
-        public int _isgroup { get; set; }
-
-        public int _isissue { get; set; }
 
         public string creater { get; set; }
     }

@@ -57,11 +57,11 @@ namespace Model.SmsService
         [DataMember]
         public string _name { get; set; }
 
-        [DataMember(Name = "_qlyhotelcode")]
-        public string _qly_hotel_code { get; set; }
+        [DataMember]
+        public string _qlyhotelcode { get; set; }
 
-        [DataMember(Name = "_regcode")]
-        public string _reg_code { get; set; }
+        [DataMember]
+        public string _regcode { get; set; }
 
         [DataMember]
         public string _reserve_tel { get; set; }
@@ -92,10 +92,6 @@ namespace Model.SmsService
 
         [DataMember]
         public string _linkman { get; set; }
-
-        public string _qlyhotelcode { get; set; }
-
-        public string _regcode { get; set; }
 
         [DataMember]
         public string _remark { get; set; }

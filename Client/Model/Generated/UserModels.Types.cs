@@ -247,8 +247,14 @@ namespace Model.UserModels
     {
         private string member_acc_no;
         private string unit_acc_no;
+        private string card_no;
 
-        public string CardNo { get; set; }
+        /// <summary>The picked member's card number; a change is announced to the deposit windows' card box.</summary>
+        public string CardNo
+        {
+            get { return card_no; }
+            set { card_no = value; RaisePropertyChanged("CardNo"); }
+        }
 
         public decimal? ConsumeMoney { get; set; }
 

@@ -380,8 +380,8 @@ namespace Model.UserService
         [DataMember]
         public DateTime? _plivedate { get; set; }
 
-        [DataMember(Name = "_plivedays")]
-        public decimal? _plive_days { get; set; }
+        [DataMember]
+        public decimal? _plivedays { get; set; }
 
         [DataMember]
         public decimal? _price { get; set; }
@@ -428,8 +428,6 @@ namespace Model.UserService
         [DataMember]
         public int? _days { get; set; }
 
-
-        public int _plivedays { get; set; }
 
         public Model.RoomService.TRRoom _room
         {
@@ -1103,8 +1101,8 @@ namespace Model.UserService
             set { card_no = value; OnPropertyChanged("_card_no"); }
         }
 
-        [DataMember(Name = "_CardNos")]
-        public string _card_nos { get; set; }
+        [DataMember]
+        public string _CardNos { get; set; }
 
         [DataMember]
         public string _card_serial_no { get; set; }
@@ -1136,11 +1134,11 @@ namespace Model.UserService
         [DataMember]
         public DateTime? _invalid_date { get; set; }
 
-        [DataMember(Name = "_isgroup")]
-        public int? _is_group { get; set; }
+        [DataMember]
+        public int? _isgroup { get; set; }
 
-        [DataMember(Name = "_isissue")]
-        public int? _is_issue { get; set; }
+        [DataMember]
+        public int? _isissue { get; set; }
 
         [DataMember]
         public DateTime? _last_mod_time { get; set; }
@@ -1221,12 +1219,6 @@ namespace Model.UserService
         public DateTime? _where_endtime { get; set; }
 
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-
-        public string _CardNos { get; set; }
-
-        public int _isgroup { get; set; }
-
-        public int _isissue { get; set; }
 
         public string creater { get; set; }
 

@@ -203,13 +203,15 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// The member cards' transactions, latest first: the card account's entries (recharges and bonuses) and the
-        /// payments made with the cards, in the range (where_begintime, where_endtime) and of the project chosen.
+        /// payments made with the cards, in the range (where_begintime, where_endtime) and of the project chosen; CardNos is
+        /// one card (either card field), as in QueryUMember_third.
         /// </summary>
         public List<Hashtable> QueryTuMembeCardConsume(TUMember obj, PageUtil pageUtil)
         {
             DateTime? from = AreaDb.Get<DateTime?>(obj, "where_begintime"), to = AreaDb.Get<DateTime?>(obj, "where_endtime");
-            string project = AreaDb.Get<string>(obj, "project_name");
-            var members = AreaDb.Find(AreaDb.Without(obj, "where_begintime", "where_endtime", "project_name"));
+            string project = AreaDb.Get<string>(obj, "project_name"), cards = obj.CardNos;
+            var members = AreaDb.Find(AreaDb.Without(obj, "where_begintime", "where_endtime", "project_name", "cardnos"))
+                .Where(m => string.IsNullOrEmpty(cards) || m.CardNo == cards || m.AccNo == cards).ToList();
             var rows = CardPayments(members, from, to);
             foreach (var m in members.Where(m => !string.IsNullOrEmpty(m.AccNo)))
                 foreach (var u in AreaDb.Find(new THUnitAccount { CustomAcc = m.AccNo }))

@@ -56,7 +56,7 @@ namespace MELREVIO.Server.Business.User.Impl
             if (order != null)
                 foreach (DictionaryEntry e in order)
                     if (!rela.ContainsKey(e.Key) || rela[e.Key] == null) rela[e.Key] = e.Value;
-            // A row without an order (a team's main row) has an empty room and guest file, and the team's name and stay, as the deposit slip reads them.
+            // A row without an order (a team's main row) has an empty room, the guest file of the team's first member order, and the team's name and stay, as the deposit slip reads them.
             if (!rela.ContainsKey("room_no")) rela["room_no"] = rela["roomn"] ?? "";
             if (!rela.ContainsKey("archives_no")) rela["archives_no"] = "";
             string roomType = Convert.ToString(rela["room_type_code"]);
@@ -77,6 +77,8 @@ namespace MELREVIO.Server.Business.User.Impl
                         rela["name"] = rela["name"] ?? rela["groupname"];
                         rela["check_in_time"] = rela["team_in_time"];
                         rela["due_check_out_time"] = rela["team_out_time"];
+                        var first = AreaDb.Find(new TUOrderRela { RelaCode = relaCode }).Where(r => r.MainMark != "1" && !string.IsNullOrEmpty(r.OrderNo)).OrderBy(r => r.Id).FirstOrDefault();
+                        if (first != null) rela["archives_no"] = WithOrder(AreaDb.ToRow(first))["archives_no"];
                     }
                 }
             }

@@ -604,9 +604,11 @@ namespace MELREVIO.Client.Tests
             // A member of the chain, as the cloud's member message stores one (isgroup 1).
             MELREVIO.Server.DataAccess.DataMapper.Execute("update t_u_member set isgroup = 1 where card_no = @c", new Dictionary<string, object> { { "@c", member._card_no } });
 
-            // MainMemberViewModel: the member list by card number, with the guest joined; a chain member shows the chain's name (_isgroup 1).
+            // MainMemberViewModel: the member list by card number, with the guest joined; a chain member shows the chain's name
+            // (_isgroup 1), on the list row and on the member as the server sends it.
             var page = UserConnect.QueryUMemberList(new TUMember { _card_no = member._card_no }, new Model.UserService.PageUtil { _pageIndex = 1, _pagesize = 10 });
-            Assert.Equal(1, page.List.Single(m => m.TuMember._card_no == member._card_no).TuMember._isgroup);
+            var listed = page.List.Single(m => m.TuMember._card_no == member._card_no).TuMember;
+            Assert.Equal(new int?[] { 1, 1 }, new[] { listed._isgroup, UserConnect.SearchUMember(new TUMember { _card_no = member._card_no }).Single()._isgroup });
         }
 
         [Fact]

@@ -387,6 +387,14 @@ namespace MELREVIO.Client.Tests
             Assert.All(AssertCheckedIn(response, rooms), o => Assert.Equal("2", o._group_mark));
             // PayDeposit finds the team by the relation code for the team's deposit.
             Assert.Equal(window.GroupName, UserConnect.SearchUTeam(new TUTeam { _rela_code = response.RelaCode }).Single()._team_name);
+
+            // The deposit it then proposes (GetRoomDeposit: the rooms' types, the first order's days, kind, source, customer, standard):
+            // a walk-in's is the room type's advance fee (its walk-in price 280 rounded up: 300) a room and night.
+            var types = window.CheckInList.Select(r => r._trRoomField._room_type_code).ToArray();
+            Assert.Equal(600m, HotelConnect.GetRoomDeposit(types, (int)window.CheckInList[0]._tuOrderField._days, window.CheckInType, window.GuestSource, window.CustomerCode, window.StandardCode, user._hotel_code));
+            // For a company with its own price on the type (first deposit 100), two nights: that price's.
+            var company = ClientCustomerManagementTests.NewCompany(user, types[0]);
+            Assert.Equal(400m, HotelConnect.GetRoomDeposit(types, 2, window.CheckInType, CommonConstants.KYDW, company._archives_no, window.StandardCode, user._hotel_code));
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace MELREVIO.Client.Tests
         private const string Success = "Success";
 
         /// <summary>AddUnitViewModel.Save for a new company with one agreed price.</summary>
-        internal static TUProtocolUnit NewCompany(THUser user)
+        internal static TUProtocolUnit NewCompany(THUser user, string roomType = "RT01")
         {
             var unit = new TUProtocolUnit
             {
@@ -36,7 +36,7 @@ namespace MELREVIO.Client.Tests
             };
             var prices = new List<TUProtocolPrice>
             {
-                new TUProtocolPrice { _price = 188m, _first_deposit = 100m, _room_type_code = "RT01", _archives_no = unit._archives_no }
+                new TUProtocolPrice { _price = 188m, _first_deposit = 100m, _room_type_code = roomType, _archives_no = unit._archives_no }
             };
             Assert.Equal(Success, UserConnect.UpdateorAddUProtocolUnit(unit, prices));
             return unit;

@@ -221,7 +221,9 @@ namespace Model.ServiceConnect
 
         public static decimal? GetRoomDeposit(string[] param, int p2, int p3, string p4, object p5, object p6, object p7)
         {
-            return Conv.To<decimal?>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.GetRoomDeposit(Conv.To<Dictionary<object, object>>(param))));
+            // The rooms' types and the stay under the names of an order row, which the server prices as an extension's.
+            var stay = new Dictionary<object, object> { { "room_types", string.Join(",", param) }, { "days", p2 }, { "standard_type", p3 }, { "market_type", p4 }, { "member_acc_no", p5 }, { "unit_acc_no", p5 }, { "medi_code", p5 }, { "standard", p6 }, { "hotel_code", p7 } };
+            return Conv.To<decimal?>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.GetRoomDeposit(stay)));
         }
 
         public static List<Model.HotelService.RoomPriceModelNew> GetRoomPrice(string[] p1, string p2, string p3, string p4, string p5, string p6)

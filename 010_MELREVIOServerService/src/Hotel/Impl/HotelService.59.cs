@@ -128,11 +128,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public string GetRoomDeposit(Hashtable param)
         {
-            var model = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.Search(SerializeHelper.Deserialize<THUnitAccount>(param));
             System.Nullable<decimal> guaMoney = 0;
-            model.ForEach(x => {
-                guaMoney = guaMoney + x.Money;
-            });
+            foreach (string roomType in param["room_types"].ToString().Split(',')) {
+                param["room_type_code"] = roomType;
+                guaMoney = guaMoney + Service.User.Impl.UserService.RoomDeposit(param) * Convert.ToInt32(param["days"]);
+            }
             return guaMoney.ToString();
         }
         #endregion

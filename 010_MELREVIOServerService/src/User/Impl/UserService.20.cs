@@ -33,7 +33,6 @@ namespace MELREVIO.Server.Service.User.Impl
         public decimal GetProliveDespoit(List<ProliveOrder> listproorder)
         {
             decimal? decimal_Totle = 0;//总预支金额
-            decimal? decimal_fee = 0;
             Hashtable toTable = null;
             foreach (ProliveOrder proItem in listproorder)
             {
@@ -45,7 +44,16 @@ namespace MELREVIO.Server.Service.User.Impl
               }
                 if (toTable != null)
                 {
-                    decimal_fee = 0;
+                    decimal_Totle = decimal_Totle + RoomDeposit(toTable) * proItem.PliveDays;
+                }
+            }
+            return decimal_Totle.Value;
+        }
+
+        /// <summary>The deposit a night of the order's room type asks, by its market and standard (an order row, or a check-in's arguments under the same names).</summary>
+        internal static decimal? RoomDeposit(Hashtable toTable)
+        {
+                    decimal? decimal_fee = 0;
                     string marketCode = toTable["market_type"].ToString();
                     string memberTypeCode = string.Empty;
                     int price_type = Convert.ToInt32(toTable["standard_type"]??1);    
@@ -177,14 +185,11 @@ BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TR
                     }
 
     
-                    decimal_Totle = decimal_Totle + decimal_fee * proItem.PliveDays;
-                }
-            }
-            return decimal_Totle.Value;
+                    return decimal_fee;
         }
 
 
-        private decimal GetAdvanceRoomFee(decimal p)
+        private static decimal GetAdvanceRoomFee(decimal p)
         {
             int endPrice=(int)p;
             int flag = System.Convert.ToInt32(endPrice.ToString().Substring(0, 1));

@@ -210,18 +210,6 @@ namespace MELREVIO.Client.Tests
         }
 
         [Fact, Trait("Category", "Server")]
-        public void AgencyAndCompanyReportsAndTheirDetail()
-        {
-            string hotel = SignIn();
-            Assert.NotNull(HotelConnect.SelectMediBillSummary(Par(hotel)));
-            Assert.NotNull(HotelConnect.SelectMediConsumeSummary(Par(hotel)));
-            Assert.NotNull(HotelConnect.SelectUnitConsumeSummary(Par(hotel)));
-            var child = Par(hotel);
-            child.ChildReportType = "1";
-            Assert.NotNull(HotelConnect.SelectCommChildReport(child));
-        }
-
-        [Fact, Trait("Category", "Server")]
         public void SalesmanAgencyPerformanceReports()
         {
             string hotel = SignIn();
@@ -329,6 +317,62 @@ namespace MELREVIO.Client.Tests
                 .Select(e => Regex.Match(e.Value, "ChildrenReportName=(\\w+)").Groups[1].Value).ToList();
             Assert.NotEmpty(links);
             Assert.All(links, child => Assert.True(File.Exists(Path.Combine(folder, child + ".rdlx")), child));
+        }
+    }
+
+    /// <summary>The company and agency reports (015) on charges put to companies and agencies in GuaWindow (GuaVM, which shows its messages).</summary>
+    [Collection("CustomShowMessage")]
+    public class ClientReportsCustomerTests
+    {
+        /// <summary>
+        /// 单位消费汇总表, 中介消费汇总表 and 中介账单汇总表 with part of a name typed (the screens' UnitName/MediName) list only that company
+        /// or agency, with its name; the row's link (load_dataDetails: UnitCode, BusinessType, ChildReportType) lists its entry.
+        /// </summary>
+        [Fact, Trait("Category", "Server")]
+        public void CompanyAndAgencyReportsListTheTypedNameAndItsEntries()
+        {
+            global::Common.Event.CustomShowMessage.ShowMessage = (s, e) => { };
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = ClientSession.SignIn();
+            global::Common.CommonEnums.ReportHotelCode = user._hotel_code;
+            var units = new[] { ClientCustomerManagementTests.NewCompany(user), ClientCustomerManagementTests.NewCompany(user) };
+            var medis = new[] { ClientCustomerManagementTests.NewAgency(user), ClientCustomerManagementTests.NewAgency(user) };
+            // GuaWindow on a stay's order with a room fee of 400: 100 to each company (SelectDWVm) and agency (SelectZJVm) picked.
+            var order = Stays.CheckIn(user, 1).Single();
+            Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 400m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _num = 1, _hotel_code = user._hotel_code, _business_type = "YW-SR-FF-QRZ", _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+            }));
+            order.Zxf = ClientReceptionStayTests.Folio(order).OrderAccount.Zxf;
+            var picks = units.Select(u => new Model.UserModels.CheckInCustomer { CustomerType = "2", CustomerCode = u._archives_no, CustormerName = u._name })
+                .Concat(medis.Select(m => new Model.UserModels.CheckInCustomer { CustomerType = "3", CustomerCode = m._medi_code, CustormerName = m._medi_name }));
+            foreach (var pick in picks)
+            {
+                var gua = new Reception.ViewModel.GuaVM(order, new THAccounts(), new System.Collections.ObjectModel.ObservableCollection<Accounts>()) { IsUnit = pick.CustomerType == "2", IsMedi = pick.CustomerType == "3" };
+                gua.SelectCustomer = pick;
+                gua.Changed();
+                gua.AddHAccounts._money = 100m;
+                Assert.True(gua.SaveHandle(""));
+            }
+
+            var par = new ReportInPutPar { StartTime = DateTime.Today, EndTime = DateTime.Today.AddDays(1).AddSeconds(-1), HotelCode = user._hotel_code, UnitName = units[1]._name.Substring(1) };
+            var unit = Assert.Single(HotelConnect.SelectUnitConsumeSummary(par));
+            Assert.Equal(new object[] { units[1]._archives_no, units[1]._name, 100m }, new object[] { unit._id, unit._custom_name, unit._consume });
+            par.UnitCode = unit._id;
+            par.BusinessType = "YW-SR-XF-";
+            par.ChildReportType = "1";
+            Assert.Equal(100m, Assert.Single(HotelConnect.SelectCommChildReport(par))._money);
+
+            par = new ReportInPutPar { StartTime = par.StartTime, EndTime = par.EndTime, HotelCode = user._hotel_code, MediName = medis[0]._medi_name.Substring(1) };
+            var bill = Assert.Single(HotelConnect.SelectMediBillSummary(par));
+            Assert.Equal(new object[] { medis[0]._medi_code, medis[0]._medi_name, 100m }, new object[] { bill._custom_acc_no, bill._custom_name, bill._money });
+            var medi = Assert.Single(HotelConnect.SelectMediConsumeSummary(par));
+            Assert.Equal(medis[0]._medi_name, medi._custom_name);
+            par.UnitCode = medi._id;
+            par.BusinessType = "YW-SR-XF-";
+            par.ChildReportType = "2";
+            Assert.Equal(100m, Assert.Single(HotelConnect.SelectCommChildReport(par))._money);
         }
     }
 }

@@ -6926,6 +6926,7 @@ namespace MELREVIO.Server.Models.Hotel
     {
         private string _custom_acc_no;
         private string _custom_acc;
+        private string _custom_name;
         private int? _order_count;
         private decimal? _money;
         private double? _room_nights;
@@ -6940,6 +6941,12 @@ namespace MELREVIO.Server.Models.Hotel
         {
             get { return _custom_acc; }
             set { _custom_acc = value; }
+        }
+
+        public string CustomName
+        {
+            get { return _custom_name; }
+            set { _custom_name = value; }
         }
 
         public int? OrderCount

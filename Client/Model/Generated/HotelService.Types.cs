@@ -5126,6 +5126,9 @@ namespace Model.HotelService
         public string _custom_acc { get; set; }
 
         [DataMember]
+        public string _custom_name { get; set; }
+
+        [DataMember]
         public int? _order_count { get; set; }
 
         [DataMember]

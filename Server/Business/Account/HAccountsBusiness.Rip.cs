@@ -40,11 +40,23 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             return AreaDb.List<SalesStaffPerformance>(q.OrderBy("a.creater"));
         }
 
+        /// <summary>The company's or agency's name of an account code (the report's name column), and the typed name to match in part.</summary>
+        private static string Named(string acc)
+        {
+            return "ifnull((select u.name from t_u_protocol_unit u where u.archives_no = " + acc + " limit 1), (select m.medi_name from t_u_medi m where m.medi_code = " + acc + " limit 1))";
+        }
+
+        private static object Typed(ReportInPutPar rip)
+        {
+            string name = (string)(P(rip, "unit_name") ?? P(rip, "medi_name"));
+            return string.IsNullOrEmpty(name) ? null : "%" + name + "%";
+        }
+
         private static SqlText Bill(ReportInPutPar rip, string transfer)
         {
-            var q = new SqlText("select a.custom_acc_no, a.custom_acc_no as custom_acc, count(distinct a.no) as order_count,"
+            var q = new SqlText("select a.custom_acc_no, a.custom_acc_no as custom_acc, max(" + Named("a.custom_acc_no") + ") as custom_name, count(distinct a.no) as order_count,"
                 + " ifnull(sum(a.money),0) as money, ifnull(sum(a.room_night_no),0) as room_nights from t_h_accounts a where 1=1");
-            q.Add("and a.business_type = {0}", transfer);
+            q.Add("and a.business_type = {0}", transfer).And(Named("a.custom_acc_no") + " like {0}", Typed(rip));
             return Period(q, rip).Add("group by a.custom_acc_no").OrderBy("a.custom_acc_no");
         }
 
@@ -71,14 +83,14 @@ namespace MELREVIO.Server.Business.Hotel.Impl
 
         private static SqlText Balance(ReportInPutPar rip, int customType)
         {
-            var q = new SqlText("select a.custom_acc as id, a.custom_acc, max(a.custom_name) as custom_name,"
+            var q = new SqlText("select a.custom_acc as id, a.custom_acc, max(" + Named("a.custom_acc") + ") as custom_name,"
                 + " ifnull(sum(case when a.business_type like 'YW-JS-GZ%' or a.business_type = 'YW-DWJS-FY' then a.money else 0 end),0) as consume,"
                 + " ifnull(sum(case when a.business_type like 'YW-DWJS%' and a.business_type <> 'YW-DWJS-FY' then a.money else 0 end),0) as settle,"
                 + " ifnull(sum(case when a.business_type like 'YW-DWYSK%' then a.money else 0 end),0) as advance,"
                 + " ifnull(sum(case when a.business_type like 'YW-JS-GZ%' or a.business_type = 'YW-DWJS-FY' then a.money else 0 end),0)"
                 + " - ifnull(sum(case when a.business_type like 'YW-DWJS%' and a.business_type <> 'YW-DWJS-FY' then a.money else 0 end),0) as balance"
                 + " from t_h_unit_account a where 1=1");
-            q.Add("and a.custom_type = {0}", customType);
+            q.Add("and a.custom_type = {0}", customType).And(Named("a.custom_acc") + " like {0}", Typed(rip));
             return Period(q, rip, "a.`time`").Add("group by a.custom_acc").OrderBy("a.custom_acc");
         }
 
@@ -98,7 +110,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         public IList<CommChildReport> SelectCommChildReport(ReportInPutPar rip)
         {
             var q = new SqlText("select a.*, a.order_no as no from t_h_unit_account a where 1=1");
-            Period(q, rip, "a.`time`").And("a.custom_acc = {0}", P(rip, "unit_code")).And("a.custom_name = {0}", P(rip, "unit_name") ?? P(rip, "medi_name"));
+            Period(q, rip, "a.`time`").And("a.custom_acc = {0}", P(rip, "unit_code")).And(Named("a.custom_acc") + " like {0}", Typed(rip));
             return AreaDb.List<CommChildReport>(q.OrderBy("a.`time`, a.id"));
         }
 

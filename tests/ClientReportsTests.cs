@@ -217,11 +217,44 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(HotelConnect.SelectMediFeatSummaryReport(Par(hotel)));
         }
 
+        /// <summary>
+        /// 会员卡充值明细表 (load_data: under 全部 the rows named 充值) and 会员卡消费明细表 (YW-JS-SK-HYK) on two cards' top-ups and a
+        /// card payment: a kind lists its top-ups, the card typed (MemberCard) that card's alone, an operator (Creater) only theirs.
+        /// </summary>
         [Fact, Trait("Category", "Server")]
         public void MemberCardReportsReadCardRecords()
         {
-            string hotel = SignIn();
-            Assert.NotNull(MemberConnect.SelectTuMembeCardRecord(new ReportInPutPar { StartTime = DateTime.Now.Date.AddDays(-1), EndTime = DayEnd, HotelCode = hotel }));
+            SignIn();
+            var user = ClientSession.SignIn();
+            var cards = new[] { ClientMemberManagementTests.Register(user, "123456"), ClientMemberManagementTests.Register(user, "123456") };
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[0], 500m, 0m, 1, null)[0]) > -1);
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[0], 300m, 0m, 2, null)[0]) > -1);
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[1], 200m, 0m, 1, null)[0]) > -1);
+            var order = Stays.CheckIn(user, 1).Single();
+            long? id;
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.CollectionHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_code = order._room_code, _room_no = order._room_no, _business_type = global::Common.Constants.YYXM_JS_SK_HYK,
+                _business_detail = cards[0]._card_no + "会员卡收款", _money = 80m, _custom_acc_no = cards[0]._acc_no, _num = 1,
+                _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _payment_method = global::Common.Constants.ZFFS_HYK
+            }, new Model.MemberService.TUMember { _acc_no = cards[0]._acc_no }, out id));
+
+            var par = new ReportInPutPar { StartTime = DateTime.Today, EndTime = DayEnd, HotelCode = user._hotel_code, MemberCard = cards[0]._card_no };
+            var topUps = MemberConnect.SelectTuMembeCardRecord(par).Where(t => t._project_name.Contains("充值")).ToList();
+            Assert.Equal(new[] { 300m, 500m }, topUps.Select(t => t._money.Value).OrderBy(m => m));
+            Assert.All(topUps, t => Assert.Equal(cards[0]._card_no, t._card_no));
+            par.BusinessType = "YW-CZ-SR-YHK";
+            Assert.Equal(300m, Assert.Single(MemberConnect.SelectTuMembeCardRecord(par))._money);
+            par.BusinessType = "YW-CZ-SR-XJ";
+            par.MemberCard = null;
+            var cash = MemberConnect.SelectTuMembeCardRecord(par);
+            Assert.All(cash, t => Assert.Equal("会员充值", t._project_name));
+            Assert.Contains(cash, t => t._card_no == cards[1]._card_no && t._money == 200m);
+            par.Creater = ClientSession.Unique("none");
+            Assert.Empty(MemberConnect.SelectTuMembeCardRecord(par));
+
+            par = new ReportInPutPar { StartTime = DateTime.Today, EndTime = DayEnd, HotelCode = user._hotel_code, MemberCard = cards[0]._card_no, BusinessType = "YW-JS-SK-HYK" };
+            Assert.Equal(80m, Assert.Single(MemberConnect.SelectTuMembeCardRecord(par))._money);
         }
 
         [Fact, Trait("Category", "Server")]

@@ -233,10 +233,12 @@ namespace MELREVIO.Server.Business.User.Impl
             return AreaDb.Find(new TUMember { HotelCode = AreaDb.Get<string>(rip, "hotel_code") });
         }
 
-        /// <summary>Member-card payments of the hotel in the report's date range.</summary>
+        /// <summary>Member-card payments and top-ups of the hotel in the report's date range, of the card, business type and operator chosen.</summary>
         public List<Hashtable> SelectTuMembeCardRecord(ReportInPutPar rip)
         {
-            return CardPayments(Members(rip), AreaDb.Get<DateTime?>(rip, "start_time"), AreaDb.Get<DateTime?>(rip, "end_time"));
+            var cards = new TUMember { HotelCode = AreaDb.Get<string>(rip, "hotel_code"), CardNo = AreaDb.Get<string>(rip, "member_card"), WhereBeginTime = AreaDb.Get<DateTime?>(rip, "start_time"), WhereEndTime = AreaDb.Get<DateTime?>(rip, "end_time"), ProjectName = AreaDb.Get<string>(rip, "business_type") };
+            string creater = AreaDb.Get<string>(rip, "creater");
+            return QueryTuMembeCardConsume(cards, null).Where(r => string.IsNullOrEmpty(creater) || creater.Equals(r["creater"])).ToList();
         }
 
         /// <summary>Members ranked by what they paid by card in the report's range, highest first.</summary>

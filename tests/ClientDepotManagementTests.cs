@@ -160,7 +160,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>A warehouse with one goods item and a stock-in of <paramref name="num"/> at 10 each (AddWareHouse, AddProduct, PutInGoods).</summary>
-        private static WGoods StockedGoods(double num)
+        internal static WGoods StockedGoods(double num)
         {
             string warehouseCode = WareHouseConnect.GetSerialNo(Constants.WCK);
             Assert.Equal(Constants.SUCCESS, WareHouseConnect.UpdateorAddWWarehouse(new TWWarehouse { _warehouse_title = Unique("仓库"), _warehouse_code = warehouseCode, _temp = 0 }));

@@ -283,6 +283,12 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(Model.WareHouseConnect.SelectPutInSummaryReport(par));
             Assert.NotNull(Model.WareHouseConnect.SelectPutOutDetailReport(par));
             Assert.NotNull(Model.WareHouseConnect.SelectPutOutSummaryReport(par));
+
+            // Two goods stocked in today; part of the first's name typed (txtCardNum: GoodsName) lists that goods alone.
+            var goods = new[] { ClientDepotManagementTests.StockedGoods(2), ClientDepotManagementTests.StockedGoods(3) };
+            par = new StorePar { StartTime = DateTime.Today, EndTime = DateTime.Today, HotelCode = hotel, GoodsName = goods[0]._goods_title.Substring(1) };
+            Assert.Equal(goods[0]._goods_code, Assert.Single(Model.WareHouseConnect.SelectPutInDetailReport(par))._goods_code);
+            Assert.Equal(2d, Assert.Single(Model.WareHouseConnect.SelectPutInSummaryReport(par))._goods_num);
         }
 
         [Fact]

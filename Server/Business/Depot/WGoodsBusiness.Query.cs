@@ -82,13 +82,14 @@ namespace MELREVIO.Server.Business.Depot.Impl
             return AreaDb.Rows(q);
         }
 
-        /// <summary>The report's filter on a bill head (hotel, warehouse, bill time range).</summary>
+        /// <summary>The report's filter on a bill head (hotel, warehouse, bill time range) and on the goods' name typed (in part).</summary>
         private static SqlText Filter(SqlText q, string warehouse, string time, ReportInPutParStore par)
         {
-            DateTime? end = AreaDb.Get<DateTime?>(par, "end_time");
-            return q.And("h.hotel_code = {0}", AreaDb.Get(par, "hotel_code"))
-                .And("h." + warehouse + " = {0}", AreaDb.Get(par, "warehouse_code"))
-                .And("h." + time + " >= {0}", AreaDb.Get<DateTime?>(par, "start_time"))
+            DateTime? end = par.EndTime;
+            return q.And("h.hotel_code = {0}", par.HotelCode)
+                .And("g.goods_title like {0}", string.IsNullOrEmpty(par.GoodsName) ? null : "%" + par.GoodsName + "%")
+                .And("h." + warehouse + " = {0}", par.WareHouseCode)
+                .And("h." + time + " >= {0}", par.StartTime)
                 .And("h." + time + " < {0}", end.HasValue ? (object)end.Value.Date.AddDays(1) : null);
         }
 

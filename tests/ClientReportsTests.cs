@@ -115,13 +115,28 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(UserConnect.QueryAllTUOrderRelaPage(new TUOrderRela { _hotelcode = hotel, _rela_code = "none" }, null).List);
         }
 
+        /// <summary>入住业绩汇总表/明细表 (load_data) over today: the stays checked in today, in house and checked out.</summary>
         [Fact, Trait("Category", "Server")]
         public void CheckinPerformanceReportsReadStaysByCashier()
         {
             SignIn();
-            Assert.NotNull(Model.WareHouseConnect.SearchHUser(new THUser { _hotel_code = global::Common.CommonEnums.ReportHotelCode }));
-            var rela = new TUOrderRela { _in_state = "'" + global::Common.Constants.RZZT3 + "','" + global::Common.Constants.RZZT4 + "'" };
-            Assert.NotNull(UserConnect.QueryCheckinFeatPage(rela, null).List);
+            var user = ClientSession.SignIn();
+            var stays = new[] { Stays.CheckIn(user, 1).Single(), Stays.CheckIn(user, 1).Single() };
+            // The second paid up in cash (PayDepositVm) and checked out from its folio.
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.SaveYjAccounts(new THAccounts
+            {
+                _no = stays[1]._order_no, _money = -ClientReceptionStayTests.Folio(stays[1]).OrderAccount.Ye, _class_no = HotelConnect.SearchHShiftNo(),
+                _creater = user._user_id, _num = 1, _hotel_code = user._hotel_code, _business_type = "YW-JS-YJ-XJ", _payment_method = "ZFFS-XJ"
+            }));
+            Assert.Equal("退房成功", HotelConnect.OutCustomer(ClientReceptionStayTests.CheckOutOrder(stays[1]), user._hotel_code).ResultRemark);
+            var rela = new TUOrderRela
+            {
+                _where_begintime = DateTime.Today, _where_endtime = DayEnd, _hotelcode = global::Common.CommonEnums.ReportHotelCode,
+                _in_state = "'" + global::Common.Constants.RZZT3 + "','" + global::Common.Constants.RZZT4 + "','" + global::Common.Constants.RZZT5 + "','" + global::Common.Constants.RZZTFZ + "'"
+            };
+            var listed = UserConnect.QueryCheckinFeatPage(rela, null).List.Select(r => r._order_no).ToList();
+            Assert.Contains(stays[0]._order_no, listed);
+            Assert.Contains(stays[1]._order_no, listed);
         }
 
         [Fact, Trait("Category", "Server")]

@@ -102,13 +102,14 @@ namespace MELREVIO.Server.Business.User.Impl
         }
 
         /// <summary>
-        /// In-house relation rows (not settled) with the guest name, check-in and due-out times of their
-        /// orders and the team's name and times.
+        /// Relation rows of stays in house or checked out, of the states asked for (a quoted list), with the guest name,
+        /// check-in and due-out times of their orders and the team's name and times.
         /// </summary>
         public List<Hashtable> QueryCheckinFeat(TUOrderRela obj, PageUtil pageUtil)
         {
-            var q = new SqlText("select r.* from t_u_order_rela r where exists (select 1 from t_u_order o where o.order_no = r.order_no)")
-                .Example(obj, "r").OrderBy("r.id desc");
+            var q = new SqlText("select r.* from t_u_order_rela r where (exists (select 1 from t_u_order o where o.order_no = r.order_no)"
+                    + " or exists (select 1 from t_u_history_order h where h.checkinno = r.order_no))")
+                .Example(AreaDb.Without(obj, "in_state"), "r").In("r.in_state", obj.InState).OrderBy("r.id desc");
             var rows = AreaDb.Rows(q, pageUtil).Select(WithOrder).ToList();
             foreach (var row in rows)
             {

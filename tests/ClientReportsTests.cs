@@ -178,6 +178,15 @@ namespace MELREVIO.Client.Tests
             var compute = new BusinessByCompute();
             compute.RefsherPeriod(MonthStart, DateTime.Today);
             Assert.NotNull(compute.HBusinessReportPeriod);
+
+            // A day's report as the nightly job stores it (its window 06:00 to 06:00); GetBeginAndEndBusinessDate over that day finds it.
+            DateTime day = DateTime.Today.AddYears(-2);
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                new MELREVIO.Server.Service.BusinessReport.Impl.GenerateBusinessReptSer().ProcessData(day.AddHours(6), day.AddDays(1).AddHours(6), global::Common.CommonEnums.ReportHotelCode);
+            }
+            var window = Assert.Single(HotelConnect.SearchHBusiness(new THBusiness { _business_start_datetime = day, _business_end_datetime = day, _hotel_code = global::Common.CommonEnums.ReportHotelCode })).TuBusiness;
+            Assert.Equal(new DateTime?[] { day.AddHours(6), day.AddDays(1).AddHours(6) }, new[] { window._business_start_datetime, window._business_end_datetime });
         }
 
         [Fact, Trait("Category", "Server")]

@@ -10,9 +10,12 @@ namespace MELREVIO.Server.Business.Hotel.Impl
     /// <summary>Daily business reports (t_h_business): one row per hotel and business date.</summary>
     public class HBusinessBusiness : IHBusinessBusiness
     {
+        /// <summary>The reports of the example; a start and end of business asked for bound the business days (the stored windows run over the night).</summary>
         public List<THBusiness> SearchHBusiness(THBusiness obj)
         {
-            return AreaDb.Find(obj, null, "business_date desc, id desc");
+            var q = new SqlText("select * from t_h_business where 1=1").Example(AreaDb.Without(obj, "business_start_datetime", "business_end_datetime"))
+                .And("business_date >= {0}", Day(obj.BusinessStartDatetime)).And("business_date <= {0}", Day(obj.BusinessEndDatetime));
+            return AreaDb.List<THBusiness>(q.OrderBy("business_date desc, id desc"));
         }
 
         public IList<Hashtable> QueryHBusiness(THBusiness obj)

@@ -41,7 +41,7 @@ namespace MELREVIO.Server.Tests
         {
             foreach (var table in new[] { "t_u_order", "t_u_history_order", "t_u_order_rela" })
                 Exec("delete from " + table + " where hotelcode = @h");
-            foreach (var table in new[] { "t_u_medi", "t_r_room", "t_h_accounts", "t_h_unit_account" })
+            foreach (var table in new[] { "t_u_medi", "t_r_room", "t_h_accounts", "t_h_unit_account", "t_u_member", "t_u_member_type", "t_u_protocol_unit" })
                 Exec("delete from " + table + " where hotel_code = @h");
         }
 
@@ -143,6 +143,26 @@ namespace MELREVIO.Server.Tests
 
             par.Receptionist = "R9";
             Assert.Equal(0m, Num(Assert.Single(service.SelectReceptionistRoomAndTeam(par)), "roomnum"));
+        }
+
+        /// <summary>The check-in analyses by member, agency and company group the stays' room nights by member level, agency and company.</summary>
+        [Fact]
+        public void CheckinAnalysesGroupByMemberLevelAgencyAndCompany()
+        {
+            Exec("update t_u_order_rela set invoic_state = '1' where hotelcode = @h");
+            Exec("update t_u_order set member_acc_no = @h where hotelcode = @h");
+            Exec("update t_u_history_order set unit_acc_no = @h where hotelcode = @h");
+            Exec("insert into t_u_member (hotel_code, acc_no, member_type) values (@h, @h, @h)");
+            Exec("insert into t_u_member_type (hotel_code, type_code, type_name) values (@h, @h, 'Gold')");
+            Exec("insert into t_u_protocol_unit (hotel_code, archives_no, name) values (@h, @h, 'Firm One')");
+            DateTime end = day.AddDays(2).AddSeconds(-1);
+
+            var member = Assert.Single(service.CheckinAnalysisByMember(hotel, day, end));
+            Assert.Equal(new object[] { "Gold", 2f }, new object[] { member.MemberLevel, member.Nights });
+            var agency = Assert.Single(service.CheckinAnalysisByMedi(hotel, day, end));
+            Assert.Equal(new object[] { "Agent One", 3f }, new object[] { agency.MemberLevel, agency.Nights });
+            var company = Assert.Single(service.CheckinAnalysisByUnit(hotel, day, end));
+            Assert.Equal(new object[] { "Firm One", 1f }, new object[] { company.MemberLevel, company.Nights });
         }
 
         [Fact]

@@ -89,16 +89,16 @@ namespace MELREVIO.Server.Business.Hotel.Impl
 
         /// <summary>
         /// Room revenue of each order in ConsumeTime…ConsumeTime2 with its order data (no, in_state, invoic_state,
-        /// main_mark, group_mark, rela_code, related_order_no, type_name = check-in standard type, money, nights) and
-        /// roomCount, the room nights on sale in the span.
+        /// main_mark, group_mark, rela_code, related_order_no, type_name = what the analysis groups by, the check-in standard
+        /// type unless given, money, nights) and roomCount, the room nights on sale in the span.
         /// </summary>
-        private List<Hashtable> Analysis(THAccounts obj)
+        private List<Hashtable> Analysis(THAccounts obj, string typeName = "r.standard_type")
         {
             DateTime? from = obj.ConsumeTime, to = obj.ConsumeTime2;
             int days = from != null && to != null ? Math.Max((to.Value.Date - from.Value.Date).Days + 1, 1) : 1;
             var q = new SqlText("select a.no, max(a.hotel_code) as hotel_code, max(r.in_state) as in_state, max(r.invoic_state) as invoic_state,"
                 + " max(r.main_mark) as main_mark, max(r.group_mark) as group_mark, max(r.rela_code) as rela_code,"
-                + " max(r.related_order_no) as related_order_no, max(r.standard_type) as type_name,"
+                + " max(r.related_order_no) as related_order_no, max(" + typeName + ") as type_name,"
                 + " ifnull(sum(a.money),0) as money, ifnull(sum(a.room_night_no),0) as nights,");
             q.Add("(select count(*) from t_r_room m where m.hotel_code = {0} and ifnull(m.publish, 1) = 1) * {1} as roomCount", obj.HotelCode, days);
             q.Add("from t_h_accounts a left join t_u_order_rela r on r.order_no = a.no where a.business_type like 'YW-SR-FF%'");
@@ -108,9 +108,15 @@ namespace MELREVIO.Server.Business.Hotel.Impl
 
         public List<Hashtable> QueryAnalysisByGuestRpt(THAccounts obj) { return Analysis(obj); }
         public List<Hashtable> QueryAnalysisByStandandRpt(THAccounts obj) { return Analysis(obj); }
-        public List<Hashtable> QueryAnalysisByMemberRpt(THAccounts obj) { return Analysis(obj); }
-        public List<Hashtable> QueryAnalysisByMediRpt(THAccounts obj) { return Analysis(obj); }
-        public List<Hashtable> QueryAnalysisByUnitRpt(THAccounts obj) { return Analysis(obj); }
+        public List<Hashtable> QueryAnalysisByMemberRpt(THAccounts obj) { return Analysis(obj, "(select t.type_name from t_u_member m join t_u_member_type t on t.type_code = m.member_type where m.acc_no = " + OfOrder("member_acc_no") + " limit 1)"); }
+        public List<Hashtable> QueryAnalysisByMediRpt(THAccounts obj) { return Analysis(obj, "(select m.medi_name from t_u_medi m where m.medi_code = " + OfOrder("medi_code") + " limit 1)"); }
+        public List<Hashtable> QueryAnalysisByUnitRpt(THAccounts obj) { return Analysis(obj, "(select u.name from t_u_protocol_unit u where u.archives_no = " + OfOrder("unit_acc_no") + " limit 1)"); }
+
+        /// <summary>A column of the entry's order, in house or checked out.</summary>
+        private static string OfOrder(string column)
+        {
+            return "coalesce((select o." + column + " from t_u_order o where o.order_no = a.no limit 1), (select h." + column + " from t_u_history_order h where h.checkinno = a.no limit 1))";
+        }
 
         /// <summary>Entries of the settled (invoiced) orders in ConsumeTime…ConsumeTime2, with the business type's name.</summary>
         public List<Hashtable> SelectInvoicedDetailAccounts(THAccounts obj)

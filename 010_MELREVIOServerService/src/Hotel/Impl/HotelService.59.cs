@@ -124,12 +124,13 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <summary>
         /// 合计押金
         /// </summary>
-        /// <param name="param"></param>
+        /// <param name="param">the check-in's rooms (room_types, comma-separated), days and an order's market_type, standard_type, standard and customer codes</param>
         /// <returns></returns>
         public string GetRoomDeposit(Hashtable param)
         {
             System.Nullable<decimal> guaMoney = 0;
-            foreach (string roomType in param["room_types"].ToString().Split(',')) {
+            foreach (string roomType in param["room_types"].ToString().Split(','))
+            {
                 param["room_type_code"] = roomType;
                 guaMoney = guaMoney + Service.User.Impl.UserService.RoomDeposit(param) * Convert.ToInt32(param["days"]);
             }

@@ -177,13 +177,28 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(UserConnect.QueryAllTUOrderRelaPage(new TUOrderRela { _hotelcode = hotel, _rela_code = "none" }, null).List);
         }
 
+        /// <summary>入住业绩汇总表/明细表 (load_data) over today: the stays checked in today, in house and checked out.</summary>
         [Fact, Trait("Category", "Server")]
         public void CheckinPerformanceReportsReadStaysByCashier()
         {
             SignIn();
-            Assert.NotNull(Model.WareHouseConnect.SearchHUser(new THUser { _hotel_code = global::Common.CommonEnums.ReportHotelCode }));
-            var rela = new TUOrderRela { _in_state = "'" + global::Common.Constants.RZZT3 + "','" + global::Common.Constants.RZZT4 + "'" };
-            Assert.NotNull(UserConnect.QueryCheckinFeatPage(rela, null).List);
+            var user = ClientSession.SignIn();
+            var stays = new[] { Stays.CheckIn(user, 1).Single(), Stays.CheckIn(user, 1).Single() };
+            // The second paid up in cash (PayDepositVm) and checked out from its folio.
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.SaveYjAccounts(new THAccounts
+            {
+                _no = stays[1]._order_no, _money = -ClientReceptionStayTests.Folio(stays[1]).OrderAccount.Ye, _class_no = HotelConnect.SearchHShiftNo(),
+                _creater = user._user_id, _num = 1, _hotel_code = user._hotel_code, _business_type = "YW-JS-YJ-XJ", _payment_method = "ZFFS-XJ"
+            }));
+            Assert.Equal("退房成功", HotelConnect.OutCustomer(ClientReceptionStayTests.CheckOutOrder(stays[1]), user._hotel_code).ResultRemark);
+            var rela = new TUOrderRela
+            {
+                _where_begintime = DateTime.Today, _where_endtime = DayEnd, _hotelcode = global::Common.CommonEnums.ReportHotelCode,
+                _in_state = "'" + global::Common.Constants.RZZT3 + "','" + global::Common.Constants.RZZT4 + "','" + global::Common.Constants.RZZT5 + "','" + global::Common.Constants.RZZTFZ + "'"
+            };
+            var listed = UserConnect.QueryCheckinFeatPage(rela, null).List.Select(r => r._order_no).ToList();
+            Assert.Contains(stays[0]._order_no, listed);
+            Assert.Contains(stays[1]._order_no, listed);
         }
 
         [Fact, Trait("Category", "Server")]
@@ -225,6 +240,15 @@ namespace MELREVIO.Client.Tests
             var compute = new BusinessByCompute();
             compute.RefsherPeriod(MonthStart, DateTime.Today);
             Assert.NotNull(compute.HBusinessReportPeriod);
+
+            // A day's report as the nightly job stores it (its window 06:00 to 06:00); GetBeginAndEndBusinessDate over that day finds it.
+            DateTime day = DateTime.Today.AddYears(-2);
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                new MELREVIO.Server.Service.BusinessReport.Impl.GenerateBusinessReptSer().ProcessData(day.AddHours(6), day.AddDays(1).AddHours(6), global::Common.CommonEnums.ReportHotelCode);
+            }
+            var window = Assert.Single(HotelConnect.SearchHBusiness(new THBusiness { _business_start_datetime = day, _business_end_datetime = day, _hotel_code = global::Common.CommonEnums.ReportHotelCode })).TuBusiness;
+            Assert.Equal(new DateTime?[] { day.AddHours(6), day.AddDays(1).AddHours(6) }, new[] { window._business_start_datetime, window._business_end_datetime });
         }
 
         /// <summary>营业年报 of a year whose business days fall in two months: one row a month, its figures read by the layout.</summary>
@@ -343,18 +367,6 @@ namespace MELREVIO.Client.Tests
         }
 
         [Fact, Trait("Category", "Server")]
-        public void AgencyAndCompanyReportsAndTheirDetail()
-        {
-            string hotel = SignIn();
-            Assert.NotNull(HotelConnect.SelectMediBillSummary(Par(hotel)));
-            Assert.NotNull(HotelConnect.SelectMediConsumeSummary(Par(hotel)));
-            Assert.NotNull(HotelConnect.SelectUnitConsumeSummary(Par(hotel)));
-            var child = Par(hotel);
-            child.ChildReportType = "1";
-            Assert.NotNull(HotelConnect.SelectCommChildReport(child));
-        }
-
-        [Fact, Trait("Category", "Server")]
         public void SalesmanAgencyPerformanceReports()
         {
             string hotel = SignIn();
@@ -362,11 +374,44 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(HotelConnect.SelectMediFeatSummaryReport(Par(hotel)));
         }
 
+        /// <summary>
+        /// 会员卡充值明细表 (load_data: under 全部 the rows named 充值) and 会员卡消费明细表 (YW-JS-SK-HYK) on two cards' top-ups and a
+        /// card payment: a kind lists its top-ups, the card typed (MemberCard) that card's alone, an operator (Creater) only theirs.
+        /// </summary>
         [Fact, Trait("Category", "Server")]
         public void MemberCardReportsReadCardRecords()
         {
-            string hotel = SignIn();
-            Assert.NotNull(MemberConnect.SelectTuMembeCardRecord(new ReportInPutPar { StartTime = DateTime.Now.Date.AddDays(-1), EndTime = DayEnd, HotelCode = hotel }));
+            SignIn();
+            var user = ClientSession.SignIn();
+            var cards = new[] { ClientMemberManagementTests.Register(user, "123456"), ClientMemberManagementTests.Register(user, "123456") };
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[0], 500m, 0m, 1, null)[0]) > -1);
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[0], 300m, 0m, 2, null)[0]) > -1);
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[1], 200m, 0m, 1, null)[0]) > -1);
+            var order = Stays.CheckIn(user, 1).Single();
+            long? id;
+            Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.CollectionHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_code = order._room_code, _room_no = order._room_no, _business_type = global::Common.Constants.YYXM_JS_SK_HYK,
+                _business_detail = cards[0]._card_no + "会员卡收款", _money = 80m, _custom_acc_no = cards[0]._acc_no, _num = 1,
+                _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id, _payment_method = global::Common.Constants.ZFFS_HYK
+            }, new Model.MemberService.TUMember { _acc_no = cards[0]._acc_no }, out id));
+
+            var par = new ReportInPutPar { StartTime = DateTime.Today, EndTime = DayEnd, HotelCode = user._hotel_code, MemberCard = cards[0]._card_no };
+            var topUps = MemberConnect.SelectTuMembeCardRecord(par).Where(t => t._project_name.Contains("充值")).ToList();
+            Assert.Equal(new[] { 300m, 500m }, topUps.Select(t => t._money.Value).OrderBy(m => m));
+            Assert.All(topUps, t => Assert.Equal(cards[0]._card_no, t._card_no));
+            par.BusinessType = "YW-CZ-SR-YHK";
+            Assert.Equal(300m, Assert.Single(MemberConnect.SelectTuMembeCardRecord(par))._money);
+            par.BusinessType = "YW-CZ-SR-XJ";
+            par.MemberCard = null;
+            var cash = MemberConnect.SelectTuMembeCardRecord(par);
+            Assert.All(cash, t => Assert.Equal("会员充值", t._project_name));
+            Assert.Contains(cash, t => t._card_no == cards[1]._card_no && t._money == 200m);
+            par.Creater = ClientSession.Unique("none");
+            Assert.Empty(MemberConnect.SelectTuMembeCardRecord(par));
+
+            par = new ReportInPutPar { StartTime = DateTime.Today, EndTime = DayEnd, HotelCode = user._hotel_code, MemberCard = cards[0]._card_no, BusinessType = "YW-JS-SK-HYK" };
+            Assert.Equal(80m, Assert.Single(MemberConnect.SelectTuMembeCardRecord(par))._money);
         }
 
         [Fact, Trait("Category", "Server")]
@@ -395,6 +440,12 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(Model.WareHouseConnect.SelectPutInSummaryReport(par));
             Assert.NotNull(Model.WareHouseConnect.SelectPutOutDetailReport(par));
             Assert.NotNull(Model.WareHouseConnect.SelectPutOutSummaryReport(par));
+
+            // Two goods stocked in today; part of the first's name typed (txtCardNum: GoodsName) lists that goods alone.
+            var goods = new[] { ClientDepotManagementTests.StockedGoods(2), ClientDepotManagementTests.StockedGoods(3) };
+            par = new StorePar { StartTime = DateTime.Today, EndTime = DateTime.Today, HotelCode = hotel, GoodsName = goods[0]._goods_title.Substring(1) };
+            Assert.Equal(goods[0]._goods_code, Assert.Single(Model.WareHouseConnect.SelectPutInDetailReport(par))._goods_code);
+            Assert.Equal(2d, Assert.Single(Model.WareHouseConnect.SelectPutInSummaryReport(par))._goods_num);
         }
 
         [Fact]
@@ -462,6 +513,62 @@ namespace MELREVIO.Client.Tests
                 .Select(e => Regex.Match(e.Value, "ChildrenReportName=(\\w+)").Groups[1].Value).ToList();
             Assert.NotEmpty(links);
             Assert.All(links, child => Assert.True(File.Exists(Path.Combine(folder, child + ".rdlx")), child));
+        }
+    }
+
+    /// <summary>The company and agency reports (015) on charges put to companies and agencies in GuaWindow (GuaVM, which shows its messages).</summary>
+    [Collection("CustomShowMessage")]
+    public class ClientReportsCustomerTests
+    {
+        /// <summary>
+        /// 单位消费汇总表, 中介消费汇总表 and 中介账单汇总表 with part of a name typed (the screens' UnitName/MediName) list only that company
+        /// or agency, with its name; the row's link (load_dataDetails: UnitCode, BusinessType, ChildReportType) lists its entry.
+        /// </summary>
+        [Fact, Trait("Category", "Server")]
+        public void CompanyAndAgencyReportsListTheTypedNameAndItsEntries()
+        {
+            global::Common.Event.CustomShowMessage.ShowMessage = (s, e) => { };
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = ClientSession.SignIn();
+            global::Common.CommonEnums.ReportHotelCode = user._hotel_code;
+            var units = new[] { ClientCustomerManagementTests.NewCompany(user), ClientCustomerManagementTests.NewCompany(user) };
+            var medis = new[] { ClientCustomerManagementTests.NewAgency(user), ClientCustomerManagementTests.NewAgency(user) };
+            // GuaWindow on a stay's order with a room fee of 400: 100 to each company (SelectDWVm) and agency (SelectZJVm) picked.
+            var order = Stays.CheckIn(user, 1).Single();
+            Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 400m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _num = 1, _hotel_code = user._hotel_code, _business_type = "YW-SR-FF-QRZ", _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+            }));
+            order.Zxf = ClientReceptionStayTests.Folio(order).OrderAccount.Zxf;
+            var picks = units.Select(u => new Model.UserModels.CheckInCustomer { CustomerType = "2", CustomerCode = u._archives_no, CustormerName = u._name })
+                .Concat(medis.Select(m => new Model.UserModels.CheckInCustomer { CustomerType = "3", CustomerCode = m._medi_code, CustormerName = m._medi_name }));
+            foreach (var pick in picks)
+            {
+                var gua = new Reception.ViewModel.GuaVM(order, new THAccounts(), new System.Collections.ObjectModel.ObservableCollection<Accounts>()) { IsUnit = pick.CustomerType == "2", IsMedi = pick.CustomerType == "3" };
+                gua.SelectCustomer = pick;
+                gua.Changed();
+                gua.AddHAccounts._money = 100m;
+                Assert.True(gua.SaveHandle(""));
+            }
+
+            var par = new ReportInPutPar { StartTime = DateTime.Today, EndTime = DateTime.Today.AddDays(1).AddSeconds(-1), HotelCode = user._hotel_code, UnitName = units[1]._name.Substring(1) };
+            var unit = Assert.Single(HotelConnect.SelectUnitConsumeSummary(par));
+            Assert.Equal(new object[] { units[1]._archives_no, units[1]._name, 100m }, new object[] { unit._id, unit._custom_name, unit._consume });
+            par.UnitCode = unit._id;
+            par.BusinessType = "YW-SR-XF-";
+            par.ChildReportType = "1";
+            Assert.Equal(100m, Assert.Single(HotelConnect.SelectCommChildReport(par))._money);
+
+            par = new ReportInPutPar { StartTime = par.StartTime, EndTime = par.EndTime, HotelCode = user._hotel_code, MediName = medis[0]._medi_name.Substring(1) };
+            var bill = Assert.Single(HotelConnect.SelectMediBillSummary(par));
+            Assert.Equal(new object[] { medis[0]._medi_code, medis[0]._medi_name, 100m }, new object[] { bill._custom_acc_no, bill._custom_name, bill._money });
+            var medi = Assert.Single(HotelConnect.SelectMediConsumeSummary(par));
+            Assert.Equal(medis[0]._medi_name, medi._custom_name);
+            par.UnitCode = medi._id;
+            par.BusinessType = "YW-SR-XF-";
+            par.ChildReportType = "2";
+            Assert.Equal(100m, Assert.Single(HotelConnect.SelectCommChildReport(par))._money);
         }
     }
 }

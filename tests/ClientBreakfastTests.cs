@@ -97,7 +97,7 @@ namespace MELREVIO.Client.Tests
         /// <summary>
         /// 补发 of a charged voucher without billing to a room (ReissueBreakfastVM.TempAcount): the day's voucher, copied from the screen's
         /// blank one and given its issue time and the operator's hotel, and its 餐饮 line go to TemporaryWindow (TemporaryVM), whose 挂账
-        /// (SaveHandle "0") saves them with SaveTemporary; the voucher is stored with its time and hotel.
+        /// (SaveHandle "0") saves them with SaveTemporary, the line as the seed's 早餐券 goods; the voucher is stored with its time and hotel.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -105,10 +105,6 @@ namespace MELREVIO.Client.Tests
         {
             Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
             var user = (THUser)global::Common.User.GetUser();
-            // The goods TemporaryVM sells the line as (the hotel's code + "000001", in the warehouse of that code), sold without stock.
-            MELREVIO.Server.DataAccess.DataMapper.Execute("insert into t_w_goods_store (goods_code, hotel_code, mini_sale, sale_by_zero, store_num, warehouse_code)"
-                + " select @g, @h, 1, 1, 0, @g from dual where not exists (select 1 from t_w_goods_store where goods_code = @g)",
-                new System.Collections.Generic.Dictionary<string, object> { { "@g", user._hotel_code + "000001" }, { "@h", user._hotel_code } });
             var voucher = new TUBreakfastVoucher();
             global::Common.Utils.DeepCopyHelper.CopyPropertiesValue(new TUBreakfastVoucher { _type = 1, _price = 20m }, voucher);
             voucher._num = 1;
@@ -134,6 +130,8 @@ namespace MELREVIO.Client.Tests
             var stored = UserConnect.SearchBreakfastVoucher(new TUBreakfastVoucher { _orderNo = vm.SelectOrders._order_no }).Single();
             Assert.Equal(user._hotel_code, stored._hotelCode);
             Assert.NotNull(stored._createTime);
+            // The order's bill (SearchHAccountsAndBalance, as PrintMXZD_Temporary reads it) names the line by its goods.
+            Assert.Equal("早餐券", HotelConnect.SearchHAccountsAndBalance(new THAccounts { _no = vm.SelectOrders._order_no }, "#").List.Single().PayName);
         }
     }
 }

@@ -278,3 +278,14 @@ INSERT INTO `t_w_goods_unit` (`unit_code`, `unit_title`) VALUES
   ('WDW150101000003', '包'),
   ('WDW150101000004', '盒'),
   ('WDW150101000005', '件');
+
+-- The goods that a charged breakfast voucher (TemporaryVM: the hotel's code + "000001") and a parking fee (CarRegistrationVM,
+-- CarRenewalVM: + "000002") are billed as, in the warehouse of the hotel's code + "000001", sold without stock; the bill
+-- line's stock row is looked up by goods, warehouse and mini_sale 1 (SaveMinibarHAccounts).
+INSERT INTO `t_w_goods` (`hotel_code`, `goods_code`, `goods_title`, `mini_sale`, `sale_byzero`, `warehouse_code`) VALUES
+  ('H0001', 'H0001000001', '早餐券', 1, 1, 'H0001000001'),
+  ('H0001', 'H0001000002', '停车费', 1, 1, 'H0001000001');
+
+INSERT INTO `t_w_goods_store` (`hotel_code`, `goods_code`, `warehouse_code`, `mini_sale`, `sale_by_zero`, `store_num`) VALUES
+  ('H0001', 'H0001000001', 'H0001000001', 1, 1, 0),
+  ('H0001', 'H0001000002', 'H0001000001', 1, 1, 0);

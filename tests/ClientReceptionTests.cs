@@ -355,6 +355,7 @@ namespace MELREVIO.Client.Tests
             }
             window.MainGuest._name = Unique("宾客");
             window.MainGuest._cert_no = Unique("110");
+            window.MainGuest._mobile = "13900000000";
             var response = window.CheckIn();
             Assert.True(response.IsSuccess, response.Result);
             // AccountsProcessVm.Refresh: the stay's orders by its relation code.
@@ -606,7 +607,7 @@ namespace MELREVIO.Client.Tests
 
         /// <summary>
         /// OrderInquiry's row details (OrderInquiryVm.QueryInfo, 联房/账务/日志 tabs) for each room of a linked pair and a walk-in,
-        /// and the order's columns the export reads (UOrder).
+        /// and the export (ExportData): every column of CreateDic read off its rows by its path, as ExportToExcelByNPOI reads it.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -618,8 +619,15 @@ namespace MELREVIO.Client.Tests
             {
                 RoomCharge(order, 268m);
                 CashDeposit(order, 100m);
+                // The guest's address and the channel's order number, which a walk-in check-in does not write.
+                SetOrder(order._order_no, "address", "北京");
+                SetOrder(order._order_no, "third_order_no", order._order_no);
             }
             var vm = InquiryVm(Constants.Ordertype4);
+            const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var columns = (Dictionary<string, string>)vm.GetType().GetMethod("CreateDic", hidden).Invoke(vm, null);
+            var export = (List<OrderQueryModel>)vm.GetType().GetMethod("CreateExportDataSoure", hidden).Invoke(vm, null);
+            var read = typeof(global::Common.Utils.ExportToExcelByNPOI<OrderQueryModel, List<OrderQueryModel>>).GetMethod("GetValue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             foreach (var order in pair.Concat(new[] { walkIn }))
             {
                 var row = vm.OrdersList.Single(o => o._order_no == order._order_no);
@@ -632,6 +640,10 @@ namespace MELREVIO.Client.Tests
                 Assert.NotEmpty(row.TuCheckInLogList);
                 Assert.Equal(order._room_no, row.UOrder._room_no);
                 Assert.Equal(order.Name, row.UOrder._name);
+                var line = export.Single(o => o._order_no == order._order_no);
+                Assert.All(columns.Keys, path => Assert.False(string.IsNullOrEmpty(Convert.ToString(read.Invoke(null, new object[] { line, path }))), path));
+                Assert.Equal(new object[] { order._due_check_out_time, "13900000000", "散客", 268m, "未结账" },
+                    new[] { "ShowOutTime", "Tele", "UOrder.GuestSource", "UOrder.ConsumeTotalMoney", "Invoicname" }.Select(path => read.Invoke(null, new object[] { line, path })));
             }
         }
 

@@ -39,10 +39,23 @@ namespace Model.UserModels
     /// <summary>An order inquiry row carries its order's columns flat, as a relation row does.</summary>
     public partial class OrderQueryModel : Model.ServiceConnect.IRowModel
     {
+        /// <summary>离店: the checkout once left (a checked-out order's out_time), else the due departure.</summary>
+        public System.DateTime? ShowOutTime { get; set; }
+
+        /// <summary>电话: the guest's mobile (row key tele).</summary>
+        public string Tele { get; set; }
+
+        /// <summary>结账状态: invoice states 2 and 3 are settled, 0 and 1 not.</summary>
+        public string Invoicname
+        {
+            get { return _invoic_state == "2" || _invoic_state == "3" ? "已结账" : "未结账"; }
+        }
+
         public void FillFromRow(System.Collections.IDictionary row)
         {
             UOrder = UOrder ?? (AccountsOrder)Model.ServiceConnect.Conv.FromRow(row, typeof(AccountsOrder));
             RoomNumber = RoomNumber ?? row["room_no"] as string;
+            ShowOutTime = Model.ServiceConnect.Conv.To<System.DateTime?>(row["out_time"] ?? row["due_check_out_time"]);
         }
     }
 }

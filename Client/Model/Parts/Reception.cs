@@ -65,6 +65,15 @@ namespace Model.UserModels
 {
     public partial class AccountsOrder : Model.ServiceConnect.IRowModel
     {
+        /// <summary>客户: the stay's market type, as the server's GuestSource.</summary>
+        public string GuestSource
+        {
+            get { return _market_type; }
+        }
+
+        /// <summary>总消费: what the order was charged (row key consume_total_money).</summary>
+        public decimal? ConsumeTotalMoney { get; set; }
+
         /// <summary>An order row gives the folio's relation code and guest name as well as the order's own fields.</summary>
         public void FillFromRow(System.Collections.IDictionary row)
         {

@@ -102,7 +102,14 @@ namespace MELREVIO.Server.Business.User.Impl
                 .And("(exists (select 1 from t_u_order o where o.order_no = r.order_no and o.room_no = {0})"
                     + " or exists (select 1 from t_u_history_order h where h.checkinno = r.order_no and h.roomno = {0}))", obj.Roomn)
                 .OrderBy("r.id");
-            return AreaDb.Rows(Selected(obj, q), pageUtil).Select(WithOrder).ToList();
+            var rows = AreaDb.Rows(Selected(obj, q), pageUtil).Select(WithOrder).ToList();
+            // The order inquiry's export: the guest's phone (tele, as QueryUOrderRela gives it) and what the order was charged.
+            foreach (var row in rows)
+            {
+                row["tele"] = AreaDb.Scalar(new SqlText("select mobile from t_u_guest where archives_no = {0} limit 1", row["archives_no"]));
+                row["consume_total_money"] = AreaDb.Scalar(new SqlText("select ifnull(sum(money), 0) from t_h_accounts where no = {0} and business_type like 'YW-SR%'", row["order_no"]));
+            }
+            return rows;
         }
 
         /// <summary>The relation row's filters less the name and room (the order's) and the selectors that <see cref="Selected"/> reads.</summary>

@@ -44,6 +44,13 @@ namespace MELREVIO.Client.Tests
             return unit;
         }
 
+        /// <summary>The company's row in 单位账务 (UnitAccountPrcessViewModel's list).</summary>
+        private static Model.HotelModels.UnitAccountModel CompanyRow(THUser user, TUProtocolUnit unit)
+        {
+            return UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
+                .List.Single(a => a._archives_no == unit._archives_no);
+        }
+
         /// <summary>A charge booked to the customer's account (what a checkout to the company leaves).</summary>
         internal static THUnitAccount Charge(THUser user, string customer, int customType, decimal money, string businessType = "YW-DWJS-FY", string orderNo = null)
         {
@@ -171,8 +178,7 @@ namespace MELREVIO.Client.Tests
             Assert.StartsWith(Success, HotelConnect.AccountsClear(open.Select(x => x._UnitAccount).ToList(), new List<THUnitAccount> { receipt }));
 
             Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _is_settle = 0, _business_type = "YW-DWJS-FY", _hotel_code = user._hotel_code }));
-            var row = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
-                .List.Single(a => a._archives_no == unit._archives_no);
+            var row = CompanyRow(user, unit);
             new CustomerManagement.ViewModel.UnitAccountPrcessViewModel(null, null).RefreshAccount(row);
             var book = Assert.Single(row.AccSetManageList)._AccountBook;
             Assert.Equal(200m, book._gua_moeny);
@@ -374,8 +380,7 @@ namespace MELREVIO.Client.Tests
             var unit = NewCompany(user);
             Charge(user, unit._archives_no, 0, 180.50m, "YW-JS-GZ-DW");
             Charge(user, unit._archives_no, 0, 219.50m, "YW-JS-GZ-DW");
-            var row = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
-                .List.Single(a => a._archives_no == unit._archives_no);
+            var row = CompanyRow(user, unit);
 
             var vm = Open(() => new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()));
             vm._UnitAccountList.ToList().ForEach(x => x._IsChecked = true);
@@ -443,8 +448,7 @@ namespace MELREVIO.Client.Tests
             var user = (THUser)global::Common.User.GetUser();
             var unit = NewCompany(user);
             Charge(user, unit._archives_no, 0, 400m, "YW-JS-GZ-DW");
-            var row = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
-                .List.Single(a => a._archives_no == unit._archives_no);
+            var row = CompanyRow(user, unit);
             var vm = Open(() => new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()));
             vm._UnitAccountList.ToList().ForEach(x => x._IsChecked = true);
             Receive(400m);
@@ -492,8 +496,7 @@ namespace MELREVIO.Client.Tests
             var user = (THUser)global::Common.User.GetUser();
             var unit = NewCompany(user);
             Charge(user, unit._archives_no, 0, 150m, "YW-JS-GZ-DW");
-            var row = UserConnect.QueryUnitAttcounPage(new TUMedi { _unit_name = unit._name, _custom_type = 0, _hotel_code = user._hotel_code }, new PageUtil { _pageIndex = 1, _pagesize = 20 })
-                .List.Single(a => a._archives_no == unit._archives_no);
+            var row = CompanyRow(user, unit);
             var closed = Open(() => new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook()));
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(closed);
             var vm = new CustomerManagement.ViewModel.AccountClearingVM(row, new THAccountBook());

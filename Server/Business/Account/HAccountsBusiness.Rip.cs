@@ -41,7 +41,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         }
 
         /// <summary>The company's or agency's name of an account code (the report's name column), and the typed name to match in part.</summary>
-        private static string Named(string acc)
+        internal static string Named(string acc)
         {
             return "ifnull((select u.name from t_u_protocol_unit u where u.archives_no = " + acc + " limit 1), (select m.medi_name from t_u_medi m where m.medi_code = " + acc + " limit 1))";
         }

@@ -53,8 +53,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         }
 
         /// <summary>The entries with the name of their company (t_u_protocol_unit) or agency (t_u_medi) as custom_name.</summary>
-        private const string SelectNamed = "select *, ifnull(custom_name, coalesce((select u.name from t_u_protocol_unit u where u.archives_no = " + Table + ".custom_acc limit 1), "
-            + "(select m.medi_name from t_u_medi m where m.medi_code = " + Table + ".custom_acc limit 1))) as custom_name";
+        private static readonly string SelectNamed = "select *, ifnull(custom_name, " + HAccountsBusiness.Named(Table + ".custom_acc") + ") as custom_name";
 
         /// <summary>Matching entries as rows, one page of them when a page is given (filters as in QueryHUnitAccount).</summary>
         public IList<Hashtable> SearchHUnitAccountPage(Hashtable filter, PageUtil pageUtil)

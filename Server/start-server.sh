@@ -24,8 +24,10 @@ if [ ! -d "$DATA/mysql" ]; then
   mariadb-install-db --user=root --datadir="$DATA" --auth-root-authentication-method=socket >/dev/null
 fi
 if ! mariadb-admin --socket="$SOCK" -uroot ping >/dev/null 2>&1; then
+  # READ-COMMITTED: a write locks only the rows it changes, not the gaps of the tables it scans, so folios
+  # saved at the same time (an XA transaction under TransactionScope) do not deadlock each other.
   (mariadbd --user=root --datadir="$DATA" --socket="$SOCK" --bind-address=127.0.0.1 --port="$PORT" \
-     --lower-case-table-names=1 --log-error="$DATA/error.log" >/dev/null 2>&1 &)
+     --lower-case-table-names=1 --transaction-isolation=READ-COMMITTED --log-error="$DATA/error.log" >/dev/null 2>&1 &)
   for i in $(seq 1 60); do mariadb-admin --socket="$SOCK" -uroot ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 if [ -n "$DB" ] && [ -z "$(sql -N -e "SHOW DATABASES LIKE '$DB'")" ]; then

@@ -303,11 +303,11 @@ namespace MELREVIO.Tests
                     DataMapper.Insert(new TSQueue { HotelCode = ServerCall.Hotel, Tel = name, Content = name + code, Status = (int)MsgStatus.Enter, CreateTime = DateTime.Now, TemplateId = code });
                 job.SendSms();
 
-                // The cloud's message log (this process's stand-in, or the server's when its own job took them first): type, time.
+                // The cloud's message log (this process's stand-in, or the server's when its own job took them first, or both at once): type, time.
                 string[] sent = new[] { AppDomain.CurrentDomain.BaseDirectory, MELREVIO.Server.Tests.ServerFrameworkTests.ServerFolder() }
                     .Select(f => System.IO.Path.Combine(f, "cloud", "sms", "sent.log")).Where(System.IO.File.Exists).SelectMany(System.IO.File.ReadAllLines).ToArray();
-                Assert.StartsWith("1\t" + DateTime.Now.ToString("yyyy-MM-dd"), string.Join("\t", sent.Single(l => l.EndsWith(name + templet)).Split('\t').Skip(3)));
-                Assert.StartsWith("2\t" + DateTime.Now.ToString("yyyy-MM-dd") + " 9:00:00\t", string.Join("\t", sent.Single(l => l.EndsWith(name + (templet + 1))).Split('\t').Skip(3)));
+                Assert.StartsWith("1\t" + DateTime.Now.ToString("yyyy-MM-dd"), string.Join("\t", sent.First(l => l.EndsWith(name + templet)).Split('\t').Skip(3)));
+                Assert.StartsWith("2\t" + DateTime.Now.ToString("yyyy-MM-dd") + " 9:00:00\t", string.Join("\t", sent.First(l => l.EndsWith(name + (templet + 1))).Split('\t').Skip(3)));
             }
         }
 

@@ -35,6 +35,8 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_r_hour_room_price where room_code = @p0", roomNo);
             ServerCall.Sql("delete from t_r_lock_record where room_no = @p0", roomNo);
             ServerCall.Sql("delete from t_r_global_lock_para where hotel_code = @p0", lockHotel);
+            ServerCall.Sql("delete from t_u_reserve_room where main_order_no = @p0", typeCode);
+            ServerCall.Sql("delete from t_u_reserve where order_no = @p0", typeCode);
         }
 
         private TRRoom AddRoom(RoomService service)
@@ -42,6 +44,27 @@ namespace MELREVIO.Tests
             Assert.Equal(Constants.SUCCESS, service.UpdateorAddRRoomType(new TRRoomType { RoomTypeCode = typeCode, RoomTypeTitle = "房型" + typeCode, IndividualPrice = 188 }));
             Assert.Equal(Constants.SUCCESS, service.UpdateorAddRRoom(new TRRoom { RoomNo = roomNo, RoomCode = roomNo, RoomTypeCode = typeCode, RoomStateCode = "VC" }));
             return service.SearchRRoom(new TRRoom { RoomNo = roomNo }).Single();
+        }
+
+        /// <summary>
+        /// 远期房态 of all room types (UserService.GetForwardRoomStateData): a booking of 2 rooms of a type, one of them checked in,
+        /// counts 1 reserved on the days of its stay and none before.
+        /// </summary>
+        [Fact]
+        public void ForwardRoomStateCountsTheBookedRoomsNotYetCheckedIn()
+        {
+            using (ServerCall.Admin())
+            {
+                AddRoom(new RoomService());
+                DateTime arrival = DateTime.Today.AddDays(2);
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserve { OrderNo = typeCode, Hotelcode = ServerCall.Hotel, State = "0", CreateTime = DateTime.Now, InTime = arrival, OutTime = arrival.AddDays(2) });
+                foreach (string state in new[] { "0", "2" })
+                    DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserveRoom { MainOrderNo = typeCode, Hotelcode = ServerCall.Hotel, RoomtypeCode = typeCode, Amount = 1, State = state });
+
+                var grid = new MELREVIO.Server.Service.User.Impl.UserService().GetForwardRoomStateData(DateTime.Today, new TRRoomType { RoomTypeTitle = "所有房型" });
+                int column = grid[1].Content.IndexOf("房型" + typeCode);
+                Assert.Equal(new[] { "预订0", "预订0", "预订1", "预订1", "预订0" }, grid.Skip(2).Take(5).Select(day => day.Content[column].Split(' ')[1]));
+            }
         }
 
         [Fact]

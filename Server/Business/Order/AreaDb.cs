@@ -189,9 +189,15 @@ namespace MELREVIO.Server.Business
                     if (col == "where_begintime")
                         q.And(pre + "`" + time + "` >= {0}", v);
                     else
-                        q.And(pre + "`" + time + "` < {0}", ((DateTime)v).TimeOfDay == TimeSpan.Zero ? ((DateTime)v).AddDays(1) : (DateTime)v);
+                        q.And(pre + "`" + time + "` < {0}", DayEnd((DateTime)v));
                 }
             }
+        }
+
+        /// <summary>A bound given as a day (midnight) takes that whole day.</summary>
+        internal static DateTime? DayEnd(DateTime? d)
+        {
+            return d != null && d.Value.TimeOfDay == TimeSpan.Zero ? d.Value.AddDays(1) : d;
         }
 
         /// <summary>A model whose properties are set from a Hashtable keyed by property name.</summary>

@@ -131,21 +131,15 @@ namespace MELREVIO.Server.Business.User.Impl
                 + "(select ho." + history + " from t_u_history_order ho where ho.checkinno = r.order_no limit 1)";
             string departure = ofOrder("due_check_out_time", "out_time") + ")", thirdNo = "ifnull(" + ofOrder("third_order_no", "third_order_no") + "), '')";
             string arrival = ofOrder("check_in_time", "checkintime") + ", (select v.in_time from t_u_reserve v where v.order_no = r.order_no limit 1))";
-            DateTime? from = obj.WhereOuttime, to = DayEnd(obj.WhereOuttime2);
+            DateTime? from = obj.WhereOuttime, to = AreaDb.DayEnd(obj.WhereOuttime2);
             if (obj.WhereBegintime != null) { from = null; to = obj.WhereBegintime; }
             else if (from != null && from == obj.WhereOuttime2) { from = from.Value.Date; to = from.Value.AddDays(1); }
             q.And(departure + " >= {0}", from).And(departure + " < {0}", to).And(arrival + " < {0}", obj.WhereEndtime)
-                .And(arrival + " >= {0}", obj.WhereCheckIntime).And(arrival + " < {0}", DayEnd(obj.WhereCheckIntime2))
+                .And(arrival + " >= {0}", obj.WhereCheckIntime).And(arrival + " < {0}", AreaDb.DayEnd(obj.WhereCheckIntime2))
                 .And(ofOrder("order_type", "order_type") + ") = {0}", obj.OrderType);
             if (obj.ThirdOrderNo == "1") q.Add("and " + thirdNo + " = ''");
             if (obj.WhereCondition == "1") q.Add("and " + thirdNo + " <> ''");
             return q;
-        }
-
-        /// <summary>A bound given as a day (midnight) takes that whole day.</summary>
-        private static DateTime? DayEnd(DateTime? d)
-        {
-            return d != null && d.Value.TimeOfDay == TimeSpan.Zero ? d.Value.AddDays(1) : d;
         }
 
         /// <summary>

@@ -245,6 +245,9 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(200m, recharge._money);
             Assert.True(recharge._flag);
             Assert.Equal(30m, Assert.Single(consume.Page.List, c => c._project_name == "会员赠送")._money);
+            // The project 会员赠送 picked (its choice searches at once): the bonus alone.
+            consume.SelectProject = consume.ProjectList.Single(p => p.ProjectName == Constants.PROJECTHYZS);
+            Assert.Equal(30m, Assert.Single(Idle(consume).Page.List)._money);
 
             // BeInvoicedVm (its over-amount question needs WPF): the recharge's invoices, then one more saved.
             Assert.Empty(HotelConnect.SearchHInvoiceRecords(new THInvoiceRecords { _order_no = recharge._order_no }, null).List);

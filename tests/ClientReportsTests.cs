@@ -177,13 +177,23 @@ namespace MELREVIO.Client.Tests
             Assert.NotNull(UserConnect.QueryAllTUOrderRelaPage(new TUOrderRela { _hotelcode = hotel, _rela_code = "none" }, null).List);
         }
 
-        /// <summary>入住业绩汇总表/明细表 (load_data) over today: the stays checked in today, in house and checked out.</summary>
+        /// <summary>
+        /// 入住业绩汇总表/明细表 (load_data) over today on two stays charged a room night of 268 and a minibar line of 12, one in house,
+        /// one checked out: each row carries its figures, the summary counts both under their operator, a typed cashier narrows the detail.
+        /// </summary>
         [Fact, Trait("Category", "Server")]
         public void CheckinPerformanceReportsReadStaysByCashier()
         {
             SignIn();
             var user = ClientSession.SignIn();
             var stays = new[] { Stays.CheckIn(user, 1).Single(), Stays.CheckIn(user, 1).Single() };
+            foreach (var stay in stays)
+                foreach (var charge in new[] { new { Type = "YW-SR-FF-QRZ", Detail = "收入-房费-全日租", Money = 268m, Nights = 1.0f }, new { Type = "YW-SR-XF-KFB", Detail = "客房吧", Money = 12m, Nights = 0f } })
+                    Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+                    {
+                        _no = stay._order_no, _room_no = stay._room_no, _room_code = stay._room_code, _money = charge.Money, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                        _num = 1, _hotel_code = user._hotel_code, _business_type = charge.Type, _business_detail = charge.Detail, _room_night_no = charge.Nights
+                    }));
             // The second paid up in cash (PayDepositVm) and checked out from its folio.
             Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.SaveYjAccounts(new THAccounts
             {
@@ -196,9 +206,20 @@ namespace MELREVIO.Client.Tests
                 _where_begintime = DateTime.Today, _where_endtime = DayEnd, _hotelcode = global::Common.CommonEnums.ReportHotelCode,
                 _in_state = "'" + global::Common.Constants.RZZT3 + "','" + global::Common.Constants.RZZT4 + "','" + global::Common.Constants.RZZT5 + "','" + global::Common.Constants.RZZTFZ + "'"
             };
-            var listed = UserConnect.QueryCheckinFeatPage(rela, null).List.Select(r => r._order_no).ToList();
-            Assert.Contains(stays[0]._order_no, listed);
-            Assert.Contains(stays[1]._order_no, listed);
+            var list = UserConnect.QueryCheckinFeatPage(rela, null).List.ToList();
+            var rows = stays.Select(s => list.Single(r => r._order_no == s._order_no)).ToList();
+            // The room fees posted on each stay: the 268 and any the day's audit added.
+            var fees = stays.Select(s => HotelConnect.SearchHAccounts(new THAccounts { _no = s._order_no }).Where(a => a._business_type.StartsWith("YW-SR-FF")).ToList()).ToList();
+            for (int i = 0; i < 2; i++)
+            {
+                string type = Model.ServiceConnect.RoomConnect.SearchRRoomType(new Model.RoomService.TRRoomType { _room_type_code = stays[i]._room_type_code }).Single()._room_type_title;
+                Assert.Equal(new object[] { Convert.ToInt32(fees[i].Sum(a => a._money)), 12, fees[i].Sum(a => a._room_night_no), stays[i]._price, stays[i]._room_no, type, user._name },
+                    new object[] { rows[i]._roomfee, rows[i]._consume, Convert.ToSingle(rows[i]._jys), Convert.ToDecimal(rows[i]._price), rows[i]._room_no, rows[i]._room_type, rows[i]._cashier });
+                Assert.All(new[] { rows[i]._checkin_time, i == 0 ? rows[i]._due_outtime : rows[i]._out_time }, t => Assert.NotNull(t));
+                // The summary counts the stay under its operator; the detail's Cashier box keeps it for part of their name only.
+                Assert.Equal(user._user_id, rows[i]._in_creater);
+                Assert.True(rows[i]._cashier.Contains(user._name.Substring(1)) && !rows[i]._cashier.Contains(ClientSession.Unique("无此人")));
+            }
         }
 
         [Fact, Trait("Category", "Server")]
@@ -341,6 +362,13 @@ namespace MELREVIO.Client.Tests
                 string key = link["ChildrenReportName"].Equals("BusinessUnitYSKChildrenRpt") ? company._archives_no : order._order_no;
                 Assert.Contains(Detail(link, hotel), l => new[] { "_no", "_order_no", "_custom_acc" }.Any(k => key.Equals(l.GetType().GetProperty(k)?.GetValue(l))));
             }
+            // The company's 挂账 in the 单位/中介 drill-down and its advance in the 预收款 one: name, type, amount, time and operator, each a column of the layout.
+            AssertFieldsAreMembers("BusinessUnitChildrenRpt", "DataSet1", typeof(CustomerManagement.Bussiness.AClearingModel));
+            AssertFieldsAreMembers("BusinessUnitYSKChildrenRpt", "DataSet1", typeof(CommChildReport));
+            var gua = Detail(links[2], hotel).Cast<CustomerManagement.Bussiness.AClearingModel>().Single(l => l._order_no == order._order_no);
+            Assert.Equal(new object[] { company._name, "YW-JS-GZ-DW", 120m, user._user_id, true }, new object[] { gua._custom_name, gua._business_type, gua._money, gua._creater, gua._time.HasValue });
+            var advance = Detail(links[3], hotel).Cast<CommChildReport>().Single(l => l._custom_acc == company._archives_no);
+            Assert.Equal(new object[] { company._name, "YW-DWYSK-XJ", 100m, user._user_id, true }, new object[] { advance._custom_name, advance._business_type, advance._money, advance._creater, advance._time.HasValue });
         }
 
         [Fact, Trait("Category", "Server")]
@@ -386,7 +414,7 @@ namespace MELREVIO.Client.Tests
             var cards = new[] { ClientMemberManagementTests.Register(user, "123456"), ClientMemberManagementTests.Register(user, "123456") };
             Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[0], 500m, 0m, 1, null)[0]) > -1);
             Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[0], 300m, 0m, 2, null)[0]) > -1);
-            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[1], 200m, 0m, 1, null)[0]) > -1);
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(cards[1], 200m, 20m, 1, null)[0]) > -1);
             var order = Stays.CheckIn(user, 1).Single();
             long? id;
             Assert.Equal(global::Common.Constants.SUCCESS, HotelConnect.CollectionHAccounts(new THAccounts
@@ -407,6 +435,9 @@ namespace MELREVIO.Client.Tests
             var cash = MemberConnect.SelectTuMembeCardRecord(par);
             Assert.All(cash, t => Assert.Equal("会员充值", t._project_name));
             Assert.Contains(cash, t => t._card_no == cards[1]._card_no && t._money == 200m);
+            // 会员赠送 (BindProjectCombox): the second card's bonus.
+            par.BusinessType = global::Common.Constants.YWCZZSCODE;
+            Assert.Equal(20m, Assert.Single(MemberConnect.SelectTuMembeCardRecord(par), t => t._card_no == cards[1]._card_no)._money);
             par.Creater = ClientSession.Unique("none");
             Assert.Empty(MemberConnect.SelectTuMembeCardRecord(par));
 

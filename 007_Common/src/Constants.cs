@@ -306,7 +306,7 @@ namespace Common
         public const string YWCZSRAli = "YW-CZ-SR-Ali";
         public const string YWCZSRWXin = "YW-CZ-SR-WXin";
         public const string YWCZSRYHK = "YW-CZ-SR-YHK";
-        public const string YWCZZSCODE = "YW-CZ-ZS";
+        public const string YWCZZSCODE = "YW-CZ-SR-ZS";
         public const string YXGL = "营销管理";
         public const string YYXM_JS_DJJ = "YW-JS-DJJ";
         public const string YYXM_JS_GZ_DW = "YW-JS-GZ-DW";

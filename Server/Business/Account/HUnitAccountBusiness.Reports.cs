@@ -66,7 +66,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>Advance payments (YW-DWYSK) of units and agents, filtered as in QueryHUnitAccount.</summary>
         public List<CommChildReport> SelectTHUnitAndMediYSKAcc(Hashtable filter)
         {
-            var q = new SqlText("select * from " + Table + " where business_type like 'YW-DWYSK%'");
+            var q = new SqlText(SelectNamed + " from " + Table + " where business_type like 'YW-DWYSK%'");
             return AreaDb.List<CommChildReport>(Where(q, filter).OrderBy("`time`, id"));
         }
 

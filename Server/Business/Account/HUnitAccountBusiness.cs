@@ -58,7 +58,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>Matching entries as rows, one page of them when a page is given (filters as in QueryHUnitAccount).</summary>
         public IList<Hashtable> SearchHUnitAccountPage(Hashtable filter, PageUtil pageUtil)
         {
-            return AreaDb.Rows(Where(new SqlText("select * from " + Table + " where 1=1"), filter).OrderBy("id desc"), pageUtil);
+            return AreaDb.Rows(Where(new SqlText(SelectNamed + " from " + Table + " where 1=1"), filter).OrderBy("id desc"), pageUtil);
         }
 
         /// <summary>Matching entries as rows, one page of them when a page is given.</summary>

@@ -144,7 +144,9 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Relation rows of stays in house or checked out, of the states asked for (a quoted list), with the guest name,
-        /// check-in and due-out times of their orders and the team's name and times.
+        /// check-in, due-out and out times of their orders and the team's name and times; as the check-in performance
+        /// reports read them, each stay's room fee (YW-SR-FF%), its room nights, its other charges (YW-SR%), its room
+        /// type's title and its check-in operator (a left stay's history inoperator) with the operator's name as cashier.
         /// </summary>
         public List<Hashtable> QueryCheckinFeat(TUOrderRela obj, PageUtil pageUtil)
         {
@@ -155,8 +157,15 @@ namespace MELREVIO.Server.Business.User.Impl
             foreach (var row in rows)
             {
                 row["guestName"] = row["name"];
-                row["duecheckouttime"] = row["due_check_out_time"];
-                row["out_time"] = row["due_check_out_time"];
+                row["duecheckouttime"] = row["due_outtime"] = row["due_check_out_time"];
+                row["out_time"] = row["out_time"] ?? row["due_check_out_time"];
+                row["in_creater"] = row["in_creater"] ?? row["inoperator"];
+                row["cashier"] = AreaDb.Scalar(new SqlText("select name from t_h_user where user_id = {0} limit 1", row["in_creater"]));
+                row["room_type"] = row["room_type_title"];
+                const string fee = "business_type like 'YW-SR-FF%'";
+                var sums = AreaDb.Rows(new SqlText("select ifnull(sum(case when " + fee + " then money end), 0) as roomfee, ifnull(sum(case when " + fee + " then room_night_no end), 0) as jys,"
+                    + " ifnull(sum(case when " + fee + " then 0 else money end), 0) as consume from t_h_accounts where no = {0} and business_type like 'YW-SR%'", row["order_no"])).Single();
+                foreach (DictionaryEntry e in sums) row[e.Key] = e.Value;
             }
             return rows;
         }

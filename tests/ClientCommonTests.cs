@@ -70,7 +70,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
-        /// 选择单位 (SelectDWVm.Refresh; its GuestState holds a WPF type and does not load here): the picker's query as it sends
+        /// 选择单位 (SelectDWVm.Refresh): the picker's query as it sends
         /// it, the typed text as _spell with the time and the operator's own hotel, on opening and with part of a spelling typed in.
         /// </summary>
         [Fact]
@@ -91,8 +91,10 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
-        /// 选择中介 (SelectZJVm.Refresh, GuestState as above): the name typed in, enabled agencies "未超过合同期限" (_contract_end now):
-        /// one whose contract ends next year and one with no contract end are listed, one whose contract ended yesterday is not.
+        /// 选择中介 as 挂账 opens it (GuaWindow.BtnSelect_Click: SelectZJVm, GuestState state 3), the name typed in and 搜索: enabled
+        /// agencies "未超过合同期限" (_contract_end now) are listed, one whose contract ends next year with its type and one with no
+        /// contract end saved without a type (the agency window's '') with its type blank; one whose contract ended yesterday is
+        /// not. The typeless one picked is the account GuaVM.Changed charges.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -104,17 +106,22 @@ namespace MELREVIO.Client.Tests
             {
                 var medi = new Model.UserService.TUMedi
                 {
-                    _medi_name = name + (end == null ? "无" : end.Value.ToString("yyyyMMdd")), _medi_code = Model.WareHouseConnect.GetSerialNo("MEDI"), _type_code = "MEDI-LXS",
+                    _medi_name = name + (end == null ? "无" : end.Value.ToString("yyyyMMdd")), _medi_code = Model.WareHouseConnect.GetSerialNo("MEDI"), _type_code = end == null ? "" : "MEDI-LXS",
                     _arch_mode = 1, _ratio = "10|5", _attach_amount = -1, _is_disable = 0, _contract_end = end, _hotel_code = user._hotel_code
                 };
                 Assert.Equal(Constants.SUCCESS, UserConnect.UpdateorAddUMedi(medi, new List<TUMedRakeBack>()));
                 return medi._medi_code;
             }).ToList();
 
-            var listed = UserConnect.SearchUMediPage(new Model.UserService.TUMedi { _medi_name = name, _is_disable = 0, _contract_end = DateTime.Now },
-                new Model.UserService.PageUtil { _pageIndex = Constants.PageIndex, _pagesize = Constants.Pagesize }).List;
+            var picker = new global::Common.CommonViewModel.SelectZJVm(new Model.UserModels.GuestState { State = 3 }) { SearchText = name };
+            picker.SearchCommand.Execute(null);
 
-            Assert.Equal(codes.Take(2), listed.Select(m => m._medi_code));
+            Assert.Equal(codes.Take(2), picker.CustomerObc.Select(m => m.CustomerCode));
+            Assert.Equal(new[] { "旅行社", null }, picker.CustomerObc.Select(m => m.MediType));
+            var gua = new Reception.ViewModel.GuaVM(new Model.UserModels.AccountsOrder(), new THAccounts(), new System.Collections.ObjectModel.ObservableCollection<Model.HotelModels.Accounts>()) { IsUnit = false, IsMedi = true };
+            gua.SelectCustomer = picker.CustomerObc[1];
+            gua.Changed();
+            Assert.Equal(codes[1], gua.AddHAccounts._custom_acc_no);
         }
 
         [Fact]

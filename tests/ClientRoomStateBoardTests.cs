@@ -41,6 +41,8 @@ namespace MELREVIO.Client.Tests
             DataMapper.Execute("delete from t_r_room where room_code like @t", _like);
             DataMapper.Execute("delete from t_u_team where rela_code like @t", _like);
             DataMapper.Execute("delete from t_u_male_model where code like @t", _like);
+            DataMapper.Execute("delete from t_u_reserve_room where main_order_no like @t", _like);
+            DataMapper.Execute("delete from t_u_reserve where order_no like @t", _like);
         }
 
         /// <summary>An occupied room: the room, its in-house order (its own relation) and the main guest; returns the order number.</summary>
@@ -560,6 +562,27 @@ namespace MELREVIO.Client.Tests
 
             Assert.Equal(new[] { rooms[1]._room_code }, search(rooms[1]._room_no));
             Assert.Equal(new[] { rooms[0]._room_code }, search(guest));
+        }
+
+        /// <summary>
+        /// A room tile's 房态帐务 tab (RoomStateViewModel.RefreshMediumFWardRoomState: SelectFwardRoomStateByRoomCode, today to 14
+        /// days ahead) with its type booked for 2 rooms arriving in two days at 14:00 and leaving two days later at 12:00: 排房 on
+        /// the booking's two nights, 空 on every other day.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RoomTilesForwardStateMarksTheRoomOnItsTypesBookedNights()
+        {
+            string room = _tag + "F";
+            var args = new Dictionary<string, object> { { "@n", room }, { "@h", _hotel }, { "@in", DateTime.Today.AddDays(2).AddHours(14) }, { "@out", DateTime.Today.AddDays(4).AddHours(12) } };
+            DataMapper.Execute("insert into t_r_room (room_code, room_no, hotel_code, room_type_code, publish) values (@n, @n, @h, @n, 1)", args);
+            DataMapper.Execute("insert into t_u_reserve (order_no, hotelcode, state, in_time, out_time) values (@n, @h, '0', @in, @out)", args);
+            DataMapper.Execute("insert into t_u_reserve_room (main_order_no, hotelcode, roomtype_code, amount, state) values (@n, @h, @n, 2, '0')", args);
+            var tile = new Model.RoomMinStateModel { _room_code = room };
+
+            new RoomManager.ViewModel.RoomStateViewModel(null, null).RefreshMediumFWardRoomState(tile);
+
+            Assert.Equal(Enumerable.Range(0, 15).Select(day => day == 2 || day == 3 ? "排房" : "空"), tile.MediumStateModel._WardRoomStates.Select(row => row._FwrRooms[1]._Content));
         }
 
         [Fact]

@@ -27,8 +27,8 @@ namespace MELREVIO.Tests
 
         public void Dispose()
         {
-            ServerCall.Sql("delete from t_r_room where room_no = @p0 or room_type_code = @p1", roomNo, typeCode);
-            ServerCall.Sql("delete from t_r_room_type where room_type_code = @p0", typeCode);
+            ServerCall.Sql("delete from t_r_room where room_no = @p0 or room_type_code like @p1", roomNo, typeCode + "%");
+            ServerCall.Sql("delete from t_r_room_type where room_type_code like @p0", typeCode + "%");
             ServerCall.Sql("delete from t_r_building where code = @p0 or parent_code = @p0", building);
             ServerCall.Sql("delete from t_r_repair_plan where room_no = @p0", roomNo);
             ServerCall.Sql("delete from t_r_room_state_log where room_num = @p0", roomNo);
@@ -47,23 +47,38 @@ namespace MELREVIO.Tests
         }
 
         /// <summary>
-        /// 远期房态 of all room types (UserService.GetForwardRoomStateData): a booking of 2 rooms of a type, one of them checked in,
-        /// counts 1 reserved on the days of its stay and none before.
+        /// 远期房态 (UserService.GetForwardRoomStateData) with a booking of 3 rooms of a type, one of them checked in, arriving in two
+        /// days at 14:00 and leaving two days later at 12:00: the grid of all types and the type's own grid count 2 reserved on its
+        /// two nights and none before or on its departure day, and the type's own grid marks its room on those two nights only;
+        /// the grid of another type counts none of it (its room for sale, 预订 0).
         /// </summary>
         [Fact]
-        public void ForwardRoomStateCountsTheBookedRoomsNotYetCheckedIn()
+        public void ForwardRoomStateCountsAndMarksTheBookedRoomsNotYetCheckedInOverTheirNights()
         {
             using (ServerCall.Admin())
             {
-                AddRoom(new RoomService());
+                var rooms = new RoomService();
+                string other = typeCode + "U";
+                foreach (string type in new[] { typeCode, other })
+                {
+                    Assert.Equal(Constants.SUCCESS, rooms.UpdateorAddRRoomType(new TRRoomType { RoomTypeCode = type, RoomTypeTitle = "房型" + type }));
+                    Assert.Equal(Constants.SUCCESS, rooms.UpdateorAddRRoom(new TRRoom { RoomNo = type, RoomCode = type, RoomTypeCode = type, Publish = 1 }));
+                }
                 DateTime arrival = DateTime.Today.AddDays(2);
-                DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserve { OrderNo = typeCode, Hotelcode = ServerCall.Hotel, State = "0", CreateTime = DateTime.Now, InTime = arrival, OutTime = arrival.AddDays(2) });
-                foreach (string state in new[] { "0", "2" })
-                    DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserveRoom { MainOrderNo = typeCode, Hotelcode = ServerCall.Hotel, RoomtypeCode = typeCode, Amount = 1, State = state });
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserve { OrderNo = typeCode, Hotelcode = ServerCall.Hotel, State = "0", InTime = arrival.AddHours(14), OutTime = arrival.AddDays(2).AddHours(12) });
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserveRoom { MainOrderNo = typeCode, Hotelcode = ServerCall.Hotel, RoomtypeCode = typeCode, Amount = 2, State = "0" });
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserveRoom { MainOrderNo = typeCode, Hotelcode = ServerCall.Hotel, RoomtypeCode = typeCode, Amount = 1, State = "2" });
+                var service = new MELREVIO.Server.Service.User.Impl.UserService();
 
-                var grid = new MELREVIO.Server.Service.User.Impl.UserService().GetForwardRoomStateData(DateTime.Today, new TRRoomType { RoomTypeTitle = "所有房型" });
-                int column = grid[1].Content.IndexOf("房型" + typeCode);
-                Assert.Equal(new[] { "预订0", "预订0", "预订1", "预订1", "预订0" }, grid.Skip(2).Take(5).Select(day => day.Content[column].Split(' ')[1]));
+                var all = service.GetForwardRoomStateData(DateTime.Today, new TRRoomType { RoomTypeTitle = "所有房型" });
+                int column = all[1].Content.IndexOf("房型" + typeCode);
+                Assert.Equal(new[] { "预订0", "预订0", "预订2", "预订2", "预订0" }, all.Skip(2).Take(5).Select(day => day.Content[column].Split(' ')[1]));
+                // A type's grid: date, week, for sale, reserved, then a cell per room.
+                var own = service.GetForwardRoomStateData(DateTime.Today, new TRRoomType { RoomTypeCode = typeCode, RoomTypeTitle = "房型" + typeCode }).Skip(2).Take(5).ToList();
+                Assert.Equal(new[] { "0", "0", "2", "2", "0" }, own.Select(day => day.Content[3]));
+                Assert.Equal(new[] { "空", "空", "预订且排房", "预订且排房", "空" }, own.Select(day => day.Content[4]));
+                var free = service.GetForwardRoomStateData(DateTime.Today, new TRRoomType { RoomTypeCode = other, RoomTypeTitle = "房型" + other }).Skip(2).Take(5);
+                Assert.All(free, day => Assert.Equal(new[] { "1", "0" }, day.Content.Skip(2).Take(2)));
             }
         }
 

@@ -57,7 +57,7 @@ namespace Common.CommonViewModel
             {
                 var item = new CheckInCustomer
                 {
-                    MediType = _MediTypeList.FirstOrDefault(md => md._code == mitem._type_code)._name,
+                    MediType = _MediTypeList.FirstOrDefault(md => md._code == mitem._type_code)?._name,
                     CustomerType = "3",
                     CustomerCode = mitem._medi_code,
                     CustormerName = mitem._medi_name,

@@ -154,13 +154,13 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Reserved rooms of open reservations with the stay they occupy: in_time/out_time and
-        /// ChusiTime (booked), InTime (arrival), ExitTime (leaving), ItemRoomNumber (the row's rooms),
+        /// InTime (arrival date), ExitTime (leaving date), ItemRoomNumber (the row's rooms),
         /// Checkin (those of them checked in, state 2 in house or 3 left), room_type_code/RoomTypeCode,
         /// RoomStat, the room's room_no and its type's room_type_title, plus the room row's own columns.
         /// </summary>
         public List<Hashtable> SelectDestineRoom(TUReserve obj, string orderNos)
         {
-            var q = new SqlText("select rr.*, r.in_time, r.out_time, r.create_time as ChusiTime, r.in_time as InTime, r.out_time as ExitTime, rr.amount as ItemRoomNumber,"
+            var q = new SqlText("select rr.*, r.in_time, r.out_time, date(r.in_time) as InTime, date(r.out_time) as ExitTime, rr.amount as ItemRoomNumber,"
                     + " if(rr.state in ('2', '3'), rr.amount, 0) as Checkin, rr.roomtype_code as RoomTypeCode, rr.roomtype_code as room_type_code,"
                     + " rm.room_no, rt.room_type_title from t_u_reserve_room rr join t_u_reserve r on r.order_no = rr.main_order_no"
                     + " left join t_r_room rm on rm.room_code = rr.room_code and rm.hotel_code = rr.hotelcode"

@@ -130,7 +130,7 @@ namespace MELREVIO.Server.Service.User.Impl
                            list.Add("维修");
                            repair++;
                        }
-                       else if (reserves.Where(x => Convert.ToString(x["RoomTypeCode"]) == room.RoomTypeCode && Convert.ToDateTime(x["ChusiTime"]) <= date && Convert.ToDateTime(x["InTime"]) > date).Count() > 0)
+                       else if (reserves.Where(x => Convert.ToString(x["RoomTypeCode"]) == room.RoomTypeCode && Convert.ToDateTime(x["InTime"]) <= date && Convert.ToDateTime(x["ExitTime"]) > date).Count() > 0)
                        {
                            // Distinguishes a reserved room whose type still has a guest in house
                            // on this date from one that is only reserved.
@@ -147,10 +147,7 @@ namespace MELREVIO.Server.Service.User.Impl
                            list.Add("空");
                     }
                     );
-                    // Reserved rooms are counted from InTime up to but not including ExitTime, a
-                    // different window from the per-room ChusiTime/InTime test above, so the
-                    // header count and the cell labels can disagree.
-                    var ReserveOrder = reserves.Where(x => Convert.ToDateTime(x["InTime"]) <= date && Convert.ToDateTime(x["ExitTime"]) > date).ToList();
+                    var ReserveOrder = reserves.Where(x => Convert.ToString(x["RoomTypeCode"]) == roomType.RoomTypeCode && Convert.ToDateTime(x["InTime"]) <= date && Convert.ToDateTime(x["ExitTime"]) > date).ToList();
                     // Only rooms not yet checked in count as reserved, e.g. ItemRoomNumber 3 with
                     // Checkin 1 adds 2.
                     ReserveOrder.ForEach(reserve => { reserveRoomNum += (Convert.ToInt32(reserve["ItemRoomNumber"]) - Convert.ToInt32(reserve["Checkin"])); });
@@ -529,7 +526,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     }
                     // Reservations are matched by room type, so any reservation of this room's
                     // type in the window marks the room as "排房".
-                    if (reserveRoomList.Where(x => Convert.ToString(x["RoomTypeCode"]) == roomitem.RoomTypeCode && Convert.ToDateTime(x["ChusiTime"]) <= datetime.AddDays(i) && Convert.ToDateTime(x["InTime"]) > datetime.AddDays(i)).Count() > 0)
+                    if (reserveRoomList.Where(x => Convert.ToString(x["RoomTypeCode"]) == roomitem.RoomTypeCode && Convert.ToDateTime(x["InTime"]) <= datetime.AddDays(i) && Convert.ToDateTime(x["ExitTime"]) > datetime.AddDays(i)).Count() > 0)
                     {
                         model.Content.Add("排房");
                         return;

@@ -28,6 +28,40 @@ namespace MELREVIO.Client.Tests
             };
         }
 
+        /// <summary>
+        /// Pagers whose view sets no TotalCount (早餐券, 停车, 预订, 会员, 在住订单 and 选择客源) count by DataPager's own binding, on
+        /// their view model's Page: 会员管理 (MainMember.xaml) searched by a member's card (MainMemberViewModel) shows that one member.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PagerWithoutItsOwnTotalCountsItsViewModelsPage()
+        {
+            var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "007_Common"))) dir = dir.Parent;
+            Func<string, string> read = file => System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, file));
+            string[] path = System.Text.RegularExpressions.Regex.Match(read("007_Common/src/Control/DataPager.cs"), "SetBinding\\(TotalCountProperty, \"([\\w.]+)\"\\)").Groups[1].Value.Split('.');
+            var views = new Dictionary<string, Type>
+            {
+                { "002_CheckIn/src/View/BreakfastManagement.xaml", typeof(CheckIn.ViewModel.BreakfastManagementVM) },
+                { "002_CheckIn/src/View/ParkingManagement.xaml", typeof(CheckIn.ViewModel.ParkingManagementVM) },
+                { "002_CheckIn/src/ChildWindow/OrderRoom.xaml", typeof(CheckIn.ViewModel.OrderRoomVM) },
+                { "002_CheckIn/src/ChildWindow/SelectKY.xaml", typeof(CheckIn.ViewModel.SelectKyViewMode) },
+                { "006_DestineManagement/src/View/DestineManagementView.xaml", typeof(DestineManagement.ViewModel.DestineManagementViewModel) },
+                { "012_MemberManagement/src/View/MainMember.xaml", typeof(MemberManagement.ViewModel.MainMemberViewModel) }
+            };
+            foreach (var view in views)
+            {
+                Assert.DoesNotMatch("<control:DataPager[^>]*TotalCount", read(view.Key));
+                Assert.Equal(typeof(int), path.Aggregate(view.Value, (type, name) => type.GetProperty(name).PropertyType));
+            }
+
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var member = ClientMemberManagementTests.Register((THUser)global::Common.User.GetUser(), "123456");
+            var vm = new MemberManagement.ViewModel.MainMemberViewModel { SearchText = member._card_no };
+            vm.ExcuteSearchCommand();
+            Assert.Equal(1, path.Aggregate((object)vm, (item, name) => item.GetType().GetProperty(name).GetValue(item)));
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void HotelPickerPagesTheHotels()

@@ -281,6 +281,118 @@ namespace MELREVIO.Client.Tests
             return medi;
         }
 
+        /// <summary>
+        /// A list screen's view model whose Refresh posts its load (IsBusy = true) to the WPF dispatcher, which Mono does not
+        /// have: made without its constructor, so the test sets the page fields and starts the load itself.
+        /// </summary>
+        private static T Unposted<T>()
+        {
+            return (T)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T));
+        }
+
+        /// <summary>Waits until a view model's own background load (its IsBusy, which hides the base one) has finished.</summary>
+        private static void Loaded(Func<bool> busy)
+        {
+            for (int i = 0; i < 300 && busy(); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.False(busy());
+        }
+
+        /// <summary>
+        /// 协议单位 (UnitMainView) and 单位账务 (UnitAccountPrcessView) past their first page: each pager's page 2 lists the 21st
+        /// company of the name typed in (UnitMainViewModel's pageindex, then the load its Refresh starts;
+        /// UnitAccountPrcessViewModel.Refresh(2, …)) and a company's open charge after its first 20 (未结账务: pageIndex, then RefreshUnSettled).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CompaniesAndTheirChargesAreListedPastTheFirstPage()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            string name = Unique("翻页单位"), spell = new common::Common.Utils.GetPingyin().Convert(name, false);
+            try
+            {
+                for (int i = 0; i < 21; i++)
+                {
+                    MELREVIO.Tests.ServerCall.Sql("insert into t_u_protocol_unit (name, spell, archives_no, hotel_code, is_disable) values (@p0, @p1, @p0, @p2, 0)",
+                        name + i.ToString("D2"), spell + i.ToString("D2"), user._hotel_code);
+                    MELREVIO.Tests.ServerCall.Sql("insert into t_h_unit_account (custom_acc, custom_type, business_type, business_detail, is_settle, money, time, hotel_code, creater)"
+                        + " values (@p0, 0, 'YW-JS-GZ-DW', '单位挂账费用', 0, @p1, now(), @p2, 'System')", name + "00", i + 1, user._hotel_code);
+                }
+
+                var main = Unposted<CustomerManagement.ViewModel.UnitMainViewModel>();
+                main._unit_name = spell;
+                main.pageindex = 2;
+                main.pagesize = global::Common.Constants.Pagesize;
+                main.IsBusy = true;
+                Loaded(() => main.IsBusy);
+                Assert.Equal(name + "20", Assert.Single(main._ProtocolUnitList)._uProtocolUnit._name);
+
+                var account = new CustomerManagement.ViewModel.UnitAccountPrcessViewModel(null, null);
+                Idle(account);
+                account._unit_name = name;
+                account.Refresh(2, global::Common.Constants.Pagesize);
+                Idle(account);
+                Assert.Equal(name + "20", Assert.Single(account._UnitAcccountList)._unit_name);
+
+                account.pageIndex = 2;
+                account.RefreshUnSettled(CompanyRow(user, new TUProtocolUnit { _name = name + "00", _archives_no = name + "00" }));
+                Assert.Equal(1m, Assert.Single(account.UnSettledMediAccountListPage.List)._UnitAccount._money);
+                GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(account);
+            }
+            finally
+            {
+                MELREVIO.Tests.ServerCall.Sql("delete from t_h_unit_account where custom_acc like @p0", name + "%");
+                MELREVIO.Tests.ServerCall.Sql("delete from t_u_protocol_unit where name like @p0", name + "%");
+            }
+        }
+
+        /// <summary>
+        /// 中介管理 (IntermediaryView) and 中介账务 (IntermediarAccountProcessView) past their first page: each pager's page 2 lists
+        /// the 21st agency of the name typed in (IntermediaryViewModel's pageindex, then the load its Refresh starts;
+        /// IntermediarAccountProcessViewModel.Refresh(2, …)) and an agency's open charge after its first 20 (未结账务: RefreshUnSettled on page 2).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void AgenciesAndTheirChargesAreListedPastTheFirstPage()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            string name = Unique("翻页中介");
+            try
+            {
+                for (int i = 0; i < 21; i++)
+                {
+                    MELREVIO.Tests.ServerCall.Sql("insert into t_u_medi (medi_name, medi_code, hotel_code, is_disable) values (@p0, @p1, @p2, 0)", name, name + i.ToString("D2"), user._hotel_code);
+                    MELREVIO.Tests.ServerCall.Sql("insert into t_h_unit_account (custom_acc, custom_type, business_type, business_detail, is_settle, money, time, hotel_code, creater)"
+                        + " values (@p0, 1, 'YW-JS-GZ-ZJ', '中介挂账费用', 0, @p1, now(), @p2, 'System')", name + "00", i + 1, user._hotel_code);
+                }
+
+                var main = Unposted<CustomerManagement.ViewModel.IntermediaryViewModel>();
+                main._medi_name = name;
+                main.pageindex = 2;
+                main.pagesize = global::Common.Constants.Pagesize;
+                main.IsBusy = true;
+                Loaded(() => main.IsBusy);
+                Assert.Equal(name + "20", Assert.Single(main._uMediaryList)._uMedi._medi_code);
+
+                var account = new CustomerManagement.ViewModel.IntermediarAccountProcessViewModel(null, null) { _medi_name = name };
+                account.Refresh(2, global::Common.Constants.Pagesize);
+                Assert.Equal(name + "20", Assert.Single(account._UnitAcccountList)._medi_code);
+
+                account.RefreshUnSettled(AgencyAccountRow(new TUMedi { _medi_name = name, _medi_code = name + "00" }), 2, global::Common.Constants.Pagesize);
+                Assert.Equal(1m, Assert.Single(account.UnSettledMediAccountListPage.List)._UnitAccount._money);
+                GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(account);
+            }
+            finally
+            {
+                MELREVIO.Tests.ServerCall.Sql("delete from t_h_unit_account where custom_acc like @p0", name + "%");
+                MELREVIO.Tests.ServerCall.Sql("delete from t_u_medi where medi_name = @p0", name);
+            }
+        }
+
         /// <summary>IntermediarAccountProcessViewModel.Refresh: the agency's account row, which the settle window is opened with.</summary>
         private static Model.HotelModels.UnitAccountModel AgencyAccountRow(TUMedi medi)
         {

@@ -231,6 +231,46 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(byState.Sum(), all);
         }
 
+        /// <summary>
+        /// 短信查询 (SmsSearchView) and 模板管理 (TemplateManageView) past their first page: each pager's page 2 lists what follows
+        /// the first 20, the oldest of a phone's 21 queued messages (SmsSearchViewModel.SearchPage) and the 21st of the hotel's
+        /// own templates holding a word (TemplateManageVM.SearchData).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void QueueAndTemplatesAreListedPastTheFirstPage()
+        {
+            SignInAsAdmin();
+            string tel = Unique("139"), word = Unique("翻页模板"), hotel = global::Common.User.GetHotel()._qlyhotelcode;
+            try
+            {
+                for (int i = 0; i < 21; i++)
+                {
+                    MELREVIO.Tests.ServerCall.Sql("insert into t_s_queue (content, createtime, hotel_code, status, tel, templateid) values (@p0, now(), @p1, 2, @p2, 1)",
+                        word + i.ToString("D2"), global::Common.User.GetHotel()._hotel_code, tel);
+                    Assert.Equal("Success", UserConnect.AddOrEditTemplate(new Model.UserService.MyTemplate { hotelCode = hotel, content = word + i.ToString("D2"), auditingStatus = 1 }));
+                }
+
+                var queue = new SmsSearchViewModel { Tel = tel };
+                queue.SearchPage(2, Constants.Pagesize);
+                Assert.Equal(21, queue.Page.PageUtil._totalCount);
+                Assert.Equal(word + "00", Assert.Single(queue.SQueueObc).TsQueue._content);
+
+                var manage = new TemplateManageVM { KeyString = word };
+                manage.SearchData(2, Constants.Pagesize);
+                Assert.Equal(21, manage.Page.PageUtil._totalCount);
+                Assert.Equal(word + "20", Assert.Single(manage.SelectTemplateList).content);
+            }
+            finally
+            {
+                MELREVIO.Tests.ServerCall.Sql("delete from t_s_queue where tel = @p0", tel);
+                foreach (var template in UserConnect.SearchMyTemplate(new Model.UserService.MyTemplate { hotelCode = hotel, content = word }, new Model.UserService.PageUtil { _pageIndex = 1, _pagesize = 100 }).List ?? new System.Collections.ObjectModel.ObservableCollection<Model.UserService.MyTemplate>())
+                {
+                    UserConnect.DeleteMyTemplate(template.id);
+                }
+            }
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void MassSmsWithoutRecipientsIsRefused()

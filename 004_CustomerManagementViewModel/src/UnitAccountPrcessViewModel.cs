@@ -469,8 +469,7 @@ namespace CustomerManagement.ViewModel
                 .ToList().ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name);
 
             unit._UnSettledMediAccountList = unSettledList;
-            // pageIndex never changes from Constants.PageIndex, so this resets the page's index to
-            // the first page after each load.
+            // pageIndex is the page the tab's pager asked for; the view sets the first on each tab load.
             this.UnSettledMediAccountListPage.PageUtilAcc._pageIndex = this.pageIndex;
         }
 

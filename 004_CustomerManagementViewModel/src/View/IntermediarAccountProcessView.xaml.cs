@@ -37,8 +37,24 @@ namespace CustomerManagement.View
         {
             if (_vm._UnitAccountItem != null && AccountTabs.SelectedIndex >= 0)
             {
+                UnSettledPager.PageIndex = SettledPager.PageIndex = Common.Constants.PageIndex;
                 _vm.RefreshItem(_vm._UnitAccountItem, AccountTabs.SelectedIndex);
             }
+        }
+
+        private void DataPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.Refresh(e.CurrentPageIndex, Common.Constants.Pagesize);
+        }
+
+        private void UnSettledPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.RefreshUnSettled(_vm.SelectedItemModel, e.CurrentPageIndex, Common.Constants.Pagesize);
+        }
+
+        private void SettledPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.RefreshSettled(_vm.SelectedItemModel, e.CurrentPageIndex, Common.Constants.Pagesize);
         }
 
         private void UnitGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)

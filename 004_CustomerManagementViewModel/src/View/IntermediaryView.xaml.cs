@@ -20,6 +20,13 @@ namespace CustomerManagement.View
 
         private void Btn_Query_Click(object sender, RoutedEventArgs e)
         {
+            _vm.pageindex = DataPager1.PageIndex = Common.Constants.PageIndex;
+            _vm.Refresh();
+        }
+
+        private void DataPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.pageindex = e.CurrentPageIndex;
             _vm.Refresh();
         }
 

@@ -37,8 +37,26 @@ namespace CustomerManagement.View
         {
             if (_vm._UnitAccountItem != null && AccountTabs.SelectedIndex >= 0)
             {
+                _vm.pageIndex = UnSettledPager.PageIndex = SettledPager.PageIndex = Common.Constants.PageIndex;
                 _vm.RefreshItem(_vm._UnitAccountItem, AccountTabs.SelectedIndex);
             }
+        }
+
+        private void DataPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.Refresh(e.CurrentPageIndex, Common.Constants.Pagesize);
+        }
+
+        private void UnSettledPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.pageIndex = e.CurrentPageIndex;
+            _vm.RefreshUnSettled(_vm.SelectedItemModel);
+        }
+
+        private void SettledPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.pageIndex = e.CurrentPageIndex;
+            _vm.RefreshSettled(_vm.SelectedItemModel);
         }
 
         private void UnitGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -39,6 +39,8 @@ namespace Common.Control
             panel.Children.Add(MakeButton("下一页", () => PageIndex + 1));
             panel.Children.Add(MakeButton("末页", () => PageCount));
             Content = panel;
+            // Unless a view sets its own TotalCount, the pager counts its data context's Page, where the screens keep their result.
+            SetBinding(TotalCountProperty, "Page.PageUtil._totalCount");
             UpdateInfo();
         }
 

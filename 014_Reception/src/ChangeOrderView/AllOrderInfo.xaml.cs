@@ -36,5 +36,10 @@ namespace Reception.ChangeOrderView
             });
             Closed += (s, e) => Messenger.Default.Unregister(this);
         }
+
+        private void DataPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            ((AllOrderInfoVm)DataContext).Refresh(e.CurrentPageIndex, Common.Constants.Pagesize);
+        }
     }
 }

@@ -30,5 +30,10 @@ namespace SmsManagement.View
         {
             _vm.ExecSelectFirstComm();
         }
+
+        private void DataPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.SearchData(e.CurrentPageIndex, Common.Constants.Pagesize);
+        }
     }
 }

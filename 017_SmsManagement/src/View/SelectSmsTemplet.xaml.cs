@@ -36,6 +36,11 @@ namespace SmsManagement.View
             _vm.SelectedFirstType();
         }
 
+        private void DataPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.SearchData(e.CurrentPageIndex, Common.Constants.Pagesize);
+        }
+
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
             Close();

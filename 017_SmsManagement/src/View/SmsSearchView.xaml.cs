@@ -30,5 +30,10 @@ namespace SmsManagement.View
                 ((SmsSearchViewModel)DataContext).Begin(row.TsQueue);
             }
         }
+
+        private void DataPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            ((SmsSearchViewModel)DataContext).SearchPage(e.CurrentPageIndex, Common.Constants.Pagesize);
+        }
     }
 }

@@ -22,6 +22,11 @@ namespace SmsManagement.View
             _vm.ExecSelectFirstComm();
         }
 
+        private void DataPager_PageChanged(object sender, Common.Control.PageChangedEventArgs e)
+        {
+            _vm.SearchData(e.CurrentPageIndex, Common.Constants.Pagesize);
+        }
+
         /// <summary>The row commands take the template id as an int.</summary>
         private void Row_Click(object sender, RoutedEventArgs e)
         {

@@ -1,10 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.Models.Hotel;
 using MELREVIO.Server.Models.User;
+using MELREVIO.Server.Models.Utils;
 using MELREVIO.Server.Service.User.Impl;
 using Xunit;
 
@@ -25,6 +27,8 @@ namespace MELREVIO.Server.Tests
             DataMapper.Execute("delete from t_u_history_order where checkinno in (select order_no from t_u_order_rela where rela_code like @t) or checkinno like @t", args);
             DataMapper.Execute("delete from t_u_order_rela where rela_code like @t or order_no like @t", args);
             DataMapper.Execute("delete from t_h_accounts where no like @t", args);
+            DataMapper.Execute("delete from t_u_reserve where order_no like @t", args);
+            DataMapper.Execute("delete from t_u_reserve_room where main_order_no like @t", args);
         }
 
         /// <summary>A checked-out, settled order: its relation row and history order.</summary>
@@ -138,6 +142,62 @@ namespace MELREVIO.Server.Tests
             Assert.Single(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
             Assert.True(service.DeleteUHistoryOrder(new TUHistoryOrder { CheckInno = tag + "H" }));
             Assert.Empty(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
+        }
+
+        /// <summary>
+        /// 23 past orders in one room, and 23 cancelled bookings of one room each by one booker: the past-order picker (AllOrderInfoVm with the
+        /// room typed in), the booking list's advanced search by booker (DestineOrderManagementVM) and the booked rooms' list by booker
+        /// (DestineRoomVM) give all 23 as their page's total, and page 2 holds the rows after the first 20.
+        /// </summary>
+        [Fact]
+        public void PagedOrderAndBookingListsGiveTheirTotalAndTheirSecondPage()
+        {
+            for (int i = 0; i < 23; i++)
+            {
+                DataMapper.Insert(new TUOrderRela { OrderNo = tag + i, RelaCode = tag + "R" + i, Hotelcode = hotel, InState = "4" });
+                DataMapper.Insert(new TUHistoryOrder { CheckInno = tag + i, Roomno = tag, Hotelcode = hotel, Name = "guest " + i });
+                DataMapper.Insert(new TUReserve { OrderNo = tag + i, Name = tag, Hotelcode = hotel, State = "1", InTime = DateTime.Today.AddHours(14), OutTime = DateTime.Today.AddDays(1) });
+                DataMapper.Insert(new TUReserveRoom { MainOrderNo = tag + i, OrderNo = tag + i, Hotelcode = hotel, State = "1", RoomtypeCode = tag, Amount = 1 });
+            }
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                var service = new UserService();
+                List<Hashtable> rooms;
+                AssertPageTwo(page => service.SearchAllOrderPage(new TUOrder { RoomNo = tag, InState1 = "4" }, page).List, "order_no");
+                AssertPageTwo(page => service.QueryUReservePage(new TUReserve { InTime = DateTime.Today, InTime1 = DateTime.Today.AddDays(15), Name = tag }, page, out rooms).List, "order_no");
+                AssertPageTwo(page => service.SelectDestineRoomInfo(new Hashtable { { "InTime1", DateTime.Today }, { "InTime2", DateTime.Today.AddDays(1) }, { "Name", tag } }, page).List, "main_order_no");
+            }
+        }
+
+        private static void AssertPageTwo(Func<PageUtil, IList<Hashtable>> read, string key)
+        {
+            var all = read(null).Select(r => r[key]).ToList();
+            var page = new PageUtil { PageIndex = 2, Pagesize = 20 };
+            var rows = read(page).Select(r => r[key]).ToList();
+            Assert.Equal(23, all.Count);
+            Assert.Equal(23, page.TotalCount);
+            Assert.Equal(all.Skip(20), rows);
+        }
+
+        /// <summary>
+        /// 换单 of a past order (AddChangeOrderVm, type 3): the order picker AllOrderInfo("4"), its room typed in and searched, lists a stay
+        /// checked out today with its guest; picked, its charges are loaded by its order number.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PastOrderPickerListsAStayCheckedOutTodayAndLoadsItsCharges()
+        {
+            var stay = new MELREVIO.Client.Tests.ClientReceptionStayTests().CheckedOut();
+
+            var picker = new Reception.ViewModel.AllOrderInfoVm("4") { SearchText = stay._room_no };
+            picker.SearchCommand.Execute(null);
+            picker.SelectedOrderItem = Assert.Single(picker.OrderList);
+
+            Assert.Equal(stay._order_no, picker.SelectedOrderItem.tUOrder._order_no);
+            Assert.Equal(stay._room_no, picker.SelectedOrderItem.tUOrder._room_no);
+            Assert.Equal(stay.Name, picker.SelectedOrderItem.Name);
+            var charges = global::Model.ServiceConnect.HotelConnect.SearchHAccountsByNo(new global::Model.HotelService.THAccounts { _no = picker.SelectedOrderItem.tUOrder._order_no });
+            Assert.Contains(charges, a => a._business_type == "YW-SR-FF-QRZ" && a._money == 268m);
         }
 
         [Fact]

@@ -93,7 +93,6 @@ namespace MELREVIO.Server.Business.Hotel.Impl
                 if (!string.IsNullOrEmpty(name)) q.Add("and custom_name like {0}", "%" + name + "%");
                 return q;
             };
-            if (pageUtil != null) pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(make("select count(*)")));
             var list = AreaDb.List<THUnitAccount>(make(SelectNamed).OrderBy("`time` desc, id desc"), pageUtil);
             obj.CustomName = name;
             return list;

@@ -47,8 +47,6 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>One page of the matching entries, newest first; the page's total count is set.</summary>
         public List<THUnitAccount> SearchHUnitAccountPage(THUnitAccount obj, PageUtil pageUtil)
         {
-            if (pageUtil != null)
-                pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(Where(new SqlText("select count(*) from " + Table + " where 1=1"), obj)));
             return AreaDb.List<THUnitAccount>(Where(new SqlText(SelectNamed + " from " + Table + " where 1=1"), obj).OrderBy("id desc"), pageUtil);
         }
 
@@ -89,8 +87,6 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>One page of the example's entries as rows, with their orders' relation columns; the page's total count is set.</summary>
         public IList<Hashtable> SelectUnitAccountPage(THUnitAccount obj, PageUtil pageUtil)
         {
-            if (pageUtil != null)
-                pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(Where(new SqlText("select count(*) from " + Table + " where 1=1"), obj)));
             return AreaDb.Rows(Where(new SqlText(WithRela), obj).OrderBy("`time` desc, id desc"), pageUtil);
         }
 

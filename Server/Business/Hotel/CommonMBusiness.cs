@@ -27,7 +27,6 @@ namespace MELREVIO.Server.Business.Hotel.Impl
                     page = (IList<T>)(object)Events.SelectByEventRoom((THEventMain)example, pageUtil);
                     break;
                 case "THHotelMap.SelectTHHotelPage":
-                    if (pageUtil != null) pageUtil.setTotalCount(AreaDb.Count(obj));
                     return AreaDb.Find(obj, pageUtil);
                 default:
                     throw new ArgumentException("Unknown statement " + statement);

@@ -65,7 +65,6 @@ namespace MELREVIO.Server.Business.User.Impl
             var q = new SqlText("select t.*, g.*, m.*, g.id as guest_id, t.id as type_id from t_u_member m left join t_u_member_type t on t.type_code = m.member_type and t.hotel_code = m.hotel_code"
                     + " left join t_u_guest g on g.archives_no = m.archives_no where 1=1")
                 .Example(obj, "m").OrderBy("m.id desc");
-            if (pageUtil != null) pageUtil.setTotalCount(AreaDb.Rows(q).Count);
             return AreaDb.Rows(q, pageUtil);
         }
 

@@ -309,7 +309,8 @@ namespace MELREVIO.Server.Business
                 int index = page.PageIndex < 1 ? 1 : page.PageIndex;
                 sql += " limit " + ((index - 1) * page.Pagesize) + ", " + page.Pagesize;
             }
-            return sql;
+            // With a page, the count of all the rows follows the page's rows as a second result (read into the page's total).
+            return page == null ? sql : "select SQL_CALC_FOUND_ROWS" + sql.TrimStart().Substring(6) + "; select found_rows()";
         }
 
         /// <summary>Rows as Hashtables keyed by column name (null columns hold null).</summary>
@@ -327,6 +328,7 @@ namespace MELREVIO.Server.Business
                         ht[r.GetName(i)] = r.IsDBNull(i) ? null : r.GetValue(i);
                     list.Add(ht);
                 }
+                if (page != null && r.NextResult() && r.Read()) page.TotalCount = Convert.ToInt32(r.GetValue(0));
             }
             return list;
         }
@@ -351,6 +353,7 @@ namespace MELREVIO.Server.Business
                     }
                     list.Add(o);
                 }
+                if (page != null && r.NextResult() && r.Read()) page.TotalCount = Convert.ToInt32(r.GetValue(0));
             }
             return list;
         }

@@ -103,7 +103,6 @@ namespace MELREVIO.Server.Business.User.Impl
             obj.Name = name;
             obj.Spell = spell;
             obj.Mobile = mobile;
-            if (pageUtil != null) pageUtil.setTotalCount(AreaDb.List<TUGuest>(q).Count);
             return AreaDb.List<TUGuest>(q, pageUtil);
         }
     }

@@ -34,13 +34,26 @@ namespace MELREVIO.Server.Business.User.Impl
 {
     public partial class UOrderBusiness
     {
-        private const string OrderWithRela =
-            "select r.*, o.* from t_u_order o left join t_u_order_rela r on r.order_no = o.order_no where 1=1";
+        /// <summary>The live order's columns that a history order gives under other names.</summary>
+        private static readonly Dictionary<string, string> HistoryNames = new Dictionary<string, string>
+        {
+            { "order_no", "checkinno" }, { "room_no", "roomno" }, { "room_type_code", "roomtypecode" },
+            { "check_in_time", "checkintime" }, { "due_check_out_time", "duecheckouttime" }
+        };
 
-        /// <summary>Orders with their relation row (rela_code, main_mark, group_mark, in_state), InState1 being the relation row's state, paged.</summary>
+        /// <summary>
+        /// Orders with their relation row (rela_code, main_mark, group_mark, in_state), InState1 being the relation row's state, paged;
+        /// an order that has left (checked out) is its history order under the live table's names.
+        /// </summary>
         public List<Hashtable> SearchAllOrder(TUOrder obj, PageUtil pageUtil)
         {
-            var q = new SqlText(OrderWithRela).Example(AreaDb.Without(obj, "in_state1"), "o").And("r.in_state = {0}", obj.InState1).OrderBy("o.id");
+            var live = AreaDb.Columns("t_u_order").ToList();
+            var gone = AreaDb.Columns("t_u_history_order");
+            string orders = "(select `" + string.Join("`, `", live) + "` from t_u_order union all select "
+                + string.Join(", ", live.Select(c => HistoryNames.TryGetValue(c, out var h) ? h : gone.Contains(c) ? "`" + c + "`" : "null"))
+                + " from t_u_history_order h where not exists (select 1 from t_u_order x where x.order_no = h.checkinno))";
+            var q = new SqlText("select r.*, o.* from " + orders + " o left join t_u_order_rela r on r.order_no = o.order_no where 1=1")
+                .Example(AreaDb.Without(obj, "in_state1"), "o").And("r.in_state = {0}", obj.InState1).OrderBy("o.id");
             return AreaDb.Rows(q, pageUtil);
         }
 
@@ -79,11 +92,7 @@ namespace MELREVIO.Server.Business.User.Impl
         internal static Hashtable HistoryRow(TUHistoryOrder h)
         {
             var row = AreaDb.ToRow(h);
-            row["order_no"] = row["checkinno"];
-            row["room_no"] = row["roomno"];
-            row["room_type_code"] = row["roomtypecode"];
-            row["check_in_time"] = row["checkintime"];
-            row["due_check_out_time"] = row["duecheckouttime"];
+            foreach (var n in HistoryNames) row[n.Key] = row[n.Value];
             return row;
         }
 

@@ -329,6 +329,7 @@ namespace MELREVIO.Client.Tests
                 main.IsBusy = true;
                 Loaded(() => main.IsBusy);
                 Assert.Equal(name + "20", Assert.Single(main._ProtocolUnitList)._uProtocolUnit._name);
+                Assert.Equal(21, main.Page.PageUtil._totalCount);
 
                 var account = new CustomerManagement.ViewModel.UnitAccountPrcessViewModel(null, null);
                 Idle(account);
@@ -336,10 +337,12 @@ namespace MELREVIO.Client.Tests
                 account.Refresh(2, global::Common.Constants.Pagesize);
                 Idle(account);
                 Assert.Equal(name + "20", Assert.Single(account._UnitAcccountList)._unit_name);
+                Assert.Equal(21, account.UnitAccountPage.PageUtil._totalCount);
 
                 account.pageIndex = 2;
                 account.RefreshUnSettled(CompanyRow(user, new TUProtocolUnit { _name = name + "00", _archives_no = name + "00" }));
                 Assert.Equal(1m, Assert.Single(account.UnSettledMediAccountListPage.List)._UnitAccount._money);
+                Assert.Equal(21, account.UnSettledMediAccountListPage.PageUtil._totalCount);
                 GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(account);
             }
             finally
@@ -377,13 +380,16 @@ namespace MELREVIO.Client.Tests
                 main.IsBusy = true;
                 Loaded(() => main.IsBusy);
                 Assert.Equal(name + "20", Assert.Single(main._uMediaryList)._uMedi._medi_code);
+                Assert.Equal(21, main.Page.PageUtil._totalCount);
 
                 var account = new CustomerManagement.ViewModel.IntermediarAccountProcessViewModel(null, null) { _medi_name = name };
                 account.Refresh(2, global::Common.Constants.Pagesize);
                 Assert.Equal(name + "20", Assert.Single(account._UnitAcccountList)._medi_code);
+                Assert.Equal(21, account.UnitAccountPage.PageUtil._totalCount);
 
                 account.RefreshUnSettled(AgencyAccountRow(new TUMedi { _medi_name = name, _medi_code = name + "00" }), 2, global::Common.Constants.Pagesize);
                 Assert.Equal(1m, Assert.Single(account.UnSettledMediAccountListPage.List)._UnitAccount._money);
+                Assert.Equal(21, account.UnSettledMediAccountListPage.PageUtil._totalCount);
                 GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(account);
             }
             finally

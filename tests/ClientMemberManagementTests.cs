@@ -307,6 +307,10 @@ namespace MELREVIO.Client.Tests
             }, new Model.MemberService.TUMember { _acc_no = order._member_acc_no }, out id));
             Assert.Equal(1000m - due, RowAgain(row).TuMember._overage);
             Assert.Equal("退房成功", HotelConnect.OutCustomer(ClientReceptionStayTests.CheckOutOrder(order), user._hotel_code).ResultRemark);
+            // 换单's past-order picker (AllOrderInfo "4") gives the stay its member as the customer.
+            var picker = new Reception.ViewModel.AllOrderInfoVm("4") { SearchText = room._room_no };
+            picker.SearchCommand.Execute(null);
+            Assert.Equal("1", picker.OrderList.Single(o => o.tUOrder._order_no == order._order_no).CustomerType);
 
             var consume = Idle(new MemberConsumeViewModel());
             consume.CardNo = member._card_no;

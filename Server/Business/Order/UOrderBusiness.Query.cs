@@ -43,7 +43,8 @@ namespace MELREVIO.Server.Business.User.Impl
 
         /// <summary>
         /// Orders with their relation row (rela_code, main_mark, group_mark, in_state), InState1 being the relation row's state, paged;
-        /// an order that has left (checked out) is its history order under the live table's names.
+        /// an order that has left (checked out) is its history order under the live table's names; CustomerType is the picked
+        /// customer's type as the check-in sets it from the guest source (1 会员, 2 单位, 3 中介).
         /// </summary>
         public List<Hashtable> SearchAllOrder(TUOrder obj, PageUtil pageUtil)
         {
@@ -52,7 +53,8 @@ namespace MELREVIO.Server.Business.User.Impl
             string orders = "(select `" + string.Join("`, `", live) + "` from t_u_order union all select "
                 + string.Join(", ", live.Select(c => HistoryNames.TryGetValue(c, out var h) ? h : gone.Contains(c) ? "`" + c + "`" : "null"))
                 + " from t_u_history_order h where not exists (select 1 from t_u_order x where x.order_no = h.checkinno))";
-            var q = new SqlText("select r.*, o.* from " + orders + " o left join t_u_order_rela r on r.order_no = o.order_no where 1=1")
+            var q = new SqlText("select r.*, o.*, case o.market_type when {0} then '1' when {1} then '2' when {2} then '3' end as CustomerType from " + orders
+                    + " o left join t_u_order_rela r on r.order_no = o.order_no where 1=1", "会员", "单位", "中介")
                 .Example(AreaDb.Without(obj, "in_state1"), "o").And("r.in_state = {0}", obj.InState1).OrderBy("o.id");
             return AreaDb.Rows(q, pageUtil);
         }

@@ -39,7 +39,7 @@ namespace Common.Control
             panel.Children.Add(MakeButton("下一页", () => PageIndex + 1));
             panel.Children.Add(MakeButton("末页", () => PageCount));
             Content = panel;
-            // Unless a view sets its own TotalCount, the pager counts its data context's Page, where the screens keep their result.
+            // 视图未设 TotalCount 时，按数据上下文的 Page（各界面存放查询结果处）计数。
             SetBinding(TotalCountProperty, "Page.PageUtil._totalCount");
             UpdateInfo();
         }

@@ -585,6 +585,52 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(Enumerable.Range(0, 15).Select(day => day == 2 || day == 3 ? "排房" : "空"), tile.MediumStateModel._WardRoomStates.Select(row => row._FwrRooms[1]._Content));
         }
 
+        /// <summary>
+        /// 在住 over the stay: guests checked in today (CheckInNew) to room A for 2 nights and room B for 1, a third room of the type
+        /// vacant and the type booked for 1 room tomorrow. The tiles' strips show A 在住 today and tomorrow, B 在住 today only;
+        /// the type's grid (GetForwardRoomStateData) counts 可售 1, 1, 3 and marks B and the third room 预订预离房 tomorrow while
+        /// A is in house; the grids of all types and of all hotels count the same.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ForwardRoomStateShowsAndCountsTheRoomsInHouseUpToTheirDueOutDay()
+        {
+            var rooms = ClientCheckInTests.VacantRooms(3);
+            for (int nights = 2; nights >= 1; nights--)
+            {
+                var room = rooms[2 - nights];
+                var window = new ClientCheckInTests.CheckInWindow(_hotel) { DayNum = nights, OutTime = DateTime.Today.AddDays(nights).AddHours(12) };
+                window.AddRoom(new TRRoom { _room_code = room._room_code, _room_no = room._room_no, _room_type_code = room._room_type_code }, "房型");
+                window.MainGuest._name = ClientSession.Unique("散客");
+                window.MainGuest._cert_no = ClientSession.Unique("110");
+                Assert.True(window.CheckIn().IsSuccess);
+            }
+            string type = rooms[0]._room_type_code;
+            var args = new Dictionary<string, object> { { "@n", _tag + "V" }, { "@h", _hotel }, { "@t", type }, { "@in", DateTime.Today.AddDays(1).AddHours(14) }, { "@out", DateTime.Today.AddDays(2).AddHours(12) } };
+            DataMapper.Execute("insert into t_u_reserve (order_no, hotelcode, state, in_time, out_time) values (@n, @h, '0', @in, @out)", args);
+            DataMapper.Execute("insert into t_u_reserve_room (main_order_no, hotelcode, roomtype_code, amount, state) values (@n, @h, @t, 1, '0')", args);
+
+            var tiles = rooms.Take(2).Select(r => new Model.RoomMinStateModel { _room_code = r._room_code }).ToList();
+            tiles.ForEach(new RoomManager.ViewModel.RoomStateViewModel(null, null).RefreshMediumFWardRoomState);
+            Assert.Equal(new[] { "在住", "在住", "空" }, tiles[0].MediumStateModel._WardRoomStates.Take(3).Select(row => row._FwrRooms[1]._Content));
+            Assert.Equal(new[] { "在住", "排房", "空" }, tiles[1].MediumStateModel._WardRoomStates.Take(3).Select(row => row._FwrRooms[1]._Content));
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                var service = new MELREVIO.Server.Service.User.Impl.UserService();
+                string title = new MELREVIO.Server.Service.Room.Impl.RoomService().SearchRRoomType(new MELREVIO.Server.Models.Room.TRRoomType { RoomTypeCode = type }).Single().RoomTypeTitle;
+                var grid = service.GetForwardRoomStateData(DateTime.Today, new MELREVIO.Server.Models.Room.TRRoomType { RoomTypeCode = type, RoomTypeTitle = title });
+                var cells = rooms.Select(r => grid[1].Content.IndexOf(r._room_code)).ToList();
+                Assert.Equal(new[] { "1 在住 在住 空", "1 在住 预订预离房 预订预离房", "3 空 空 空" },
+                    grid.Skip(2).Take(3).Select(day => string.Join(" ", new[] { day.Content[2] }.Concat(cells.Select(c => day.Content[c])))));
+                var all = service.GetForwardRoomStateData(DateTime.Today, new MELREVIO.Server.Models.Room.TRRoomType { RoomTypeTitle = "所有房型" });
+                int column = all[1].Content.IndexOf(title);
+                Assert.Equal(new[] { "可售1 预订0", "可售1 预订1", "可售3 预订0" }, all.Skip(2).Take(3).Select(day => day.Content[column]));
+                var hotels = service.GetLinkForwardRoomStateData(DateTime.Today, null, _hotel);
+                column = hotels[2].Content.IndexOf(title);
+                Assert.Equal(new[] { "可售1,预订0", "可售1,预订1", "可售3,预订0" }, hotels.Skip(3).Take(3).Select(day => day.Content[column]));
+            }
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void AccountRoomPickOffersTheOccupiedRooms()

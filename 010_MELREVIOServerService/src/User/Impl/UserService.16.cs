@@ -120,7 +120,7 @@ namespace MELREVIO.Server.Service.User.Impl
                        // A room already occupied on this date shows as "在住" and is not checked for
                        // repair or reservation; a stay covers arrival day up to but not including
                        // the leave day.
-                       if (orders.Where(x => x.RoomCode == room.RoomCode && x.Arrivedate <= date && x.Leavedate > date).Count() > 0)
+                       if (orders.Where(x => x.RoomCode == room.RoomCode && x.CheckInTime?.Date <= date && x.DueCheckOutTime?.Date > date).Count() > 0)
                        {
                            list.Add("在住");
                            order++;
@@ -134,7 +134,7 @@ namespace MELREVIO.Server.Service.User.Impl
                        {
                            // Distinguishes a reserved room whose type still has a guest in house
                            // on this date from one that is only reserved.
-                           if (orders.Where(x => x.RoomTypeCode == room.RoomTypeCode && x.Arrivedate <= date && x.Leavedate > date).Count() > 0)
+                           if (orders.Where(x => x.RoomTypeCode == room.RoomTypeCode && x.CheckInTime?.Date <= date && x.DueCheckOutTime?.Date > date).Count() > 0)
                            {
                                list.Add("预订预离房");
                            }
@@ -197,7 +197,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
                         Rooms.ForEach(room =>
                         {
-                            if (orders.Where(x => x.RoomCode == room.RoomCode && x.Arrivedate <= date && x.Leavedate > date).Count() > 0)
+                            if (orders.Where(x => x.RoomCode == room.RoomCode && x.CheckInTime?.Date <= date && x.DueCheckOutTime?.Date > date).Count() > 0)
                             {
                                 order++;
                             }
@@ -392,7 +392,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
                     Rooms.ForEach(room =>
                     {
-                        if (orders.Where(x => x.RoomCode == room.RoomCode && x.Arrivedate <= date && x.Leavedate > date).Count() > 0)
+                        if (orders.Where(x => x.RoomCode == room.RoomCode && x.CheckInTime?.Date <= date && x.DueCheckOutTime?.Date > date).Count() > 0)
                         {
                             order++;
                         }
@@ -514,7 +514,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     // A room in house shows "在住" and skips the later checks; return only leaves
                     // the lambda for this room.
-                    if (ordersList.Where(x => x.RoomCode == roomitem.RoomCode && x.Arrivedate <= datetime.AddDays(i) && x.Leavedate > datetime.AddDays(i)).Count() > 0)
+                    if (ordersList.Where(x => x.RoomCode == roomitem.RoomCode && x.CheckInTime?.Date <= datetime.AddDays(i) && x.DueCheckOutTime?.Date > datetime.AddDays(i)).Count() > 0)
                     {
                         model.Content.Add("在住");
                         return;

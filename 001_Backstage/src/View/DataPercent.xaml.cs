@@ -62,8 +62,9 @@ namespace Backstage.View
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "百分比不允许为空！" });
                 return;
             }
-            // Convert.ToInt32 throws on non-numeric text; valid range is 0 to 100 inclusive.
-            if (Convert.ToInt32(txtpercent.Text) < 0 || Convert.ToInt32(txtpercent.Text) > 100)
+            // Text must be an integer; valid range is 0 to 100 inclusive.
+            int percent;
+            if (!int.TryParse(txtpercent.Text, out percent) || percent < 0 || percent > 100)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "百分比在0-100之间！" });
                 return;
@@ -86,9 +87,10 @@ namespace Backstage.View
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "时间不允许为空！" });
                 return;
             }
-            // Hour 0-23 and minute 0-59; non-numeric text throws from Convert.ToInt32.
-            if (Convert.ToInt32(txthour.Text) < 0 || Convert.ToInt32(txthour.Text) > 23 || Convert.ToInt32(txtminute.Text) < 0
-                || Convert.ToInt32(txtminute.Text) > 59)
+            // Hour 0-23 and minute 0-59; non-numeric text is rejected.
+            int hour, minute;
+            if (!int.TryParse(txthour.Text, out hour) || !int.TryParse(txtminute.Text, out minute)
+                || hour < 0 || hour > 23 || minute < 0 || minute > 59)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "时间格式有误！" });
                 return;

@@ -282,9 +282,9 @@ namespace Backstage.View
             {
                 if (GuestSystem.TypeName == Model.GuestControlSystem.GuestControlSystemTypeEnum.fj.ToString())
                 {
-                    // Unlike the other kinds, these branches never check the page for null, so a
-                    // missing or mismatched page throws instead of skipping.
-                    GuestControlSystemFeiErDe GuestControlSystemFeiErDe = (GuestControlSystemFeiErDe)Guesttab.SelectedContent;
+                    // A missing or mismatched page skips this kind without sending.
+                    GuestControlSystemFeiErDe GuestControlSystemFeiErDe = Guesttab.SelectedContent as GuestControlSystemFeiErDe;
+                    if (GuestControlSystemFeiErDe == null) return IsGuestSystem;
                     GuestSystem.Address = GuestControlSystemFeiErDe._vm.url;
                     IsGuestSystem = true;    
                 }
@@ -292,7 +292,8 @@ namespace Backstage.View
                 {
                     // Lidu fills all four slots: Parameter1 database, Parameter2 user id,
                     // Parameter3 port, Parameter4 password.
-                    GuestControlSystemByLidu c = (GuestControlSystemByLidu)Guesttab.SelectedContent;
+                    GuestControlSystemByLidu c = Guesttab.SelectedContent as GuestControlSystemByLidu;
+                    if (c == null) return IsGuestSystem;
                     GuestSystem.Address = c._vm.url;
                     GuestSystem.Parameter1 = c._vm.DataBase;
                     GuestSystem.Parameter2 = c._vm.Userid;
@@ -302,7 +303,8 @@ namespace Backstage.View
                 }
                 if (GuestSystem.TypeName == Model.GuestControlSystem.GuestControlSystemTypeEnum.sy.ToString())
                 {
-                    GuestControlSystemByShengYuan c = (GuestControlSystemByShengYuan)Guesttab.SelectedContent;
+                    GuestControlSystemByShengYuan c = Guesttab.SelectedContent as GuestControlSystemByShengYuan;
+                    if (c == null) return IsGuestSystem;
                     GuestSystem.Address = c._vm.url;
                     GuestSystem.Parameter3 = c._vm.Port;
                     IsGuestSystem = true;  
@@ -310,7 +312,8 @@ namespace Backstage.View
 
                 if (GuestSystem.TypeName == Model.GuestControlSystem.GuestControlSystemTypeEnum.zyx.ToString())
                 {
-                    GuestControlSystemByZhongYiXing c = (GuestControlSystemByZhongYiXing)Guesttab.SelectedContent;
+                    GuestControlSystemByZhongYiXing c = Guesttab.SelectedContent as GuestControlSystemByZhongYiXing;
+                    if (c == null) return IsGuestSystem;
                     GuestSystem.Address = c._vm.url;
                     GuestSystem.Parameter3 = c._vm.Port;
                     // For this supplier Parameter1 holds the page's local address, the same slot
@@ -320,14 +323,16 @@ namespace Backstage.View
                 }
                 if (GuestSystem.TypeName == Model.GuestControlSystem.GuestControlSystemTypeEnum.Tianxiangyuan.ToString())
                 {
-                    GuestControlSystemByTianXiangYuan c = (GuestControlSystemByTianXiangYuan)Guesttab.SelectedContent;
+                    GuestControlSystemByTianXiangYuan c = Guesttab.SelectedContent as GuestControlSystemByTianXiangYuan;
+                    if (c == null) return IsGuestSystem;
                     GuestSystem.Address = c._vm.url;
                     GuestSystem.Parameter3 = c._vm.Port;
                     IsGuestSystem = true;  
                 }
                 if (GuestSystem.TypeName == Model.GuestControlSystem.GuestControlSystemTypeEnum.SG.ToString())
                 {
-                    GuestControlSystemByShiGuang c = (GuestControlSystemByShiGuang)Guesttab.SelectedContent;
+                    GuestControlSystemByShiGuang c = Guesttab.SelectedContent as GuestControlSystemByShiGuang;
+                    if (c == null) return IsGuestSystem;
                     GuestSystem.Address = c._vm.url;
                     GuestSystem.Parameter1 = c._vm.LocalAddress;
                     GuestSystem.Parameter3 = c._vm.Port;
@@ -342,8 +347,8 @@ namespace Backstage.View
         }
 
         /// <summary>
-        /// Always returns false. The selected page is used for every non-placeholder type and is
-        /// not checked for null.
+        /// Always returns false. The selected page is used for every non-placeholder type; nothing
+        /// is sent when no page is selected.
         /// </summary>
         private bool SetPolicetSystem()
         {
@@ -354,6 +359,7 @@ namespace Backstage.View
             if (p.TypeName != "请选择对接类型")
             {
                 PoliceConfig policeconfig =(PoliceConfig)GongAn.SelectedContent;
+                if (policeconfig == null) return flag;
                 // Each field is wrapped in its own new model object before its value is copied
                 // from the page's configuration.
                 p.Ipaddress = new Model.HotelService.Ipaddress();
@@ -456,12 +462,11 @@ namespace Backstage.View
             object content = null;
             switch (customertype)
             {
-                // These combo texts differ from the enum names compared in SetItvSystem, so a page
-                // is only created when the combo holds these exact strings.
-                case "拼联科技":
+                // Pages are keyed by the enum names that SetItvSystem compares.
+                case "PJ":
                     content = new ItvSystemByPingJie(_vm.ItvSystemSeting.Address, _vm.ItvSystemSeting.Port, _vm.ItvSystemSeting.ChainID, _vm.ItvSystemSeting.GroupID);
                     break;
-                case "拾光":
+                case "SG":
                     content = new ItvSystemByShiGuang(_vm.ItvSystemSeting.Address, _vm.ItvSystemSeting.Port);
                     break;
                 default:
@@ -479,24 +484,24 @@ namespace Backstage.View
             object content = null;
             switch (customertype)
             {
-                case "天翔园":
+                case "Tianxiangyuan":
                     content = new GuestControlSystemByTianXiangYuan(_vm.GuestControlSeting.Address, _vm.GuestControlSeting.Port);
                     break;
-                case "丽都":
+                case "ld":
                     content = new GuestControlSystemByLidu(_vm.GuestControlSeting.Address, _vm.GuestControlSeting.DataBase, _vm.GuestControlSeting.Userid, _vm.GuestControlSeting.Password, _vm.GuestControlSeting.Port);
                     break;
-                case "盛园":
+                case "sy":
                     content = new GuestControlSystemByShengYuan(_vm.GuestControlSeting.Address, _vm.GuestControlSeting.Port);
                     break;
-                case "菲尔德":
+                case "fj":
                     content = new GuestControlSystemFeiErDe(_vm.GuestControlSeting.Address,_vm.GuestControlSeting.Port);
                     break;
-                case "众亿鑫":
+                case "zyx":
                     // The saved DataBase value is passed to both of these pages, whose local
                     // address is later saved back into Parameter1.
                     content = new GuestControlSystemByZhongYiXing(_vm.GuestControlSeting.Address, _vm.GuestControlSeting.Port, _vm.GuestControlSeting.DataBase);
                     break;
-                case "拾光":
+                case "SG":
                     content = new GuestControlSystemByShiGuang(_vm.GuestControlSeting.Address, _vm.GuestControlSeting.Port, _vm.GuestControlSeting.DataBase);
                     break;
                 default:
@@ -531,7 +536,7 @@ namespace Backstage.View
             object content = null;
             switch (customertype)
             {
-                case "欧维客":
+                case "Ovk":
                     content = new NaviGationSystemByOvk(_vm.NavigationSeting.Address, _vm.NavigationSeting.Port); break;
                 default:
                     break;

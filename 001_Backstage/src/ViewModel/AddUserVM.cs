@@ -106,9 +106,9 @@ namespace Backstage.ViewModel
             // IsEdit is true when the user has no id yet, that is, for a new account.
             this.IsEdit = String.IsNullOrEmpty(HUser._user_id);
             THDept dept = new THDept();
-            // The cast requires _isLink to have a value; the department and role lookups are
+            // A null _isLink counts as a link account; the department and role lookups are
             // filtered by link or single scope.
-            dept._is_group_dept = (Int16)HUser._isLink;
+            dept._is_group_dept = (Int16)(HUser._isLink ?? 1);
             this.DeptList = WareHouseConnect.SearchHDept(dept);
             this.SelectDepts = this.DeptList.FirstOrDefault(x => x._dept_code == this.HUser._dept_code);
             this.EmplList = WareHouseConnect.SearchHEmpl(new THEmpl());
@@ -135,16 +135,16 @@ namespace Backstage.ViewModel
             this.AllowManualPrice = hUser._allow_manual_price != null && hUser._allow_manual_price == 1;
             this.DiscountLowerLimit = hUser._discount_lower_limit;
             THRole rolePara = new THRole();
-            rolePara._is_link_role = (Int16)HUser._isLink;
+            rolePara._is_link_role = (Int16)(HUser._isLink ?? 1);
             THUserRole userRolePara = new THUserRole()
             {
                 _user_id = HUser._user_id ?? " ",
-                _is_link_role = (Int16)hUser._isLink,
+                _is_link_role = (Int16)(hUser._isLink ?? 1),
             };
             this.RoleList = WareHouseConnect.SearchHRoleAndUserRole(rolePara, userRolePara);
             if (!String.IsNullOrWhiteSpace(HUser._user_id))
             {
-                ObservableCollection<THUserRole> bl = WareHouseConnect.SearchHUserRole(new THUserRole() { _user_id = HUser._user_id ?? " ", _is_link_role = (Int16)HUser._isLink });
+                ObservableCollection<THUserRole> bl = WareHouseConnect.SearchHUserRole(new THUserRole() { _user_id = HUser._user_id ?? " ", _is_link_role = (Int16)(HUser._isLink ?? 1) });
                 // Each stored role is matched to the list by code; SingleOrDefault throws if the
                 // list holds the code twice.
                 bl.ToList().ForEach(y => RoleList.Where(z => z._role_code == y._role_code).SingleOrDefault().IsSelected = true);
@@ -185,7 +185,7 @@ namespace Backstage.ViewModel
 
             this.IsEdit = String.IsNullOrEmpty(HUser._user_id);
             THDept dept = new THDept();
-            dept._is_group_dept = (Int16)this.HUser._isLink;
+            dept._is_group_dept = (Int16)(this.IsSingle ? 0 : 1);
             this.DeptList = WareHouseConnect.SearchHDept(dept);
             this.SelectDepts = this.DeptList.FirstOrDefault(x => x._dept_code == this.HUser._dept_code);
             this.EmplList = WareHouseConnect.SearchHEmpl(new THEmpl());
@@ -248,10 +248,10 @@ namespace Backstage.ViewModel
             }
             
             //展示，如果权限中有允许手动修改成交价，那么这个参数必须设置，如果未设置则开始 1.这里添加客户端开始，就不提交到服务器了
-            if (this.HUser._allow_manual_price != null && this.HUser._allow_manual_price == 1)
+            if (this.AllowManualPrice)
             {
                 //打折下限
-                if (this.HUser._discount_lower_limit == null)
+                if (this.DiscountLowerLimit == null)
                 {
                     this.ErrorTip = "打折下限不能为空！";
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = ErrorTip });
@@ -275,7 +275,7 @@ namespace Backstage.ViewModel
             //新建设置本身为父门店
             if (!string.IsNullOrWhiteSpace(dept._dept_name))
             {
-                dept._is_group_dept =(Int16) HUser._isLink;
+                dept._is_group_dept =(Int16)(HUser._isLink ?? 1);
                 THDept[] depts = WareHouseConnect.QueryHDept(dept);
                 // No department of this name and group flag exists, so one is created as a
                 // top-level department with parent "0" and a new serial code.
@@ -329,11 +329,11 @@ namespace Backstage.ViewModel
                 else//若存在，则修改门店
                 {
                     empl._hotel_code = this.SeletHotel == null ? string.Empty : this.SeletHotel._hotel_code;
-                    // An existing position is rewritten with the selected hotel; its code and _id
-                    // come from SelectEmpl, so this branch relies on SelectEmpl holding a real
-                    // code.
-                    empl._empl_code = this.SelectEmpl._empl_code;
-                    ObservableCollection<THEmpl> emps = WareHouseConnect.SearchHEmpl(new THEmpl() { _empl_code = this.SelectEmpl._empl_code });
+                    // An existing position is rewritten with the selected hotel; its code comes
+                    // from SelectEmpl, or from the position found by the typed name when nothing
+                    // is selected.
+                    empl._empl_code = string.IsNullOrWhiteSpace(this.SelectEmpl._empl_name) ? emplsss.First()._empl_code : this.SelectEmpl._empl_code;
+                    ObservableCollection<THEmpl> emps = WareHouseConnect.SearchHEmpl(new THEmpl() { _empl_code = empl._empl_code });
                     empl._id = emps.First()._id;
                     var aa = WareHouseConnect.UpdateorAddHEmpl(empl);
                     if ("0" == aa)
@@ -399,7 +399,7 @@ namespace Backstage.ViewModel
                 }
                 else
                 {
-                    user._hotel_code = SeletHotel._hotel_code;
+                    user._hotel_code = SeletHotel == null ? string.Empty : SeletHotel._hotel_code;
                 }
             }
             else

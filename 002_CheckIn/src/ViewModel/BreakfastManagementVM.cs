@@ -119,8 +119,6 @@ namespace CheckIn.ViewModel
         }
         private void _RecycleCom()
         {
-            BreakfastRecycle win = new BreakfastRecycle();
-            win.ShowDialog();
             // Listens for the "刷新" notification and reloads the first page with the preset range
             // when it arrives.
             Messenger.Default.Register<NotificationMessage>(this, pm =>
@@ -130,6 +128,8 @@ namespace CheckIn.ViewModel
                     BreakfastSearch(Constants.PageIndex, Constants.Pagesize, _searchType = false);
                 }
             });
+            BreakfastRecycle win = new BreakfastRecycle();
+            win.ShowDialog();
         }
 
         /// <summary>
@@ -266,12 +266,10 @@ namespace CheckIn.ViewModel
                 }
                 else if (SelectedTime.Date == Constants.Orderdate13)
                 {
-                    // Moves the start back to Monday using DayOfWeek, where Sunday is 0. For
-                    // example, on a Wednesday (3) it adds 1 - 3 = -2 days.
-                    orderdate = orderdate.Value.AddDays(1 - (Convert.ToInt32(orderdate.Value.DayOfWeek)));
-                    // At this point orderdate has already been moved on the line above. DayOfWeek
-                    // is therefore read from the new value, not from today.
-                    Separatedate = Separatedate.Value.AddDays(1 - Convert.ToInt32(orderdate.Value.DayOfWeek) + 7);
+                    // Moves the start back to this week's Monday, treating Sunday as day 7.
+                    orderdate = GetThisWeekStartTime();
+                    // The end is this week's Sunday at 23:59:59.
+                    Separatedate = GetThisWeekStartTime().AddDays(7).AddSeconds(-1);
                 }
                 else if (SelectedTime.Date == Constants.Orderdate15)
                 {

@@ -602,6 +602,7 @@ namespace CheckIn.ViewModel
                 OrderNo = SelectGuest.OrderNo;
                 Name = SelectGuest.Name;
                 ArchivesNo = SelectGuest.ArchivesNo;
+                RoomCode = SelectGuest.RoomCode;
             }
         }
 

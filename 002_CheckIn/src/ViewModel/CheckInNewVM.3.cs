@@ -300,9 +300,8 @@ namespace CheckIn.ViewModel
             // agency; a reservation with none gets the walk-in price plan.
             if (!string.IsNullOrWhiteSpace(model._Reserve._menber_no))
             {
-                // First() throws when no member matches, so the null check below never catches an
-                // empty result.
-                MemberClient _PerSearchResult = UserConnect.QueryUMember(new TUMember() { _acc_no = model._Reserve._menber_no }).First();
+                // When no member matches, the result is null and the member block is skipped.
+                MemberClient _PerSearchResult = UserConnect.QueryUMember(new TUMember() { _acc_no = model._Reserve._menber_no }).FirstOrDefault();
                 if (_PerSearchResult != null)
                 {
                     var typem =
@@ -333,8 +332,8 @@ namespace CheckIn.ViewModel
             #region 单位
             else if (!string.IsNullOrWhiteSpace(model._Reserve._unit_acc_no))
             {
-                // First() throws when no unit matches the archive number.
-                TUProtocolUnit result = UserConnect.SearchUProtocolUnit(new TUProtocolUnit() { _archives_no = model._Reserve._unit_acc_no }).First();
+                // The result is null when no unit matches the archive number.
+                TUProtocolUnit result = UserConnect.SearchUProtocolUnit(new TUProtocolUnit() { _archives_no = model._Reserve._unit_acc_no }).FirstOrDefault();
                 if (result != null)
                 {
                     CheckInCustomer cc = new CheckInCustomer();
@@ -351,8 +350,8 @@ namespace CheckIn.ViewModel
             #region 中介
             else if (!string.IsNullOrWhiteSpace(model._Reserve._medi_code))
             {
-                // First() throws when no agency matches the code.
-                TUMedi result = UserConnect.SearchUMedi(new TUMedi() { _medi_code = model._Reserve._medi_code }).First();
+                // The result is null when no agency matches the code.
+                TUMedi result = UserConnect.SearchUMedi(new TUMedi() { _medi_code = model._Reserve._medi_code }).FirstOrDefault();
 
                 if (result != null)
                 {
@@ -576,8 +575,8 @@ namespace CheckIn.ViewModel
                                                             {
 
                                                             });
-                // roomType and zhanghu may be null when no room type or account matches, and they
-                // are dereferenced in the format string below.
+                // roomType and zhanghu may be null when no room type or account matches; the
+                // format string below prints blanks for them then.
                 roomType = roomtypes.FirstOrDefault(x => x._room_type_code == hisorder._roomtypecode);
                   zhanghu = HotelConnect.SelectHAccountsYuee(new THAccounts()
                                                                  {
@@ -605,7 +604,7 @@ namespace CheckIn.ViewModel
                             unit = UserConnect.SearchUProtocolUnit(new TUProtocolUnit()
                                                                    {
                                                                        _archives_no = hisorder._unit_acc_no
-                                                                   }).FirstOrDefault();
+                                                                   }).FirstOrDefault() ?? new TUProtocolUnit();
                         }
                         // If the unit account number is blank, unit stays an empty object and its
                         // name prints as blank.
@@ -620,7 +619,7 @@ namespace CheckIn.ViewModel
                             medi = UserConnect.SearchUMedi(new TUMedi()
                                                            {
                                                                _medi_code = hisorder._medi_code
-                                                           }).FirstOrDefault();
+                                                           }).FirstOrDefault() ?? new TUMedi();
                         }
                         otherInfo = medi._medi_name + "(" + hisorder._market_type + ")";
                         break;
@@ -633,7 +632,7 @@ namespace CheckIn.ViewModel
                 }
                 // Example output: "8201 Deluxe ￥300 总消费：￥650 时间：<checkin>-<checkout>  12345(会员)".
                 ConsumptionRecordStr = (string.Format("{0} {1} ￥{2} 总消费：￥{3} 时间：{4}-{5}  {6} "
-                                                      , hisorder._roomno, roomType._room_type_title, hisorder._price, zhanghu.Zxf
+                                                      , hisorder._roomno, roomType != null ? roomType._room_type_title : "", hisorder._price, zhanghu != null ? (object)zhanghu.Zxf : ""
                                                       , hisorder._checkintime, hisorder._out_time, otherInfo));
 
             }

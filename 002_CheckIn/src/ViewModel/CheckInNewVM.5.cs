@@ -72,8 +72,8 @@ namespace CheckIn.ViewModel
             #endregion
 
             #region 3 预离时间不能小于当前时间
-            // A null departure time passes this check.
-            if (OutTime != null && OutTime < DateTime.Now)
+            // A missing departure time is rejected by this check.
+            if (OutTime == null || OutTime < DateTime.Now)
             {
                 Application.Current.Dispatcher.Invoke((Action)(() => { CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "预离时间不能小于当前时间" }); }));
                 return false;
@@ -93,8 +93,8 @@ namespace CheckIn.ViewModel
                 roomModel._room_no = tucheckin._trRoomField._room_no;
                 // The stay range starts at midnight today, not at the current time.
                 roomModel._start_time = DateTime.Now.Date;
-                // OutTime.Value throws when OutTime is null. The earlier departure check lets a
-                // null through, so a departure time has to be set before this point.
+                // OutTime.Value throws when OutTime is null. The earlier departure check rejects a
+                // null, so a departure time is always set at this point.
                 roomModel._end_time = this.OutTime.Value;
                 roomModel._destine_source=this.isDestine;
                 roomModel._destine_day = this.reserverday;
@@ -139,9 +139,8 @@ namespace CheckIn.ViewModel
                 // One call checks every selected room together. That way the server can flag a
                 // shortage that spans room types, which per-room checks would miss.
                 var veifyResult = UserConnect.RoomTypeNum(checkInRoomPara.ToArray());
-                // Only one prompt is shown: a room-type tip wins over a room tip. Either answer
-                // ends validation here, so the dirty-room and blacklist checks below do not run
-                // when a tip comes back.
+                // Only one prompt is shown: a room-type tip wins over a room tip. A No ends
+                // validation here; a Yes goes on to the dirty-room and blacklist checks below.
                 if (!string.IsNullOrWhiteSpace(veifyResult.roomTypeTip))
                 {
                     bool retValue = false;
@@ -153,8 +152,8 @@ namespace CheckIn.ViewModel
                             retValue = true;
                         }
                     }));
-                    // Yes passes validation at once and No rejects it.
-                    return retValue;
+                    // No rejects validation; Yes continues with the remaining checks.
+                    if (!retValue) return false;
                 }
                 else if (!string.IsNullOrWhiteSpace(veifyResult.roomTip))
                 {
@@ -167,7 +166,7 @@ namespace CheckIn.ViewModel
                             retValue = true;
                         }
                     }));
-                    return retValue;
+                    if (!retValue) return false;
                 }
             }
             #endregion
@@ -192,9 +191,9 @@ namespace CheckIn.ViewModel
                                 retValue = true;
                             }
                         }));
-                        // This returns right after the answer, so a Yes here also skips the
-                        // blacklist check below.
-                        return retValue;
+                        // A No returns right after the answer; a Yes goes on to the blacklist
+                        // check below.
+                        if (!retValue) return false;
                     }
                 }
             }

@@ -248,13 +248,14 @@ namespace CheckIn.ViewModel
             // Handlers are detached so the worker holds no reference back to this view model.
             bw.DoWork -= new DoWorkEventHandler(OnBackgroundWorkerDoWorkCheckIn2);
             bw.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(OnBackgroundWorkerRunWorkerCompletedCheckIn2);
-            // IsBusy is cleared before an error from the worker is rethrown, so a failed check-in
-            // does not leave the busy indicator showing. IsSpecifiedCheckInEnable is not restored
-            // here.
+            // IsBusy is cleared before an error from the worker is shown, so a failed check-in
+            // does not leave the busy indicator showing. IsSpecifiedCheckInEnable is restored
+            // only when the check-in failed.
             IsBusy = false;
             if (e.Error != null)
             {
-                throw e.Error;
+                IsSpecifiedCheckInEnable = true;
+                System.Windows.MessageBox.Show(e.Error.Message);
             }
         }
 
@@ -325,8 +326,8 @@ namespace CheckIn.ViewModel
                         else
                         {
                             // Without a standard out time, the departure becomes three hours after
-                            // the current OutTime.
-                            OutTime = OutTime.Value.AddHours(3); //+3个小时
+                            // the current server time.
+                            OutTime = HotelConnect.GetDateTime().AddHours(3); //+3个小时
                         }
                             
 

@@ -560,11 +560,14 @@ namespace CheckIn.ViewModel
                         {
                             _archives_no = tugest._archives_no
                         }).FirstOrDefault();
-                        //增加会员卡号为客人显示名
-                        var memberType = Model.ServiceConnect.UserConnect.SearchUMemberType(new TUMemberType()).FirstOrDefault(x => x._type_code == archivesMember._member_type);
-                        SelectedCustomer.CustormerName = archivesMember._name + "/" + memberType._type_name + archivesMember._card_no;
-                        SelectedCustomer.MemberType = archivesMember._member_type;
-                        SelectedCustomer.CustomerType = "1";
+                        if (archivesMember != null)
+                        {
+                            //增加会员卡号为客人显示名
+                            var memberType = Model.ServiceConnect.UserConnect.SearchUMemberType(new TUMemberType()).FirstOrDefault(x => x._type_code == archivesMember._member_type);
+                            SelectedCustomer.CustormerName = archivesMember._name + "/" + memberType._type_name + archivesMember._card_no;
+                            SelectedCustomer.MemberType = archivesMember._member_type;
+                            SelectedCustomer.CustomerType = "1";
+                        }
 
                         AllReset();
                     }

@@ -304,9 +304,12 @@ namespace CheckIn.ViewModel
                 DateTime? begintime = today, endtime = today.AddHours(24).AddSeconds(-1);
                 ParkingList.Clear();
                 // Clearing the bound range fields here means any dates shown in the filter are
-                // replaced on every search.
-                BeginTime = null;
-                EndTime = null;
+                // replaced on every quick-date search.
+                if (!type)
+                {
+                    BeginTime = null;
+                    EndTime = null;
+                }
                 // The Orderdate7 choice drops both bounds so every date is returned; Orderdate2
                 // moves the same whole-day window back one day; any other choice keeps today.
                 if (SelectedRegisteredTime.Date == Constants.Orderdate7)
@@ -322,9 +325,8 @@ namespace CheckIn.ViewModel
                 TUParkingManagement item = new TUParkingManagement {_validdate1= begintime,_validdate2=endtime};
                 if (type)
                 {
-                    // BeginTime and EndTime were set to null just above, so this always holds and
-                    // search mode takes its date range from the quick-date choice, then adds the
-                    // room and plate filters.
+                    // When no dates were entered, search mode takes its date range from the
+                    // quick-date choice, then adds the room and plate filters.
                     if (BeginTime == null && EndTime==null){
                         BeginTime = begintime;
                         EndTime = endtime;
@@ -391,11 +393,15 @@ namespace CheckIn.ViewModel
             // not only the row that was queried; a space can appear more than once on a page.
             foreach (CarParkingManagement item in PList)
             {
+                if (item.ParkingNo == itemtm.ParkingNo)
+                {
+                    item.RenewList.Clear();
+                }
                 foreach (TUParkingManagement itemtum in RenewList)
                 {
                     if (item.ParkingNo == itemtum._parkingNo)
                     {
-                        // Rows are appended to what the item already holds.
+                        // Rows replace what the item held from an earlier query.
                         item.RenewList.Add(itemtum);
                     }
                 }

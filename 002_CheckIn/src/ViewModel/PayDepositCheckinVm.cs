@@ -176,10 +176,10 @@ namespace CheckIn.ViewModel
 
             if (e.Error != null)
             {
-                // Rethrowing here happens on the thread that started the worker, so an error from
-                // DoWork surfaces as an unhandled exception there. Handlers are detached first so
-                // the worker holds no reference to this view model.
-                throw e.Error;
+                // An error from DoWork is logged and shown in NoticeTxt. Handlers are detached
+                // first so the worker holds no reference to this view model.
+                log.Error(e.Error.Message, e.Error);
+                NoticeTxt = e.Error.Message;
             }
         }
 
@@ -486,11 +486,11 @@ namespace CheckIn.ViewModel
 
 
                 var dep = new DepositPrintModelS();
-                // Takes the first account found by order number, with no relation-code fallback;
-                // an empty result throws inside the try, so the error is shown and the method
-                // still returns true after the save.
+                // Takes the first account found by order number, or by relation code when there is
+                // no order number; an empty result throws inside the try, so the error is shown and
+                // the method still returns true after the save.
                 var acc =
-                    HotelConnect.SearchHAccounts(new THAccounts { _no = AccountsOrders._order_no, _hotel_code = User.GetUser()._hotel_code })
+                    HotelConnect.SearchHAccounts(new THAccounts { _no = AccountsOrders._order_no ?? AccountsOrders.RelaCode, _hotel_code = User.GetUser()._hotel_code })
                         .First();
 
                 dep = HotelConnect.GetDepositPrintDataSource(

@@ -20,8 +20,8 @@ namespace CheckIn.ViewModel
     public class ReissueBreakfastVM : Common.ViewModelBase.BaseViewModel
     {
         /// <summary>
-        /// Voucher template that Init resets on each call; every read and write in this class goes
-        /// through TUBreakFastVoucher instead.
+        /// Unused voucher field; Init resets TUBreakFastVoucher on each call, and every read and write
+        /// in this class goes through TUBreakFastVoucher instead.
         /// </summary>
         TUBreakfastVoucher tubreakfastVoucher;
         /// <summary>
@@ -111,19 +111,25 @@ namespace CheckIn.ViewModel
         /// <param name="roomno"></param>
         public void Init(string roomno)
         {
-            this.tubreakfastVoucher = new TUBreakfastVoucher();
+            this.TUBreakFastVoucher = new TUBreakfastVoucher() { _type = TUBreakFastVoucher._type };
             Roomno = roomno;
             if (!string.IsNullOrEmpty(Roomno))
             {
                 ObservableCollection<TUOrder> ORDER = UserConnect.SearchUOrder(new TUOrder() { _room_no = Roomno });
+                if (ORDER == null || ORDER.Count == 0)
+                {
+                    this.order = null;
+                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "未找到该房间的订单！" });
+                    return;
+                }
                 // The order's breakfast text is taken as the default count, with an empty value
-                // read as 0. A non-numeric value makes Convert throw. First() throws when the room
-                // has no order.
+                // read as 0. A non-numeric value makes Convert throw. A room with no order is
+                // reported and its order is cleared.
                 ReissueNum = Convert.ToInt32(string.IsNullOrEmpty(ORDER.First()._breakfast) ? "0" : ORDER.First()._breakfast);
                 this.order = ORDER.First();//得到当前餐券订单
 
                 // Only the first voucher on the order's first page is reused as the template. When
-                // the order has none, the earlier voucher stays in place.
+                // the order has none, a fresh voucher is used.
                 DataPage<TUBreakfastVoucher> Breakfast = UserConnect.SearchBreakfastVoucherPage(new TUBreakfastVoucher() { _orderNo = ORDER.First()._order_no }, null);
                 if (Breakfast.List.Count > 0)
                 {
@@ -152,7 +158,7 @@ namespace CheckIn.ViewModel
                 {
                     ///得到订单
                     var orderItem = vm.SelectedOrderItem;
-                    if (!string.IsNullOrWhiteSpace(orderItem.tUOrder._order_no))
+                    if (orderItem != null && !string.IsNullOrWhiteSpace(orderItem.tUOrder._order_no))
                     {
                         this.Init(orderItem.tUOrder._room_no);
                     }
@@ -171,6 +177,11 @@ namespace CheckIn.ViewModel
             {
                CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "早餐券数量不能小于0！" });
                return;
+            }
+            if (OutTime == null || InTime == null)
+            {
+                CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "日期不能为空！" });
+                return;
             }
             // The comparison only counts when both dates are set. Lifted comparisons on DateTime?
             // return false when either side is null, so the null checks never change the outcome.
@@ -249,7 +260,7 @@ namespace CheckIn.ViewModel
                     order._order_no = Trela._order_no;
                     order._hotelcode = ((Model.HotelService.THUser)Common.User.GetUser())._hotel_code;
                     // The range is inclusive of both ends. For example, 1st to 3rd gives 2 whole
-                    // days plus 1, so 3. This throws when either date is null.
+                    // days plus 1, so 3. Both dates were checked above.
                     int intdays = (int)((TimeSpan)(OutTime - InTime)).TotalDays + 1;
                     order._days = intdays;
                     order._due_check_out_time = OutTime;

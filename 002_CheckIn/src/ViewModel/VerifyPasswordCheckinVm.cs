@@ -54,7 +54,7 @@ namespace CheckIn.ViewModel
                         AccountsOrders.IsVerifyPassword = false;
                     }
                 }
-                else if (AccountsOrders.Password == Password)
+                else if (AccountsOrders.Password == Password && Num < 3)
                 {
                     AccountsOrders.IsVerifyPassword = true;
                 }

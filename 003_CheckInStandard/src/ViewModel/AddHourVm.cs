@@ -161,7 +161,7 @@ namespace CheckInStandard.ViewModel
                 else
                 {
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = SUCCESS });
-                    
+                    OnNotfityViewEvent(new ShowEventArgs("hour"));
                 }
             }
             catch (Exception)
@@ -343,11 +343,9 @@ namespace CheckInStandard.ViewModel
                 }
                 else
                 {
-                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = SUCCESS });
                     // On update the prices are saved as they stand, keeping existing Ids, so
                     // existing rows are updated and rows without an Id are added.
                     SaveHourPrice();
-                    OnNotfityViewEvent(new ShowEventArgs("hour"));
                 }
             }
             catch (Exception)
@@ -714,9 +712,8 @@ namespace CheckInStandard.ViewModel
                 case "_time_length":
                     error = ValidateNum(TrHourRoom._time_length.ToString());
                     break;
-                // This case reads the half-price time under a different key; the list asks for
-                // "_half_price_time", which has no case and so always passes.
-                case "_day_full_time":
+                // This case reads the half-price time under the key the list asks for.
+                case "_half_price_time":
                     error = ValidateNum(TrHourRoom._half_price_time.ToString());
                     break;
                 case "_full_price_time": 

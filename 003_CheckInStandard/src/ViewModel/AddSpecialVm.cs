@@ -251,8 +251,6 @@ namespace CheckInStandard.ViewModel
                     // Prices are saved only after the plan itself was accepted. A failed plan
                     // update returns before this point and leaves the prices unchanged.
                     SaveSepecialPrice();//修改特定房价格
-                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = Constants.SUCCESS});//特定房修改成功
-                    OnNotfityViewEvent(new ShowEventArgs("special"));
                 }
             }
             catch (Exception)
@@ -409,6 +407,7 @@ namespace CheckInStandard.ViewModel
                 else
                 {
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = Constants.SUCCESS });//特定房保存成功
+                    OnNotfityViewEvent(new ShowEventArgs("special"));
                 }
             }
             catch (Exception)

@@ -220,6 +220,10 @@ namespace CheckInStandard.ViewModel
         void ExcuteHourRoomSetCommand()
         {
 
+            if (HourThStandard == null)
+            {
+                return;
+            }
             var hourSet = _unity.Resolve<HourSettingVm>("HourSettingVm") as HourSettingVm;
             // The handler is attached only while the event has no subscribers, because this view
             // model instance is reused and the handler would otherwise pile up across opens.

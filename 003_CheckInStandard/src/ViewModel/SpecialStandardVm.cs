@@ -245,10 +245,11 @@ namespace CheckInStandard.ViewModel
         }
 
         /// <summary>
-        /// No null check here, so the command needs a selected row before it runs.
+        /// Does nothing when no row is selected.
         /// </summary>
         private void ExcuteSpecialRoomSetCommand()
         {
+            if (SpecialThStandard == null) return;
             var ssv = _unity.Resolve<SpecialSettingVm>("SpecialSettingVm");
             if (ssv.NotfityViewEvent == null)
             {

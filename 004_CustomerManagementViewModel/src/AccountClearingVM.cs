@@ -684,10 +684,10 @@ namespace CustomerManagement.ViewModel
                 else
                 {
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = res });
+                    return false;
                 }
 
-                // True is returned even when the server reply was not success; only the message
-                // shows the failure.
+                // True is returned only when the server reply was success.
                 return true;
             }
             catch (Exception ex)
@@ -787,6 +787,7 @@ namespace CustomerManagement.ViewModel
                 {
                     //账簿置空
                     AccSet = null;
+                    AccountBookCode = null;
                     IsCheckBoxVisibility = true;
                     IsAccountSet = System.Windows.Visibility.Hidden;
                     IsSetVisible = System.Windows.Visibility.Collapsed;

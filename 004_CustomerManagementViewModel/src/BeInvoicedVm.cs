@@ -151,8 +151,8 @@ namespace CustomerManagement.ViewModel
             }
             // Warns when the running total would exceed the settled amount. Example: with 1000
             // settled, 800 already invoiced and 300 new, the excess is 100 and confirmation is
-            // required. A positive tax value skips this warning.
-            if (InvoiceAmount + OfInvoicedAmount - ConsumAmount > 0 && InvoiceTax <= 0)
+            // required. The tax value does not affect this warning.
+            if (InvoiceAmount + OfInvoicedAmount - ConsumAmount > 0)
             {
                 if (Common.ShowWindow.UMessageBox.Show(Common.Constants.TOOLTIPTITLE, "开票金额超过结算金额，确认要继续开票吗?") != true)
                 {

@@ -324,9 +324,10 @@ namespace CustomerManagement.ViewModel
             worker.RunWorkerCompleted -= OnBackgroundWorkerRunWorkerCompleted;
             if (e.Error != null)
             {
-                // Errors thrown in DoWork are rethrown here on the UI thread. The gateway branches
-                // catch their own exceptions, so only failures outside them reach this point.
-                throw e.Error;
+                // Errors thrown in DoWork are shown in the notice text here on the UI thread. The
+                // gateway branches catch their own exceptions, so only failures outside them reach
+                // this point.
+                NoticeTxt = e.Error.Message;
             }
         }
 
@@ -456,9 +457,9 @@ namespace CustomerManagement.ViewModel
                 {
                     unitForPay._business_type = "YW-DWYSK-WXinPay";
                     unitForPay._business_detail = "预收款-微信";
-                    AuthCode = WXinAuthText.Trim();
                     try
                     {
+                        AuthCode = WXinAuthText.Trim();
                         res = HotelConnect.UnitWeChatMicroPayCollection(unitForPay, AuthCode,
                             total);
                         //收款成功

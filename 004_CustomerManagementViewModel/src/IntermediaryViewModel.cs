@@ -386,9 +386,9 @@ namespace CustomerManagement.ViewModel
         {
 
             ObservableCollection<MediaryModel> temp = new ObservableCollection<MediaryModel>();
-            // This clears the collection the view is bound to, from the worker thread, before the
-            // new search runs.
-            _uMediaryList.Clear();
+            // This replaces the collection the view is bound to with an empty one before the new
+            // search runs, leaving the bound collection itself untouched.
+            _uMediaryList = new ObservableCollection<MediaryModel>();
             TUMedi WhereModel = new TUMedi()
                 {
                     _medi_name = _medi_name,
@@ -484,7 +484,8 @@ namespace CustomerManagement.ViewModel
                     foreach (TUMedRakeBack med in tmedack)
                     {
                         uMedRakeBackModel ronmtpe = new uMedRakeBackModel();
-                        ronmtpe._room_type_tile = _rRoomTypeList.FirstOrDefault(t => t._room_type_code.Equals(med._room_type_code))._room_type_title;
+                        TRRoomType rtype = _rRoomTypeList.FirstOrDefault(t => t._room_type_code.Equals(med._room_type_code));
+                        ronmtpe._room_type_tile = rtype == null ? null : rtype._room_type_title;
                         ronmtpe._uMedRakeBack = med;
                         i._uMedRakeBack.Add(ronmtpe);
                     }

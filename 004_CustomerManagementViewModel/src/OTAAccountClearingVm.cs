@@ -212,6 +212,7 @@ namespace CustomerManagement.ViewModel
                     // Set before the totals reset below. Reading AccSet while it is null does not
                     // clear anything in type 1.
                     AccSet = null;
+                    AccountBookCode = null;
                     IsCheckBoxVisibility = true;
                     IsAccountSet = Visibility.Hidden;
                     IsSetVisible = Visibility.Collapsed;
@@ -711,9 +712,9 @@ namespace CustomerManagement.ViewModel
                     {
                         Message = resultctring,
                     });
+                    return false;
                 }
-                // True is returned even when the server reports a failure. The failure message has
-                // already been shown to the user.
+                // True is returned only when the server reports success.
                 return true;
             }
             catch (Exception ex)

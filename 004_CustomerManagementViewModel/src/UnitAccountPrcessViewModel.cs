@@ -466,7 +466,7 @@ namespace CustomerManagement.ViewModel
             // so the page list shows the names too.
             unSettledList
                 .Where(x => x._UnitAccount._creater != "System" && x._UnitAccount._creater != null)
-                .ToList().ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name);
+                .ToList().ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First());
 
             unit._UnSettledMediAccountList = unSettledList;
             // pageIndex is the page the tab's pager asked for; the view sets the first on each tab load.
@@ -510,7 +510,7 @@ namespace CustomerManagement.ViewModel
             SettleTotalMoney = num.Sum(x => x._UnitAccount._money).ToString();
             settledList
                 .Where(x => x._UnitAccount._creater != "System" && x._UnitAccount._creater != null)
-                .ToList().ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name);
+                .ToList().ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First());
 
             unit._SettledMediAccountList = settledList;
             this.SettledMediAccountListPage.PageUtilAcc._pageIndex = this.pageIndex;
@@ -571,7 +571,7 @@ namespace CustomerManagement.ViewModel
                         model._business_type = item._business_detail;
 
 
-                    model._hotelname = hotelList.FirstOrDefault(X => X._hotel_code == item._hotel_code)._name;
+                    model._hotelname = hotelList.Where(X => X._hotel_code == item._hotel_code).Select(X => X._name).FirstOrDefault();
 
                     unitaccountlist.Add(model);
                 }
@@ -580,7 +580,7 @@ namespace CustomerManagement.ViewModel
             unitaccountlist
                 .Where(x => x._UnitAccount._creater != "System" && x._UnitAccount._creater != null)               
                 .ToList()
-                .ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name);
+                .ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First());
 
             unit._GatheringAccountList = unitaccountlist;
         }
@@ -616,7 +616,7 @@ namespace CustomerManagement.ViewModel
                     else if (item._business_type.Equals("YW-DWYSK-ZP"))
                         model._business_type = "预收款-支票";
 
-                    model._hotelname = hotelList.FirstOrDefault(X => X._hotel_code == item._hotel_code)._name;
+                    model._hotelname = hotelList.Where(X => X._hotel_code == item._hotel_code).Select(X => X._name).FirstOrDefault();
 
                     unitaccountlist.Add(model);
                 }
@@ -625,7 +625,7 @@ namespace CustomerManagement.ViewModel
             unitaccountlist
                 .Where(x => x._UnitAccount._creater != "System" && x._UnitAccount._creater != null)
                .ToList()
-               .ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name);
+               .ForEach(x => x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First());
 
             unit._AdvanceAccountList = unitaccountlist;
         }
@@ -650,13 +650,13 @@ namespace CustomerManagement.ViewModel
                 unitAccountMainManager
                 .Where(x => x._AccountBook.Creater != "System" && x._AccountBook.Creater != null)
                .ToList()
-               .ForEach(x => x._AccountBook.Creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._AccountBook.Creater }).First()._name);
+               .ForEach(x => x._AccountBook.Creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._AccountBook.Creater }).Select(u => u._name).DefaultIfEmpty(x._AccountBook.Creater).First());
                 // Settler ids are resolved to names the same way as creators, with "System" and
                 // null kept as they are.
                 unitAccountMainManager
                .Where(x => x._AccountBook.SettleMen != "System" && x._AccountBook.SettleMen != null)
               .ToList()
-              .ForEach(x => x._AccountBook.SettleMen = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._AccountBook.SettleMen }).First()._name);
+              .ForEach(x => x._AccountBook.SettleMen = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._AccountBook.SettleMen }).Select(u => u._name).DefaultIfEmpty(x._AccountBook.SettleMen).First());
 
                 unit.AccSetManageList = unitAccountMainManager;
             }

@@ -162,9 +162,9 @@ namespace CustomerManagement.ViewModel
                 ExcelToDateTable(FilePath);
             try
             {
-                // Rows are only processed when the table has more than one row. A sheet with
-                // exactly one data row imports nothing but still reports success.
-                if (dt.Rows.Count > 1)
+                // Rows are only processed when the table has at least one row. An empty sheet
+                // imports nothing but still reports success.
+                if (dt.Rows.Count > 0)
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
@@ -213,12 +213,12 @@ namespace CustomerManagement.ViewModel
                         // Every imported unit starts its contract on the day of import. Only the
                         // end date comes from the sheet.
                         unit._contract_begin = DateTime.Now;
-                        if (dt.Rows[i]["协议终止日期"] != null) unit._contract_end = Convert.ToDateTime(dt.Rows[i]["协议终止日期"]);
+                        if (dt.Rows[i]["协议终止日期"] != null && !string.IsNullOrWhiteSpace(dt.Rows[i]["协议终止日期"].ToString())) unit._contract_end = Convert.ToDateTime(dt.Rows[i]["协议终止日期"]);
                         short Glsxx = 0;
                         // The sheet stores validity, and the record stores the opposite flag. For
                         // example, 0 in "是否有效" saves _is_disable = 1, and any other number saves
                         // 0. Text that is not a number stops the import.
-                        if (dt.Rows[i]["是否有效"] != null) Glsxx = short.Parse(dt.Rows[i]["是否有效"].ToString());
+                        if (dt.Rows[i]["是否有效"] != null && !string.IsNullOrWhiteSpace(dt.Rows[i]["是否有效"].ToString())) Glsxx = short.Parse(dt.Rows[i]["是否有效"].ToString());
                         unit._is_disable = Glsxx == 0 ? (short)1 : (short)0;
                         // Each row takes a new archive number from the serial service before it is
                         // saved. A row whose save fails has still used up a number.
@@ -552,7 +552,7 @@ namespace CustomerManagement.ViewModel
             // raises a single change notification instead of one per item added from the worker
             // thread.
             ObservableCollection<MediaryModel> list = new ObservableCollection<MediaryModel>();
-            _ProtocolUnitList.Clear();
+            _ProtocolUnitList = new ObservableCollection<MediaryModel>();
             // The search text is matched against the _spell field, not the name. An empty or null
             // _unit_name is passed through unchanged.
             TUProtocolUnit getunit = new TUProtocolUnit() { _spell = _unit_name };
@@ -635,8 +635,8 @@ namespace CustomerManagement.ViewModel
                     foreach (TUProtocolPrice price in prices)
                     {
                         // The room type title is matched by code against the cached room type
-                        // list. A price whose code is not in that list makes this lookup fail.
-                        uProtocolPriceModel uModel = new uProtocolPriceModel() { _room_type_tile = this._rRoomTypeList.FirstOrDefault(t => t._room_type_code.Equals(price._room_type_code))._room_type_title, _uProtocolPrice = price };
+                        // list. A price whose code is not in that list gets no title.
+                        uProtocolPriceModel uModel = new uProtocolPriceModel() { _room_type_tile = this._rRoomTypeList.Where(t => t._room_type_code.Equals(price._room_type_code)).Select(t => t._room_type_title).FirstOrDefault(), _uProtocolPrice = price };
                         model._uProtocolPrice.Add(uModel);
                     }
                 }

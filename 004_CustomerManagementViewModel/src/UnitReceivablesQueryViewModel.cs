@@ -268,7 +268,7 @@ namespace CustomerManagement.ViewModel
                 ObservableCollection<THHotel> list = HotelConnect.SearchHHotelList(new THHotel());
                 foreach (var item in ReceivablesModel.List)
                 {
-                    item._hotel_name = list.FirstOrDefault(X => X._hotel_code == item._hotel_code)._name;
+                    item._hotel_name = list.Where(X => X._hotel_code == item._hotel_code).Select(X => X._name).FirstOrDefault();
                 }
             }, () =>
             {
@@ -780,7 +780,7 @@ namespace CustomerManagement.ViewModel
             ObservableCollection<THHotel> list = HotelConnect.SearchHHotelList(new THHotel());
             foreach (var item in queryResult.List)
             {
-                item._hotel_name = list.FirstOrDefault(X => X._hotel_code == item._hotel_code)._name;
+                item._hotel_name = list.Where(X => X._hotel_code == item._hotel_code).Select(X => X._name).FirstOrDefault();
             }
             //查询序列按编号倒序
             List<THUnitAccount> ret =

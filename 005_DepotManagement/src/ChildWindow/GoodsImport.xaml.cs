@@ -97,9 +97,9 @@ namespace DepotManagement.ChildWindow
             {
                 fileName = dialog.FileName;
 
-                // The source is resolved from the current working directory, not the application
-                // base directory, so it depends on where the process was started.
-                client.DownloadFile(Directory.GetCurrentDirectory() + "\\File\\商品导入模板.xls", fileName);
+                // The source is resolved from the application base directory, so it does not
+                // depend on where the process was started.
+                client.DownloadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "File\\商品导入模板.xls"), fileName);
             }
 
             client.Dispose();

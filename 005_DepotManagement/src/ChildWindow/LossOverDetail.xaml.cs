@@ -109,8 +109,12 @@ namespace DepotManagement.ChildWindow
             else if (e.Key == Key.Return)
             {
                 var vm = this.DataContext as LossOverDetailViewModel;
-                // wGoods is null until an arrow key has selected a WGoods, and the view model
-                // receives it either way.
+                // The drop-down's current selection is read when Enter is pressed; nothing is
+                // passed to the view model when no WGoods is selected.
+                var mypopup = this.FindVisualChildByName<Popup>(PutInDataGrid, "popusBottom2");
+                var selectDataGrid = (mypopup == null || mypopup.Child == null) ? null : this.FindVisualChildByName<RadGridView>(mypopup.Child, "SelectDataGrid");
+                wGoods = selectDataGrid == null ? null : selectDataGrid.SelectedItem as WGoods;
+                if (wGoods == null) return;
                 vm.SelectWoods(wGoods);
             }
         }

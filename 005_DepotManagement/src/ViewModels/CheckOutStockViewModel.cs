@@ -79,7 +79,6 @@ namespace DepotManagement.ViewModels
             // uses "1".
             GoodsOut = new CheckOutClient() { _out_time = DateTime.Now, _out_type = "2" };
             GoodsOut.PropertyChanged += new PropertyChangedEventHandler(_goodsOut_PropertyChanged);
-            // Replacing the collection raises no change notification of its own.
             ObservableCollection = new ObservableCollection<GoodsOut>();
             ComBoxIsEnable = true;
         }
@@ -130,6 +129,8 @@ namespace DepotManagement.ViewModels
                 ObservableCollection.Add(goods);
                 ErrorTip = "!已是最后一行";
             }
+            _SumMoney = ObservableCollection.Sum(a => a.TotalMoney);
+            GoodsOut.OutMoney = ObservableCollection.Sum(a => a.TotalMoney ?? 0);
         }
 
         private bool _comBoxIsEnable = true;
@@ -158,9 +159,9 @@ namespace DepotManagement.ViewModels
             try
             {
                 TwSuppliers = WareHouseConnect.SearchWSupplier(supplier, "1");
-                // Same as for warehouses: the remembered supplier code reselects it, and First
-                // throws if it is gone.
-                if (!string.IsNullOrEmpty(twSupplier._supplier_code))
+                // Same as for warehouses: the remembered supplier code reselects it; if it is gone
+                // the first one is selected.
+                if (!string.IsNullOrEmpty(twSupplier._supplier_code) && TwSuppliers.Any(a => a._supplier_code == twSupplier._supplier_code))
                 {
                     SelectTwSuppliers = TwSuppliers.First(a => a._supplier_code == twSupplier._supplier_code);
                 }
@@ -189,9 +190,9 @@ namespace DepotManagement.ViewModels
             try
             {
                 TwWarehouses = WareHouseConnect.SearchWWarehouse(warehous, "1");
-                // The code kept in twGoodsStore restores the previous choice on refresh. First
-                // throws if that warehouse is no longer returned.
-                if (!string.IsNullOrEmpty(twGoodsStore._warehouse_code))
+                // The code kept in twGoodsStore restores the previous choice on refresh; if that
+                // warehouse is no longer returned the first one is selected.
+                if (!string.IsNullOrEmpty(twGoodsStore._warehouse_code) && TwWarehouses.Any(a => a._warehouse_code == twGoodsStore._warehouse_code))
                 {
                     SelectTwWarehouse = TwWarehouses.First(a => a._warehouse_code == twGoodsStore._warehouse_code);
                 }
@@ -757,7 +758,11 @@ namespace DepotManagement.ViewModels
                 return _obsTwGoodsInDetail;
             }
 
-            set { _obsTwGoodsInDetail = value; }
+            set
+            {
+                _obsTwGoodsInDetail = value;
+                RaisePropertyChanged("ObservableCollection");
+            }
         }
 
         private void twGoods_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -803,9 +808,9 @@ namespace DepotManagement.ViewModels
                 case "_out_num":
                     {
                         GoodsOut dr = sender as GoodsOut;
-                        // Cast straight from the row's quantity; the price branch below treats an
+                        // An empty quantity counts as zero here; the price branch below treats an
                         // empty quantity as one unit.
-                        decimal outNum = (decimal)goods._out_num;
+                        decimal outNum = goods._out_num == null ? 0 : (decimal)goods._out_num;
                         dr.TotalMoney = outNum * goods._out_price;
                         // _SumMoney is a nullable sum that skips rows with no TotalMoney. It must
                         // be set before OutMoney, because assigning OutMoney triggers the rate

@@ -904,7 +904,7 @@ namespace DepotManagement.ViewModels
                             twg._spell = pinYin.Convert(dt.Rows[i]["名称"].ToString(), false);
                             twg._mini_sale = 1;
                             twg._hotel_code = hotelcode;
-                            twg._mini_price = dt.Rows[i]["售价"] == null ? 0 : Convert.ToDecimal(dt.Rows[i]["售价"]);
+                            twg._mini_price = dt.Rows[i]["售价"] == null || dt.Rows[i]["售价"].ToString().Trim() == "" ? 0 : Convert.ToDecimal(dt.Rows[i]["售价"]);
                             // A blank staff price is kept as null rather than zero, so "no staff
                             // price" stays distinguishable from a free item.
                             if (dt.Rows[i]["员工价"].ToString().Trim() == "")

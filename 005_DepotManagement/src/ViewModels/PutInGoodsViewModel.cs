@@ -144,11 +144,11 @@ namespace DepotManagement.ViewModels
                     return;
                 }
 
-                // Keeps the previous supplier selected across refreshes; First throws if that
-                // supplier is no longer in the list.
+                // Keeps the previous supplier selected across refreshes; if that supplier is no
+                // longer in the list the first one is selected.
                 if (!string.IsNullOrEmpty(twSupplier._supplier_code))
                 {
-                    SelectTwSuppliers = TwSuppliers.First(a => a._supplier_code == twSupplier._supplier_code);
+                    SelectTwSuppliers = TwSuppliers.FirstOrDefault(a => a._supplier_code == twSupplier._supplier_code) ?? TwSuppliers[0];
                 }
                 else
                 {
@@ -166,11 +166,15 @@ namespace DepotManagement.ViewModels
             try
             {
                 TwWarehouses = WareHouseConnect.SearchWWarehouse(wwarehouse, "1");
-                // Same as suppliers: the last warehouse is kept; with an empty warehouse list the
-                // [0] index throws.
+                // Same as suppliers: the last warehouse is kept; with an empty warehouse list
+                // nothing is selected.
+                if (TwWarehouses.Count <= 0)
+                {
+                    return;
+                }
                 if (!string.IsNullOrEmpty(twGoodsStore._warehouse_code))
                 {
-                    SelectTwWarehouse = TwWarehouses.First(a => a._warehouse_code == twGoodsStore._warehouse_code);
+                    SelectTwWarehouse = TwWarehouses.FirstOrDefault(a => a._warehouse_code == twGoodsStore._warehouse_code) ?? TwWarehouses[0];
                 }
                 else
                 {
@@ -585,7 +589,7 @@ namespace DepotManagement.ViewModels
         public void SelectWoods(object wtList)
         {
             // wGoodse is a template with quantity 1 and price 0; the line total below is taken
-            // from it, not from the chosen goods.
+            // from the current line and the chosen goods.
             var wGoodse = new PutInGoods { _goods_num = 1, _in_price = 0 };
             // A null selection just closes the drop-down.
             if (wtList == null)
@@ -600,7 +604,7 @@ namespace DepotManagement.ViewModels
             CuttentGoods._in_code = GoodsIn._in_code;
             // This sets TotalMoney, which does not recompute _SumMoney; the _in_price set above
             // does.
-            CuttentGoods.TotalMoney = (decimal)wGoodse._goods_num.Value * wGoodse._in_price;
+            CuttentGoods.TotalMoney = (decimal)(CuttentGoods._goods_num ?? 1) * CuttentGoods._in_price;
             IsOpenPop = false;
             IsSave = true;   //设置为准备可以保存状态
         }
@@ -671,6 +675,8 @@ namespace DepotManagement.ViewModels
             if (ObservableCollection.Count > 1)
             {
                 ObservableCollection.Remove(obj);
+                _SumMoney = ObservableCollection.Sum((a) => a.TotalMoney);
+                GoodsIn._in_money = ObservableCollection.Sum((a) => a.TotalMoney);
             }
             else
             {

@@ -160,6 +160,11 @@ namespace DepotManagement.ViewModels
                 ErrorTip = "金额不能为空！";
                 return;
             }
+            if (string.IsNullOrEmpty(SelectTwBank._bank_code))
+            {
+                ErrorTip = "请选择银行账户";
+                return;
+            }
 
             // Business type "5" marks this account entry as a supplier refund. Only the supplier,
             // amount and bank are sent; the other fields of WUnitAccount are not.
@@ -196,7 +201,7 @@ namespace DepotManagement.ViewModels
         {
             ObservableCollection<THBankAccount> _List = WareHouseConnect.SearchHBankAccount(new THBankAccount(), "1");
             // The "请选择" placeholder is selected by default and has no bank code, so a save without
-            // picking an account sends that empty bank code.
+            // picking an account is stopped by ExecSave.
             _List.Insert(0, new THBankAccount { _account_name = "请选择" });
             SelectTwBank = _List[0];
             TwBank = _List;

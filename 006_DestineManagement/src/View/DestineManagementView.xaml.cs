@@ -320,9 +320,12 @@ namespace DestineManagement.View
             {
                 _vm.CanCelDestine(selecteditem, Constants.YDZT0);
             }
-            // The reload by checked dates runs unconditionally, and the range reload below then
-            // runs as well.
-            _vm.CheckTimeRefresh(Constants.PageIndex, Constants.Pagesize);
+            // While any date row is checked, the list is reloaded by the checked dates only.
+            if (_vm._DestineTimeList.Where(o => o._IsChecked == true).Count() > 0)
+            {
+                _vm.CheckTimeRefresh(Constants.PageIndex, Constants.Pagesize);
+                return;
+            }
 
             DateTime startTime = DateTime.Now, endTime = DateTime.Now.AddDays(15);
             //预订搜索
@@ -459,9 +462,8 @@ namespace DestineManagement.View
 
         private void dataPager1_PageChanged(object sender, PageChangedEventArgs e)
         {
-            // This handler, unlike most, keeps an existing view model instead of re-reading
-            // DataContext.
-            if (this._vm == null)
+            // Like most handlers, this one takes the view model from DataContext when one is set.
+            if (this.DataContext is DestineManagementViewModel)
                 _vm = this.DataContext as DestineManagementViewModel;
             if (_vm != null)
             {
@@ -544,11 +546,11 @@ namespace DestineManagement.View
         /// </summary>
         private void AupdateReserve()
         {
-            // Any exception thrown by a pass leaves the while loop. It is logged once, and
-            // automatic cancelling stops until the view is created again.
-            try
+            // An exception thrown by a pass is logged, and the next pass runs after the usual
+            // wait.
+            while (true)
             {
-                while (true)
+                try
                 {
                     // The view model and its lists are bound to the grid, so each pass runs on the
                     // UI thread. Invoke blocks this thread until the pass finishes.
@@ -557,18 +559,17 @@ namespace DestineManagement.View
                         _vm = this.DataContext as DestineManagementViewModel;
                         if (_vm != null)
                         {
-                            // If any booking in the loaded list has no keep time, the whole pass
-                            // is skipped. Otherwise the .Value on _keep_time below would throw and
-                            // end the loop.
+                            // If no booking in the loaded list has a keep time, the pass is
+                            // skipped. Bookings without a keep time are left out below.
                             var noKeepTime = _vm._ReserveBusList.Where(p => p._Reserve._keep_time == null);
-                            if (noKeepTime.Count() > 0)
+                            if (noKeepTime.Count() == _vm._ReserveBusList.Count())
                             {
                                 return;
                             }
                             // A booking is due once its keep time plus _ydtime minutes has passed.
                             // With _ydtime at 1 and a keep time of 18:00, it becomes due at
                             // 18:01:00 and stays due on every later pass.
-                            var list = _vm._ReserveBusList.Where(item => item._Reserve._keep_time.Value.AddMinutes(_ydtime) <= DateTime.Now);
+                            var list = _vm._ReserveBusList.Where(item => item._Reserve._keep_time != null && item._Reserve._keep_time.Value.AddMinutes(_ydtime) <= DateTime.Now);
                             foreach (var item in list)
                             {
                                 // Account records are looked up for every due booking, but they
@@ -600,15 +601,15 @@ namespace DestineManagement.View
 
                         }
                     }));
-                    // Checking twice a second means a due booking is cancelled within about half a
-                    // second of its limit.
-                    Thread.Sleep(500);
                 }
-            }
-            catch (Exception ex)
-            {
-                ILog logger = LogManager.GetLogger(typeof(DestineManagementView));
-                logger.Error(ex.Message, ex);
+                catch (Exception ex)
+                {
+                    ILog logger = LogManager.GetLogger(typeof(DestineManagementView));
+                    logger.Error(ex.Message, ex);
+                }
+                // Checking twice a second means a due booking is cancelled within about half a
+                // second of its limit.
+                Thread.Sleep(500);
             }
         }
         /// <summary>
@@ -664,7 +665,7 @@ namespace DestineManagement.View
         /// <param name="e"></param>
         private void LBoxOrderDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (this._vm == null)
+            if (this.DataContext is DestineManagementViewModel)
                 _vm = this.DataContext as DestineManagementViewModel;
 
             // A cleared selection, for example from assigning a label that is not in the list,

@@ -443,7 +443,7 @@ namespace DestineManagement.ViewModel
             }
             // Throws if SelectActivitytype is null. Every path that builds rows sets it before
             // this call.
-            RoomPriceModelNew roomPrice = commEventMain.GetRoomPrice(item._ReserveRoom._roomtype_code, CheckInType, SelectCustomer.CustomerType, memberType, SelectCheckInStandard.StandardCode, item.SelectActivitytype.Event_code, User.GetUser()._hotel_code);
+            RoomPriceModelNew roomPrice = commEventMain.GetRoomPrice(item._ReserveRoom._roomtype_code, CheckInType, SelectCustomer.CustomerType, memberType, SelectCheckInStandard.StandardCode, item.SelectActivitytype.Event_code, HOTELCODE);
             item._ReserveRoom._price = roomPrice.RoomPrice;
         }
 
@@ -1286,8 +1286,7 @@ namespace DestineManagement.ViewModel
 
         /// <summary>
         /// Validates the form in order and returns the new or existing order number, or an empty
-        /// string with IsCanSave restored. The one exception is a missing keep time, which returns
-        /// without restoring IsCanSave.
+        /// string with IsCanSave restored.
         /// </summary>
         public string StandardDestineSave()
         {
@@ -1379,6 +1378,7 @@ namespace DestineManagement.ViewModel
             if (_uReserve._keep_time == null)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "保留时间不能为空" });
+                IsCanSave = true;
                 return orderno;
             }
             if (_uReserve._keep_time > _uReserve._out_time)
@@ -1604,9 +1604,8 @@ namespace DestineManagement.ViewModel
             }
             else
             {
-                // Restores the field directly, so no change notification reaches the bound save
-                // button.
-                isCanSave = true;
+                // Restores the save flag so the bound save button is enabled again.
+                IsCanSave = true;
                 return string.Empty;
             }
         }
@@ -1779,6 +1778,10 @@ namespace DestineManagement.ViewModel
             List<DoorLockModel> rlist = new List<DoorLockModel>();
             foreach (ResserveRoomModel rdr in SelectDestineRoomLists)
             {
+                if (string.IsNullOrEmpty(rdr._RoomNumber))
+                {
+                    continue;
+                }
                 DoorLockModel model = new DoorLockModel();
                 TRRoom[] trlist = null;
                 if (!string.IsNullOrEmpty(rdr._ReserveRoom._room_code))
@@ -1857,7 +1860,7 @@ namespace DestineManagement.ViewModel
             decimal price = priceVm.Price;
             int pricePlan = priceVm.RoomPricePlan;
             HUser user = User.GetUser();
-            RoomPriceModelNew priceModel = commEventMain.GetRoomPrice(SelectDestineRoomLists[0]._ReserveRoom._roomtype_code, CheckInType, SelectCustomer.CustomerType, SelectCustomer.CustomerCode, SelectCheckInStandard.StandardCode, SelectDestineRoomLists[0].SelectActivitytype.Event_code, HOTELCODE);
+            RoomPriceModelNew priceModel = commEventMain.GetRoomPrice(SelectDestineRoomLists[0]._ReserveRoom._roomtype_code, CheckInType, SelectCustomer.CustomerType, SelectCustomer.CustomerType == "1" ? SelectCustomer.MemberType : SelectCustomer.CustomerCode, SelectCheckInStandard.StandardCode, SelectDestineRoomLists[0].SelectActivitytype.Event_code, HOTELCODE);
             decimal? roomPrice = priceModel.RoomPrice;
             decimal lowestPrice = Convert.ToDecimal(roomPrice * (decimal)(user._discount_lower_limit / 10f).Value);
             if (pricePlan == 1)

@@ -466,7 +466,7 @@ namespace DestineManagement.ViewModel
                             var bus = new DestineManagementBusModel()
                             {
                                 _Reserve = item,
-                                _DestineRoomCount = destineroomlist.Count,
+                                _DestineRoomCount = destineroomlist.Sum(cc => Convert.ToInt32(cc._ReserveRoom._amount ?? 0)),
                                 _IsTownHouse = destineroomlist.Count > 0 ? Common.Constants.TRUE : Common.Constants.FALSE,
                                 _ReserveRoomList = destineroomlist,
                                 Reservation = reservation

@@ -588,7 +588,7 @@ namespace DestineManagement.ViewModel
                 noshow.ShowDialog();
             }
 
-            List<ResserveRoomModel> ui_ReserveRoomlist = model._ReserveRoomList.Where(x => string.IsNullOrEmpty(x._ReserveRoom._room_code)).ToList<ResserveRoomModel>();
+            List<ResserveRoomModel> ui_ReserveRoomlist = model._ReserveRoomList.Where(x => !string.IsNullOrEmpty(x._ReserveRoom._room_code)).ToList<ResserveRoomModel>();
             {
                 List<string> ui_ListRoomCode = new List<string>();
                 foreach (var item in ui_ReserveRoomlist)

@@ -147,6 +147,7 @@ namespace DestineManagement.ViewModel
         {
             // Defaults cover today only, from midnight today up to but not including midnight
             // tomorrow; a preset value matching none of the branches below keeps this range.
+            nowDate = System.DateTime.Now.Date;
             DateTime inDate = nowDate;
             DateTime inEndDate = nowDate.AddDays(1);
             Dictionary<Object, Object> dictionary = new Dictionary<Object, Object>();
@@ -162,19 +163,19 @@ namespace DestineManagement.ViewModel
                 else if (SelectedReserveIntime.ReserveDate == Constants.Orderdate13)
                 {
                     // Monday of the current week: DayOfWeek is 0 for Sunday, so on a Wednesday (3)
-                    // this goes back 2 days, and on a Sunday it goes forward 1 day to the next
+                    // this goes back 2 days, and on a Sunday it goes back 6 days to that week's
                     // Monday. The end is that Monday plus 7, an exclusive bound covering Monday
                     // through Sunday.
-                    inDate = nowDate.AddDays(1 - Convert.ToInt32(nowDate.DayOfWeek));
-                    inEndDate = (nowDate.AddDays(1 - Convert.ToInt32(nowDate.DayOfWeek))).AddDays(7);
+                    inDate = nowDate.AddDays(-((Convert.ToInt32(nowDate.DayOfWeek) + 6) % 7));
+                    inEndDate = (nowDate.AddDays(-((Convert.ToInt32(nowDate.DayOfWeek) + 6) % 7))).AddDays(7);
                 }
                 else if (SelectedReserveIntime.ReserveDate == Constants.Orderdate14)
                 {
                     // Same Monday calculation shifted by 7 days, giving the following week's
                     // Monday; the end bound again adds 7, so the range is that whole week with an
                     // exclusive upper limit.
-                    inDate = nowDate.AddDays(Convert.ToInt32(1 - Convert.ToInt32(nowDate.DayOfWeek)) + 7);
-                    inEndDate = (nowDate.AddDays(Convert.ToInt32(1 - Convert.ToInt32(nowDate.DayOfWeek)) + 7)).AddDays(7);
+                    inDate = nowDate.AddDays(-((Convert.ToInt32(nowDate.DayOfWeek) + 6) % 7) + 7);
+                    inEndDate = (nowDate.AddDays(-((Convert.ToInt32(nowDate.DayOfWeek) + 6) % 7) + 7)).AddDays(7);
                 }
             }
             else

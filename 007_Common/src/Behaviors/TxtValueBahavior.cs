@@ -14,9 +14,12 @@ namespace Common.Behaviors
     /// </summary>
     public class TxtValueBahavior : Behavior<TextBox>
     {
+        private string lastText;
+
         protected override void OnAttached()
         {
             base.OnAttached();
+            lastText = this.AssociatedObject.Text;
             this.AssociatedObject.TextChanged += new TextChangedEventHandler(AssociatedObject_TextChanged);
             this.AssociatedObject.PreviewKeyDown += new KeyEventHandler(AssociatedObject_KeyDown);
             this.AssociatedObject.KeyUp += new KeyEventHandler(AssociatedObject_KeyUp);
@@ -56,7 +59,7 @@ namespace Common.Behaviors
                 {
                     // Assigning Text raises TextChanged again. The restored text parses, so the
                     // re-entry changes nothing.
-                    txtBox.Text = txtBox.Text.Remove(offSet, t[0].AddedLength);
+                    txtBox.Text = lastText ?? txtBox.Text.Remove(offSet, t[0].AddedLength);
                     txtBox.Select(offSet, 0);
                 }
             }
@@ -65,6 +68,7 @@ namespace Common.Behaviors
                 // An emptied box becomes "0". This also re-enters the handler, and "0" parses.
                 txtBox.Text = "0";
             }
+            lastText = txtBox.Text;
         }
 
         void AssociatedObject_KeyDown(object sender, KeyEventArgs e)

@@ -59,9 +59,9 @@ namespace Common.CommonViewModel
                 }
                 else
                 {
-                    // First throws when no hotel in the link info has the member's hotel code,
-                    // which aborts the whole refresh.
-                    memberClient.HotelName = LinkUtils.SearchLinkInfo().Hotels.First(x => x.hotel_code == memberClient.TuMember._hotel_code).name;
+                    // The hotel name is left empty when no hotel in the link info has the member's
+                    // hotel code.
+                    memberClient.HotelName = LinkUtils.SearchLinkInfo().Hotels.Where(x => x.hotel_code == memberClient.TuMember._hotel_code).Select(x => x.name).FirstOrDefault() ?? string.Empty;
                 }
 
                 CheckInCustomer customer = new CheckInCustomer();

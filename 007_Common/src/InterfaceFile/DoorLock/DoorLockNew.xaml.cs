@@ -97,10 +97,7 @@ namespace Common.InterfaceFile.DoorLock
             InitializeComponent();
             this.Owner = (ContentControl)Application.Current.MainWindow;
             this.SelectedDoorLockInfo = doorLock;
-            if (callFlag != 1)
-            {
-                ctorFlag = 1;
-            }
+            ctorFlag = 1;
             this.ctorCallFlag = callFlag;
             ret = flag;
         }
@@ -320,10 +317,15 @@ namespace Common.InterfaceFile.DoorLock
             lockerParamInfo.Add("LockRoomSerialNo", SelectedDoorLockInfo.TrRoom._lock_room_seria_no == null ? "" : SelectedDoorLockInfo.TrRoom._lock_room_seria_no);
             lockerParamInfo.Add("LockRoomSequentialNo", SelectedDoorLockInfo.TrRoom._lock_room_sequential_no == null ? "" : SelectedDoorLockInfo.TrRoom._lock_room_sequential_no);
             // Only these lock types use the hotel-wide counters. If no global row exists, the
-            // LockCardNo, LockSerialNo and LockSequentialNo keys are never added, and MakeCard
-            // would then need trGlobalLockPara.
+            // LockCardNo, LockSerialNo and LockSequentialNo keys are never added, and
+            // trGlobalLockPara holds only this room's hotel and interface codes.
             if (lock_type == 1 || lock_type == 2 || lock_type == 3 || lock_type == 4 || lock_type == 5 || lock_type == -1)
             {
+                trGlobalLockPara = new TRGlobalLockPara()
+                    {
+                        _hotel_code = ((THUser) User.GetUser())._hotel_code,
+                        _interface_code = SelectedDoorLockInfo.TrRoom._interface_code
+                    };
                 TRGlobalLockPara[] TRGLP = RoomConnect.SearchTRGlobalLockPara(new TRGlobalLockPara()
                     {
                         _hotel_code = ((THUser) User.GetUser())._hotel_code,
@@ -1001,11 +1003,12 @@ namespace Common.InterfaceFile.DoorLock
                         // NextRecord changes the selection, and that reloads the driver for the
                         // new room.
                         DestroyData();
+                        string madeRoomNo = SelectedDoorLockInfo.TrRoom._room_no;
+                        string madeInterfaceCode = SelectedDoorLockInfo.TrRoom._interface_code;
                         if (Chk_IsAutoNextRecord.IsChecked == true)
                         {
-                            // NextRecord is called before the navigation notice, so the
-                            // SelectedDoorLockInfo used below may already be the next room and not
-                            // the one just carded.
+                            // NextRecord is called before the navigation notice, so the room
+                            // just carded is kept above for that notice.
                             NextRecord_OnClick(null, null);
                         }
                         #region 导航房态系统
@@ -1016,10 +1019,10 @@ namespace Common.InterfaceFile.DoorLock
                         // The room-status navigation system is told about check-in only when it is
                         // switched on and the room's interface code matches the
                         // NavigaitonByDoorlock.默认_普通到时 value.
-                        if (isOpenNavi.IsOpen && NavigaitonByDoorlock.默认_普通到时.ToString().Equals(SelectedDoorLockInfo.TrRoom._interface_code))
+                        if (isOpenNavi.IsOpen && NavigaitonByDoorlock.默认_普通到时.ToString().Equals(madeInterfaceCode))
                         {
                             //与导航房态系统对接，传入房间状态,只发送客房
-                            HotelConnect.RequestNaviGationSystem(hotelCode, SelectedDoorLockInfo.TrRoom._room_no,cardData, NaviGationSystemTypeEnum.客房状态, "checkin");
+                            HotelConnect.RequestNaviGationSystem(hotelCode, madeRoomNo,cardData, NaviGationSystemTypeEnum.客房状态, "checkin");
                         } 
                         #endregion
                         // A list of one room closes after one success. With several rooms the

@@ -28,9 +28,8 @@ namespace Common.TheRegistry
                 regPath = @"SOFTWARE\SAP BusinessObjects\Crystal Reports for .NET Framework 4.0\Crystal Reports";
 
             RegistryKey rgKey;
-            // Opening with full-control rights needs write access to HKLM; without it this throws
-            // rather than returning null.
-            rgKey =   Registry.LocalMachine.OpenSubKey(regPath, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl);
+            // Opened read-only, so no write access to HKLM is needed; a missing key returns null.
+            rgKey =   Registry.LocalMachine.OpenSubKey(regPath, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey);
             if (rgKey != null)
             {
                 var arrNames = rgKey.GetValueNames();
@@ -77,6 +76,8 @@ namespace Common.TheRegistry
                     psi.CreateNoWindow = true;
                     myPro.StartInfo = psi;
                     myPro.Start();
+                    myPro.BeginOutputReadLine();
+                    myPro.BeginErrorReadLine();
                     // The executable path is quoted so spaces survive, and "&exit" closes cmd
                     // after the command so WaitForExit can return.
                     string inputStr = string.Format(@"""{0}"" {1} {2}", cmdExe, cmdStr, "&exit");

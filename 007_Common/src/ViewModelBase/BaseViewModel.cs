@@ -32,9 +32,9 @@ namespace Common.ViewModelBase
             set
             {
                 _Status = value;
-                // The name passed here carries a trailing space and so differs from the property
-                // name; bindings that listen for "Status" may not refresh.
-                this.RaisePropertyChanged("Status ");
+                // The name passed here matches the property name, so bindings that listen for
+                // "Status" refresh.
+                this.RaisePropertyChanged("Status");
             }
         }
 

@@ -53,9 +53,9 @@ namespace GlobalParametersSetting.ViewModel
             {
                 _curHour = value;
                 this.RaisePropertyChanged("CurHour");
-                // Compares against the hour as loaded and rebuilds the value from both parts. Hour
+                // Compares against the stored value and rebuilds the value from both parts. Hour
                 // "03" with minute "00" gives "03:00".
-                if (CurHour != _hour)
+                if (CurHour + ':' + CurMin != ThSysConstant._first_value)
                 {
                     ThSysConstant._first_value = CurHour + ':' + CurMin;
                 }
@@ -81,8 +81,8 @@ namespace GlobalParametersSetting.ViewModel
             {
                 _curMin = value;
                 this.RaisePropertyChanged("CurMin");
-                // Compares against the minute as loaded. Minute "30" with hour "01" gives "01:30".
-                if (CurMin != _min)
+                // Compares against the stored value. Minute "30" with hour "01" gives "01:30".
+                if (CurHour + ':' + CurMin != ThSysConstant._first_value)
                 {
                     ThSysConstant._first_value = CurHour + ':' + CurMin;
                 }

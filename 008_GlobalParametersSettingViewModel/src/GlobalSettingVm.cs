@@ -413,7 +413,12 @@ namespace GlobalParametersSetting.ViewModel
 
                 }
             
-            // Reloads from the server whether or not the save succeeded.
+            if (!flag)
+            {
+                CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "保存失败" });
+                return;
+            }
+            // Reloads from the server after a successful save.
             Refresh();
         }
 

@@ -86,7 +86,7 @@ namespace GlobalParametersSetting.ViewModel
                 // With no loaded time (the value was "25:00"), CurHour "06" writes "06:" because
                 // CurMin is still null. CurMin "00" then gives "06:00". When a time was loaded, no
                 // default is applied, and _first_value stays as it is until an hour or minute is
-                // picked.
+                // picked, or until this mode is chosen again while the value is "25:00".
                 if (_SelectedTimeMode == "固定时间点")
                 {
                     this.FixedTimeVisibility = Visibility.Visible;
@@ -94,6 +94,8 @@ namespace GlobalParametersSetting.ViewModel
                         this.CurHour = "06";
                     if (string.IsNullOrWhiteSpace(_min))
                         this.CurMin = "00";
+                    if (this.ThSysConstant._first_value == "25:00")
+                        this.ThSysConstant._first_value = CurHour + ':' + CurMin;
                 }
                 else if (_SelectedTimeMode == "每日首次交班时间")
                 {
@@ -120,9 +122,9 @@ namespace GlobalParametersSetting.ViewModel
             {
                 _curHour = value;
                 this.RaisePropertyChanged("CurHour");
-                // Compares against the hour as loaded and rebuilds the value from both parts. Hour
+                // In fixed-time mode, rebuilds the value from both parts. Hour
                 // "07" with minute "30" gives "07:30".
-                if (CurHour != _hour)
+                if (_SelectedTimeMode == "固定时间点")
                 {
                     ThSysConstant._first_value = CurHour + ':' + CurMin;
                 }
@@ -147,8 +149,8 @@ namespace GlobalParametersSetting.ViewModel
             {
                 _curMin = value;
                 this.RaisePropertyChanged("CurMin");
-                // Compares against the minute as loaded. Minute "15" with hour "06" gives "06:15".
-                if (CurMin != _min)
+                // In fixed-time mode only. Minute "15" with hour "06" gives "06:15".
+                if (_SelectedTimeMode == "固定时间点")
                 {
                     ThSysConstant._first_value = CurHour + ':' + CurMin;
                 }

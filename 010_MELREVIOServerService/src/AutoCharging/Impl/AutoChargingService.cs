@@ -141,7 +141,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
         /// <summary>
         /// This reschedules the next run for an existing stay. It starts from the end time of the
         /// last automatic full-day charge, or falls back to CheckInAddJob when there is none. The
-        /// order is reloaded by OrderNo alone, without the hotel code.
+        /// order is reloaded by OrderNo and hotel code.
         /// </summary>
         public void AlterJob(TUOrder _order)
         { 
@@ -155,7 +155,8 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             DateTime nextTime = GetLatestFullDayAccountEndTime(accountFirstList);
             TUOrder order = BusinessFacade.UOrderBusiness.SearchUOrder(new TUOrder()
             {
-                OrderNo = _order.OrderNo
+                OrderNo = _order.OrderNo,
+                Hotelcode = _order.Hotelcode
             }).FirstOrDefault();
             if (order == null)
             {
@@ -166,7 +167,8 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                 case 1:
                     THStandard normalStandard = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard()
                     {
-                        StandardCode = order.Standard
+                        StandardCode = order.Standard,
+                        HotelCode = order.Hotelcode
                     }).FirstOrDefault();
                     // Passing nextTime minus one day into SetEndTime_Noraml recovers the last
                     // window's own end under the C_DAY model. For example, with an end of 07/21
@@ -176,14 +178,14 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                     break;
                 case 2:
                     TRHourRoom hourStandard = BusinessFacade.RHourRoomBusiness.SearchRHourRoom(
-                        new TRHourRoom() { ZCode = order.Standard }).FirstOrDefault();
+                        new TRHourRoom() { ZCode = order.Standard, HotelCode = order.Hotelcode }).FirstOrDefault();
                     //超过多长时间算下一个全日房
                     DateTime timeSpan = nextTime.AddHours(Convert.ToDouble(hourStandard.TimeLength == null ? 0.0 : (float)hourStandard.TimeLength)).AddMinutes(Convert.ToDouble(hourStandard.MoreThanNormal == null ? 0 : (int)hourStandard.MoreThanNormal));
                     AddJob(order, timeSpan, "2");
                     break;
                 case 3:
                     TRSpecialRoom specialStandard = BusinessFacade.RSpecialRoomBusiness.SearchRSpecialRoom(
-                        new TRSpecialRoom() { PlanCode = order.Standard }).FirstOrDefault();
+                        new TRSpecialRoom() { PlanCode = order.Standard, HotelCode = order.Hotelcode }).FirstOrDefault();
                     // The special plan fires FullPriceTime minutes after the last end, using flag
                     // "1", the same flag used by the full-day jobs.
                     AddJob(order, nextTime.AddMinutes(Convert.ToDouble(specialStandard.FullPriceTime == null ? 0 : (int)specialStandard.FullPriceTime)), "1");
@@ -191,7 +193,8 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                 case 4:
                     THStandard normalStandard1 = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard()
                     {
-                        StandardCode = order.Standard
+                        StandardCode = order.Standard,
+                        HotelCode = order.Hotelcode
                     }).FirstOrDefault();
                     CreateNextJob(order, normalStandard1, SetEndTime_Noraml(normalStandard1, nextTime.AddDays(-1)));
                     break; 
@@ -203,7 +206,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
         /// <summary>
         /// This mirrors AlterJob for use after a rollback. The difference is type 3, which
         /// schedules from the plan's next checkout time plus OreThanIn with flag "2", the same as
-        /// SpecialCheckInCharging. Type 4 schedules nothing here.
+        /// SpecialCheckInCharging. Type 4 is scheduled the same way as in AlterJob.
         /// </summary>
         public void AddJobAfterRoolBack(TUOrder _order)
         { 
@@ -218,6 +221,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             TUOrder order = BusinessFacade.UOrderBusiness.SearchUOrder(new TUOrder()
             {
                 OrderNo = _order.OrderNo,
+                Hotelcode = _order.Hotelcode
             }).FirstOrDefault();
             if (order == null)
             {
@@ -228,20 +232,21 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                 case 1:
                     THStandard normalStandard = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard()
                     {
-                        StandardCode = order.Standard
+                        StandardCode = order.Standard,
+                        HotelCode = order.Hotelcode
                     }).FirstOrDefault();
                     CreateNextJob(order, normalStandard, SetEndTime_Noraml(normalStandard, nextTime.AddDays(-1)));
                     break;
                 case 2:
                     TRHourRoom hourStandard = BusinessFacade.RHourRoomBusiness.SearchRHourRoom(
-                        new TRHourRoom() { ZCode = order.Standard }).FirstOrDefault();
+                        new TRHourRoom() { ZCode = order.Standard, HotelCode = order.Hotelcode }).FirstOrDefault();
                     //超过多长时间算下一个全日房
                     DateTime timeSpan = nextTime.AddHours(Convert.ToDouble(hourStandard.TimeLength == null ? 0.0 : (float)hourStandard.TimeLength)).AddMinutes(Convert.ToDouble(hourStandard.MoreThanNormal == null ? 0 : (int)hourStandard.MoreThanNormal));
                     AddJob(order, timeSpan, "2");
                     break;
                 case 3:
                     TRSpecialRoom specialStandard = BusinessFacade.RSpecialRoomBusiness.SearchRSpecialRoom(
-                        new TRSpecialRoom() { PlanCode = order.Standard }).FirstOrDefault();
+                        new TRSpecialRoom() { PlanCode = order.Standard, HotelCode = order.Hotelcode }).FirstOrDefault();
                     DateTime? outTime = specialStandard.OutTime;
                     DateTime nextExTime;
                     // When the last end is already past the plan's checkout time of day, the next
@@ -251,6 +256,14 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                     else nextExTime = nextTime.Date.AddHours(outTime.Value.Hour).AddMinutes(outTime.Value.Minute);
                     DateTime timeSpan1 = nextExTime.AddMinutes(Convert.ToDouble(specialStandard.OreThanIn == null ? 0 : (int)specialStandard.OreThanIn));
                     AddJob(order, timeSpan1, "2");
+                    break;
+                case 4:
+                    THStandard normalStandard1 = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard()
+                    {
+                        StandardCode = order.Standard,
+                        HotelCode = order.Hotelcode
+                    }).FirstOrDefault();
+                    CreateNextJob(order, normalStandard1, SetEndTime_Noraml(normalStandard1, nextTime.AddDays(-1)));
                     break;
             }
         }
@@ -498,14 +511,15 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
 
             THStandard normalStandard = GetNormalStandard(order);
 
+            var originalStandardType = order.StandardType;
             AlterNormalStandardUpdateOrder(normalStandard, ref order);
-            // StandardType is read after AlterNormalStandardUpdateOrder has already set it to 1,
-            // so these branches see 1 here.
-            if (order.StandardType == 3)
+            // The type held before AlterNormalStandardUpdateOrder set it to 1 decides these
+            // branches.
+            if (originalStandardType == 3)
             {
                 order.Days = (order.Days ?? 0) + 1;
             }
-            else if (order.StandardType == 2)
+            else if (originalStandardType == 2)
             {
                 order.Days = 1;
             }
@@ -891,7 +905,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                 HotelCode = order.Hotelcode
             }).FirstOrDefault();
             //返回客户端价格。
-            if (Convert.ToInt32(order.IsHandPrice) == 1 || Convert.ToInt32(order.IsHandPrice) == 2)
+            if (roomPrice != null && (Convert.ToInt32(order.IsHandPrice) == 1 || Convert.ToInt32(order.IsHandPrice) == 2))
             {
                 roomPrice.Price = order.Price;
             }
@@ -914,6 +928,10 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                         AddTopMoney = room.IndividualPrice
                     };
                     #endregion
+                    if (Convert.ToInt32(order.IsHandPrice) == 1 || Convert.ToInt32(order.IsHandPrice) == 2)
+                    {
+                        roomPrice.Price = order.Price;
+                    }
                 }
             }
 
@@ -1777,10 +1795,10 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             }
             string qlyHotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(
                 new THHotel() { HotelCode = hotelCode }).First().QlyHotelCode;
-            // The order is saved before the jobs are replaced. DelJob reloads it by number, then
-            // AddJob schedules with flag "1".
+            // The order is saved before the jobs are replaced. Its jobs are removed by number and
+            // hotel, then AddJob schedules with flag "1".
             BusinessFacade.UOrderBusiness.UpdateUOrder(order, qlyHotelCode, hotelCode);
-            DelJob(orderNo);
+            QuartzBusiness.GetInstance().DelJob(orderNo, hotelCode);
             AddJob(order, firstTime, "1");
         }
 
@@ -1841,7 +1859,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             string qlyHotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(
                             new THHotel() { HotelCode = hotelCode }).First().QlyHotelCode;
             BusinessFacade.UOrderBusiness.UpdateUOrder(order, qlyHotelCode, hotelCode);
-            DelJob(orderNo);
+            QuartzBusiness.GetInstance().DelJob(orderNo, hotelCode);
             AddJob(order, firstTime, "1");
         }
 
@@ -1946,7 +1964,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             string qlyHotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(
                 new THHotel() { HotelCode = hotelCode }).First().QlyHotelCode;
             BusinessFacade.UOrderBusiness.UpdateUOrder(order, qlyHotelCode, hotelCode);
-            DelJob(orderNo);
+            QuartzBusiness.GetInstance().DelJob(orderNo, hotelCode);
             AddJob(order, firstTime, "1");
             #endregion
         }

@@ -408,9 +408,10 @@ namespace MELREVIO.Server.Service.BusinessReport.Impl
             }
             catch (Exception e)
             {
-                // Any conversion error stops the loop but is not thrown. The rows built up to that
-                // point are still returned.
-                Console.WriteLine(e.Message);
+                // Any conversion error stops the loop and is thrown on to the caller, so no
+                // partial list is returned.
+                log.Error(e.Message, e);
+                throw;
             }
             return result;
         }

@@ -201,7 +201,7 @@ namespace MELREVIO.Server.Service.BusinessReport.Impl{
                 // This is the catch-up path. A job missed for several days produces one report and
                 // one set of analyses per missing day, oldest first. Each pass moves _businessDate
                 // and businessEndDatetime forward by reading back the report it has just written.
-                for (int i = 0; i < days; i++)
+                for (int i = 0; i < days && DateTime.Now >= businessEndDatetime; i++)
                 {
                     ProcessData(_businessDate, businessEndDatetime, hotelCode);
 
@@ -1200,15 +1200,15 @@ namespace MELREVIO.Server.Service.BusinessReport.Impl{
                 List<TUOrderRela> listHy = normallist.Where(x => x.GuestSource == Constants.RZSCFL4).ToList();//会员
                 if (listHy.Count > 0)
                 {
-                    dayYeild[1] = listHy.Sum(cc => cc.Ff).Value;
-                    dayYeildNightCount[1] = (decimal)(listHy.Sum(dd => dd.Nights).Value);
+                    dayYeild[2] = listHy.Sum(cc => cc.Ff).Value;
+                    dayYeildNightCount[2] = (decimal)(listHy.Sum(dd => dd.Nights).Value);
                 }
 
                 List<TUOrderRela> listSk = normallist.Where(x => x.GuestSource == Constants.RZSCFL1).ToList();//散客
                 if (listSk.Count > 0)
                 {
-                    dayYeild[2] = listSk.Sum(cc => cc.Ff).Value;
-                    dayYeildNightCount[2] = (decimal)(listSk.Sum(dd => dd.Nights).Value);
+                    dayYeild[1] = listSk.Sum(cc => cc.Ff).Value;
+                    dayYeildNightCount[1] = (decimal)(listSk.Sum(dd => dd.Nights).Value);
                 }
 
                 List<TUOrderRela> listGz = normallist.Where(x => x.GuestSource == Constants.RZSCFL5).ToList();//单位
@@ -1856,9 +1856,10 @@ namespace MELREVIO.Server.Service.BusinessReport.Impl{
             }
             catch (Exception e)
             {
-                // An error while converting a value ends the loop. The rows added before it are
-                // still returned, and the failing row and every row after it are dropped.
-                Console.WriteLine(e.Message);
+                // An error while converting a value ends the loop and is thrown on to the caller,
+                // so no partial list is returned.
+                log.Error(e.Message, e);
+                throw;
             }
             return list;
         }

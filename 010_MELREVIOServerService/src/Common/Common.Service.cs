@@ -280,10 +280,10 @@ namespace MELREVIO.Server.Service.Common
                     Fax = fax,
                     Email = email,
                     Addr = address,
-                    ContractEnd = DateTime.Parse(contract_dates), //合同到期日
+                    ContractEnd = string.IsNullOrEmpty(contract_dates) ? (DateTime?)null : DateTime.Parse(contract_dates), //合同到期日
                     BankAccount = bank_card,
                     Remark = remark,
-                    BreakfastNum = int.Parse(ticket),
+                    BreakfastNum = string.IsNullOrEmpty(ticket) ? (int?)null : int.Parse(ticket),
                 }, 
                     null
                 );
@@ -357,11 +357,11 @@ namespace MELREVIO.Server.Service.Common
                         foreach (System.Collections.Hashtable Table in objectlist)
                         {
                             retXML += "<SUVERL>";
-                            retXML += "<medi_code>" + Table["medi_code"] + "</medi_code>";
-                            retXML += "<medi_name>" + Table["medi_name"] + "</medi_name>";
+                            retXML += "<medi_code>" + XmlText(Table["medi_code"]) + "</medi_code>";
+                            retXML += "<medi_name>" + XmlText(Table["medi_name"]) + "</medi_name>";
                             retXML += "<custom_type>" + Table["custom_type"] + "</custom_type>";
-                            retXML += "<archives_no>" + Table["archives_no"] + "</archives_no>";
-                            retXML += "<name>" + Table["name"] + "</name>";
+                            retXML += "<archives_no>" + XmlText(Table["archives_no"]) + "</archives_no>";
+                            retXML += "<name>" + XmlText(Table["name"]) + "</name>";
                             retXML += "<medi_attach_amount>" + Table["medi_attach_amount"] + "</medi_attach_amount>";
                             retXML += "<arch_mode>" + Table["arch_mode"] + "</arch_mode>";
                             retXML += "<ratio>" + Table["ratio"] + "</ratio>";
@@ -396,6 +396,11 @@ namespace MELREVIO.Server.Service.Common
                 return xmljg;
             }
 
+        }
+
+        private static string XmlText(object value)
+        {
+            return System.Security.SecurityElement.Escape(Convert.ToString(value));
         }
 
         /// <summary>
@@ -460,6 +465,8 @@ namespace MELREVIO.Server.Service.Common
                 var i = hotelService.UpdateorAddHUnitAccount(new Models.Hotel.THUnitAccount
                 {
 
+                    HotelCode = hotel_code,
+                    CustomAcc = custom_acc,
                     BusinessType =business_type, 
                     BusinessDetail =business_detail,
                     Money = decimal.Parse(money),

@@ -9,7 +9,7 @@ using MELREVIO.Server.Service.Common.Intercept;
 
 namespace MELREVIO.Server.Service.Common
 {
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Single, UseSynchronizationContext = false)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false, ConcurrencyMode = ConcurrencyMode.Single, UseSynchronizationContext = false)]
     public class SerialNoService : BaseService, ISerialNoService
     {
         public string GetSerialNo(string code)

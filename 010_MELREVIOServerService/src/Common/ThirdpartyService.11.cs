@@ -321,8 +321,9 @@ namespace MELREVIO.Server.Service.Common
                             ClassNo = _hshiftno,
                             BusinessType = _acct.BusinessType
                         }).Count;
-                        BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(_acct);
-                        if (Convert.ToSingle(_requ.payBookGold.reduceMoney) != 0)
+                        if (_acctlist == 0)
+                            BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(_acct);
+                        if (_acctlist == 0 && Convert.ToSingle(_requ.payBookGold.reduceMoney) != 0)
                         {
                             MELREVIO.Server.Models.Hotel.THAccounts _acct2 = new MELREVIO.Server.Models.Hotel.THAccounts();
                             _acct2.HotelCode = _hotelcode;
@@ -481,8 +482,9 @@ namespace MELREVIO.Server.Service.Common
                             ClassNo = _hshiftno,
                             BusinessType = _acct.BusinessType
                         }).Count;
-                        BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(_acct);
-                        if (Convert.ToSingle(_requ.payBookGold.reduceMoney) != 0)
+                        if (_acctlist == 0)
+                            BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(_acct);
+                        if (_acctlist == 0 && Convert.ToSingle(_requ.payBookGold.reduceMoney) != 0)
                         {
                             MELREVIO.Server.Models.Hotel.THAccounts _acct2 = new MELREVIO.Server.Models.Hotel.THAccounts();
                             _acct2.HotelCode = _hotelcode;

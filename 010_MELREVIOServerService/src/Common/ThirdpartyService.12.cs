@@ -240,7 +240,7 @@ namespace MELREVIO.Server.Service.Common
                 responseContext.Body.memberinfoResp.hotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel() { HotelCode = member.HotelCode }).First().QlyHotelCode;
                 responseContext.Body.memberinfoResp.name = member.Name;
                 responseContext.Body.memberinfoResp.money = member.ConsumeMoney.ToString();
-                responseContext.Body.memberinfoResp.idNumber = member.Tel;
+                responseContext.Body.memberinfoResp.idNumber = guest.CertNo;
                 responseContext.Body.memberinfoResp.cardNumber = member.CardNo;
                 responseContext.Body.memberinfoResp.mobile = member.Tel;
                 responseContext.Body.memberinfoResp.integral = member.RemainPoint.ToString();

@@ -446,6 +446,10 @@ namespace MELREVIO.Server.Service.Common
                         log.Error("写入预订日志失败");
                     }
                 }
+                else
+                {
+                    throw new Exception("取消订单失败！");
+                }
                 context.result = "0";
                 context.resMessage = "成功";
                 result = SerialZe(typeof(Context), context);

@@ -153,6 +153,7 @@ namespace MELREVIO.Server.Service.Common
                     guest.Mobile = re.guests.mobile;
                     guest.Email = re.guests.email;
                     guest.Nationality = re.guests.nationality;
+                    guest.Nation = re.guests.nation;
                     guest.Hobby = re.guests.hobby;
                     guest.Company = re.guests.company;
                     guest.CarNo = re.guests.car_no;

@@ -174,7 +174,6 @@ namespace MELREVIO.Server.Service.Common
                         modelGuest.ArchivesNo = s.ArchivesNo;
                         modelGuest.CreateTime = s.CreateTime;
                         modelGuest.Address = string.Empty;
-                        modelGuest.ArchivesNo = string.Empty;
                         modelGuest.Black = 0;
                         modelGuest.CarNo = string.Empty;
                         modelGuest.BlackTime = DateTime.Now;
@@ -319,11 +318,11 @@ namespace MELREVIO.Server.Service.Common
                 mt.CardCost = null;
 
                 string tu = string.Empty;
-                if (tmt.SearchUMemberType(new TUMemberType { TypeName=mt.TypeName}).Count() > 0)
+                if (tmt.SearchUMemberType(new TUMemberType { TypeName=mt.TypeName, HotelCode = mt.HotelCode}).Count() > 0)
                 {
-                    if (tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName }).First().Id != null) {
-                        mt.Id = tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName }).First().Id;
-                        mt.TypeCode = tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName }).First().TypeCode;
+                    if (tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().Id != null) {
+                        mt.Id = tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().Id;
+                        mt.TypeCode = tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().TypeCode;
                     }
                 }
                 else
@@ -414,7 +413,6 @@ namespace MELREVIO.Server.Service.Common
                                 modelGuest.ArchivesNo = s.ArchivesNo;
                                 modelGuest.CreateTime = s.CreateTime;
                                 modelGuest.Address = string.Empty;
-                                modelGuest.ArchivesNo = string.Empty;
                                 modelGuest.Black = 0;
                                 modelGuest.CarNo = string.Empty;
                                 modelGuest.BlackTime = DateTime.Now;
@@ -428,7 +426,7 @@ namespace MELREVIO.Server.Service.Common
                         }
 
 
-                        if (!saveResult.Equals("-1") || saveResult.Equals(Constants.SUCCESS))
+                        if (!string.IsNullOrEmpty(saveResult) && (!saveResult.Equals("-1") || saveResult.Equals(Constants.SUCCESS)))
                         {
                             string resString = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Context>";
                             resString += "<Msg ID=\"OK\">成功</Msg>";

@@ -206,7 +206,7 @@ namespace MELREVIO.Server.Service.Common
                     {
                         result += "<SUVERL>";
                         result += "<archives_no>" + (mem)["archives_no"] + "</archives_no>";
-                        result += "<name>" + (mem)["name"] + "</name>";
+                        result += "<name>" + XmlText((mem)["name"]) + "</name>";
                         result += "<cert_no>" + (mem)["cert_no"] + "</cert_no>";
                         result += "<card_no>" + (mem)["card_no"] + "</card_no>";
                         result += "<acc_no>" + (mem)["acc_no"] + "</acc_no>";
@@ -235,7 +235,7 @@ namespace MELREVIO.Server.Service.Common
                         result += "<overdraw_amount>" + (mem)["overdraw_amount"] + "</overdraw_amount>";
                         result += "<intr_arch_no>" + (mem)["intr_arch_no"] + "</intr_arch_no>";
                         result += "<hotel_code>" + (mem)["hotel_code"] + "</hotel_code>";
-                        result += "<remark>" + (mem)["remark"] + "</remark>";
+                        result += "<remark>" + XmlText((mem)["remark"]) + "</remark>";
                         result += "<create_time>" + (mem)["create_time"] + "</create_time>";
 
                         result += "</SUVERL>";
@@ -354,7 +354,7 @@ namespace MELREVIO.Server.Service.Common
                     {
                         result += "<SUVERL>";
                         result += "<type_code>" + (mem).TypeCode + "</type_code>";
-                        result += "<type_name>" + (mem).TypeName + "</type_name>";
+                        result += "<type_name>" + XmlText((mem).TypeName) + "</type_name>";
                         result += "<level>" + (mem).Level + "</level>";
                         result += "<recharge>" + (mem).Recharge + "</recharge>";
                         result += "<card_cost>" + (mem).CardCost + "</card_cost>";
@@ -362,7 +362,7 @@ namespace MELREVIO.Server.Service.Common
                         result += "<overdraw>" + (mem).Overdraw + "</overdraw>";
                         result += "<integral>" + (mem).Integral + "</integral>";
                         result += "<out_time>" + (mem).OutTime + "</out_time>";
-                        result += "<remark>" + (mem).Remark + "</remark>";
+                        result += "<remark>" + XmlText((mem).Remark) + "</remark>";
                         result += "<hotel_code>" + (mem).HotelCode + "</hotel_code>";
                         result += "<accrule_code>" + (mem).AccruleCode + "</accrule_code>";
                         result += "<checkin_standard>" + (mem).CheckinStandard + "</checkin_standard>";
@@ -496,7 +496,7 @@ namespace MELREVIO.Server.Service.Common
                 IUMemberService Iser = SpringContextHolder<IUMemberService>.GetObject("UserService");
 
                 //执行会员充值
-                List<long> ua = Iser.SaveRecharge_ThirdParty(new TUMember { CardNo = cardNo, HotelCode = member.HotelCode, Source = GetThirdChinese(source) }, Convert.ToDecimal(rp), Convert.ToDecimal(gm), isChargeCount);
+                List<long> ua = Iser.SaveRecharge_ThirdParty(new TUMember { CardNo = cardNo, HotelCode = member.HotelCode, Source = GetThirdChinese(source) }, Convert.ToDecimal(rp), Convert.ToDecimal(string.IsNullOrEmpty(gm) ? "0" : gm), isChargeCount);
                 
                 //执行成功
                 if (ua[0] > -1)

@@ -38,7 +38,9 @@ namespace MELREVIO.Server.Service.Common
                 DataSet ds = new DataSet();
                 System.IO.StringReader sr = new System.IO.StringReader(message);
                 System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(sr);
-                ds.ReadXml(xmlReader);
+                xmlReader.DtdProcessing = DtdProcessing.Prohibit;
+                xmlReader.XmlResolver = null;
+                ds.ReadXml(xmlReader, XmlReadMode.InferSchema);
                 List<TUMember> inputmodel = new List<TUMember>();
                 for (int i = 0; i < ds.Tables["SUVERL"].Rows.Count; i++)
                 {
@@ -153,6 +155,7 @@ namespace MELREVIO.Server.Service.Common
                 DataSet ds = new DataSet();
                 System.IO.StringReader sr = new System.IO.StringReader(message);
                 System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(sr);
+                xmlReader.DtdProcessing = DtdProcessing.Prohibit;
                 ds.ReadXml(xmlReader);
                 string acc_no = ds.Tables["SUVERL"].Rows[0]["oldacc_no"].ToString();
                 string new_accno = ds.Tables["SUVERL"].Rows[0]["newacc_no"].ToString();
@@ -205,6 +208,7 @@ namespace MELREVIO.Server.Service.Common
                 DataSet ds = new DataSet();
                 System.IO.StringReader sr = new System.IO.StringReader(message);
                 System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(sr);
+                xmlReader.DtdProcessing = DtdProcessing.Prohibit;
                 ds.ReadXml(xmlReader);
                 string acc_no = ds.Tables["SUVERL"].Rows[0]["acc_no"].ToString();
                 string hotel_code = ds.Tables["SUVERL"].Rows[0]["hotel_code"].ToString();
@@ -260,6 +264,7 @@ namespace MELREVIO.Server.Service.Common
                 DataSet ds = new DataSet();
                 System.IO.StringReader sr = new System.IO.StringReader(message);
                 System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(sr);
+                xmlReader.DtdProcessing = DtdProcessing.Prohibit;
                 ds.ReadXml(xmlReader);
                 string acc_no = ds.Tables["SUVERL"].Rows[0]["acc_no"].ToString();
                 string hotel_code = ds.Tables["SUVERL"].Rows[0]["hotel_code"].ToString();
@@ -314,6 +319,7 @@ namespace MELREVIO.Server.Service.Common
                 DataSet ds = new DataSet();
                 System.IO.StringReader sr = new System.IO.StringReader(message);
                 System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(sr);
+                xmlReader.DtdProcessing = DtdProcessing.Prohibit;
                 ds.ReadXml(xmlReader);
                 string type_name = ds.Tables["SUVERL"].Rows[0]["type_name"].ToString();
                 string hotel_code = ds.Tables["SUVERL"].Rows[0]["hotel_code"].ToString();
@@ -352,17 +358,19 @@ namespace MELREVIO.Server.Service.Common
                 model.TypeName = type_name;
                 model.HotelCode = hotel_code;
                 model.Level = level;
-                model.Overdraw = short.Parse(overdraw);
-                model.Recharge = short.Parse(recharge);
+                if (!string.IsNullOrEmpty(overdraw))
+                    model.Overdraw = short.Parse(overdraw);
+                if (!string.IsNullOrEmpty(recharge))
+                    model.Recharge = short.Parse(recharge);
                 model.Remark = remark;
                 model.CardCost = decimal.Parse(card_cost);
                 string res = string.Empty;
-                if (index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName }).Count > 0)
+                if (index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).Count > 0)
                 {
-                    if (index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName }).First().Id != null)
+                    if (index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().Id != null)
                     {
-                        model.Id = index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName }).First().Id;
-                        model.TypeCode = index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName }).First().TypeCode;
+                        model.Id = index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().Id;
+                        model.TypeCode = index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().TypeCode;
                     }
                 }
                 else
@@ -435,6 +443,7 @@ namespace MELREVIO.Server.Service.Common
                         discountPrice = (decimal)trRoomType.IndividualPrice;
 
                     tuRoomPricedb.TypeCode = typecode;
+                    tuRoomPricedb.HotelCode = hotelcode;
                     tuRoomPricedb.DiscountPrice = discountPrice;
                     tuRoomPricedb.StartPrice = discountPrice * (decimal)0.5;
                     tuRoomPricedb.AddUnitTimePrice = (decimal)trRoomType.HoursPrice;

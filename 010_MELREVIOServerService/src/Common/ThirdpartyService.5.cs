@@ -83,13 +83,13 @@ namespace MELREVIO.Server.Service.Common
                     _result += "<SUVERL>";
                     _result += "<hotel_code>" + tuprotocol.HotelCode + "</hotel_code>";
                     _result += "<archives_no>" + tuprotocol.ArchivesNo + "</archives_no>";
-                    _result += "<name>" + tuprotocol.Name + "</name>";
-                    _result += " <link_man>" + tuprotocol.Linkman + "</link_man>";
+                    _result += "<name>" + EscapeXmlValue(tuprotocol.Name) + "</name>";
+                    _result += " <link_man>" + EscapeXmlValue(tuprotocol.Linkman) + "</link_man>";
                     _result += "<mobile>" + tuprotocol.Mobile + "</mobile>";
                     _result += "<tel>" + tuprotocol.Tel + "</tel>";
                     _result += "<fax>" + tuprotocol.Fax + "</fax>";
                     _result += "<email>" + tuprotocol.Email + "</email>";
-                    _result += "<addr>" + tuprotocol.Addr + "</addr>";
+                    _result += "<addr>" + EscapeXmlValue(tuprotocol.Addr) + "</addr>";
                     _result += "<attach_amount>" + Convert.ToInt64(tuprotocol.AttachAmount) + "</attach_amount>";
                     _result += "<balance>" + tuprotocol.Balance + "</balance>";
                     _result += "<contract_no>" + tuprotocol.ContractNo + "</contract_no>";
@@ -159,23 +159,23 @@ namespace MELREVIO.Server.Service.Common
                 foreach (TUMedi umedi in umedilist)
                 {
                     _result += "<SUVERL>";
-                    _result += "<hotel_code>" + umedi.HotelCode + "</hotel_code>";
-                    _result += "<medi_code>" + umedi.MediCode + "</medi_code>";
-                    _result += "<medi_name>" + umedi.MediName + "</medi_name>";
-                    _result += "<fax>" + umedi.Fax + "</fax>";
-                    _result += "<link_man>" + umedi.LinkMan + "</link_man>";
-                    _result += "<mobile>" + umedi.Mobile + "</mobile>";
-                    _result += "<tel>" + umedi.Tel + "</tel>";
-                    _result += "<email>" + umedi.Email + "</email>";
+                    _result += "<hotel_code>" + EscapeXmlValue(umedi.HotelCode) + "</hotel_code>";
+                    _result += "<medi_code>" + EscapeXmlValue(umedi.MediCode) + "</medi_code>";
+                    _result += "<medi_name>" + EscapeXmlValue(umedi.MediName) + "</medi_name>";
+                    _result += "<fax>" + EscapeXmlValue(umedi.Fax) + "</fax>";
+                    _result += "<link_man>" + EscapeXmlValue(umedi.LinkMan) + "</link_man>";
+                    _result += "<mobile>" + EscapeXmlValue(umedi.Mobile) + "</mobile>";
+                    _result += "<tel>" + EscapeXmlValue(umedi.Tel) + "</tel>";
+                    _result += "<email>" + EscapeXmlValue(umedi.Email) + "</email>";
                     _result += "<attach_amount>" + umedi.AttachAmount + "</attach_amount>";
                     _result += "<balance>" + umedi.Balance + "</balance>";
-                    _result += "<contract_no>" + umedi.ContractNo + "</contract_no>";
+                    _result += "<contract_no>" + EscapeXmlValue(umedi.ContractNo) + "</contract_no>";
                     _result += "<contract_begin>" + umedi.ContractBegin + "</contract_begin>";
                     _result += "<contract_end>" + umedi.ContractEnd + "</contract_end>";
-                    _result += "<user_id>" + umedi.UserId + "</user_id>";
-                    _result += "<creater>" + umedi.Creater + "</creater>";
+                    _result += "<user_id>" + EscapeXmlValue(umedi.UserId) + "</user_id>";
+                    _result += "<creater>" + EscapeXmlValue(umedi.Creater) + "</creater>";
                     _result += "<create_time>" + umedi.CreateTime + "</create_time>";
-                    _result += "<source>" + umedi.Source + "</source>";
+                    _result += "<source>" + EscapeXmlValue(umedi.Source) + "</source>";
                     _result += "</SUVERL>";
                 }
                 _result += "</Body>";
@@ -299,10 +299,10 @@ namespace MELREVIO.Server.Service.Common
                     ContractNo = contractno,//合同号
                     Fax = fax,//传真
                     Email = email,//email
-                    ContractEnd = DateTime.Parse(contractdate),//协议截止日期
+                    ContractEnd = string.IsNullOrEmpty(contractdate) ? (DateTime?)null : DateTime.Parse(contractdate),//协议截止日期
                     BankAccount = bankcard,//挂账账户
                     Remark = remark,//备注
-                    BreakfastNum = int.Parse(ticket),//早餐票
+                    BreakfastNum = string.IsNullOrEmpty(ticket) ? (int?)null : int.Parse(ticket),//早餐票
                 }, null);
 
                 if (Constants.SUCCESS.Equals(_result_t))
@@ -406,7 +406,7 @@ namespace MELREVIO.Server.Service.Common
                             _result += "<room_no>" + acc["room_no"] + "</room_no>";
                             _result += "<consume_time>" + acc["consume_time"] + "</consume_time>";
                             _result += "<business_type>" + acc["business_type"] + "</business_type>";
-                            _result += "<business_detail>" + acc["business_detail"] + "</business_detail>";
+                            _result += "<business_detail>" + EscapeXmlValue(acc["business_detail"]) + "</business_detail>";
                             _result += "<money>" + acc["money"] + "</money>";
                             _result += "</SUVERL>";
                         }
@@ -711,10 +711,15 @@ namespace MELREVIO.Server.Service.Common
             }
             catch (Exception)
             {
-                _result = false;
+                throw;
             }
 
             return _result;
+        }
+
+        private static string EscapeXmlValue(object value)
+        {
+            return value == null ? "" : System.Security.SecurityElement.Escape(value.ToString());
         }
     }
 }

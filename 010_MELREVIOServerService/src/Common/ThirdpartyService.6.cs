@@ -267,7 +267,7 @@ namespace MELREVIO.Server.Service.Common
                         IHAccountsBusiness accountsBuss = SpringContextHolder<IHAccountsBusiness>.GetObject("HAccountsBusiness");
                         accountsBuss.SelectHAccountsYue(new THAccounts { HotelCode = hotelCode, No = order.OrderNo });
                         xmlCode += "<SUVERL>";
-                        xmlCode += "<message>" + order.Remark + "</message>";
+                        xmlCode += "<message>" + XmlText(order.Remark) + "</message>";
                         xmlCode += "</SUVERL>";
 
                     }
@@ -450,6 +450,9 @@ namespace MELREVIO.Server.Service.Common
                         else
                         {
                             log.Error("客控身份识别上传日志失败");
+                            context.result = "1";
+                            context.resMessage = "操作失败:" + _appRoomInfo;
+                            reXML = SerialZe(typeof(MELREVIO.Server.NewModel.GuestControl.Base.Context), context);
                         }
                         #endregion
 
@@ -538,6 +541,9 @@ namespace MELREVIO.Server.Service.Common
                             else
                             {
                                 log.Error("客控插电改变房态日志失败");
+                                context.result = "1";
+                                context.resMessage = "操作失败:房态更新失败！";
+                                reXML = SerialZe(typeof(MELREVIO.Server.NewModel.GuestControl.Base.Context), context);
                             }
                         }
                         else
@@ -645,7 +651,7 @@ namespace MELREVIO.Server.Service.Common
                     returnStr += "<creater>" + room.Creater + "</creater>";
                     returnStr += "<create_time>" + room.CreateTime + "</create_time>";
                     returnStr += "<last_time>" + room.LastTime + "</last_time>";
-                    returnStr += "<remark>" + room.Remark + "</remark>";
+                    returnStr += "<remark>" + XmlText(room.Remark) + "</remark>";
                     returnStr += "<lock_info>" + room.LockInfo + "</lock_info>";
                     returnStr += "<door_lock_build>" + room.DoorLockBuild + "</door_lock_build>";
                     returnStr += "<door_lock_num>" + room.DoorLockNum + "</door_lock_num>";

@@ -140,7 +140,7 @@ namespace MELREVIO.Server.Service.Common
                 {
                     throw new Exception("身份证号码不能为空:必填！");
                 }
-                if (credNo.Length != 18)
+                if (CertType == "0" && credNo.Length != 18)
                 {
                     throw new Exception("身份证的长度必须为18位");
                 }
@@ -221,6 +221,10 @@ namespace MELREVIO.Server.Service.Common
                if (string.IsNullOrEmpty(inMode))
                {
                    throw new Exception("入住方式不能为空:必填！");
+               }
+               if (string.IsNullOrEmpty(sex))
+               {
+                   throw new Exception("性别不能为空:必填！");
                }
                #endregion
 

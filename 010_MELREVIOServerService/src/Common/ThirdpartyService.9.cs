@@ -165,6 +165,7 @@ namespace MELREVIO.Server.Service.Common
                 context.result = "1";
                 context.resMessage = "操作失败："+e.Message;
             }
+            strResult = SerialZe(typeof(Context), context);
             return strResult;
         }
         #endregion
@@ -283,7 +284,7 @@ namespace MELREVIO.Server.Service.Common
                 {
                     throw new Exception("身份证号码不能为空:必填！");
                 }
-                if (certno.Length != 18)
+                if (certype == "0" && certno.Length != 18)
                 {
                     throw new Exception("身份证的长度必须为18位");
                 }
@@ -331,15 +332,21 @@ namespace MELREVIO.Server.Service.Common
                     if (trslist.Count != 0)
                     {
                         rommpricecode = BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice { HotelCode = hotelcode, PlanCode = roompricecode, RoomCode = rtlon }).First().FullPrice.ToString();
-                        //特价房标志
-                        onlineqlyflage = "3";
                     }
                     if (hrlist.Count != 0)
                     {
                         rommpricecode = BusinessDataAccessFacade.BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice { HotelCode = hotelcode, RoomCode = rtlon, ZCode = roompricecode }).First().Price.ToString();
-                        //钟点房
-                        onlineqlyflage = "2";
                     }
+                }
+                if (trslist.Count != 0)
+                {
+                    //特价房标志
+                    onlineqlyflage = "3";
+                }
+                if (hrlist.Count != 0)
+                {
+                    //钟点房
+                    onlineqlyflage = "2";
                 }
                 if (string.IsNullOrEmpty(unitsourcecode))
                 {
@@ -348,6 +355,10 @@ namespace MELREVIO.Server.Service.Common
                 if (string.IsNullOrEmpty(qz_flag))
                 {
                     throw new Exception("入住方式不能为空:必填！");
+                }
+                if (string.IsNullOrEmpty(sex))
+                {
+                    throw new Exception("性别不能为空:必填！");
                 }
                 GetPingyin py = new GetPingyin();
                 string pinyincode = py.Convert(guestname, false);
@@ -424,11 +435,12 @@ namespace MELREVIO.Server.Service.Common
                         rrom.RoomNo = roomno;
                         TUCheckIn uc = new TUCheckIn();
                         uc.TuGest = ug;
-                        to.OrderNo = streserRoom.OrderNo;
-                        to.Remark = streserRoom.Remark;
-                        uc.TuOrder = to;
+                        TUOrder order = CopyOrder(to);
+                        order.OrderNo = streserRoom.OrderNo;
+                        order.Remark = streserRoom.Remark ?? order.Remark;
+                        uc.TuOrder = order;
                         uc.TrRoom = rrom;
-                        to.StandardType = short.Parse(onlineqlyflage);
+                        order.StandardType = short.Parse(onlineqlyflage);
                         checkInList.Add(uc);
                         reserveList.Add(streserRoom);
                     }
@@ -555,6 +567,28 @@ namespace MELREVIO.Server.Service.Common
         #endregion
 
         #region 方法
+        //复制订单信息
+        private TUOrder CopyOrder(TUOrder src)
+        {
+            TUOrder order = new TUOrder();
+            order.Remark = src.Remark;
+            order.Channel = src.Channel;
+            order.CredTypeCode = src.CredTypeCode;
+            order.Price = src.Price;
+            order.CheckInTime = src.CheckInTime;
+            order.DueCheckOutTime = src.DueCheckOutTime;
+            order.Days = src.Days;
+            order.RoomCode = src.RoomCode;
+            order.RoomNo = src.RoomNo;
+            order.RoomTypeCode = src.RoomTypeCode;
+            order.StandardType = src.StandardType;
+            order.MarketType = src.MarketType;
+            order.NeedBreakfast = src.NeedBreakfast;
+            order.AccountTo = src.AccountTo;
+            order.Standard = src.Standard;
+            order.Hotelcode = src.Hotelcode;
+            return order;
+        }
         //获取房间环境
         private string GetEnvirementByRoom(TRRoom code)
         {

@@ -87,8 +87,8 @@ namespace MELREVIO.Server.Service.Common
                         res = res + "<cred_no>" + item.CredNo + "</cred_no>";
                         res = res + "<room_type_code>" + item.RoomTypeCode + "</room_type_code>";
                         string remark = item.Remark == null ? string.Empty : item.Remark;
-                        res = res + "<remark>" + remark + "</remark>";
-                        res = res + "<name>" + item.Name + "</name>";
+                        res = res + "<remark>" + XmlText(remark) + "</remark>";
+                        res = res + "<name>" + XmlText(item.Name) + "</name>";
                         res = res + "<OutTime>" + item.DueCheckOutTime + "</OutTime>";
                         res = res + "<Yue>" + yue + "</Yue>";
                         res += "</SUVERL>";
@@ -152,7 +152,7 @@ namespace MELREVIO.Server.Service.Common
                     {
                         res = res + "<SUVERL><hotel_code>" + item.Hotelcode + "</hotel_code>";
                         res = res + "<CheckInno>" + item.CheckInno + "</CheckInno>";
-                        res = res + "<Name>" + item.Name + "</Name>";
+                        res = res + "<Name>" + XmlText(item.Name) + "</Name>";
                         res = res + "<Idnumber>" + item.Idnumber + "</Idnumber>";
                         res = res + "<Room_no>" + item.Roomno + "</Room_no>";
                         res = res + "<Out_time>" + item.OutTime + "</Out_time>";
@@ -441,7 +441,6 @@ namespace MELREVIO.Server.Service.Common
                     guest.ArchivesNo = oldguest.ArchivesNo;
                     guest.CreateTime = oldguest.CreateTime;
                     guest.Address = string.Empty;
-                    guest.ArchivesNo = string.Empty;
                     guest.Black = 0;
                     guest.CarNo = string.Empty;
                     guest.BlackTime = DateTime.Now;
@@ -515,7 +514,7 @@ namespace MELREVIO.Server.Service.Common
                 else
                 {
                     var valueRes = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Context>";
-                    valueRes += "<Msg ID=\"OK\">失败</Msg>";
+                    valueRes += "<Msg ID=\"ERR\">失败</Msg>";
                     valueRes += "</Context>";
                     return valueRes;
                 }

@@ -36,6 +36,7 @@ namespace MELREVIO.Server.Service.Common
                 }
 
                 THUser thUser = ((SessionModel)session).ThUser;
+                User.thUser = thUser;
                 IHotelService httelService = SpringContextHolder<IHotelService>.GetObject("HotelService");
                 bool link = httelService.IsLinkHotelVesion();
                 if (!link && String.IsNullOrWhiteSpace(thUser.HotelCode))//HotelCode为null时可能会影响非酒店项目（单机版）的使用

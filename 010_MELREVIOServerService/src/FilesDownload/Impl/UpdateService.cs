@@ -320,29 +320,38 @@ namespace MELREVIO.Server.Service.FilesDownload.Impl
                 return;
             }
            ServerInfo.UPDATE_STATE = 1;
-            DownLoadPacketInfo downLoadPacketInfo = GetDownLoadPacketInfo();
-            if (downLoadPacketInfo == null)
+            try
             {
-                ServerInfo.UPDATE_STATE = 0;
-                return;
+                DownLoadPacketInfo downLoadPacketInfo = GetDownLoadPacketInfo();
+                if (downLoadPacketInfo == null)
+                {
+                    ServerInfo.UPDATE_STATE = 0;
+                    return;
+                }
+                //更新包下载地址
+                string url = downLoadPacketInfo.path;
+                //检测是否存在可下载的更新包
+                if (!HttpHelper.IsWebResourceAvailable(url))
+                {
+                    ServerInfo.UPDATE_STATE = 0;
+                    return;
+                }
+
+                //下载的更新包名称
+                string fileName = url.Substring(url.LastIndexOf("/") + 1);
+
+                bool downloadResult = DownloadUpdateFile(fileName, downLoadPacketInfo);
+
+                if (downloadResult)
+                {
+                    ServerInfo.UPDATE_STATE = 0;
+                }
             }
-            //更新包下载地址
-            string url = downLoadPacketInfo.path;
-            //检测是否存在可下载的更新包
-            if (!HttpHelper.IsWebResourceAvailable(url))
+            catch (Exception ex)
             {
+                log.Error(ex);
                 ServerInfo.UPDATE_STATE = 0;
-                return;
-            }
-
-            //下载的更新包名称
-            string fileName = url.Substring(url.LastIndexOf("/") + 1);
-
-            bool downloadResult = DownloadUpdateFile(fileName, downLoadPacketInfo);
-
-            if (downloadResult)
-            {
-                ServerInfo.UPDATE_STATE = 0;
+                throw;
             }
 
 
@@ -602,7 +611,14 @@ namespace MELREVIO.Server.Service.FilesDownload.Impl
 
                 if (saveHUpdateLog)
                 {
-                    UnZipPacket(downLoadPacketInfo);
+                    try
+                    {
+                        UnZipPacket(downLoadPacketInfo);
+                    }
+                    catch (Exception ex)
+                    {
+                        log.Error(ex);
+                    }
                 }
                 ServerInfo.UPDATE_STATE = 0;
                  

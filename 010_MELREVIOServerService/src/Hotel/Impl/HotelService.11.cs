@@ -67,7 +67,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl {
 			        SetExtraData(hAccounts, team, accountsList, uUserList, wGoodsList, uSettlement, wWareHouse, projectRela,item);
 			        // Entries with no business type or no money add nothing to the totals. The
 			        // cast needs money stored as a boxed decimal.
-			        if (item["business_type"] != null && item["money"] != null)
+			        if (item["business_type"] != null && item["money"] != null && accountsList.Contains(item))
 			        {
 			            decimal money = (decimal) item["money"];
 			            ComputeStat(balace, item, money);
@@ -132,10 +132,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl {
                 int nextIndex = pageUtil.PageIndex * pageUtil.Pagesize;
                 if (nextIndex <= totalCount)
                 {
-                    // The whole page comes from the pending auto-charges, and TotalCount is set to
-                    // the number of rows on this page.
+                    // The whole page comes from the pending auto-charges, and TotalCount is the
+                    // stored count from the query plus all pending rows.
                     accountsList = accountsList.Skip(index).Take(pageUtil.Pagesize).ToList();
-                    pageUtil.TotalCount = accountsList.Count;
+                    BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.QueryHAccounts(tHAccounts, pageUtil, 0);
+                    pageUtil.TotalCount = pageUtil.TotalCount + totalCount;
                 }
                 else if (totalCount <= index)
                 {
@@ -144,6 +145,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl {
                     // fromIndex 5.
                     var fromIndex = index - totalCount;
                     accountsList = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.QueryHAccounts(tHAccounts, pageUtil, fromIndex);
+                    pageUtil.TotalCount = pageUtil.TotalCount + totalCount;
                 }
                 else
                 {
@@ -158,8 +160,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl {
                     var newList = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.QueryHAccounts(tHAccounts, pageUtil, fromIndex);
                     accountsList = accountsList.Concat(newList).ToList();
                     pageUtil.Pagesize = oldPageSize;
-                    // The query's TotalCount is raised by the pending rows placed on this page.
-                    pageUtil.TotalCount = pageUtil.TotalCount + totalCount - index;
+                    // The query's TotalCount is raised by all pending rows.
+                    pageUtil.TotalCount = pageUtil.TotalCount + totalCount;
                 }
             }
             else
@@ -309,7 +311,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl {
                 accountsItem["warehouse_code"] = warehouse;
             }
             //加入陪同标记
-            if (team != null && accountsItem["business_type"].ToString().StartsWith("YW-SR"))
+            if (team != null && accountsItem["business_type"] != null && accountsItem["business_type"].ToString().StartsWith("YW-SR"))
             {
                 accountsItem["is_male_pay"] = "否";
                 foreach (var r in projectRela)

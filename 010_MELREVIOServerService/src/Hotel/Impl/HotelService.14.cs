@@ -92,8 +92,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 else
                 {
-                    resultMsg = "支付失败,错误代码：" + data.GetValue("err_code").ToString()
-                        + ",错误描述：" + data.GetValue("err_code_des").ToString();
+                    resultMsg = "支付失败,错误代码：" + Convert.ToString(data.GetValue("err_code"))
+                        + ",错误描述：" + Convert.ToString(data.GetValue("err_code_des"));
                 }
                 return resultMsg;
             }
@@ -127,7 +127,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 WxPayAPI.WxPayData data = new WxPayAPI.WxPayData();
                 data = wechatAPI.WeChatRefund(hAccounts.CustomAccNo, hAccounts.Money.Value * 100, amount.Value * 100,
                     "REFUND_SOURCE_UNSETTLED_FUNDS", "");
-                if (data.GetValue("result_code").ToString() == "FAIL" && data.GetValue("err_code").ToString() == "NOTENOUGH")
+                if (Convert.ToString(data.GetValue("result_code")) == "FAIL" && Convert.ToString(data.GetValue("err_code")) == "NOTENOUGH")
                 {
                     data = wechatAPI.WeChatRefund(hAccounts.CustomAccNo, hAccounts.Money.Value * 100, amount.Value * 100,
                         "REFUND_SOURCE_RECHARGE_FUNDS", "");

@@ -305,6 +305,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     .First().QlyHotelCode;
 
                 var memberob = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.SearchUMember(member);
+                if (memberob.Count < 1)
+                {
+                    return "会员卡密码不对";
+                }
                 IHShiftBusiness hShiftBusiness = SpringContextHolder<IHShiftBusiness>.GetObject("HShiftBusiness");
                 string classNo = hShiftBusiness.SearchHShift(new THShift()
                 {
@@ -375,6 +379,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         memberob[0].TotalConsume = (memberob[0].TotalConsume ?? 0) + money;
                         var issuccess = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(memberob[0], qlyhotelcode, member.HotelCode);
                         /*分块存入UnitAccount表中*/
+                        if (issuccess)
                         BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(new THUnitAccount()
                         {
                             HotelCode = member.HotelCode,

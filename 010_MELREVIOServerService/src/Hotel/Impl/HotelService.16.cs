@@ -111,6 +111,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     tm.WhereBeginTime = member.WhereBeginTime;
                     tm.WhereEndTime = member.WhereEndTime;                 
                     List<TUMember> lists = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.SearchUMember(tm);
+                    if (lists.Count < 1)
+                    {
+                        throw new Exception(member.CardNo + "会员卡密码不对:");
+                    }
                     //营业时间段
                     IHShiftBusiness hShiftBusiness = SpringContextHolder<IHShiftBusiness>.GetObject("HShiftBusiness");
                     string classNo = hShiftBusiness.SearchHShift(new THShift { Whether = 0, Hotelcode = member.HotelCode }, null).First().No;
@@ -190,7 +194,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 lists[0].TotalConsume = (lists[0].TotalConsume ?? 0) + member.Thirdmoney;
 
                                 bool b1 = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(lists[0], QlyHotelCode, member.HotelCode);
-                                bool res = MELREVIO.Server.Core.Common.Utils.Utils.longtobool(BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(new THUnitAccount()
+                                bool res = b1 && MELREVIO.Server.Core.Common.Utils.Utils.longtobool(BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(new THUnitAccount()
                                 {
                                     Creater = "admin",
                                     HotelCode = member.HotelCode,
@@ -375,6 +379,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 #endregion
                 //获取清洁库酒店代码
                 String QlyHotelCode = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel { HotelCode = hotelCode }).First().QlyHotelCode;
+                TUMember frozenCard = null;
                 if (hAccounts.BusinessType.Equals(Constants.YYXM15))
                 {
                     TUMember member = new TUMember { AccNo = hAccounts.CustomAccNo };
@@ -387,6 +392,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     {
                         throw new Exception("可用金额不足");
                     }
+                    frozenCard = cards[0];
                     member = new TUMember();
                     member.Id = cards[0].Id;
                     member.FreezeMoney = (cards[0].FreezeMoney ?? 0) + (hAccounts.Money ?? 0);
@@ -398,6 +404,16 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     }
                 }
                 bool res = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
+                if (!res && frozenCard != null)
+                {
+                    //押金记录未保存，恢复会员卡冻结金额和可用金额
+                    BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(new TUMember
+                    {
+                        Id = frozenCard.Id,
+                        FreezeMoney = frozenCard.FreezeMoney ?? 0,
+                        ConsumeMoney = frozenCard.ConsumeMoney ?? 0
+                    }, QlyHotelCode, hotelCode);
+                }
                 if (res)
                 {
                     if (hAccounts.BusinessType.Equals(Constants.YYXM15))

@@ -116,7 +116,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             List<TUMember> tUMembers = BusinessFacade.UMemberBusiness.SearchUMember(uMember);
 
             // The balance is debited before the ledger row is saved; if the save fails afterwards,
-            // the exception is thrown without restoring the member balance. The key is "bljd" +
+            // the amount is credited back to the member before the error surfaces. The key is "bljd" +
             // order no + "wz" and is reused for the points call below.
             MemberByBlance member = ChangeMemberMoney("bljd" + hAccounts.No + "wz", tUMembers.First().CardNo, -Convert.ToDouble(hAccounts.Money));
           
@@ -135,7 +135,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
 
                 //上账数据操作
-                bool isSucess = BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
+                bool isSucess = false;
+                try { isSucess = BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts); }
+                finally { if (!isSucess) ChangeMemberMoney("bljd" + hAccounts.No + "wz", tUMembers.First().CardNo, Convert.ToDouble(hAccounts.Money)); }
                 if (isSucess)
                 {
                     // Points are the charged amount times 5, so a charge of 120.00 earns 600
@@ -143,19 +145,18 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     ChangeMemberPoint("bljd" + hAccounts.No + "wz", tUMembers.First().CardNo, Convert.ToSingle(hAccounts.Money) * 5, BigMemberTypeByIntegal.Type.SHANGZHANG);
                     if (hAccounts.PaymentMethod.Equals(Constants.ZFFS3))//如果为单位记账
                     {
-                        // FirstOrDefault returns null when no member holds this company account,
-                        // and the next line would then throw after both the balance debit and the
-                        // ledger save have already happened.
+                        // FirstOrDefault returns null when no member holds this company account;
+                        // the unit-account record is then written without a card number.
                         TUMember accMember = BusinessFacade.UMemberBusiness.SearchUMember(new TUMember() { AccNo = hAccounts.CustomAccNo }).FirstOrDefault();
                         // The name is set on the looked-up record in memory only; nothing here
                         // saves it back.
-                        accMember.Name = uMember.Name;
+                        if (accMember != null) accMember.Name = uMember.Name;
                         THUnitAccount unitAccount = new THUnitAccount()
                         {
                             HotelCode = hAccounts.HotelCode,
                             CustomAcc = hAccounts.CustomAccNo,
                             CustomType = 2,
-                            CardNo = accMember.CardNo,
+                            CardNo = accMember == null ? null : accMember.CardNo,
                             BusinessType = hAccounts.BusinessType,
                             BusinessDetail = hAccounts.BusinessDetail,
                             OrderNo = hAccounts.No,

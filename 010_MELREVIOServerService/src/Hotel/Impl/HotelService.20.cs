@@ -155,8 +155,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             TUCheckInLog checkInLog = new TUCheckInLog();
                             checkInLog.HotelCode = Hotelcode;
                             THUser user = MELREVIO.Server.Service.Common.User.GetUser();
-                            checkInLog.Ip = user.Ip;
-                            checkInLog.Creater = user.Name;
+                            if (user != null)
+                            {
+                                checkInLog.Ip = user.Ip;
+                                checkInLog.Creater = user.Name;
+                            }
+                            else
+                            {
+                                checkInLog.Creater = "自助机";
+                            }
                             checkInLog.RoomNo = Order.RoomNo;
                             checkInLog.OrderNo = Order.OrderNo;
                             checkInLog.Name = Order.Name;
@@ -216,7 +223,14 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         o_Rela.InvoicShift = zbClassNo;
                         o_Rela.InvoicTime = dqSys;
                         o_Rela.InvoicState = Constants.JZZT3;
-                        o_Rela.InvoicCreater = MELREVIO.Server.Service.Common.User.GetUser().UserId;
+                        if (MELREVIO.Server.Service.Common.User.GetUser() != null)
+                        {
+                            o_Rela.InvoicCreater = MELREVIO.Server.Service.Common.User.GetUser().UserId;
+                        }
+                        else
+                        {
+                            o_Rela.InvoicCreater = "自助机退房";
+                        }
                         BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_no(o_Rela, qcode, Hotelcode);
                     }
                     if ("yes".Equals(Order.Cancel_Auto))
@@ -328,8 +342,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             TUCheckInLog checkInLog = new TUCheckInLog();
                             checkInLog.HotelCode = Hotelcode;
                             THUser user = MELREVIO.Server.Service.Common.User.GetUser();
-                            checkInLog.Ip = user.Ip;
-                            checkInLog.Creater = user.Name;
+                            if (user != null)
+                            {
+                                checkInLog.Ip = user.Ip;
+                                checkInLog.Creater = user.Name;
+                            }
+                            else
+                            {
+                                checkInLog.Creater = "自助机";
+                            }
                             checkInLog.RoomNo = Order.RoomNo;
                             checkInLog.OrderNo = Order.OrderNo;
                             checkInLog.Name = tuoNew.Name;
@@ -595,7 +616,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 {
                     if (isopenwlnfz)
                     {
-                        ChannelManager.Instance.PushNotificationMsg(Order.RoomNo + "号房间已退房", MsgType.TextMsg, new List<Module>() { Module.CLEAR_ROOM }, MELREVIO.Server.Service.Common.User.GetUser().UserId, Hotelcode, "无动作");
+                        ChannelManager.Instance.PushNotificationMsg(Order.RoomNo + "号房间已退房", MsgType.TextMsg, new List<Module>() { Module.CLEAR_ROOM }, user_CZY, Hotelcode, "无动作");
                     }
                 }
                 #endregion

@@ -45,6 +45,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     //起一个线程去上传
                     new Thread(() =>
                     {
+                        try
+                        {
                         //通过订单查找入住人
                         List<NewModel.ApiPolice.PoliceGuest> l = BusinessDataAccessFacade.BusinessFacade.HPoliceinterfaceBusiness.SearchPoliceGuest(new NewModel.ApiPolice.PoliceGuest { OrderNo = Order.OrderNo });
                         //循环上传
@@ -75,6 +77,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                     policecall.sendCheckOutInfo(newp);
                                 }
                             }
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            log.Error("调用公安接口失败：", ex);
                         }
                     })
                     { Name = "调用公安接口线程", IsBackground = true }.Start();
@@ -355,18 +362,22 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             rela.InvoicCreater = "自助机退房";
                         }
                         bool flag1 = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_no(rela, u_qlycode, hotelCode);
+                        if (!flag1)
+                        {
+                            flags = false;
+                            throw new Exception("退房失败");
+                        }
                         if ("yes".Equals(item.Cancel_Auto))
                         {
                             // The log is written only when the relation update succeeded. It reads
-                            // Ip and Name from the current user, so a user must be logged in on
-                            // this path.
+                            // Ip and Name from the current user when one is logged in.
                             if (flag1)
                             {
                                 TUCheckInLog tuc = new TUCheckInLog();
                                 tuc.HotelCode = hotelCode;
                                 THUser user = MELREVIO.Server.Service.Common.User.GetUser();
-                                tuc.Ip = user.Ip;
-                                tuc.Creater = user.Name;
+                                tuc.Ip = user != null ? user.Ip : null;
+                                tuc.Creater = user != null ? user.Name : "自助机退房";
                                 tuc.RoomNo = item.RoomNo;
                                 tuc.OrderNo = item.OrderNo;
                                 tuc.Name = tUOrder1.Name;
@@ -401,15 +412,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             #region 确认退房之后推送客人APP
 
                             // A push is sent only when the room number is not blank and the
-                            // notification switch is on. It uses the current user's id, so a user
-                            // must be logged in.
+                            // notification switch is on. It uses the current user's id, or the
+                            // default id when no user is logged in.
                             bool flagtx = HouseTx();
                             if (!string.IsNullOrWhiteSpace(item.RoomNo))
                             {
                                 if (flagtx)
                                 {
                                     Service.MsgPush.ChannelManager.Instance.PushNotificationMsg(item.RoomNo + "号房间已退房", MsgType.RoomCheckoutHint,
-                                                                                                new List<Module> { Module.RoomServer }, MELREVIO.Server.Service.Common.User.GetUser().UserId, hotelCode, "无动作");
+                                                                                                new List<Module> { Module.RoomServer }, (MELREVIO.Server.Service.Common.User.GetUser() != null ? MELREVIO.Server.Service.Common.User.GetUser().UserId : MELREVIO.Server.Common.Constants.DefaultId), hotelCode, "无动作");
 
                                 }
                             }

@@ -427,10 +427,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 TUCheckInLog checkLogInfo = new TUCheckInLog();
                                 checkLogInfo.HotelCode = hotelCode;
                                 var user = MELREVIO.Server.Service.Common.User.GetUser();
-                                // This path reads Ip and Name from the logged-in user without the
-                                // kiosk fallback used elsewhere.
-                                checkLogInfo.Ip = user.Ip;
-                                checkLogInfo.Creater = user.Name;
+                                // With no logged-in user the operator is recorded as the
+                                // self-service kiosk text, as elsewhere.
+                                checkLogInfo.Ip = user != null ? user.Ip : null;
+                                checkLogInfo.Creater = user != null ? user.Name : "自助机";
                                 checkLogInfo.RoomNo = item.RoomNo;
                                 checkLogInfo.OrderNo = item.OrderNo;
                                 checkLogInfo.Name = item.Name;
@@ -493,7 +493,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             userw.InvoicShift = classno;
                             userw.InvoicTime = updateTime;
                             userw.InvoicState = MELREVIO.Server.Common.Constants.JZZT3; //续住订单状态
-                            userw.InvoicCreater = MELREVIO.Server.Service.Common.User.GetUser().UserId;
+                            userw.InvoicCreater = MELREVIO.Server.Service.Common.User.GetUser() != null ? MELREVIO.Server.Service.Common.User.GetUser().UserId : "自助机";
                             BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_no(userw, u_qlycode, hotelCode); //更改关联订单表中 状态 为挂帐
 
                         }
@@ -567,7 +567,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             {
                                 if (houseTx)
                                 {
-                                    ChannelManager.Instance.PushNotificationMsg(item.RoomNo + "号房间已退房", (MsgType)16, new List<Module>() { (Module)8 }, MELREVIO.Server.Service.Common.User.GetUser().UserId, hotelCode, "无动作");
+                                    ChannelManager.Instance.PushNotificationMsg(item.RoomNo + "号房间已退房", (MsgType)16, new List<Module>() { (Module)8 }, MELREVIO.Server.Service.Common.User.GetUser() != null ? MELREVIO.Server.Service.Common.User.GetUser().UserId : "自助机", hotelCode, "无动作");
                                 }
                             }
                             ThirdPartyCommonMethod(item, trroom, u_qlycode, hotelCode);

@@ -161,15 +161,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     if ("yes".Equals(TUOrderr.Cancel_Auto))
                     {
                         // The log of the cancelled auto-billing is written only when the caller
-                        // cancelled it and the relation update succeeded. It calls GetUser().Ip
-                        // directly, so in this branch it assumes a logged-in user.
+                        // cancelled it and the relation update succeeded. Ip and Name come from
+                        // the logged-in user when there is one.
                         if (result)
                         {
                             TUCheckInLog tcl = new TUCheckInLog();
                             tcl.HotelCode = hotelCode;
                             THUser verificartionHotelUser = User.GetUser();
-                            tcl.Ip = verificartionHotelUser.Ip;
-                            tcl.Creater = verificartionHotelUser.Name;
+                            tcl.Ip = verificartionHotelUser != null ? verificartionHotelUser.Ip : null;
+                            tcl.Creater = verificartionHotelUser != null ? verificartionHotelUser.Name : "自助机退房";
                             tcl.RoomNo = TUOrderr.RoomNo;
                             tcl.OrderNo = TUOrderr.OrderNo;
                             tcl.Name = selectbyorderobj.Name;
@@ -211,7 +211,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 // The "room checked out" notice goes to the front desk and
                                 // housekeeping modules only when a room number is present and the
                                 // push setting is on.
-                                ChannelManager.Instance.PushNotificationMsg(TUOrderr.RoomNo + "号房间已退房", MsgType.RuleMsg, new List<global::MsgPush.Contract.Enums.Module> { global::MsgPush.Contract.Enums.Module.前台及管家功能模块 }, User.GetUser().UserId, hotelCode, "无动作");
+                                ChannelManager.Instance.PushNotificationMsg(TUOrderr.RoomNo + "号房间已退房", MsgType.RuleMsg, new List<global::MsgPush.Contract.Enums.Module> { global::MsgPush.Contract.Enums.Module.前台及管家功能模块 }, selectParam.InvoicCreater, hotelCode, "无动作");
                             }
                         }
 
@@ -389,12 +389,14 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         }
                     }
 
+                    if (!String.IsNullOrEmpty(msg) && msg != Constants.SUCCESS)
+                    {
+                        return msg;
+                    }
                 }
 
                 if (minibarAccounts.Count > 0)
                 {
-                    // msg keeps the result of the last save only, so an earlier failed line can be
-                    // masked by a later success.
                     msg = SaveMinibarHAccounts(minibarAccounts);
                 }
 

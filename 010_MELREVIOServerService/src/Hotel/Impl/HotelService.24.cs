@@ -117,13 +117,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         // after the loop.
                         minibarList.Add(haccounts);
                     }
+                    if (!String.IsNullOrEmpty(result) && result != Constants.SUCCESS)
+                    {
+                        return result;
+                    }
                 }
 
                 //进行批量保存
                 if (minibarList.Count > 0)
                 {
-                    // Each save overwrites result, so the caller only sees the outcome of the last
-                    // save call.
                     result = SaveMinibarHAccounts(minibarList);
                 }
 
@@ -175,7 +177,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 pm.OrderNo = orderNo;
                 BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveParkingManagement(pm);
             }
-            return SaveTemporary(hAccountslist, flag, orderNo);
+            return SaveTemporary(hAccountslist, flag, orderNo, tuBreakFast);
         }
 
         /// <summary>
@@ -377,6 +379,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         else if (haccounts.BusinessType.IndexOf(Constants.YYXM32) > -1)//取中
                         {
                             minibarList.Add(haccounts);
+                        }
+                        if (!String.IsNullOrEmpty(result) && result != Constants.SUCCESS)
+                        {
+                            return result;
                         }
                     }
                 }

@@ -53,8 +53,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 throw new Exception("非走结状态不能走结加账！");
             }
             #endregion
-            // Only the outcome of the last posting survives in result. Earlier per-item outcomes
-            // are overwritten, not combined.
+            // The first posting that does not report success ends the batch, and its outcome is
+            // returned.
             String result = "";
             List<THAccounts> htAccountList = new List<THAccounts>();
             List<THAccounts> htAccountsHT = new List<THAccounts>();
@@ -130,12 +130,20 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             htAccountList.Add(item);
                         }
                     }
+                    if (!String.IsNullOrEmpty(result) && result != Constants.SUCCESS)
+                    {
+                        return result;
+                    }
                 }
                 // The batch call runs only when at least one such item exists. Its result replaces
                 // whatever the last single posting returned.
                 if (htAccountList.Count > 0)
                 {
                     result = SaveMinibarHAccounts(htAccountList);
+                    if (result != Constants.SUCCESS)
+                    {
+                        return result;
+                    }
                 }
 
                 // This second pass runs after all postings succeed, so points and commission are
@@ -516,6 +524,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     // the caller.
                     Thread reThread = new Thread(() =>
                     {
+                      try
+                      {
                         List<NewModel.ApiPolice.PoliceGuest> polist = BusinessFacade.HPoliceinterfaceBusiness.SearchPoliceGuest(new NewModel.ApiPolice.PoliceGuest() { OrderNo = Order.OrderNo });
                         if (polist.Count > 0)
                         {
@@ -533,6 +543,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 }
                             }
                         }
+                      }
+                      catch (Exception)
+                      {
+                          // A failed send does not affect the completed rollback.
+                      }
                     });
                     reThread.Name = "调用公安接口线程";
                     reThread.IsBackground = true;

@@ -238,7 +238,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             // and no failure record is saved.
                             XhotelOrderAlipayfaceUpdateRequest up = new XhotelOrderAlipayfaceUpdateRequest()
                             {
-                                Tid = long.Parse(tuOrder.OrderNo),
+                                Tid = long.Parse(tuOrder.ThirdOrderNo),
                                 OptType = 4,
                                 CheckinDate = tuOrder.CheckInTime.ToString(),
                                 CheckoutDate = tuOrder.DueCheckOutTime.ToString(),

@@ -278,7 +278,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     MELREVIO.Server.NewModel.TvSystemApi.CommByCloseRoom CommByCloseRoom = new NewModel.TvSystemApi.CommByCloseRoom
                     {
                         roomId = order.RoomNo,
-                        closeRoomTime = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"),
+                        closeRoomTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
                     };
                     #region//当退房的客人为临时人员，根据退房的时候接口id查询登记时候的证件id
                     if (string.IsNullOrEmpty(order.ArchivesNo))
@@ -290,7 +290,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     tv.closeRoom(CommByCloseRoom, order.Hotelcode, new MELREVIO.Server.NewModel.PingLianKeJi.GuestList
                     {
                         Birthday = guest.Birthday.GetValueOrDefault().ToString("yyyy-MM-dd"),
-                        DoctNumber = guest.CertNo.Substring(11, 6),
+                        DoctNumber = guest.CertNo.Length >= 17 ? guest.CertNo.Substring(11, 6) : guest.CertNo.Substring(Math.Max(0, guest.CertNo.Length - 6)),
                         Mobile = guest.Mobile,
                         Name = guest.Name,
                         Sex = guest.Sex == 1 ? "男" : "女",

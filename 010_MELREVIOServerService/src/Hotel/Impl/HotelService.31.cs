@@ -60,7 +60,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 isedit = true;
                 BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.UpdateTHEventMain(thEventMain);
                 var deleteTHEventTargets = new List<THEventTarget>();
-                foreach (THEventTarget item in eventmaineditor.THEventTarget)
+                foreach (THEventTarget item in thEventMain.THEventTarget == null ? Enumerable.Empty<THEventTarget>() : eventmaineditor.THEventTarget)
                 {
                     var isexist = thEventMain.THEventTarget.FirstOrDefault(x => x.Id == item.Id);
                     if (isexist == null)

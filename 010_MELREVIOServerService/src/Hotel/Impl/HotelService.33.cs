@@ -649,6 +649,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 if ("5".Equals(orderRela.InState))//临时客人，保存是的订单号是外部订单号
                 {
+                    table = new Hashtable();
                     table.Add("name", "临客");
                     table.Add("checkIntime", orderRela.CreateTime);
                     table.Add("out_time", orderRela.InvoicTime);

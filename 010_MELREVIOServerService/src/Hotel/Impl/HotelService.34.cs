@@ -356,9 +356,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 if (System.IO.File.Exists(filePath))
                 {
                     var hxml = new XmlFiles(filePath);
-                    // islink is an int? and the node value is a string, so this Equals is always
-                    // false and the inner block always runs when the file exists.
-                    if (!islink.Equals(hxml.GetNodeValue("//Setings")))
+                    // islink is compared as text with the node value, so the inner block runs
+                    // only when the stored flag differs from the file's setting.
+                    if (!islink.ToString().Equals(hxml.GetNodeValue("//Setings")))
                     {
                         if (hxml.GetNodeValue("//Setings") == "1")//是连锁
                         {

@@ -37,7 +37,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 // Takes the statistics entry whose order number matches the order being checked
                 // out. The result feeds the group shared-payment amount, the zero-spend check and
                 // OutCommonMethod further down.
-                AccStatData accStatData = thAccountAndAccStatList.Find(x => { return x.accStatData.OrderNo == tuOrder.OrderNo; }).accStatData;
+                THAccountAndAccStatData accStatEntry = thAccountAndAccStatList.Find(x => { return x.accStatData != null && x.accStatData.OrderNo == tuOrder.OrderNo; });
+                AccStatData accStatData = accStatEntry != null ? accStatEntry.accStatData : null;
                 THAccounts tHAccounts = null;
                 foreach (THAccountAndAccStatData acc in thAccountAndAccStatList)
                 {
@@ -126,7 +127,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             // amount therefore comes off the shared-payment balance before that
                             // balance is posted. For example, a balance of 300 with a pending
                             // charge of 120 leaves 180 to transfer.
-                            accStatData.GFE = accStatData.GFE -tHAccounts.Money;
+                            if (null != tHAccounts)
+                            {
+                                accStatData.GFE = accStatData.GFE -tHAccounts.Money;
+                            }
                         }
                         cancelAuto = true;
                     }
@@ -247,8 +251,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         TUCheckInLog log = new TUCheckInLog();
                         log.HotelCode = hotelCode;
                         THUser user = MELREVIO.Server.Service.Common.User.GetUser();
-                        log.Ip = user.Ip;
-                        log.Creater = user.Name;
+                        if (null != user)
+                        {
+                            log.Ip = user.Ip;
+                        }
+                        log.Creater = str1;
                         log.RoomNo = tuOrder.RoomNo;
                         log.OrderNo = tuOrder.OrderNo;
                         log.Name = tuOrder.Name;
@@ -286,7 +293,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     {
                         ChannelManager.Instance.PushNotificationMsg(tuOrder.RoomNo + "号房间已退房",
                                                 MsgType.RoomChanged, new List<Module>() { Module.FrontDesk },
-                                                Service.Common.User.GetUser().UserId, hotelCode, "无动作");
+                                                Service.Common.User.GetUser() != null ? Service.Common.User.GetUser().UserId : string.Empty, hotelCode, "无动作");
                     }
 
                 }
@@ -366,7 +373,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 // Checkout is refused while the balance is non-zero. A null balance is not
                 // checked.
-                if (accStatData.Ye.HasValue)
+                if (null != accStatData && accStatData.Ye.HasValue)
                 {
                     if (accStatData.Ye != 0)
                     {
@@ -407,8 +414,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             TUCheckInLog log = new TUCheckInLog();
                             log.HotelCode = hotelCode;
                             THUser user = MELREVIO.Server.Service.Common.User.GetUser();
-                            log.Ip = user.Ip;
-                            log.Creater = user.Name;
+                            if (null != user)
+                            {
+                                log.Ip = user.Ip;
+                                log.Creater = user.Name;
+                            }
+                            else
+                            {
+                                log.Creater = "自助机";
+                            }
                             log.RoomNo = tuOrder.RoomNo;
                             log.OrderNo = tuOrder.OrderNo;
                             log.Name = tuOrder.Name;
@@ -461,8 +475,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             TUCheckInLog log = new TUCheckInLog();
                             log.HotelCode = hotelCode;
                             THUser user = MELREVIO.Server.Service.Common.User.GetUser();
-                            log.Ip = user.Ip;
-                            log.Creater = user.Name;
+                            if (null != user)
+                            {
+                                log.Ip = user.Ip;
+                            }
+                            log.Creater = str1;
                             log.RoomNo = tuOrder.RoomNo;
                             log.OrderNo = tuOrder.OrderNo;
                             log.Name = tuOrder.Name;
@@ -496,7 +513,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         {
                             ChannelManager.Instance.PushNotificationMsg(tuOrder.RoomNo + "号房间已退房",
                                                     MsgType.RoomChanged, new List<Module>() { Module.FrontDesk },
-                                                    Service.Common.User.GetUser().UserId, hotelCode, "无动作");
+                                                    Service.Common.User.GetUser() != null ? Service.Common.User.GetUser().UserId : string.Empty, hotelCode, "无动作");
                         }
                     }
 

@@ -122,11 +122,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 // Balance = received - consumption - amounts moved to guest, group or third-party
                 // accounts. Example: Zsk 500, Zxf 380, thirdxf 0 gives Ye 120, shown as "应退" 120.
                 accStatData.Ye = (accStatData.Zsk - accStatData.Zxf - thirdxf);
-                if (groupMark == "2")
+                if (groupMark == "2" && uTeam != null)
                 {
                     // uTeam is a non-null placeholder unless groupMark is "2". When groupMark is
-                    // "2" it is reassigned from FirstOrDefault and is null if no team matches, so
-                    // MaleCode would throw here.
+                    // "2" it is reassigned from FirstOrDefault and is null if no team matches, and
+                    // then no GFE is set.
                     if (uTeam.MaleCode == "002")
                     {
                         accStatData.GFE = (accStatData.Ff + accStatData.Sp);

@@ -375,8 +375,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     ThreadStart start = () =>
                     {
                         // Any null lookup below (guest, link, hotel, room type, state) or a
-                        // missing date or price throws inside the thread. No catch there covers
-                        // it, so the exception is unhandled on that thread.
+                        // missing date or price throws inside the thread; it is caught and logged
+                        // there.
+                        try
+                        {
                         TUGuest guest = BusinessFacade.UGuestBusiness.SearchUGuest(new TUGuest { ArchivesNo = order.ArchivesNo }).
                                         FirstOrDefault();
                         List<TUTogether> togerh = BusinessFacade.UTogetherBusiness.SearchUTogether(new TUTogether { CheckInNo = order.OrderNo, HotelCode = hotelCode });
@@ -460,6 +462,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         if (!xw.OrdernotifyChange(reqList))
                         {
                             log.Error("变更订单通知失败");
+                        }
+                        }
+                        catch (Exception e)
+                        {
+                            log.Error("退房调用携程变更订单通知接口失败:", e);
                         }
                     };
                     // The background thread does not block process shutdown, so a pending
@@ -777,9 +784,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             table.Add("hotel_name", hotelName);
                         }
 
-                        // This also throws when business_type has no matching settlement code,
-                        // including an empty type.
-                        string businessName = settlementList.FirstOrDefault(X => X.Code == business_type).Name;
+                        // A business_type with no matching settlement code, including an empty
+                        // type, gets an empty business name.
+                        THSettlement settlement = settlementList.FirstOrDefault(X => X.Code == business_type);
+                        string businessName = settlement == null ? "" : settlement.Name;
                         table.Add("business_name", businessName);
                     }
                 }

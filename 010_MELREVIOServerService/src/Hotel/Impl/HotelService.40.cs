@@ -118,6 +118,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         MediCode = book.ArchivesNo
                     }).FirstOrDefault().MediName + "_" + DateTime.Now.ToString("yyMMddHHmmss");
                 }
+                using (TransactionScope scope = new TransactionScope())
+                {
                 var bk = InsertHAccountBook(book);
                 if (!bk)
                 {
@@ -198,7 +200,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     }
                 }
                 bResult = MELREVIO.Server.Common.Constants.SUCCESS + "！结算方式Id," + string.Join(",", flows.ToArray());
+                scope.Complete();
                 return bResult;
+                }
             }
             catch (Exception ex)
             {
@@ -222,6 +226,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 var hotelCode = pendingAccountsList.First().HotelCode;
                 string bResult = string.Empty;
                 DateTime now = DateTime.Now;
+                using (TransactionScope scope = new TransactionScope())
+                {
                 foreach (var item in settlementAccountsList)
                 {
                     //预收款结算，更新预收款账面余额
@@ -286,7 +292,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     }
                 }
                 bResult = MELREVIO.Server.Common.Constants.SUCCESS;
+                scope.Complete();
                 return bResult;
+                }
             }
             catch (Exception ex)
             {

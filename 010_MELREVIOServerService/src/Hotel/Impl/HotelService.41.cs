@@ -52,6 +52,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             //补充异常处理
             try
             {
+                using (TransactionScope scope = new TransactionScope())
+                {
                 decimal Money = hAccounts.Money ?? 0;
                 long? RichId = hAccounts.RichId;
   
@@ -185,7 +187,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
 
                 }
 
+                scope.Complete();
                 return MELREVIO.Server.Common.Constants.SUCCESS;
+                }
             }
             catch (Exception ex)
             {

@@ -303,9 +303,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 //完整单据 相关订单+当前主单+订单房 订单房+主单                    
                 List<THAccounts> lstHAccounts = new List<THAccounts>();
                 // Complete bill: entries posted under this order number plus those whose custom
-                // account points to it. An entry matching both queries appears twice.
+                // account points to it. An entry matching both queries is taken once.
                 lstHAccounts = BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { No = orderNo });
-                List<THAccounts> lstHAccounts2 = BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { CustomAccNo = orderNo });
+                List<THAccounts> lstHAccounts2 = BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts() { CustomAccNo = orderNo }).Where(x => x.No != orderNo).ToList();
                 lstHAccounts.AddRange(lstHAccounts2);
                 //不合并 合并明细 消费合计  也不合并前台消费子账
                 lstHAccounts = lstHAccounts.Where(x => x.BusinessType != "YW-JS-GZ-GFR").ToList();//不统计前台分账转账日志

@@ -241,7 +241,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                         Hotelcode = hotelCode
                                     }).First<TUHistoryOrder>().Name;
                                 }
-                                models.Custonmer = team.Name;
+                                if (string.IsNullOrEmpty(models.Custonmer))
+                                {
+                                    models.Custonmer = team.Name;
+                                }
                             }
                             IList<TUOrderRela> relaList = BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(new TUOrderRela {
                                 Hotelcode = hotelCode,
@@ -299,12 +302,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 TUMember member = BusinessFacade.UMemberBusiness.SearchUMember(new TUMember {
                                     AccNo = hashtable["member_acc_no"].ToString()
                                 }).FirstOrDefault<TUMember>();
-                                typeName = BusinessFacade.UMemberTypeBusiness.SearchUMemberType(new TUMemberType {
-                                    TypeCode = member.MemberType,
-                                    HotelCode = hotelCode
-                                }, null).First<TUMemberType>().TypeName;
-                                memberInfo = string.Concat(new object[] { memberInfo, member.CardNo, " 卡类型 CardType:", typeName, " 可用积分:", member.RemainPoint.HasValue ? member.RemainPoint : 0 });
-                                models.Custonmer = models.Custonmer + memberInfo;
+                                if (member != null)
+                                {
+                                    typeName = BusinessFacade.UMemberTypeBusiness.SearchUMemberType(new TUMemberType {
+                                        TypeCode = member.MemberType,
+                                        HotelCode = hotelCode
+                                    }, null).First<TUMemberType>().TypeName;
+                                    memberInfo = string.Concat(new object[] { memberInfo, member.CardNo, " 卡类型 CardType:", typeName, " 可用积分:", member.RemainPoint.HasValue ? member.RemainPoint : 0 });
+                                    models.Custonmer = models.Custonmer + memberInfo;
+                                }
                             }
                             models.RoomType = (hashtable["room_type_title"] == null) ? string.Empty : hashtable["room_type_title"].ToString();
                             models.RoomNo = (hashtable["room_no"] == null) ? string.Empty : hashtable["room_no"].ToString();

@@ -288,7 +288,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                           RefundPrintModel.Customer = BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrder(new TUHistoryOrder() { CheckInno = order, Hotelcode = hotelCode }).First().Name;
 
                                       }
-                                      RefundPrintModel.Customer = tm.Name;//客户信息
+                                      if (string.IsNullOrEmpty(RefundPrintModel.Customer))
+                                      {
+                                          RefundPrintModel.Customer = tm.Name;//客户信息
+                                      }
                                       break;
                               }
                               IList<TUOrderRela> oreder = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(new TUOrderRela() { Hotelcode = hotelCode, RelaCode = ud["rela_code"].ToString() });

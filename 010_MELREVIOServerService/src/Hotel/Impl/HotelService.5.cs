@@ -201,12 +201,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             //删除
                             List<THUnitAccount> unitAccounts = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SearchHUnitAccount(new THUnitAccount { CustomAcc = tua.CustomAcc, OrderNo = tua.OrderNo, BusinessType = "YW-DWJS-FY", HotelCode = tua.HotelCode });
                             // Any earlier commission rows for this company, order and hotel are
-                            // added into the new amount and then deleted, so the order ends with
-                            // one combined row. Calling this twice for the same order therefore
-                            // adds the amount again instead of replacing it.
+                            // deleted, so the order ends with one row. Only the per-day mode adds
+                            // their amount into the new one, so calling it twice for the same
+                            // order adds the daily amount again.
                             if (unitAccounts.Count > 0)
                             {
-                                tua.Money = tua.Money + unitAccounts.Sum(o => o.Money);
+                                if (medi.ArchMode == 4)
+                                {
+                                    tua.Money = tua.Money + unitAccounts.Sum(o => o.Money);
+                                }
                                 BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.DeleteHUnitAccount(new THUnitAccount { CustomAcc = tua.CustomAcc, OrderNo = tua.OrderNo, BusinessType = "YW-DWJS-FY", HotelCode = tua.HotelCode });
                             }
                             //添加

@@ -50,7 +50,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
 
                         foreach (var item in n)
                         {
-                            var hDepts = BusinessFacade.HDeptBusiness.SearchHDept(new THDept() { DeptCode = item });
+                            var hDepts = BusinessFacade.HDeptBusiness.SearchHDept(new THDept() { DeptCode = item, HotelCode = hDept.HotelCode });
                             if (hDepts != null && hDepts.Count > 0)
                             {
                                 if (hDepts.Select(hDepts1Item => BusinessFacade.HDeptBusiness.DeleteHDept(hDepts1Item)).Any(result1 => !result1))
@@ -233,10 +233,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 List<THEmpl> list = null;
                 if (obj.Id != null)
                 {
-                    // 检查姓名是否已经存在
+                    // 根据Id检查是否已经存在
                     var h = new THEmpl();
                     h.Id = obj.Id;
-                    h.EmplName = obj.EmplName;
                     list = BusinessFacade.HEmplBusiness.SearchHEmpl(h);
                     if (list != null && list.Count > 0)
                     {
@@ -468,7 +467,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             {
                                 flag = BusinessFacade.HUserHotelBusiness.UpdateHUserHotel(new THUserHotel()
                                 {
-                                    Id = userHotel.SingleOrDefault().Id,
+                                    Id = (userHotel.FirstOrDefault(p => p.Isdefault == 1) ?? userHotel.First()).Id,
                                     HotelCode = hotelCode
                                 });
                             }

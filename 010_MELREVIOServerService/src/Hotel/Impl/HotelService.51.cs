@@ -293,7 +293,8 @@ public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisBy
     {
         try
         {
-            String hotelcode = "";
+            String hotelcode = string.IsNullOrEmpty(obj.HotelCode) ? User.GetUser().HotelCode : obj.HotelCode;
+            obj.HotelCode = hotelcode;
             Boolean result = false;
             List<THUserRole> rolepermList = null;
             if (obj.Id != null)

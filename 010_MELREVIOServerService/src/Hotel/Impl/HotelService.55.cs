@@ -85,7 +85,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 shift.AccFree = decimal.Parse(AccBussinessvalue["md"].ToString());//[自定义五]
                 shift.AccUnit = decimal.Parse(AccBussinessvalue["dw"].ToString());//[自定义六]
                 shift.AccMedi = decimal.Parse(AccBussinessvalue["zj"].ToString());//[自定义七]
-                shift.CashPaid = decimal.Parse(AccBussinessvalue["grr"].ToString());//[款项统计1]
+                shift.AccPaid = decimal.Parse(AccBussinessvalue["grr"].ToString());//[款项统计1]
                 shift.AccMemberPay = decimal.Parse(AccBussinessvalue["hycz"].ToString());//会员充值[款项合计]
                 shift.AccCashColl = decimal.Parse(AccBussinessvalue["xjs"].ToString());//现金收
                 shift.AccCashOut = decimal.Parse(AccBussinessvalue["xjt"].ToString());//现金退
@@ -105,8 +105,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 shift.AccAliPay = decimal.Parse(AccBussinessvalue["alipay"].ToString());
                 shift.AccCashSum = shift.AccCashColl - shift.AccCashOut;
                 shift.AccBankSum = shift.AccBankColl - shift.AccBankOut;
-                // AccPaid is not filled in by this method, so it adds zero unless the model gives
-                // it a value.
+                // AccPaid is nullable here and counts as zero when missing.
                 shift.AccGuaSum = shift.AccUnit + shift.AccMedi + (shift.AccPaid ?? 0) + shift.AccGroup;
                 shift.AccRoomSum = shift.AccFull + shift.AccHalf + shift.AccHour + shift.AccBed + shift.AccDiscount;
                 shift.AccShopSum = shift.AccShop + shift.AccCompensation + shift.AccMeet + shift.AccPhone + shift.AccKl+shift.AccConsumpOther+shift.AccCy;

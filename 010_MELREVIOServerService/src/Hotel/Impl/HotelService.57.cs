@@ -81,9 +81,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         }
 
         /// <summary>
-        /// Maps raw report rows onto TUOrderRela. A bad or missing money, nights or invoic_state
-        /// value throws inside the loop; the exception is only written to the console, and the rows
-        /// built before it are still returned, so the report can be silently partial.
+        /// Maps raw report rows onto TUOrderRela. A missing money or nights value counts as 0 and a
+        /// missing invoic_state as empty; a bad value throws inside the loop, the exception is
+        /// written to the console and then rethrown, so a partial list is never returned.
         /// </summary>
         public ObservableCollection<TUOrderRela> GetAnalysisByGuestAccounts(List<Hashtable> dic)
         {
@@ -97,11 +97,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     // than becoming an empty string.
                     model.Hotelcode = dic[i]["hotel_code"].ToString() == null ? "" : dic[i]["hotel_code"].ToString();
                     model.OrderNo = dic[i]["no"] == null ? "" : dic[i]["no"].ToString();
-                    model.Ff = Convert.ToDecimal(dic[i]["money"].ToString());
-                    model.Nights = Convert.ToSingle(dic[i]["nights"].ToString());
+                    model.Ff = Convert.ToDecimal(dic[i]["money"]);
+                    model.Nights = Convert.ToSingle(dic[i]["nights"]);
                     model.RelaCode = dic[i]["rela_code"] == null ? "" : dic[i]["rela_code"].ToString();
 
-                    model.InvoicState = dic[i]["invoic_state"].ToString();
+                    model.InvoicState = dic[i]["invoic_state"] == null ? "" : dic[i]["invoic_state"].ToString();
                     model.InState = dic[i]["in_state"] == null ? "" : dic[i]["in_state"].ToString();
                     model.MainMark = dic[i]["main_mark"] == null ? "" : dic[i]["main_mark"].ToString();
                     model.GroupMark = dic[i]["group_mark"] == null ? "" : dic[i]["group_mark"].ToString();
@@ -113,6 +113,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
             return accounts;
         }

@@ -75,7 +75,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 // The team branch runs only for group_mark "2" with an empty room number, and it
                 // collects the rooms of every non-main order under the same rela_code.
-                if (orderInfo["group_mark"] != null && orderInfo["group_mark"].ToString() == "2" && string.IsNullOrEmpty(orderInfo["room_no"].ToString()))//团队一间房
+                if (orderInfo["group_mark"] != null && orderInfo["group_mark"].ToString() == "2" && string.IsNullOrEmpty(Convert.ToString(orderInfo["room_no"])))//团队一间房
                 {
                     //打印团队一单的数据
                     string roomlist = null; TUTeam teamItem = BusinessFacade.UTeamBusiness.SearchUTeam(new TUTeam { RelaCode = orderInfo["rela_code"].ToString(), Hotelcode = hotelcode }).First();
@@ -175,9 +175,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 // This runs after both branches, so ClientName always ends up as the order's name
                 // and replaces the team name set in the team branch.
                 printmodel.ClientName = orderInfo["name"].ToString();
-                // This reads the first guest even when guestList is empty, and in that case
-                // First() throws; the Any() check above only protects Address and ClientTel.
-                printmodel.IdNo = guestList.First().CertNo;
+                // This reads the first guest's certificate number, and leaves IdNo null when
+                // guestList is empty.
+                printmodel.IdNo = guestList.Any() ? guestList.First().CertNo : null;
                 // RoomType and InStandard are set again here for every order, so the team branch's
                 // "*" for InStandard does not reach the slip.
                 printmodel.RoomType = orderInfo["room_type_title"] == null ? string.Empty : orderInfo["room_type_title"].ToString();

@@ -64,9 +64,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             string result = "";
             string resultb = "";
             // The first IsRef 1 entry supplies the account book code, hotel and customer for the
-            // later book lookups. If no entry has IsRef 1, this is null, so the flag 1 branch
-            // without new entries fails with a NullReferenceException when it reads it.
-            THUnitAccount therefadva = hAccounts.ToList().FirstOrDefault(ssss => ssss.IsRef.Equals(1));
+            // later book lookups. If no entry has IsRef 1, the first entry passed is used instead.
+            THUnitAccount therefadva = hAccounts.ToList().FirstOrDefault(ssss => ssss.IsRef.Equals(1)) ?? hAccounts.ToList().FirstOrDefault();
+            TransactionScope scope = new TransactionScope();
             try
             {
                 DateTime serverTime = DateTime.Now;
@@ -162,8 +162,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             i.IsSettle = 1;
                             i.SettleTime = serverTime;
 
-                            // result reflects only the last non-red entry saved. An earlier
-                            // failure is overwritten by a later success, and rd is collected but
+                            // A failed save ends the batch at once, and rd is collected but
                             // never read.
                             long countFlag = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(i);
                             bool success = Utils.longtobool(countFlag);
@@ -175,6 +174,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             else
                             {
                                 result = "失败！";
+                                throw new Exception(result);
                             }
                         }
 
@@ -239,8 +239,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 if (!success)
                                 {
                                     // One failed update throws mid-loop. Entries already updated
-                                    // and earlier balance changes stay as written, because no
-                                    // transaction is opened here.
+                                    // and earlier balance changes are rolled back, because the
+                                    // transaction is then never completed.
                                     throw new Exception("结算失败！");
                                 }
                             }
@@ -326,6 +326,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 {
                     throw new Exception("未新增账务！");
                 }
+                scope.Complete();
             }
             catch (Exception ex)
             {
@@ -333,6 +334,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 // Only the message is passed to the caller. The full exception is kept in the log
                 // written just above.
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                scope.Dispose();
             }
             return resultb;
         }

@@ -2121,9 +2121,9 @@ namespace MELREVIO.Server.Service.Jms
                     #endregion
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                message.Acknowledge();
+                log.Error("---保存众荟预订订单失败,订单号:---" + reserve.OrderNo, ex);
             }
         }
 
@@ -2454,6 +2454,7 @@ namespace MELREVIO.Server.Service.Jms
                             log.Error("闪住入住支付失败:" + reserve.OrderNo);
                             return;
                         }
+                        message.Acknowledge();
 
 
                     }
@@ -2472,6 +2473,7 @@ namespace MELREVIO.Server.Service.Jms
                         log.Error("闪住入住支付失败:" + reserve.OrderNo);
                         return;
                     }
+                    message.Acknowledge();
                 }
             }
         }

@@ -256,8 +256,8 @@ namespace MELREVIO.Server.Service.Jobs.Impl
 
         public DateTime ConvertIntDatetime(double utc)   //转换UTC时间到北京时间（东八区）  
         {
-            // The base is the local-time epoch, and 8 hours are added on top of that.
-            DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+            // The base is the UTC epoch, and 8 hours are added on top of that.
+            DateTime startTime = new System.DateTime(1970, 1, 1);
             startTime = startTime.AddSeconds(utc);    //Unix时间戳的计时单位是秒  
             startTime = startTime.AddHours(8);   //东八区加8小时  
             return startTime;

@@ -77,9 +77,8 @@ namespace MELREVIO.Server.Service.Jobs.Impl
 
                 //更新子单活动价并记录活动日志
                 string result = null;
-                // memberCode is declared outside the loop and the default branch never resets it.
-                // A walk-in order that follows a member order therefore searches with the previous
-                // order's archive number.
+                // memberCode is declared outside the loop. The default branch resets it to null,
+                // so a walk-in order carries no archive number into the search.
                 string memberCode = null;
                 foreach (var item in list)
                 {
@@ -122,6 +121,7 @@ namespace MELREVIO.Server.Service.Jobs.Impl
                                     targetType = 6;
                                     break;
                                 default:
+                                    memberCode = null;
                                     targetType = 8;
                                     break;
                             }
@@ -446,9 +446,8 @@ namespace MELREVIO.Server.Service.Jobs.Impl
                     {
                         if (reserve.InTime.HasValue)
                         {
-                            // Only the day of the month is compared, not the full date. An arrival
-                            // on the same day number in another month also matches.
-                            if (reserve.InTime.Value.Day == DateTime.Now.Day)
+                            // The full date is compared, so only an arrival today matches.
+                            if (reserve.InTime.Value.Date == DateTime.Now.Date)
                             {
 
                                 //通知所有Client更新房间入住状态

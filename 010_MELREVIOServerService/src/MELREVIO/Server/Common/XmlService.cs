@@ -98,8 +98,15 @@ namespace MELREVIO.Server.Common
                             {
                                 if (IsInter)
                                 {
-                                    upload(item);
-                                    Console.WriteLine("自动qly--" + DateTime.Now);
+                                    try
+                                    {
+                                        upload(item);
+                                        Console.WriteLine("自动qly--" + DateTime.Now);
+                                    }
+                                    catch (Exception itemEx)
+                                    {
+                                        Console.WriteLine(itemEx.Message);
+                                    }
                                 }
                             }
                         }
@@ -108,8 +115,8 @@ namespace MELREVIO.Server.Common
                 }
                 catch (Exception ex)
                 {
+                    Console.WriteLine(ex.Message);
                     Thread.Sleep(_timeSpan_Qly);
-                    new Exception(ex.Message);
                 }
 
                 Thread.Sleep(_timeSpan_Qly);

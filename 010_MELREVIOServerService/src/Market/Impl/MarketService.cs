@@ -136,7 +136,7 @@ namespace MELREVIO.Server.Service.Market.Impl
                 string hotelCode = User.GetUser().HotelCode;
                 mAccrule.HotelCode = hotelCode;
                 bool flag = false;
-                // An Id that matches no stored rule is saved as new, without the type duplicate
+                // An Id that matches no stored rule is saved as new, with the same type duplicate
                 // check used for plain additions.
                 if (mAccrule.Id != null)
                 {
@@ -160,6 +160,14 @@ namespace MELREVIO.Server.Service.Market.Impl
                     }
                     else
                     {
+                        acc = new TMAccrule();
+                        acc.Accruletype = mAccrule.Accruletype;
+                        acc.HotelCode = mAccrule.HotelCode;
+                        acclist = BusinessDataAccessFacade.BusinessFacade.MAccruleBusiness.SearchMAccrule(acc, null);
+                        if (acclist.Count > 0)
+                        {
+                            return Constants.ERROR2;//类型已存在
+                        }
                         flag = BusinessDataAccessFacade.BusinessFacade.MAccruleBusiness.SaveMAccrule(mAccrule);
                     }
                 }

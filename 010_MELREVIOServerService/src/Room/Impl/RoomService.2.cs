@@ -502,7 +502,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                     throw new Exception("更新房间信息失败");
                 }
 
-                TRRoom oldroom = SearchRRoom(new TRRoom() { Id = rRoom.Id, HotelCode = hoteCode }).First();
+                TRRoom oldroom = SearchRRoom(new TRRoom() { Id = rRoom.Id, RoomCode = rRoom.Id.HasValue ? null : rRoom.RoomCode, RoomNo = rRoom.Id.HasValue || !string.IsNullOrWhiteSpace(rRoom.RoomCode) ? null : rRoom.RoomNo, HotelCode = hoteCode }).First();
                 bool result = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.UpdateRRoom(rRoom);
                 if (result)
                 {
@@ -689,7 +689,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                     }
 
                     //客户端实时传值
-                    var para = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { RoomCode = rRoom.RoomCode, HotelCode = rRoom.HotelCode }).First();
+                    var para = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { RoomCode = oldRoom.RoomCode, HotelCode = oldRoom.HotelCode }).First();
                     string lockNo = para.LockParameterv;
                     AddressBook guestParam = new AddressBook { roomid = rRoom.Id, roomno = lockNo, depdate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")), arrdate = end, state = rRoom.RoomStateCode, HotelCode = rRoom.HotelCode, HotelName = hotelname };
                     Passengercontrol passeger = new Passengercontrol();

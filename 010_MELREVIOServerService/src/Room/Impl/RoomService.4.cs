@@ -44,6 +44,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                 string hotelCode = User.GetUser().HotelCode;
                 obj.HotelCode = hotelCode;
                 bool flag = false;
+                bool isUpdate = obj.Id != null;
                 List<TRRoomType> list = BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode });
                 //添加前判断类型名称是否存在
                 if (obj.Id != null)//修改房间类型
@@ -81,7 +82,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                             Hotelcode = hotelCode,
                             QlyHotelcode = qlyHotelCode
                         };
-                        if (list != null)
+                        if (isUpdate)
                         {
                             SaveHXmlUpdown(xmlDownModel, BusinessType.RRoomType, "3", obj.Id.ToString(), String.Empty, String.Empty, String.Empty);
 
@@ -542,13 +543,25 @@ namespace MELREVIO.Server.Service.Room.Impl
             {
                 tmodel.HotelCode = hotelCode;
                 tmodel.LastModTime = DateTime.Now;
+                if (tmodel.Id == null && BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(tmodel).Count > 0)
+                {
+                    return Constants.ERROR2;
+                }
+            }
+            foreach (TRHourRoomPrice tmodel in trHourRoomPrices)
+            {
+                tmodel.HotelCode = hotelCode;
+                tmodel.LastModTime = DateTime.Now;
                 if (tmodel.Id == null)
                 {
                     //判断同样的数据是否存在
                     List<TRHourRoomPrice> list = BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(tmodel);
                     if (list.Count <= 0)
                     {
-                        BusinessFacade.RHourRoomPriceBusiness.SaveRHourRoomPrice(tmodel);
+                        if (!BusinessFacade.RHourRoomPriceBusiness.SaveRHourRoomPrice(tmodel))
+                        {
+                            return Constants.ERROR0;
+                        }
                     }
                     else
                     {
@@ -560,7 +573,10 @@ namespace MELREVIO.Server.Service.Room.Impl
                     List<TRHourRoomPrice> plist = BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice { Id = tmodel.Id, HotelCode = hotelCode });
                     if (plist.Count == 1)
                     {
-                        BusinessFacade.RHourRoomPriceBusiness.UpdateRHourRoomPrice(tmodel);
+                        if (!BusinessFacade.RHourRoomPriceBusiness.UpdateRHourRoomPrice(tmodel))
+                        {
+                            return Constants.ERROR0;
+                        }
                     }
                 }
             }

@@ -122,12 +122,24 @@ namespace MELREVIO.Server.Service.Room.Impl
             {
                 p.HotelCode = hotelCode;
                 p.LastModTime = DateTime.Now;
+                if (!p.Id.HasValue && BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(p).Count > 0)
+                {
+                    return Constants.ERROR2;
+                }
+            }
+            foreach (TRSpecialRoomPrice p in trHourRoomPrices)
+            {
+                p.HotelCode = hotelCode;
+                p.LastModTime = DateTime.Now;
                 if (!p.Id.HasValue)
                 {
                     List<TRSpecialRoomPrice> existing = BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(p);
                     if (existing.Count <= 0)
                     {
-                       BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SaveRSpecialRoomPrice(p);
+                       if (!BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SaveRSpecialRoomPrice(p))
+                       {
+                           return Constants.ERROR0;
+                       }
                     }
                     else
                     {
@@ -139,7 +151,10 @@ namespace MELREVIO.Server.Service.Room.Impl
                     List<TRSpecialRoomPrice> ret = BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice() { Id = p.Id, HotelCode = hotelCode });
                     if (ret.Count == 1)
                     {
-                        BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.UpdateRSpecialRoomPrice(p);
+                        if (!BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.UpdateRSpecialRoomPrice(p))
+                        {
+                            return Constants.ERROR0;
+                        }
                     }
                 }
             }
@@ -192,7 +207,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                         {
                             if (roomlist["order_type"] != null && roomlist["order_type"].ToString() == "6")
                             {
-                                if (roomlist["third_order_no"].ToString() == roomlist["order_no"].ToString())
+                                if (Convert.ToString(roomlist["third_order_no"]) == roomlist["order_no"].ToString())
                                 {
                                     roomlist["order_type"] = "线上信用住";
                                 }
@@ -283,7 +298,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                                 {
                                     roomlist["yu_e"] = Constants.YEZT3;
                                 }
-                                else if (Convert.ToDecimal(ff["yue"]) < Convert.ToDecimal(value))
+                                else if (!String.IsNullOrEmpty(value) && Convert.ToDecimal(ff["yue"]) < Convert.ToDecimal(value))
                                 {
                                     roomlist["yu_e"] = Constants.YEZT2;
                                 }
@@ -299,7 +314,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                             {
                                 roomlist["yu_e"] = Constants.YEZT3;
                             }
-                            else if (Convert.ToDecimal(roomlist["yu_e"]) < Convert.ToDecimal(value))
+                            else if (!String.IsNullOrEmpty(value) && Convert.ToDecimal(roomlist["yu_e"]) < Convert.ToDecimal(value))
                             {
                                 roomlist["yu_e"] = Constants.YEZT2;
                             }
@@ -396,7 +411,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                         {
                             roomlist["yu_e_state"] = Constants.YEZT3;
                         }
-                        else if (Convert.ToDecimal(roomlist["yu_e_state"]) < Convert.ToDecimal(value))
+                        else if (!String.IsNullOrEmpty(value) && Convert.ToDecimal(roomlist["yu_e_state"]) < Convert.ToDecimal(value))
                         {
                             roomlist["yu_e_state"] = Constants.YEZT2;
                         }

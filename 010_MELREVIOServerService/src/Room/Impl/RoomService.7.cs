@@ -63,7 +63,7 @@ namespace MELREVIO.Server.Service.Room.Impl
             list = sourceRoomList.ToList<TRRoom>();
             //当前预抵的数量
             IUOrderService _UOrderService = SpringContextHolder<IUOrderService>.GetObject("UserService");
-            List<TUOrder> orderlist = _UOrderService.SearchUOrder(new TUOrder() { RoomTypeCode = RoomType.RoomTypeCode, Hotelcode = hotelCode });
+            List<TUOrder> orderlist = _UOrderService.SearchUOrder(new TUOrder() { RoomTypeCode = RRoom.RoomTypeCode, Hotelcode = hotelCode });
             if (orderlist.Count > 0)
             {
                 List<TUOrder> newList = orderlist.Where(order => StartDate.Date >= order.DueCheckOutTime.Value.Date).ToList();
@@ -73,7 +73,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                     {
                         TRRoom mainRoom = mainRoomlist.FirstOrDefault(x => x.RoomCode == item.RoomCode);
 
-                        if (mainRoom!=null)
+                        if (mainRoom!=null && !list.Any(x => x.RoomCode == mainRoom.RoomCode))
                         {
                             mainRoom.RoomNo = mainRoom.RoomNo;
                             list.Add(mainRoom);
@@ -101,7 +101,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                     {
                         foreach (TRRepairPlan repairItem in repairPlans)
                         {
-                            TRRoom repairRoom = mainRoomlist.FirstOrDefault(x => x.RoomCode == repairItem.RoomCode && x.RoomTypeCode == RoomType.RoomTypeCode);
+                            TRRoom repairRoom = mainRoomlist.FirstOrDefault(x => x.RoomCode == repairItem.RoomCode && (RoomType == null || string.IsNullOrWhiteSpace(RoomType.RoomTypeCode) || x.RoomTypeCode == RoomType.RoomTypeCode));
                             if (repairRoom != null&&!string.IsNullOrWhiteSpace(repairRoom.RoomCode))
                             {
                                 TRRoom repiarRoomList = list.FirstOrDefault(x => x.RoomCode == repairRoom.RoomCode);
@@ -127,7 +127,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                     foreach (var item in reservelist)
                     {
                         IUReserveRoomService _UReserveRoomService = SpringContextHolder<IUReserveRoomService>.GetObject("UserService");
-                        IList<Hashtable> reservelist2 = _UReserveRoomService.SearchUReserveRoom(new TUReserveRoom() { MainOrderNo = item.OrderNo, State = "0", RoomtypeCode = RoomType.RoomTypeCode, Hotelcode = hotelCode });
+                        IList<Hashtable> reservelist2 = _UReserveRoomService.SearchUReserveRoom(new TUReserveRoom() { MainOrderNo = item.OrderNo, State = "0", RoomtypeCode = RRoom.RoomTypeCode, Hotelcode = hotelCode });
                         if (reservelist2.Count>0)
                         {
                             foreach (Hashtable ht in reservelist2)

@@ -202,12 +202,30 @@ namespace MELREVIO.Server.Service.Room.Impl
             string newroomtypename = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType() { HotelCode = hotelCode, RoomTypeCode = targetRoom.RoomTypeCode }).First().RoomTypeTitle;
 
 
+            if (string.IsNullOrWhiteSpace(orderNo))
+            {
+                throw new Exception("换房失败");
+            }
+            //验证换入的房间没有发生房态的变化
+            var rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { RoomCode = targetRoom.RoomCode, HotelCode = hotelCode, RoomTypeCode = targetRoom.RoomTypeCode }).ToList();
+            if (rooms.Count > 0)
+            {
+                string targetRoomState = string.Empty;
+                TRRoom room = rooms.FirstOrDefault();
+                targetRoomState = room.RoomStateCode;
+                //验证房态
+                if (targetRoomState != Constants.VC && targetRoomState != Constants.VD)
+                {
+                    throw new Exception("换入的房间状态发生变化,换房失败");
+                }
+            }
+
             #region 中盟备案
             CheckInfo oldroom = new CheckInfo();
             oldroom.checkTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             oldroom.checkType = false;
             oldroom.type = oldroomtypename;
-            oldroom.sn = targetRoom.RoomNo;
+            oldroom.sn = originRoom.RoomNo;
 
             CheckInfo newrooms = new CheckInfo();
             newrooms.checkTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -253,23 +271,6 @@ namespace MELREVIO.Server.Service.Room.Impl
             #endregion
 
             
-            if (string.IsNullOrWhiteSpace(orderNo))
-            {
-                throw new Exception("换房失败");
-            }
-            //验证换入的房间没有发生房态的变化
-            var rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom() { RoomCode = targetRoom.RoomCode, HotelCode = hotelCode, RoomTypeCode = targetRoom.RoomTypeCode }).ToList();
-            if (rooms.Count > 0)
-            {
-                string targetRoomState = string.Empty;
-                TRRoom room = rooms.FirstOrDefault();
-                targetRoomState = room.RoomStateCode;
-                //验证房态
-                if (targetRoomState != Constants.VC && targetRoomState != Constants.VD)
-                {
-                    throw new Exception("换入的房间状态发生变化,换房失败");
-                }
-            }
             //更新订单
             if (!BusinessDataAccessFacade.BusinessFacade.UOrderBusiness.UpdateUOrder(order, u_qlycode, hotelCode))
             {
@@ -339,8 +340,8 @@ namespace MELREVIO.Server.Service.Room.Impl
             {
                 mobile = uguest.Mobile,
                 room = targetRoom.LockParameterv,
-                checkintime = orders.CheckInTime.GetValueOrDefault().ToString("yyyy-MM-dd hh:mm"),
-                checkouttime = orders.DueCheckOutTime.GetValueOrDefault().ToString("yyyy-MM-dd hh:mm"),
+                checkintime = orders.CheckInTime.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm"),
+                checkouttime = orders.DueCheckOutTime.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm"),
             });
             #endregion
 

@@ -645,7 +645,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
                     };
                     if (!AbleSendSms(queue))
                     {
-                        return;
+                        continue;
                     }
                     bool flag = BusinessFacade.SQueueBusiness.SaveSQueue(queue);
 
@@ -1196,7 +1196,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
                 {
                     // Matching is by TempletCode against the queue row's TemplateId, so the first
                     // template with that code in the list wins.
-                    var sTemplet = listTemplet.Find(x => x.TempletCode == tsQueue.TemplateId);
+                    var sTemplet = listTemplet.Find(x => x.TempletCode == tsQueue.TemplateId && x.HotelCode == tsQueue.HotelCode);
 
                     if (sTemplet != null)
                     {
@@ -1288,9 +1288,11 @@ namespace MELREVIO.Server.Service.Sms.Impl
                     // "result" and "resultMessage", and the row has already been marked Fail in
                     // the catch above.
                     ResoveResultXmlString(xmlrs);
+                    string errMsg;
+                    dictionary.TryGetValue("errMsg", out errMsg);
                     // "0" in errMsg is the only value treated as delivered; any other value marks
                     // the row Fail.
-                    if (dictionary["errMsg"].Equals("0"))//发送成功修改短信队列状态：待发送更改为完成状态
+                    if ("0".Equals(errMsg))//发送成功修改短信队列状态：待发送更改为完成状态
                     {
                         tsQueue.Status = (int)MsgStatus.Success;
                         try
@@ -1310,7 +1312,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
                     else//发送失败目前进行失败重发.修改短信队列状态：待发送更改为等待状态
                     {
 
-                        log.Error("发送短信失败：" + dictionary["errMsg"]);
+                        log.Error("发送短信失败：" + errMsg);
                         tsQueue.Status = (int)MsgStatus.Fail;
                         try
                         {
@@ -1333,6 +1335,8 @@ namespace MELREVIO.Server.Service.Sms.Impl
             }
             catch (Exception ex)
             {
+                log.Error("发送短信队列异常：" + ex.Message, ex);
+                throw;
    
             }
         }

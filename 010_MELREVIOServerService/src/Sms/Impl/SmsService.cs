@@ -320,6 +320,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
             try
             {
                 string HotelCode = User.GetUser().HotelCode;
+                sTemplet.HotelCode = HotelCode;
                 TSTemplet _sTemplet = new TSTemplet();
                 _sTemplet.Id = sTemplet.Id;
                 _sTemplet.HotelCode = HotelCode;

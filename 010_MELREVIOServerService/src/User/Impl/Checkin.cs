@@ -1646,7 +1646,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     idCard = checkin.TuGest.CertNo,
                     price = Convert.ToSingle(checkin.TuOrder.Price),
                     phone = checkin.TuGest.Mobile,
-                    checkTime = checkin.TuOrder.CheckInTime.GetValueOrDefault().ToString("yyyy-MM-dd hh:mm:ss")
+                    checkTime = checkin.TuOrder.CheckInTime.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm:ss")
                 }, checkin.TuOrder.Hotelcode);
             }
             catch (Exception ex)
@@ -1681,7 +1681,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     obj.teamName = team.Name;
                 }
-                obj.openRoomTime = checkin.TuOrder.CheckInTime.GetValueOrDefault().ToString("yyyy-MM-dd hh:mm:ss");
+                obj.openRoomTime = checkin.TuOrder.CheckInTime.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm:ss");
                 obj.days = checkin.TuOrder.Days.ToString();
                 tvSys.openRoom(obj, checkin.TuOrder.Hotelcode, new NewModel.PingLianKeJi.GuestList
                 {
@@ -1782,8 +1782,8 @@ namespace MELREVIO.Server.Service.User.Impl
                     var sendParameter = new RequestBySend();
                     sendParameter.room = room.LockParameterv;
                     sendParameter.mobile = checkin.TuGest.Mobile;
-                    sendParameter.checkintime = checkin.TuOrder.CheckInTime.GetValueOrDefault().ToString("yyyy-MM-dd hh:mm");
-                    sendParameter.checkouttime = checkin.TuOrder.DueCheckOutTime.GetValueOrDefault().ToString("yyyy-MM-dd hh:mm");
+                    sendParameter.checkintime = checkin.TuOrder.CheckInTime.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm");
+                    sendParameter.checkouttime = checkin.TuOrder.DueCheckOutTime.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm");
                     lockMobile.MakeCard(sendParameter);
                 }
             }

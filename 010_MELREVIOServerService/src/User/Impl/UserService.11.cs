@@ -546,7 +546,10 @@ namespace MELREVIO.Server.Service.User.Impl
                         csci.CreateUnitAddQueue(protocolUnit);
                     }
                 }
-                return Constants.SUCCESS;
+                if (isOk) {
+                    return Constants.SUCCESS;
+                }
+                return Constants.ERROR0;
             } catch (Exception ex) {
                 throw new Exception(ex.Message, ex);
             }

@@ -540,7 +540,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
                 IList<Hashtable> uReserveList = BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.QueryUReserveAndRoom(ht, pageUtil);
 
-                if (uReserve.InTime.Value.Date != DateTime.Now.Date)
+                if (uReserve.InTime.HasValue && uReserve.InTime.Value.Date != DateTime.Now.Date)
                 {
                     var tempList = uReserveList.Where(p => p["order_source"].Equals("2") || (p["order_source"].Equals("3") && p["order_type"] != null)).ToList();
                     foreach (var item in tempList)

@@ -299,7 +299,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         THXmlUpdown tHXmlUpdown = new THXmlUpdown() { Hotelcode = hotelCode, QlyHotelcode = qlyhotelcode };
                         if (oldreservelist != null && oldreservelist.Count > 0)
                         {
-                            if (!obj.OrderSource.Equals("6") && !"4".Equals(obj.OrderSource) && !obj.OrderSource.Equals("2") && !obj.OrderSource.Equals("3"))//同步同方,美团，去哪儿
+                            if (!"6".Equals(obj.OrderSource) && !"4".Equals(obj.OrderSource) && !"2".Equals(obj.OrderSource) && !"3".Equals(obj.OrderSource))//同步同方,美团，去哪儿
                             {
                                 foreach (var pvbitem in oldreservelist)
                                 {
@@ -443,6 +443,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try
             {
                 string hotelCode = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel() { QlyHotelCode = obj.Hotelcode }).First().HotelCode;
+                obj.Hotelcode = hotelCode;
                 bool status = false;
                 TUReserve reserveold = new TUReserve();
                 var list = BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.SearchUReserve(new TUReserve() {Hotelcode=hotelCode, OrderNo = obj.OrderNo });

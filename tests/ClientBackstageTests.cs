@@ -160,6 +160,37 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
+        public void OperatorGetsTheTypedPositionAndNoOtherPositionIsRewritten()
+        {
+            Assert.Null(SignInAs("admin", "admin"));
+            CaptureMessages();
+            var typed = Unique("职位");
+            foreach (var name in new[] { Unique("职位"), typed })
+            {
+                Assert.NotEqual("0", WareHouseConnect.UpdateorAddHEmpl(new THEmpl { _empl_code = WareHouseConnect.GetSerialNo(Constants.HZW), _empl_name = name, _creater = "admin" }));
+            }
+            var positions = WareHouseConnect.SearchHEmpl(new THEmpl()).Select(p => p._id + "/" + p._empl_code + "/" + p._empl_name).ToList();
+
+            // LinkAddUserWindow: an existing position's name typed in, none picked from the list.
+            var page = new OperatorRightsMaintenanceVM(null, null);
+            var add = new AddUserVM(new HUser { _dept_code = page._dept, _allow_manual_price = 1, _discount_lower_limit = 0f, _isLink = page.IsLink ? 1 : 0 });
+            add.HUser._user_id = Unique("u");
+            add.HUser._name = "测试员";
+            add.HUser._password = "1";
+            add.SelectDepts = null;
+            add.ManualDept = Unique("部门");
+            add.ManualEmpl = typed;
+            Assert.True(add.Save());
+
+            // The operator holds that position; every position keeps its code and name.
+            Assert.Equal(positions, WareHouseConnect.SearchHEmpl(new THEmpl()).Select(p => p._id + "/" + p._empl_code + "/" + p._empl_name).ToList());
+            var vm = new OperatorRightsMaintenanceVM(null, null);
+            vm.QueryWGoodsBySelectCategory(vm.DeptList.Single(d => d._dept_name == add.ManualDept));
+            Assert.Equal(WareHouseConnect.SearchHEmpl(new THEmpl { _empl_name = typed }).Single()._empl_code, Assert.Single(vm.UserList)._position_id);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
         public void OperatorWithABlankAccountIsRefusedBeforeAnythingIsWritten()
         {
             Assert.Null(SignInAs("admin", "admin"));

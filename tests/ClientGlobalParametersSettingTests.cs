@@ -30,6 +30,28 @@ namespace MELREVIO.Client.Tests
         }
 
         [Fact]
+        public void TimeEditorsStoreTheTimeTheyShow()
+        {
+            // DateTimeVm: the hour changed, then the loaded hour picked again.
+            var constant = new THSysConstant { _code = "C_ZKZZ", _first_value = "08:00", _control_type = "3" };
+            var editor = new DateTimeVm(constant);
+            editor.CurHour = "09";
+            editor.CurHour = "08";
+            Assert.Equal("08:00", constant._first_value);
+
+            // ShiftBusinessRptVM: a fixed time, the first-handover mode, then the fixed time again.
+            var shift = new THSysConstant { _first_value = "07:30", _control_type = "5" };
+            var shiftEditor = new ShiftBusinessRptVM(shift);
+            shiftEditor.SelectedTimeMode = "每日首次交班时间";
+            Assert.Equal("25:00", shift._first_value);
+            shiftEditor.SelectedTimeMode = "固定时间点";
+            Assert.Equal("07:30", shift._first_value);
+            shiftEditor.CurMin = "45";
+            shiftEditor.CurMin = "30";
+            Assert.Equal("07:30", shift._first_value);
+        }
+
+        [Fact]
         public void DropdownEditorOffersTheListedOptionsAndStoresTheChoice()
         {
             var constant = new THSysConstant { _code = "C_MS", _first_value = "A", _second_value = "A,B,C", _control_type = "1" };

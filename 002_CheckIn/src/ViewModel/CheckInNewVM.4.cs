@@ -80,7 +80,7 @@ namespace CheckIn.ViewModel
             Decimal? defaultMoney = 0;
             // The default rate is looked up from the first selected room. Its type is shared by
             // all selected rooms because of the check above.
-            var rp = commEventMain.GetRoomPrice(SelectCheckInLists[0]._trRoomField._room_type_code, CheckInType, SelectedCustomer.CustomerType, SelectedCustomer.CustomerCode, SelectedCheckInStandard.StandardCode, SelectCheckInLists[0].SelectActivitytype.Event_code, Common.User.GetUser()._hotel_code);
+            var rp = commEventMain.GetRoomPrice(SelectCheckInLists[0]._trRoomField._room_type_code, CheckInType, SelectedCustomer.CustomerType, SelectedCustomer.CustomerType == "1" ? SelectedCustomer.MemberType : SelectedCustomer.CustomerCode, SelectedCheckInStandard.StandardCode, SelectCheckInLists[0].SelectActivitytype.Event_code, Common.User.GetUser()._hotel_code);
             defaultMoney = rp.RoomPrice;
             // The lowest allowed price is the default rate times the discount limit divided by 10.
             // For example, a default of 300 with a limit of 8 gives 300 × 0.8 = 240.
@@ -399,9 +399,10 @@ namespace CheckIn.ViewModel
             IsBusy = false;
             if (e.Error != null)
             {
-                // Rethrows any background error on the UI thread. IsBusy is reset first so the
-                // busy overlay does not stay on.
-                throw e.Error;
+                // Shows any background error and enables check-in again. IsBusy is reset first so
+                // the busy overlay does not stay on.
+                IsCheckInEnable = true;
+                CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = e.Error.Message });
             }
         }
 

@@ -752,6 +752,32 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// ParkingManagementVM's 查询 (SearchCommand) with a 登记时间 range typed in: only the cars registered in that range are
+        /// listed, whatever the quick-date choice.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ParkingSearchKeepsTheTypedRegisterDates()
+        {
+            var user = SignIn();
+            var day = DateTime.Today.AddDays(-10);
+            var old = new TUParkingManagement { _registerTime = day.AddHours(9), _parkingNo = SerialNoConnect.GetSerialNo("TCQ"), _carNo = Unique("D"), _hotelCode = user._hotel_code };
+            var now = new TUParkingManagement { _registerTime = DateTime.Now, _parkingNo = SerialNoConnect.GetSerialNo("TCQ"), _carNo = Unique("E"), _hotelCode = user._hotel_code };
+            Assert.True(UserConnect.SaveParkingManagement(old));
+            Assert.True(UserConnect.SaveParkingManagement(now));
+
+            var vm = new ParkingManagementVM();
+            for (int i = 0; i < 300 && vm.IsBusy; i++) System.Threading.Thread.Sleep(100);
+            vm.BeginTime = day;
+            vm.EndTime = day.AddDays(1).AddSeconds(-1);
+            vm.SearchCommand.Execute(null);
+            for (int i = 0; i < 300 && vm.IsBusy; i++) System.Threading.Thread.Sleep(100);
+
+            Assert.Contains(old._carNo, vm.ParkingList.Select(p => p._carNo));
+            Assert.DoesNotContain(now._carNo, vm.ParkingList.Select(p => p._carNo));
+        }
+
+        /// <summary>
         /// 在住订单 (OrderRoomVM "3", which 停车登记 and 补发早餐券 open): the stay's room typed in and searched lists its order; the
         /// pick goes into the car registration (CarRegistration.BtnSelectGuest_Click, CarRegistrationVM.ChangedGuest) and the
         /// reissue (ReissueBreakfastVM.SelectRoom, Init on its room).

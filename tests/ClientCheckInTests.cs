@@ -778,6 +778,43 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// 停车续费 (CarRenewal) of a resident's monthly car with the fee posted to the room: another in-house guest picked
+        /// (BtnSelectGuest_Click, ChangedGuest) takes the renewal, so the record and the fee line that CarRenewalVM.Save sends
+        /// (SaveParkingManagementByAutoInAccount with SaveAutoInAccount; Save itself names the window type and does not load
+        /// under Mono) carry that guest's room.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CarRenewedForAnotherGuestIsChargedToThatGuestsRoom()
+        {
+            var user = SignIn();
+            global::Common.User.SetUser(global::Common.User.ConverthUser(user));
+            var stays = Stays.CheckIn(user, 2);
+            var vm = new CarRenewalVM(new Model.UserModels.CarParkingManagement
+            {
+                CarNo = Unique("F"), GuestType = 0, ParkingType = 1, AutoEntryAccount = 1, RoomNo = stays[0]._room_no, RoomCode = stays[0]._room_code,
+                OrderNo = stays[0]._order_no, Name = stays[0]._name, ParkingNo = SerialNoConnect.GetSerialNo("TCQ"), PointTime = DateTime.Today.AddDays(1)
+            });
+            var other = stays[1];
+            vm.SelectGuest = new LivingGuest { OrderNo = other._order_no, RoomNo = other._room_no, RoomCode = other._room_code, Name = other._name, ArchivesNo = other._archives_no };
+            vm.ChangedGuest();
+            vm.RenewTime = DateTime.Today.AddDays(30);
+            vm.ParkingRate = 300m;
+
+            var renewal = new TUParkingManagement
+            {
+                _hotelCode = user._hotel_code, _operator = user._user_id, _parkingRate = vm.ParkingRate, _parkingNo = vm.ParkingNo, _name = vm.Name,
+                _registerTime = DateTime.Now, _guestType = vm.GuestType, _parkingType = vm.ParkingType, _autoEntryAccount = vm.AutoEntryAccount, _carNo = vm.CarNo,
+                _pointTime = vm.RenewTime, _orderNo = vm.OrderNo, _roomNo = vm.RoomNo, _roomCode = vm.RoomCode, _archivesNo = vm.ArchivesNo
+            };
+            Assert.True(UserConnect.SaveParkingManagementByAutoInAccount(renewal, vm.SaveAutoInAccount()));
+
+            var line = Assert.Single(HotelConnect.SearchHAccounts(new THAccounts { _no = other._order_no, _hotel_code = user._hotel_code }), a => a._money == 300m);
+            Assert.Equal(new[] { other._room_no, other._room_code }, new[] { line._room_no, line._room_code });
+            Assert.Equal(other._room_code, UserConnect.SearchParkingManagement(new TUParkingManagement { _parkingNo = vm.ParkingNo }).Single()._roomCode);
+        }
+
+        /// <summary>
         /// 在住订单 (OrderRoomVM "3", which 停车登记 and 补发早餐券 open): the stay's room typed in and searched lists its order; the
         /// pick goes into the car registration (CarRegistration.BtnSelectGuest_Click, CarRegistrationVM.ChangedGuest) and the
         /// reissue (ReissueBreakfastVM.SelectRoom, Init on its room).

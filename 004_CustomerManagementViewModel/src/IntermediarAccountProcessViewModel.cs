@@ -122,11 +122,11 @@ namespace CustomerManagement.ViewModel
                 UnSettleTotalMoney = list2.Sum(x => x._UnitAccount._money).ToString();
 
                 // Replaces creator user ids with display names, leaving "System" and null as they
-                // are. First() throws if the user lookup returns nothing, which aborts the whole
-                // refresh. Only the current page is resolved, one lookup per record.
+                // are. An id that matches no user is left as it is. Only the current page is resolved,
+                // one lookup per record.
                 list1.Where(x => x._UnitAccount._creater != "System"   && x._UnitAccount._creater != null).ToList().ForEach(x =>
                 {
-                    x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name;
+                    x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First();
                 });
 
                 medi._UnSettledMediAccountList = list1;
@@ -170,7 +170,7 @@ namespace CustomerManagement.ViewModel
 
                 list1.Where(x => x._UnitAccount._creater != "System" && x._UnitAccount._creater != null).ToList().ForEach(x =>
                     {
-                        x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name;
+                        x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First();
                     });
 
 
@@ -246,7 +246,7 @@ namespace CustomerManagement.ViewModel
 
             list1.Where(x => x._UnitAccount._creater != "System" && x._UnitAccount._creater != null).ToList().ForEach(x =>
             {
-                x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name;
+                x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First();
             });
             medi._GatheringAccountList = list1;
         }
@@ -284,7 +284,7 @@ namespace CustomerManagement.ViewModel
             }
             list1.Where(x => x._UnitAccount._creater != "System" && x._UnitAccount._creater != null).ToList().ForEach(x =>
             {
-                x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name;
+                x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First();
             });
             medi._AdvanceAccountList = list1;
         }
@@ -311,7 +311,7 @@ namespace CustomerManagement.ViewModel
             }
             list1.Where(x => x._UnitAccount._creater != "System" && x._UnitAccount._creater != null).ToList().ForEach(x =>
             {
-                x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).First()._name;
+                x._UnitAccount._creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._UnitAccount._creater }).Select(u => u._name).DefaultIfEmpty(x._UnitAccount._creater).First();
             });
             medi._RakeBackAccountList = list1;
         }
@@ -340,14 +340,14 @@ namespace CustomerManagement.ViewModel
                 }
                 list1.Where(x => x._AccountBook.Creater != "System" && x._AccountBook.Creater != null).ToList().ForEach(x =>
                 {
-                    x._AccountBook.Creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._AccountBook.Creater }).First()._name;
+                    x._AccountBook.Creater = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._AccountBook.Creater }).Select(u => u._name).DefaultIfEmpty(x._AccountBook.Creater).First();
                 });
 
                 // The settling user is resolved separately from the creator, with the same
-                // "System"/null exemption and the same throw when a user id is not found.
+                // "System"/null exemption, and an id that matches no user is left as it is.
                 list1.Where(x => x._AccountBook.SettleMen != "System" && x._AccountBook.SettleMen != null).ToList().ForEach(x =>
                 {
-                    x._AccountBook.SettleMen = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._AccountBook.SettleMen }).First()._name;
+                    x._AccountBook.SettleMen = WareHouseConnect.SearchHUser(new THUser() { _user_id = x._AccountBook.SettleMen }).Select(u => u._name).DefaultIfEmpty(x._AccountBook.SettleMen).First();
                 });
 
                 medi.AccSetManageList = list1;

@@ -353,6 +353,31 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// 单位账务's 未结账务 tab (UnitAccountPrcessViewModel.RefreshUnSettled) on a charge booked by a user no longer on file:
+        /// the charge is listed, its creator shown as the id it was booked with.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OpenChargeBookedByARemovedUserIsListed()
+        {
+            Assert.Null(new Shell.LoginViewModel { LoginName = "admin", Password = "admin" }.SignIn());
+            var user = (THUser)global::Common.User.GetUser();
+            var unit = NewCompany(user);
+            Charge(user, unit._archives_no, 0, 120m, "YW-JS-GZ-DW");
+            string removed = Unique("离职");
+            MELREVIO.Tests.ServerCall.Sql("update t_h_unit_account set creater = @p0 where custom_acc = @p1", removed, unit._archives_no);
+
+            var account = new CustomerManagement.ViewModel.UnitAccountPrcessViewModel(null, null);
+            Idle(account);
+            account.pageIndex = 1;
+            account.RefreshUnSettled(CompanyRow(user, unit));
+            var entry = Assert.Single(account.UnSettledMediAccountListPage.List)._UnitAccount;
+            Assert.Equal(120m, entry._money);
+            Assert.Equal(removed, entry._creater);
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(account);
+        }
+
+        /// <summary>
         /// 中介管理 (IntermediaryView) and 中介账务 (IntermediarAccountProcessView) past their first page: each pager's page 2 lists
         /// the 21st agency of the name typed in (IntermediaryViewModel's pageindex, then the load its Refresh starts;
         /// IntermediarAccountProcessViewModel.Refresh(2, …)) and an agency's open charge after its first 20 (未结账务: RefreshUnSettled on page 2).
@@ -685,6 +710,45 @@ namespace MELREVIO.Client.Tests
             var second = UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _name = names[1] }).Single();
             Assert.Equal(5000m, second._attach_amount);
             Assert.Equal(1, second._is_disable);
+        }
+
+        /// <summary>
+        /// UnitMainViewModel.ImportExcelToUnit itself on a sheet of one company whose 协议终止日期 and 是否有效 cells are empty:
+        /// the company is saved (open-ended, and disabled as 是否有效 0 would make it).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OneCompanySheetWithEmptyCellsIsImported()
+        {
+            SignIn();
+            string name = Unique("导入丙");
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Unique("unit") + ".xlsx");
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = book.CreateSheet("单位");
+            string[][] cells =
+            {
+                new[] { "单位名称", "负责人", "电话", "传真", "挂账上限", "协议终止日期", "是否有效" },
+                new[] { name, "钱七", "13800000003", "", "不允许挂账", "", "" }
+            };
+            for (int r = 0; r < cells.Length; r++)
+            {
+                var row = sheet.CreateRow(r);
+                for (int c = 0; c < cells[r].Length; c++)
+                {
+                    row.CreateCell(c).SetCellValue(cells[r][c]);
+                }
+            }
+            using (var file = System.IO.File.Create(path))
+            {
+                book.Write(file);
+            }
+
+            var main = Unposted<CustomerManagement.ViewModel.UnitMainViewModel>();
+            Assert.True(main.ImportExcelToUnit(path));
+            var unit = Assert.Single(UserConnect.SearchUProtocolUnit(new TUProtocolUnit { _name = name }));
+            Assert.Equal(0m, unit._attach_amount);
+            Assert.Null(unit._contract_end);
+            Assert.Equal(1, unit._is_disable);
         }
 
         [Fact]

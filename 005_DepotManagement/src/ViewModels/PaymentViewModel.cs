@@ -94,6 +94,11 @@ namespace DepotManagement.ViewModels
                 ErrorTip = "金额不能为空！";
                 return;
             }
+            if (string.IsNullOrEmpty(SelectTwBank._bank_code))
+            {
+                ErrorTip = "请选择银行账户";
+                return;
+            }
             bool saved = WareHouseConnect.SaveUnitAccount(new TWUnitAccount { _supplier_code = SelectedSupplier._supplier_code, _price = WUnitAccount._price, _bank_code = SelectTwBank._bank_code, _business_type = "3" });
             if (saved)
             {

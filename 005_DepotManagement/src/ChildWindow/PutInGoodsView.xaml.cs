@@ -121,8 +121,10 @@ namespace DepotManagement.ChildWindow
             else if(e.Key == Key.Return)
             {
                 var vm = this.DataContext as PutInGoodsViewModel;
-                // Only a selection made with the arrow keys reaches here; a mouse pick goes
-                // straight to SelectWoods in the mouse-up handler.
+                // The drop-down's current selection is read when Enter is pressed.
+                var mypopup = this.FindVisualChildByName<Popup>(PutInDataGrid, "popusBottom2");
+                var selectDataGrid = (mypopup == null || mypopup.Child == null) ? null : this.FindVisualChildByName<RadGridView>(mypopup.Child, "SelectDataGrid");
+                wGoods = selectDataGrid == null ? null : selectDataGrid.SelectedItem as WGoods;
                 vm.SelectWoods(wGoods);
             }
         }

@@ -113,6 +113,10 @@ namespace DepotManagement.ChildWindow
             else if (e.Key == Key.Return)
             {
                 AllotDetailViewModel vm = this.DataContext as AllotDetailViewModel;
+                // The drop-down's current selection is read when Enter is pressed.
+                var mypopup = this.FindVisualChildByName<Popup>(PutInDataGrid, "popusBottom2");
+                var selectDataGrid = (mypopup == null || mypopup.Child == null) ? null : this.FindVisualChildByName<RadGridView>(mypopup.Child, "SelectDataGrid");
+                wGoods = selectDataGrid == null ? null : selectDataGrid.SelectedItem as WGoods;
                 vm.SelectWoods(wGoods);
             }
         }

@@ -149,6 +149,10 @@ namespace DepotManagement.ChildWindow
             if (e.Key == Key.Return)
             {
                 OverDeatilViewModel model = this.DataContext as OverDeatilViewModel;
+                // The drop-down's current selection is read when Enter is pressed.
+                var mypopup = this.FindVisualChildByName<Popup>(PutInDataGrid, "popusBottom2");
+                var selectDataGrid = (mypopup == null || mypopup.Child == null) ? null : this.FindVisualChildByName<RadGridView>(mypopup.Child, "SelectDataGrid");
+                wGoods = selectDataGrid == null ? null : selectDataGrid.SelectedItem as Model.WGoods;
                 model.SelectWoods(wGoods);
             }
         }

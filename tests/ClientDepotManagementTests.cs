@@ -269,6 +269,34 @@ namespace MELREVIO.Client.Tests
             Assert.Contains(checkOut.ObsTwGoodses, g => g._goods_code == code);
         }
 
+        /// <summary>
+        /// PutInGoodsViewModel: goods picked from a line's drop-down price that line at the goods' price, and a deleted
+        /// line's amount leaves the slip's total.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StockInTotalFollowsThePickedGoodsAndTheDeletedLine()
+        {
+            SignIn();
+            NewSupplier();
+            var first = Assert.Single(WareHouseConnect.SearchWGoods(new TWGoods { _goods_code = StockedGoods(1)._goods_code }, "1"));
+            var second = Assert.Single(WareHouseConnect.SearchWGoods(new TWGoods { _goods_code = StockedGoods(1)._goods_code }, "1"));
+            var vm = new PutInGoodsViewModel();
+            var line = vm.ObservableCollection[0];
+            var other = vm.ObservableCollection[1];
+
+            vm.CuttentGoods = line;
+            vm.SelectWoods(first);
+            line._goods_num = 2;
+            vm.CuttentGoods = other;
+            vm.SelectWoods(second);
+            Assert.Equal(3m, other.TotalMoney);
+            Assert.Equal(9m, vm.GoodsIn._in_money);
+
+            vm.DelCommand.Execute(line);
+            Assert.Equal(3m, vm.GoodsIn._in_money);
+        }
+
         /// <summary>A stock out of 4 from batches of 3 at 10 and 3 at 12 takes the first batch whole and one of the second.</summary>
         [Fact]
         [Trait("Category", "Server")]

@@ -297,6 +297,35 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(3m, vm.GoodsIn._in_money);
         }
 
+        /// <summary>
+        /// CheckOutStockViewModel: a line whose quantity cell is cleared counts as nothing, and a deleted line's amount
+        /// leaves the slip's amount.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void StockOutAmountFollowsAClearedQuantityAndTheDeletedLine()
+        {
+            SignIn();
+            NewSupplier();
+            var first = StockedGoods(3);
+            var second = StockedGoods(3);
+            var vm = new CheckOutStockViewModel();
+            var line = vm.ObservableCollection[0];
+            var other = vm.ObservableCollection[1];
+
+            vm.CuttentGoods = line;
+            vm.SelectWoods(first);
+            line._out_num = null;
+            Assert.Equal(0m, vm.GoodsOut.OutMoney);
+            line._out_num = 2;
+            vm.CuttentGoods = other;
+            vm.SelectWoods(second);
+            Assert.Equal((decimal)(2 * first._mini_price + second._mini_price), vm.GoodsOut.OutMoney);
+
+            vm.DelCommand.Execute(line);
+            Assert.Equal((decimal)second._mini_price, vm.GoodsOut.OutMoney);
+        }
+
         /// <summary>A stock out of 4 from batches of 3 at 10 and 3 at 12 takes the first batch whole and one of the second.</summary>
         [Fact]
         [Trait("Category", "Server")]

@@ -153,7 +153,7 @@ namespace Reception.ViewModel
                         AccountsOrders.IsVerifyPassword = false;
                     }
                 }
-                else if (AccountsOrders.Password == Password)
+                else if (AccountsOrders.Password == Password && Num < 3)
                 {
                     AccountsOrders.IsVerifyPassword = true;
                 }

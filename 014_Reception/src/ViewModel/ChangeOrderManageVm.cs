@@ -125,19 +125,19 @@ namespace Reception.ViewModel
                 }
                 else if (SelectedChangeOrderTime.Date == Constants.Orderdate13)
                 {
-                    // Builds a Monday-to-Sunday week from DayOfWeek, where Sunday is 0. For a
-                    // Wednesday, dow is 3: the start is today minus 2 days (Monday 00:00), and the
+                    // Builds a Monday-to-Sunday week from DayOfWeek, with Sunday counted as day 7. For
+                    // a Wednesday, dow is 3: the start is today minus 2 days (Monday 00:00), and the
                     // end is today plus 4 days (Sunday 23:59:59).
-                    begintime = begintime.Value.AddDays(1 - Convert.ToInt32(begintime.Value.DayOfWeek));
-                    endtime = endtime.Value.AddDays(1 - Convert.ToInt32(endtime.Value.DayOfWeek) + 6);
+                    begintime = begintime.Value.AddDays(-((Convert.ToInt32(begintime.Value.DayOfWeek) + 6) % 7));
+                    endtime = endtime.Value.AddDays(-((Convert.ToInt32(endtime.Value.DayOfWeek) + 6) % 7) + 6);
                 }
                 else if (SelectedChangeOrderTime.Date == Constants.Orderdate15)
                 {
                     // Gives the week before. For a Wednesday, the start is today minus 9 days (the
                     // previous Monday) and the end is today minus 3 days (the previous Sunday
                     // 23:59:59).
-                    begintime = begintime.Value.AddDays(1 - Convert.ToInt32(begintime.Value.DayOfWeek) - 7);
-                    endtime = endtime.Value.AddDays(0 - Convert.ToInt32(endtime.Value.DayOfWeek));
+                    begintime = begintime.Value.AddDays(-((Convert.ToInt32(begintime.Value.DayOfWeek) + 6) % 7) - 7);
+                    endtime = endtime.Value.AddDays(-((Convert.ToInt32(endtime.Value.DayOfWeek) + 6) % 7) - 1);
                 }
                 #endregion
 

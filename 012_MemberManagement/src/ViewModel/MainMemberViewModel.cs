@@ -357,7 +357,7 @@ namespace MemberManagement.ViewModel
                 }
                 else
                 {
-                    memberAndGuest.HotelName = LinkUtils.SearchLinkInfo().Hotels.First(x => x.hotel_code == memberAndGuest.TuMember._hotel_code).name;
+                    memberAndGuest.HotelName = LinkUtils.SearchLinkInfo().Hotels.Where(x => x.hotel_code == memberAndGuest.TuMember._hotel_code).Select(x => x.name).FirstOrDefault() ?? string.Empty;
                 }
 
                 // Role permissions can only disable buttons that the state rules left on. They
@@ -1655,7 +1655,7 @@ namespace MemberManagement.ViewModel
                 }
                 else
                 {
-                    temp.HotelName = LinkUtils.SearchLinkInfo().Hotels.First(x => x.hotel_code == temp.TuMember._hotel_code).name;
+                    temp.HotelName = LinkUtils.SearchLinkInfo().Hotels.Where(x => x.hotel_code == temp.TuMember._hotel_code).Select(x => x.name).FirstOrDefault() ?? string.Empty;
                 }
 
                 list.Add(temp);
@@ -1710,7 +1710,7 @@ namespace MemberManagement.ViewModel
                 }
                 else
                 {
-                    temp.HotelName = LinkUtils.SearchLinkInfo().Hotels.First(x => x.hotel_code == temp.TuMember._hotel_code).name;
+                    temp.HotelName = LinkUtils.SearchLinkInfo().Hotels.Where(x => x.hotel_code == temp.TuMember._hotel_code).Select(x => x.name).FirstOrDefault() ?? string.Empty;
                 }
 
                 list.Add(temp);

@@ -188,8 +188,8 @@ namespace MemberManagement.ViewModel
                 return false;
             }
             // For example, with a top-up of 1000, 800 already invoiced and 300 new, the total is
-            // 100 over, so confirmation is asked when the tax is 0 or less.
-            if ((InvoiceAmount + OfInvoicedAmount - ConsumAmount) > 0 && InvoiceTax <= 0)
+            // 100 over, so confirmation is asked, whatever the tax.
+            if ((InvoiceAmount + OfInvoicedAmount - ConsumAmount) > 0)
             {
                 var result = UMessageBox.Show(Common.Constants.TOOLTIPTITLE, "开票金额超过充值金额，确认要继续开票吗?");
                 if (result != true)

@@ -128,10 +128,9 @@ namespace Reception.ViewModel
                 return false;
             }
             // The overrun prompt appears only when the new amount plus what is already invoiced
-            // exceeds consumption and no tax is entered; with a positive InvoiceTax the overrun is
-            // saved without asking. Example: consumed 500, invoiced 300, new 250 gives 50 over, so
-            // the prompt shows when tax is 0.
-            if (InvoiceAmount + OfInvoicedAmount - ConsumAmount > 0 && InvoiceTax <= 0)
+            // exceeds consumption, whatever the tax. Example: consumed 500, invoiced 300, new 250
+            // gives 50 over, so the prompt shows.
+            if (InvoiceAmount + OfInvoicedAmount - ConsumAmount > 0)
             {
                 var result = UMessageBox.Show(Constants.TOOLTIPTITLE, "开票金额超过消费金额，确认要继续开票吗?");
                 // A closed dialog returns null, and that cancels the save just like an explicit

@@ -505,6 +505,26 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
+        public void FolioPagesCountThePendingChargeAndEveryStoredLine()
+        {
+            var order = CheckIn(1).Single();
+            RoomCharge(order, 268m);
+            CashDeposit(order, 300m);
+            // The whole folio: the stay's pending automatic room charge and its stored lines.
+            int lines = Folio(order).List.Count;
+
+            // AccountsProcessVm.ComputeAllianceAccAndStat paged one line at a time: every page counts all the lines.
+            var wc = new THAccounts { _no = order._order_no, _rela_code = order.RelaCode };
+            for (int index = 1; index <= lines; index++)
+            {
+                var page = HotelConnect.SearchHAccountsPageForCustomerAcc(wc, new UserPageUtil { _pageIndex = index, _pagesize = 1 });
+                Assert.Single(page.List);
+                Assert.Equal(lines, page.PageUtilAcc._totalCount);
+            }
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
         public void SettledSingleRoomIsCheckedOutAndItsRoomTurnsDirty()
         {
             var order = CheckIn(1).Single();

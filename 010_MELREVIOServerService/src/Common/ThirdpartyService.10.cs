@@ -137,8 +137,8 @@ namespace MELREVIO.Server.Service.Common
                 {
                     returnstr += "<SUVERL>";
                     returnstr += "<hotel_code>" + val.HotelCode.ToString() + "</hotel_code>";
-                    returnstr += "<Name>" + val.Name.ToString() + "</Name>";
-                    returnstr += "<address>" + val.Address + "</address>";
+                    returnstr += "<Name>" + XmlText(val.Name) + "</Name>";
+                    returnstr += "<address>" + XmlText(val.Address) + "</address>";
                     returnstr += "<tel>" + val.Tel.ToString() + "</tel>";
                     returnstr += "</SUVERL>";
                 }
@@ -179,7 +179,7 @@ namespace MELREVIO.Server.Service.Common
                     {
                         returnstr += "<SUVERL>";
                         returnstr += "<Standart_code>" + val.StandardCode + "</Standart_code>";
-                        returnstr += "<Standart_name>" + val.StandardName + "</Standart_name>";
+                        returnstr += "<Standart_name>" + XmlText(val.StandardName) + "</Standart_name>";
                         returnstr += "</SUVERL>";
                     }
                     returnstr += "</Body></Context>";

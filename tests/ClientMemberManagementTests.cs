@@ -452,6 +452,27 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(card + "P", RowAgain(row).TuMember._card_no);
         }
 
+        /// <summary>
+        /// The partner recharge (ThirdpartyService's web binding, SetMemberMoney) of 100 on a card the hotel registered,
+        /// with the optional gift money left empty: it is taken and adds 100 to the card.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartnerRechargesTheCardWithoutAGift()
+        {
+            var user = SignInAsLoginWindow();
+            var row = RegisterFromWindow(user, CardType("储值卡" + ClientSession.Unique("")));
+            decimal before = RowAgain(row).TuMember._consume_money.GetValueOrDefault();
+            string message = "<root><SUVERL><card_no>" + row.TuMember._card_no + "</card_no><RechargeMoney>100</RechargeMoney><GiftMoney></GiftMoney>"
+                + "<IsMoneyOrCard>1</IsMoneyOrCard><hotel_code>" + user._hotel_code + "</hotel_code><Source>YiDangJia_Canying</Source></SUVERL></root>";
+            using (var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+            {
+                string reply = System.Xml.Linq.XElement.Parse(web.DownloadString(ServiceInvoker.CreateAddress("ThirdpartyService", "IThirdpartyService").Uri + "/SetMemberMoney?money=" + Uri.EscapeDataString(message))).Value;
+                Assert.Contains("<Msg ID=\"OK\">", reply);
+            }
+            Assert.Equal(before + 100m, RowAgain(row).TuMember._consume_money);
+        }
+
         /// <summary>A workbook with the importer's columns (MemberImport's template) and one row per member.</summary>
         private static string ImportFile(params string[][] rows)
         {

@@ -149,6 +149,30 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// The partner's deposit on a booking made in the booking window (ThirdpartyService's web binding, payBookGold, as the
+        /// partner sends it again when it gets no answer): sent twice, the deposit of 200 is booked on the order once.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartnerDepositSentTwiceIsBookedOnce()
+        {
+            var user = SignInAtTheLoginWindow();
+            var orderNo = BookThroughTheWindow(user, RoomTypeWithTwoRooms(), Unique("客"), null);
+            string qly = HotelConnect.SearchHHotel(new Model.HotelService.THHotel { _hotel_code = user._hotel_code }).First()._qlyhotelcode;
+            string message = "<request><payBookGold><hotelCode>" + qly + "</hotelCode><key>YiDangJia_Canying</key><money>200</money><orderId>" + orderNo
+                + "</orderId></payBookGold></request>";
+            for (int i = 0; i < 2; i++)
+            {
+                using (var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+                {
+                    string reply = System.Xml.Linq.XElement.Parse(web.DownloadString(ServiceInvoker.CreateAddress("ThirdpartyService", "IThirdpartyService").Uri + "/payBookGold?message=" + Uri.EscapeDataString(message))).Value;
+                    Assert.Contains("<result>0</result>", reply);
+                }
+            }
+            Assert.Equal(200m, HotelConnect.SearchHAccounts(new THAccounts { _no = orderNo }).Where(a => a._business_type == "YW-JS-DJ-WXinPay").Sum(a => a._money));
+        }
+
+        /// <summary>
         /// The booking window's remaining rooms (GetRoooms → SelectDestineRoomState): a room of the type put under repair from today
         /// (BatchRepairRoomWnd.Ok_Click: the room out of order and its plan) is one fewer to book.
         /// </summary>

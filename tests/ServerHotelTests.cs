@@ -269,6 +269,20 @@ namespace MELREVIO.Tests
         }
 
         [Fact]
+        public void PositionIsRenamedInPlace()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHEmpl(new THEmpl { EmplCode = role, EmplName = "岗位" + role }));
+                THEmpl stored = service.SearchHEmpl(new THEmpl { EmplCode = role }).Single();
+                stored.EmplName = "职位" + role;
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHEmpl(stored));
+                Assert.Equal("职位" + role, service.SearchHEmpl(new THEmpl { EmplCode = role }).Single().EmplName);
+            }
+        }
+
+        [Fact]
         public void BankAccountIsAddedAndChanged()
         {
             using (ServerCall.Admin())

@@ -191,6 +191,42 @@ namespace MELREVIO.Tests
             }
         }
 
+        /// <summary>
+        /// A list of hourly (钟点房) or special (特殊规) prices whose later new line repeats a stored price is refused whole: its
+        /// earlier new line is not saved either.
+        /// </summary>
+        [Fact]
+        public void PriceListRepeatingAStoredPriceIsRefusedWhole()
+        {
+            using (ServerCall.Admin())
+            {
+                RoomService service = new RoomService();
+                TRRoom room = AddRoom(service);
+                Assert.Equal(Constants.SUCCESS, service.SaveRHourRoomPrice(new List<TRHourRoomPrice> { new TRHourRoomPrice { RoomCode = room.RoomCode, ZCode = "S1", StartPrice = 60m, AddUnitTimePrice = 10m } }));
+                Assert.Equal(Constants.ERROR2, service.SaveRHourRoomPrice(new List<TRHourRoomPrice>
+                {
+                    new TRHourRoomPrice { RoomCode = room.RoomCode, ZCode = "S2", StartPrice = 80m, AddUnitTimePrice = 10m },
+                    new TRHourRoomPrice { RoomCode = room.RoomCode, ZCode = "S1", StartPrice = 60m, AddUnitTimePrice = 10m }
+                }));
+                Assert.Empty(service.SearchRHourRoomPrice(new TRHourRoomPrice { RoomCode = room.RoomCode, ZCode = "S2" }));
+
+                try
+                {
+                    Assert.Equal(Constants.SUCCESS, service.SaveRSpecialRoomPrice(new List<TRSpecialRoomPrice> { new TRSpecialRoomPrice { RoomCode = room.RoomCode, PlanCode = "P1", FullPrice = 150m } }));
+                    Assert.Equal(Constants.ERROR2, service.SaveRSpecialRoomPrice(new List<TRSpecialRoomPrice>
+                    {
+                        new TRSpecialRoomPrice { RoomCode = room.RoomCode, PlanCode = "P2", FullPrice = 170m },
+                        new TRSpecialRoomPrice { RoomCode = room.RoomCode, PlanCode = "P1", FullPrice = 150m }
+                    }));
+                    Assert.Empty(service.SearchRSpecialRoomPrice(new TRSpecialRoomPrice { RoomCode = room.RoomCode, PlanCode = "P2" }));
+                }
+                finally
+                {
+                    ServerCall.Sql("delete from t_r_special_room_price where room_code = @p0", roomNo);
+                }
+            }
+        }
+
         [Fact]
         public void IssuedCardIsRecordedAndTheLockCounterMovesOn()
         {

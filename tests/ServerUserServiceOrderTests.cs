@@ -122,6 +122,21 @@ namespace MELREVIO.Server.Tests
             Assert.Single(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + Constants.JZZT0 }));
         }
 
+        /// <summary>A booking that the external channel sends (UpdateorAddUReserve_wd) under the hotel's cloud code is stored under the hotel's own code.</summary>
+        [Fact]
+        public void ChannelBookingIsStoredUnderTheHotelsOwnCode()
+        {
+            string cloudCode = DataMapper.Search(new THHotel { HotelCode = hotel }).Single().QlyHotelCode;
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                Assert.Equal(Constants.SUCCESS, new UserService().UpdateorAddUReserve_wd(new TUReserve
+                {
+                    OrderNo = tag + "W", Hotelcode = cloudCode, Name = "channel guest", State = "0", OrderSource = "1", InTime = DateTime.Today.AddHours(14), OutTime = DateTime.Today.AddDays(1)
+                }));
+            }
+            Assert.Equal(hotel, DataMapper.Scalar("select hotelcode from t_u_reserve where order_no = @n", new Dictionary<string, object> { { "@n", tag + "W" } }));
+        }
+
         [Fact]
         public void HistoryOrderIsSavedQueriedUpdatedAndDeleted()
         {

@@ -477,6 +477,17 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("YEZT1", Tile(Board(), room)["yu_e"]);
         }
 
+        /// <summary>A credit stay made at the desk (order type 6 without a platform order number) is marked 线下信用住 on its room's tile.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void DeskCreditStayIsMarkedOnItsTile()
+        {
+            var room = ClientCheckInTests.VacantRooms(1)[0];
+            string order = CheckIn(room)[0];
+            DataMapper.Execute("update t_u_order set order_type = '6' where order_no = @n", new Dictionary<string, object> { { "@n", order } });
+            Assert.Equal("线下信用住", Tile(Board(), room)["order_type"]);
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void StayWhoseCheckoutIsUndoneIsBackInItsRoomWithItsRoomType()

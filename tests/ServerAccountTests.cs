@@ -90,6 +90,40 @@ namespace MELREVIO.Tests
             }
         }
 
+        /// <summary>
+        /// The day's check-in analysis by guest source (营业日报 job, MakeAnalysisReportEachData) puts a member stay's room fee in the
+        /// member (会员) row and a walk-in stay's in the walk-in (散客) row.
+        /// </summary>
+        [Fact]
+        public void GuestSourceAnalysisPutsMemberAndWalkInFeesInTheirOwnRows()
+        {
+            DateTime day = DateTime.Today.AddDays(-1);
+            DataMapper.Insert(new THHotel { HotelCode = hotel, Name = "analysis test" });
+            foreach (var stay in new[] { new { No = order + "M", Source = Constants.RZSCFL4, Fee = 300m }, new { No = order + "W", Source = Constants.RZSCFL1, Fee = 200m } })
+            {
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUOrder { OrderNo = stay.No, Hotelcode = hotel, MarketType = stay.Source });
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUOrderRela { OrderNo = stay.No, RelaCode = stay.No, Hotelcode = hotel, InState = "3" });
+                THAccounts entry = Entry(hotel, stay.No, "BC0", "YW-SR-FF-QRZ", stay.Fee);
+                entry.ConsumeTime = day.AddHours(10);
+                entry.RoomNightNo = 1;
+                DataMapper.Insert(entry);
+            }
+            try
+            {
+                new GenerateBusinessReptSer().MakeAnalysisReportEachData(day.AddHours(6), day.AddDays(1).AddHours(6), hotel);
+                List<THCheckinAnalysisByGuest> rows = MELREVIO.Server.BusinessDataAccessFacade.BusinessFacade.HCheckinAnalysisByGuestBusiness
+                    .SearchHCheckinAnalysisByGuest(new THCheckinAnalysisByGuest { HotelCode = hotel, BusinessDate = day });
+                Assert.Equal(300m, rows.Single(r => r.GuestSource == "会员").DayRevenues);
+                Assert.Equal(200m, rows.Single(r => r.GuestSource == "散客").DayRevenues);
+            }
+            finally
+            {
+                ServerCall.Sql("delete from t_u_order where hotelcode = @p0", hotel);
+                ServerCall.Sql("delete from t_u_order_rela where hotelcode = @p0", hotel);
+                ServerCall.Sql("delete from t_h_checkin_analysis_by_guest where hotel_code = @p0", hotel);
+            }
+        }
+
         [Fact]
         public void DailyBusinessReportSumsTheDaysPostingsAndIsRebuiltOnRerun()
         {

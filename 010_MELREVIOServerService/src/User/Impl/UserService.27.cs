@@ -311,8 +311,8 @@ namespace MELREVIO.Server.Service.User.Impl
                 RequestBySend rs = new RequestBySend();
                 rs.room = room.LockParameterv;
                 rs.mobile = guest.Mobile;
-                rs.checkintime = order.CheckInTime.Value.ToString("yyyy-MM-dd hh:mm");
-                rs.checkouttime = order.DueCheckOutTime.Value.ToString("yyyy-MM-dd hh:mm");
+                rs.checkintime = order.CheckInTime.Value.ToString("yyyy-MM-dd HH:mm");
+                rs.checkouttime = order.DueCheckOutTime.Value.ToString("yyyy-MM-dd HH:mm");
                 lp.MakeCard(rs);
 
             }

@@ -649,25 +649,11 @@ namespace MELREVIO.Client.Tests
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(vm);
         }
 
-        /// <summary>
-        /// UnitMainViewModel.ImportExcelToUnit: the sheet read by the importer's reader, then per row the lookup by name
-        /// and the new company with its credit limit ("无限制" is -1), contract end and validity ("是否有效" 0 disables).
-        /// </summary>
-        [Fact]
-        [Trait("Category", "Server")]
-        public void CompaniesAreImportedFromAnExcelSheet()
+        /// <summary>A sheet "单位" with the given rows, written to path as the importer reads it.</summary>
+        private static void WriteSheet(string path, string[][] cells)
         {
-            var user = SignIn();
-            string[] names = { Unique("导入甲"), Unique("导入乙") };
-            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Unique("units") + ".xlsx");
             var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
             var sheet = book.CreateSheet("单位");
-            string[][] cells =
-            {
-                new[] { "单位名称", "负责人", "电话", "传真", "挂账上限", "协议终止日期", "是否有效" },
-                new[] { names[0], "王五", "13800000001", "", "无限制", "2030-12-31", "1" },
-                new[] { names[1], "赵六", "13800000002", "0571-1", "5000", "2031-06-30", "0" }
-            };
             for (int r = 0; r < cells.Length; r++)
             {
                 var row = sheet.CreateRow(r);
@@ -680,6 +666,26 @@ namespace MELREVIO.Client.Tests
             {
                 book.Write(file);
             }
+        }
+
+        /// <summary>
+        /// UnitMainViewModel.ImportExcelToUnit: the sheet read by the importer's reader, then per row the lookup by name
+        /// and the new company with its credit limit ("无限制" is -1), contract end and validity ("是否有效" 0 disables).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CompaniesAreImportedFromAnExcelSheet()
+        {
+            var user = SignIn();
+            string[] names = { Unique("导入甲"), Unique("导入乙") };
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Unique("units") + ".xlsx");
+            string[][] cells =
+            {
+                new[] { "单位名称", "负责人", "电话", "传真", "挂账上限", "协议终止日期", "是否有效" },
+                new[] { names[0], "王五", "13800000001", "", "无限制", "2030-12-31", "1" },
+                new[] { names[1], "赵六", "13800000002", "0571-1", "5000", "2031-06-30", "0" }
+            };
+            WriteSheet(path, cells);
 
             var table = global::Common.Utils.GetDataFromExcelToDataTableByCOM.ExcelToDateTable(path);
             Assert.Equal(2, table.Rows.Count);
@@ -723,25 +729,12 @@ namespace MELREVIO.Client.Tests
             SignIn();
             string name = Unique("导入丙");
             string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Unique("unit") + ".xlsx");
-            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
-            var sheet = book.CreateSheet("单位");
             string[][] cells =
             {
                 new[] { "单位名称", "负责人", "电话", "传真", "挂账上限", "协议终止日期", "是否有效" },
                 new[] { name, "钱七", "13800000003", "", "不允许挂账", "", "" }
             };
-            for (int r = 0; r < cells.Length; r++)
-            {
-                var row = sheet.CreateRow(r);
-                for (int c = 0; c < cells[r].Length; c++)
-                {
-                    row.CreateCell(c).SetCellValue(cells[r][c]);
-                }
-            }
-            using (var file = System.IO.File.Create(path))
-            {
-                book.Write(file);
-            }
+            WriteSheet(path, cells);
 
             var main = Unposted<CustomerManagement.ViewModel.UnitMainViewModel>();
             Assert.True(main.ImportExcelToUnit(path));

@@ -230,6 +230,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             switch (order.StandardType)
             {
                 case 1:
+                case 4:
                     THStandard normalStandard = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard()
                     {
                         StandardCode = order.Standard,
@@ -256,14 +257,6 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                     else nextExTime = nextTime.Date.AddHours(outTime.Value.Hour).AddMinutes(outTime.Value.Minute);
                     DateTime timeSpan1 = nextExTime.AddMinutes(Convert.ToDouble(specialStandard.OreThanIn == null ? 0 : (int)specialStandard.OreThanIn));
                     AddJob(order, timeSpan1, "2");
-                    break;
-                case 4:
-                    THStandard normalStandard1 = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard()
-                    {
-                        StandardCode = order.Standard,
-                        HotelCode = order.Hotelcode
-                    }).FirstOrDefault();
-                    CreateNextJob(order, normalStandard1, SetEndTime_Noraml(normalStandard1, nextTime.AddDays(-1)));
                     break;
             }
         }

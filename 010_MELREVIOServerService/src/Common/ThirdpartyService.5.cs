@@ -83,13 +83,13 @@ namespace MELREVIO.Server.Service.Common
                     _result += "<SUVERL>";
                     _result += "<hotel_code>" + tuprotocol.HotelCode + "</hotel_code>";
                     _result += "<archives_no>" + tuprotocol.ArchivesNo + "</archives_no>";
-                    _result += "<name>" + EscapeXmlValue(tuprotocol.Name) + "</name>";
-                    _result += " <link_man>" + EscapeXmlValue(tuprotocol.Linkman) + "</link_man>";
+                    _result += "<name>" + XmlText(tuprotocol.Name) + "</name>";
+                    _result += " <link_man>" + XmlText(tuprotocol.Linkman) + "</link_man>";
                     _result += "<mobile>" + tuprotocol.Mobile + "</mobile>";
                     _result += "<tel>" + tuprotocol.Tel + "</tel>";
                     _result += "<fax>" + tuprotocol.Fax + "</fax>";
                     _result += "<email>" + tuprotocol.Email + "</email>";
-                    _result += "<addr>" + EscapeXmlValue(tuprotocol.Addr) + "</addr>";
+                    _result += "<addr>" + XmlText(tuprotocol.Addr) + "</addr>";
                     _result += "<attach_amount>" + Convert.ToInt64(tuprotocol.AttachAmount) + "</attach_amount>";
                     _result += "<balance>" + tuprotocol.Balance + "</balance>";
                     _result += "<contract_no>" + tuprotocol.ContractNo + "</contract_no>";
@@ -159,23 +159,23 @@ namespace MELREVIO.Server.Service.Common
                 foreach (TUMedi umedi in umedilist)
                 {
                     _result += "<SUVERL>";
-                    _result += "<hotel_code>" + EscapeXmlValue(umedi.HotelCode) + "</hotel_code>";
-                    _result += "<medi_code>" + EscapeXmlValue(umedi.MediCode) + "</medi_code>";
-                    _result += "<medi_name>" + EscapeXmlValue(umedi.MediName) + "</medi_name>";
-                    _result += "<fax>" + EscapeXmlValue(umedi.Fax) + "</fax>";
-                    _result += "<link_man>" + EscapeXmlValue(umedi.LinkMan) + "</link_man>";
-                    _result += "<mobile>" + EscapeXmlValue(umedi.Mobile) + "</mobile>";
-                    _result += "<tel>" + EscapeXmlValue(umedi.Tel) + "</tel>";
-                    _result += "<email>" + EscapeXmlValue(umedi.Email) + "</email>";
+                    _result += "<hotel_code>" + XmlText(umedi.HotelCode) + "</hotel_code>";
+                    _result += "<medi_code>" + XmlText(umedi.MediCode) + "</medi_code>";
+                    _result += "<medi_name>" + XmlText(umedi.MediName) + "</medi_name>";
+                    _result += "<fax>" + XmlText(umedi.Fax) + "</fax>";
+                    _result += "<link_man>" + XmlText(umedi.LinkMan) + "</link_man>";
+                    _result += "<mobile>" + XmlText(umedi.Mobile) + "</mobile>";
+                    _result += "<tel>" + XmlText(umedi.Tel) + "</tel>";
+                    _result += "<email>" + XmlText(umedi.Email) + "</email>";
                     _result += "<attach_amount>" + umedi.AttachAmount + "</attach_amount>";
                     _result += "<balance>" + umedi.Balance + "</balance>";
-                    _result += "<contract_no>" + EscapeXmlValue(umedi.ContractNo) + "</contract_no>";
+                    _result += "<contract_no>" + XmlText(umedi.ContractNo) + "</contract_no>";
                     _result += "<contract_begin>" + umedi.ContractBegin + "</contract_begin>";
                     _result += "<contract_end>" + umedi.ContractEnd + "</contract_end>";
-                    _result += "<user_id>" + EscapeXmlValue(umedi.UserId) + "</user_id>";
-                    _result += "<creater>" + EscapeXmlValue(umedi.Creater) + "</creater>";
+                    _result += "<user_id>" + XmlText(umedi.UserId) + "</user_id>";
+                    _result += "<creater>" + XmlText(umedi.Creater) + "</creater>";
                     _result += "<create_time>" + umedi.CreateTime + "</create_time>";
-                    _result += "<source>" + EscapeXmlValue(umedi.Source) + "</source>";
+                    _result += "<source>" + XmlText(umedi.Source) + "</source>";
                     _result += "</SUVERL>";
                 }
                 _result += "</Body>";
@@ -406,7 +406,7 @@ namespace MELREVIO.Server.Service.Common
                             _result += "<room_no>" + acc["room_no"] + "</room_no>";
                             _result += "<consume_time>" + acc["consume_time"] + "</consume_time>";
                             _result += "<business_type>" + acc["business_type"] + "</business_type>";
-                            _result += "<business_detail>" + EscapeXmlValue(acc["business_detail"]) + "</business_detail>";
+                            _result += "<business_detail>" + XmlText(acc["business_detail"]) + "</business_detail>";
                             _result += "<money>" + acc["money"] + "</money>";
                             _result += "</SUVERL>";
                         }
@@ -715,11 +715,6 @@ namespace MELREVIO.Server.Service.Common
             }
 
             return _result;
-        }
-
-        private static string EscapeXmlValue(object value)
-        {
-            return value == null ? "" : System.Security.SecurityElement.Escape(value.ToString());
         }
     }
 }

@@ -87,10 +87,10 @@ namespace MELREVIO.Server.Service.Common
                 {
                     xmltemp += "<SUVERL>" +
                             "<order_no>" + all["order_no"] + "</order_no>" +
-                            "<name>" + EscapeXmlText(all["name"]) + "</name>" +
+                            "<name>" + XmlText(all["name"]) + "</name>" +
                             "<cred_no>" + all["cred_no"] + "</cred_no>" +
                             "<mobile>" + all["mobile"] + "</mobile>" +
-                            "<groupname>" + EscapeXmlText(all["groupname"]) + "</groupname>" +
+                            "<groupname>" + XmlText(all["groupname"]) + "</groupname>" +
                             "<menber_no>" + all["menber_no"] + "</menber_no>" +
                             "<in_time>" + all["in_time"] + "</in_time>" +
                             "<out_time>" + all["out_time"] + "</out_time>" +
@@ -99,14 +99,14 @@ namespace MELREVIO.Server.Service.Common
                             "<market_type>" + all["market_type"] + "</market_type>" +
                             "<state>" + all["state"] + "</state>" +
                             "<create_time>" + all["create_time"] + "</create_time>" +
-                            "<creater>" + EscapeXmlText(all["creater"]) + "</creater>" +
+                            "<creater>" + XmlText(all["creater"]) + "</creater>" +
                             "<hotelcode>" + all["hotelcode"] + "</hotelcode>" +
-                            "<salesman>" + EscapeXmlText(all["salesman"]) + "</salesman>" +
+                            "<salesman>" + XmlText(all["salesman"]) + "</salesman>" +
                             "<unit_acc_no>" + all["unit_acc_no"] + "</unit_acc_no>" +
                             "<isgroup>" + all["isgroup"] + "</isgroup>" +
                             "<standard_type>" + all["standard_type"] + "</standard_type>" +
-                            "<standard>" + EscapeXmlText(all["standard"]) + "</standard>" +
-                            "<remark>" + EscapeXmlText(all["remark"]) + "</remark>" +
+                            "<standard>" + XmlText(all["standard"]) + "</standard>" +
+                            "<remark>" + XmlText(all["remark"]) + "</remark>" +
                             "<keep_time>" + all["keep_time"] + "</keep_time>" +
                             "<activity_code>" + all["activity_code"] + "</activity_code>" +
                             "<medi_code>" + all["medi_code"] + "</medi_code>" +
@@ -117,7 +117,7 @@ namespace MELREVIO.Server.Service.Common
                             "<room_credit_limit>" + all["room_credit_limit"] + "</room_credit_limit>" +
                             "<guarantee_type>" + all["guarantee_type"] + "</guarantee_type>" +
                             "<guarantee_amount>" + all["guarantee_amount"] + "</guarantee_amount>" +
-                            "<room_type_title>" + EscapeXmlText(all["room_type_title"]) + "</room_type_title>" +
+                            "<room_type_title>" + XmlText(all["room_type_title"]) + "</room_type_title>" +
                             "<price>" + all["price"] + "</price>" +
                             "<room_no>" + all["room_no"] + "</room_no>" +
                             "<room_code>" + all["room_code"] + "</room_code>" +
@@ -186,7 +186,7 @@ namespace MELREVIO.Server.Service.Common
                     xmltemp += "<SUVERL>" +
                            "<hotel_code>" + all.HotelCode + "</hotel_code>" +
                            "<room_type_code>" + all.RoomTypeCode + "</room_type_code>" +
-                           "<room_type_title>" + EscapeXmlText(all.RoomTypeTitle) + "</room_type_title>" +
+                           "<room_type_title>" + XmlText(all.RoomTypeTitle) + "</room_type_title>" +
                            "<market_price>" + all.MarketPrice + "</market_price>" +
                            "<individual_price>" + all.IndividualPrice + "</individual_price>" +
                            "<agreement_price>" + all.AgreementPrice + "</agreement_price>" +
@@ -194,12 +194,12 @@ namespace MELREVIO.Server.Service.Common
                            "<mediation_price>" + all.MediationPrice + "</mediation_price>" +
                            "<over_reserve_num>" + all.OverReserveNum + "</over_reserve_num>" +
                            "<check_in_num>" + all.CheckInNum + "</check_in_num>" +
-                           "<information>" + EscapeXmlText(all.Information) + "</information>" +
-                           "<reservation>" + EscapeXmlText(all.Reservation) + "</reservation>" +
+                           "<information>" + XmlText(all.Information) + "</information>" +
+                           "<reservation>" + XmlText(all.Reservation) + "</reservation>" +
                            "<first_deposit>" + all.FirstDeposit + "</first_deposit>" +
                            "<next_deposit>" + all.NextDeposit + "</next_deposit>" +
                            "<hours_price>" + all.HoursPrice + "</hours_price>" +
-                           "<remark>" + EscapeXmlText(all.Remark) + "</remark>" +
+                           "<remark>" + XmlText(all.Remark) + "</remark>" +
                            "</SUVERL>";
                 }
                 xmltemp += "</Body></Context>";
@@ -213,11 +213,6 @@ namespace MELREVIO.Server.Service.Common
                 return msgxml;
             }
             #endregion
-        }
-
-        private static string EscapeXmlText(object value)
-        {
-            return System.Security.SecurityElement.Escape(Convert.ToString(value));
         }
 
         public string GetRoomPrice(string message)
@@ -269,7 +264,7 @@ namespace MELREVIO.Server.Service.Common
                             "<add_unit_time_price>" + alltemp["add_unit_time_price"] + "</add_unit_time_price>" +
                             "<add_top_money>" + alltemp["add_top_money"] + "</add_top_money>" +
                             "<last_mod_time>" + alltemp["last_mod_time"] + "</last_mod_time>" +
-                            "<remark>" + EscapeXmlText(alltemp["remark"]) + "</remark>" +
+                            "<remark>" + XmlText(alltemp["remark"]) + "</remark>" +
                             "<hotel_code>" + alltemp["hotel_code"] + "</hotel_code>" +
                             "</SUVERL>";
                 }

@@ -301,8 +301,8 @@ namespace MELREVIO.Server.Service.User.Impl
                                   new TUOrder() { RoomTypeCode =_rtype==null?string.Empty: _rtype.RoomTypeCode});
 
                 //维修房
-                List<TRRepairPlan> repairlist = BusinessDataAccessFacade.BusinessFacade.RRepairPlanBusiness.SearchRRepairPlan(
-                    new TRRepairPlan());
+                IList<System.Collections.Hashtable> repairlist = BusinessDataAccessFacade.BusinessFacade.RRepairPlanBusiness.QueryRRepairPlan(
+                    new TRRepairPlan() { Remark = "0,3" });
 
                 //预定房
                 IList<System.Collections.Hashtable> destinelist = BusinessDataAccessFacade.BusinessFacade.UReserveRoomBusiness.SelectDestineRoom(
@@ -338,7 +338,7 @@ namespace MELREVIO.Server.Service.User.Impl
                             // the same statuses are repeated on every date row.
                             var orderrooms = orderlist.Where(order => order.RoomCode== room.RoomCode);
 
-                            var repairrooms = repairlist.Where(repair => repair.RoomCode == room.RoomCode);
+                            var repairrooms = repairlist.Where(repair => repair["room_code"].ToString() == room.RoomCode);
 
                             var destinerooms = destinelist.Where(destine => destine["room_code"].ToString() == room.RoomCode.ToString());
 

@@ -81,7 +81,7 @@ namespace MELREVIO.Server.Service.User.Impl
             int days = (endDate - beginDate).Days; //得到开始和结束一共有多少天  
 
             //如果不是所有房型
-            if (!roomType.RoomTypeTitle.Equals("所有房型"))
+            if (roomType != null && !roomType.RoomTypeTitle.Equals("所有房型"))
             {
                 //类头
                 FWardRoomState col1 = new FWardRoomState();

@@ -88,7 +88,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     }
                     if (lists != null && lists.Count > 0)
                     {
-                        if (lists[0].DueCheckOutTime.Value != obj.DueCheckOutTime.Value)
+                        if (obj.DueCheckOutTime.HasValue && lists[0].DueCheckOutTime != obj.DueCheckOutTime)
                         {
                             var isWulian = true;
                             var room = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { RoomCode = obj.RoomCode, HotelCode = hotelCode }).FirstOrDefault();

@@ -470,10 +470,12 @@ namespace MELREVIO.Server.Service.User.Impl
                 if (xiezhuSys.GetOpen(hotelCode))
                 {
                     // The notification is built and sent on a further thread. Exceptions thrown
-                    // inside it are not caught by the try block below, which only covers the
-                    // thread start.
+                    // inside it are caught and logged there, since the try block below only
+                    // covers the thread start.
                     ThreadStart ts = () =>
                     {
+                      try
+                      {
                         /* 主客人信息*/
                         TUGuest userguest = BusinessFacade.UGuestBusiness.SearchUGuest(new TUGuest() { ArchivesNo = order.ArchivesNo }).FirstOrDefault();
                         /* 同住人信息*/
@@ -561,6 +563,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             log.Error("续房调用携程变更订单通知接口失败");
                         }
+                      }
+                      catch (Exception ex)
+                      {
+                          log.Error("续房调用携程变更订单通知接口失败:" + ex.Message, ex);
+                      }
                     };
                     new Thread(ts) { Name = "续房调用携程变更订单通知接口线程", IsBackground = true }.Start();
                 }

@@ -198,6 +198,7 @@ namespace MELREVIO.Server.Service.User.Impl
             }
 
             bool custsave = false;
+            bool depositConverted = false;
 
             // Each entry is processed in full (guest, room state, deposits, order, relation, log)
             // before the next one. A throw part way leaves earlier entries already written.
@@ -291,13 +292,13 @@ namespace MELREVIO.Server.Service.User.Impl
                 else
                 {
                     // Existing guest: the stored archive number, id and create time are copied
-                    // onto tuGuest, and tuGuest is the object written back. The stored record
-                    // therefore takes the main guest's current details.
+                    // onto this entry's guest, and that guest is the object written back. The
+                    // stored record therefore takes this entry's current details.
                     item.TuGest.ArchivesNo = guest[0].ArchivesNo;
                     tuGuest.ArchivesNo = item.TuGest.ArchivesNo;
-                    tuGuest.Id = guest[0].Id;
-                    tuGuest.CreateTime = guest[0].CreateTime;
-                    custsave = BusinessFacade.UGuestBusiness.UpdateUGuest(tuGuest);
+                    item.TuGest.Id = guest[0].Id;
+                    item.TuGest.CreateTime = guest[0].CreateTime;
+                    custsave = BusinessFacade.UGuestBusiness.UpdateUGuest(item.TuGest);
                 }
 
                 // Any guest save or update failure aborts the check-in with an exception.
@@ -461,12 +462,13 @@ namespace MELREVIO.Server.Service.User.Impl
 
                         // Example: cash 200, bank 0, pre-auth 0, Alipay 0, WeChat 100 gives
                         // deposit_amt = 300. Nothing is converted when the total is zero or
-                        // negative.
+                        // negative, or once it was converted for an earlier room in this call.
                         deposit_amt = cashAmount + bankAmount + ysqAmount + aliAmount + wxinAmount;
 
                         //当订金大于0
-                        if (deposit_amt > 0)
+                        if (deposit_amt > 0 && !depositConverted)
                         {
+                            depositConverted = true;
                             if (cashAmount > 0)
                             {
                                 // Each conversion is a pair. A positive stay-deposit row (YJ) goes
@@ -757,7 +759,8 @@ namespace MELREVIO.Server.Service.User.Impl
 
                         // Breakfast and remark come from the reservation row for this room.
                         // NeedBreakfast is 1 only when the breakfast count is above zero. If no
-                        // row matches, the order keeps the number from the previous room.
+                        // row matches, the order has no number.
+                        tuOrder.OrderNo = null;
                         foreach (TUReserveRoom item1 in reserveRoomList)
                         {
                             if (item1.RoomCode == item.TrRoom.RoomCode)
@@ -781,8 +784,8 @@ namespace MELREVIO.Server.Service.User.Impl
 
                     bool ordersucc = false;
 
-                    // A reserved check-in whose room is not in reserveRoomList may reach here with
-                    // no order number on the first room, and stops.
+                    // A reserved check-in whose room is not in reserveRoomList reaches here with
+                    // no order number, and stops.
                     if (string.IsNullOrEmpty(tuOrder.OrderNo))
                     {
                         throw new Exception(Constants.GETRESERVEERROR);

@@ -443,15 +443,18 @@ BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TR
         {
             bool flag = false;
             string key = string.Empty;
-            foreach (DictionaryEntry de in hash)
+            lock (hash.SyncRoot)
             {
-                if (de.Key.Equals(tel) && de.Value.Equals(code))
+                foreach (DictionaryEntry de in hash)
                 {
-                    flag = true;
-                    key = de.Key.ToString();
+                    if (de.Key.Equals(tel) && de.Value.Equals(code))
+                    {
+                        flag = true;
+                        key = de.Key.ToString();
+                    }
                 }
+                hash.Remove(key);
             }
-            hash.Remove(key);
             if(flag)
             {
                 THHotel hotel = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel()).First();
@@ -483,7 +486,6 @@ BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TR
 
         public bool SendVerifyCode(string tel)
         {
-            hash.Clear();
             bool result = false;
             int s = 4;
             string verifycode = CreateRandomCode(s); 
@@ -492,7 +494,10 @@ BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TR
             VerifyInfo uInfo = new VerifyInfo();
             uInfo.content = "欢迎使用星海PMS体验版，验证码：" + verifycode + ",登录后将生成专属账号" + tel + ",密码" + verifycode + "，祝您体验愉快！";
             uInfo.mobiles = tel;
-            hash.Add(tel, verifycode);
+            lock (hash.SyncRoot)
+            {
+                hash[tel] = verifycode;
+            }
 
             HttpRequestByJson httpRequestByJson = new HttpRequestByJson();
             JavaScriptSerializer serializer = new JavaScriptSerializer();

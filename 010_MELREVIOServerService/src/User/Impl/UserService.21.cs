@@ -591,9 +591,13 @@ namespace MELREVIO.Server.Service.User.Impl
                         List<TURoomPrice> listURoomPrice = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SearchURoomPrice(oldType, null);
                         if (listURoomPrice.Count > 0)
                         {
+                            uRoomPrice.Id = listURoomPrice[0].Id;
                             result = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.UpdateURoomPrice(uRoomPrice);
                         }
-                        result = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SaveURoomPrice(uRoomPrice);
+                        else
+                        {
+                            result = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SaveURoomPrice(uRoomPrice);
+                        }
                     }
                 }
                 

@@ -838,7 +838,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         memberState = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.SaveUMember(tuMember, qlyHotelCode, hotelCode);
                         ret = memberState;
                         //客人信息的手机号更新则相关的所有会员手机号同时更新
-                        if (tuMember.Tel != guests[0].Mobile)
+                        if (!string.IsNullOrEmpty(tuMember.Tel) && tuMember.Tel != guests[0].Mobile)
                         {
                             // Only the in-memory guest changes here, so the SMS queued below
                             // carries the member's number. No guest save follows in this method.

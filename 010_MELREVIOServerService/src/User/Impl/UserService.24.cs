@@ -277,7 +277,7 @@ namespace MELREVIO.Server.Service.User.Impl
             }
             else
             {
-                if (!uGuest.ArchivesNo.Equals(list[0].ArchivesNo))
+                if (!string.Equals(uGuest.ArchivesNo, list[0].ArchivesNo))
                 {
                     uGuest = list[0];
                 }
@@ -323,6 +323,8 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     System.Threading.Thread th = new System.Threading.Thread(delegate()
                     {
+                        try
+                        {
                         List<NewModel.XieZhu.Request.OrdernotifyChangeReq> req = new List<NewModel.XieZhu.Request.OrdernotifyChangeReq>();
                         THLink link = BusinessDataAccessFacade.BusinessFacade.HLinkBusiness.SearchHLink(new THLink() { Islink = 1 }).FirstOrDefault();
                         THHotel model = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new Models.Hotel.THHotel() { HotelCode = hotelCode }).FirstOrDefault();
@@ -366,6 +368,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             log.Error("变更订单通知失败");
                         }
+                        }
+                        catch (Exception ex)
+                        {
+                            log.Error("修改客人信息调用携程变更订单通知接口失败:" + ex.Message);
+                        }
                     })
                     {
                         Name = "修改客人信息调用携程变更订单通知接口线程",
@@ -392,6 +399,8 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     System.Threading.Thread th = new System.Threading.Thread(delegate()
                     {
+                        try
+                        {
                         List<NewModel.XieZhu.Request.OrdernotifyChangeReq> req = new List<NewModel.XieZhu.Request.OrdernotifyChangeReq>();
                         THLink link = BusinessDataAccessFacade.BusinessFacade.HLinkBusiness.SearchHLink(new THLink() { Islink = 1 }).FirstOrDefault();
                         THHotel model = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new Models.Hotel.THHotel() { HotelCode = hotelCode }).FirstOrDefault();
@@ -438,6 +447,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         if (!s)
                         {
                             log.Error("变更订单通知失败");
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            log.Error("修改客人信息调用携程变更订单通知接口失败:" + ex.Message);
                         }
                     })
                     {

@@ -248,7 +248,7 @@ namespace MELREVIO.Server.Service.User.Impl
                                         return Constants.ERROR0;
                                     }
                                 }
-                                else
+                                else if (uProjectRela == projectRelas.Last())
                                 {
                                     bool flag1 = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.UpdateHAccounts(new THAccounts()
                                     {
@@ -736,6 +736,8 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     new Thread(() =>
                     {
+                        try
+                        {
                         List<NewModel.XieZhu.Request.OrdernotifyChangeReq> models1 = new List<NewModel.XieZhu.Request.OrdernotifyChangeReq>();
                         THLink linkModel = BusinessDataAccessFacade.BusinessFacade.HLinkBusiness.SearchHLink(new THLink { Islink = 1 }).FirstOrDefault();
                         THHotel hotelModel = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel { HotelCode = hotelCode }).FirstOrDefault();
@@ -778,6 +780,11 @@ namespace MELREVIO.Server.Service.User.Impl
                         if (!Xiezhu.OrdernotifyChange(models1))
                         {
                             log.Error("变更订单通知失败");
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            log.Error("修改同来宾客信息调用携程变更订单通知接口失败:" + ex.Message);
                         }
                     })
                     { Name = "修改同来宾客信息调用携程变更订单通知接口线程", IsBackground = true }.Start(); ;

@@ -68,7 +68,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 var haccount =
                     BusinessDataAccessFacade.DataAccessFacade.HAccountsDao.SelectHAccountsYuee(
                         new THAccounts {No = list.CheckInno}).FirstOrDefault();
-                string roomNo = list.Roomno, roomTypeTitle = roomtype.RoomTypeTitle ?? "";
+                string roomNo = list.Roomno, roomTypeTitle = roomtype == null ? "" : (roomtype.RoomTypeTitle ?? "");
 
                 decimal price = list.Price ?? 0;
                 DateTime? checkIn = list.CheckIntime, checkOut = list.OutTime;
@@ -102,20 +102,20 @@ namespace MELREVIO.Server.Service.User.Impl
                                     }).FirstOrDefault();
                             }
                       
-                            unitName = unit.Name;
+                            unitName = unit == null ? "" : unit.Name;
                             break;
                         }
                     // 中介
                     case "中介":
                         {
                             var medi = new TUMedi();
-                            if (!String.IsNullOrWhiteSpace(list.UnitAccNo))
+                            if (!String.IsNullOrWhiteSpace(list.MediCode))
                             {
                                 medi = BusinessDataAccessFacade.BusinessFacade.UMediBusiness.SearchUMedi(
                                     new TUMedi { MediCode = list.MediCode, HotelCode = hotelCode }).FirstOrDefault();
                             }
                        
-                            unitName = medi.MediName;
+                            unitName = medi == null ? "" : medi.MediName;
                             break;
                         }
                     default:

@@ -118,14 +118,18 @@ namespace MELREVIO.Server.Service.User.Impl
                 // The account entry is forced onto the user's hotel as well, so the parking record
                 // and its charge always share one hotel code.
                 hAccounts.HotelCode = hotelCode;
-                // The parking record and the account entry are saved as two separate calls with no
-                // shared transaction here; if the first succeeds and the second fails or throws,
-                // the parking record stays saved.
-                bool result = BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveParkingManagement(ParkingManagementModel);
-                bool resultAcc = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
-                // Both calls always run, so a false from the first save does not stop the account
-                // entry from being written; true is returned only when both report success.
-                return result && resultAcc;
+                // The parking record and the account entry are saved in one shared transaction,
+                // committed only when both saves succeed.
+                using (TransactionScope scope = new TransactionScope())
+                {
+                    bool result = BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveParkingManagement(ParkingManagementModel);
+                    bool resultAcc = result && BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
+                    // The account entry is written only after the parking save succeeds; true is
+                    // returned only when both report success.
+                    if (result && resultAcc)
+                        scope.Complete();
+                    return result && resultAcc;
+                }
             }
             catch (Exception ex)
             {
@@ -134,19 +138,27 @@ namespace MELREVIO.Server.Service.User.Impl
         }
 
         /// <summary>
-        /// Unlike the other save paths, this one does not set the hotel code or shift on the
-        /// parking record here; pm is stored exactly as the caller built it.
+        /// Like the other save paths, this one sets the hotel code and shift on the parking
+        /// record from the logged-in user's hotel before storing pm.
         /// </summary>
         public String SaveTemporaryByAddParkingRecord(List<THAccounts> hAccountslist, string flag, string orderNo, List<TUBreakfastVoucher> tuBreakFast = null, MELREVIO.Server.Models.User.TUParkingManagement pm = null)
         {
             //车辆入场数据保存至泊车管理表
             if (pm != null)
+            {
+                THShift hShiftModel = new THShift();
+                string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
+                hShiftModel.Hotelcode = hotelCode;
+                hShiftModel.Whether = 0;
+                List<THShift> hShiftList = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(hShiftModel, null);
+                pm.HotelCode = hotelCode;
+                pm.ShifNo = hShiftList[0].No;
                 BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveParkingManagement(pm);
+            }
             MELREVIO.Server.Service.Hotel.Impl.HotelService hs = new MELREVIO.Server.Service.Hotel.Impl.HotelService();
             // The result of the parking save is ignored; the returned string comes only from the
-            // hotel service's temporary save, which is given no breakfast vouchers even when
-            // tuBreakFast is passed.
-            return hs.SaveTemporary(hAccountslist, flag, orderNo, null);
+            // hotel service's temporary save, which is given the caller's breakfast vouchers.
+            return hs.SaveTemporary(hAccountslist, flag, orderNo, tuBreakFast);
         }
 
         //泊车管理 续费更新

@@ -434,7 +434,7 @@ namespace MELREVIO.Server.Service.User.Impl
                                 //编码
 
 
-                                string num = checkinitem.TuGest.ArchivesNo.Length < 16 ? checkinitem.TuGest.ArchivesNo : checkinitem.TuGest.ArchivesNo.Substring(17, 7);
+                                string num = checkinitem.TuGest.ArchivesNo.Length < 23 ? checkinitem.TuGest.ArchivesNo : checkinitem.TuGest.ArchivesNo.Substring(16, 7);
                                 zmguest.FCODE = checkinitem.TuOrder.Hotelcode + num;
                                 //身份证前6位
                                 zmguest.FCANTONCODE = checkinitem.TuGest.CertNo.Length < 6 ? checkinitem.TuGest.CertNo : checkinitem.TuGest.CertNo.Substring(0, 6);
@@ -483,9 +483,9 @@ namespace MELREVIO.Server.Service.User.Impl
                                         //生日
                                         zmguest1.FBIRTHDAY = tugroup.Birthday.GetValueOrDefault().ToString("yyyyMMdd");
                                         //编码
-                                        zmguest1.FCODE = checkinitem.TuOrder.Hotelcode + tugroup.ArchivesNo.Substring(16, 7);
+                                        zmguest1.FCODE = checkinitem.TuOrder.Hotelcode + (tugroup.ArchivesNo.Length < 23 ? tugroup.ArchivesNo : tugroup.ArchivesNo.Substring(16, 7));
                                         //身份证前6位
-                                        zmguest1.FCANTONCODE = tugroup.CertNo.Substring(0, 6);
+                                        zmguest1.FCANTONCODE = tugroup.CertNo.Length < 6 ? tugroup.CertNo : tugroup.CertNo.Substring(0, 6);
                                         //信用卡号
                                         zmguest1.FCREDITCARDCODE = string.Empty;
                                         //信用卡类型
@@ -553,6 +553,8 @@ namespace MELREVIO.Server.Service.User.Impl
                         // it does not keep the process alive at shutdown.
                         Thread thread = new Thread(() =>
                         {
+                            try
+                            {
                             //包括主客 每个公安流水号不能重复
                             List<string> policeno = new List<string>();
                             // One serial number is drawn for each main guest and then for each
@@ -584,7 +586,11 @@ namespace MELREVIO.Server.Service.User.Impl
                                     BusinessDataAccessFacade.BusinessFacade.HPoliceinterfaceBusiness.SavePoliceGuest(new PoliceGuest() { OrderNo = sta.OrderNo, Guestid = sta.Guestid, Gasthauscode = message.HotelId.hotelId, ArchivesNo = sta.ArchivesNo, PoliceNo = sta.PoliceNo });
                                 }
                             }
-
+                            }
+                            catch (Exception ex)
+                            {
+                                log.Error(NameNews + "接口调用失败：", ex);
+                            }
                         });
                         thread.Name = "调用公安接口线程";
                         thread.IsBackground = true;

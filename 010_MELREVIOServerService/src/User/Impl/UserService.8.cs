@@ -254,7 +254,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 qunarModel.hotelNo = QlyHotelCode;
                 qunarModel.operatorGuid = Common.User.GetUser().UserId;
                 qunarModel.operatorName = Common.User.GetUser().Name;
-                qunarModel.channelOrderNo = tuReserve.OrderNo;
+                qunarModel.channelOrderNo = tuReserve.ThirdOrderNo;
                 //备注，这是定金，正常入住应该是实际入住金额，这个测试我们的系统这个字段没用
                 qunarModel.channelCode = tuReserve.Channel;
                 qunarModel.orderPrice = GetOrderPrice(tuOrderRela.RelaCode);
@@ -475,7 +475,7 @@ namespace MELREVIO.Server.Service.User.Impl
             result = MELREVIO.Server.Common.ZhonghuiOrderByException.OrdersExceptionMore(orderstatus, orders);
             // The response is normalised to the bare "Success" that the final check compares
             // against. Any other text is logged and returned behind ERROR0.
-            if (result.IndexOf("Success") > 0)
+            if (result.IndexOf("Success") >= 0)
             {
                 result = "Success";
             }

@@ -472,10 +472,11 @@ namespace MELREVIO.Server.Service.User.Impl
                     ureserveCode = 1;
                     ureserveroomCode = 1;
                     break;
-                // InHouse leaves the room code at 0, and CheckedOut leaves the reservation code at
-                // 0. Both codes are always written, so those defaults overwrite the stored values.
+                // CheckedOut leaves the reservation code at 0. Both codes are always written, so
+                // that default overwrites the stored value.
                 case "InHouse":
                     ureserveCode = 2;
+                    ureserveroomCode = 2;
                     break;
                 case "CheckedOut":
                     ureserveroomCode = 3;

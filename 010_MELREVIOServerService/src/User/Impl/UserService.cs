@@ -305,9 +305,9 @@ namespace MELREVIO.Server.Service.User.Impl
 
                 
                 
-                // Every non-voided voucher for the order in the old room is processed. Only Type 1
-                // vouchers are voided and reissued, and other types are left untouched.
-                foreach (TUBreakfastVoucher BreakfastVoucherModel in breakfastlist.Where(p => p.State != "废弃").ToList())
+                // Every voucher for the order in the old room that is neither voided nor a take-back
+                // is processed. Only Type 1 vouchers are voided and reissued, and other types are left untouched.
+                foreach (TUBreakfastVoucher BreakfastVoucherModel in breakfastlist.Where(p => p.State != "废弃" && p.State != "回收").ToList())
                 {
                     if (BreakfastVoucherModel.Type == 1)
                     {

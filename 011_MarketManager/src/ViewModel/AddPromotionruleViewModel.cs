@@ -326,11 +326,9 @@ namespace MarketManager.ViewModel
         {
             MemberTypeList.Clear();
             ObservableCollection<TUMemberType> tMemberTypeList = UserConnect.SearchUMemberType(new TUMemberType());
-            // The removal runs before the null check below, so a null result from the service
-            // throws here.
-            tMemberTypeList.Remove(tMemberTypeList.Where(p => p._type_name == "散客").FirstOrDefault());
             if (tMemberTypeList != null)
             {
+                tMemberTypeList.Remove(tMemberTypeList.Where(p => p._type_name == "散客").FirstOrDefault());
                 if (tMemberTypeList.Count() > 0)
                 {
                     foreach (var tem in tMemberTypeList)
@@ -402,9 +400,9 @@ namespace MarketManager.ViewModel
         {
             MemberTypeNewList.Clear();
             ObservableCollection<TUMemberType> tMemberTypeList = UserConnect.SearchUMemberType(new TUMemberType());
-            tMemberTypeList.Remove(tMemberTypeList.Where(p => p._type_name == "散客").FirstOrDefault());
             if (tMemberTypeList != null)
             {
+                tMemberTypeList.Remove(tMemberTypeList.Where(p => p._type_name == "散客").FirstOrDefault());
                 if (tMemberTypeList.Count() > 0)
                 {
                     foreach (var tem in tMemberTypeList)

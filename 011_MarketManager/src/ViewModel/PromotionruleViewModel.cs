@@ -254,9 +254,9 @@ namespace MarketManager.ViewModel
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = Constants.SUCCESS });
                 MPromotionruleList.Clear();
                 tMPromotionrule = new TMPromotionrule();
-                // Unlike Refresh, this reload does not call SetHotelName, so the reloaded rows
-                // have no HotelName.
+                // As in Refresh, the reloaded rows take their HotelName from the hotel list.
                 MPromotionruleList = MarketConnect.SearchMPromotionrule(tMPromotionrule);
+                SetHotelName(MPromotionruleList);
             }
         }
 

@@ -145,7 +145,7 @@ namespace MemberManagement.ChildWindow
 
         /// <summary>
         /// Validates the selected item and quantity and enables OkButton only when the quantity is
-        /// a non-zero integer and the remaining points cover the cost.
+        /// a positive integer and the remaining points cover the cost.
         /// </summary>
         private void IsValidOrError()
         {
@@ -160,9 +160,9 @@ namespace MemberManagement.ChildWindow
             try
             {
                 iScore = Convert.ToInt32(countBox.Text);
-                if (iScore == 0)
+                if (iScore <= 0)
                 {
-                    warnTb.Content = "数量不能为0";
+                    warnTb.Content = "数量必须大于0";
                     warnTb.Visibility = Visibility.Visible;
                     OkButton.IsEnabled = false;
                     return;

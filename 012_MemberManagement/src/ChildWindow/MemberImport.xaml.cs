@@ -93,10 +93,9 @@ namespace MemberManagement.ChildWindow
             if (sfdDownload.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 autoName = sfdDownload.FileName;
-                // WebClient copies the bundled template from the File folder under the current
-                // working directory, which may differ from the executable's directory, to the
-                // chosen path.
-                VDownload.DownloadFile(System.IO.Directory.GetCurrentDirectory() + "\\File\\会员数据导入模板.xls", autoName);
+                // WebClient copies the bundled template from the File folder under the
+                // application's base directory to the chosen path.
+                VDownload.DownloadFile(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "File", "会员数据导入模板.xls"), autoName);
             }
 
             VDownload.Dispose();
@@ -177,10 +176,15 @@ namespace MemberManagement.ChildWindow
                     }
                     catch (Exception ex)
                     {
-                        // Exceptions on the worker thread are only logged here, and the mask is
-                        // not hidden on this path.
+                        // Exceptions on the worker thread are logged here, and the UI is restored
+                        // with a failure message.
                         ILog log4Net = LogManager.GetLogger(typeof(MemberRechargeViewModel));
                         log4Net.Error(ex.Message, ex);
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            SetNoramlState();
+                            this.txtResult.Text = "导入:数据中存在错误，导入失败，请采用预导入功能检查数据是否完全正确";
+                        }), null);
                     }
                 }).Start();
             }

@@ -68,11 +68,13 @@ namespace MemberManagement.ViewModel
 
                 AddMemberRechargeRule.TuMemberTypesList = UserConnect.SearchUMemberType(new TUMemberType());
                 AddMemberRechargeRule.TuMemberTypesList.Remove(AddMemberRechargeRule.TuMemberTypesList.Where(p => p._type_name == "散客").FirstOrDefault());
-                // The activity and card type are taken from the first returned row. This indexing
-                // throws when the query returns nothing, even though the loop above is guarded by
-                // Count.
-                AddMemberRechargeRule.TMActivities = ruleModelList[0].TMActivities;
-                AddMemberRechargeRule.TUMemberType = AddMemberRechargeRule.TuMemberTypesList.FirstOrDefault(x => x._id == ruleModelList[0].TUMemberType._id);
+                // The activity and card type are taken from the first returned row. When the query
+                // returns nothing, the values already on the rule are kept.
+                if (ruleModelList.Count > 0)
+                {
+                    AddMemberRechargeRule.TMActivities = ruleModelList[0].TMActivities;
+                    AddMemberRechargeRule.TUMemberType = AddMemberRechargeRule.TuMemberTypesList.FirstOrDefault(x => x._id == ruleModelList[0].TUMemberType._id);
+                }
                 // A promotion with neither date set is treated as having no time limit. If either
                 // date is present, the dated option is selected.
                 if ((AddMemberRechargeRule.TMActivities._begin_time == null && AddMemberRechargeRule.TMActivities._end_time == null))

@@ -275,7 +275,16 @@ namespace MemberManagement.ViewModel
             load.LoadData(
                () =>
                {
-                   var stationEarch = new TUMember() { _card_no = SearchText };
+                   var stationEarch = new TUMember() { _hotel_code = ((THUser)User.GetUser())._hotel_code };
+                   if (HotelConnect.IsLinkHotelVesion() && !string.IsNullOrEmpty(stationEarch._hotel_code)
+                       && HotelConnect.LS_SearchHSysConstant(new THSysConstant() { _code = Constants.HYEXACTCX }).FirstOrDefault()._first_value == "1")
+                   {
+                       stationEarch._name = SearchText;
+                   }
+                   else
+                   {
+                       stationEarch._card_no = SearchText;
+                   }
 
                    Page = UserConnect.QueryUMemberList(stationEarch, new PageUtil()
                    {

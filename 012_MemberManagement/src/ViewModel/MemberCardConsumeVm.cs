@@ -448,14 +448,13 @@ namespace MemberManagement.ViewModel
                 if (unitAccountList.Count > 0)
                 {
                     // The amount comes from the first paid line, whether cash, bank card, WeChat
-                    // or Alipay. If there is no such line, FirstOrDefault returns null and this
-                    // throws.
-                    money = unitAccountList.Where(x => x._business_type == "YW-CZ-SR-XJ" || x._business_type == "YW-CZ-SR-YHK" || x._business_type == "YW-CZ-SR-WXin" ||
-                        x._business_type == "YW-CZ-SR-Ali").FirstOrDefault()._money.ToString();
+                    // or Alipay. If there is no such line, the amount stays "0".
+                    var paidLine = unitAccountList.Where(x => x._business_type == "YW-CZ-SR-XJ" || x._business_type == "YW-CZ-SR-YHK" || x._business_type == "YW-CZ-SR-WXin" ||
+                        x._business_type == "YW-CZ-SR-Ali").FirstOrDefault();
+                    money = paidLine != null ? paidLine._money.ToString() : "0";
                     // The bonus amount comes from the first gift line, or "0" if there is none.
                     giveMoney = unitAccountList.Where(x => x._business_type == "YW-CZ-SR-ZS").ToList().Count() > 0 ? unitAccountList.Where(x => x._business_type == "YW-CZ-SR-ZS").FirstOrDefault()._money.ToString() : "0";
-                    Id = unitAccountList.Where(x => x._business_type == "YW-CZ-SR-XJ" || x._business_type == "YW-CZ-SR-YHK" || x._business_type == "YW-CZ-SR-WXin" ||
-                        x._business_type == "YW-CZ-SR-Ali").FirstOrDefault()._id.Value;
+                    Id = paidLine != null ? paidLine._id.Value : 0;
                     // -1 marks a missing gift line. It is still added to DataID below.
                     giveId = unitAccountList.Where(x => x._business_type == "YW-CZ-SR-ZS").ToList().Count() > 0 ? unitAccountList.Where(x => x._business_type == "YW-CZ-SR-ZS").FirstOrDefault()._id.Value : -1;
                     relatedNoList.Add(Id);

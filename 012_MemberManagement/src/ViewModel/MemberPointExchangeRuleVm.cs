@@ -59,9 +59,9 @@ namespace MemberManagement.ViewModel
                     if (obc.Count > 0)
                     {
                         item.SelectTuMemberType = obc[0];
-                        // Throws if a rule's hotel code has no matching hotel, because
-                        // FirstOrDefault returns null and _name is then read from it.
-                        item.HotelName = hHotels.FirstOrDefault(x => x._hotel_code == item.TMActivities._hotel_code)._name;
+                        // The hotel name is left empty if a rule's hotel code has no matching hotel.
+                        THHotel hotel = hHotels.FirstOrDefault(x => x._hotel_code == item.TMActivities._hotel_code);
+                        item.HotelName = hotel != null ? hotel._name : null;
                     }
                 }
             }

@@ -57,9 +57,10 @@ namespace MemberManagement.ViewModel
                         tmpRule.TUMemberType = tempList[0];
                     }
                     tmpRule.TMActivities = item;
-                    // Throws if a hotel code has no matching hotel, because FirstOrDefault returns
+                    // Left empty if a hotel code has no matching hotel, because FirstOrDefault returns
                     // null.
-                    tmpRule.HotelName = hHotels.FirstOrDefault(x => x._hotel_code == item._hotel_code)._name;
+                    var hotel = hHotels.FirstOrDefault(x => x._hotel_code == item._hotel_code);
+                    tmpRule.HotelName = hotel != null ? hotel._name : null;
                     MemberRechargeRuleList.Add(tmpRule);
                     
                 }

@@ -106,6 +106,7 @@ namespace MemberManagement.ViewModel
             Thread thread = currentThrend.Find(b => b.Name == name);
             if (thread != null)
             {
+                currentThrend.Remove(thread);
                 thread.Abort();
             }
         }

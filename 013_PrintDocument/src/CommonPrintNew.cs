@@ -74,7 +74,7 @@ namespace PrintDocument
                 if (!(string.IsNullOrEmpty(basePrintModelS.IsPintDescribe)))
                 {
                     // A closed dialog returns null, which is treated like "No".
-                    if (!UMessageBox.Show(Common.Constants.TOOLTIPTITLE, "是否要打印" + basePrintModelS.IsPintDescribe + "？") ?? false)
+                    if (!(UMessageBox.Show(Common.Constants.TOOLTIPTITLE, "是否要打印" + basePrintModelS.IsPintDescribe + "？") ?? false))
                     {
                         return;
                     }
@@ -83,7 +83,7 @@ namespace PrintDocument
                 }
                 else
                 {
-                    if (!UMessageBox.Show(Common.Constants.TOOLTIPTITLE, "是否要打印？") ?? false)
+                    if (!(UMessageBox.Show(Common.Constants.TOOLTIPTITLE, "是否要打印？") ?? false))
                         return;
                     SelectPrint(printModel, renderer);
                 }
@@ -429,7 +429,14 @@ namespace PrintDocument
             //相关发票关系
             if (bpm.DataID != null && !string.IsNullOrEmpty(bpm.InvoiceNo))
             {
-                SavePrintInfoToDBNew(bpm.DocType, bpm.InvoiceNo, bpm.DataID.ToList<string>());//单据打印记录
+                try
+                {
+                    SavePrintInfoToDBNew(bpm.DocType, bpm.InvoiceNo, bpm.DataID.ToList<string>());//单据打印记录
+                }
+                catch (Exception)
+                {
+                    // The print record is saved on a background thread; a failure here must not end the process.
+                }
             }
 
         }

@@ -95,7 +95,7 @@ namespace PrintDocument.DocumentRenderer
                     // and departure, with a minimum of 1. For example, 3 nights at 188 gives ¥564,
                     // and the total is ¥664 because a fixed deposit of 100 is added.
                     // Convert.ToInt32 rounds the price to an integer first.
-                    int int32Price = Convert.ToInt32(model.Price);
+                    int int32Price = Convert.ToInt32(Convert.ToDecimal(model.Price));
                     model.Deposit = MoneyToString.GetCnString("100");
                     TimeSpan t = DateTime.Parse(model.Departure).Date - DateTime.Parse(model.Arrival).Date;
                     int days = Convert.ToInt32(t.Days);

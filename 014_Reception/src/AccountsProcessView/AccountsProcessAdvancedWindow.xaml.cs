@@ -657,7 +657,7 @@ namespace Reception.AccountsProcessView
             if (!string.IsNullOrEmpty(Accountsorder._room_manage_state))
             {
                 // A stay with no room fee posted needs the extra permission TSQX0021 to check out.
-                if (Accountsorder.Ff == 0)
+                if (Accountsorder.Ff == 0 || Accountsorder.Ff == null)
                 {
                     if (!User.VerifyAuthority(Constants.TSQX0021))
                     {
@@ -911,12 +911,13 @@ namespace Reception.AccountsProcessView
                 if (a.business.Contains("YW-JS"))
                 {
                     if (!"YW-JS-YJ-HYDB".Equals(a.business) && !"YW-JS-YJ-YSQ".Equals(a.business) && !"YW-JS-GZ-THIRD".Equals(a.business)
-                        && !"YW-JS-GZ-GFC".Equals(a.business) && !"YW-JS-GZ-GFC".Equals(a.business) && !"YW-JS-GZ-GRC".Equals(a.business))
+                        && !"YW-JS-GZ-GFC".Equals(a.business) && !"YW-JS-GZ-GFC".Equals(a.business) && !"YW-JS-GZ-GRC".Equals(a.business)
+                        && !a.business.Contains("YW-JS-TK"))
                     {
                         detailBillPrintModelS.TotalReceiptsDetails += a.businessDetail + ":" + a.money.Value + ",";
                     }
-                    // A refund type also matches the first test, so refunds appear twice in the
-                    // receipts text.
+                    // Refund types are left out of the first test and added here, so each refund
+                    // appears once in the receipts text.
                     if (a.business.Contains("YW-JS-TK"))
                     {
                         detailBillPrintModelS.TotalReceiptsDetails += a.businessDetail + ":" + a.money.Value + ",";

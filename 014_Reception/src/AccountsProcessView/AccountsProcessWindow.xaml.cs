@@ -1000,7 +1000,7 @@ namespace Reception.AccountsProcessView
                 BillInfoS billInfo = new BillInfoS
                 {
                     BusinessDetails = a._business_detail,
-                    BusinessItem = t._name,
+                    BusinessItem = t != null ? t._name : a.BusinessName,
                     Count = a._num.ToString(),
                     Money = a._money.ToString(),
                     Operator = a._creater,

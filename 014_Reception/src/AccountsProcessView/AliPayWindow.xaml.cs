@@ -124,6 +124,7 @@ namespace Reception.AccountsProcessView
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             if (string.IsNullOrWhiteSpace(this.authCode.Text.Trim())) { return; }
+            if (this.amount.Value == null) { noticeTxt.Text = "收款金额不允许为空!"; return; }
             noticeTxt.Text = "支付中，请稍等。。。";
             this.authCode.IsEnabled = false;
             BackgroundWorker bw = new BackgroundWorker();
@@ -160,8 +161,8 @@ namespace Reception.AccountsProcessView
                 // are final before the account record is built.
                 this.Dispatcher.Invoke(new Action(() =>
                     {
-                        // The cast throws when the amount is null; the 确定 button rejects a null
-                        // amount, but the 收款 button does not check it again.
+                        // The cast throws when the amount is null; the 确定 button and the 收款
+                        // button both reject a null amount before this point.
                         _amount = (decimal)this.amount.Value; ;
                         _authCode = this.authCode.Text.Trim();
                     }));

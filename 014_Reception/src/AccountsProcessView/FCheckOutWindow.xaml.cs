@@ -637,10 +637,10 @@ namespace Reception.AccountsProcessView
             if (_vm != null)
             {
                 _vm.DeleteCommand(am, _vm.SelectOrders.UOrder);
+                Accountsorder = _vm.Statistical;
             }
 
-            // This uses Accountsorder, which is set only after one of the posting buttons has been
-            // used.
+            // This uses Accountsorder, which is re-read from the view model after the delete.
             _vm.Disye = Math.Abs(Convert.ToDecimal(Accountsorder.Ye));
 
             if (Accountsorder.Ye > 0)

@@ -512,10 +512,10 @@ namespace Reception.AccountsProcessView
             if (_vm != null)
             {
                 _vm.DeleteCommand(item, _vm.SelectOrders.UOrder);
+                this.Accountsorder = _vm.SelectOrders.UOrder;
             }
-            // The balance is read from the field set by the last entry-dialog handler, not from
-            // the order passed to DeleteCommand; if no such handler has run yet, the field is
-            // null.
+            // The balance is read from the order passed to DeleteCommand, which is stored in the
+            // field above.
             _vm.Disye =  Math.Abs(Convert.ToDecimal(Accountsorder.Ye));
             if (Accountsorder.Ye > 0 && Accountsorder.Ye != null)
             {
@@ -557,8 +557,8 @@ namespace Reception.AccountsProcessView
 
             
             // The transfer changes entries on the server side, so the view model is rebuilt and
-            // the order field is taken again from the new selection. The label is not updated
-            // here, so it may show the sign from before the transfer.
+            // the order field is taken again from the new selection. Init sets the label from
+            // the new sign.
             _vm.Init();
             this.Accountsorder = _vm.SelectOrders.UOrder;
             _vm.Disye = Math.Abs(Convert.ToDecimal(Accountsorder.Ye));

@@ -206,9 +206,10 @@ namespace Reception.AccountsProcessView
             list_c = list_c.Distinct().ToList();
             foreach (var c in list_c)
             {
-              // FirstOrDefault yields null when no login matches the creator id, and the cast and
-              // ._name then throw.
-              var gy = ((Model.HotelService.THUser)Model.ServiceConnect.UserConnect.QueryHUserLogin(new Model.UserService.THUser() { _user_id = c }).FirstOrDefault())._name;
+              // FirstOrDefault yields null when no login matches the creator id; the creator id is
+              // then shown as the name.
+              var gu = (Model.HotelService.THUser)Model.ServiceConnect.UserConnect.QueryHUserLogin(new Model.UserService.THUser() { _user_id = c }).FirstOrDefault();
+              var gy = gu != null ? gu._name : c;
                 n.Add(gy);
             }
 

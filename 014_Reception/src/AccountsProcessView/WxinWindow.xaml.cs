@@ -30,6 +30,7 @@ namespace Reception.AccountsProcessView
         public Model.UserModels.AccountsOrder AccountsOrders { set; get; }
         public ObservableCollection<Model.HotelModels.Accounts> AddAccountsList { get; set; }
         private string flag = "";
+        private bool isPaying = false;
         public long? id = null;
         public string Result = string.Empty;
         public THUnitAccount UnitAddAccountsList = new THUnitAccount();
@@ -112,12 +113,13 @@ namespace Reception.AccountsProcessView
         {
             // An empty or blank scan does nothing. The code box is locked only once a request is
             // about to start.
-            if (string.IsNullOrWhiteSpace(authCode.Text.Trim()))
+            if (isPaying || string.IsNullOrWhiteSpace(authCode.Text.Trim()))
             {
                 return;
             }
             else
             {
+                isPaying = true;
                 noticeTxt.Text = "支付中，请稍等。。。"; 
                 authCode.IsEnabled = false;
             }
@@ -137,6 +139,7 @@ namespace Reception.AccountsProcessView
             (sender as System.ComponentModel.BackgroundWorker).DoWork -= OnBackgroundWorkerDoWork;
             // ReSharper disable once PossibleNullReferenceException
             (sender as System.ComponentModel.BackgroundWorker).RunWorkerCompleted -= OnBackgroundWorkerRunWorkerCompleted;
+            isPaying = false;
             if (e.Error != null)
             {
                 throw e.Error;

@@ -73,8 +73,8 @@ namespace Reception.ViewModel
                             // before settling.
                             AccountsOrdersList[0].Ye = AccountsOrdersList[0].Ye + removeMoney;
                         }
-                        // This only warns about a zero-charge flash order; flash settlement below
-                        // still runs either way.
+                        // A zero-balance, zero-charge flash order is refused here before flash
+                        // settlement runs.
                         if (AccountsOrders.Ye == 0 && AccountsOrders._order_type == "7")
                         {
                             if (AccountsOrders.Ff <= 0 && AccountsOrders._order_type == "7")
@@ -83,6 +83,7 @@ namespace Reception.ViewModel
                                 {
                                     Message = "闪住订单不能零房费退房。"
                                 });
+                                return true;
                             }
                         }
                         if (AccountsOrders._order_type == "7")

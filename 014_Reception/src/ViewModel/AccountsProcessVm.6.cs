@@ -96,7 +96,7 @@ namespace Reception.ViewModel
             _tu_order._due_check_out_time = _accOrder._due_check_out_time;
             _tu_order._price = _accOrder._price;
             _tu_order._remark = _accOrder._remark;
-            _tu_order._standard_type = _tu_order._standard_type;
+            _tu_order._standard_type = _accOrder._standard_type;
             _tu_order._standard = _accOrder._standard;
             _tu_order._medi_code = _accOrder._medi_code;
             _tu_order._order_source = _accOrder._order_source;
@@ -235,12 +235,11 @@ namespace Reception.ViewModel
                     MessageEx.RefreshRoomStateEx(_tu_order._room_code);
                     QunarCheckOut(_HTuOrderRela, _tu_order);
                     // For GroupMark 2 the totals are reloaded with the team's MaleCode before the
-                    // bill is printed. TeamInformation is dereferenced in the search call before
-                    // its null check on the next line.
+                    // bill is printed. When TeamInformation is not loaded, no MaleCode is passed.
                     if (_accOrder.GroupMark == "2")
                     {
                        
-                        var _modal = Model.ServiceConnect.HotelConnect.SearchHAccountsAndBalance(new THAccounts() { _no = _accOrder._order_no }, TeamInformation.MaleCode);
+                        var _modal = Model.ServiceConnect.HotelConnect.SearchHAccountsAndBalance(new THAccounts() { _no = _accOrder._order_no }, (TeamInformation == null ? null : TeamInformation.MaleCode));
                         AccountsOrders.MaleCode = (TeamInformation == null ? null : TeamInformation.MaleCode);
                         SetAccountOrderComputeData(_modal, _accOrder);
                         PrintMXZD(_accOrder);

@@ -120,10 +120,14 @@ namespace Reception.ViewModel
                     break;
 
                 // The room card has to be cleared before checkout. If clearing fails the whole
-                // checkout returns here, with no service call and no Refresh.
+                // checkout returns here, with no service call, after clearing IsBusy and refreshing.
                 bool IsClearn = DoorLockProcess.ClearCardBeforeCheckOut(order._room_no, order._check_in_time, order._due_check_out_time);
                 if (!IsClearn)
+                {
+                    IsBusy = false;
+                    Refresh();
                     return;
+                }
                 TUOrder tuorder = new TUOrder();
                 tuorder._rela_code = order.RelaCode;
                 tuorder._order_no = order._order_no;
@@ -368,13 +372,13 @@ namespace Reception.ViewModel
                 }));
             }
             #region 接入智慧控制关灯、空调和窗帘
-            // Runs after every checkout result that got this far, including a failed one, and
+            // Runs after a successful checkout result that got this far, and
             // sends a lights-off request for each room whose interface code names the door-lock
             // integration.
             Model.HotelService.NaviGationSystem naviGationSystem = new Model.HotelService.NaviGationSystem();
             naviGationSystem.HotelCode = User.GetHotel()._hotel_code;
             var IsCloseLamps = HotelConnect.GetNaviGationIsReboot(naviGationSystem);
-            if (IsCloseLamps.IsOpen)
+            if (IsCloseLamps.IsOpen && _resultCode.ResultCode == ResultCodeEnum.ResultSuccess)
             {
                 foreach (var item in _accountsOrder)
                 {

@@ -536,7 +536,7 @@ namespace Reception.ViewModel
             var orderRela = Model.ServiceConnect.UserConnect.SearchUOrderRela(new TUOrderRela { _order_no = accountsOrder._order_no })
                 .FirstOrDefault();
 
-            List<Accounts> retAccountsList = null;
+            List<Accounts> retAccountsList = new List<Accounts>();
 
             // GroupMark "2" is a member of a group, "1" is outside a group, anything else is a
             // single order.
@@ -599,7 +599,7 @@ namespace Reception.ViewModel
                 {
                     // An in-house member leaves out what the master account pays: room charges in
                     // room-only mode, and room charges plus "YW-SR-SP" lines in room-plus-spend
-                    // mode. Any other mode leaves the list null.
+                    // mode. Any other mode leaves the list empty.
                     if ("仅房费".Equals(pulbicway))
                     {
                         var balanceMode = ServiceConnect.HotelConnect.SearchHAccountsAndBalance(new THAccounts

@@ -233,13 +233,18 @@ namespace Reception.ViewModel
                 // asks for main bills in group mark "2". Type 3 uses invoice state "0" and
                 // in-state "4"; types 1 and 2 use "1" and "3". The chosen entries' order numbers
                 // are passed along with the filter.
+                if (AccountSorder == null && (ChangeOrderType == 1 || ChangeOrderType == 2 || ChangeOrderType == 3))
+                {
+                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "未找到当前订单信息!" });
+                    return;
+                }
                 if (ChangeOrderType == 1)
                 {
                     tUOrderRela._invoic_state = "1";
                     tUOrderRela._in_state = "3";
                     // AccountSorder is set only by the constructor that takes a collection. After
-                    // the relacode constructor it is null, so this command then needs the other
-                    // constructor.
+                    // the relacode constructor it is null, and the command then stops above with a
+                    // message.
                     tUOrderRela._order_no = AccountSorder._order_no;
                     tUOrderRela._main_mark = "0";
                 }

@@ -355,7 +355,7 @@ namespace Reception.ViewModel
                 List<THEventMain> EventList = HotelConnect.SearchTHEventMainByRoomPricePage(
                     new THEventMain { _event_code = _maxmodel.activity_code }, ref pageinfo).ToList();
                 EventList.ForEach(x => EventRoomPriceTypeList.Add(new EventRoomPriceType(x, roomItem._room_type_code)));
-                SelectActivitytype = EventRoomPriceTypeList[0];
+                SelectActivitytype = EventRoomPriceTypeList.FirstOrDefault();
             }
             Price = _maxmodel._price;
 
@@ -718,9 +718,12 @@ namespace Reception.ViewModel
                         ((THUser)User.GetUser())._hotel_code);
 
                     Price = roomPrice.RoomPrice;
-                    // When a promotion applies, the last entry of the current plan list is
-                    // selected.
-                    SelectHousePlan = HousePlanObc.Last();
+                    // When a promotion applies, the plan list is switched to FJFAHDFJ, respecting
+                    // the hand-price flag.
+                    HousePlanObc.Clear();
+                    HousePlanObc.Add(Constants.FJFAHDFJ);
+                    HousePlanObc.Add(Constants.FJFASGFJ);
+                    SelectHousePlan = roomMaxModel._is_handprice == "1" ? HousePlanObc[1] : HousePlanObc[0];
                 }
                 else
                 {
@@ -829,8 +832,8 @@ namespace Reception.ViewModel
                 var rooms = RoomConnect.SearchRRoom(new TRRoom() { _room_code = this.roomCode });
                 if (rooms.Any())
                 {
-                    var roomPrices = UserConnect.QueryURoomPrice(new TURoomPrice() { _type_code = memberTypes[0]._type_code,  _roomtype_code = rooms[0]._room_type_code });
-                    if (roomPrices.Any())
+                    var roomPrices = memberTypes.Count > 0 ? UserConnect.QueryURoomPrice(new TURoomPrice() { _type_code = memberTypes[0]._type_code,  _roomtype_code = rooms[0]._room_type_code }) : null;
+                    if (roomPrices != null && roomPrices.Any())
                     {
                         Price = roomPrices[0]._discount_price;
                     }

@@ -98,9 +98,9 @@ namespace Reception.ViewModel
                         {
                             checkOutRoomModel.CanSelected = false;
                         }
-                        // This check runs after the remark check and assigns CanSelected again, so
-                        // for GroupMark "1" the inspection result is the value that stays.
-                        if (item.RoomServiceStateCode == "ROOM_CHK_OK")
+                        // This check runs after the remark check, so for GroupMark "1" a room needs
+                        // both an empty remark and a successful inspection to stay selectable.
+                        if (checkOutRoomModel.CanSelected && item.RoomServiceStateCode == "ROOM_CHK_OK")
                         {
                             checkOutRoomModel.CanSelected = true;
                         }
@@ -133,9 +133,9 @@ namespace Reception.ViewModel
                         {
                             checkOutRoomModel.CanSelected = false;
                         }
-                        // As in the GroupMark "1" case, this assignment replaces the
-                        // remark-and-balance result above.
-                        if (item.RoomServiceStateCode == "ROOM_CHK_OK")
+                        // As in the GroupMark "1" case, this assignment combines the
+                        // remark-and-balance result above with the inspection result.
+                        if (checkOutRoomModel.CanSelected && item.RoomServiceStateCode == "ROOM_CHK_OK")
                         {
                             checkOutRoomModel.CanSelected = true;
                         }

@@ -460,7 +460,7 @@ namespace Reception.ViewModel
                             // is no order number.
                             if (flag.Equals("3"))
                             {
-                                AddAccountsList.Insert(0, new Accounts
+                                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => AddAccountsList.Insert(0, new Accounts
                                 {
                                     _id = AddHAccounts._id,
                                     _money = AddHAccounts._money,
@@ -478,7 +478,7 @@ namespace Reception.ViewModel
                                     PayName = payment_name,
                                     _archives_no = AccountsOrders._archives_no,
                                     _num = 1
-                                });
+                                })));
                             }
 
                             // In "#" mode the settled or unsettled result is broadcast under the
@@ -614,7 +614,7 @@ namespace Reception.ViewModel
 
                             if (flag.Equals("3"))
                             {
-                                AddAccountsList.Insert(0, new Accounts
+                                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => AddAccountsList.Insert(0, new Accounts
                                 {
                                     _id = AddHAccounts._id,
                                     _money = AddHAccounts._money,
@@ -632,7 +632,7 @@ namespace Reception.ViewModel
                                     PayName = payment_name,
                                     _archives_no = AccountsOrders._archives_no,
                                     _num = 1
-                                });
+                                })));
                             }
 
                             if (flag.Equals("#"))

@@ -39,7 +39,7 @@ namespace Reception.ViewModel
             AccountsOrders = accountsorder;
             // Pre-fills the amount with the outstanding debt. When Ye is -80 the field shows 80;
             // when Ye is zero or positive it shows 0.
-            AddHAccounts._money = -AccountsOrders.Ye > 0 ? 0 : -AccountsOrders.Ye;
+            AddHAccounts._money = -AccountsOrders.Ye > 0 ? -AccountsOrders.Ye : 0;
         }
 
         #endregion
@@ -75,10 +75,14 @@ namespace Reception.ViewModel
                 AccountsOrders.Zsk = 0;
             if (AccountsOrders.Zxf == null)
                 AccountsOrders.Zxf = 0;
+            if (AccountsOrders.Qtsk == null)
+                AccountsOrders.Qtsk = 0;
 
-            // The totals are changed before the service call, so with a flag other than "1" a
-            // failed FreeHAccounts still leaves Zsk, Qtsk and Ye raised. If Qtsk is null it stays
-            // null here.
+            // The totals are changed before the service call and are restored if FreeHAccounts
+            // fails. A null Qtsk is taken as zero here.
+            var oldZsk = AccountsOrders.Zsk;
+            var oldQtsk = AccountsOrders.Qtsk;
+            var oldYe = AccountsOrders.Ye;
             AccountsOrders.Zsk += AddHAccounts._money;
             AccountsOrders.Qtsk += AddHAccounts._money;
             // Ye is recomputed from the totals rather than adjusted. Example: Zsk 600, Zxf 500,
@@ -137,7 +141,12 @@ namespace Reception.ViewModel
                     return true;
                 }
                 else
+                {
+                    AccountsOrders.Zsk = oldZsk;
+                    AccountsOrders.Qtsk = oldQtsk;
+                    AccountsOrders.Ye = oldYe;
                     return false;
+                }
             }
             return true;
         }

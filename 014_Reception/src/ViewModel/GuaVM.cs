@@ -259,9 +259,8 @@ namespace Reception.ViewModel
         /// <param name="flag">1 添加 2 修改</param>
         public bool SaveHandle(string flag)
         {
-            // Rejects a missing amount and any amount that would round to zero; negative amounts
-            // of at least 0.01 in size pass this check.
-            if (AddHAccounts._money == null || (AddHAccounts._money > (decimal)-0.01 && AddHAccounts._money < (decimal)0.01))
+            // Rejects a missing amount and any amount below 0.01, negative amounts included.
+            if (AddHAccounts._money == null || AddHAccounts._money < (decimal)0.01)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "金额要大于0" });
                 return false;
@@ -410,8 +409,8 @@ namespace Reception.ViewModel
                     return false;
                 }
                 // Compares the bill's room with the paying guest's room, so a guest in the same
-                // room cannot be chosen as payer. This throws when the order has no room number.
-                if (AccountsOrders._room_no.Equals(SelectCustomer.CustormerOther))
+                // room cannot be chosen as payer. An order without a room number skips this test.
+                if (AccountsOrders._room_no != null && AccountsOrders._room_no.Equals(SelectCustomer.CustormerOther))
                 {
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "不能自己给自己代付" });
                     return false;
@@ -443,7 +442,7 @@ namespace Reception.ViewModel
                 businessDetail = "被" + per._room_no + "代付";
             }
             // Zsk and Zxf are set to 0 when missing so the sum and the balance below do not yield
-            // null; Qtsk gets no such default, so a missing Qtsk stays missing after the addition.
+            // null; a missing Qtsk counts as 0 in the addition.
             if (AccountsOrders.Zsk == null)
             {
                 AccountsOrders.Zsk = 0;
@@ -454,10 +453,13 @@ namespace Reception.ViewModel
             }
             // The transferred amount counts as money received on this bill, raising both total and
             // other receipts. With Zsk 300, Zxf 800, Totalys 0 and 500 moved, Ye becomes 0.00.
+            var oldZsk = AccountsOrders.Zsk;
+            var oldQtsk = AccountsOrders.Qtsk;
+            var oldYe = AccountsOrders.Ye;
             AccountsOrders.Zsk = AccountsOrders.Zsk + AddHAccounts._money;
-            AccountsOrders.Qtsk = AccountsOrders.Qtsk + AddHAccounts._money;
-            // Totals are updated before the flag check, so both the pending path and the save path
-            // change the order even when the save then fails.
+            AccountsOrders.Qtsk = (AccountsOrders.Qtsk ?? 0) + AddHAccounts._money;
+            // Totals are updated before the flag check; the save path restores them when the save
+            // fails.
             AccountsOrders.Ye = System.Math.Round(((decimal)AccountsOrders.Zsk - (decimal)AccountsOrders.Zxf - (AccountsOrders.Totalys == null ? 0 : (decimal)AccountsOrders.Totalys)),2);
             //只添加账务 不插入数据库
             if (flag.Equals("1"))
@@ -516,6 +518,9 @@ namespace Reception.ViewModel
                 AccountsOrders.IsVerifyPassword = true;
                 return true;
             }
+            AccountsOrders.Zsk = oldZsk;
+            AccountsOrders.Qtsk = oldQtsk;
+            AccountsOrders.Ye = oldYe;
             return false;
         }
     }

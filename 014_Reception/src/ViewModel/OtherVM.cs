@@ -208,7 +208,7 @@ namespace Reception.ViewModel
                 odrys = blance_hyk - (AccountsOrders.Qtsk ?? 0);
                 // The member must hold enough points before the bill limit is checked; both must
                 // pass before any points are deducted.
-                if ((decimal)AccountsOrders.RemainPoint < AddHAccounts._money)
+                if ((decimal)AccountsOrders.RemainPoint < AddHAccounts._money * 100)
                 {
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "积分支付余额不足" });
                     return false;
@@ -240,6 +240,10 @@ namespace Reception.ViewModel
             if (AccountsOrders.Zxf == null)
             {
                 AccountsOrders.Zxf = 0;
+            }
+            if (AccountsOrders.Qtsk == null)
+            {
+                AccountsOrders.Qtsk = 0;
             }
 
             AccountsOrders.Zsk = AccountsOrders.Zsk + AddHAccounts._money;

@@ -774,7 +774,7 @@ namespace Reception.ViewModel
                     {
                         detailBillPrintModelS.TotalReceiptsDetails += a.BusinessDetail + ":" + a.Total + ",";
                     }
-                    if (a.Business.Contains("YW-JS-TK"))
+                    else if (a.Business.Contains("YW-JS-TK"))
                     {
                         detailBillPrintModelS.TotalReceiptsDetails += a.BusinessDetail + ":" + a.Total + ",";
                     }
@@ -1020,9 +1020,10 @@ namespace Reception.ViewModel
                 IsAllChecked = true;
                 foreach (var t in this.AccountsList)
                 {
-                    // Every row is added to SelectedAccountsItems, without checking whether it is
-                    // already in the collection.
-                    this.SelectedAccountsItems.Add(t);
+                    // Every row is added to SelectedAccountsItems unless it is already in the
+                    // collection.
+                    if (!this.SelectedAccountsItems.Contains(t))
+                        this.SelectedAccountsItems.Add(t);
                     this.AddBalanceAccounts(t);
                 }
             }

@@ -105,10 +105,12 @@ namespace Reception.ViewModel
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = "金额要大于0" });
                 return false;
             }
+            Accounts newAccounts = null;
+            bool saved = false;
             try
             {
                 string classno = HotelConnect.SearchHShiftNo();
-                Accounts newAccounts = new Accounts
+                newAccounts = new Accounts
                 {
                     _no =AccountsOrders._order_no ?? AccountsOrders.RelaCode,
                     _room_code =AccountsOrders._room_code,
@@ -122,7 +124,7 @@ namespace Reception.ViewModel
                     _num = 1,
                 };
                 // The receipt is added to the caller's list before the save. If the save fails,
-                // the entry stays in that list, and the next attempt submits it again.
+                // the entry is taken out of that list again.
                 ThAccountsList.Add(newAccounts);
 
                 ObservableCollection<THAccounts> hAccountsesList = new ObservableCollection<THAccounts>();
@@ -151,7 +153,12 @@ namespace Reception.ViewModel
                 string length = HotelConnect.SaveMinibarHAccounts(hAccountsesList);
                 // Success is signalled only by a return value equal to SUCCESS. Any other text
                 // means failure, and that text is still shown to the user below.
-                AccountsOrders.IsVerifyPassword = length.Equals(Constants.SUCCESS);
+                saved = length.Equals(Constants.SUCCESS);
+                AccountsOrders.IsVerifyPassword = saved;
+                if (!saved)
+                {
+                    ThAccountsList.Remove(newAccounts);
+                }
 
                 /////////动态设置标签//////////
                 PrintClass printClass = new PrintClass();
@@ -182,7 +189,11 @@ namespace Reception.ViewModel
             }
             catch (Exception ex)
             {
-                AccountsOrders.IsVerifyPassword = false;
+                AccountsOrders.IsVerifyPassword = saved;
+                if (!saved && newAccounts != null)
+                {
+                    ThAccountsList.Remove(newAccounts);
+                }
                 // These three error messages are shown as they are; any other exception is
                 // replaced with a generic message.
                 if (ex.Message.Equals(Constants.ERROR0) || ex.Message.Equals(Constants.ERROR3) || ex.Message.Equals(Constants.ERROR6))

@@ -655,7 +655,7 @@ namespace Reception.ViewModel
             // example: 380 - 100 = 280.
             if (aTHSysConstantYH != null && aTHSysConstantYH._first_value == "0")
             {
-                CanRefundMoney = (CanRefundMoney - AccountsOrders.Yhk) ?? 0;
+                CanRefundMoney = (CanRefundMoney - (AccountsOrders.Yhk ?? 0)) ?? 0;
             }
             // When Y-WXZFB-TX has first value "0", WeChat and Alipay money is also taken off.
             if (aTHSysConstantTX != null && aTHSysConstantTX._first_value == "0")
@@ -708,8 +708,9 @@ namespace Reception.ViewModel
                     msg = HotelConnect.AliPayRefund(SelectRefundAccounts.ThAccount, (decimal)ActualRefundMoney, Remark, ref id);
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    msg = ex.Message;
                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         CustomShowMessage.ShowMessage?.Invoke(null, new EventHandlerArgs { Message = msg });
@@ -737,6 +738,14 @@ namespace Reception.ViewModel
                     resu = "退款成功！";
                     AccountsOrders.Zsk = Math.Round((AccountsOrders.Zsk - RefundMoney) ?? 0, 2);
                     AccountsOrders.Ye = Math.Round((AccountsOrders.Ye - RefundMoney) ?? 0, 2);
+                    if (_flag.Equals("#"))
+                    {
+                        var result = AccountsOrders.Ye == 0 ? "账务已平" : "账务未平";
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                        {
+                            Messenger.Default.Send(result, (object)"AliOrWXinResult");
+                        }));
+                    }
                     AccountsOrders.IsVerifyPassword = true;
                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
@@ -770,8 +779,9 @@ namespace Reception.ViewModel
                     msg = HotelConnect.WeChatPayRefund(SelectRefundAccounts.ThAccount, (decimal)ActualRefundMoney, Remark, ref id);
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    msg = ex.Message;
                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         CustomShowMessage.ShowMessage?.Invoke(null, new EventHandlerArgs { Message = msg });

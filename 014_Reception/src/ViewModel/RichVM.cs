@@ -223,6 +223,11 @@ namespace Reception.ViewModel
 
             #region 账单栏信息修改
 
+            var oldZsk = AccountsOrders.Zsk;
+            var oldZxf = AccountsOrders.Zxf;
+            var oldQtsk = AccountsOrders.Qtsk;
+            var oldHyk = AccountsOrders.Hyk;
+            var oldYe = AccountsOrders.Ye;
             // Treats null totals as 0 so the += and -= below do not leave them null.
             if (AccountsOrders.Zsk == null)
             {
@@ -279,11 +284,15 @@ namespace Reception.ViewModel
                 if (orderType == "6" && tid > 0)
                 {
                     // For credit check-in orders the external settlement is cancelled first. On
-                    // failure nothing is staged, although the bill totals above were already
-                    // changed.
+                    // failure nothing is staged and the bill totals above are restored.
                     var result = HotelConnect.CreditCheckInSettleCancel(tid, _SelectRemark);
                     if (result != Constants.SUCCESS)
                     {
+                        AccountsOrders.Zsk = oldZsk;
+                        AccountsOrders.Zxf = oldZxf;
+                        AccountsOrders.Qtsk = oldQtsk;
+                        AccountsOrders.Hyk = oldHyk;
+                        AccountsOrders.Ye = oldYe;
                         CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = "该数据不能冲调,原因:" + result });
                         return false;
                     }
@@ -400,9 +409,8 @@ namespace Reception.ViewModel
             }
             catch (Exception ex)
             {
-                // The server refuses by throwing (e.g. a line reversed in part asked for a full reversal): its message is shown, the window stays open.
-                CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = ex.Message });
-                return false;
+                // The server refuses by throwing (e.g. a line reversed in part asked for a full reversal): its message is shown below, the window stays open.
+                retcode = ex.Message;
             }
             // The server's reply is shown whether it succeeded or not.
             CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = retcode });
@@ -426,6 +434,11 @@ namespace Reception.ViewModel
                 AccountsOrders.IsVerifyPassword = true;//保存时候重新json
                 return true;
             }
+            AccountsOrders.Zsk = oldZsk;
+            AccountsOrders.Zxf = oldZxf;
+            AccountsOrders.Qtsk = oldQtsk;
+            AccountsOrders.Hyk = oldHyk;
+            AccountsOrders.Ye = oldYe;
             return false;
             #endregion
 

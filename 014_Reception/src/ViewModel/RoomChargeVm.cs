@@ -246,7 +246,7 @@ namespace Reception.ViewModel
 
             // Rounds to cents before the amount is copied into the entry and the totals. For
             // example, 12.345 becomes 12.34, because Math.Round rounds to even by default.
-            AccountsOrders.PayDeposit = Math.Round((decimal)AccountsOrders.PayDeposit, 2);
+            AccountsOrders.PayDeposit = Math.Round(AccountsOrders.PayDeposit ?? 0m, 2);
 
             string classno = HotelConnect.SearchHShiftNo();
             THAccounts newAccounts=new THAccounts

@@ -84,10 +84,10 @@ namespace Reception.ViewModel
                 decimal sum;
                 decimal sr;
                 // By the time this runs, _acc_other already includes check from the constructor,
-                // and check is added again here. The sum is rounded to 2 decimals; CashSum below
+                // so check is not added separately here. The sum is rounded to 2 decimals; CashSum below
                 // is not rounded.
                 sum=Math.Round((decimal) (Shift._acc_cash_sum.GetValueOrDefault() + Shift._acc_bank_sum.GetValueOrDefault() + Shift._acc_member.GetValueOrDefault() +
-                           Shift._acc_gua_sum.GetValueOrDefault()+Shift._acc_free.GetValueOrDefault()+Shift._acc_check.GetValueOrDefault()+
+                           Shift._acc_gua_sum.GetValueOrDefault()+Shift._acc_free.GetValueOrDefault()+
                            Shift._acc_securities.GetValueOrDefault()+ Shift._acc_other.GetValueOrDefault()+Shift._acc_alipay.GetValueOrDefault()+Shift._acc_wxinpay.GetValueOrDefault()),2);
                 // Income counts only room and shop amounts, without member top-up or third party.
                 sr = (decimal)(Shift._acc_room_sum.GetValueOrDefault() + Shift._acc_shop_sum.GetValueOrDefault());
@@ -111,7 +111,7 @@ namespace Reception.ViewModel
                 decimal sum;
                 decimal sr;
                 sum =  (decimal)(Shift._cash_cash_sum.GetValueOrDefault() + Shift._cash_bank_sum.GetValueOrDefault() + Shift._cash_member.GetValueOrDefault() +
-                           Shift._cash_gua_sum.GetValueOrDefault() + Shift._cash_free.GetValueOrDefault() + Shift._cash_check.GetValueOrDefault() +
+                           Shift._cash_gua_sum.GetValueOrDefault() + Shift._cash_free.GetValueOrDefault() +
                            Shift._cash_securities.GetValueOrDefault() + Shift._cash_other.GetValueOrDefault() + Shift._cash_alipay.GetValueOrDefault() + Shift._cash_wxinpay.GetValueOrDefault());
                 sr = (decimal)(Shift._cash_room_sum.GetValueOrDefault() + Shift._cash_shop_sum.GetValueOrDefault());
                 _cash_sum = "结算：      " + sum + "(其中含第三方消费应收:" + Shift._cash_third_party + ")            收入：   " + sr;

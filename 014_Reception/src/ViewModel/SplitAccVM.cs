@@ -192,14 +192,14 @@ namespace Reception.ViewModel
             if (SplitAccountslist.Take(index + 1).Sum(cc => cc._money) < SelectAccounts._money && SplitAccountslist.Take(index + 1).Sum(cc => cc._money) != SelectAccounts._money)
             {
                 double mm = Convert.ToDouble(SelectAccounts._money - SplitAccountslist.Take(index + 1).Sum(cc => cc._money));
-                double ll = Math.Floor(mm / (SplitNum - index - 1));
+                double ll = Math.Floor(mm / (SplitAccountslist.Count - index - 1));
                 // Example: original 10.50 in 3 entries, with entry 0 set to 5. Then mm = 5.50, ll
                 // = floor(5.50/2) = 2, and kk = 2 + 5.50 − 4 = 3.50, giving 5, 2 and 3.50.
-                double kk = ll + mm - (ll * (SplitNum - index - 1));
+                double kk = ll + mm - (ll * (SplitAccountslist.Count - index - 1));
                 LastNum = kk.ToString();
-                for (int i = index + 1; i < SplitNum; i++)
+                for (int i = index + 1; i < SplitAccountslist.Count; i++)
                 {
-                    if (i == SplitNum - 1)
+                    if (i == SplitAccountslist.Count - 1)
                         SplitAccountslist[i]._money = Convert.ToDecimal(kk);
                     else
                         SplitAccountslist[i]._money = Convert.ToDecimal(ll);
@@ -207,7 +207,7 @@ namespace Reception.ViewModel
             }
             else if (SplitAccountslist.Take(index + 1).Sum(cc => cc._money) == SelectAccounts._money)
             {
-                for (int i = index + 1; i < SplitNum; i++)
+                for (int i = index + 1; i < SplitAccountslist.Count; i++)
                     SplitAccountslist[i]._money = 0;
                 LastNum = "0";
             }

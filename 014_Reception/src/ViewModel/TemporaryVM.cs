@@ -196,12 +196,15 @@ namespace Reception.ViewModel
                     GoodAccountsList[i].Zxf = 0;
                 }
                 GoodAccountsList[i]._no = orderno;
-                tuBreakFastList[i]._orderNo = orderno;
+                if (tuBreakFastList != null)
+                    tuBreakFastList[i]._orderNo = orderno;
                 string shiftNo = ServiceConnect.HotelConnect.SearchHShiftNo();
                 GoodAccountsList[i]._class_no = shiftNo;
-                tuBreakFastList[i]._shiftno = shiftNo;
+                if (tuBreakFastList != null)
+                    tuBreakFastList[i]._shiftno = shiftNo;
                 GoodAccountsList[i]._creater = ((THUser)User.GetUser())._user_id;
-                tuBreakFastList[i]._creater = ((THUser)User.GetUser())._user_id;
+                if (tuBreakFastList != null)
+                    tuBreakFastList[i]._creater = ((THUser)User.GetUser())._user_id;
                 GoodAccountsList[i]._payment_method = User.GetHotel()._hotel_code + "000001";
                 GoodAccountsList[i]._warehousecode = User.GetHotel()._hotel_code + "000001";
                 SelectOrders.UOrder.Zxf = SelectOrders.UOrder.Zxf + GoodAccountsList[i]._money;

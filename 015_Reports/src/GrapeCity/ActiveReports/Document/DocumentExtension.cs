@@ -95,11 +95,15 @@ namespace GrapeCity.ActiveReports.Document
                 {
                     report.Report.ReportParameters[0].DefaultValue.Values.Clear();
                     report.Report.ReportParameters[0].DefaultValue.Values.Add(pargram);
-                    // Parameters 1 to 4 are appended without being cleared first, so any default
-                    // values already in the layout are kept next to the new ones.
+                    // Parameters 1 to 4 are cleared first, so the new values replace any default
+                    // values already in the layout.
+                    report.Report.ReportParameters[1].DefaultValue.Values.Clear();
                     report.Report.ReportParameters[1].DefaultValue.Values.Add(pargram1);
+                    report.Report.ReportParameters[2].DefaultValue.Values.Clear();
                     report.Report.ReportParameters[2].DefaultValue.Values.Add(pargram2);
+                    report.Report.ReportParameters[3].DefaultValue.Values.Clear();
                     report.Report.ReportParameters[3].DefaultValue.Values.Add(pargram3);
+                    report.Report.ReportParameters[4].DefaultValue.Values.Clear();
                     report.Report.ReportParameters[4].DefaultValue.Values.Add(pargram4);
                 }
                 reportviewer.LoadDocument(document);

@@ -137,13 +137,16 @@ namespace Reports.ReportCommon
                 //计算日报显示项
                 ComputeBydayItems(tBusiness);
             }
-            // When no record exists for last year, HBusinessReportsLastYearByday keeps whatever an
-            // earlier query stored.
+            // When no record exists for last year, HBusinessReportsLastYearByday is null.
             if (BusinessReportsLastYear.Count > 0)
             {
                 HBusinessReportsLastYearByday = BusinessReportsLastYear[0];
                 //计算日报显示项
                 ComputeBydayItems(HBusinessReportsLastYearByday);
+            }
+            else
+            {
+                HBusinessReportsLastYearByday = null;
             }
             return tBusiness;
         }
@@ -245,7 +248,7 @@ namespace Reports.ReportCommon
                         HBusinessReports1Month.ThSumBusiness._stage_old_balance = null;
                         //查询上一年
                         DateTime datebegin = IyBeginDate.AddYears(-1);
-                        DateTime dateend = IyBeginDate.AddMonths(12).AddYears(-1);
+                        DateTime dateend = IyBeginDate.AddMonths(12).AddDays(-1).AddYears(-1);
                         tBusiness1 = ServiceConnect.HotelConnect.QuerySumBusinessReport(new THBusiness
                         {
                             _business_start_datetime = datebegin,
@@ -581,8 +584,8 @@ namespace Reports.ReportCommon
             hBusinessRept.GuestAccount = hBusinessRept.GuestAccountCurr + (hBusinessRept.ThSumBusiness._stage_old_balance ?? 0);
             #endregion
             #region 会员卡
-            // Member value here sums cash, card, present and others.
-            hBusinessRept.MembershipValue = hBusinessRept.ThSumBusiness._member_cash + hBusinessRept.ThSumBusiness._member_card + hBusinessRept.ThSumBusiness._member_present + hBusinessRept.ThSumBusiness._member_others;
+            // Member value here sums cash, card, present, Alipay, WeChat and others.
+            hBusinessRept.MembershipValue = hBusinessRept.ThSumBusiness._member_cash + hBusinessRept.ThSumBusiness._member_card + hBusinessRept.ThSumBusiness._member_present + hBusinessRept.ThSumBusiness._member_ali + hBusinessRept.ThSumBusiness._member_wxin + hBusinessRept.ThSumBusiness._member_others;
             hBusinessRept.MemberPrepaidConsumption = hBusinessRept.ThSumBusiness._stage_member_card;
 
             #endregion

@@ -131,8 +131,8 @@ namespace Reports.View
             List<ReportDateModel> data = new List<ReportDateModel>();
             var model = new ReportDateModel()
             {
-                StartTime = this.PAR.StartTime.Value,
-                EndTime = PAR.EndTime.Value,
+                StartTime = this.PAR.StartTime ?? DateTime.MinValue,
+                EndTime = PAR.EndTime ?? DateTime.MaxValue,
             };
             data.Add(model);
             return data;

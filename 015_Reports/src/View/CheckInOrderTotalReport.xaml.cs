@@ -36,10 +36,10 @@ namespace Reports.View
         private string hotelName = string.Empty;
 
         /// <summary>
-        /// The range starts on the first day of the current month. The end is today plus one month,
-        /// minus (day + 1) days, at 23:59. Example: on 15 March it ends 30 March 23:59.
+        /// The range starts on the first day of the current month. The end is the last day of the
+        /// current month at 23:59. Example: on 15 March it ends 31 March 23:59.
         /// </summary>
-        private Model.UserService.TUOrder Par = new TUOrder() { _check_in_time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1), _due_check_out_time = DateTime.Now.Date.AddMonths(1).AddDays(-(DateTime.Now.Day + 1)).AddHours(23).AddMinutes(59) };
+        private Model.UserService.TUOrder Par = new TUOrder() { _check_in_time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1), _due_check_out_time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1).AddDays(-1).AddHours(23).AddMinutes(59) };
 
         public CheckInOrderTotalReport()
         {
@@ -132,9 +132,13 @@ namespace Reports.View
         /// <param name="e"></param>
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // This parses the picker text with the current culture. Convert.ToDateTime throws on
-            // text it cannot parse, and returns DateTime.MinValue for null.
-            Par._check_in_time = Convert.ToDateTime(BeginDate.DateTimeText);
+            // This parses the picker text with the current culture. Text that cannot be parsed
+            // leaves the previous value in place.
+            DateTime begin;
+            if (DateTime.TryParse(BeginDate.DateTimeText, out begin))
+            {
+                Par._check_in_time = begin;
+            }
         }
         /// <summary>
         /// 结束时间
@@ -143,7 +147,11 @@ namespace Reports.View
         /// <param name="e"></param>
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Par._due_check_out_time = Convert.ToDateTime(EndDate.DateTimeText);
+            DateTime end;
+            if (DateTime.TryParse(EndDate.DateTimeText, out end))
+            {
+                Par._due_check_out_time = end;
+            }
         }
         #endregion
 

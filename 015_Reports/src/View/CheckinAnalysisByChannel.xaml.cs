@@ -173,13 +173,14 @@ namespace Reports.View
         }
         private void channel_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (this.channel.Text.Equals("全部"))
+            string channelText = ((ComboBoxItem)this.channel.SelectedItem).Text;
+            if (channelText.Equals("全部"))
             { 
                 this.para._channel = null;
             }
             else
             {
-                this.para._channel = channel.Text;
+                this.para._channel = channelText;
             }
         }
         #region 注册登录跳转
@@ -260,13 +261,12 @@ namespace Reports.View
 
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Convert.ToDateTime throws if the picker text is empty or cannot be parsed as a date.
-            para._consume_time = Convert.ToDateTime(this.BeginDate.DateTimeText);
+            para._consume_time = this.BeginDate.SelectedValue;
         }
 
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            para._consume_time2 = Convert.ToDateTime(this.EndDate.DateTimeText);
+            para._consume_time2 = this.EndDate.SelectedValue.HasValue && this.EndDate.SelectedValue.Value.TimeOfDay == TimeSpan.Zero ? this.EndDate.SelectedValue.Value.AddDays(1).AddSeconds(-1) : this.EndDate.SelectedValue;
         }
 
     }

@@ -41,10 +41,10 @@ namespace Reports.View
         private string hotelName = string.Empty;
 
         /// <summary>
-        /// The end date is derived as on the check-in screen. Example: on 15 March it is 30 March
+        /// The end date is derived as on the check-in screen. Example: on 15 March it is 31 March
         /// 23:59.
         /// </summary>
-        private Model.UserService.TUOrder Par = new TUOrder() { _check_in_time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1), _due_check_out_time = DateTime.Now.Date.AddMonths(1).AddDays(-(DateTime.Now.Day + 1)).AddHours(23).AddMinutes(59) };
+        private Model.UserService.TUOrder Par = new TUOrder() { _check_in_time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1), _due_check_out_time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1).AddDays(-1).AddHours(23).AddMinutes(59) };
         /// <summary>
         /// This holds the order number from the last clicked link. SearchReportDataDetails reads it
         /// when the sub-report asks for data.

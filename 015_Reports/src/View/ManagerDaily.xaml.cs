@@ -131,7 +131,7 @@ namespace Reports.View
             BusinessByRptModels rpmodel = new BusinessByRptModels();
             // rpmodel is added even when this branch does not run, so the report always gets
             // exactly one row; when the branch is skipped the row has the model's default values.
-            if (!report.Equals(null))
+            if (report != null && report.TuBusiness != null)
             {
                 // A missing business date or time falls back to the current time, so the header
                 // always shows a date.

@@ -146,7 +146,7 @@ namespace Reports.View
             ComboBoxItem cbi = (sender as Telerik.Windows.Controls.RadComboBox).SelectedItem as ComboBoxItem;
             // Choosing "全部" clears the filter so load_data goes through the per-receptionist count
             // branch.
-            if (Receptionist.Text.Equals("全部"))
+            if (cbi.Text.Equals("全部"))
             {
                 PAR.Receptionist = null;
                 return;

@@ -108,9 +108,8 @@ namespace Reports.View
         private void salesman_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBoxItem cbi = (sender as Telerik.Windows.Controls.RadComboBox).SelectedItem as ComboBoxItem;
-            // Assumes a selected item exists; cbi is null if the selection is cleared, and a null
-            // Value removes the filter.
-            if (cbi.Value != null)
+            // cbi is null if the selection is cleared; that or a null Value removes the filter.
+            if (cbi != null && cbi.Value != null)
             {
                 PAR.Creater = cbi.Value.ToString();
                 return;
@@ -162,14 +161,26 @@ namespace Reports.View
         /// <returns></returns>
         object load_dataDetails()
         {
-            // This copies the reference, not the object, so the assignments below also change the
-            // main report's filter.
+            // This copies the reference, not the object, so the main report's values are restored
+            // after the query.
             ReportInPutPar PAR = this.PAR;
-            PAR.UnitCode = ID; //加载报表内联参数编号
-            PAR.BusinessType = GetBusinessType(TYPEMONEY); //加载报表内联参数消费类型
-            PAR.ChildReportType = "1"; //加载子报表的类型
-            CommChildReport[] Daylist = HotelConnect.SelectCommChildReport(PAR);
-            return Daylist.ToList();
+            var oldUnitCode = PAR.UnitCode;
+            var oldBusinessType = PAR.BusinessType;
+            var oldChildReportType = PAR.ChildReportType;
+            try
+            {
+                PAR.UnitCode = ID; //加载报表内联参数编号
+                PAR.BusinessType = GetBusinessType(TYPEMONEY); //加载报表内联参数消费类型
+                PAR.ChildReportType = "1"; //加载子报表的类型
+                CommChildReport[] Daylist = HotelConnect.SelectCommChildReport(PAR);
+                return Daylist.ToList();
+            }
+            finally
+            {
+                PAR.UnitCode = oldUnitCode;
+                PAR.BusinessType = oldBusinessType;
+                PAR.ChildReportType = oldChildReportType;
+            }
         }
         /// <summary>
         /// 业务类型

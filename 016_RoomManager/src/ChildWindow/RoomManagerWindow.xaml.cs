@@ -145,8 +145,9 @@ namespace RoomManager.ChildWindow
             _vm = this.DataContext as RoomManagerViewModel;
             ProlongLivedModel model = _vm._SelectUOrderItem;
             // The header is the room number, room type and guest name, separated by two spaces.
-            // This assumes a row is selected.
-            _vm._HeaderText = model._UOrderRela.RoomNumber + "  " + model._UOrderRela.RoomTypeTitle + "  " + ((TUOrder)model._UOrderRela.UOrder)._name;
+            // It is built only when a row is selected.
+            if (model != null)
+                _vm._HeaderText = model._UOrderRela.RoomNumber + "  " + model._UOrderRela.RoomTypeTitle + "  " + ((TUOrder)model._UOrderRela.UOrder)._name;
 
             var _guest_ = _vm._uOrderList.Where(order => order._IsOpenPop == true).FirstOrDefault();
             if (_guest_ != null)

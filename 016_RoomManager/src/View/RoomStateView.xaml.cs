@@ -266,7 +266,7 @@ namespace RoomManager.View
         {
             // Retrieve the result of the asynchronous operation
             // from the RunWorkerCompletedEventArgs parameter.
-            RoomMinStateModel result = (RoomMinStateModel)e.Result;
+            RoomMinStateModel result = e.Error == null ? (RoomMinStateModel)e.Result : null;
 
             // Cast the sender object back to the type of worker that
             // generated the event, in this case a BackgroundWorker object.
@@ -276,10 +276,13 @@ namespace RoomManager.View
             // We no longer need to be notified when the worker is done.
             worker.DoWork -= OnBackgroundWorkerDoWork;
             worker.RunWorkerCompleted -= OnBackgroundWorkerRunWorkerCompleted;
-            // The buttons are enabled before the error check, so they come back on even when
-            // RefreshMax threw.
-            result.IsBtnSpEnbale = true;
-            result.IsChkRoomBtnEnable = true;
+            // The buttons are enabled here on success. When RefreshMax threw, the worker has
+            // already enabled them again.
+            if (result != null)
+            {
+                result.IsBtnSpEnbale = true;
+                result.IsChkRoomBtnEnable = true;
+            }
 
             // Check to see if an error occurred in the background process.
 
@@ -297,7 +300,16 @@ namespace RoomManager.View
             //加载数据
             _frameModel.IsBtnSpEnbale = false;
             _frameModel.IsChkRoomBtnEnable = false;
-            _vm.RefreshMax(_frameModel);
+            try
+            {
+                _vm.RefreshMax(_frameModel);
+            }
+            catch
+            {
+                _frameModel.IsBtnSpEnbale = true;
+                _frameModel.IsChkRoomBtnEnable = true;
+                throw;
+            }
         }
         /// <summary>
         /// 刷新指定房间号的房态
@@ -1074,9 +1086,9 @@ namespace RoomManager.View
             RadButton btn = sender as RadButton;
             var _minmodel = btn.DataContext as RoomMinStateModel;
 
-            // First() throws when no guest has this archive number, so the null check after it is
-            // never reached in that case.
-            var _guest = UserConnect.SearchUGuest(new TUGuest() { _archives_no = Convert.ToString(_minmodel.MaxStateModel._archives_no) }).First();
+            // FirstOrDefault() gives null when no guest has this archive number, and the window is
+            // then not opened.
+            var _guest = UserConnect.SearchUGuest(new TUGuest() { _archives_no = Convert.ToString(_minmodel.MaxStateModel._archives_no) }).FirstOrDefault();
             if (_guest != null)
             {
                 var _black = new Black(_guest);

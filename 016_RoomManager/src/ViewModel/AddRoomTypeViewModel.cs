@@ -270,6 +270,7 @@ namespace RoomManager.ViewModel
             {    _room_type_title = this._room_type_title,
                 _check_in_num =this._check_in_num,
                 _first_deposit =   this._first_deposit,
+                _next_deposit = this._next_deposit?.ToString(),
                 _market_price =this._market_price,
                 _individual_price = this._individual_price,
                 _agreement_price = this._agreement_price,

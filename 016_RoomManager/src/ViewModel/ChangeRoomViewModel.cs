@@ -398,7 +398,7 @@ namespace RoomManager.ViewModel
             // The floor is the standard price times the clerk's lower limit divided by 10, so the
             // limit is read in tenths. For example, a standard price of 300 with a limit of 8
             // gives 300 × 0.8 = 240, and any manual price under 240 is refused.
-            decimal minPrice = Convert.ToDecimal(standardPrice * (decimal)((float?)user._discount_lower_limit / 10));//最低限价
+            decimal minPrice = Convert.ToDecimal(standardPrice * (decimal)(((float?)user._discount_lower_limit ?? 0) / 10));//最低限价
             if (_NewPrice < minPrice)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = _SelectRoomNo + "房间价格不能低于" + minPrice.ToString() });
@@ -702,7 +702,7 @@ namespace RoomManager.ViewModel
             }
             // The rights and discount-floor check runs only when the selected plan's title equals
             // this text. Every other plan is saved without a price check.
-            if ("手工房价".Equals(_NewPricePlan._Plan))//手工房价
+            if (_NewPricePlan != null && "手工房价".Equals(_NewPricePlan._Plan))//手工房价
             {
                 bool verify = ChangePriceVerify(_MaxStateModel);
                 if (!verify)
@@ -895,10 +895,16 @@ namespace RoomManager.ViewModel
                         CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = "打印换房单异常" });
                     }
                 }
+                else
+                {
+                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = status });
+                    return false;
+                }
             }
             catch (Exception ex)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = ex.Message });
+                return false;
             }
 
             return true;

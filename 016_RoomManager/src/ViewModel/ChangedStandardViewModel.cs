@@ -296,8 +296,8 @@ namespace RoomManager.ViewModel
             var rRoom = RoomConnect.SearchRRoom(new TRRoom { _room_code = _roomMaxStateModel._room_code });
             if (rRoom.Any())
             {
-                // searchUMemberType[0] is read here even on the branch where the count was 0.
-                var rPriceType = UserConnect.QueryURoomPrice(new TURoomPrice { _type_code = searchUMemberType[0]._type_code, _roomtype_code = rRoom[0]._room_type_code });
+                // The member-type price is looked up only when a default member type was found.
+                var rPriceType = searchUMemberType.Take(1).SelectMany(t => UserConnect.QueryURoomPrice(new TURoomPrice { _type_code = t._type_code, _roomtype_code = rRoom[0]._room_type_code })).ToList();
                 if (rPriceType.Any())
                 {
                     // Lookup order is the member-type price for this room type, then the room

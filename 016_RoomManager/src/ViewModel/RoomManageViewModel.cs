@@ -754,16 +754,17 @@ namespace RoomManager.ViewModel
         private List<RoomManageInfoModel> CreateExportDataSoure()
         {
             List<RoomManageInfoModel> roomManageInfoList = new List<RoomManageInfoModel>();
-            // With a room-number or room-type filter set, only the rows on the current page are
-            // exported. Otherwise everything matching trRoom is exported, still filtered by room
+            // With a room-number or room-type filter set, all rows matching those filters are
+            // exported across every page. Otherwise everything matching trRoom is exported, still filtered by room
             // state. RoomTypeConditon must not be null here, or this check throws.
             if(!string.IsNullOrEmpty(RoomNoConditon)|| !string.IsNullOrEmpty(RoomTypeConditon._room_type_code))
             {
                 //输出查询内容
-                for (int i = 0; i < RoomManageInfoList.List.Count(); i++)
+                DataPage<RoomManageInfoModel> dpFiltered = ServiceConnect.RoomConnect.QueryRoomManageInfoPage(trRoom, null);
+                for (int i = 0; i < dpFiltered.List.Count(); i++)
                 {
                     RoomManageInfoModel rm = new RoomManageInfoModel();
-                    rm = RoomManageInfoList.List[i];
+                    rm = dpFiltered.List[i];
                     roomManageInfoList.Add(rm);
                 }
             }

@@ -413,7 +413,7 @@ namespace RoomManager.ViewModel
             set
             {
                 _otherConditions = value;
-                RaisePropertyChanged("_TodayReserveConditions");
+                RaisePropertyChanged("_OtherConditions");
             }
         }
 
@@ -513,17 +513,17 @@ namespace RoomManager.ViewModel
                 BuildingCategoryList = RoomConnect.SearchRBuilding(new TRBuilding());
 
                 // Rooms are sorted by room number before grouping, so each floor group lists its
-                // rooms in room-number order; grouping keys on the floor code alone.
-                var building_floorItems = roomList.OrderBy(p => p._room_no).GroupBy(x => x._floor);
+                // rooms in room-number order; grouping keys on the building and floor codes.
+                var building_floorItems = roomList.OrderBy(p => p._room_no).GroupBy(x => new { x._building, x._floor });
                 foreach (var flooritem in building_floorItems)
                 {
-                    // Single throws unless exactly one building/floor entry has this code, so
-                    // every floor and building code on a room must appear once in the building
-                    // list.
-                    var floor_Item = BuildingCategoryList.Single(x => x._code == flooritem.Key);
-                    // The building of a floor group is taken from its first room, so all rooms
-                    // sharing a floor code are assumed to share one building.
-                    var building_Item = BuildingCategoryList.Single(x => x._code == flooritem.First()._building);
+                    // Single throws unless exactly one floor entry under the building has this
+                    // code, so every floor and building code on a room must appear in the
+                    // building list.
+                    var floor_Item = BuildingCategoryList.Single(x => x._code == flooritem.Key._floor && x._parent_code == flooritem.Key._building);
+                    // The building of a floor group is taken from the group key, so rooms sharing
+                    // a floor code in different buildings stay apart.
+                    var building_Item = BuildingCategoryList.Single(x => x._code == flooritem.Key._building);
 
                     var roomStateModel = new RoomStateModel
                     {
@@ -544,8 +544,8 @@ namespace RoomManager.ViewModel
                 }
 
                 var tempList = new ObservableCollection<RoomStateModel>();
-                // Floors are ordered by Title and copied into a fresh collection, so
-                // LatestAllRoomStateList and RoomStateList end up holding the same list instance.
+                // Floors are ordered by Title and copied into a fresh collection; RoomStateList
+                // gets its own copy so filtering the shown list leaves the full list intact.
                 RoomStateList_Temp.OrderBy(x => x.Title).ToList().ForEach(x => tempList.Add(x));
                 // This list keeps every loaded room and is the source for the filters and counts,
                 // while RoomStateList holds what is currently shown.
@@ -554,7 +554,7 @@ namespace RoomManager.ViewModel
                 {
                     // The bound collection is replaced on the UI thread because bound WPF
                     // collections must be changed from the dispatcher thread.
-                    RoomStateList = tempList;
+                    RoomStateList = new ObservableCollection<RoomStateModel>(tempList);
                 }));
 
                 // Filter counts are rebuilt on a separate thread so the load finishes without
@@ -749,19 +749,19 @@ namespace RoomManager.ViewModel
                         // A null entry stops the loop, so rooms after it in the result are not
                         // refreshed.
                         if (roomNew == null) break;
-                        var floor = BuildingCategoryList.Single(x => x._code == roomNew._floor);
+                        var floor = BuildingCategoryList.Single(x => x._code == roomNew._floor && x._parent_code == roomNew._building);
                         var building = BuildingCategoryList.Single(x => x._code == roomNew._building);
                         SetRoomMinStateModel(building, floor, roomNew);
                         // The loop variable is copied so the dispatcher callbacks below use this
                         // room.
                         var temp = roomNew;
 
-                        // Only the first floor entry with a matching floor code is searched; the
-                        // room replaces its old entry in place, and a room not found on that floor
-                        // is not added.
+                        // Only the first floor entry with a matching building and floor code is
+                        // searched; the room replaces its old entry in place, and a room not found
+                        // on that floor is not added.
                         foreach (var _model in RoomStateList)
                         {
-                            if (_model.FloorCode == temp._floor)
+                            if (_model.FloorCode == temp._floor && _model.BuildingCode == temp._building)
                             {
                                 for (int i = 0; i < _model.RModelList.Count; i++)
                                 {
@@ -784,7 +784,7 @@ namespace RoomManager.ViewModel
                         // see the new state even when the room is filtered out of view.
                         foreach (var model in LatestAllRoomStateList)
                         {
-                            if (model.FloorCode == temp._floor)
+                            if (model.FloorCode == temp._floor && model.BuildingCode == temp._building)
                             {
                                 for (int i = 0; i < model.RModelList.Count; i++)
                                 {
@@ -1298,6 +1298,7 @@ namespace RoomManager.ViewModel
                 // The first repair plan not in state 3 is taken as the open one and pre-filled as
                 // finished by the current user now.
                 var repairPlan = RoomConnect.SearchRRepairPlan(new TRRepairPlan { _room_code = rm._room_code, _not_state = 3 }).FirstOrDefault();
+                if (repairPlan == null) return;
                 repairPlan._state = 1;
                 repairPlan._end_op = Common.User.GetUser()._user_id;
                 repairPlan._end_time = System.DateTime.Now;

@@ -115,8 +115,7 @@ namespace RoomManager.ViewModel
 
         /// <summary>
         /// Restores the tile size from the cache, or seeds the cache with "大" for 480 on first use.
-        /// ExecSelectedRoomItemSize only rewrites an existing cache entry, so this seeding has to
-        /// run first.
+        /// ExecSelectedRoomItemSize writes the cache entry again on each choice.
         /// </summary>
         private void InitRoomStateItemSize()
         {
@@ -159,18 +158,17 @@ namespace RoomManager.ViewModel
         }
 
         /// <summary>
-        /// Applies the chosen tile size to every tile on the board. If the cache entry has lapsed,
-        /// the size falls back to "大" rather than the selection.
+        /// Applies the chosen tile size to every tile on the board and stores the choice in the
+        /// cache, replacing any existing entry.
         /// </summary>
         private void ExecSelectedRoomItemSize()
         {
-            string size = "大";
+            string size = SelectedRoomItemSize;
             if (CacheHelper.IsContains(casheEnum.RoomStateItemSize))
             {
                 CacheHelper.Remove(casheEnum.RoomStateItemSize);
-                CacheHelper.Add(casheEnum.RoomStateItemSize, SelectedRoomItemSize, 480);
-                size = SelectedRoomItemSize;
             }
+            CacheHelper.Add(casheEnum.RoomStateItemSize, SelectedRoomItemSize, 480);
             SetRoomItemSize(size);
             // Integer division truncates. For example, 964 / 150 gives 6 columns and 964 / 75
             // gives 12.
@@ -2475,7 +2473,7 @@ namespace RoomManager.ViewModel
                 warlist.RemoveAt(0);
             }
             ForWardRoomsModel TempWardRoomsModel;
-            foreach (FWardRoomState item in warlist)
+            foreach (FWardRoomState item in warlist ?? new ObservableCollection<FWardRoomState>())
             {
                 TempWardRoomsModel = new ForWardRoomsModel();
                 foreach (string inritem in item.Content)
@@ -2503,7 +2501,7 @@ namespace RoomManager.ViewModel
             }
 
             ForWardRoomsModel TempWardRoomsModel;
-            foreach (FWardRoomState item in warlist)
+            foreach (FWardRoomState item in warlist ?? new ObservableCollection<FWardRoomState>())
             {
                 TempWardRoomsModel = new ForWardRoomsModel();
                 foreach (string inritem in item.Content)
@@ -2702,11 +2700,14 @@ namespace RoomManager.ViewModel
             { _hotelcode = User.GetHotel()._hotel_code, _room_code = _minstatemodel._room_code });
             if (res.Count > 0)
             {
-                // Shows the reservation whose room entry has state "0". First throws if
+                // Shows the reservation whose room entry has state "0". Nothing is shown if
                 // reservations exist but none has that state.
-                var DestCurrentCheckInRoom = res.ToList().Where((cc => cc._ReserveRoom._state == "0")).First();
-                _minstatemodel.MaxStateModel.CurrentReserve = DestCurrentCheckInRoom._Reserve;
-                _minstatemodel.MaxStateModel.CurrentReserveRoom = DestCurrentCheckInRoom._ReserveRoom;
+                var DestCurrentCheckInRoom = res.ToList().Where((cc => cc._ReserveRoom._state == "0")).FirstOrDefault();
+                if (DestCurrentCheckInRoom != null)
+                {
+                    _minstatemodel.MaxStateModel.CurrentReserve = DestCurrentCheckInRoom._Reserve;
+                    _minstatemodel.MaxStateModel.CurrentReserveRoom = DestCurrentCheckInRoom._ReserveRoom;
+                }
             }
         }
 

@@ -67,9 +67,9 @@ namespace SmsManagement.ViewModel
                     // is overwritten.
                     IsSendType = true;
                     MakeDate();
-                    // The stored hour is not zero padded, so 9 becomes "9" while the list holds
-                    // "09", and such a value may not match any list entry.
-                    SelectHour = TsTemplet._sendtime.ToString();
+                    // The stored hour is zero padded to two digits so that it matches the list
+                    // entries, for example 9 becomes "09".
+                    SelectHour = Convert.ToInt32(TsTemplet._sendtime).ToString("00");
                 }
                 else
                 {

@@ -315,7 +315,7 @@ namespace SmsManagement.ViewModel
                 // kept when its member type is still listed.
                 if (CustomerList.ToList().Find(cc => cc.CustomerType == "1") == null)
                 {
-                    var type = AllMemberList.Where(bc => bc._acc_no == deleteItem.CustomerCode).First()._member_type;
+                    var type = AllMemberList.Where(bc => bc._acc_no == deleteItem.CustomerCode).Select(bc => bc._member_type).FirstOrDefault();
                     if (CustomerList.ToList().Find(cc => cc.CustomerCode == type) == null)
                     {
                         AllMemberList = AllMemberList.Where(cc => cc._acc_no != deleteItem.CustomerCode).ToList();

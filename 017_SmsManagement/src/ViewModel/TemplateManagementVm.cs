@@ -13,7 +13,7 @@ namespace SmsManagement.ViewModel
 {
     /// <summary>
     /// Lists template content by template type. Content is deleted only when the content lookup
-    /// does not return exactly one template for it.
+    /// returns no template for it.
     /// </summary>
     public class TemplateManagementVm : BaseViewModel
     {
@@ -37,11 +37,15 @@ namespace SmsManagement.ViewModel
             TsTempletObc.Insert(0, Constants.Orderdate7);
 
             // Only sets the selection when none is made, so a refresh after a delete keeps the
-            // user's current template filter. Because the setter is not called in that case, no
-            // reload happens there.
+            // user's current template filter. Because the setter is not called in that case, the
+            // list is reloaded directly there.
             if (string.IsNullOrEmpty(SelectTsTemplet))
             {
                 SelectTsTemplet = TsTempletObc[0];
+            }
+            else
+            {
+                this.Fifter();
             }
         }
 
@@ -128,9 +132,9 @@ namespace SmsManagement.ViewModel
             {
                 var tsTempletObc = SmsConnect.SearchSTemplet(new TSTemplet() { _contentId = tsTempletcontent._id });
 
-                // When exactly one template returns for this content, a message is shown and
-                // nothing is deleted. Any other count, zero included, goes on to the delete.
-                if (tsTempletObc.Count == 1)
+                // When one or more templates return for this content, a message is shown and
+                // nothing is deleted. Only a count of zero goes on to the delete.
+                if (tsTempletObc.Count >= 1)
                 {
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = Constants.SMSDelete });
 

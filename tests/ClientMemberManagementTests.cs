@@ -389,6 +389,31 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// 修改 on the row of a recharge promotion that has no tier (MemberRechargeRuleVm, then AddAndEditRechargeActivityVm):
+        /// the dialog opens on the promotion as listed, with no tier and its card type kept.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RechargePromotionWithoutTiersOpensForEditing()
+        {
+            SignInAsLoginWindow();
+            var type = CardType("无档卡" + ClientSession.Unique(""));
+            var promotion = new Model.Member.MemberRechargeRuleModel();
+            promotion.TMActivities._activities_name = "充值送" + type._type_name;
+            promotion.TMActivities._activity_type = 1;
+            promotion.TMActivities._card_typeid = type._id;
+            Assert.Equal(Constants.SUCCESS, MemberConnect.SaveRechargeActivivies(promotion));
+            var listed = Assert.Single(new MemberRechargeRuleVm().MemberRechargeRuleList, r => r.TMActivities._card_typeid == type._id);
+
+            var edit = new AddAndEditRechargeActivityVm(listed);
+
+            Assert.Empty(edit.RuleModelList);
+            Assert.Equal(promotion.TMActivities._activities_name, edit.AddMemberRechargeRule.TMActivities._activities_name);
+            Assert.Equal(type._id, edit.AddMemberRechargeRule.TUMemberType._id);
+            Assert.True(edit.IsNormal);
+        }
+
+        /// <summary>
         /// MainMember's row buttons on one member: points given (AddOrMinusPointsVM), a gift redeemed
         /// (IntegrexChangeViewModel), the card changed (ChangCardViewModel) and the password changed (ChangPasswrodViewModel).
         /// </summary>

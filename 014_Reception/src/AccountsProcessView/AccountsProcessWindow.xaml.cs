@@ -785,9 +785,8 @@ namespace Reception.AccountsProcessView
                 return;
             }
 
-            // Leaving with room status set and zero room fee needs TSQX0021. A null Ff does not
-            // trigger this check.
-            if (!string.IsNullOrEmpty(Accountsorder._room_manage_state) && Accountsorder.Ff == 0 && Accountsorder.Ff != null)
+            // Leaving with room status set and zero or null room fee needs TSQX0021.
+            if (!string.IsNullOrEmpty(Accountsorder._room_manage_state) && (Accountsorder.Ff == 0 || Accountsorder.Ff == null))
             {
                 if (!User.VerifyAuthority(Constants.TSQX0021))
                 {
@@ -1071,11 +1070,12 @@ namespace Reception.AccountsProcessView
                         && !"YW-JS-GZ-THIRD".Equals(a.business)
                         && !"YW-JS-GZ-GFC".Equals(a.business)
                         && !"YW-JS-GZ-GFC".Equals(a.business)
-                        && !"YW-JS-GZ-GRC".Equals(a.business))
+                        && !"YW-JS-GZ-GRC".Equals(a.business)
+                        && !a.business.Contains("YW-JS-TK"))
                         detailBillPrintModelS.TotalReceiptsDetails += a.businessDetail + ":" + a.money.Value + ",";
 
-                    // Refund types also match the earlier check, so their summary part is added
-                    // twice.
+                    // Refund types are left out of the earlier check and added here, so their
+                    // summary part appears once.
                     if (a.business.Contains("YW-JS-TK"))
                         detailBillPrintModelS.TotalReceiptsDetails += a.businessDetail + ":" + a.money.Value + ",";
                 }

@@ -844,11 +844,11 @@ namespace Reception.AccountsProcessView
             var settement = HotelConnect.SearchHSettlement(new THSettlement());
             relatedordersList.List.ToList().ForEach(a =>
             {
-
+                var t = settement.FirstOrDefault(x => x._code == a._business_type);
                 var billInfo = new BillInfoS
                 {
                     BusinessDetails = a._business_detail,
-                    BusinessItem = settement.FirstOrDefault(x => x._code == a._business_type)._name,
+                    BusinessItem = t != null ? t._name : a.BusinessName,
                     Count = a._num.ToString(),
                     Money = a._money.ToString(),
                     Operator = a._creater,

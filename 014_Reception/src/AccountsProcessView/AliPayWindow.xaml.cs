@@ -40,6 +40,7 @@ namespace Reception.AccountsProcessView
         /// value takes the guest/member path with THAccounts.
         /// </summary>
         private string flag = "";
+        private bool isPaying = false;
         public string Result = string.Empty;
         public THUnitAccount UnitAddAccountsList = new THUnitAccount();
        
@@ -119,12 +120,13 @@ namespace Reception.AccountsProcessView
 
         /// <summary>
         /// The auth code box is disabled for the whole request and only re-enabled by the 确定
-        /// button, so a second scan cannot start a second charge while one is running.
+        /// button, and a second click is ignored, so no second charge starts while one is running.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            if (string.IsNullOrWhiteSpace(this.authCode.Text.Trim())) { return; }
+            if (isPaying || string.IsNullOrWhiteSpace(this.authCode.Text.Trim())) { return; }
             if (this.amount.Value == null) { noticeTxt.Text = "收款金额不允许为空!"; return; }
+            isPaying = true;
             noticeTxt.Text = "支付中，请稍等。。。";
             this.authCode.IsEnabled = false;
             BackgroundWorker bw = new BackgroundWorker();
@@ -138,6 +140,7 @@ namespace Reception.AccountsProcessView
             BackgroundWorker bw = sender as BackgroundWorker;
             bw.DoWork -= OnBackgroundWorkerDoWork;
             bw.RunWorkerCompleted -= OnBackgroundWorkerRunWorkerCompleted;
+            isPaying = false;
             // Rethrowing here raises the worker's exception on the UI thread; gateway errors never
             // reach this point because DoWork catches them and shows the message instead.
             if (e.Error != null) throw e.Error;

@@ -1394,5 +1394,26 @@ namespace MELREVIO.Client.Tests
             var saved = UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }).Single();
             Assert.Equal(new[] { "散客", "" }, new[] { saved._market_type, saved._member_acc_no ?? "" });
         }
+
+        /// <summary>
+        /// 修改订单属性 on a stay priced by a promotion (活动房价) whose event is gone: the dialog opens on 活动房价 with no
+        /// promotion picked.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OrderPropertiesOpenOnAStayWhosePromotionIsGone()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            var stored = UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }).Single();
+            stored._is_handprice = 2;
+            stored._activity_code = Unique("HD");
+            Assert.True(HotelConnect.SaveOrderProperty(Conv.To<Model.AutoChargingService.TUOrder>(stored), "0"));
+            var vm = new AlterOrderPropertyVm();
+
+            vm.Init(RoomConnect.QueryRoomOrderInfo(new Model.RoomService.TRRoom { _room_code = order._room_code, _order_no = order._order_no }));
+
+            Assert.Equal(Constants.FJFAHDFJ, vm.SelectHousePlan);
+            Assert.Null(vm.SelectActivitytype.Event_code);
+        }
     }
 }

@@ -175,9 +175,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         totaldedtails += a.businessDetail + ":" + a.money.Value + ",";
 
                     }
-                    // A refund group meets both the condition above and this one, so it appears
-                    // twice in totaldedtails, matching the doubled subtraction in the totals.
-                    if (a.business.Contains("YW-JS-TK"))
+                    // A refund group already meets the condition above, so it appears once in
+                    // totaldedtails.
+                    else if (a.business.Contains("YW-JS-TK"))
                     {
                         totaldedtails += a.businessDetail + ":" + a.money.Value + ",";
 

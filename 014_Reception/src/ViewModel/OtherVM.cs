@@ -246,6 +246,9 @@ namespace Reception.ViewModel
                 AccountsOrders.Qtsk = 0;
             }
 
+            var oldZsk = AccountsOrders.Zsk;
+            var oldQtsk = AccountsOrders.Qtsk;
+            var oldYe = AccountsOrders.Ye;
             AccountsOrders.Zsk = AccountsOrders.Zsk + AddHAccounts._money;
 
             AccountsOrders.Qtsk = AccountsOrders.Qtsk + AddHAccounts._money;
@@ -303,8 +306,8 @@ namespace Reception.ViewModel
                     _num = 1
                 };
 
-                // Bill totals were already changed above, before this post; only the exact SUCCESS
-                // reply counts as success.
+                // Bill totals were already changed above, before this post, and are restored on
+                // failure; only the exact SUCCESS reply counts as success.
                 deleMsg = HotelConnect.OtherHAccounts(tastr);
                 // The server reply is shown whether it succeeded or not.
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = deleMsg });
@@ -313,6 +316,9 @@ namespace Reception.ViewModel
                     AccountsOrders.IsVerifyPassword = true;
                     return true;
                 }
+                AccountsOrders.Zsk = oldZsk;
+                AccountsOrders.Qtsk = oldQtsk;
+                AccountsOrders.Ye = oldYe;
                 return false;
 
             }

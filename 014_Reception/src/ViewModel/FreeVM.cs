@@ -47,7 +47,7 @@ namespace Reception.ViewModel
         public bool SaveHandle(string flag)
         {
 
-            if (AddHAccounts._money == null || (AddHAccounts._money > -0.01M && AddHAccounts._money < 0.01M))
+            if (AddHAccounts._money == null || AddHAccounts._money < 0.01M)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "金额要大于0" });
                 return false;

@@ -238,6 +238,23 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(300m, after.Where(a => a._red != 1).Sum(a => a._money));
         }
 
+        /// <summary>SplitAccWindow: split in two, the count then raised to 3 and the first part changed: the rest goes to the other part.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void SplitPartIsChangedAfterTheCountIsRaised()
+        {
+            var vm = new Reception.ViewModel.SplitAccVM(new System.Collections.ObjectModel.ObservableCollection<Model.HotelModels.Accounts>
+            {
+                new Model.HotelModels.Accounts { _no = Unique("SP"), _money = 300m, _business_type = Constants.YYXM_SR_FF_QRZ, BusinessName = "全日租" }
+            });
+            vm.SplitAccount();
+            vm.SplitNum = 3;
+
+            vm.SplitMoneyAgain(0, 100m);
+
+            Assert.Equal(new[] { 100m, 200m }, vm.SplitAccountslist.Select(a => a._money.Value));
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void InvoiceRecordIsSavedAndDeleted()

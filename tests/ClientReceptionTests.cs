@@ -1143,6 +1143,17 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(HotelConnect.SearchHShiftNo(), line._class_no);
         }
 
+        /// <summary>TemporaryWindow for a walk-in bringing goods and no breakfast vouchers: a new order, owing the goods' total.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void NonResidentOrderIsOpenedWithGoodsAndNoBreakfastVouchers()
+        {
+            var vm = new TemporaryVM(null, new ObservableCollection<Accounts> { new Accounts { _money = 12m, _num = 1, _business_type = Constants.YYXM_SR_XF_KFB } });
+
+            Assert.False(string.IsNullOrEmpty(vm.SelectOrders._order_no));
+            Assert.Equal(-12m, vm.SelectOrders.UOrder.Ye);
+        }
+
         /// <summary>
         /// ProductMaintenanceViewModel.ImportExcelToRoom, one row of the sheet: goods sold in the minibar (_mini_sale 1) at 5, 3 of them
         /// put into the warehouse (SaveWGoods_in); MinibarsWindow's list of minibar goods then offers them.

@@ -1227,6 +1227,31 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(0d, ClientDepotManagementTests.StoreOf(cola._goods_code, warehouse)._store_num);
         }
 
+        /// <summary>
+        /// 小酒吧: a sale saved is reported done though its slip does not load here; a sale the server refuses (sold out from another
+        /// window) takes its cash line out of the window's list again, so 确定 once more does not send it twice.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MinibarSaleSavedIsReportedDoneAndARefusedOneKeepsNoCashLine()
+        {
+            string warehouse = Model.WareHouseConnect.GetSerialNo(Constants.WCK);
+            Assert.Equal(Constants.SUCCESS, Model.WareHouseConnect.UpdateorAddWWarehouse(new Depot.TWWarehouse { _warehouse_title = Unique("迷你吧"), _warehouse_code = warehouse, _temp = 0 }));
+            var cola = MinibarGoods(warehouse);
+            var order = Stays.CheckIn(user, 1).Single();
+            var vm = new PayCashVm(order, new ObservableCollection<Accounts>());
+            Assert.True(Pick(vm, cola, 3));
+            var other = new PayCashVm(order, new ObservableCollection<Accounts>());
+            Assert.True(Pick(other, cola, 1));
+
+            order.PayDeposit = 5m;
+            Assert.True(other.OkClick());
+            order.PayDeposit = 15m;
+            Assert.False(vm.OkClick());
+
+            Assert.DoesNotContain(vm.ThAccountsList, a => a._business_type == Constants.YYXM_JS_SK_XJ);
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void LineIsReversedInPartsOnceAndTheReversalsNotAgain()

@@ -1292,6 +1292,28 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(new[] { "该数据不能冲调", "该数据不能冲调" }, messages);
         }
 
+        /// <summary>RichWindow: a reversal the server refuses (a full one of a line reversed in part) leaves the bill's figures as they were.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RefusedReversalLeavesTheBillFiguresAsTheyWere()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+            {
+                _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = 300m, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+            }));
+            Func<Accounts> line = () => ClientReceptionStayTests.Folio(order).List.Single(a => a._business_type == Constants.YYXM_SR_FF_QRZ && a._money == 300m);
+            var part = new RichVM(order, new THAccounts(), line(), new ObservableCollection<Accounts>()) { IsCompletely = false, IsPart = true };
+            part.AddHAccounts._money = 40m;
+            Assert.True(part.SaveHandle(""));
+            var figures = new[] { order.Zsk, order.Zxf, order.Ye };
+
+            Assert.False(new RichVM(order, new THAccounts(), line(), new ObservableCollection<Accounts>()).SaveHandle(""));
+
+            Assert.Equal(figures, new[] { order.Zsk, order.Zxf, order.Ye });
+        }
+
         /// <summary>PartialCheckOut(accountsList, Accountsorder): the window's copy of the folio's order, and its view model on the folio's lines.</summary>
         private static PartialCheckOutVM PartialCheckOut(AccountsOrder order)
         {

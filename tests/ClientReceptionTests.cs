@@ -1375,6 +1375,31 @@ namespace MELREVIO.Client.Tests
             Assert.Contains(lines, a => a._business_type == Constants.YYXM_JS_SK_XJ && a._money == 200m);
         }
 
+        /// <summary>PartialCheckOut: one row ticked, then 全选: each row is selected once.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void SelectAllAfterATickedRowSelectsEachRowOnce()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            foreach (decimal money in new[] { 200m, 50m })
+            {
+                Assert.True(HotelConnect.SaveHAccounts(new THAccounts
+                {
+                    _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = money, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
+                    _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
+                }));
+            }
+            var vm = PartialCheckOut(order);
+            var charge = vm.AccountsList.Single(a => a._money == 200m);
+            charge.IsCheck = true;
+            vm.SelectItemCommand.Execute(charge);
+
+            vm.SelectAllCommand.Execute(true);
+
+            Assert.Equal(vm.AccountsList.Count, vm.SelectedAccountsItems.Count);
+            Assert.Equal(-250m, vm.SelectOrders.Ye);
+        }
+
         /// <summary>
         /// GuaWindow on the folio's order (with its figures): BtnSelect_Click's pick, a company as SelectDWVm lists it, then under
         /// 中介 an agency as SelectZJVm lists it, through GuaVM.Changed, the amount typed in and 确定 (SaveHandle): each charge goes

@@ -1434,6 +1434,23 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(50m, Assert.Single(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = medi._medi_code, _hotel_code = user._hotel_code }))._UnitAccount._money);
         }
 
+        /// <summary>GuaWindow: a negative amount typed in is refused as not above 0, and nothing goes to the company.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void NegativeAmountIsRefusedInTheGuaWindow()
+        {
+            var order = Stays.CheckIn(user, 1).Single();
+            var unit = ClientCustomerManagementTests.NewCompany(user);
+            var gua = new GuaVM(order, new THAccounts(), new ObservableCollection<Accounts>());
+            gua.SelectCustomer = new CheckInCustomer { CustomerType = "2", CustomerCode = unit._archives_no, CustormerName = unit._name };
+            gua.Changed();
+            gua.AddHAccounts._money = -100m;
+
+            Assert.False(gua.SaveHandle(""));
+            Assert.Contains("金额要大于0", messages);
+            Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _hotel_code = user._hotel_code }));
+        }
+
         /// <summary>
         /// 收款 (CollectionWindow) and 押金 (PayDepositWindow) on the folio's order: SelectMember_Click's pick, a member as SelectHYVm
         /// lists it, through ChangedCust loads the member's card number and balance into the order, and a member-card deposit is

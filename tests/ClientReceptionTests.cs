@@ -1451,6 +1451,19 @@ namespace MELREVIO.Client.Tests
             Assert.Empty(HotelConnect.SelectUnitAccount(new THUnitAccount { _custom_acc = unit._archives_no, _hotel_code = user._hotel_code }));
         }
 
+        /// <summary>FreeWindow (免单) on a bill owing 80 with no other payments yet: the amount offered is the 80, and the waive staged counts in the other payments.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void WaiveOffersTheDebtAndCountsInTheOtherPayments()
+        {
+            var order = new AccountsOrder { _order_no = Unique("MD"), Zxf = 80m, Zsk = 0m, Ye = -80m };
+            var free = new FreeVM(order, new THAccounts(), new ObservableCollection<Accounts>());
+            Assert.Equal(80m, free.AddHAccounts._money);
+
+            Assert.True(free.SaveHandle("1"));
+            Assert.Equal(80m, order.Qtsk);
+        }
+
         /// <summary>
         /// 收款 (CollectionWindow) and 押金 (PayDepositWindow) on the folio's order: SelectMember_Click's pick, a member as SelectHYVm
         /// lists it, through ChangedCust loads the member's card number and balance into the order, and a member-card deposit is

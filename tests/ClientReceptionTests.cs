@@ -1464,6 +1464,18 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(80m, order.Qtsk);
         }
 
+        /// <summary>OtherWindow, 积分支付: 1 yuan takes 100 points, so a member with 5000 points cannot pay 100.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PointsPaymentIsRefusedBeyondTheMembersPoints()
+        {
+            var order = new AccountsOrder { _order_no = Unique("JF"), Zxf = 100m, Zsk = 0m, Ye = -100m, RemainPoint = 5000f };
+            var other = new OtherVM(order, new THAccounts(), new ObservableCollection<Accounts>()) { IsCheck = false, IsIntegrafailure = true };
+
+            Assert.False(other.SaveHandle("1"));
+            Assert.Contains("积分支付余额不足", messages);
+        }
+
         /// <summary>
         /// 收款 (CollectionWindow) and 押金 (PayDepositWindow) on the folio's order: SelectMember_Click's pick, a member as SelectHYVm
         /// lists it, through ChangedCust loads the member's card number and balance into the order, and a member-card deposit is

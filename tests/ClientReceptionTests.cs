@@ -1401,6 +1401,30 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// 退款 (RefundManageWindow) in cash from the checkout window, with card money not refundable in cash (Y-YH "0") and no card
+        /// payment on the bill: the 100 paid in cash is refunded.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void CashIsRefundedWhenCardMoneyIsNotRefundableAndNoneWasPaid()
+        {
+            MELREVIO.Tests.ServerCall.Sql("insert into t_h_sys_constant (hotel_code, code, name, first_value, second_value, islink, control_type, parent_tab, can_mod)"
+                + " values (@p0, 'Y-YH', '银行卡可退现', '0', '', 0, '0', 2, 1)", user._hotel_code);
+            try
+            {
+                var order = new AccountsOrder { FCheckOutOrderNo = Unique("TK"), Xj = 100m, Zsk = 100m, Ye = 100m, WxPAY = 0m, ZfbPay = 0m };
+                var vm = new RefundManageVm(order, new ObservableCollection<Accounts>(), "2");
+
+                Assert.True(vm.SaveAccounts());
+                Assert.Equal(0m, order.Ye);
+            }
+            finally
+            {
+                MELREVIO.Tests.ServerCall.Sql("delete from t_h_sys_constant where hotel_code = @p0 and code = 'Y-YH'", user._hotel_code);
+            }
+        }
+
+        /// <summary>
         /// GuaWindow on the folio's order (with its figures): BtnSelect_Click's pick, a company as SelectDWVm lists it, then under
         /// 中介 an agency as SelectZJVm lists it, through GuaVM.Changed, the amount typed in and 确定 (SaveHandle): each charge goes
         /// to the account picked.

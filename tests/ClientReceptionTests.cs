@@ -885,6 +885,23 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(param._class_no, typeof(THShift).GetProperty(binding)?.GetValue(sum.Shift));
         }
 
+        /// <summary>交班汇总 (ShiftSumVM) of a shift that took 100 in cash, 50 by cheque and 10 otherwise: the cheque shows under other and counts once in each settlement line.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ShiftSumCountsTheChequeOnce()
+        {
+            string no = Unique("BC");
+            MELREVIO.Tests.ServerCall.Sql("insert into t_h_shift (no, hotelcode, starttime, endtime, whether, acc_cash_sum, acc_check, acc_other, cash_cash_sum, cash_check, cash_other)"
+                + " values (@p0, @p1, curdate() - interval 10 hour, curdate() - interval 9 hour, 1, 100, 50, 10, 100, 50, 10)", no, user._hotel_code);
+
+            var sum = new Reception.ViewModel.ShiftSumVM(no);
+
+            Func<string, decimal> settled = line => decimal.Parse(line.Substring(3, line.IndexOf('(') - 3), System.Globalization.CultureInfo.InvariantCulture);
+            Assert.Equal(60m, sum.Shift._acc_other);
+            Assert.Equal(160m, settled(sum.AccSum));
+            Assert.Equal(160m, settled(sum.CashSum));
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void ChargeIsReversedAndAnotherRoomPaysOnAccount()

@@ -294,6 +294,29 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// 营业年报 (BusinessByCompute.Refsher(year)) of 1998 on days of 1997 and 1998: the year before ends on 31 December 1997,
+        /// and the member value counts the Alipay and WeChat top-ups as the day, month and period reports do.
+        /// </summary>
+        [Fact, Trait("Category", "Server")]
+        public void BusinessYearReportComparesTheYearBeforeAndCountsMobileTopUps()
+        {
+            var hotel = new Dictionary<string, object> { { "@h", SignIn() } };
+            MELREVIO.Server.DataAccess.DataMapper.Execute("insert into t_h_business (hotel_code, business_date, minbar_fee, member_cash, member_ali, member_wxin)"
+                + " values (@h, '1997-06-01', 8, 0, 0, 0), (@h, '1998-01-01', 5, 10, 7, 3)", hotel);
+            try
+            {
+                var compute = new BusinessByCompute();
+                compute.Refsher("1998");
+                Assert.Equal(8m, compute.HBusinessReportsLastYearByYear.ThSumBusiness._minbar_fee);
+                Assert.Equal(20m, compute.HBusinessReports1Month.MembershipValue);
+            }
+            finally
+            {
+                MELREVIO.Server.DataAccess.DataMapper.Execute("delete from t_h_business where hotel_code = @h and year(business_date) in (1997, 1998)", hotel);
+            }
+        }
+
+        /// <summary>
         /// 营业年报 and 营业月报 offer the years of the nightly business report's rows (SelectAllYear; rows written for days of 2025
         /// and 2026) and load for the year picked: BusinessReportByYear's query from the year's text, BusinessByCompute's month report.
         /// </summary>

@@ -111,6 +111,54 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(0, SmsConnect.SearchSTemplet(new TSTemplet { _templet_code = 5, _hotel_code = user._hotel_code }).Single()._is_send);
         }
 
+        /// <summary>EditTemplateVm.Init on a template sent at 9 o'clock: the hour shown is the list's "09".</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TemplateSentBeforeTenShowsItsHour()
+        {
+            SignIn();
+            var vm = new EditTemplateVm { TsTemplet = new TSTemplet { _templet_code = 2, _sendtime = 9 } };
+            vm.Init();
+
+            Assert.Equal("09", vm.SelectHour);
+            Assert.Contains(vm.SelectHour, vm.HourList);
+        }
+
+        /// <summary>
+        /// TemplateManagementVm.Delete with 会员充值 chosen: a wording that two templates use is kept; an unused one is deleted
+        /// and leaves the list shown.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void WordingInUseIsKeptAndAnUnusedOneLeavesTheList()
+        {
+            SignIn();
+            string shown = null;
+            CustomShowMessage.ShowMessage = (s, e) => shown = e.Message;
+            string used = Unique("充值用"), unused = Unique("充值闲");
+            foreach (string name in new[] { used, unused })
+                Assert.True(SmsConnect.UpdateSTempletContent(new TSTempletcontent { _templetname = name, _templetid = 2, _content = "您已充值" }));
+            var vm = new TemplateManagementVm { SelectTsTemplet = "会员充值" };
+            var usedContent = vm.TsTempletcontentObc.Single(c => c.TsTempletcontent._templetname == used).TsTempletcontent;
+            string hotel = Unique("HT");
+            MELREVIO.Tests.ServerCall.Sql("insert into t_s_templet (contentid, hotel_code, is_send, sendtime, templet_code) values (@p0, @p1, 0, 25, 2), (@p0, @p1, 0, 25, 2)", usedContent._id, hotel);
+            try
+            {
+                vm.Delete(usedContent);
+                Assert.Equal(Constants.SMSDelete, shown);
+                Assert.Contains(SmsConnect.SearchSTempletContent(new TSTempletcontent { _templetid = 2 }), c => c._templetname == used);
+
+                vm.Delete(vm.TsTempletcontentObc.Single(c => c.TsTempletcontent._templetname == unused).TsTempletcontent);
+                Assert.Equal(Constants.SUCCESS, shown);
+                Assert.DoesNotContain(vm.TsTempletcontentObc, c => c.TsTempletcontent._templetname == unused);
+            }
+            finally
+            {
+                MELREVIO.Tests.ServerCall.Sql("delete from t_s_templet where hotel_code = @p0", hotel);
+                MELREVIO.Tests.ServerCall.Sql("delete from t_s_templetcontent where templetname in (@p0, @p1)", used, unused);
+            }
+        }
+
         /// <summary>Signs in as the login window does, so that Common.User holds the operator and the hotel the view models read.</summary>
         private static void SignInAsAdmin()
         {
@@ -282,6 +330,20 @@ namespace MELREVIO.Client.Tests
             new MassSmsVm().SendSmsComm.Execute();
 
             Assert.Equal("发送对象不能为空！", shown);
+        }
+
+        /// <summary>MassSmsVm.CloseCommand on a picked member whose account is no longer among the recipients: the entry goes.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MassSmsDropsAPickedMemberNotAmongTheRecipients()
+        {
+            SignInAsAdmin();
+            var mass = new MassSmsVm();
+            mass.CustomerList.Add(new MarketingCustomerModel { CustomerType = "2", CustomerCode = Unique("A") });
+
+            mass.CloseCommand.Execute(mass.CustomerList[0].CustomerCode);
+
+            Assert.Empty(mass.CustomerList);
         }
     }
 }

@@ -177,7 +177,7 @@ namespace Reports.View
                 mmm.OldAliPay = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._ali_pay);
                 mmm.OldWeChatPay = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._wechat_pay);
             }
-            if (rpts != null)
+            if (rpts != null && rpts.TuBusiness != null)
             {
                 // A missing business date, start time or end time is shown as the current moment
                 // rather than left empty.

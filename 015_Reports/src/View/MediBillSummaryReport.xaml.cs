@@ -147,10 +147,9 @@ namespace Reports.View
 
         private void salesman_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // The sender must be a RadComboBox whose selected item is a ComboBoxItem. Otherwise
-            // selected is null and the next line throws.
+            // selected is null when the selection is cleared; that or a null Value removes the filter.
             var selected = (sender as RadComboBox).SelectedItem as ComboBoxItem;
-            if (selected.Value != null)
+            if (selected != null && selected.Value != null)
             {
                 PAR.Creater = selected.Value.ToString();
             }

@@ -149,9 +149,9 @@ namespace Reports.View
         }
         private void salesman_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // The selected item must be a ComboBoxItem, or the null check below throws.
+            // selected is null when the selection is cleared; that or a null Value removes the filter.
             var selected = (sender as RadComboBox).SelectedItem as ComboBoxItem;
-            if (selected.Value != null)
+            if (selected != null && selected.Value != null)
             {
                 PAR.Creater = selected.Value.ToString();
             }

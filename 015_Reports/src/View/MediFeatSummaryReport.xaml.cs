@@ -139,10 +139,10 @@ namespace Reports.View
 
         private void salesman_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)
         {
-            // This throws if the selected item is not a ComboBoxItem. A null Value clears the
+            // item is null when the selection is cleared; that or a null Value clears the
             // salesperson filter.
             var item = (sender as RadComboBox).SelectedItem as ComboBoxItem;
-            if (item.Value != null)
+            if (item != null && item.Value != null)
             {
                 PAR.Creater = item.Value.ToString();
             }

@@ -176,13 +176,13 @@ namespace Reports.View
         }
 
         /// <summary>
-        /// SelectedItem is read before the "全部" check; a null selection would throw at cbox.Value.
+        /// The "全部" check reads the newly selected item; a null selection would throw at cbox.Text.
         /// </summary>
         private void Projectlist_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBoxItem cbox = (sender as Telerik.Windows.Controls.RadComboBox).SelectedItem as ComboBoxItem;
             // "全部" maps to null so the query applies no business-type filter.
-            if (Projectlist.Text.Equals("全部"))
+            if (cbox.Text.Equals("全部"))
             {
                 PAR.BusinessType = null;
                 return;
@@ -194,7 +194,7 @@ namespace Reports.View
         {
             ComboBoxItem cbox = (sender as Telerik.Windows.Controls.RadComboBox).SelectedItem as ComboBoxItem;
             // "全部" maps to null, meaning all operators.
-            if (Createrlist.Text.Equals("全部"))
+            if (cbox.Text.Equals("全部"))
             {
                 PAR.Creater = null;
                 return;

@@ -185,8 +185,8 @@ namespace Reports.View
             List<ReportDateModel> data = new List<ReportDateModel>();
             var model = new ReportDateModel()
             {
-                StartTime = this.beginDate.Value,
-                EndTime = this.endDate.Value,
+                StartTime = this.beginDate ?? DateTime.MinValue,
+                EndTime = this.endDate ?? DateTime.MaxValue,
             };
             data.Add(model);
             return data;
@@ -312,8 +312,8 @@ namespace Reports.View
                 model.TotalPay = model.Bank + model.MemberCard + model.TotalAli + model.Gua + model.TotalWXin + model.CreditInPay + model.OtherPay + model.TotalCash;
                 // Each row carries the query range, so the range read by load_data must already be
                 // set before this conversion runs.
-                model.BeginTime = beginDate.Value;
-                model.EndTime = endDate.Value;
+                model.BeginTime = beginDate ?? DateTime.MinValue;
+                model.EndTime = endDate ?? DateTime.MaxValue;
                 DetailAccountsCollection.Add(model);
             }
             return DetailAccountsCollection;

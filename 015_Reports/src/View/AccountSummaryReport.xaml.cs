@@ -275,8 +275,8 @@ namespace Reports.View
                             break;
                     }
                 }
-                model.BeginTime = beginDate.Value;
-                model.EndTime = endDate.Value;
+                model.BeginTime = beginDate ?? DateTime.MinValue;
+                model.EndTime = endDate ?? DateTime.MaxValue;
                 // The income count adds up the room charge counts and the consumption counts.
                 // Worked example: 3 + 2 + 0 + 0 + 1 + 4 + 0 gives 10.
                 model.In_Count = model.FF_QRZ_Count + model.FF_ZD_Count + model.FF_BRZ_Count + model.FF_FFZK_Count + model.FF_JCF_Count + model.XF_Minibar_Count + model.XF_Other_Count;

@@ -89,7 +89,7 @@ namespace Reports.View
         private object GetDateData()
         {
             // The pickers are read through the dispatcher because the report may request data off
-            // the UI thread; an empty picker leaves a null that makes .Value throw.
+            // the UI thread; an empty picker leaves its end of the range open.
             this.Dispatcher.Invoke(new Action(() =>
             {
                 this.beginDate = this.BeginDate.SelectedValue;
@@ -98,8 +98,8 @@ namespace Reports.View
 
             List<ReportDateModel> reportList = new List<ReportDateModel>();
             ReportDateModel reportParaModel = new ReportDateModel();
-            reportParaModel.StartTime = this.beginDate.Value;
-            reportParaModel.EndTime = this.endDate.Value;
+            reportParaModel.StartTime = this.beginDate ?? DateTime.MinValue;
+            reportParaModel.EndTime = this.endDate ?? DateTime.MaxValue;
             reportList.Add(reportParaModel);
             return reportList;
         }

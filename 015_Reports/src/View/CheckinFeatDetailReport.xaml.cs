@@ -195,10 +195,10 @@ namespace Reports.View
             List<ReportDateModel> dList = new List<ReportDateModel>();
             ReportDateModel model = new ReportDateModel();
 
-            // PAR is set from the pickers in SearchReport before the report is shown, so both
-            // values are present here.
-            model.StartTime = PAR.StartTime.Value;
-            model.EndTime = PAR.EndTime.Value;
+            // PAR is set from the pickers in SearchReport before the report is shown; a cleared
+            // picker leaves its end of the range open.
+            model.StartTime = PAR.StartTime ?? DateTime.MinValue;
+            model.EndTime = PAR.EndTime ?? DateTime.MaxValue;
             dList.Add(model);
 
             return dList;

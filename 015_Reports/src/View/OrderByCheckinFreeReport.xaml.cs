@@ -142,8 +142,8 @@ namespace Reports.View
         {
             List<ReportDateModel> listDate = new List<ReportDateModel>();
             var date = new ReportDateModel();
-            date.StartTime = PAR.StartTime.Value;
-            date.EndTime = PAR.EndTime.Value;
+            date.StartTime = PAR.StartTime ?? DateTime.MinValue;
+            date.EndTime = PAR.EndTime ?? DateTime.MaxValue;
             listDate.Add(date);
             return listDate;
         }

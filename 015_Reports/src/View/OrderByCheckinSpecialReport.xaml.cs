@@ -148,8 +148,8 @@ namespace Reports.View
             ReportDateModel date_model = new ReportDateModel();
             // Value assumes init has already filled both bounds, which it always does before
             // DisplayReport.
-            date_model.StartTime = this.PAR.StartTime.Value;
-            date_model.EndTime = this.PAR.EndTime.Value;
+            date_model.StartTime = this.PAR.StartTime ?? DateTime.MinValue;
+            date_model.EndTime = this.PAR.EndTime ?? DateTime.MaxValue;
             datelist.Add(date_model);
 
             return datelist;

@@ -90,10 +90,10 @@ namespace Reports.View
         //开始日期指定
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
             // Picking a day widens the range to that whole day, e.g. the 3rd gives 3rd 00:00:00 to
             // 3rd 23:59:59.
-            PAR.EndTime = Convert.ToDateTime(BeginDate.DateTimeText).AddDays(1).AddSeconds(-1);
+            PAR.EndTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime day) ? day.AddDays(1).AddSeconds(-1) : PAR.EndTime;
         }
   
     }

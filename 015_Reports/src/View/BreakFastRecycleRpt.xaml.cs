@@ -122,10 +122,10 @@ namespace Reports.View
 
         private void BeginDate_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
             // Widens the chosen day to a full-day range ending at 23:59 of that day. The query
             // reads PAR only when the report renders, so a date change shows after the next query.
-            PAR.EndTime = Convert.ToDateTime(BeginDate.DateTimeText).AddDays(1).AddMinutes(-1d);
+            PAR.EndTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime day) ? day.AddDays(1).AddMinutes(-1d) : PAR.EndTime;
         }
         
 

@@ -122,13 +122,13 @@ namespace Reports.View
         {
             // Only the start changes here. The end keeps its own picker's value, so the range can
             // be any span.
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
 
         private void EndDate_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             // The end is taken as picked. With a date-only value it stops at 00:00 of that day.
-            PAR.EndTime = Convert.ToDateTime(EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
 
     }

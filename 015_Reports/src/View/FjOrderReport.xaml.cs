@@ -203,7 +203,7 @@ namespace Reports.View
         /// <param name="e"></param>
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Par._check_in_time = Convert.ToDateTime(BeginDate.DateTimeText);
+            Par._check_in_time = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : Par._check_in_time;
         }
         /// <summary>
         /// 结束时间
@@ -212,7 +212,7 @@ namespace Reports.View
         /// <param name="e"></param>
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Par._due_check_out_time = Convert.ToDateTime(EndDate.DateTimeText);
+            Par._due_check_out_time = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : Par._due_check_out_time;
         }
         #endregion
     }

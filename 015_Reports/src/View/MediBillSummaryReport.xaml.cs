@@ -131,9 +131,9 @@ namespace Reports.View
         /// <param name="e"></param>
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // This parses the picker text with the current culture. Unparseable text throws, and
-            // null becomes DateTime.MinValue.
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            // This parses the picker text with the current culture. Text that cannot be parsed
+            // leaves the previous value in place.
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
         /// <summary>
         /// 结束时间
@@ -142,7 +142,7 @@ namespace Reports.View
         /// <param name="e"></param>
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
 
         private void salesman_SelectionChanged(object sender, SelectionChangedEventArgs e)

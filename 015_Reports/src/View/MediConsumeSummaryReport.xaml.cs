@@ -136,7 +136,7 @@ namespace Reports.View
         /// <param name="e"></param>
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
         /// <summary>
         /// 结束时间
@@ -145,7 +145,7 @@ namespace Reports.View
         /// <param name="e"></param>
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
         private void salesman_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

@@ -131,12 +131,12 @@ namespace Reports.View
         {
             // Only the typed text is parsed. The time is taken as given, so a chosen end date
             // keeps whatever time the picker text holds.
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
 
         private void EndDate_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
 
         private void salesman_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)

@@ -129,12 +129,12 @@ namespace Reports.View
         private void BeginDate_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)
         {
             // Only the typed text is parsed, and its time part is kept as given.
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
 
         private void EndDate_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
 
         private void salesman_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)

@@ -105,12 +105,12 @@ namespace Reports.View
 
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.StartTime = Convert.ToDateTime(this.BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(this.BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
 
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(this.EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(this.EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
 
         /// <summary>

@@ -158,11 +158,11 @@ namespace Reports.View
         /// <param name="e"></param>
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.StartTime = Convert.ToDateTime(this.BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(this.BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(this.EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(this.EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
 
         private void RadWatermarkTextBox_TextChanged(object sender, TextChangedEventArgs e)

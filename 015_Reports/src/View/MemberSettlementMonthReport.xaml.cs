@@ -112,7 +112,7 @@ namespace Reports.View
         {
             // Text like "2024-02" parses to the 1st of that month at 00:00; the end is one second
             // before the next month starts, covering the whole month.
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
             PAR.EndTime = PAR.StartTime.Value.AddMonths(1).AddSeconds(-1);
         }
     }

@@ -130,14 +130,14 @@ namespace Reports.View
 
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Convert.ToDateTime parses with the current culture and throws on text it cannot
-            // read.
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            // The text is parsed with the current culture; text it cannot read leaves the
+            // previous value in place.
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
 
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
     }
 }

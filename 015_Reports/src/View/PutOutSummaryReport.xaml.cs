@@ -123,13 +123,12 @@ namespace Reports.View
         /// <param name="e"></param>
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Convert.ToDateTime throws a FormatException if the picker text cannot be parsed as a
-            // date.
-            PAR.StartTime = Convert.ToDateTime(this.BeginDate.DateTimeText);
+            // Picker text that cannot be parsed as a date leaves the previous value in place.
+            PAR.StartTime = DateTime.TryParse(this.BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(this.EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(this.EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
         #endregion
 

@@ -97,12 +97,12 @@ namespace Reports.View
         //开始日期指定
         private void BeginDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.StartTime = Convert.ToDateTime(BeginDate.DateTimeText);
+            PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
         //结束日期指定
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = Convert.ToDateTime(EndDate.DateTimeText);
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
         }
 
         private void salesman_SelectionChanged(object sender, SelectionChangedEventArgs e)

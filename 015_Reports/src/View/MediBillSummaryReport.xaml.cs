@@ -142,7 +142,7 @@ namespace Reports.View
         /// <param name="e"></param>
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end.Date.AddDays(1).AddSeconds(-1) : PAR.EndTime;
         }
 
         private void salesman_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -129,14 +129,14 @@ namespace Reports.View
 
         private void BeginDate_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)
         {
-            // Only the typed text is parsed. The time is taken as given, so a chosen end date
-            // keeps whatever time the picker text holds.
+            // Only the typed text is parsed. A chosen end date runs to the last second of that
+            // day.
             PAR.StartTime = DateTime.TryParse(BeginDate.DateTimeText, out DateTime begin) ? begin : PAR.StartTime;
         }
 
         private void EndDate_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)
         {
-            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end.Date.AddDays(1).AddSeconds(-1) : PAR.EndTime;
         }
 
         private void salesman_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)

@@ -134,7 +134,7 @@ namespace Reports.View
 
         private void EndDate_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)
         {
-            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end.Date.AddDays(1).AddSeconds(-1) : PAR.EndTime;
         }
 
         private void salesman_SelectionChanged(object sender, Windows.Controls.SelectionChangedEventArgs e)

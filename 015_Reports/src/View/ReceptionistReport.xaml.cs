@@ -138,7 +138,7 @@ namespace Reports.View
         //结束日期指定
         private void EndDate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end : PAR.EndTime;
+            PAR.EndTime = DateTime.TryParse(EndDate.DateTimeText, out DateTime end) ? end.Date.AddDays(1).AddSeconds(-1) : PAR.EndTime;
         }
   
         private void receptionist_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -975,15 +975,15 @@ namespace RoomManager.ViewModel
                 BuildingCategoryList = RoomConnect.SearchRBuilding(new TRBuilding());
 
                 // Rooms are ordered by room number before grouping, and each floor group keeps
-                // that order. The building is taken from the first room in each group.
-                IEnumerable<IGrouping<string, RoomMinStateModel>> floorgroup = RModelList.OrderBy(p => p._room_no).GroupBy(x => x._floor, y => y);
+                // that order. Groups are keyed on the building and floor codes.
+                var floorgroup = RModelList.OrderBy(p => p._room_no).GroupBy(x => new { x._building, x._floor });
 
                 foreach (var flooritem in floorgroup)
                 {
                     // Single throws unless exactly one building entry has the code. Such an
                     // exception reaches the worker's completion handler and is rethrown there.
-                    BuildingCategory floor = BuildingCategoryList.Single(x => x._code == flooritem.Key);
-                    BuildingCategory bitem = BuildingCategoryList.Single(x => x._code == flooritem.First()._building);
+                    BuildingCategory floor = BuildingCategoryList.Single(x => x._code == flooritem.Key._floor && x._parent_code == flooritem.Key._building);
+                    BuildingCategory bitem = BuildingCategoryList.Single(x => x._code == flooritem.Key._building);
                     RoomStateModel temp = new RoomStateModel()
                     {
                         BuildingTitle = bitem._title,
@@ -2010,7 +2010,7 @@ namespace RoomManager.ViewModel
                         {
                             if (roomNew != null)
                             {
-                                var floor = BuildingCategoryList.Single(x => x._code == roomNew._floor);
+                                var floor = BuildingCategoryList.Single(x => x._code == roomNew._floor && x._parent_code == roomNew._building);
                                 var bitem = BuildingCategoryList.Single(x => x._code == roomNew._building);
                                 SetRoomMinStateModel(bitem, floor, roomNew);
 

@@ -84,7 +84,7 @@ namespace CheckIn.ViewModel
             defaultMoney = rp.RoomPrice;
             // The lowest allowed price is the default rate times the discount limit divided by 10.
             // For example, a default of 300 with a limit of 8 gives 300 × 0.8 = 240.
-            var commisionRate = Convert.ToDecimal((defaultMoney * (decimal)(user._discount_lower_limit / 10f)));
+            var commisionRate = Convert.ToDecimal((defaultMoney * (decimal)((user._discount_lower_limit ?? 0) / 10f)));
             if (priceVm.Issave)
             {
                 if (roomPricePlan == 1)

@@ -1862,7 +1862,7 @@ namespace DestineManagement.ViewModel
             HUser user = User.GetUser();
             RoomPriceModelNew priceModel = commEventMain.GetRoomPrice(SelectDestineRoomLists[0]._ReserveRoom._roomtype_code, CheckInType, SelectCustomer.CustomerType, SelectCustomer.CustomerType == "1" ? SelectCustomer.MemberType : SelectCustomer.CustomerCode, SelectCheckInStandard.StandardCode, SelectDestineRoomLists[0].SelectActivitytype.Event_code, HOTELCODE);
             decimal? roomPrice = priceModel.RoomPrice;
-            decimal lowestPrice = Convert.ToDecimal(roomPrice * (decimal)(user._discount_lower_limit / 10f).Value);
+            decimal lowestPrice = Convert.ToDecimal(roomPrice * (decimal)((user._discount_lower_limit ?? 0) / 10f));
             if (pricePlan == 1)
             {
                 if (price < lowestPrice)

@@ -575,6 +575,27 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(new[] { rooms[0]._room_code }, search(guest));
         }
 
+        /// <summary>The board's tile size (RoomStateViewModel.SelectedRoomItemSizeCommand) picked after its cache entry (480 minutes) lapsed.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TileSizePickedAfterItsCacheLapsedIsShownAndKept()
+        {
+            var vm = new RoomManager.ViewModel.RoomStateViewModel(null, null);
+            Model.Common.CacheHelper.Remove(Model.Common.casheEnum.RoomStateItemSize);
+            try
+            {
+                vm.SelectedRoomItemSize = "小";
+                vm.SelectedRoomItemSizeCommand.Execute();
+
+                Assert.Equal(75d, vm.SmallRoomItemWidth);
+                Assert.Equal("小", new RoomManager.ViewModel.RoomStateViewModel(null, null).SelectedRoomItemSize);
+            }
+            finally
+            {
+                Model.Common.CacheHelper.Add(Model.Common.casheEnum.RoomStateItemSize, "大", 480);
+            }
+        }
+
         /// <summary>
         /// A room tile's 房态帐务 tab (RoomStateViewModel.RefreshMediumFWardRoomState: SelectFwardRoomStateByRoomCode, today to 14
         /// days ahead) with its type booked for 2 rooms arriving in two days at 14:00 and leaving two days later at 12:00: 排房 on

@@ -172,6 +172,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 shiftTemp.Hotelcode = hotelCode;
                 shiftTemp.Whether = (short)0;
                 List<THShift> shiftTempResult = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(shiftTemp);
+                pm.HotelCode = hotelCode;
                 // Indexing [0] throws when no shift is open.
                 pm.ShifNo = shiftTempResult[0].No;
                 pm.OrderNo = orderNo;

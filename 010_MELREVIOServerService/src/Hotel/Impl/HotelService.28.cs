@@ -407,7 +407,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
 
 
                 string strApp = ZhongHuiFlashCheckout.OrderApplyPaymentRQ(list);
-                if (strApp.IndexOf("Success") > 0)
+                if (strApp.IndexOf("Success") >= 0)
                 {
                     THXmlUpdown home = new THXmlUpdown();
                     TUReserve tureserve = BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.SearchUReserve(new TUReserve() { Hotelcode = hotelcode, ThirdOrderNo = tuorders[0].ThirdOrderNo }).First();

@@ -206,9 +206,7 @@ namespace MELREVIO.Server.Service.User.Impl
             }
 
             result = ZhonghuiOrderByException.OrdersExceptionMore(orderstatus, odexmnelist);
-            // IndexOf(...) > 0 treats a reply that begins with "Success" as a failure. "Success"
-            // must appear after the first character.
-            if (result.IndexOf("Success") > 0)
+            if (result.IndexOf("Success") >= 0)
             {
                 result = "Success";
             }
@@ -325,9 +323,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 }
 
                 string resultinfo = ZhongHuiFlashCheckin.OrderCheckInNoticeRQ(list, states);
-                // Same test as in the audit method: a reply that starts at index 0 with "Success"
-                // counts as a failure.
-                if (resultinfo.IndexOf("Success") > 0)
+                if (resultinfo.IndexOf("Success") >= 0)
                 {
                     //回执保存
 

@@ -82,6 +82,18 @@ namespace MELREVIO.Tests
             }
         }
 
+        /// <summary>远期房态 asked with no room type is the grid of all types.</summary>
+        [Fact]
+        public void ForwardRoomStateWithoutARoomTypeIsTheGridOfAllTypes()
+        {
+            using (ServerCall.Admin())
+            {
+                var service = new MELREVIO.Server.Service.User.Impl.UserService();
+                var all = service.GetForwardRoomStateData(DateTime.Today, new TRRoomType { RoomTypeTitle = "所有房型" });
+                Assert.Equal(all[1].Content, service.GetForwardRoomStateData(DateTime.Today, null)[1].Content);
+            }
+        }
+
         [Fact]
         public void RoomTypeAndRoomAreAddedRenamedAndDeleted()
         {

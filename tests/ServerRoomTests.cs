@@ -94,6 +94,23 @@ namespace MELREVIO.Tests
             }
         }
 
+        /// <summary>预抵房态 by room (UserService.SelectFwardRoomStates): a room whose repair plan is finished shows 空, not 维修.</summary>
+        [Fact]
+        public void ForwardRoomStatesShowARoomWithAFinishedRepairPlanAsEmpty()
+        {
+            using (ServerCall.Admin())
+            {
+                var rooms = new RoomService();
+                Assert.Equal(Constants.SUCCESS, rooms.UpdateorAddRRoomType(new TRRoomType { RoomTypeCode = typeCode, RoomTypeTitle = "房型" + typeCode }));
+                Assert.Equal(Constants.SUCCESS, rooms.UpdateorAddRRoom(new TRRoom { RoomNo = roomNo, RoomCode = roomNo, RoomTypeCode = typeCode, Publish = 1, RoomStateCode = "VC" }));
+                DataMapper.Insert(new TRRepairPlan { RoomCode = roomNo, RoomNo = roomNo, HotelCode = ServerCall.Hotel, StartTime = DateTime.Now.AddDays(-2), EndTime = DateTime.Now.AddDays(-1), State = 1 });
+
+                var grid = new MELREVIO.Server.Service.User.Impl.UserService().SelectFwardRoomStates(DateTime.Now.AddDays(1), new TRRoomType { RoomTypeCode = typeCode });
+                Assert.Equal(new[] { "房号", roomNo }, grid[0].Content);
+                Assert.Equal("空", grid[1].Content[1]);
+            }
+        }
+
         [Fact]
         public void RoomTypeAndRoomAreAddedRenamedAndDeleted()
         {

@@ -29,6 +29,7 @@ namespace MELREVIO.Tests
         {
             ServerCall.Sql("delete from t_r_room where room_no = @p0 or room_type_code like @p1", roomNo, typeCode + "%");
             ServerCall.Sql("delete from t_r_room_type where room_type_code like @p0", typeCode + "%");
+            ServerCall.Sql("delete from t_u_room_price where roomtype_code like @p0", typeCode + "%");
             ServerCall.Sql("delete from t_r_building where code = @p0 or parent_code = @p0", building);
             ServerCall.Sql("delete from t_r_repair_plan where room_no = @p0", roomNo);
             ServerCall.Sql("delete from t_r_room_state_log where room_num = @p0", roomNo);
@@ -200,6 +201,26 @@ namespace MELREVIO.Tests
                     RoomCode = room.RoomCode, RoomNo = roomNo, StartTime = DateTime.Now.AddHours(-1), EndTime = DateTime.Now.AddDays(1), Remark = "aircon", State = 0
                 }));
                 Assert.Equal("aircon", service.SearchRRepairPlan(new TRRepairPlan { RoomNo = roomNo }).Single().Remark);
+            }
+        }
+
+        /// <summary>A member type's price of a room type saved again without its id (UserService.UpdateorAddURoomPrice) changes the stored row.</summary>
+        [Fact]
+        public void MemberRoomPriceSavedAgainWithoutIdUpdatesTheStoredRow()
+        {
+            using (ServerCall.Admin())
+            {
+                var service = new MELREVIO.Server.Service.User.Impl.UserService();
+                string member = ServerCall.NewCode("MT");
+                foreach (decimal price in new[] { 188m, 168m })
+                {
+                    Assert.Equal(Constants.SUCCESS, service.UpdateorAddURoomPrice(new List<MELREVIO.Server.Models.User.TURoomPrice>
+                    {
+                        new MELREVIO.Server.Models.User.TURoomPrice { RoomtypeCode = typeCode, TypeCode = member, DiscountPrice = price }
+                    }));
+                }
+                var stored = Assert.Single(DataMapper.Search(new MELREVIO.Server.Models.User.TURoomPrice { RoomtypeCode = typeCode }));
+                Assert.Equal(168m, stored.DiscountPrice);
             }
         }
 

@@ -29,6 +29,7 @@ namespace MELREVIO.Server.Tests
             DataMapper.Execute("delete from t_h_accounts where no like @t", args);
             DataMapper.Execute("delete from t_u_reserve where order_no like @t", args);
             DataMapper.Execute("delete from t_u_reserve_room where main_order_no like @t", args);
+            DataMapper.Execute("delete from t_u_medi where medi_code like @t", args);
         }
 
         /// <summary>A checked-out, settled order: its relation row and history order.</summary>
@@ -157,6 +158,27 @@ namespace MELREVIO.Server.Tests
             Assert.Single(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
             Assert.True(service.DeleteUHistoryOrder(new TUHistoryOrder { CheckInno = tag + "H" }));
             Assert.Empty(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
+        }
+
+        /// <summary>
+        /// The last stay's summary that the check-in window shows (SearchUHistoryOrderDic): an agency stay names its agency, and a
+        /// unit stay whose unit is gone, or a stay whose room type is gone, leaves that name empty.
+        /// </summary>
+        [Fact]
+        public void LastStaySummaryNamesItsAgencyAndLeavesGoneOnesEmpty()
+        {
+            var service = new UserService();
+            DataMapper.Insert(new TUMedi { MediCode = tag + "M", MediName = "agency " + tag, HotelCode = hotel });
+            DataMapper.Insert(new TUHistoryOrder { CheckInno = tag + "M", Hotelcode = hotel, MarketType = "中介", MediCode = tag + "M", Roomtypecode = tag + "GONE" });
+            DataMapper.Insert(new TUHistoryOrder { CheckInno = tag + "U", Hotelcode = hotel, MarketType = "单位", UnitAccNo = tag + "GONE" });
+
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                Dictionary<string, string> agency = service.SearchUHistoryOrderDic(new TUHistoryOrder { CheckInno = tag + "M" });
+                Assert.Equal("agency " + tag, agency["Name"]);
+                Assert.Equal("", agency["RoomTypeTitle"]);
+                Assert.Equal("", service.SearchUHistoryOrderDic(new TUHistoryOrder { CheckInno = tag + "U" })["Name"]);
+            }
         }
 
         /// <summary>

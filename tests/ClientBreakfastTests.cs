@@ -95,6 +95,26 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// 换房 (ChangeRoomViewModel: AbandonedBreakFast with the old and the new room) of a stay one of whose two vouchers was taken
+        /// back: only the issued one is voided and reissued in the new room.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void RoomChangeReissuesTheIssuedVouchersButNotATakenBackOne()
+        {
+            var user = SignIn();
+            var room = CheckInWithBreakfast(user);
+            var tomorrow = DateTime.Today.AddDays(1);
+            var taken = Search(room._room_no, tomorrow, tomorrow).Single();
+            taken._state = CommonConstants.HSHOU;
+            Assert.True(UserConnect.UpdateBreakfastVoucher(taken));
+
+            string newRoom = Unique("NR");
+            Assert.Equal(CommonConstants.SUCCESS, UserConnect.AbandonedBreakFast(taken._orderNo, room._room_no, "换房", user._hotel_code, newRoom, 100m));
+            Assert.Single(Search(newRoom, tomorrow, tomorrow.AddDays(1), CommonConstants.FFANG));
+        }
+
+        /// <summary>
         /// 补发 of a charged voucher without billing to a room (ReissueBreakfastVM.TempAcount): the day's voucher, copied from the screen's
         /// blank one and given its issue time and the operator's hotel, and its 餐饮 line go to TemporaryWindow (TemporaryVM), whose 挂账
         /// (SaveHandle "0") saves them with SaveTemporary, the line as the seed's 早餐券 goods; the voucher is stored with its time and hotel.

@@ -1122,7 +1122,8 @@ namespace MELREVIO.Server.Service.User.Impl
                     }
                     #endregion
                     #region 微信支付金额转入
-                    if (wxinAmount > 0)
+                    // Net of its refunds, so a deposit already moved for an earlier room is not moved again.
+                    if (wxinAmount - aclist.Where(x => "YW-JS-TK-WeChatPay".Equals(x.BusinessType)).Sum(x => x.Money ?? 0) > 0)
                     {
                         foreach (THAccounts wxinitem in acClistWXinPay)
                         {
@@ -1185,7 +1186,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     }
                     #endregion
                     #region 支付宝支付金额转入
-                    if (aliAmount > 0)
+                    if (aliAmount - aclist.Where(x => "YW-JS-TK-AliPay".Equals(x.BusinessType)).Sum(x => x.Money ?? 0) > 0)
                     {
                         foreach (THAccounts aliitem in acClistAliPay)
                         {

@@ -422,6 +422,11 @@ namespace MELREVIO.Client.Tests
         /// </summary>
         private static TUReserve BookRoom(Model.HotelService.THUser user, TRRoom room, DateTime? arrival = null)
         {
+            return BookRooms(user, new[] { room }, arrival);
+        }
+
+        private static TUReserve BookRooms(Model.HotelService.THUser user, TRRoom[] rooms, DateTime? arrival = null)
+        {
             var now = HotelConnect.GetDateTime();
             var standard = HotelConnect.GetThStandard(user._hotel_code, "1", "", "", now).First();
             var booking = new TUReserve
@@ -431,12 +436,12 @@ namespace MELREVIO.Client.Tests
                 _state = "0", _standard_type = "1", _menber_no = "", _unit_acc_no = "", _medi_code = "", _market_type = CommonConstants.SK,
                 _channel = "本地预订", _order_source = "0", _isgroup = 0, _standard = standard._standard_code, _hotelcode = user._hotel_code
             };
-            var bookedRoom = new TUReserveRoom
+            var bookedRooms = rooms.Select(room => new TUReserveRoom
             {
                 _unit_acc_no = standard._standard_code, _price = 280m, _roomtype_code = room._room_type_code, _is_handprice = 0,
                 _room_code = room._room_code, _amount = 1, _state = "0", _main_order_no = booking._order_no, _hotelcode = user._hotel_code
-            };
-            Assert.Equal(CommonConstants.SUCCESS, UserConnect.UpdateorAddUReserve_new(booking, new[] { bookedRoom }, new TUReserveRoom[0]));
+            }).ToArray();
+            Assert.Equal(CommonConstants.SUCCESS, UserConnect.UpdateorAddUReserve_new(booking, bookedRooms, new TUReserveRoom[0]));
             return booking;
         }
 
@@ -477,6 +482,32 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(booking._order_no, response.RelaCode);
             Assert.All(UserConnect.SelectDestineRoom(new TUReserve { _order_no = booking._order_no }), r => Assert.Equal("2", r._ReserveRoom._state));
             Assert.False(BoardRow(booking._order_no)._Reserve._isenable);
+        }
+
+        /// <summary>
+        /// A booking of two rooms with a WeChat deposit of 300, 100 of it refunded, checked in from the booking board: the 200
+        /// left moves to the stay's deposit once, not again for the second room.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartlyRefundedWeChatDepositOfATwoRoomBookingMovesOnce()
+        {
+            var user = SignIn();
+            var rooms = VacantRooms(2);
+            var booking = BookRooms(user, rooms);
+            var paid = new MELREVIO.Server.Models.Hotel.THAccounts { HotelCode = user._hotel_code, No = booking._order_no, BusinessType = "YW-JS-DJ-WXinPay", Money = 300m, PaymentMethod = "ZFFS-WXinPay", Num = 1 };
+            MELREVIO.Server.DataAccess.DataMapper.Insert(paid);
+            long? paidId = MELREVIO.Server.DataAccess.DataMapper.Search(new MELREVIO.Server.Models.Hotel.THAccounts { No = booking._order_no, BusinessType = "YW-JS-DJ-WXinPay" }).Single().Id;
+            MELREVIO.Server.DataAccess.DataMapper.Insert(new MELREVIO.Server.Models.Hotel.THAccounts { HotelCode = user._hotel_code, No = booking._order_no, BusinessType = "YW-JS-TK-WeChatPay", Money = 100m, RichId = paidId, Num = 1 });
+
+            var window = new CheckInWindow(user._hotel_code);
+            window.OpenBooking(BoardRow(booking._order_no));
+            window.MainGuest._cert_no = Unique("140");
+            var response = window.CheckIn();
+
+            AssertCheckedIn(response, rooms);
+            var moved = response.OrderNoList.SelectMany(no => HotelConnect.SearchHAccounts(new THAccounts { _no = no, _business_type = "YW-JS-YJ-WXinPay" }));
+            Assert.Equal(200m, moved.Sum(a => a._money));
         }
 
         /// <summary>DestineManagementViewModel.Refresh: the booking's row on the board's first page.</summary>

@@ -690,6 +690,21 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(new int?[] { 1, 1 }, new[] { listed._isgroup, UserConnect.SearchUMember(new TUMember { _card_no = member._card_no }).Single()._isgroup });
         }
 
+        /// <summary>AddAndEidtMemberVm: a second card for the same guest opened without a phone number keeps the first card's number.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void SecondCardWithoutAPhoneKeepsTheGuestsOtherCardNumber()
+        {
+            var user = SignIn();
+            var member = Register(user, "123456");
+            string card = member._card_no + "B";
+
+            long id = UserConnect.SaveUMemberAndUGuest(new TUMember { _card_no = card, _name = "王五", _tel = "", _hotel_code = user._hotel_code, _member_state = 1 },
+                new TUGuest { _name = "王五", _cert_type = "01", _cert_no = "1101011990" + member._card_no.Substring(member._card_no.Length - 8) });
+            Assert.True(id > -1);
+            Assert.Equal("13900000000", UserConnect.SearchUMember(new TUMember { _card_no = member._card_no }).Single()._tel);
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void PasswordIsChangedWithTheOldOne()

@@ -30,6 +30,7 @@ namespace MELREVIO.Server.Tests
             DataMapper.Execute("delete from t_u_reserve where order_no like @t", args);
             DataMapper.Execute("delete from t_u_reserve_room where main_order_no like @t", args);
             DataMapper.Execute("delete from t_u_medi where medi_code like @t", args);
+            DataMapper.Execute("delete from t_u_order where order_no like @t", args);
         }
 
         /// <summary>A checked-out, settled order: its relation row and history order.</summary>
@@ -158,6 +159,19 @@ namespace MELREVIO.Server.Tests
             Assert.Single(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
             Assert.True(service.DeleteUHistoryOrder(new TUHistoryOrder { CheckInno = tag + "H" }));
             Assert.Empty(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
+        }
+
+        /// <summary>An order without a due check-out time (a walk-in charge) is saved again (UpdateorAddUOrder with its id).</summary>
+        [Fact]
+        public void OrderWithoutADueCheckOutTimeIsSavedAgain()
+        {
+            DataMapper.Insert(new TUOrder { OrderNo = tag + "T", Hotelcode = hotel, RoomNo = "8101" });
+            int? id = DataMapper.Search(new TUOrder { OrderNo = tag + "T" }).Single().Id;
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                Assert.Equal(Constants.SUCCESS, new UserService().UpdateorAddUOrder(new TUOrder { Id = id, OrderNo = tag + "T", Remark = "walk-in" }));
+            }
+            Assert.Equal("walk-in", DataMapper.Search(new TUOrder { OrderNo = tag + "T" }).Single().Remark);
         }
 
         /// <summary>

@@ -161,6 +161,21 @@ namespace MELREVIO.Server.Tests
             Assert.Empty(DataMapper.Search(new TUHistoryOrder { CheckInno = tag + "H" }));
         }
 
+        /// <summary>The ZhongHui flash check-in of a booking (state 4, as the daily job sends it) marks the booking's rooms in-house (2).</summary>
+        [Fact]
+        public void FlashCheckInMarksTheBookedRoomsInHouse()
+        {
+            DataMapper.Insert(new TUReserve { OrderNo = tag + "Z", Hotelcode = hotel, State = "0", ThirdOrderNo = tag + "3" });
+            DataMapper.Insert(new TUReserveRoom { MainOrderNo = tag + "Z", OrderNo = tag + "Z1", Hotelcode = hotel, State = "0" });
+            TUReserve reserve = DataMapper.Search(new TUReserve { OrderNo = tag + "Z" }).Single();
+            List<TUReserveRoom> rooms = DataMapper.Search(new TUReserveRoom { MainOrderNo = tag + "Z" });
+
+            // No ZhongHui channel is open here, so the call ends in the channel's refusal, after the states are written.
+            Record.Exception(() => new UserService().ZhongHuiOrderFlashCheckin(new List<TUOrder>(), reserve, rooms, "4"));
+
+            Assert.Equal("2", DataMapper.Search(new TUReserveRoom { MainOrderNo = tag + "Z" }).Single().State);
+        }
+
         /// <summary>An order without a due check-out time (a walk-in charge) is saved again (UpdateorAddUOrder with its id).</summary>
         [Fact]
         public void OrderWithoutADueCheckOutTimeIsSavedAgain()

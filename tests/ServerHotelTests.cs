@@ -11,6 +11,8 @@ using MELREVIO.Server.Core.Common;
 using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.Models.Depot;
 using MELREVIO.Server.Models.Hotel;
+using MELREVIO.Server.Models.Utils;
+using MELREVIO.Server.NewModel.Hotel;
 using MELREVIO.Server.Service.Hotel.Impl;
 using MELREVIO.Server.Service.User.Impl;
 using Xunit;
@@ -146,6 +148,8 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_h_hotel where hotel_code = @p0", role);
             ServerCall.Sql("delete from t_u_reserve where hotelcode = @p0", role);
             ServerCall.Sql("delete from t_h_xml_updown where hotelcode = @p0", role);
+            ServerCall.Sql("delete from t_h_event_room_price where room_type_code = @p0", "RT" + role);
+            ServerCall.Sql("delete from t_h_event_main where event_name = @p0", "活动" + role);
         }
 
         private static int? RoleRowId(Hashtable row)
@@ -330,6 +334,27 @@ namespace MELREVIO.Tests
                 Assert.True(service.SaveHAccounts(new THAccounts { No = ServerCall.NewCode("ACC"), BusinessType = code, Money = 30, Creater = "admin" }));
                 Assert.Equal(Constants.ERROR2, service.DeleteHSettlement(item));
                 Assert.Single(service.SearchHSettlement(new THSettlement { HotelCode = ServerCall.Hotel, Code = code }));
+            }
+        }
+
+        /// <summary>A room-price event in force is read back with its room prices, as the check-in, order and standard screens look it up.</summary>
+        [Fact]
+        public void RoomPriceEventIsReadWithItsRoomPrices()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                THEventMain saved = new THEventMain
+                {
+                    EventName = "活动" + role, EventType = "2", IsEnable = 1, StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(1),
+                    THEventRoomPrice = new List<THEventRoomPrice> { new THEventRoomPrice { RoomTypeCode = "RT" + role, EventPattern = 1, Value = 99 } },
+                };
+                Assert.True(service.SaveTHEventMainByRoomPrice(saved));
+                // CommEventMain.GetInUseEventMain: type "2" events in force on the day (id -4), unpaged
+                PageUtil page = null;
+                THEventMain found = service.SearchTHEventMainByRoomPricePage(new THEventMain { Id = -4, StartDate = DateTime.Today, EndDate = DateTime.Today, EventType = "2" }, ref page)
+                    .Single(e => e.EventName == "活动" + role);
+                Assert.Equal("RT" + role, found.THEventRoomPrice.Single().RoomTypeCode);
             }
         }
     }

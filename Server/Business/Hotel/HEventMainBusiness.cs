@@ -65,7 +65,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             var list = AreaDb.List<THEventMain>(q, page);
             foreach (var e in list)
             {
-                Fill(e, "_th_event_room_price", "t_h_event_room_price");
+                Fill(e, "thEventRoomPrice", "t_h_event_room_price");
                 e.THEventTarget = AreaDb.Find(new THEventTarget { EventCode = e.EventCode, HotelCode = e.HotelCode });
             }
             return list;
@@ -76,7 +76,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>Reads the event's rows of the detail table into the event's list member (a list of the detail model).</summary>
         private static void Fill(THEventMain e, string field, string table)
         {
-            var f = AreaDb.Fields(typeof(THEventMain)).FirstOrDefault(x => x.Name == field);
+            var f = typeof(THEventMain).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             if (f == null || !f.FieldType.IsGenericType) return;
             Type item = f.FieldType.GetGenericArguments()[0];
             if (item == typeof(string)) return;

@@ -1505,7 +1505,7 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(80m, order.Qtsk);
         }
 
-        /// <summary>OtherWindow, 积分支付: 1 yuan takes 100 points, so a member with 5000 points cannot pay 100.</summary>
+        /// <summary>OtherWindow, 积分支付: 1 yuan takes 100 points, so a member with 5000 points cannot pay 100, and one with 50000 can.</summary>
         [Fact]
         [Trait("Category", "Server")]
         public void PointsPaymentIsRefusedBeyondTheMembersPoints()
@@ -1515,6 +1515,12 @@ namespace MELREVIO.Client.Tests
 
             Assert.False(other.SaveHandle("1"));
             Assert.Contains("积分支付余额不足", messages);
+
+            // with 50000 points the points change goes to the membership service and the payment is queued on the folio
+            var lines = new ObservableCollection<Accounts>();
+            order.RemainPoint = 50000f;
+            Assert.True(new OtherVM(order, new THAccounts(), lines) { IsCheck = false, IsIntegrafailure = true }.SaveHandle("1"));
+            Assert.Equal(Constants.YYXM_JS_JFZF, lines.Single()._business_type);
         }
 
         /// <summary>

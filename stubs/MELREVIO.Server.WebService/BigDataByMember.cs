@@ -34,7 +34,9 @@ namespace MELREVIO.Server.Common
         public enum Type
         {
             SHANGZHANG,
-            撤销
+            撤销,
+            HouseFee_Payment,
+            HotelConsumeCancel
         }
     }
 

@@ -1343,20 +1343,26 @@ namespace MELREVIO.Client.Tests
             });
         }
 
-        [Fact]
-        [Trait("Category", "Server")]
-        public void PartOfTheFolioIsSettledWithANewPayment()
+        /// <summary>A stay charged full-day rent twice, 200 and 50 (RoomChargeVm.OkClick).</summary>
+        private AccountsOrder StayChargedTwice()
         {
             var order = Stays.CheckIn(user, 1).Single();
             foreach (decimal money in new[] { 200m, 50m })
             {
-                // RoomChargeVm.OkClick, full-day rent.
                 Assert.True(HotelConnect.SaveHAccounts(new THAccounts
                 {
                     _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = money, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
                     _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
                 }));
             }
+            return order;
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartOfTheFolioIsSettledWithANewPayment()
+        {
+            var order = StayChargedTwice();
             var vm = PartialCheckOut(order);
             Assert.Equal(new[] { 50m, 200m }, vm.AccountsList.Select(a => a._money.Value).OrderBy(m => m));
 
@@ -1397,15 +1403,7 @@ namespace MELREVIO.Client.Tests
         [Trait("Category", "Server")]
         public void SelectAllAfterATickedRowSelectsEachRowOnce()
         {
-            var order = Stays.CheckIn(user, 1).Single();
-            foreach (decimal money in new[] { 200m, 50m })
-            {
-                Assert.True(HotelConnect.SaveHAccounts(new THAccounts
-                {
-                    _no = order._order_no, _room_no = order._room_no, _room_code = order._room_code, _money = money, _class_no = HotelConnect.SearchHShiftNo(), _creater = user._user_id,
-                    _num = 1, _hotel_code = user._hotel_code, _business_type = Constants.YYXM_SR_FF_QRZ, _business_detail = "收入-房费-全日租", _room_night_no = 1.0f
-                }));
-            }
+            var order = StayChargedTwice();
             var vm = PartialCheckOut(order);
             var charge = vm.AccountsList.Single(a => a._money == 200m);
             charge.IsCheck = true;

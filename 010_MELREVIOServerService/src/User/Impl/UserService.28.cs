@@ -138,23 +138,14 @@ namespace MELREVIO.Server.Service.User.Impl
         }
 
         /// <summary>
-        /// Like the other save paths, this one sets the hotel code and shift on the parking
-        /// record from the logged-in user's hotel before storing pm.
+        /// The parking record goes through SaveParkingManagement, which sets its hotel code and
+        /// shift from the logged-in user's hotel.
         /// </summary>
         public String SaveTemporaryByAddParkingRecord(List<THAccounts> hAccountslist, string flag, string orderNo, List<TUBreakfastVoucher> tuBreakFast = null, MELREVIO.Server.Models.User.TUParkingManagement pm = null)
         {
             //车辆入场数据保存至泊车管理表
             if (pm != null)
-            {
-                THShift hShiftModel = new THShift();
-                string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
-                hShiftModel.Hotelcode = hotelCode;
-                hShiftModel.Whether = 0;
-                List<THShift> hShiftList = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(hShiftModel, null);
-                pm.HotelCode = hotelCode;
-                pm.ShifNo = hShiftList[0].No;
-                BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveParkingManagement(pm);
-            }
+                SaveParkingManagement(pm);
             MELREVIO.Server.Service.Hotel.Impl.HotelService hs = new MELREVIO.Server.Service.Hotel.Impl.HotelService();
             // The result of the parking save is ignored; the returned string comes only from the
             // hotel service's temporary save, which is given the caller's breakfast vouchers.

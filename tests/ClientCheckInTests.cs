@@ -417,8 +417,8 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
-        /// DestineBussinessViewModel.SaveReservation: a walk-in booking for one night, arriving shortly (or at the arrival
-        /// given), its room chosen (SaveDestine: one row per room, the standard in _unit_acc_no).
+        /// DestineBussinessViewModel.SaveReservation: a walk-in booking for one night, arriving shortly but today, by its keep time (or
+        /// at the arrival given), its room chosen (SaveDestine: one row per room, the standard in _unit_acc_no).
         /// </summary>
         private static TUReserve BookRoom(Model.HotelService.THUser user, TRRoom room, DateTime? arrival = null)
         {
@@ -432,7 +432,7 @@ namespace MELREVIO.Client.Tests
             var booking = new TUReserve
             {
                 _order_no = Model.WareHouseConnect.GetSerialNo("YD"), _name = Unique("预订"), _mobile = "13800000000",
-                _in_time = arrival ?? now.AddMinutes(5), _out_time = arrival.HasValue ? arrival.Value.Date.AddDays(1).AddHours(12) : standard._out_time, _keep_time = now.Date.AddHours(23).AddMinutes(59), _daynum = 1,
+                _in_time = arrival ?? new DateTime(Math.Min(now.AddMinutes(5).Ticks, now.Date.AddHours(23).AddMinutes(59).Ticks)), _out_time = arrival.HasValue ? arrival.Value.Date.AddDays(1).AddHours(12) : standard._out_time, _keep_time = now.Date.AddHours(23).AddMinutes(59), _daynum = 1,
                 _state = "0", _standard_type = "1", _menber_no = "", _unit_acc_no = "", _medi_code = "", _market_type = CommonConstants.SK,
                 _channel = "本地预订", _order_source = "0", _isgroup = 0, _standard = standard._standard_code, _hotelcode = user._hotel_code
             };

@@ -267,7 +267,7 @@ namespace MELREVIO.Client.Tests
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "MELREVIO.sln")))
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            var tiles = Regex.Matches(File.ReadAllText(Path.Combine(root, "001_Backstage", "src", "View", "BackGroundHomePage.xaml")), "<Button [^>]*Content=\"([^\"]+)\"")
+            var tiles = Regex.Matches(File.ReadAllText(Path.Combine(root, "Client", "Backstage", "View", "BackGroundHomePage.xaml")), "<Button [^>]*Content=\"([^\"]+)\"")
                              .Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             var classes = new HashSet<string>(Directory.GetFiles(root, "*.xaml", SearchOption.AllDirectories)
                 .Where(f => !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar) && !f.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar))

@@ -646,8 +646,8 @@ namespace MELREVIO.Client.Tests
                 { "ReUserList", global::Common.CommonFun.GetAllUserByHotel().Where(u => u._salesman == 1) }
             };
             var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "002_CheckIn"))) dir = dir.Parent;
-            string xaml = System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, "002_CheckIn", "src", "ChildWindow", "CheckInNew.xaml"));
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "Client", "CheckIn"))) dir = dir.Parent;
+            string xaml = System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, "Client", "CheckIn", "ChildWindow", "CheckInNew.xaml"));
             foreach (var box in boxes)
             {
                 string member = System.Text.RegularExpressions.Regex.Match(xaml, "\\{Binding " + box.Key + "\\}\" DisplayMemberPath=\"(\\w+)\"").Groups[1].Value;

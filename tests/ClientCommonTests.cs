@@ -37,17 +37,17 @@ namespace MELREVIO.Client.Tests
         public void PagerWithoutItsOwnTotalCountsItsViewModelsPage()
         {
             var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "007_Common"))) dir = dir.Parent;
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "Client", "Common"))) dir = dir.Parent;
             Func<string, string> read = file => System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, file));
-            string[] path = System.Text.RegularExpressions.Regex.Match(read("007_Common/src/Control/DataPager.cs"), "SetBinding\\(TotalCountProperty, \"([\\w.]+)\"\\)").Groups[1].Value.Split('.');
+            string[] path = System.Text.RegularExpressions.Regex.Match(read("Client/Common/Control/DataPager.cs"), "SetBinding\\(TotalCountProperty, \"([\\w.]+)\"\\)").Groups[1].Value.Split('.');
             var views = new Dictionary<string, Type>
             {
-                { "002_CheckIn/src/View/BreakfastManagement.xaml", typeof(CheckIn.ViewModel.BreakfastManagementVM) },
-                { "002_CheckIn/src/View/ParkingManagement.xaml", typeof(CheckIn.ViewModel.ParkingManagementVM) },
-                { "002_CheckIn/src/ChildWindow/OrderRoom.xaml", typeof(CheckIn.ViewModel.OrderRoomVM) },
-                { "002_CheckIn/src/ChildWindow/SelectKY.xaml", typeof(CheckIn.ViewModel.SelectKyViewMode) },
-                { "006_DestineManagement/src/View/DestineManagementView.xaml", typeof(DestineManagement.ViewModel.DestineManagementViewModel) },
-                { "012_MemberManagement/src/View/MainMember.xaml", typeof(MemberManagement.ViewModel.MainMemberViewModel) }
+                { "Client/CheckIn/View/BreakfastManagement.xaml", typeof(CheckIn.ViewModel.BreakfastManagementVM) },
+                { "Client/CheckIn/View/ParkingManagement.xaml", typeof(CheckIn.ViewModel.ParkingManagementVM) },
+                { "Client/CheckIn/ChildWindow/OrderRoom.xaml", typeof(CheckIn.ViewModel.OrderRoomVM) },
+                { "Client/CheckIn/ChildWindow/SelectKY.xaml", typeof(CheckIn.ViewModel.SelectKyViewMode) },
+                { "Client/DestineManagement/View/DestineManagementView.xaml", typeof(DestineManagement.ViewModel.DestineManagementViewModel) },
+                { "Client/MemberManagement/View/MainMember.xaml", typeof(MemberManagement.ViewModel.MainMemberViewModel) }
             };
             foreach (var view in views)
             {

@@ -45,10 +45,10 @@ namespace MELREVIO.Client.Tests
         private static string DocumentFolder()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "013_PrintDocument")))
+            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "Client", "PrintDocument")))
                 dir = dir.Parent;
             Assert.NotNull(dir);
-            return Path.Combine(dir.FullName, "013_PrintDocument", "Document");
+            return Path.Combine(dir.FullName, "Client", "PrintDocument", "Document");
         }
 
         [Fact, Trait("Category", "Server")]

@@ -878,8 +878,8 @@ namespace MELREVIO.Client.Tests
 
             // ShiftVM then opens 交班汇总 (ShiftSumWindow, ShiftSumVM) on it: its first line shows the shift's number.
             var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "014_Reception"))) dir = dir.Parent;
-            var binding = System.Text.RegularExpressions.Regex.Match(System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, "014_Reception", "src", "AccountsProcessView", "ShiftSumWindow.xaml")),
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "Client", "Reception"))) dir = dir.Parent;
+            var binding = System.Text.RegularExpressions.Regex.Match(System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, "Client", "Reception", "AccountsProcessView", "ShiftSumWindow.xaml")),
                 "<TextBlock Text=\"\\{Binding Shift\\.(\\w+)\\}\"").Groups[1].Value;
             var sum = new Reception.ViewModel.ShiftSumVM(param._class_no);
             Assert.Equal(param._class_no, typeof(THShift).GetProperty(binding)?.GetValue(sum.Shift));

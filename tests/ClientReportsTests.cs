@@ -43,10 +43,10 @@ namespace MELREVIO.Client.Tests
         private static string LayoutFolder()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "015_Reports")))
+            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "Client", "Reports")))
                 dir = dir.Parent;
             Assert.NotNull(dir);
-            return Path.Combine(dir.FullName, "015_Reports", "Reports", "AR");
+            return Path.Combine(dir.FullName, "Client", "Reports", "Reports", "AR");
         }
 
         /// <summary>The rows a layout's data set is handed, each of its fields read by name as the report reads a row (a field naming no member prints blank).</summary>

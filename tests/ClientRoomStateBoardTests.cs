@@ -541,7 +541,7 @@ namespace MELREVIO.Client.Tests
 
             // RoomStateView's 团队 and 联房 pickers show the view model's _TeamObc/_UnionObc with their selection (WPF does not load here: its compiled markup is read).
             var resources = new System.Resources.ResourceSet(typeof(RoomManager.ViewModel.TeamManagerViewModel).Assembly.GetManifestResourceStream("RoomManager.g.resources"));
-            var view = new System.IO.StreamReader((System.IO.Stream)resources.GetObject("src/view/roomstateview.baml")).ReadToEnd();
+            var view = new System.IO.StreamReader((System.IO.Stream)resources.GetObject("view/roomstateview.baml")).ReadToEnd();
             Assert.All(new[] { "_TeamObc", "_SelectTeam", "_UnionObc", "_SelectUnion" }, name => Assert.Contains(name, view));
 
             // RoomStateViewModel.InitializeCondition fills them from the board: relation codes of group mark 2 (named by SearchUTeam) and 1.

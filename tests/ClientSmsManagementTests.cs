@@ -237,9 +237,9 @@ namespace MELREVIO.Client.Tests
         private static bool Handles(string view, string message)
         {
             var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "017_SmsManagement")))
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "Client", "SmsManagement")))
                 dir = dir.Parent;
-            return System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, "017_SmsManagement", "src", "View", view + ".xaml.cs")).Contains("msg == \"" + message + "\"");
+            return System.IO.File.ReadAllText(System.IO.Path.Combine(dir.FullName, "Client", "SmsManagement", "View", view + ".xaml.cs")).Contains("msg == \"" + message + "\"");
         }
 
         /// <summary>

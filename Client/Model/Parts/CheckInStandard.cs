@@ -1,4 +1,4 @@
-// What 003_CheckInStandard needs of the client model beyond the generated types.
+// What CheckInStandard needs of the client model beyond the generated types.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -548,7 +548,7 @@ namespace MELREVIO.Client.Tests
         public void EveryLayoutTheReportsOpenHasTheirDataSetsAndParameters()
         {
             string folder = LayoutFolder();
-            string source = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(folder)), "src");
+            string source = Path.GetDirectoryName(Path.GetDirectoryName(folder));
             var named = Directory.GetFiles(source, "*.cs", SearchOption.AllDirectories)
                 .SelectMany(f => Regex.Matches(File.ReadAllText(f), "\"(\\w+)\\.rdlx\"").Cast<Match>().Select(m => m.Groups[1].Value))
                 .Distinct().ToList();

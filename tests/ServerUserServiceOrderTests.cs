@@ -77,7 +77,7 @@ namespace MELREVIO.Server.Tests
                 new Dictionary<string, object> { { "@n", rela.OrderNo } });
             int? id = DataMapper.Search(new TUOrderRela { OrderNo = rela.OrderNo }).Single().Id;
 
-            // as the reverse checkout in HotelService.25 reopens the order
+            // as the reverse checkout in HotelService.CheckOutRollback reopens the order
             Assert.True(BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela(new TUOrderRela { Id = id, InState = "3", InvoicState = "1", InvoicTime = null, InvoicShift = null, InvoicCreater = null }));
 
             TUOrderRela reopened = DataMapper.Search(new TUOrderRela { OrderNo = rela.OrderNo }).Single();

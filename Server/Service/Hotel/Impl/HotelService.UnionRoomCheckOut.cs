@@ -567,7 +567,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             {
                                 if (houseTx)
                                 {
-                                    ChannelManager.Instance.PushNotificationMsg(item.RoomNo + "号房间已退房", (MsgType)16, new List<Module>() { (Module)8 }, MELREVIO.Server.Service.Common.User.GetUser() != null ? MELREVIO.Server.Service.Common.User.GetUser().UserId : "自助机", hotelCode, "无动作");
+                                    ChannelManager.Instance.PushNotificationMsg(item.RoomNo + "号房间已退房", MsgType.RoomCheckoutHint, new List<Module>() { Module.RoomServer }, MELREVIO.Server.Service.Common.User.GetUser() != null ? MELREVIO.Server.Service.Common.User.GetUser().UserId : "自助机", hotelCode, "无动作");
                                 }
                             }
                             ThirdPartyCommonMethod(item, trroom, u_qlycode, hotelCode);

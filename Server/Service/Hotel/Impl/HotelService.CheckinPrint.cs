@@ -85,9 +85,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             accountsList = accountsList.OrderBy(x => x.CreateTime).ToList();
             foreach (var item in accountsList)
             {
-                // FirstOrDefault().Name throws if the creator id matches no user; only the literal
-                // "System" creator skips the lookup.
-                var userName = item.Creater == "System" ? "System" : BusinessDataAccessFacade.BusinessFacade.HUserBusiness
+                // FirstOrDefault().Name throws if the creator id matches no user; only the system
+                // operator (DefaultId) skips the lookup.
+                var userName = item.Creater == MELREVIO.Server.Common.Constants.DefaultId ? "System" : BusinessDataAccessFacade.BusinessFacade.HUserBusiness
                     .SearchHUser(new THUser() { UserId = item.Creater }).FirstOrDefault().Name;//操作人
                 BillInfoS info = new BillInfoS()
                 {

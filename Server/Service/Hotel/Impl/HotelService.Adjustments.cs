@@ -37,7 +37,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                    throw new Exception("该条账务不能冲调");
                }
                decimal money = hAccounts.Money ?? 0;//冲调账务的钱
-               long? cl1 = hAccounts.Id;//所冲调账务的Id
+               long? adjustedAccountId = hAccounts.Id;//所冲调账务的Id
                string hotelcode = hAccounts.HotelCode;//酒店编号
                if (String.IsNullOrEmpty(hotelcode))
                {
@@ -115,7 +115,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                    if (hAccounts.BusinessType.StartsWith("YW-SR-XF"))//如果是物品消费的冲调
                    {
                        THAccounts tHaccounts1 = new THAccounts();
-                       tHaccounts1.RichId = cl1;
+                       tHaccounts1.RichId = adjustedAccountId;
                        List<THAccounts> tHaccountlist = BusinessFacade.HAccountsBusiness.SearchHAccounts(tHaccounts1);
                        float num = 0;
                        foreach (var item in tHaccountlist)
@@ -132,7 +132,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                        hAccounts.Red = 1;
                        hAccounts.Remark = info;
                        hAccounts.AccAttr = Constants.ZSX4;
-                       hAccounts.RichId = cl1;
+                       hAccounts.RichId = adjustedAccountId;
                        var info1 = BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts()
                        {
                            Id = hAccounts.Id
@@ -147,7 +147,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                        decimal total = 0;
                        total += tHaccounts.Money ?? 0;
                        THAccounts tHaccounts1 = new THAccounts();
-                       tHaccounts1.RichId = cl1;
+                       tHaccounts1.RichId = adjustedAccountId;
                        List<THAccounts> tHaccountlist = BusinessFacade.HAccountsBusiness.SearchHAccounts(tHaccounts1);
                        decimal total1 = 0;
                        foreach (var item in tHaccountlist)
@@ -163,7 +163,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                        hAccounts.Red = 1;
                        hAccounts.Remark = info;
                        hAccounts.AccAttr = Constants.ZSX4;
-                       hAccounts.RichId = cl1;
+                       hAccounts.RichId = adjustedAccountId;
 
                        hAccounts.Money = -hAccounts.Money;
                        hAccounts.RoomNightNo = hAccounts.RoomNightNo > 0 && hAccounts.RoomNightNo != null ? (float?)null : hAccounts.RoomNightNo;
@@ -243,7 +243,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                        THUnitAccount tHUnitAccount = BusinessFacade.HUnitAccountBusiness.SearchHUnitAccount(new THUnitAccount()
                        {
                            HotelCode = hotelcode,
-                           Third = cl1.ToString()
+                           Third = adjustedAccountId.ToString()
                        }).FirstOrDefault();
                        THUnitAccount tHUnitAccount1 = new THUnitAccount();
                        tHUnitAccount1 = tHUnitAccount;
@@ -269,7 +269,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                        THUnitAccount tHUnitAccount = BusinessFacade.HUnitAccountBusiness.SearchHUnitAccount(new THUnitAccount()
                        {
                            HotelCode =hotelcode,
-                           Third = cl1.ToString()
+                           Third = adjustedAccountId.ToString()
                        }).FirstOrDefault();
                        THUnitAccount tHUnitAccount1 = new THUnitAccount();
                        tHUnitAccount1 = tHUnitAccount;
@@ -291,15 +291,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                        Hashtable salelist = BusinessFacade.WSaleBusiness.SearchWSale(new TWSale { Id = Convert.ToInt64(ss) }).FirstOrDefault();
                        if (salelist != null)
                        {
-                           double? cc = Convert.ToDouble(salelist["num"].ToString()); //销售数量
-                           if (cc >= num)
+                           double? saleNum = Convert.ToDouble(salelist["num"].ToString()); //销售数量
+                           if (saleNum >= num)
                            {
-                               cc = num;
+                               saleNum = num;
                                num = 0;
                            }
                            else
                            {
-                               num = num - cc;
+                               num = num - saleNum;
                            }
                            tWSale.WarehouseCode = salelist["warehouse_code"].ToString();
                            tWSale.GoodsCode = salelist["goods_code"].ToString();
@@ -322,36 +322,36 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                    double? GoodsInRemainNum = rulist[i].OutNum;//物品明细未消耗的数量
                                    decimal? InPrice = rulist[i].InPrice;//库存价格
 
-                                   double? num1 = 0;
-                                   double? num2 = 0;
-                                   if (cc > 0)
+                                   double? remainNum = 0;
+                                   double? returnNum = 0;
+                                   if (saleNum > 0)
                                    {
                                        if (GoodsInRemainNum > 0)
                                        {
-                                           if (GoodsInRemainNum >= cc)
+                                           if (GoodsInRemainNum >= saleNum)
                                            {
-                                               num1 = GoodsInRemainNum - cc;
-                                               num2 = cc;
-                                               cc = cc - cc;
+                                               remainNum = GoodsInRemainNum - saleNum;
+                                               returnNum = saleNum;
+                                               saleNum = saleNum - saleNum;
                                            }
                                            else
                                            {
-                                               num1 = GoodsInRemainNum - GoodsInRemainNum;
-                                               num2 = GoodsInRemainNum;
-                                               cc = cc - GoodsInRemainNum;
+                                               remainNum = GoodsInRemainNum - GoodsInRemainNum;
+                                               returnNum = GoodsInRemainNum;
+                                               saleNum = saleNum - GoodsInRemainNum;
                                            }
-                                           tWSale.Num = -(num2);
+                                           tWSale.Num = -(returnNum);
                                            tWSale.Cost = InPrice;
                                            BusinessFacade.WSaleBusiness.SaveWSale(tWSale);
-                                           tWGoodsInDetail.OutNum = num1;
+                                           tWGoodsInDetail.OutNum = remainNum;
                                            BusinessFacade.WGoodsInDetailBusiness.UpdateWGoodsInDetail(tWGoodsInDetail);
                                            TWGoodsStore tWGoodsStore1 = new TWGoodsStore();
                                            tWGoodsStore1.GoodsCode = tWSale.GoodsCode;
                                            tWGoodsStore1.HotelCode = hotelcode;
                                            tWGoodsStore1.WarehouseCode = tWSale.WarehouseCode;
                                            TWGoodsStore tWGoodsStore = BusinessFacade.WGoodsStoreBusiness.SearchWGoodsStore(tWGoodsStore1).FirstOrDefault();
-                                           tWGoodsStore.StoreNum = tWGoodsStore.StoreNum + (double)num2;
-                                           tWGoodsStore.TotalAmount = tWGoodsStore.TotalAmount + (decimal)num2 * InPrice;
+                                           tWGoodsStore.StoreNum = tWGoodsStore.StoreNum + (double)returnNum;
+                                           tWGoodsStore.TotalAmount = tWGoodsStore.TotalAmount + (decimal)returnNum * InPrice;
                                            BusinessFacade.WGoodsStoreBusiness.UpdateWGoodsStore(tWGoodsStore);
                                        }
                                    }

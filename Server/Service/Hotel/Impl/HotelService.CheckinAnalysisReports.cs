@@ -379,13 +379,13 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 RedHaccounts h = new RedHaccounts();
 
                 OrderHelper oh = new OrderHelper();
-                List<MELREVIO.Server.Models.User.TUReserve> list1 =
+                List<MELREVIO.Server.Models.User.TUReserve> reserves =
                         BusinessFacade.UReserveBusiness.SearchUReserve(new MELREVIO.Server.Models.User.TUReserve() { OrderNo = v.No });
                 if (v.BusinessType == "YW-JS-DJ-XJ" || v.BusinessType == "YW-JS-DJ-YHK" || v.BusinessType == "YW-JS-DJ-YSQ" || v.BusinessType == "YW-JS-YJ-YSQ")
                 { //结账冲调
-                    if (list1.Count() > 0)
+                    if (reserves.Count() > 0)
                     {//预订团队红账
-                        MELREVIO.Server.Models.User.TUReserve re = list1.First();
+                        MELREVIO.Server.Models.User.TUReserve re = reserves.First();
                         h.name = re.Name;
                         h.type = "客账冲调";
                         if (!string.IsNullOrEmpty(re.Groupname))

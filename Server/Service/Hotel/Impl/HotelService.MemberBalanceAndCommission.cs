@@ -156,7 +156,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         {
                             // Each distinct member account is handled separately, with its prepaid
                             // (YYXM15) and consumption (YYXM12) entries summed from zero.
-                            foreach (var item1 in accountList)
+                            foreach (var memberAcc in accountList)
                             {
                                   //重置会员预交余额
                                decimal? currMemberHyDbTotal=0;
@@ -166,8 +166,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                accountsTemp.Clear();
                                 settleAccounts.Clear();
                             
-                                settleAccounts = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts{HotelCode=hotelCode,CustomAccNo=item1.memberAccount,RelaCode=relaCode,BusinessType=MELREVIO.Server.Common.Constants.YYXM15});
-                                accountsTemp = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts{HotelCode=hotelCode,CustomAccNo=item1.memberAccount,RelaCode=relaCode,BusinessType=MELREVIO.Server.Common.Constants.YYXM12});
+                                settleAccounts = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts{HotelCode=hotelCode,CustomAccNo=memberAcc.memberAccount,RelaCode=relaCode,BusinessType=MELREVIO.Server.Common.Constants.YYXM15});
+                                accountsTemp = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts{HotelCode=hotelCode,CustomAccNo=memberAcc.memberAccount,RelaCode=relaCode,BusinessType=MELREVIO.Server.Common.Constants.YYXM12});
                                
                             
                                 //会员预交业务总和
@@ -191,7 +191,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                     }
                                 }
                                 //更改会员账号余额
-                                UpdateMemberAccountByAcc(currMemberHyDbTotal,currMemberHySkTotal,item1.memberAccount,hotelCode,u_qlycode);
+                                UpdateMemberAccountByAcc(currMemberHyDbTotal,currMemberHySkTotal,memberAcc.memberAccount,hotelCode,u_qlycode);
 
                             }
                         }
@@ -212,7 +212,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
 			}).ToList();
                         if(accountList.Count>0)
                         {
-                            foreach (var item1 in accountList)
+                            foreach (var memberAcc in accountList)
                             {
                                   //重置会员预交余额
                                decimal? currMemberHyDbTotal=0;
@@ -222,8 +222,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                accountsTemp.Clear();
                                 settleAccounts.Clear();
 
-                                settleAccounts = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts{HotelCode=hotelCode,CustomAccNo=item1.memberAccount,No=orderNo,BusinessType=MELREVIO.Server.Common.Constants.YYXM15});
-                                accountsTemp = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts{HotelCode=hotelCode,CustomAccNo=item1.memberAccount,No=orderNo,BusinessType=MELREVIO.Server.Common.Constants.YYXM12});
+                                settleAccounts = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts{HotelCode=hotelCode,CustomAccNo=memberAcc.memberAccount,No=orderNo,BusinessType=MELREVIO.Server.Common.Constants.YYXM15});
+                                accountsTemp = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SearchHAccounts(new THAccounts{HotelCode=hotelCode,CustomAccNo=memberAcc.memberAccount,No=orderNo,BusinessType=MELREVIO.Server.Common.Constants.YYXM12});
                             
                             
                                 //会员预交业务总和
@@ -245,7 +245,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 }
                                 
                                 //更改会员账号余额
-                                UpdateMemberAccountByAcc(currMemberHyDbTotal,currMemberHySkTotal,item1.memberAccount,hotelCode,u_qlycode);
+                                UpdateMemberAccountByAcc(currMemberHyDbTotal,currMemberHySkTotal,memberAcc.memberAccount,hotelCode,u_qlycode);
                             
                             }
                         }

@@ -214,8 +214,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     hAccounts.CustomAccNo = WechatData.GetValue("transaction_id").ToString();
                     // The customer has already been charged at this point. A failed local save
                     // only changes the message shown; the payment is not reversed.
-                    string result2 = SaveCollectionHAccounts(hAccounts, uMember);
-                    if (result2 == Constants.SUCCESS)
+                    string collectionResult = SaveCollectionHAccounts(hAccounts, uMember);
+                    if (collectionResult == Constants.SUCCESS)
                     {
                         // A cloud-sync queueing failure is only logged. The payment and local
                         // record still stand, and the result still reports success.
@@ -296,8 +296,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         var hunitaccount = hAccounts.HUnitAccount; //单位账户
                         // As with WeChat, the buyer is already charged. A failed save only appends
                         // a warning to the message.
-                        string result2 = SaveCollectionHAccounts(hAccounts, uMember);
-                        if (result2 == Constants.SUCCESS)
+                        string collectionResult = SaveCollectionHAccounts(hAccounts, uMember);
+                        if (collectionResult == Constants.SUCCESS)
                         {
                             try
                             {

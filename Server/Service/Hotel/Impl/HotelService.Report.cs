@@ -239,15 +239,15 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 printmodel.Departure = DateTime.Parse(orderInfo["due_check_out_time"].ToString()).ToString("yyyy-MM-d HH:mm");
                 // Setting P_DISPLAYID to "1" hides the ID number and address; the constant must
                 // exist or First() throws.
-                var item1 = BusinessFacade.HSysConstantBusiness.SearchHSysConstant(new THSysConstant { Code = "P_DISPLAYID", HotelCode = hotelcode }).First();
-                if (item1.FirstValue == "1")
+                var displayIdConstant = BusinessFacade.HSysConstantBusiness.SearchHSysConstant(new THSysConstant { Code = "P_DISPLAYID", HotelCode = hotelcode }).First();
+                if (displayIdConstant.FirstValue == "1")
                 {
                     printmodel.IdNo = null;
                     printmodel.Address = null;
                 }
                 // Setting P_DISPLAYFJ to "1" hides the price after it has been filled in.
-                var item2 = BusinessFacade.HSysConstantBusiness.SearchHSysConstant(new THSysConstant { Code = "P_DISPLAYFJ", HotelCode = hotelcode }).First();
-                if (item2.FirstValue == "1")
+                var displayFjConstant = BusinessFacade.HSysConstantBusiness.SearchHSysConstant(new THSysConstant { Code = "P_DISPLAYFJ", HotelCode = hotelcode }).First();
+                if (displayFjConstant.FirstValue == "1")
                 {
                     printmodel.Price = null;
                 }

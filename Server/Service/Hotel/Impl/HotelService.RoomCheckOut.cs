@@ -108,7 +108,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 else if (groupMark == "2")//团队退房   groupMark
                 {
-                    bool cancelAuto = false; bool flag2 = true;
+                    bool cancelAuto = false; bool transferSharedPayment = true;
                     if (!"yes".Equals(tuOrder.Cancel_Auto))
                     {
                         if (null != tHAccounts)
@@ -140,7 +140,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     {
                         if (cancelAuto)
                         {
-                            flag2 = false;
+                            transferSharedPayment = false;
                         }
                     }
                     // Writes back only the CustomAccNo of existing account lines that belong to
@@ -152,7 +152,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             BusinessFacade.HAccountsBusiness.UpdateHAccounts(new THAccounts { Id = tahacounts.Id, CustomAccNo = tahacounts.CustomAccNo });
                         }
                     }
-                    if (flag2)
+                    if (transferSharedPayment)
                     {
                         if (null != accStatData)
                         {
@@ -238,16 +238,16 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     // self-service kiosk label.
                     if (accStatData.Zxf == 0)
                     {
-                        string str1 = string.Empty;
+                        string operatorName = string.Empty;
                         if (null != User.GetUser())
                         {
-                            str1 = User.GetUser().Name;
+                            operatorName = User.GetUser().Name;
                         }
                         else
                         {
-                            str1 = "自助机";
+                            operatorName = "自助机";
                         }
-                        BusinessFacade.RAnomalyBusiness.SaveRAnomaly(new TRAnomaly { AnomalyTypeCode = Constants.YDLXF, RoomCode = tuOrder.RoomCode, Employee = str1, HotelCode = hotelCode }, qlyHotelCode, hotelCode);
+                        BusinessFacade.RAnomalyBusiness.SaveRAnomaly(new TRAnomaly { AnomalyTypeCode = Constants.YDLXF, RoomCode = tuOrder.RoomCode, Employee = operatorName, HotelCode = hotelCode }, qlyHotelCode, hotelCode);
                         TUCheckInLog log = new TUCheckInLog();
                         log.HotelCode = hotelCode;
                         THUser user = MELREVIO.Server.Service.Common.User.GetUser();
@@ -255,7 +255,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         {
                             log.Ip = user.Ip;
                         }
-                        log.Creater = str1;
+                        log.Creater = operatorName;
                         log.RoomNo = tuOrder.RoomNo;
                         log.OrderNo = tuOrder.OrderNo;
                         log.Name = tuOrder.Name;
@@ -462,16 +462,16 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     {
                         if (accStatData.Zxf == 0)
                         {
-                            string str1 = string.Empty;
+                            string operatorName = string.Empty;
                             if (null != User.GetUser())
                             {
-                                str1 = User.GetUser().Name;
+                                operatorName = User.GetUser().Name;
                             }
                             else
                             {
-                                str1 = "自助机";
+                                operatorName = "自助机";
                             }
-                            BusinessFacade.RAnomalyBusiness.SaveRAnomaly(new TRAnomaly { AnomalyTypeCode = Constants.YDLXF, RoomCode = tuOrder.RoomCode, Employee = str1, HotelCode = hotelCode }, qlyHotelCode, hotelCode);
+                            BusinessFacade.RAnomalyBusiness.SaveRAnomaly(new TRAnomaly { AnomalyTypeCode = Constants.YDLXF, RoomCode = tuOrder.RoomCode, Employee = operatorName, HotelCode = hotelCode }, qlyHotelCode, hotelCode);
                             TUCheckInLog log = new TUCheckInLog();
                             log.HotelCode = hotelCode;
                             THUser user = MELREVIO.Server.Service.Common.User.GetUser();
@@ -479,7 +479,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             {
                                 log.Ip = user.Ip;
                             }
-                            log.Creater = str1;
+                            log.Creater = operatorName;
                             log.RoomNo = tuOrder.RoomNo;
                             log.OrderNo = tuOrder.OrderNo;
                             log.Name = tuOrder.Name;

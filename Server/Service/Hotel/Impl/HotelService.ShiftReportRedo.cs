@@ -156,55 +156,55 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 shift.HandinBank = shift.AccBankSum + shift.MemberpayBank; //会员存款
                 shift.HandinAli = shift.AccAliPay + shift.MemberpayAli;
                 shift.HandinWXin = shift.AccWxinPay + shift.MemberpayWXin;
-                var aa = shift.AccRoomSum + shift.AccShopSum;
+                var roomAndGoods = shift.AccRoomSum + shift.AccShopSum;
 
-                var cc = aa + shift.AccThirdParty;
-                var qq = shift.AccMember + shift.AccGuaSum + shift.AccFree + shift.AccSecurities + shift.AccCheck + shift.AccOther
+                var chargeableTotal = roomAndGoods + shift.AccThirdParty;
+                var nonCashSettled = shift.AccMember + shift.AccGuaSum + shift.AccFree + shift.AccSecurities + shift.AccCheck + shift.AccOther
                     + shift.AccAliPay + shift.AccWxinPay + shift.MemberpayOthers;
-                var vv = cc - qq;
+                var toHandIn = chargeableTotal - nonCashSettled;
 
-                // What the outgoing shift owes is the chargeable total (cc: room, goods and
-                // third-party) minus what was settled by non-cash means (qq: member card,
+                // What the outgoing shift owes is chargeableTotal (room, goods and
+                // third-party) minus what was settled by non-cash means (nonCashSettled: member card,
                 // guarantees, free, vouchers, cheques, custom types, wallets and other top-ups).
-                // vv is the amount that must be handed in from cash and bank together, and it may
+                // toHandIn is the amount that must be handed in from cash and bank together, and it may
                 // be negative.
-                if (cc >= qq)
+                if (chargeableTotal >= nonCashSettled)
                 {
 
-                    var m = shift.AccBankSum + (shift.YOnshiftBank ?? 0);
-                    var n = shift.AccCashSum + (shift.YOnshiftCash ?? 0);
+                    var bankTotal = shift.AccBankSum + (shift.YOnshiftBank ?? 0);
+                    var cashTotal = shift.AccCashSum + (shift.YOnshiftCash ?? 0);
 
-                    // When vv covers all bank money (net bank plus the bank amount carried in),
+                    // When toHandIn covers all bank money (net bank plus the bank amount carried in),
                     // all bank money is handed in and the remainder comes from cash. Example:
-                    // vv=1000, AccBankSum=300, YOnshiftBank=100 gives m=400,
+                    // toHandIn=1000, AccBankSum=300, YOnshiftBank=100 gives bankTotal=400,
                     // YShiftBank=400+MemberpayBank, YShiftCash=600+MemberpayCash, and the next
-                    // shift gets n-600 in cash and 0 in bank.
-                    if (vv >= m)
+                    // shift gets cashTotal-600 in cash and 0 in bank.
+                    if (toHandIn >= bankTotal)
                     {
-                        shift.YShiftBank = m + shift.MemberpayBank;
-                        shift.YShiftCash = vv + shift.MemberpayCash - m;
-                        shift.YNextshiftCash = n + shift.MemberpayCash - shift.YShiftCash;
+                        shift.YShiftBank = bankTotal + shift.MemberpayBank;
+                        shift.YShiftCash = toHandIn + shift.MemberpayCash - bankTotal;
+                        shift.YNextshiftCash = cashTotal + shift.MemberpayCash - shift.YShiftCash;
                         shift.YNextshiftBank = 0;//会员充值时，银行无需余额
                     }
                     else
                     {
                         shift.YShiftCash = shift.MemberpayCash;
-                        shift.YShiftBank = vv + shift.MemberpayBank;
-                        shift.YNextshiftCash = n;
-                        shift.YNextshiftBank = m + shift.MemberpayBank - shift.YShiftBank;
+                        shift.YShiftBank = toHandIn + shift.MemberpayBank;
+                        shift.YNextshiftCash = cashTotal;
+                        shift.YNextshiftBank = bankTotal + shift.MemberpayBank - shift.YShiftBank;
                     }
                 }
                 else
                 {
-                    shift.YShiftCash = shift.MemberpayCash + (vv + shift.MemberpayBank > 0
+                    shift.YShiftCash = shift.MemberpayCash + (toHandIn + shift.MemberpayBank > 0
                         ? 0
-                        : vv + shift.MemberpayBank);
-                    shift.YShiftBank = shift.MemberpayBank + vv <= 0
+                        : toHandIn + shift.MemberpayBank);
+                    shift.YShiftBank = shift.MemberpayBank + toHandIn <= 0
                         ? 0
-                        : shift.MemberpayBank + vv;
-                    // Subtracting a negative vv raises the cash left for the next shift by the
+                        : shift.MemberpayBank + toHandIn;
+                    // Subtracting a negative toHandIn raises the cash left for the next shift by the
                     // shortfall.
-                    shift.YNextshiftCash = (shift.YOnshiftCash ?? 0) + shift.AccCashSum - vv;
+                    shift.YNextshiftCash = (shift.YOnshiftCash ?? 0) + shift.AccCashSum - toHandIn;
                     shift.YNextshiftBank = (shift.YOnshiftBank ?? 0) + shift.AccBankSum;
                 }
                 

@@ -567,8 +567,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 THAccountBook a = new THAccountBook();
                 a.AccountBookName = hMessage.AccountBookName;
                 IList<THAccountBook> list = BusinessFacade.HAccountBookBusiness.SearchHAccountBookNew(a, null);
-                List<THAccountBook> list1 = list.Where(x => x.Id != hMessage.Id).ToList();
-                if (list1.Count > 0)
+                List<THAccountBook> otherBooks = list.Where(x => x.Id != hMessage.Id).ToList();
+                if (otherBooks.Count > 0)
                 {
                     return false;
                 }

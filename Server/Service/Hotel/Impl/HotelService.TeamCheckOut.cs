@@ -151,8 +151,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         rela.InvoicState = Constants.JZZT3;
                         rela.InvoicCreater = MELREVIO.Server.Service.Common.User.GetUser().UserId;
                         //修改订单状态 
-                        bool flag1 = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_no(rela, u_qlycode, hotelCode);
-                        if (flag1)
+                        bool relaUpdated = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_no(rela, u_qlycode, hotelCode);
+                        if (relaUpdated)
                         {
                             return "退团成功";
                         }
@@ -257,14 +257,14 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         TUTeam team2 = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(new TUTeam { RelaCode = item.RelaCode }).FirstOrDefault();
                         //获取入住项目列表
                         string u_modelcode1 = team2.MaleCode;
-                        List<TUProjectRela> list1 = BusinessDataAccessFacade.BusinessFacade.UProjectRelaBusiness.SearchUProjectRela(new TUProjectRela { ModelCode = u_modelcode1 });
+                        List<TUProjectRela> projectRelas = BusinessDataAccessFacade.BusinessFacade.UProjectRelaBusiness.SearchUProjectRela(new TUProjectRela { ModelCode = u_modelcode1 });
                         // This block must run before the balance check below. Moving the team-paid
                         // charges and posting the offsetting entry is what brings the room's
                         // balance to zero when the team pays.
                         foreach (THAccounts thaccount in leafs)
                         {
                             //如果此账务为入住项目的账务且为收银账务则明细归为团队结算明细
-                            foreach (TUProjectRela tp in list1)
+                            foreach (TUProjectRela tp in projectRelas)
                             {
                                 // The break counts each account at most once, even if its type
                                 // matches several project codes. For example, matched entries of
@@ -361,8 +361,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         {
                             rela.InvoicCreater = "自助机退房";
                         }
-                        bool flag1 = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_no(rela, u_qlycode, hotelCode);
-                        if (!flag1)
+                        bool relaUpdated = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_no(rela, u_qlycode, hotelCode);
+                        if (!relaUpdated)
                         {
                             flags = false;
                             throw new Exception("退房失败");
@@ -371,7 +371,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         {
                             // The log is written only when the relation update succeeded. It reads
                             // Ip and Name from the current user when one is logged in.
-                            if (flag1)
+                            if (relaUpdated)
                             {
                                 TUCheckInLog tuc = new TUCheckInLog();
                                 tuc.HotelCode = hotelCode;

@@ -66,8 +66,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 // The relation is updated before any account line is saved. A failed update throws
                 // before anything else is written, but later failures do not undo this update.
-                var flag1 = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela(f2fUorder_order);
-                if (!flag1)
+                var relaUpdated = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela(f2fUorder_order);
+                if (!relaUpdated)
                 {
                     throw new Exception(Constants.ERROR0);
                 }
@@ -410,10 +410,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 List<TUHistoryOrder> allUhistory = BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrder(new TUHistoryOrder { });
                 TUHistoryOrder needUhistory = allUhistory.Where(x => order_no.Contains(x.CheckInno)).OrderByDescending(y => y.OutTime).FirstOrDefault();
                 //更改订单关系表记录
-                var flag1 = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_code(tuOrderRela);
+                var relaUpdated = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.UpdateUOrderRela_code(tuOrderRela);
                 // A failed relation update throws here, after accounts and member data have
                 // already been saved.
-                if (!flag1)
+                if (!relaUpdated)
                 {
                     throw new Exception(Constants.ERROR0);
                 }

@@ -150,11 +150,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 throw new Exception(member.CardNo + Constants.ERROR0);
                             }
                         }
-                        bool bo = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(lists[0], QlyHotelCode, member.HotelCode);
-                        if (bo)
+                        bool memberUpdated = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(lists[0], QlyHotelCode, member.HotelCode);
+                        if (memberUpdated)
                         {
                             IMPointLogBusiness mpointlogbusiness = SpringContextHolder<IMPointLogBusiness>.GetObject("MPointLogBusiness");
-                            bool bb = mpointlogbusiness.SaveMPointLog(new TMPointLog
+                            bool pointLogSaved = mpointlogbusiness.SaveMPointLog(new TMPointLog
                             {
                                 HotelCode = member.HotelCode,
                                 CardNumber = lists[0].CardNo,
@@ -168,7 +168,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 RoomNo = member.Thirdorder,
 
                             });
-                            if (!bb)
+                            if (!pointLogSaved)
                             {
                                 throw new Exception(member.CardNo + Constants.ERROR0);
                             }
@@ -193,8 +193,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 lists[0].Overage = (lists[0].Overage ?? 0) - member.Thirdmoney;
                                 lists[0].TotalConsume = (lists[0].TotalConsume ?? 0) + member.Thirdmoney;
 
-                                bool b1 = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(lists[0], QlyHotelCode, member.HotelCode);
-                                bool res = b1 && MELREVIO.Server.Core.Common.Utils.Utils.longtobool(BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(new THUnitAccount()
+                                bool memberUpdated = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(lists[0], QlyHotelCode, member.HotelCode);
+                                bool res = memberUpdated && MELREVIO.Server.Core.Common.Utils.Utils.longtobool(BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(new THUnitAccount()
                                 {
                                     Creater = "admin",
                                     HotelCode = member.HotelCode,
@@ -214,7 +214,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 {
                                     throw new Exception(member.CardNo + Constants.ERROR0);
                                 }
-                                if (b1)
+                                if (memberUpdated)
                                 {
                                     //发送短信消息到队列
                                     ICreateQueueServcie createSmsQueue = SpringContextHolder<ICreateQueueServcie>.GetObject("CreateSmsQueue");
@@ -222,7 +222,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                     if (member.Thirdscore > 0 && member.Thirdscore != null)
                                     {
                                         IMPointLogBusiness mpointlogbusiness = SpringContextHolder<IMPointLogBusiness>.GetObject("MPointLogBusiness");
-                                        bool bb = mpointlogbusiness.SaveMPointLog(new TMPointLog
+                                        bool pointLogSaved = mpointlogbusiness.SaveMPointLog(new TMPointLog
                                         {
                                             HotelCode = member.HotelCode,
                                             CardNumber = lists[0].CardNo,
@@ -236,7 +236,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                             RoomNo = member.Thirdorder,
 
                                         });
-                                        if (!bb)
+                                        if (!pointLogSaved)
                                         {
                                             throw new Exception(member.CardNo + Constants.ERROR0);
                                         }
@@ -302,8 +302,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             throw new Exception("输入的会员卡密码不正确!");
                         }
                     }
-                    bool bo = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(List[0], QlyHotelCode, member.HotelCode);
-                    if (bo)
+                    bool memberUpdated = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(List[0], QlyHotelCode, member.HotelCode);
+                    if (memberUpdated)
                     {
                         return Constants.SUCCESS;
                     }
@@ -339,8 +339,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 {
                     hAccounts.HotelCode = (Common.User.GetUser() as MELREVIO.Server.Models.Hotel.THUser).HotelCode;
                 }
-                bool bk = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
-                if (bk)
+                bool accountSaved = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
+                if (accountSaved)
                 {
                     return Constants.SUCCESS;
                 }

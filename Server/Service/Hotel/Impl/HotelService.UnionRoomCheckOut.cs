@@ -266,8 +266,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             erroStr = MELREVIO.Server.Common.Constants.ERROR15;
                             return erroStr;
                         }
-                        bool result1 = InsertMemberPointLog(memberAccNo, Order, accounts, jf);
-                        if (!result1)
+                        bool pointLogSaved = InsertMemberPointLog(memberAccNo, Order, accounts, jf);
+                        if (!pointLogSaved)
                         {
                             erroStr = MELREVIO.Server.Common.Constants.ERROR16;
                             return erroStr;

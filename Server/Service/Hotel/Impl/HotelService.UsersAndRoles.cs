@@ -53,7 +53,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             var hDepts = BusinessFacade.HDeptBusiness.SearchHDept(new THDept() { DeptCode = item, HotelCode = hDept.HotelCode });
                             if (hDepts != null && hDepts.Count > 0)
                             {
-                                if (hDepts.Select(hDepts1Item => BusinessFacade.HDeptBusiness.DeleteHDept(hDepts1Item)).Any(result1 => !result1))
+                                if (hDepts.Select(hDepts1Item => BusinessFacade.HDeptBusiness.DeleteHDept(hDepts1Item)).Any(deleted => !deleted))
                                 {
                                     return Constants.ERROR0;
                                 }
@@ -407,8 +407,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         BusinessFacade.HUserRoleBusiness.DeleteHUserRole(new THUserRole() { Id = hUserRole.Id });
                     }
                     // 同时把用户对应的酒店对应关系也一起删除
-                    var result1 = BusinessFacade.HUserHotelBusiness.DeleteHUserHotel(new THUserHotel() { UserId = hUser.UserId });
-                    if (result1)
+                    var userHotelsDeleted = BusinessFacade.HUserHotelBusiness.DeleteHUserHotel(new THUserHotel() { UserId = hUser.UserId });
+                    if (userHotelsDeleted)
                     {
                         return Constants.SUCCESS;
                     }

@@ -223,12 +223,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     var projectRelaCode = BusinessFacade.UProjectRelaBusiness.SearchUProjectRela(new TUProjectRela() { ModelCode = memberType });
                     foreach (var item in lsitZX)
                     {
-                        foreach (var item2 in projectRelaCode)
+                        foreach (var projectRela in projectRelaCode)
                         {
                             // An entry is linked to the team account when its type also starts
                             // with a project code of the team's MaleCode. An entry matching
                             // several project codes is added once per match.
-                            if (item.BusinessType.StartsWith(item2.ProjectCode))
+                            if (item.BusinessType.StartsWith(projectRela.ProjectCode))
                             {
                                 THAccounts tHAccounts1 = new THAccounts() { Id = item.Id, CustomAccNo = tUTeam.RelaCode, No = t.OrderNo };
                                 tHAccountsList.Add(tHAccounts1);

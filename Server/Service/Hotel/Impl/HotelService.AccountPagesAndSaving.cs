@@ -396,8 +396,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                     hAccounts.HotelCode = hotelCode;
                 }
-                bool list = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
             }
             catch (Exception ex)
             {
@@ -417,8 +416,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 {
                     hAccounts.HotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 }
-                bool list = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.UpdateHAccounts(hAccounts);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.UpdateHAccounts(hAccounts);
             }
             catch (Exception ex)
             {

@@ -70,8 +70,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             try
             {
                 QuhuhuOrder quhuhu = new QuhuhuOrder();
-                String result = quhuhu.CheckOut(checkOrderModel);
-                return result;
+                return quhuhu.CheckOut(checkOrderModel);
             }
             catch (Exception e)
             {
@@ -100,8 +99,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     string hotelCode = User.GetUser().HotelCode;
                     hAccounts.HotelCode = hotelCode;
                 }
-                List<THAccounts> result = BusinessFacade.HAccountsBusiness.SearchHAccounts(hAccounts);
-                return result;
+                return BusinessFacade.HAccountsBusiness.SearchHAccounts(hAccounts);
             }
             catch (Exception r)
             {
@@ -119,8 +117,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     string hotelCode = User.GetUser().HotelCode;
                     hAccounts.HotelCode = hotelCode;
                 }
-                List<THAccounts> result = BusinessFacade.HAccountsBusiness.SearchHAccounts(hAccounts);
-                return result;
+                return BusinessFacade.HAccountsBusiness.SearchHAccounts(hAccounts);
             }
             catch (Exception e)
             {
@@ -471,8 +468,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 string hotelCode = User.GetUser().HotelCode;
                 hAccounts.HotelCode = hotelCode;               
-                IList<Hashtable> result = BusinessFacade.HAccountsBusiness.SelectAllConsumption(hAccounts);
-                return result;
+                return BusinessFacade.HAccountsBusiness.SelectAllConsumption(hAccounts);
             }
             catch (Exception e)
             {

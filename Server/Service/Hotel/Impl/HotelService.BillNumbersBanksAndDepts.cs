@@ -143,8 +143,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 string hotelCode = User.GetUser().HotelCode;
                 hBillNoMaintenance.HotelCode = hotelCode;
-                var list = BusinessFacade.HBillNoMaintenanceBusiness.SearchHBillNoMaintenance(hBillNoMaintenance);
-                return list;
+                return BusinessFacade.HBillNoMaintenanceBusiness.SearchHBillNoMaintenance(hBillNoMaintenance);
             }
             catch (Exception ex)
             {
@@ -246,8 +245,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 string hotelCode = User.GetUser().HotelCode;
                 hBillRelated.HotelCode = hotelCode;
-                var list = BusinessFacade.HBillRelatedBusiness.SearchHBillRelated(hBillRelated);
-                return list;
+                return BusinessFacade.HBillRelatedBusiness.SearchHBillRelated(hBillRelated);
             }
             catch (Exception ex)
             {
@@ -349,8 +347,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 string hotelCode = User.GetUser().HotelCode;
                 hPrintHistory.HotelCode = hotelCode;
-                var list = BusinessFacade.HPrintHistoryBusiness.SearchHPrintHistory(hPrintHistory);
-                return list;
+                return BusinessFacade.HPrintHistoryBusiness.SearchHPrintHistory(hPrintHistory);
             }
             catch (Exception ex)
             {
@@ -709,8 +706,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     hDept.HotelCode = hotelCode;
                 }
 
-                var list = BusinessFacade.HDeptBusiness.SearchHDept(hDept);
-                return list;
+                return BusinessFacade.HDeptBusiness.SearchHDept(hDept);
             }
             catch (Exception ex)
             {

@@ -126,8 +126,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 hBusiness.HotelCode = Common.User.GetUser().HotelCode;
             }
-            IList<THBusiness> list = BusinessDataAccessFacade.BusinessFacade.HBusinessBusiness.QuerySumBusinessForYear(hBusiness);
-            return list;
+            return BusinessDataAccessFacade.BusinessFacade.HBusinessBusiness.QuerySumBusinessForYear(hBusiness);
         }
 
         /// <summary>
@@ -137,8 +136,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<THBusiness> QueryBusinessForAllHotel(THBusiness hBusiness)
         {
-            IList<THBusiness> list = BusinessDataAccessFacade.BusinessFacade.HBusinessBusiness.QueryBusinessForAllHotel(hBusiness);
-            return list;
+            return BusinessDataAccessFacade.BusinessFacade.HBusinessBusiness.QueryBusinessForAllHotel(hBusiness);
         }
 
         /// <summary>

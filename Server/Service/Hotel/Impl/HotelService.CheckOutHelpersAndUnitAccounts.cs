@@ -671,8 +671,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                List<CommChildReport> results = BusinessFacade.HUnitAccountBusiness.SelectTHUnitAndMediYSKAcc(table);
-                return results;
+                return BusinessFacade.HUnitAccountBusiness.SelectTHUnitAndMediYSKAcc(table);
             }
             catch (Exception e)
             {

@@ -191,8 +191,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             // third-party queries stay within that hotel whatever the request says. The passed
             // object is changed in place.
             hAccounts.HotelCode = User.GetUser().HotelCode;
-            var retAccounts = BusinessFacade.HAccountsBusiness.SearchHAccountsByThird(hAccounts);
-            return retAccounts;
+            return BusinessFacade.HAccountsBusiness.SearchHAccountsByThird(hAccounts);
         }
 
         #endregion
@@ -205,8 +204,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public bool DeleteHPhone(THPhone hMessage)
         {
-            var retAccounts = BusinessFacade.HPhoneBusiness.DeleteHPhone(hMessage);
-            return retAccounts;
+            return BusinessFacade.HPhoneBusiness.DeleteHPhone(hMessage);
         }
         /// <summary>
         /// 修改短信服务
@@ -215,8 +213,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public bool UpdateHPhone(THPhone hMessage)
         {
-            var retAccounts = BusinessFacade.HPhoneBusiness.UpdateHPhone(hMessage);
-            return retAccounts;
+            return BusinessFacade.HPhoneBusiness.UpdateHPhone(hMessage);
         }
         /// <summary>
         /// 保存短信
@@ -225,8 +222,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public bool SaveHPhone(THPhone hMessage)
         {
-            var retAccounts = BusinessFacade.HPhoneBusiness.SaveHPhone(hMessage);
-            return retAccounts;
+            return BusinessFacade.HPhoneBusiness.SaveHPhone(hMessage);
         }
         #endregion
     }

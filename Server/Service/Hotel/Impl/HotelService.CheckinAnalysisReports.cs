@@ -260,8 +260,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<SalesStaffPerformance> SelectSalesStaffPerformance(ReportInPutPar rip)
         {
-            IList<SalesStaffPerformance> personList = BusinessFacade.HAccountsBusiness.SelectSalesStaffPerformance(rip);
-            return personList;
+            return BusinessFacade.HAccountsBusiness.SelectSalesStaffPerformance(rip);
 
         }
         #endregion
@@ -272,8 +271,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<UnitBillSummary> SelectUnitBillSummary(ReportInPutPar rip)
         {
-            IList<UnitBillSummary> unitBillSummaryList = BusinessFacade.HAccountsBusiness.SelectUnitBillSummary(rip);
-            return unitBillSummaryList;
+            return BusinessFacade.HAccountsBusiness.SelectUnitBillSummary(rip);
 
         }
         #endregion
@@ -285,8 +283,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<UnitBillSummary> SelectMediBillSummary(ReportInPutPar rip)
         {
-            IList<UnitBillSummary> mediBillSummaryList = BusinessFacade.HAccountsBusiness.SelectMediBillSummary(rip);
-            return mediBillSummaryList;
+            return BusinessFacade.HAccountsBusiness.SelectMediBillSummary(rip);
 
         }
         #endregion
@@ -303,8 +300,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 rip.HotelCode = hnum;
             }
-            IList<MemberConsumptionRankingDetails> models = BusinessFacade.HAccountsBusiness.SelectUnitDetail(rip);
-            return models;
+            return BusinessFacade.HAccountsBusiness.SelectUnitDetail(rip);
         }
         #region 单位帐余额表
         /// <summary>
@@ -313,8 +309,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<UnitConsumeSummary> SelectUnitConsumeSummary(ReportInPutPar rip)
         {
-            IList<UnitConsumeSummary> unitConsumeSummaryList = BusinessFacade.HAccountsBusiness.SelectUnitConsumeSummary(rip);
-            return unitConsumeSummaryList;
+            return BusinessFacade.HAccountsBusiness.SelectUnitConsumeSummary(rip);
 
         }
         #endregion
@@ -325,8 +320,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<UnitConsumeSummary> SelectMediConsumeSummary(ReportInPutPar rip)
         {
-            IList<UnitConsumeSummary> mediConsumeSummaryList = BusinessFacade.HAccountsBusiness.SelectMediConsumeSummary(rip);
-            return mediConsumeSummaryList;
+            return BusinessFacade.HAccountsBusiness.SelectMediConsumeSummary(rip);
 
         }
         #endregion
@@ -339,8 +333,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<CommChildReport> SelectCommChildReport(ReportInPutPar rip)
         {
-            IList<CommChildReport> commChildReportList = BusinessFacade.HAccountsBusiness.SelectCommChildReport(rip);
-            return commChildReportList;
+            return BusinessFacade.HAccountsBusiness.SelectCommChildReport(rip);
         }
         #endregion
 
@@ -352,8 +345,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<MemberSettlementMonthReport> SelectMemberSettlementMonthReport(ReportInPutPar rip)
         {
-            IList<MemberSettlementMonthReport> MSMReportList = BusinessFacade.HAccountsBusiness.SelectMemberSettlementMonthReport(rip);
-            return MSMReportList;
+            return BusinessFacade.HAccountsBusiness.SelectMemberSettlementMonthReport(rip);
         }
         #endregion
 
@@ -506,8 +498,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<MemberCardSalesReprot> SelectMemberCardSalesReprot(ReportInPutPar rip)
         {
-            IList<MemberCardSalesReprot> MCSReportList = BusinessFacade.HAccountsBusiness.SelectMemberCardSalesReprot(rip);
-            return MCSReportList;
+            return BusinessFacade.HAccountsBusiness.SelectMemberCardSalesReprot(rip);
         }
 
         #endregion
@@ -518,8 +509,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <returns></returns>
         public IList<ReceivingReprot> SelectReceivingReprot(ReportInPutPar rip)
         {
-            IList<ReceivingReprot> receivingReportList = BusinessFacade.HAccountsBusiness.SelectReceivingReprot(rip);
-            return receivingReportList;
+            return BusinessFacade.HAccountsBusiness.SelectReceivingReprot(rip);
         }
         #endregion
         #endregion

@@ -111,8 +111,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 hashtable.Add("HotelCode", hotelCode);
-                IList<Hashtable> list = BusinessFacade.HEventMainBusiness.QueryTHEventExchInfo(hashtable);
-                return list;
+                return BusinessFacade.HEventMainBusiness.QueryTHEventExchInfo(hashtable);
             }
             catch (Exception e)
             {
@@ -126,8 +125,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 hashtable.Add("HotelCode", hotelCode);
-                IList<Hashtable> list = BusinessFacade.HEventMainBusiness.QueryTHEventRoomInfo(hashtable);
-                return list;
+                return BusinessFacade.HEventMainBusiness.QueryTHEventRoomInfo(hashtable);
             }
             catch (Exception e)
             {

@@ -92,8 +92,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 string HotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 hAccounts.HotelCode = HotelCode;
-                decimal guaranteeMon = BusinessFacade.HAccountsBusiness.SelectGuaranteeMoney(hAccounts);
-                return guaranteeMon;
+                return BusinessFacade.HAccountsBusiness.SelectGuaranteeMoney(hAccounts);
             }
             catch (Exception ex)
             {

@@ -592,8 +592,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             // Returns a bare model. No document name, title or print check is set, and all
             // parameters are ignored.
-            DetailBillPrintModelS printmodel = new DetailBillPrintModelS();
-            return printmodel;
+            return new DetailBillPrintModelS();
         }
         #endregion
 

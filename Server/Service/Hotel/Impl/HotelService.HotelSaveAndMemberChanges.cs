@@ -407,16 +407,14 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             if(string.IsNullOrEmpty(hAccounts.HotelCode))
             hAccounts.HotelCode = User.GetUser().HotelCode;
-            List<Hashtable> hasTables = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectInvoicedDetailAccounts(hAccounts);
-            return hasTables;
+            return BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectInvoicedDetailAccounts(hAccounts);
         }
 
         public List<Hashtable> SelectInvoicedSummaryAccounts(THAccounts hAccounts)
         {
             if (string.IsNullOrEmpty(hAccounts.HotelCode))
                 hAccounts.HotelCode = User.GetUser().HotelCode;
-            List<Hashtable> hasTables = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectInvoicedSummaryAccounts(hAccounts);
-            return hasTables;
+            return BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectInvoicedSummaryAccounts(hAccounts);
         }
 
         /// <summary>

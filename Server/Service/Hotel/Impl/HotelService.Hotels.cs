@@ -265,8 +265,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                var list = BusinessDataAccessFacade.BusinessFacade.CommonMBusiness.QueryObjectPage<THHotel>(hHotel, "THHotelMap.SelectTHHotelPage", ref pageUtil);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.CommonMBusiness.QueryObjectPage<THHotel>(hHotel, "THHotelMap.SelectTHHotelPage", ref pageUtil);
             }
             catch (Exception ex)
             {
@@ -287,8 +286,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                List<THHotel> thhs = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(hHotel);
-                return thhs;
+                return BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(hHotel);
             }
             catch (Exception ex)
             {

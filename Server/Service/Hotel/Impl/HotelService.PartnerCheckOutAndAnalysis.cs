@@ -572,8 +572,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 var hotelCode = User.GetUser().HotelCode;
                 rip.HotelCode = hotelCode;
             }
-            IList<CashFlowDetails> result = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectCashFlowDetails(rip);
-            return result;
+            return BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectCashFlowDetails(rip);
         }
         #endregion
 
@@ -590,8 +589,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 var hotelCode = User.GetUser().HotelCode;
                 rip.HotelCode = hotelCode;
             }
-            IList<CashFlowDetails> result = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectFrontSettlementDetails(rip);
-            return result;
+            return BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectFrontSettlementDetails(rip);
         }
         #endregion
         #endregion 

@@ -33,8 +33,7 @@ public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisBy
                 {
                     UserId = hRolePerm.UserId
                 }).FirstOrDefault();
-            List<THRolePerm> result = BusinessDataAccessFacade.BusinessFacade.HRolePermBusiness.SearchHRolePerm(hRolePerm);
-            return result;
+            return BusinessDataAccessFacade.BusinessFacade.HRolePermBusiness.SearchHRolePerm(hRolePerm);
         }
         catch (Exception ex)
         {
@@ -1004,8 +1003,7 @@ public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisBy
         try
         {
            var hUpdateLogBusiness = SpringContextHolder<HUpdateLogBusiness>.GetObject("HUpdateLogBusiness");
-            List<THUpdateLog> result = hUpdateLogBusiness.SearchHUpdateLog(hUpdateLog);
-            return result;
+            return hUpdateLogBusiness.SearchHUpdateLog(hUpdateLog);
         }
         catch (Exception ex)
         {

@@ -469,8 +469,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                                 SaveHXmlUpdown(hupdown, BusinessType.TImportReport, "1", hs.Id.ToString(), hAccount.Model);
                             }
                         }
-                        string result = Constants.SUCCESS;
-                        return result;
+                        return Constants.SUCCESS;
                     }
                     else
                     {

@@ -93,8 +93,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 {
                     hShift.Hotelcode = User.GetUser().HotelCode;
                 }
-                List<THShift> list = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SelectHShiftByTime(hShift);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SelectHShiftByTime(hShift);
             }
             catch (Exception e)
             {
@@ -121,8 +120,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 // Rows come back as hashtables rather than THShift, so callers read the fields by
                 // key.
-                IList<Hashtable> result = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.QueryHShift(hShift);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.QueryHShift(hShift);
             }
             catch (Exception e)
             {

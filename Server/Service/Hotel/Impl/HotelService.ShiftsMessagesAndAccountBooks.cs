@@ -389,8 +389,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                List<THXmlUpdown> list = BusinessFacade.HXmlUpdownBusiness.SearchHXmlUpdown(hXmlUpdown);
-                return list;
+                return BusinessFacade.HXmlUpdownBusiness.SearchHXmlUpdown(hXmlUpdown);
             }
             catch (Exception e)
             {
@@ -537,26 +536,22 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             string hotelCode = User.GetUser().HotelCode;
             hMessage.HotelCode = hotelCode;
-            List<THMessage> list = BusinessFacade.HMessageBusiness.SearchHMessage(hMessage);
-            return list;
+            return BusinessFacade.HMessageBusiness.SearchHMessage(hMessage);
         }
 
         public bool DeleteHMessage(THMessage hMessage)
         {
-            bool b = BusinessFacade.HMessageBusiness.DeleteHMessage(hMessage);
-            return b;
+            return BusinessFacade.HMessageBusiness.DeleteHMessage(hMessage);
         }
 
         public bool UpdateHMessage(THMessage hMessage)
         {
-            bool result = BusinessFacade.HMessageBusiness.UpdateHMessage(hMessage);
-            return result;
+            return BusinessFacade.HMessageBusiness.UpdateHMessage(hMessage);
         }
 
         public bool SaveHMessage(THMessage hMessage)
         {
-            bool result = BusinessFacade.HMessageBusiness.SaveHMessage(hMessage);
-            return result;
+            return BusinessFacade.HMessageBusiness.SaveHMessage(hMessage);
         }
 
         //账簿名称信息
@@ -572,13 +567,11 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 {
                     return false;
                 }
-                bool b = BusinessFacade.HAccountBookBusiness.UpdateHAccountBook(hMessage);
-                return b;
+                return BusinessFacade.HAccountBookBusiness.UpdateHAccountBook(hMessage);
             }
             else
             {
-                bool b = BusinessFacade.HAccountBookBusiness.UpdateHAccountBook(hMessage);
-                return b;
+                return BusinessFacade.HAccountBookBusiness.UpdateHAccountBook(hMessage);
             }
 
         }
@@ -586,8 +579,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
 
         public bool UpdateTHAccountBookNew(THAccountBook hMessage)
         {
-            bool b = BusinessFacade.HAccountBookBusiness.UpdateTHAccountBookNew(hMessage);
-            return b;
+            return BusinessFacade.HAccountBookBusiness.UpdateTHAccountBookNew(hMessage);
         }
 
         public bool InsertHAccountBook(THAccountBook hMessage)
@@ -599,14 +591,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 return false;
             }
-            bool b = BusinessFacade.HAccountBookBusiness.InsertHAccountBook(hMessage);
-            return b;
+            return BusinessFacade.HAccountBookBusiness.InsertHAccountBook(hMessage);
         }
 
         public bool DeleteHAccountBook(THAccountBook hMessage)
         {
-            bool b = BusinessFacade.HAccountBookBusiness.DeleteHAccountBook(hMessage);
-            return b;
+            return BusinessFacade.HAccountBookBusiness.DeleteHAccountBook(hMessage);
         }
 
         public Page<THAccountBook> SearchHAccountBook(THAccountBook hMessage, PageUtil pageUtil)

@@ -257,8 +257,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     tWSale.Remark = "冲调数据";
                     #endregion
                 }
-                string result = Constants.SUCCESS;
-                return result;
+                return Constants.SUCCESS;
             }
             catch (Exception ex)
             {

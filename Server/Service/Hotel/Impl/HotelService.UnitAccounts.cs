@@ -146,8 +146,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                IList<Hashtable> hAccounts = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.QueryHUnitAccount(hasTable);
-                return hAccounts;
+                return BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.QueryHUnitAccount(hasTable);
             }
             catch (Exception ex)
             {
@@ -312,8 +311,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 var hotelcode = Service.Common.User.GetUser().HotelCode;
                 hUnitAccount.HotelCode = hotelcode;
-                bool sucess = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.UpdateHUnitAccount(hUnitAccount);
-                return sucess;
+                return BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.UpdateHUnitAccount(hUnitAccount);
             }
             catch (Exception ex)
             {
@@ -327,8 +325,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 var hotelcode = Service.Common.User.GetUser().HotelCode;
 
                 hUnitAccount.HotelCode = hotelcode;
-                long root = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(hUnitAccount);
-                return root;
+                return BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(hUnitAccount);
             }
             catch (Exception ex)
             {

@@ -139,8 +139,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             try
             {
                 hEmpl.HotelCode = string.Empty;
-                var list = BusinessFacade.HEmplBusiness.SearchHEmpl(hEmpl);
-                return list;
+                return BusinessFacade.HEmplBusiness.SearchHEmpl(hEmpl);
             }
             catch (Exception ex)
             {
@@ -288,8 +287,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                var list = BusinessFacade.HUserBusiness.SearchHUser(hUser);
-                return list;
+                return BusinessFacade.HUserBusiness.SearchHUser(hUser);
             }
             catch (Exception ex)
             {
@@ -544,8 +542,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                var list = BusinessFacade.HUserHotelBusiness.SearchHUserHotel(hUserHotel);
-                return list;
+                return BusinessFacade.HUserHotelBusiness.SearchHUserHotel(hUserHotel);
             }
             catch (Exception ex)
             {

@@ -390,7 +390,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             // throws.
             hTUOrder.Breakfast = string.IsNullOrWhiteSpace(tuord.Breakfast) ? (short)0 : Convert.ToInt16(tuord.Breakfast);
             hTUOrder.CallFree = tuord.FreeTalk;
-            hTUOrder.CallLevel = tuord.CallLevel == null ? (string)null : tuord.CallLevel.ToString();
+            hTUOrder.CallLevel = tuord.CallLevel == null ? null : tuord.CallLevel.ToString();
             hTUOrder.Channel = tuord.Channel;
             hTUOrder.CheckIntime = tuord.CheckInTime;
             hTUOrder.CreateTime = tuord.CreateTime;
@@ -412,7 +412,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             hTUOrder.Duecheckouttime = tuord.DueCheckOutTime;
             hTUOrder.Email = tuord.Email;
             hTUOrder.Hotelcode = tuord.Hotelcode;
-            hTUOrder.InfoSecret = tuord.Secrecy == null ? (string)null : tuord.Secrecy.ToString();
+            hTUOrder.InfoSecret = tuord.Secrecy == null ? null : tuord.Secrecy.ToString();
             hTUOrder.Inoperator = tuord.InCreater;
             hTUOrder.Inorder = tuord.InClassNo;
             hTUOrder.InvoiceNo = tuord.InvoiceNo;
@@ -434,7 +434,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             hTUOrder.Salesman = tuord.Salesman;
             hTUOrder.Spell = tuord.Spell;
             hTUOrder.Standard = tuord.Standard;
-            hTUOrder.StandardType = tuord.StandardType == null ? (string)null : tuord.StandardType.ToString();
+            hTUOrder.StandardType = tuord.StandardType == null ? null : tuord.StandardType.ToString();
             hTUOrder.UnitAccNo = tuord.UnitAccNo;
             hTUOrder.InvoicClassNo = zbClassNo;
             hTUOrder.InvoicOperator =user_CZY;

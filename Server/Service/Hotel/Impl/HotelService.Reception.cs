@@ -180,17 +180,17 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 ComputeStat(single, new Hashtable { { "business_type", businessType } }, money.Value);
             }
-            AccountStatistics m = single.TuOrderAcc;
-            decimal zxf = (m.Ff ?? 0) + (m.Sp ?? 0);
-            decimal zsk = (m.Xj ?? 0) + (m.Yhk ?? 0) + (m.Hyk ?? 0) + (m.Qtsk ?? 0) + (m.WxPay ?? 0) + (m.ZfbPay ?? 0);
-            decimal other = (m.Third ?? 0) + (m.Grc ?? 0) + (m.Groupc ?? 0);
+            AccountStatistics orderAcc = single.TuOrderAcc;
+            decimal zxf = (orderAcc.Ff ?? 0) + (orderAcc.Sp ?? 0);
+            decimal zsk = (orderAcc.Xj ?? 0) + (orderAcc.Yhk ?? 0) + (orderAcc.Hyk ?? 0) + (orderAcc.Qtsk ?? 0) + (orderAcc.WxPay ?? 0) + (orderAcc.ZfbPay ?? 0);
+            decimal other = (orderAcc.Third ?? 0) + (orderAcc.Grc ?? 0) + (orderAcc.Groupc ?? 0);
             decimal ye = zsk - zxf - other;
             return new Hashtable
             {
-                { "ff", m.Ff ?? 0 }, { "sp", m.Sp ?? 0 }, { "cy", m.Cy ?? 0 }, { "ysq", m.Ysq ?? 0 }, { "hydb", m.Hydb ?? 0 },
-                { "xj", m.Xj ?? 0 }, { "yhk", m.Yhk ?? 0 }, { "hyk", m.Hyk ?? 0 }, { "qtsk", m.Qtsk ?? 0 }, { "grr", m.Grr ?? 0 },
-                { "grc", m.Grc ?? 0 }, { "groupr", m.Groupr ?? 0 }, { "groupc", m.Groupc ?? 0 }, { "third", m.Third ?? 0 },
-                { "exist_deposit", m.ExistDeposit ?? 0 }, { "alipay", m.ZfbPay ?? 0 }, { "wechatpay", m.WxPay ?? 0 },
+                { "ff", orderAcc.Ff ?? 0 }, { "sp", orderAcc.Sp ?? 0 }, { "cy", orderAcc.Cy ?? 0 }, { "ysq", orderAcc.Ysq ?? 0 }, { "hydb", orderAcc.Hydb ?? 0 },
+                { "xj", orderAcc.Xj ?? 0 }, { "yhk", orderAcc.Yhk ?? 0 }, { "hyk", orderAcc.Hyk ?? 0 }, { "qtsk", orderAcc.Qtsk ?? 0 }, { "grr", orderAcc.Grr ?? 0 },
+                { "grc", orderAcc.Grc ?? 0 }, { "groupr", orderAcc.Groupr ?? 0 }, { "groupc", orderAcc.Groupc ?? 0 }, { "third", orderAcc.Third ?? 0 },
+                { "exist_deposit", orderAcc.ExistDeposit ?? 0 }, { "alipay", orderAcc.ZfbPay ?? 0 }, { "wechatpay", orderAcc.WxPay ?? 0 },
                 { "zxf", zxf }, { "zsk", zsk }, { "other_receivables", other }, { "ye", ye }, { "ys_yt", ye > 0 ? "应退" : "应收" }
             };
         }

@@ -20,7 +20,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             return new Hashtable
             {
                 { "where", sqlWhere.Where ?? "" },
-                { "hotelCode", SettingsHotelCode(string.IsNullOrWhiteSpace(sqlWhere.HotelCode) ? HUserInfo.HotelCode : sqlWhere.HotelCode) ?? "" },
+                { "hotelCode", RequestedOrOwnHotelCode(string.IsNullOrWhiteSpace(sqlWhere.HotelCode) ? HUserInfo.HotelCode : sqlWhere.HotelCode) ?? "" },
                 { "page", sqlWhere.Page ?? 1 },
                 { "rows", sqlWhere.Rows ?? 0 },
                 { "sortColumns", sqlWhere.SortColumns ?? "" }

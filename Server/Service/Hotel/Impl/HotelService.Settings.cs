@@ -17,7 +17,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         /// <summary>
         /// 请求所给的酒店编码；未给时取本店（单店安装只有一家酒店）。
         /// </summary>
-        private static string SettingsHotelCode(string hotelCode)
+        private static string RequestedOrOwnHotelCode(string hotelCode)
         {
             if (!string.IsNullOrWhiteSpace(hotelCode))
             {
@@ -34,7 +34,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hSettlement.HotelCode = SettingsHotelCode(hSettlement.HotelCode);
+                hSettlement.HotelCode = RequestedOrOwnHotelCode(hSettlement.HotelCode);
                 return BusinessDataAccessFacade.BusinessFacade.HSettlementBusiness.QueryHSettlement(hSettlement);
             }
             catch (Exception ex)
@@ -50,7 +50,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hSettlement.HotelCode = SettingsHotelCode(hSettlement.HotelCode);
+                hSettlement.HotelCode = RequestedOrOwnHotelCode(hSettlement.HotelCode);
                 List<THSettlement> same = BusinessDataAccessFacade.BusinessFacade.HSettlementBusiness.SearchHSettlement(new THSettlement { HotelCode = hSettlement.HotelCode, Code = hSettlement.Code });
                 if (hSettlement.Id != null && hSettlement.Id > 0)
                 {
@@ -79,7 +79,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                string hotelCode = SettingsHotelCode(hSettlement.HotelCode);
+                string hotelCode = RequestedOrOwnHotelCode(hSettlement.HotelCode);
                 if (!string.IsNullOrEmpty(hSettlement.Code) && BusinessDataAccessFacade.BusinessFacade.HSettlementBusiness.IsHSettlementUsed(hotelCode, hSettlement.Code))
                 {
                     return Constants.ERROR2;
@@ -106,7 +106,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hStandard.HotelCode = SettingsHotelCode(hStandard.HotelCode);
+                hStandard.HotelCode = RequestedOrOwnHotelCode(hStandard.HotelCode);
                 return BusinessDataAccessFacade.BusinessFacade.HStandardBusiness.SearchHStandard(hStandard);
             }
             catch (Exception ex)
@@ -122,7 +122,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hStandard.HotelCode = SettingsHotelCode(hStandard.HotelCode);
+                hStandard.HotelCode = RequestedOrOwnHotelCode(hStandard.HotelCode);
                 List<THStandard> all = BusinessDataAccessFacade.BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard { HotelCode = hStandard.HotelCode });
                 if (all.Any(x => x.StandardCode == hStandard.StandardCode || x.StandardName == hStandard.StandardName))
                 {
@@ -143,7 +143,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hStandard.HotelCode = SettingsHotelCode(hStandard.HotelCode);
+                hStandard.HotelCode = RequestedOrOwnHotelCode(hStandard.HotelCode);
                 List<THStandard> all = BusinessDataAccessFacade.BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard { HotelCode = hStandard.HotelCode });
                 THStandard old = all.FirstOrDefault(x => (hStandard.Id != null && x.Id == hStandard.Id) || x.StandardCode == hStandard.StandardCode);
                 if (old == null)
@@ -170,7 +170,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                string hotelCode = SettingsHotelCode(hStandard.HotelCode);
+                string hotelCode = RequestedOrOwnHotelCode(hStandard.HotelCode);
                 THStandard old = BusinessDataAccessFacade.BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard { HotelCode = hotelCode })
                     .FirstOrDefault(x => (hStandard.Id != null && x.Id == hStandard.Id) || (!string.IsNullOrEmpty(hStandard.StandardCode) && x.StandardCode == hStandard.StandardCode));
                 if (old == null)
@@ -197,7 +197,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hotelCode = SettingsHotelCode(hotelCode);
+                hotelCode = RequestedOrOwnHotelCode(hotelCode);
                 if (checkInType == "2")
                 {
                     return BusinessDataAccessFacade.BusinessFacade.RHourRoomBusiness.SearchRHourRoom(new MELREVIO.Server.Models.Room.TRHourRoom { HotelCode = hotelCode })
@@ -240,7 +240,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hStandard.HotelCode = SettingsHotelCode(hStandard.HotelCode);
+                hStandard.HotelCode = RequestedOrOwnHotelCode(hStandard.HotelCode);
                 THStandard stand = BusinessDataAccessFacade.BusinessFacade.HStandardBusiness.SearchHStandard(hStandard).FirstOrDefault();
                 if (stand == null && !string.IsNullOrEmpty(hStandard.StandardCode))
                 {
@@ -262,7 +262,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hSysConstant.HotelCode = SettingsHotelCode(hSysConstant.HotelCode);
+                hSysConstant.HotelCode = RequestedOrOwnHotelCode(hSysConstant.HotelCode);
                 return BusinessDataAccessFacade.BusinessFacade.HSysConstantBusiness.SearchHSysConstant(hSysConstant);
             }
             catch (Exception ex)
@@ -299,7 +299,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 foreach (THSysConstant constant in hSysConstants)
                 {
-                    constant.HotelCode = SettingsHotelCode(constant.HotelCode);
+                    constant.HotelCode = RequestedOrOwnHotelCode(constant.HotelCode);
                 }
                 return BusinessDataAccessFacade.BusinessFacade.HSysConstantBusiness.BatchUpdateHSysConstant(hSysConstants);
             }
@@ -316,7 +316,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hSysConfig.HotelCode = SettingsHotelCode(hSysConfig.HotelCode);
+                hSysConfig.HotelCode = RequestedOrOwnHotelCode(hSysConfig.HotelCode);
                 return BusinessDataAccessFacade.BusinessFacade.HSysConfigBusiness.SearchHSysConfig(hSysConfig);
             }
             catch (Exception ex)
@@ -334,7 +334,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 foreach (THSysConfig config in hSysConfigs)
                 {
-                    config.HotelCode = SettingsHotelCode(config.HotelCode);
+                    config.HotelCode = RequestedOrOwnHotelCode(config.HotelCode);
                 }
                 return BusinessDataAccessFacade.BusinessFacade.HSysConfigBusiness.UpdateHSysConfig(hSysConfigs);
             }
@@ -351,7 +351,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                THShift shift = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Hotelcode = SettingsHotelCode(null), Whether = 0 }).FirstOrDefault();
+                THShift shift = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Hotelcode = RequestedOrOwnHotelCode(null), Whether = 0 }).FirstOrDefault();
                 return shift == null ? null : shift.No;
             }
             catch (Exception ex)
@@ -367,7 +367,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hShift.Hotelcode = SettingsHotelCode(hShift.Hotelcode);
+                hShift.Hotelcode = RequestedOrOwnHotelCode(hShift.Hotelcode);
                 return BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(hShift).FirstOrDefault();
             }
             catch (Exception ex)
@@ -383,7 +383,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hChangeOrder.HotelCode = SettingsHotelCode(hChangeOrder.HotelCode);
+                hChangeOrder.HotelCode = RequestedOrOwnHotelCode(hChangeOrder.HotelCode);
                 Page<THChangeOrder> page = new Page<THChangeOrder>();
                 page.List = BusinessDataAccessFacade.BusinessFacade.HChangeOrderBusiness.SearchHChangeOrder(hChangeOrder, pageUtil);
                 if (pageUtil != null)
@@ -406,7 +406,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hChangeOrder.HotelCode = SettingsHotelCode(hChangeOrder.HotelCode);
+                hChangeOrder.HotelCode = RequestedOrOwnHotelCode(hChangeOrder.HotelCode);
                 if (hChangeOrder.CreateTime == null)
                 {
                     hChangeOrder.CreateTime = DateTime.Now;
@@ -426,12 +426,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                hRole.HotelCode = SettingsHotelCode(hRole.HotelCode);
+                hRole.HotelCode = RequestedOrOwnHotelCode(hRole.HotelCode);
                 List<THRole> roles = BusinessDataAccessFacade.BusinessFacade.HRoleBusiness.SearchHRole(hRole);
                 HashSet<string> owned = new HashSet<string>();
                 if (hUserRole != null && !string.IsNullOrWhiteSpace(hUserRole.UserId))
                 {
-                    hUserRole.HotelCode = SettingsHotelCode(hUserRole.HotelCode);
+                    hUserRole.HotelCode = RequestedOrOwnHotelCode(hUserRole.HotelCode);
                     owned = new HashSet<string>(BusinessDataAccessFacade.BusinessFacade.HUserRoleBusiness.SearchHUserRole(hUserRole).Select(x => x.RoleCode));
                 }
                 return roles.Select(r => new Hashtable

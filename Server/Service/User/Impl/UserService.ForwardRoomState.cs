@@ -24,25 +24,25 @@ namespace MELREVIO.Server.Service.User.Impl
             public List<forwardRoomState> forwardRoomstates;
         }
 
-        /// <summary>One room type's state on one date (see <c>bhw</c>).</summary>
-        private sealed partial class jt
+        /// <summary>One room type's state on one date (see <c>AddRoomTypeState</c>).</summary>
+        private sealed partial class ForwardRoomTypeDay
         {
-            public ForwardRoomScope bhu;
+            public ForwardRoomScope scope;
             public DateTime date;
         }
 
-        private sealed partial class ka
+        private sealed partial class RoomStatePrintDay
         {
-            internal sealed partial class kc
+            internal sealed partial class RoomOnDateCheck
             {
                 /// <summary>
                 /// A repair plan blocks the room from its start day through its end day.
                 /// </summary>
-                public bool bji(TRRepairPlan rep)
+                public bool IsUnderRepair(TRRepairPlan rep)
                 {
                     return room.RoomCode.Equals(rep.RoomCode)
-                           && rep.StartTime.Value.Date <= bjf.date.Date
-                           && bjf.date.Date <= rep.EndTime.Value.Date;
+                           && rep.StartTime.Value.Date <= printDay.date.Date
+                           && printDay.date.Date <= rep.EndTime.Value.Date;
                 }
             }
         }
@@ -53,10 +53,10 @@ namespace MELREVIO.Server.Service.User.Impl
         /// </summary>
         private void MGetuonlineroomstatus(DateTime date, TRRoomType roomType, TRRoomType filter, string hotelCode, List<TUOrder> orders, List<TRRepairPlan> repairs, IList<Hashtable> reserves, List<TUMemberType> membertypes, int days, DateTime beginDate, DateTime endDate, List<forwardRoomState> forwardRoomstates)
         {
-            new jt
+            new ForwardRoomTypeDay
             {
                 date = date,
-                bhu = new ForwardRoomScope
+                scope = new ForwardRoomScope
                 {
                     roomType = filter,
                     hotelCode = hotelCode,
@@ -69,7 +69,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     endDate = endDate,
                     forwardRoomstates = forwardRoomstates
                 }
-            }.bhw(roomType);
+            }.AddRoomTypeState(roomType);
         }
 
         /// <summary>
@@ -79,10 +79,10 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             string hotelCode = roomType.HotelCode;
             List<forwardRoomState> result = new List<forwardRoomState>();
-            new jt
+            new ForwardRoomTypeDay
             {
                 date = date,
-                bhu = new ForwardRoomScope
+                scope = new ForwardRoomScope
                 {
                     roomType = roomType,
                     hotelCode = hotelCode,
@@ -95,7 +95,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     endDate = date,
                     forwardRoomstates = result
                 }
-            }.bhw(roomType);
+            }.AddRoomTypeState(roomType);
             forwardRoomState filled = result.First();
             state.roomTypeCode = filled.roomTypeCode;
             state.roomTypeName = filled.roomTypeName;

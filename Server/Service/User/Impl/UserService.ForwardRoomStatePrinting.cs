@@ -59,9 +59,9 @@ namespace MELREVIO.Server.Service.User.Impl
     {
         #region 远期房态
 
-        private sealed partial class jt
+        private sealed partial class ForwardRoomTypeDay
         {
-            public void bhw(TRRoomType x)
+            public void AddRoomTypeState(TRRoomType x)
             {
                 forwardRoomState roomState = new forwardRoomState();
                 List<memberTypePrice> memberPrices = new List<memberTypePrice>();
@@ -72,8 +72,8 @@ namespace MELREVIO.Server.Service.User.Impl
                 List<TRRoom> rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
                 {
                     Publish = 1,
-                    RoomTypeCode = bhu.roomType != null ? x.RoomTypeCode : string.Empty,
-                    HotelCode = bhu.hotelCode,
+                    RoomTypeCode = scope.roomType != null ? x.RoomTypeCode : string.Empty,
+                    HotelCode = scope.hotelCode,
                     LockRoom = 1
                 });
                 foreach (TRRoom room in rooms)
@@ -82,13 +82,13 @@ namespace MELREVIO.Server.Service.User.Impl
                     // A stay blocks the room from its check-in day up to but not including the due
                     // check-out day, so a guest leaving on the date does not count. Check-in and
                     // due check-out must both have values or .Value throws.
-                    if (bhu.orders.Where(order => currentRoom.RoomCode.Equals(order.RoomCode)
+                    if (scope.orders.Where(order => currentRoom.RoomCode.Equals(order.RoomCode)
                                                   && order.CheckInTime.Value.Date <= date.Date
                                                   && date.Date < order.DueCheckOutTime.Value.Date).Count() > 0)
                     {
                         checkInNum++;
                     }
-                    else if (bhu.repairs.Where(rep => currentRoom.RoomCode.Equals(rep.RoomCode)
+                    else if (scope.repairs.Where(rep => currentRoom.RoomCode.Equals(rep.RoomCode)
                                                       && rep.StartTime.Value.Date <= date.Date
                                                       && date.Date <= rep.EndTime.Value.Date).Count() > 0)
                     {
@@ -99,7 +99,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 // 散客价
                 List<TURoomPrice> retailPrices = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SearchURoomPrice(new TURoomPrice
                 {
-                    HotelCode = bhu.hotelCode,
+                    HotelCode = scope.hotelCode,
                     TypeCode = "UHYLX150114000001",
                     RoomtypeCode = x.RoomTypeCode
                 }, null);
@@ -115,28 +115,28 @@ namespace MELREVIO.Server.Service.User.Impl
                 // Reservations use the same half-open range as stays: in_time inclusive, out_time
                 // exclusive. Each matching row adds its whole amount, not one room. When no room
                 // type filter is set, every reservation of the hotel counts.
-                bhu.reserves.Where(res => Convert.ToDateTime(res["in_time"]).Date <= date.Date
+                scope.reserves.Where(res => Convert.ToDateTime(res["in_time"]).Date <= date.Date
                                           && date.Date < Convert.ToDateTime(res["out_time"]).Date
-                                          && (bhu.roomType == null
+                                          && (scope.roomType == null
                                               || string.IsNullOrWhiteSpace(x.RoomTypeCode)
                                               || res["roomtype_code"].ToString() == x.RoomTypeCode))
                             .ToList()
                             .ForEach(y => reserveRoomNum += Convert.ToInt32(y["amount"]));
 
-                foreach (TUMemberType memberType in bhu.membertypes)
+                foreach (TUMemberType memberType in scope.membertypes)
                 {
                     // First() throws if a member type has no price row for this room type, so
                     // every member type needs a price for every room type.
                     TURoomPrice roomPrice = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.SearchURoomPrice(new TURoomPrice
                     {
-                        HotelCode = bhu.hotelCode,
+                        HotelCode = scope.hotelCode,
                         TypeCode = memberType.TypeCode,
                         RoomtypeCode = x.RoomTypeCode
                     }, null).First();
                     string price = roomPrice.DiscountPrice.ToString();
                     List<THEventRoomPrice> eventRoomPrices = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                     {
-                        HotelCode = bhu.hotelCode,
+                        HotelCode = scope.hotelCode,
                         RoomTypeCode = x.RoomTypeCode
                     });
                     if (!string.IsNullOrEmpty(memberType.TypeCode))
@@ -146,22 +146,22 @@ namespace MELREVIO.Server.Service.User.Impl
                             List<DateTime> eventDates = new List<DateTime>();
                             List<THEventRoomPrice> allEventPrices = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                             {
-                                HotelCode = bhu.hotelCode,
+                                HotelCode = scope.hotelCode,
                                 RoomTypeCode = x.RoomTypeCode
                             });
                             // The loop runs days + 1 times, so both the begin and end dates are
                             // included. Example: days = 2 gives three dates.
-                            for (int i = 0; i <= bhu.days; i++)
+                            for (int i = 0; i <= scope.days; i++)
                             {
-                                DateTime day = bhu.beginDate.AddDays(i);
+                                DateTime day = scope.beginDate.AddDays(i);
                                 // Events are looked up from the current day through the end of the
                                 // range and taken oldest first, so the earliest created event wins
                                 // for the price.
                                 IOrderedEnumerable<THEventMain> events = BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.SelectTHEventMainByEventRoom(new THEventMain
                                 {
-                                    HotelCode = bhu.hotelCode,
+                                    HotelCode = scope.hotelCode,
                                     StartDate = day,
-                                    EndDate = bhu.endDate,
+                                    EndDate = scope.endDate,
                                     Id = -4
                                 }).OrderBy(m => m.CreateTime);
                                 if (events.Count() > 0)
@@ -170,28 +170,28 @@ namespace MELREVIO.Server.Service.User.Impl
                                     foreach (THEventMain eventMain in events)
                                     {
                                         THEventMain item = eventMain;
-                                        if (allEventPrices.Where(p => p.EventCode == item.EventCode && p.HotelCode == bhu.hotelCode).Count() > 0)
+                                        if (allEventPrices.Where(p => p.EventCode == item.EventCode && p.HotelCode == scope.hotelCode).Count() > 0)
                                         {
                                             // First() throws if the event has a price for this
                                             // hotel but not for this room type.
                                             eventPrice = allEventPrices.Where(p => p.EventCode == item.EventCode
-                                                                                   && p.HotelCode == bhu.hotelCode
+                                                                                   && p.HotelCode == scope.hotelCode
                                                                                    && p.RoomTypeCode == x.RoomTypeCode).First();
                                             List<THEventTarget> memberTargets = BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
                                             {
-                                                HotelCode = bhu.hotelCode,
+                                                HotelCode = scope.hotelCode,
                                                 TargetCode = memberType.TypeCode,
                                                 EventCode = item.EventCode
                                             });
                                             List<THEventTarget> typeFourTargets = BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
                                             {
-                                                HotelCode = bhu.hotelCode,
+                                                HotelCode = scope.hotelCode,
                                                 TargetType = 4,
                                                 EventCode = item.EventCode
                                             });
                                             List<THEventTarget> typeSevenTargets = BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
                                             {
-                                                HotelCode = bhu.hotelCode,
+                                                HotelCode = scope.hotelCode,
                                                 TargetType = 7,
                                                 EventCode = item.EventCode
                                             });
@@ -250,9 +250,9 @@ namespace MELREVIO.Server.Service.User.Impl
                             }
                             // Days without an event price get the member type's base discount
                             // price.
-                            for (int i = 0; i <= bhu.days; i++)
+                            for (int i = 0; i <= scope.days; i++)
                             {
-                                DateTime day = bhu.beginDate.AddDays(i);
+                                DateTime day = scope.beginDate.AddDays(i);
                                 if (!eventDates.Contains(day))
                                 {
                                     memberTypePrice member = new memberTypePrice();
@@ -266,9 +266,9 @@ namespace MELREVIO.Server.Service.User.Impl
                         }
                         else
                         {
-                            for (int i = 0; i <= bhu.days; i++)
+                            for (int i = 0; i <= scope.days; i++)
                             {
-                                DateTime day = bhu.beginDate.AddDays(i);
+                                DateTime day = scope.beginDate.AddDays(i);
                                 memberTypePrice member = new memberTypePrice();
                                 member.date = day.ToString("yyyy-MM-dd");
                                 member.memberPrice = Math.Round(Convert.ToSingle(price), 2, MidpointRounding.AwayFromZero).ToString("0.00");
@@ -287,15 +287,15 @@ namespace MELREVIO.Server.Service.User.Impl
                         {
                             THEventRoomPrice eventPrice = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                             {
-                                HotelCode = bhu.hotelCode,
+                                HotelCode = scope.hotelCode,
                                 RoomTypeCode = x.RoomTypeCode
                             }).First();
                             List<THEventMain> events = BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.SelectTHEventMainByEventRoom(new THEventMain
                             {
-                                HotelCode = bhu.hotelCode,
+                                HotelCode = scope.hotelCode,
                                 EventCode = eventPrice.EventCode,
-                                StartDate = bhu.beginDate,
-                                EndDate = bhu.endDate,
+                                StartDate = scope.beginDate,
+                                EndDate = scope.endDate,
                                 Id = -4
                             });
                             if (events.Count() > 0)
@@ -312,9 +312,9 @@ namespace MELREVIO.Server.Service.User.Impl
                                 }
                             }
                         }
-                        for (int i = 0; i <= bhu.days; i++)
+                        for (int i = 0; i <= scope.days; i++)
                         {
-                            DateTime day = bhu.beginDate.AddDays(i);
+                            DateTime day = scope.beginDate.AddDays(i);
                             memberTypePrice member = new memberTypePrice();
                             member.date = day.ToString("yyyy-MM-dd");
                             member.memberPrice = Math.Round(Convert.ToSingle(price), 2, MidpointRounding.AwayFromZero).ToString("0.00");
@@ -339,22 +339,22 @@ namespace MELREVIO.Server.Service.User.Impl
                 // Across calls for the same room type only the smallest available count survives,
                 // so the row ends up showing the tightest day of the range; a later call with an
                 // equal or larger count is dropped along with its price list.
-                if (bhu.forwardRoomstates.Where(p => p.roomTypeCode == x.RoomTypeCode).Count() > 0)
+                if (scope.forwardRoomstates.Where(p => p.roomTypeCode == x.RoomTypeCode).Count() > 0)
                 {
-                    forwardRoomState existing = bhu.forwardRoomstates.Where(p => p.roomTypeCode == x.RoomTypeCode).First();
+                    forwardRoomState existing = scope.forwardRoomstates.Where(p => p.roomTypeCode == x.RoomTypeCode).First();
                     // Comparing parsed strings works because canOrderNum is always written from an
                     // int in this method.
                     if (int.Parse(roomState.canOrderNum) < int.Parse(existing.canOrderNum))
                     {
-                        bhu.forwardRoomstates.Remove(existing);
+                        scope.forwardRoomstates.Remove(existing);
                         roomState.memberTypePriceList = memberPrices;
-                        bhu.forwardRoomstates.Add(roomState);
+                        scope.forwardRoomstates.Add(roomState);
                     }
                 }
                 else
                 {
                     roomState.memberTypePriceList = memberPrices;
-                    bhu.forwardRoomstates.Add(roomState);
+                    scope.forwardRoomstates.Add(roomState);
                 }
             }
         }
@@ -363,7 +363,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
         #region 房态打印
 
-        private sealed class jy
+        private sealed class RoomStatePrintSheet
         {
             public string hotelCode;
             public List<MELREVIO.Server.Models.Hotel.THHotel> hotelList;
@@ -374,10 +374,10 @@ namespace MELREVIO.Server.Service.User.Impl
             public FWardRoomState col1;
             public FWardRoomState col2;
             public string temphotelcode;
-            public UserService bit;
+            public UserService service;
             public TRRoomType roomType;
 
-            public void biu(TRRoomType x)
+            public void AddRoomTypeHeadings(TRRoomType x)
             {
                 // Rows are grouped by hotel, and the hotel name is printed only on the first room
                 // type of each hotel. FirstOrDefault throws on .HotelCode if the room type's hotel
@@ -405,46 +405,46 @@ namespace MELREVIO.Server.Service.User.Impl
             }
         }
 
-        private sealed partial class ka
+        private sealed partial class RoomStatePrintDay
         {
-            public jy biy;
+            public RoomStatePrintSheet sheet;
             public DateTime date;
             public FWardRoomState model;
 
-            public void biz(TRRoomType x)
+            public void AddRoomTypeCounts(TRRoomType x)
             {
                 int canOrderNum = 0;
                 int checkInNum = 0;
                 int repairNum = 0;
                 ReserveCounter counter = new ReserveCounter();
                 counter.Owner = this;
-                counter.State = biy;
+                counter.State = sheet;
                 counter.RoomType = x;
                 counter.ReserveRoomNum = 0;
                 List<TRRoom> rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
                 {
                     Publish = 1,
-                    RoomTypeCode = biy.roomType != null ? x.RoomTypeCode : string.Empty,
-                    HotelCode = biy.hotelCode,
+                    RoomTypeCode = sheet.roomType != null ? x.RoomTypeCode : string.Empty,
+                    HotelCode = sheet.hotelCode,
                     LockRoom = 1
                 });
                 foreach (TRRoom room in rooms)
                 {
-                    kc roomCheck = new kc();
-                    roomCheck.bje = counter;
-                    roomCheck.bjf = this;
-                    roomCheck.bjg = biy;
+                    RoomOnDateCheck roomCheck = new RoomOnDateCheck();
+                    roomCheck.counter = counter;
+                    roomCheck.printDay = this;
+                    roomCheck.sheet = sheet;
                     roomCheck.room = room;
-                    if (biy.orders.Where(roomCheck.bjh).Count() > 0)
+                    if (sheet.orders.Where(roomCheck.IsOccupied).Count() > 0)
                     {
                         checkInNum++;
                     }
-                    else if (biy.repairs.Where(roomCheck.bji).Count() > 0)
+                    else if (sheet.repairs.Where(roomCheck.IsUnderRepair).Count() > 0)
                     {
                         repairNum++;
                     }
                 }
-                biy.reserves.Where(counter.IsReservedOnDate).ToList().ForEach(counter.AddAmount);
+                sheet.reserves.Where(counter.IsReservedOnDate).ToList().ForEach(counter.AddAmount);
                 // Same calculation as the forward room state, and it may also be negative; the
                 // reserved count is printed as its own row.
                 canOrderNum = rooms.Count - checkInNum - repairNum - counter.ReserveRoomNum;
@@ -456,8 +456,8 @@ namespace MELREVIO.Server.Service.User.Impl
 
             internal sealed class ReserveCounter
             {
-                public ka Owner;
-                public jy State;
+                public RoomStatePrintDay Owner;
+                public RoomStatePrintSheet State;
                 public int ReserveRoomNum;
                 public TRRoomType RoomType;
 
@@ -479,22 +479,22 @@ namespace MELREVIO.Server.Service.User.Impl
                 }
             }
 
-            internal sealed partial class kc
+            internal sealed partial class RoomOnDateCheck
             {
-                public ReserveCounter bje;
-                public ka bjf;
-                public jy bjg;
+                public ReserveCounter counter;
+                public RoomStatePrintDay printDay;
+                public RoomStatePrintSheet sheet;
                 public TRRoom room;
 
                 /// <summary>
                 /// A stay covers check-in up to, but not including, the due check-out day.
                 /// </summary>
-                public bool bjh(TUOrder order)
+                public bool IsOccupied(TUOrder order)
                 {
                     if (room.RoomCode.Equals(order.RoomCode))
                     {
-                        return order.CheckInTime.Value.Date <= bjf.date.Date
-                               && bjf.date.Date < order.DueCheckOutTime.Value.Date;
+                        return order.CheckInTime.Value.Date <= printDay.date.Date
+                               && printDay.date.Date < order.DueCheckOutTime.Value.Date;
                     }
                     return false;
                 }

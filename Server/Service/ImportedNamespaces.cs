@@ -7,9 +7,6 @@ global using OTA = MELREVIO.Server.Service.Common.OTA;
 global using GetPingyin = global::Common.Utils.GetPingyin;
 // The room-service push message (sent by the room board), not the server model of that name.
 global using RoomServiceModel = MsgPush.Contract.Model.RoomServiceModel;
-// The zip library (served as SharpZipLib) under the names UpdateService uses.
-global using FastZip = ICSharpCode.SharpZipLib.Zip.FastZip;
-global using FastZipEvents = ICSharpCode.SharpZipLib.Zip.FastZipEvents;
 // Namespaces under MELREVIO.Server and BusinessDataAccessFacade that the server code imports but takes no type from; each anchor
 // only lets the import resolve. A namespace whose name the code also uses as a bare name is left out.
 namespace BusinessDataAccessFacade.AlipayBusiness { internal static class NamespaceAnchor { } }

@@ -13,7 +13,7 @@ using System;
 using System.Xml;
 using MELREVIO.Server.Service.Hotel.Impl;
 using System.IO;
-using ICCEmbedded.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using System.ServiceModel;
 using System.ServiceModel.Configuration;
 using System.Configuration;

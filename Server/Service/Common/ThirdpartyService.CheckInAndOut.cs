@@ -373,7 +373,7 @@ namespace MELREVIO.Server.Service.Common
                 string pliveDate = data.Tables["SUVERL"].Rows[0]["pliveDate"].ToString().Trim(); //续住退房日期
                 string due_check_out_time = data.Tables["SUVERL"].Rows[0]["due_check_out_time"].ToString().Trim();//原定退房时间
                 TimeSpan ts1 = Convert.ToDateTime(pliveDate) - Convert.ToDateTime(due_check_out_time);
-                int Days = (int)ts1.Days;
+                int Days = ts1.Days;
 
                 THShift hSiftModel = new THShift();
                 hSiftModel.Hotelcode = hotelCode;

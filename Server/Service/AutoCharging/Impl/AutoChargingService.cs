@@ -1973,7 +1973,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             order.Standard = normalStandard.StandardCode;
             // GetRoomPrice reads order.IsHandPrice, so a hand-priced order keeps its own price
             // here.
-            order.Price = (decimal)GetRoomPrice(order, Constants.PRICE_FULLDAY);
+            order.Price = GetRoomPrice(order, Constants.PRICE_FULLDAY);
             if (order.MarketType == "散客")
             {
                 TURoomPrice orderSKRow = GetSKRoomPrice(order);

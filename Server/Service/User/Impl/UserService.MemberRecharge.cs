@@ -450,12 +450,12 @@ namespace MELREVIO.Server.Service.User.Impl
                     {
 
                         //更新会员数据 
-                        members[0].TotalRecharge = members[0].TotalRecharge == null ? (rechargeMoney) : members[0].TotalRecharge + (decimal)rechargeMoney;
-                        members[0].Present = members[0].Present == null ? (giftMoney) : members[0].Present + (decimal)giftMoney;
-                        decimal recharge = (decimal)giftMoney + rechargeMoney;
-                        members[0].TotalMoney = members[0].TotalMoney == null ? (recharge) : members[0].TotalMoney + (decimal)recharge;
-                        members[0].ConsumeMoney = members[0].ConsumeMoney == null ? (recharge) : members[0].ConsumeMoney + (decimal)recharge;
-                        members[0].Overage = members[0].Overage == null ? (recharge) : members[0].Overage + (decimal)recharge;
+                        members[0].TotalRecharge = members[0].TotalRecharge == null ? (rechargeMoney) : members[0].TotalRecharge + rechargeMoney;
+                        members[0].Present = members[0].Present == null ? (giftMoney) : members[0].Present + giftMoney;
+                        decimal recharge = giftMoney + rechargeMoney;
+                        members[0].TotalMoney = members[0].TotalMoney == null ? (recharge) : members[0].TotalMoney + recharge;
+                        members[0].ConsumeMoney = members[0].ConsumeMoney == null ? (recharge) : members[0].ConsumeMoney + recharge;
+                        members[0].Overage = members[0].Overage == null ? (recharge) : members[0].Overage + recharge;
 
                         members[0].Remark = member.Remark;
                         member = members[0];

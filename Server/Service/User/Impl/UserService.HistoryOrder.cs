@@ -12,7 +12,7 @@ namespace MELREVIO.Server.Service.User.Impl
         /// <summary>
         /// 请求所给的酒店编码；未给时取登录用户的酒店，无会话时取本店（单店安装只有一家酒店）。
         /// </summary>
-        private static string OrderRelaHotelCode(string hotelCode)
+        private static string HotelCodeOrDefault(string hotelCode)
         {
             if (!string.IsNullOrWhiteSpace(hotelCode))
             {
@@ -34,7 +34,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                uHistoryOrder.Hotelcode = OrderRelaHotelCode(uHistoryOrder.Hotelcode);
+                uHistoryOrder.Hotelcode = HotelCodeOrDefault(uHistoryOrder.Hotelcode);
                 return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.QueryUHistoryOrder(uHistoryOrder);
             }
             catch (Exception ex)
@@ -51,7 +51,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try
             {
                 THUser user = Common.User.GetUser();
-                return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.DeleteUHistoryOrder(uHistoryOrder, user == null ? null : user.QlyHotelCode, OrderRelaHotelCode(uHistoryOrder.Hotelcode));
+                return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.DeleteUHistoryOrder(uHistoryOrder, user == null ? null : user.QlyHotelCode, HotelCodeOrDefault(uHistoryOrder.Hotelcode));
             }
             catch (Exception ex)
             {
@@ -66,7 +66,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                uHistoryOrder.Hotelcode = OrderRelaHotelCode(uHistoryOrder.Hotelcode);
+                uHistoryOrder.Hotelcode = HotelCodeOrDefault(uHistoryOrder.Hotelcode);
                 return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.UpdateUHistoryOrder(uHistoryOrder);
             }
             catch (Exception ex)
@@ -82,7 +82,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                uHistoryOrder.Hotelcode = OrderRelaHotelCode(uHistoryOrder.Hotelcode);
+                uHistoryOrder.Hotelcode = HotelCodeOrDefault(uHistoryOrder.Hotelcode);
                 if (uHistoryOrder.CreateTime == null)
                 {
                     uHistoryOrder.CreateTime = DateTime.Now;
@@ -103,7 +103,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try
             {
                 THUser user = Common.User.GetUser();
-                return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SaveUHistoryOrder_into(uHistoryOrder, user == null ? null : user.QlyHotelCode, OrderRelaHotelCode(uHistoryOrder.Hotelcode), 1);
+                return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SaveUHistoryOrder_into(uHistoryOrder, user == null ? null : user.QlyHotelCode, HotelCodeOrDefault(uHistoryOrder.Hotelcode), 1);
             }
             catch (Exception ex)
             {

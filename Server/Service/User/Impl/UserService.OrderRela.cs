@@ -19,7 +19,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                uOrderRela.Hotelcode = OrderRelaHotelCode(uOrderRela.Hotelcode);
+                uOrderRela.Hotelcode = HotelCodeOrDefault(uOrderRela.Hotelcode);
                 Page<Hashtable> page = new Page<Hashtable>();
                 page.List = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.QueryAllTUOrderRela(uOrderRela, pageUtil);
                 if (pageUtil != null)
@@ -57,7 +57,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                uOrderRela.Hotelcode = OrderRelaHotelCode(uOrderRela.Hotelcode);
+                uOrderRela.Hotelcode = HotelCodeOrDefault(uOrderRela.Hotelcode);
                 return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.DeleteUOrderRela(uOrderRela) ? Constants.SUCCESS : Constants.ERROR0;
             }
             catch (Exception ex)
@@ -73,7 +73,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                string hotelCode = OrderRelaHotelCode(uOrderRela.Hotelcode);
+                string hotelCode = HotelCodeOrDefault(uOrderRela.Hotelcode);
                 if (uOrderRela.CreateTime == null)
                 {
                     uOrderRela.CreateTime = DateTime.Now;
@@ -93,7 +93,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                uOrderRela.Hotelcode = OrderRelaHotelCode(uOrderRela.Hotelcode);
+                uOrderRela.Hotelcode = HotelCodeOrDefault(uOrderRela.Hotelcode);
                 return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.GetOrderAccountAggregated(uOrderRela);
             }
             catch (Exception ex)
@@ -140,7 +140,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                oldOrderRela.Hotelcode = OrderRelaHotelCode(oldOrderRela.Hotelcode);
+                oldOrderRela.Hotelcode = HotelCodeOrDefault(oldOrderRela.Hotelcode);
                 string orderNo = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(Constants.UDDH);
                 return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SaveFCheckOutUOrderRela(oldOrderRela, orderNo);
             }
@@ -157,7 +157,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.CancelCheckOut(orderNo, OrderRelaHotelCode(null)) ? Constants.SUCCESS : Constants.ERROR0;
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.CancelCheckOut(orderNo, HotelCodeOrDefault(null)) ? Constants.SUCCESS : Constants.ERROR0;
             }
             catch (Exception ex)
             {
@@ -173,7 +173,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try
             {
                 var business = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness;
-                return business.RowsAs<CheckInDetail>(business.GetCheckInDetailByStandCode(checkintime, checkintime1, standcode, OrderRelaHotelCode(hotelcode)));
+                return business.RowsAs<CheckInDetail>(business.GetCheckInDetailByStandCode(checkintime, checkintime1, standcode, HotelCodeOrDefault(hotelcode)));
             }
             catch (Exception ex)
             {
@@ -190,7 +190,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 if (!isGuestSource)
                 {
-                    uProtocolUnit.HotelCode = OrderRelaHotelCode(uProtocolUnit.HotelCode);
+                    uProtocolUnit.HotelCode = HotelCodeOrDefault(uProtocolUnit.HotelCode);
                 }
                 Page<TUProtocolUnit> page = new Page<TUProtocolUnit>();
                 page.List = BusinessDataAccessFacade.BusinessFacade.UProtocolUnitBusiness.SearchUProtocolUnitPage(uProtocolUnit, pageUtil, isGuestSource);

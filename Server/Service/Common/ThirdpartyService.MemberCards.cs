@@ -78,8 +78,8 @@ namespace MELREVIO.Server.Service.Common
                     };
                     inputmodel.Add(tumodel);
                 }
-                IHAccounts index = SpringContextHolder<IHAccounts>.GetObject("HotelService");
-                index.SaveConllection_thirds(inputmodel);
+                IHAccounts accountsService = SpringContextHolder<IHAccounts>.GetObject("HotelService");
+                accountsService.SaveConllection_thirds(inputmodel);
 
                 if (temple_url == "Melrevio_wx" || temple_url == "Melrevio_gw")
                 {
@@ -171,8 +171,8 @@ namespace MELREVIO.Server.Service.Common
                 if (!IsThirdSource(temple_url))
                     throw new Exception("该第三方没有授权请咨询受权！");
 
-                IHAccounts index = SpringContextHolder<IHAccounts>.GetObject("HotelService");
-                string res = index.UpdateChangeMember_third(new TUMember { HotelCode = hotel_code, CardNo = acc_no, Source = GetThirdChinese(temple_url) }, new_accno, remark, string.Empty);
+                IHAccounts accountsService = SpringContextHolder<IHAccounts>.GetObject("HotelService");
+                string res = accountsService.UpdateChangeMember_third(new TUMember { HotelCode = hotel_code, CardNo = acc_no, Source = GetThirdChinese(temple_url) }, new_accno, remark, string.Empty);
                 if (Constants.SUCCESS.Equals(res))
                 {
                     string retVal_bool = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Context>";
@@ -227,8 +227,8 @@ namespace MELREVIO.Server.Service.Common
                 if (!IsThirdSource(temple_url))
                     throw new Exception("该第三方没有授权请咨询授权！");
 
-                IHAccounts index = SpringContextHolder<IHAccounts>.GetObject("HotelService");
-                string res = index.UpdateChangeMember_third(new TUMember { HotelCode = hotel_code, CardNo = acc_no, MemberState = short.Parse(state), Remark = remark, Source = GetThirdChinese(temple_url) }, string.Empty, string.Empty, string.Empty);
+                IHAccounts accountsService = SpringContextHolder<IHAccounts>.GetObject("HotelService");
+                string res = accountsService.UpdateChangeMember_third(new TUMember { HotelCode = hotel_code, CardNo = acc_no, MemberState = short.Parse(state), Remark = remark, Source = GetThirdChinese(temple_url) }, string.Empty, string.Empty, string.Empty);
                 if (Constants.SUCCESS.Equals(res))
                 {
                     string retVal_bool = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Context>";
@@ -282,8 +282,8 @@ namespace MELREVIO.Server.Service.Common
                 if (!IsThirdSource(temple_url))
                     throw new Exception("该第三方没有授权请咨询授权！");
 
-                IHAccounts index = SpringContextHolder<IHAccounts>.GetObject("HotelService");
-                string res = index.UpdateChangeMember_third(new TUMember { HotelCode = hotel_code, Password = oldpassword, CardNo = acc_no, Source = GetThirdChinese(temple_url) }, string.Empty, string.Empty, newpassword);
+                IHAccounts accountsService = SpringContextHolder<IHAccounts>.GetObject("HotelService");
+                string res = accountsService.UpdateChangeMember_third(new TUMember { HotelCode = hotel_code, Password = oldpassword, CardNo = acc_no, Source = GetThirdChinese(temple_url) }, string.Empty, string.Empty, newpassword);
                 if (Constants.SUCCESS.Equals(res))
                 {
                     string retVal_bool = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Context>";
@@ -353,7 +353,7 @@ namespace MELREVIO.Server.Service.Common
 
                 if (!IsThirdSource(temple_url))
                     throw new Exception("该第三方没有授权请咨询授权！");
-                IUMemberTypeService index = SpringContextHolder<IUMemberTypeService>.GetObject("UserService");
+                IUMemberTypeService memberTypeService = SpringContextHolder<IUMemberTypeService>.GetObject("UserService");
                 TUMemberType model = new TUMemberType();
                 model.TypeName = type_name;
                 model.HotelCode = hotel_code;
@@ -365,19 +365,19 @@ namespace MELREVIO.Server.Service.Common
                 model.Remark = remark;
                 model.CardCost = decimal.Parse(card_cost);
                 string res = string.Empty;
-                if (index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).Count > 0)
+                if (memberTypeService.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).Count > 0)
                 {
-                    if (index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().Id != null)
+                    if (memberTypeService.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().Id != null)
                     {
-                        model.Id = index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().Id;
-                        model.TypeCode = index.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().TypeCode;
+                        model.Id = memberTypeService.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().Id;
+                        model.TypeCode = memberTypeService.SearchUMemberType(new TUMemberType { TypeName = model.TypeName, HotelCode = model.HotelCode }).First().TypeCode;
                     }
                 }
                 else
                 {
                     model.TypeCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(Constants.UHYLX);
                 }
-                res = index.UpdateorAddUMemberType(model);
+                res = memberTypeService.UpdateorAddUMemberType(model);
                 if (Constants.SUCCESS.Equals(res))
                 {
                     IURoomPriceService roompriceindex = SpringContextHolder<IURoomPriceService>.GetObject("UserService");

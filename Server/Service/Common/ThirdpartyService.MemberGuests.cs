@@ -307,7 +307,7 @@ namespace MELREVIO.Server.Service.Common
                 }
 
 
-                var tmt = SpringContextHolder<IUMemberTypeService>.GetObject("UserService");
+                var memberTypeService = SpringContextHolder<IUMemberTypeService>.GetObject("UserService");
                 TUMemberType mt = new TUMemberType();
                 mt.TypeName = member_name;
                 mt.HotelCode = hotel_code;
@@ -318,11 +318,11 @@ namespace MELREVIO.Server.Service.Common
                 mt.CardCost = null;
 
                 string tu = string.Empty;
-                if (tmt.SearchUMemberType(new TUMemberType { TypeName=mt.TypeName, HotelCode = mt.HotelCode}).Count() > 0)
+                if (memberTypeService.SearchUMemberType(new TUMemberType { TypeName=mt.TypeName, HotelCode = mt.HotelCode}).Count() > 0)
                 {
-                    if (tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().Id != null) {
-                        mt.Id = tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().Id;
-                        mt.TypeCode = tmt.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().TypeCode;
+                    if (memberTypeService.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().Id != null) {
+                        mt.Id = memberTypeService.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().Id;
+                        mt.TypeCode = memberTypeService.SearchUMemberType(new TUMemberType { TypeName = mt.TypeName, HotelCode = mt.HotelCode }).First().TypeCode;
                     }
                 }
                 else
@@ -330,7 +330,7 @@ namespace MELREVIO.Server.Service.Common
                     mt.TypeCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(Constants.UHYLX);
                 }
 
-                tu = tmt.UpdateorAddUMemberType(mt);
+                tu = memberTypeService.UpdateorAddUMemberType(mt);
                 
                 if (Constants.SUCCESS.Equals(tu))
                 {

@@ -493,10 +493,10 @@ namespace MELREVIO.Server.Service.Common
 
                 }
                 //保存会员充值
-                IUMemberService Iser = SpringContextHolder<IUMemberService>.GetObject("UserService");
+                IUMemberService memberService = SpringContextHolder<IUMemberService>.GetObject("UserService");
 
                 //执行会员充值
-                List<long> ua = Iser.SaveRecharge_ThirdParty(new TUMember { CardNo = cardNo, HotelCode = member.HotelCode, Source = GetThirdChinese(source) }, Convert.ToDecimal(rp), Convert.ToDecimal(string.IsNullOrEmpty(gm) ? "0" : gm), isChargeCount);
+                List<long> ua = memberService.SaveRecharge_ThirdParty(new TUMember { CardNo = cardNo, HotelCode = member.HotelCode, Source = GetThirdChinese(source) }, Convert.ToDecimal(rp), Convert.ToDecimal(string.IsNullOrEmpty(gm) ? "0" : gm), isChargeCount);
                 
                 //执行成功
                 if (ua[0] > -1)
@@ -640,11 +640,11 @@ namespace MELREVIO.Server.Service.Common
                     throw new Exception("会员卡类型代码不能为空,必填!");
                 }
 
-                ITMActivitiesService Iser;
-                Iser = SpringContextHolder<ITMActivitiesService>.GetObject("MemberService");
+                ITMActivitiesService activitiesService;
+                activitiesService = SpringContextHolder<ITMActivitiesService>.GetObject("MemberService");
 
                 //执行更新
-                string res = Iser.SavePointActivivies(new TMAccrule
+                string res = activitiesService.SavePointActivivies(new TMAccrule
                 {
                     HotelCode = hotelCode,
                     Accrulename = accrulename,
@@ -774,12 +774,12 @@ namespace MELREVIO.Server.Service.Common
                 {
                     throw new Exception("兑换类型不能为空:必填!");
                 }
-                ITMActivitiesService Iser;
+                ITMActivitiesService activitiesService;
 
-                Iser = SpringContextHolder<ITMActivitiesService>.GetObject("MemberService");
+                activitiesService = SpringContextHolder<ITMActivitiesService>.GetObject("MemberService");
 
                 //执行更新
-                string res = Iser.SavePointExchangeRuleActivivies(new TMPointExchangeRule(), new TMActivities
+                string res = activitiesService.SavePointExchangeRuleActivivies(new TMPointExchangeRule(), new TMActivities
                 {
 
                     HotelCode = hotelCode,

@@ -418,7 +418,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 int repairNum = 0;
                 ReserveCounter counter = new ReserveCounter();
                 counter.Owner = this;
-                counter.State = sheet;
+                counter.Sheet = sheet;
                 counter.RoomType = x;
                 counter.ReserveRoomNum = 0;
                 List<TRRoom> rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
@@ -457,7 +457,7 @@ namespace MELREVIO.Server.Service.User.Impl
             internal sealed class ReserveCounter
             {
                 public RoomStatePrintDay Owner;
-                public RoomStatePrintSheet State;
+                public RoomStatePrintSheet Sheet;
                 public int ReserveRoomNum;
                 public TRRoomType RoomType;
 
@@ -468,7 +468,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     return Convert.ToDateTime(res["in_time"]).Date <= Owner.date.Date
                            && Owner.date.Date < Convert.ToDateTime(res["out_time"]).Date
-                           && (State.roomType == null
+                           && (Sheet.roomType == null
                                || string.IsNullOrWhiteSpace(RoomType.RoomTypeCode)
                                || res["roomtype_code"].ToString() == RoomType.RoomTypeCode);
                 }

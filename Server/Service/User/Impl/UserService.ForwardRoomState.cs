@@ -12,7 +12,7 @@ namespace MELREVIO.Server.Service.User.Impl
         /// <summary>What the forward room-state calculation of one request works on.</summary>
         private sealed class ForwardRoomScope
         {
-            public TRRoomType roomType;
+            public TRRoomType roomTypeFilter;
             public string hotelCode;
             public List<TUOrder> orders;
             public List<TRRepairPlan> repairs;
@@ -58,7 +58,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 date = date,
                 scope = new ForwardRoomScope
                 {
-                    roomType = filter,
+                    roomTypeFilter = filter,
                     hotelCode = hotelCode,
                     orders = orders,
                     repairs = repairs,
@@ -84,7 +84,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 date = date,
                 scope = new ForwardRoomScope
                 {
-                    roomType = roomType,
+                    roomTypeFilter = roomType,
                     hotelCode = hotelCode,
                     orders = BusinessDataAccessFacade.BusinessFacade.UOrderBusiness.SearchUOrder(new TUOrder { RoomTypeCode = roomType.RoomTypeCode, Hotelcode = hotelCode }),
                     repairs = BusinessDataAccessFacade.BusinessFacade.RRepairPlanBusiness.SearchArrayHasRRepairPlan(new TRRepairPlan { Type = 1, State = 0, StartTime = date, EndTime = date, HotelCode = hotelCode }),

@@ -61,7 +61,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
         private sealed partial class ForwardRoomTypeDay
         {
-            public void AddRoomTypeState(TRRoomType x)
+            public void AddRoomTypeState(TRRoomType roomType)
             {
                 forwardRoomState roomState = new forwardRoomState();
                 List<memberTypePrice> memberPrices = new List<memberTypePrice>();
@@ -72,7 +72,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 List<TRRoom> rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
                 {
                     Publish = 1,
-                    RoomTypeCode = scope.roomType != null ? x.RoomTypeCode : string.Empty,
+                    RoomTypeCode = scope.roomTypeFilter != null ? roomType.RoomTypeCode : string.Empty,
                     HotelCode = scope.hotelCode,
                     LockRoom = 1
                 });
@@ -101,7 +101,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     HotelCode = scope.hotelCode,
                     TypeCode = "UHYLX150114000001",
-                    RoomtypeCode = x.RoomTypeCode
+                    RoomtypeCode = roomType.RoomTypeCode
                 }, null);
                 // Every room type must have a retail price row, because that price is used for the
                 // retail member type and for the printed retail price; without it the whole
@@ -117,9 +117,9 @@ namespace MELREVIO.Server.Service.User.Impl
                 // type filter is set, every reservation of the hotel counts.
                 scope.reserves.Where(res => Convert.ToDateTime(res["in_time"]).Date <= date.Date
                                           && date.Date < Convert.ToDateTime(res["out_time"]).Date
-                                          && (scope.roomType == null
-                                              || string.IsNullOrWhiteSpace(x.RoomTypeCode)
-                                              || res["roomtype_code"].ToString() == x.RoomTypeCode))
+                                          && (scope.roomTypeFilter == null
+                                              || string.IsNullOrWhiteSpace(roomType.RoomTypeCode)
+                                              || res["roomtype_code"].ToString() == roomType.RoomTypeCode))
                             .ToList()
                             .ForEach(y => reserveRoomNum += Convert.ToInt32(y["amount"]));
 
@@ -131,13 +131,13 @@ namespace MELREVIO.Server.Service.User.Impl
                     {
                         HotelCode = scope.hotelCode,
                         TypeCode = memberType.TypeCode,
-                        RoomtypeCode = x.RoomTypeCode
+                        RoomtypeCode = roomType.RoomTypeCode
                     }, null).First();
                     string price = roomPrice.DiscountPrice.ToString();
                     List<THEventRoomPrice> eventRoomPrices = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                     {
                         HotelCode = scope.hotelCode,
-                        RoomTypeCode = x.RoomTypeCode
+                        RoomTypeCode = roomType.RoomTypeCode
                     });
                     if (!string.IsNullOrEmpty(memberType.TypeCode))
                     {
@@ -147,7 +147,7 @@ namespace MELREVIO.Server.Service.User.Impl
                             List<THEventRoomPrice> allEventPrices = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                             {
                                 HotelCode = scope.hotelCode,
-                                RoomTypeCode = x.RoomTypeCode
+                                RoomTypeCode = roomType.RoomTypeCode
                             });
                             // The loop runs days + 1 times, so both the begin and end dates are
                             // included. Example: days = 2 gives three dates.
@@ -176,7 +176,7 @@ namespace MELREVIO.Server.Service.User.Impl
                                             // hotel but not for this room type.
                                             eventPrice = allEventPrices.Where(p => p.EventCode == item.EventCode
                                                                                    && p.HotelCode == scope.hotelCode
-                                                                                   && p.RoomTypeCode == x.RoomTypeCode).First();
+                                                                                   && p.RoomTypeCode == roomType.RoomTypeCode).First();
                                             List<THEventTarget> memberTargets = BusinessDataAccessFacade.BusinessFacade.HEventTargetBusiness.SearchTHEventTarget(new THEventTarget
                                             {
                                                 HotelCode = scope.hotelCode,
@@ -288,7 +288,7 @@ namespace MELREVIO.Server.Service.User.Impl
                             THEventRoomPrice eventPrice = BusinessDataAccessFacade.BusinessFacade.HEventRoomPriceBusiness.SearchTHEventRoomPrice(new THEventRoomPrice
                             {
                                 HotelCode = scope.hotelCode,
-                                RoomTypeCode = x.RoomTypeCode
+                                RoomTypeCode = roomType.RoomTypeCode
                             }).First();
                             List<THEventMain> events = BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.SelectTHEventMainByEventRoom(new THEventMain
                             {
@@ -332,16 +332,16 @@ namespace MELREVIO.Server.Service.User.Impl
                 // Rooms can go negative when reservations exceed free rooms; no clamp is applied.
                 // Example: 10 rooms, 3 occupied, 1 in repair, 8 reserved gives -2.
                 canOrderNum = rooms.Count - checkInNum - repairNum - reserveRoomNum;
-                roomState.roomTypeCode = x.RoomTypeCode;
-                roomState.roomTypeName = x.RoomTypeTitle;
+                roomState.roomTypeCode = roomType.RoomTypeCode;
+                roomState.roomTypeName = roomType.RoomTypeTitle;
                 roomState.canOrderNum = canOrderNum.ToString();
                 roomState.retailPrice = retailPrice.DiscountPrice.ToString();
                 // Across calls for the same room type only the smallest available count survives,
                 // so the row ends up showing the tightest day of the range; a later call with an
                 // equal or larger count is dropped along with its price list.
-                if (scope.forwardRoomstates.Where(p => p.roomTypeCode == x.RoomTypeCode).Count() > 0)
+                if (scope.forwardRoomstates.Where(p => p.roomTypeCode == roomType.RoomTypeCode).Count() > 0)
                 {
-                    forwardRoomState existing = scope.forwardRoomstates.Where(p => p.roomTypeCode == x.RoomTypeCode).First();
+                    forwardRoomState existing = scope.forwardRoomstates.Where(p => p.roomTypeCode == roomType.RoomTypeCode).First();
                     // Comparing parsed strings works because canOrderNum is always written from an
                     // int in this method.
                     if (int.Parse(roomState.canOrderNum) < int.Parse(existing.canOrderNum))
@@ -375,14 +375,14 @@ namespace MELREVIO.Server.Service.User.Impl
             public FWardRoomState col2;
             public string temphotelcode;
             public UserService service;
-            public TRRoomType roomType;
+            public TRRoomType roomTypeFilter;
 
-            public void AddRoomTypeHeadings(TRRoomType x)
+            public void AddRoomTypeHeadings(TRRoomType roomType)
             {
                 // Rows are grouped by hotel, and the hotel name is printed only on the first room
                 // type of each hotel. FirstOrDefault throws on .HotelCode if the room type's hotel
                 // is not in hotelList.
-                if (temphotelcode == hotelList.FirstOrDefault(hotelcodex => hotelcodex.HotelCode == x.HotelCode).HotelCode)
+                if (temphotelcode == hotelList.FirstOrDefault(hotelcodex => hotelcodex.HotelCode == roomType.HotelCode).HotelCode)
                 {
                     // Two cells are added each time to match the two rows per room type, sale
                     // count and reserved count, so the columns stay aligned.
@@ -391,12 +391,12 @@ namespace MELREVIO.Server.Service.User.Impl
                 }
                 else
                 {
-                    string hotelName = hotelList.FirstOrDefault(hotelcodex => hotelcodex.HotelCode == x.HotelCode).Name;
+                    string hotelName = hotelList.FirstOrDefault(hotelcodex => hotelcodex.HotelCode == roomType.HotelCode).Name;
                     col0.Content.Add("@" + hotelName);
                     col0.Content.Add("@");
-                    temphotelcode = x.HotelCode;
+                    temphotelcode = roomType.HotelCode;
                 }
-                col1.Content.Add("@" + x.RoomTypeTitle);
+                col1.Content.Add("@" + roomType.RoomTypeTitle);
                 // Each room type takes two rows, so every column gets exactly two entries per
                 // call.
                 col2.Content.Add("@@可售数");
@@ -411,7 +411,7 @@ namespace MELREVIO.Server.Service.User.Impl
             public DateTime date;
             public FWardRoomState model;
 
-            public void AddRoomTypeCounts(TRRoomType x)
+            public void AddRoomTypeCounts(TRRoomType roomType)
             {
                 int canOrderNum = 0;
                 int checkInNum = 0;
@@ -419,12 +419,12 @@ namespace MELREVIO.Server.Service.User.Impl
                 ReserveCounter counter = new ReserveCounter();
                 counter.Owner = this;
                 counter.Sheet = sheet;
-                counter.RoomType = x;
+                counter.RoomType = roomType;
                 counter.ReserveRoomNum = 0;
                 List<TRRoom> rooms = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom
                 {
                     Publish = 1,
-                    RoomTypeCode = sheet.roomType != null ? x.RoomTypeCode : string.Empty,
+                    RoomTypeCode = sheet.roomTypeFilter != null ? roomType.RoomTypeCode : string.Empty,
                     HotelCode = sheet.hotelCode,
                     LockRoom = 1
                 });
@@ -468,7 +468,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     return Convert.ToDateTime(res["in_time"]).Date <= Owner.date.Date
                            && Owner.date.Date < Convert.ToDateTime(res["out_time"]).Date
-                           && (Sheet.roomType == null
+                           && (Sheet.roomTypeFilter == null
                                || string.IsNullOrWhiteSpace(RoomType.RoomTypeCode)
                                || res["roomtype_code"].ToString() == RoomType.RoomTypeCode);
                 }

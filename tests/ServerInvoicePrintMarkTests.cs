@@ -7,9 +7,9 @@ using Xunit;
 namespace MELREVIO.Server.Tests
 {
     /// <summary>Print-output marks on invoice rows, called on the service class against MariaDB.</summary>
-    public class ServerHotelService59Tests : IDisposable
+    public class ServerInvoicePrintMarkTests : IDisposable
     {
-        private readonly string prefix = "T59" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string prefix = "TPM" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         public void Dispose()
         {

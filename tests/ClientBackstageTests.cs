@@ -15,7 +15,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The back-office part (001): each job's server calls as its view model or screen makes them, against a
+    /// The back-office module (Backstage): each job's server calls as its view model or screen makes them, against a
     /// running server, and the checks the view models make before calling it.
     /// </summary>
     [Collection("CustomShowMessage")]

@@ -14,7 +14,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// Breakfast vouchers (002: BreakfastManagementVM with its reissue and recycle windows) of a stay checked in the check-in
+    /// Breakfast vouchers (CheckIn: BreakfastManagementVM with its reissue and recycle windows) of a stay checked in the check-in
     /// window's way. The voucher screens' view models touch the print models, whose WPF members do not load under Mono, so
     /// their calls are made with the objects they build, and the print data is asked of the server's own service.
     /// </summary>

@@ -12,7 +12,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The check-in standards part (003): ordinary, hourly and special standards with their room-type prices,
+    /// The check-in standards module (CheckInStandard): ordinary, hourly and special standards with their room-type prices,
     /// each job's server calls as its view model makes them, and the checks made before saving.
     /// </summary>
     public class ClientCheckInStandardTests

@@ -20,7 +20,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The check-in part (002): each job's server calls as its view model makes them, against a running server.
+    /// The check-in module (CheckIn): each job's server calls as its view model makes them, against a running server.
     /// </summary>
     public class ClientCheckInTests
     {

@@ -13,7 +13,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The shared client services (007): the pickers' and price helpers' server calls as the code makes them, and the
+    /// The shared client services (Common): the pickers' and price helpers' server calls as the code makes them, and the
     /// event-price rules they rest on.
     /// </summary>
     public class ClientCommonTests

@@ -12,7 +12,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The customer-management part (004): each job's server calls as its view models make them, against a running server.
+    /// The customer-management module (CustomerManagement): each job's server calls as its view models make them, against a running server.
     /// </summary>
     public class ClientCustomerManagementTests
     {

@@ -12,7 +12,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The depot part (005): each job's server calls as its view model makes them, and the checks its view
+    /// The depot module (DepotManagement): each job's server calls as its view model makes them, and the checks its view
     /// models make before calling.
     /// </summary>
     public class ClientDepotManagementTests

@@ -16,7 +16,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The booking part (006): each job's server calls as its view model makes them, against a running server;
+    /// The booking module (DestineManagement): each job's server calls as its view model makes them, against a running server;
     /// the booking window, the board, the order search and the booked-rooms list run their own view models.
     /// </summary>
     [Collection("CustomShowMessage")]

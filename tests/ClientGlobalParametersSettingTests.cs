@@ -9,7 +9,7 @@ using Xunit;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The global parameters part (008): browsing and saving the parameters through GlobalSettingVm, and the
+    /// The global parameters module (GlobalParametersSetting): browsing and saving the parameters through GlobalSettingVm, and the
     /// editors that write a parameter's value (the save queue follows the parameter's change notice).
     /// </summary>
     public class ClientGlobalParametersSettingTests

@@ -14,7 +14,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The guest part (009): each job's server calls as its view model makes them, against a running server.
+    /// The guest module (GuestInformation): each job's server calls as its view model makes them, against a running server.
     /// </summary>
     [Collection("CustomShowMessage")]
     public class ClientGuestInformationTests

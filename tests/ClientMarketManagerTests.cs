@@ -16,7 +16,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The marketing part (011): member upgrade rules and points accrual rules, each job's server calls as its
+    /// The marketing module (MarketManager): member upgrade rules and points accrual rules, each job's server calls as its
     /// view model makes them, and the checks made before saving.
     /// </summary>
     [Collection("CustomShowMessage")]

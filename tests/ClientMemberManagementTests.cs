@@ -16,7 +16,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The member part (012): each job's server calls as its view model makes them, and the checks its view
+    /// The member module (MemberManagement): each job's server calls as its view model makes them, and the checks its view
     /// models make before calling.
     /// </summary>
     [Collection("CustomShowMessage")]

@@ -11,7 +11,7 @@ using Xunit;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The print part (013): the print settings and history that CommonPrintNew reads and writes, and the
+    /// The print module (PrintDocument): the print settings and history that CommonPrintNew reads and writes, and the
     /// templates it loads by the document names the server sets.
     /// </summary>
     public class ClientPrintDocumentTests

@@ -12,7 +12,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The reception part (014): each job's server calls as its view model makes them, against a running server.
+    /// The reception module (Reception): each job's server calls as its view model makes them, against a running server.
     /// </summary>
     public class ClientReceptionTests
     {

@@ -17,7 +17,7 @@ using StorePar = Model.WWarehouseService.ReportInPutParStore;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The report part (015): each report's server calls as its view makes them (values at the screen's
+    /// The report module (Reports): each report's server calls as its view makes them (values at the screen's
     /// defaults), against a running server; then the rules the reports rest on.
     /// </summary>
     public class ClientReportsTests
@@ -570,7 +570,7 @@ namespace MELREVIO.Client.Tests
         }
     }
 
-    /// <summary>The company and agency reports (015) on charges put to companies and agencies in GuaWindow (GuaVM, which shows its messages).</summary>
+    /// <summary>The company and agency reports on charges put to companies and agencies in GuaWindow (GuaVM, which shows its messages).</summary>
     [Collection("CustomShowMessage")]
     public class ClientReportsCustomerTests
     {

@@ -9,7 +9,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The room-management part (016): each job's server calls as its view model makes them, against a running server.
+    /// The room-management module (RoomManager): each job's server calls as its view model makes them, against a running server.
     /// </summary>
     public class ClientRoomManagerTests
     {

@@ -13,7 +13,7 @@ using CheckInRoomPara = Model.HotelService.CheckInRoomPara;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The windows the room-status board (016 RoomStateView) opens on an occupied room, each through the
+    /// The windows the room-status board (RoomManager RoomStateView) opens on an occupied room, each through the
     /// Model.ServiceConnect calls it makes, in its order, against a running server (WPF windows do not load here).
     /// </summary>
     public class ClientRoomStateBoardTests : IDisposable

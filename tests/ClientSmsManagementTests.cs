@@ -16,7 +16,7 @@ using static MELREVIO.Client.Tests.ClientSession;
 namespace MELREVIO.Client.Tests
 {
     /// <summary>
-    /// The SMS part (017): each job's server calls as its view model makes them, and the checks its view models
+    /// The SMS module (SmsManagement): each job's server calls as its view model makes them, and the checks its view models
     /// make before calling.
     /// </summary>
     [Collection("CustomShowMessage")]

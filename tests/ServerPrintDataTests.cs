@@ -76,7 +76,7 @@ namespace MELREVIO.Tests
     using Xunit;
 
     /// <summary>
-    /// The print data (013) of a stay checked in from the client: asked of the service class, as the client's print
+    /// The print data of a stay checked in from the client: asked of the service class, as the client's print
     /// models carry WPF members that do not load under Mono.
     /// </summary>
     public class ServerStayPrintDataTests

@@ -16,7 +16,7 @@ using Constants = MELREVIO.Server.Common.Constants;
 
 namespace MELREVIO.Tests
 {
-    /// <summary>The server operations the reception part (014) rests on, called on the service classes against MariaDB.</summary>
+    /// <summary>The server operations the reception module rests on, called on the service classes against MariaDB.</summary>
     public class ServerReceptionTests : IDisposable
     {
         private readonly string order = ServerCall.NewCode("RCP");

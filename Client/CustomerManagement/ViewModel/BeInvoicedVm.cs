@@ -107,11 +107,11 @@ namespace CustomerManagement.ViewModel
             // over-invoice warning.
             ConsumAmount = SelectedHUnitAccount._money ?? 0;
             InvoiceRecordsList.Clear();
-            THInvoiceRecords ss = new THInvoiceRecords();
+            THInvoiceRecords condition = new THInvoiceRecords();
             // Invoice records are linked to the account through its id, stored as a string in
             // _order_no.
-            ss._order_no = SelectedHUnitAccount._id.ToString();
-            InvoiceRecordsList = HotelConnect.SearchHInvoiceRecords(ss).List;
+            condition._order_no = SelectedHUnitAccount._id.ToString();
+            InvoiceRecordsList = HotelConnect.SearchHInvoiceRecords(condition).List;
             //已开票=开票累加之和
             OfInvoicedAmount = InvoiceRecordsList.Sum(cc => cc._invoice_amount.Value);
             GuestName = SelectedHUnitAccount._custom_name;

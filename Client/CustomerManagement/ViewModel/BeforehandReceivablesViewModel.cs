@@ -162,10 +162,10 @@ namespace CustomerManagement.ViewModel
         {
             // Any message from CheckAllInput is shown, and Save returns false before anything is
             // written.
-            var oringestr = CheckAllInput();
-            if (!string.IsNullOrWhiteSpace(oringestr))
+            var inputError = CheckAllInput();
+            if (!string.IsNullOrWhiteSpace(inputError))
             {
-                CustomShowMessage.ShowMessage(null,new EventHandlerArgs{Message = oringestr});
+                CustomShowMessage.ShowMessage(null,new EventHandlerArgs{Message = inputError});
                 return false;
             }
             var saveunit = new THUnitAccount
@@ -337,10 +337,10 @@ namespace CustomerManagement.ViewModel
             {
                 string AuthCode = null;
                 //验证输入
-                var orningStr = CheckAllInput();
-                if (!string.IsNullOrWhiteSpace(orningStr))
+                var inputError = CheckAllInput();
+                if (!string.IsNullOrWhiteSpace(inputError))
                 {
-                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = orningStr });
+                    CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = inputError });
                     return;
                 }
                 var unitForPay = new THUnitAccount()

@@ -477,17 +477,17 @@ namespace CustomerManagement.ViewModel
                 #region 折扣标准处理
                 // Null when the stored standard code matches no standard.
                 i._SelectStandard = AllStandardObc.FirstOrDefault(st => st._standard_code == mitem._standard);
-                ObservableCollection<TUMedRakeBack> tmedack = UserConnect.SearchUMedRakeBack(new TUMedRakeBack { _medi_code = mitem._medi_code });//根据代码查询中介返佣列表
+                ObservableCollection<TUMedRakeBack> rakeBacks = UserConnect.SearchUMedRakeBack(new TUMedRakeBack { _medi_code = mitem._medi_code });//根据代码查询中介返佣列表
                 #endregion
-                if (tmedack.Count > 0)
+                if (rakeBacks.Count > 0)
                 {
-                    foreach (TUMedRakeBack med in tmedack)
+                    foreach (TUMedRakeBack med in rakeBacks)
                     {
-                        uMedRakeBackModel ronmtpe = new uMedRakeBackModel();
+                        uMedRakeBackModel rakeBackModel = new uMedRakeBackModel();
                         TRRoomType rtype = _rRoomTypeList.FirstOrDefault(t => t._room_type_code.Equals(med._room_type_code));
-                        ronmtpe._room_type_tile = rtype == null ? null : rtype._room_type_title;
-                        ronmtpe._uMedRakeBack = med;
-                        i._uMedRakeBack.Add(ronmtpe);
+                        rakeBackModel._room_type_tile = rtype == null ? null : rtype._room_type_title;
+                        rakeBackModel._uMedRakeBack = med;
+                        i._uMedRakeBack.Add(rakeBackModel);
                     }
                 }
                 else

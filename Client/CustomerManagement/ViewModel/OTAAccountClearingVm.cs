@@ -960,14 +960,14 @@ namespace CustomerManagement.ViewModel
             // opens, and is shared with the reversal window.
             UnitAccountsorder.CustomAccNo = _UnitAccount._medi_code;
             UnitAccountsorder._hotelcode = ((THUser)User.GetUser())._hotel_code;
-            var oa = new WXinWindow(UnitAccountsorder, UnitAddHAccounts, new ObservableCollection<Accounts>(), "1");
-            oa.ShowDialog();
+            var wxinWindow = new WXinWindow(UnitAccountsorder, UnitAddHAccounts, new ObservableCollection<Accounts>(), "1");
+            wxinWindow.ShowDialog();
             // Mobile payments are added as fixed lines, and only after the password check passes.
-            if (oa != null && oa.UnitAddAccountsList != null && oa.AccountsOrders.IsVerifyPassword == true)
+            if (wxinWindow != null && wxinWindow.UnitAddAccountsList != null && wxinWindow.AccountsOrders.IsVerifyPassword == true)
             {
                 var item = new ReceivablesModel();
                 var Rebate = new RebateModel();
-                item.UnitAccount = oa.UnitAddAccountsList;
+                item.UnitAccount = wxinWindow.UnitAddAccountsList;
                 item.isCanEnable = false;
                 item._Rebate = Rebate;
                 item._Rebate._RebateCode = item.UnitAccount._business_type;
@@ -985,13 +985,13 @@ namespace CustomerManagement.ViewModel
         {
             UnitAccountsorder.CustomAccNo = _UnitAccount._medi_code;
             UnitAccountsorder._hotelcode = ((THUser)User.GetUser())._hotel_code;
-            var aw = new AliPayWindow(UnitAccountsorder, UnitAddHAccounts, new ObservableCollection<Accounts>(), "1");
-            aw.ShowDialog();
-            if (aw != null && aw.UnitAddAccountsList != null && aw.AccountsOrders.IsVerifyPassword == true)
+            var aliPayWindow = new AliPayWindow(UnitAccountsorder, UnitAddHAccounts, new ObservableCollection<Accounts>(), "1");
+            aliPayWindow.ShowDialog();
+            if (aliPayWindow != null && aliPayWindow.UnitAddAccountsList != null && aliPayWindow.AccountsOrders.IsVerifyPassword == true)
             {
                 var item = new ReceivablesModel();
                 var Rebate = new RebateModel();
-                item.UnitAccount = aw.UnitAddAccountsList;
+                item.UnitAccount = aliPayWindow.UnitAddAccountsList;
                 item.isCanEnable = false;
                 item._Rebate = Rebate;
                 item._Rebate._RebateCode = item.UnitAccount._business_type;

@@ -786,10 +786,10 @@ namespace DepotManagement.ViewModels
             // Deletion is a soft delete by setting _stop to -1, not a removal of the record.
             WWarehouseService.TWGoods t = new WWarehouseService.TWGoods { _id = AddgGoods._id, _stop = -1 };
 
-            var vr = WareHouseConnect.QueryWGoodsStore(new WWarehouseService.TWGoodsStore() { _goods_code = AddgGoods._goods_code });
+            var goodsStores = WareHouseConnect.QueryWGoodsStore(new WWarehouseService.TWGoodsStore() { _goods_code = AddgGoods._goods_code });
             // Any warehouse stock record with a positive count blocks deletion; goods with no
             // stock records at all can be deleted.
-            foreach (var i in vr)
+            foreach (var i in goodsStores)
             {
                 if (i.GoodsStoreNum > 0)
                 {

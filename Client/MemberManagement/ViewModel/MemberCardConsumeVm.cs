@@ -520,12 +520,12 @@ namespace MemberManagement.ViewModel
             {
                 decimal? money = members.First()._consume_money;                       //会员余额 
                 decimal currentCharge = 0.00M;                                               //本次充值
-                var ccms = ServiceConnect.HotelConnect.SearchHUnitAccount(new THUnitAccount() { _order_no = obj._order_no }).ToList();
-                if (ccms.Count > 0)
+                var rechargeLines = ServiceConnect.HotelConnect.SearchHUnitAccount(new THUnitAccount() { _order_no = obj._order_no }).ToList();
+                if (rechargeLines.Count > 0)
                 {
                     // Only positive amounts count. Both the paid line and the gift line add to the
                     // total, so a recharge can only be undone while the balance still covers both.
-                    ccms.ForEach(x => currentCharge += x._money > 0 ? x._money.HasValue ? x._money.Value : 0 : 0);
+                    rechargeLines.ForEach(x => currentCharge += x._money > 0 ? x._money.HasValue ? x._money.Value : 0 : 0);
                 }
                 // If the balance is null, this comparison is false and the undo goes on to the
                 // confirmation step.

@@ -457,9 +457,9 @@ namespace MemberManagement.ViewModel
             // recent search.
             var page = MemberConnect.SearchMemberCousume(tuMember, null);
             // Export rows are sorted newest first, regardless of the on-screen order.
-            var linp = page.List.OrderByDescending(x => x._consume_time);
+            var newestFirst = page.List.OrderByDescending(x => x._consume_time);
             var obc = new ObservableCollection<MemberConsumer>();
-            foreach (TMemberCousume tMemberCousume in linp)
+            foreach (TMemberCousume tMemberCousume in newestFirst)
             {
                 var memberConsumer = new MemberConsumer();
                 memberConsumer.TuMemberCousume = tMemberCousume;

@@ -267,14 +267,14 @@ namespace MemberManagement.ViewModel
         {
             get
             {
-                return new DelegateCommand(addi);
+                return new DelegateCommand(AddRule);
             }
         }
 
         /// <summary>
         /// Adds an empty tier that defaults to ratio mode and marks the activity with _flag 1.
         /// </summary>
-        private void addi()
+        private void AddRule()
         {
             var ruleModel=new RuleModel();
                 RuleModelList.Add(ruleModel);

@@ -84,9 +84,9 @@ namespace MemberManagement.ViewModel
         /// </summary>
         public ICommand AddCommand
         {
-            get { return new DelegateCommand(addi); }
+            get { return new DelegateCommand(AddRechargeActivity); }
         }
-        private void addi()
+        private void AddRechargeActivity()
         {
             // A null selection tells the dialog to add a new activity rather than edit one.
             SelectedMemberRechargeRule = null;
@@ -106,9 +106,9 @@ namespace MemberManagement.ViewModel
         /// </summary>
         public ICommand EditCommand
         {
-            get { return new DelegateCommand<MemberRechargeRuleModel>(Editi); }
+            get { return new DelegateCommand<MemberRechargeRuleModel>(EditRechargeActivity); }
         }
-        private void Editi(MemberRechargeRuleModel obj)
+        private void EditRechargeActivity(MemberRechargeRuleModel obj)
         {
             SelectedMemberRechargeRule = obj;
         
@@ -126,11 +126,11 @@ namespace MemberManagement.ViewModel
         /// </summary>
         public ICommand DelCommand
         {
-            get { return new DelegateCommand<MemberRechargeRuleModel>(Deli); }
+            get { return new DelegateCommand<MemberRechargeRuleModel>(DeleteRechargeActivity); }
         }
 
         //删除操作
-        private void Deli(MemberRechargeRuleModel obj)
+        private void DeleteRechargeActivity(MemberRechargeRuleModel obj)
         {
             SelectedMemberRechargeRule = obj;
             // The rule's store value modes and amount present rules are collected so the delete

@@ -741,10 +741,7 @@ namespace CustomerManagement.ViewModel
         /// </summary>
         private object DataTransformFunc(string name, object value)
         {
-            object _formatedValue = null;
-            _formatedValue = value;
-
-            return _formatedValue;
+            return value;
         }
 
         private Dictionary<string, string> CreateDic()
@@ -772,8 +769,7 @@ namespace CustomerManagement.ViewModel
         {
             // Copies the current page's list so the export is not affected by a refresh that
             // clears the bound collection. Only the loaded page is exported.
-            List<Model.HotelModels.UnitAccountModel> list1 = new List<Model.HotelModels.UnitAccountModel>(_UnitAcccountList);
-            return list1;
+            return new List<Model.HotelModels.UnitAccountModel>(_UnitAcccountList);
 
         }
 

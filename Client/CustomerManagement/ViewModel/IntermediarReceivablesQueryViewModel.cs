@@ -808,8 +808,7 @@ namespace CustomerManagement.ViewModel
             // A null page asks for the whole result set instead of one page, using the filter of
             // the most recent query.
             var model = HotelConnect.SearchMediAccountByMediNamePage(_thUnitAccout, null);
-            var list = model.List.ToList();
-            return list;
+            return model.List.ToList();
         }
         #endregion
         #endregion

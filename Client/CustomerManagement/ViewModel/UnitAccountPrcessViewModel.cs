@@ -762,10 +762,8 @@ namespace CustomerManagement.ViewModel
 
         private object DataTransformFunc(string name, object value)
         {
-            object result = null;
             // Values are written to Excel unchanged.
-            result = value;
-            return result;
+            return value;
         }
         /// <summary>
         /// 创建列格式字典
@@ -804,8 +802,7 @@ namespace CustomerManagement.ViewModel
         private List<UnitAccountModel> CreateExportDataSoure()
         {
             // Exports only the rows currently loaded, which is the last page fetched by Refresh.
-            List<UnitAccountModel> exportData = _UnitAcccountList.ToList();
-            return exportData;
+            return _UnitAcccountList.ToList();
         }
 
         #endregion

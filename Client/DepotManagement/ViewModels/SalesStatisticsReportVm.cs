@@ -175,9 +175,7 @@ namespace DepotManagement.ViewModels
         /// </summary>
         private object DataTransformFunc(string name, object value)
         {
-            object result = null;
-            result = value;
-            return result;
+            return value;
         }
 
         private Dictionary<string, string> CreateDic()
@@ -201,10 +199,7 @@ namespace DepotManagement.ViewModels
         {
             // Queries the service again instead of exporting WSaleList, so rows added or changed
             // since the search do appear in the file.
-            ObservableCollection<WSale> ro = WareHouseConnect.SearchWSale(sale);
-            List<WSale> arrList = ro.ToList<WSale>();
-
-            return arrList;
+            return WareHouseConnect.SearchWSale(sale).ToList<WSale>();
         }
 
 #endregion

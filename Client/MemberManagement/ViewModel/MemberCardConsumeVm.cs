@@ -724,9 +724,7 @@ namespace MemberManagement.ViewModel
         private object DataTransformFunc(string name, object value)
         {
             // This returns every value unchanged. The column titles come from CreateDic.
-            object retValue = null;
-            retValue = value;
-            return retValue;
+            return value;
         }
 
         /// <summary>
@@ -758,8 +756,7 @@ namespace MemberManagement.ViewModel
         private List<TMemberCardConsume> CreateExportDataSoure()
         {
             // Passing null for paging asks for every matching row, not only the page on screen.
-            List<TMemberCardConsume> list = ServiceConnect.MemberConnect.QueryTuMembeCardConsume(this.tuMember, null).List.ToList();
-            return list;
+            return ServiceConnect.MemberConnect.QueryTuMembeCardConsume(this.tuMember, null).List.ToList();
         }
 
         #endregion

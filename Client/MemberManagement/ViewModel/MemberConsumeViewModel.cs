@@ -417,9 +417,7 @@ namespace MemberManagement.ViewModel
         /// </summary>
         private object DataTransformFunc(string name, object value)
         {
-            object temp = null;
-            temp = value;
-            return temp;
+            return value;
         }
 
         /// <summary>

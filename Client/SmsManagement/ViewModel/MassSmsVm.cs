@@ -297,7 +297,7 @@ namespace SmsManagement.ViewModel
         private void ExecCloseCommand(object obj)
         {
             // The parameter carries the CustomerCode of the entry being removed.
-            string customCode = (string)obj.ToString();
+            string customCode = obj.ToString();
             var deleteItem = CustomerList.FirstOrDefault(x => x.CustomerCode == customCode);
             CustomerList.Remove(deleteItem);
             // Removing "all members" drops every snapshot member and clears the whole

@@ -338,65 +338,65 @@ namespace GlobalParametersSetting.ViewModel
             // Snapshot of the queue taken before validation; this array is what gets sent.
             var list = new THSysConstant[_thSysConstants.Count];
             _thSysConstants.CopyTo(list);
-            var count1 = _thSysConstants.Where(p =>
+            var badDepositAmounts = _thSysConstants.Where(p =>
             {
                 // A null _name throws NullReferenceException in these filters.
                 return (p._name.Equals("催押金金额") && !Isnumber(p._first_value));
             }).ToList();
-            var count3 = _thSysConstants.Where(p =>
+            var badDepositReminders = _thSysConstants.Where(p =>
             {
                 return (p._name.Equals("催押提醒") && !Isnumber(p._first_value));
             }).ToList();
-            var count4 = _thSysConstants.Where(c =>
+            var badBookingCancelTimes = _thSysConstants.Where(c =>
                 {
                     return (c._name.Equals("客房预订取消时间") && !Isnumber(c._first_value));
                 }
                 ).ToList();
-            var count5 = _thSysConstants.Where(c =>
+            var badHourlyReminderTimes = _thSysConstants.Where(c =>
                 {
                     return (c._name.Equals("钟点房自动提醒时间") && !Isnumber(c._first_value));
                 }
                 ).ToList();
-            var count6 = _thSysConstants.Where(c =>
+            var tooLongDepositNotes = _thSysConstants.Where(c =>
                 {
                     // Limit is 256 characters, so 257 fails. A null _first_value throws here.
                     return (c._name.Equals("押金单信息") && c._first_value.Length > 256);
                 }
                 ).ToList();
-            var countIssuse = _thSysConstants.Where(c =>
+            var missingShiftNotes = _thSysConstants.Where(c =>
             {
                 // With P-ZCJ set to "1", the note in _second_value must not be empty.
                 return (c._code == "P-ZCJ" && c._first_value == "1" && string.IsNullOrEmpty(c._second_value));//如果按班次定义 则 补充说明不允许为空
             }).ToList();
-            if (countIssuse.Count > 0)
+            if (missingShiftNotes.Count > 0)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "开启此功能必须填写说明" });
                 return;
             }
 
-            if (count6.Count > 0)
+            if (tooLongDepositNotes.Count > 0)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "押金单信息最多能输入256个字符" });
                 return;
             }
 
-            if (count4.Count > 0)
+            if (badBookingCancelTimes.Count > 0)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "客房预订取消时间需为数字" });
                 return;
             }
-            if (count5.Count > 0)
+            if (badHourlyReminderTimes.Count > 0)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "钟点房自动提醒时间需为数字" });
                 return;
             }
-            if (count3.Count > 0)
+            if (badDepositReminders.Count > 0)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "催押提醒需为数字" });
                 return;
             }
 
-            if (count1.Count > 0)
+            if (badDepositAmounts.Count > 0)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "催押金金额需为数字" });
                 return;

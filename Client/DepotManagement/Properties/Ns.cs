@@ -1,4 +1,4 @@
-// The namespace PutInStockViewModel.cs imports; the part uses no type of it.
+// The namespace PutInStockViewModel.cs imports; nothing in this project uses a type of it.
 namespace Report.DocumentRenderer
 {
 }

@@ -1,4 +1,4 @@
-// The namespace IntegrexChange.xaml.cs imports; the part uses no type of it.
+// The namespace IntegrexChange.xaml.cs imports; nothing in this project uses a type of it.
 namespace MemberManagement.Properties
 {
 }

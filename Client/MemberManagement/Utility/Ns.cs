@@ -1,4 +1,4 @@
-// The namespace MemberRechargeViewModel.cs imports; the part uses no type of it.
+// The namespace MemberRechargeViewModel.cs imports; nothing in this project uses a type of it.
 namespace MemberManagement.Utility
 {
 }

@@ -1,4 +1,4 @@
-// What the check-in part (002) needs of Common beyond its own files.
+// What the CheckIn part needs of Common beyond its own files.
 namespace Common
 {
     /// <summary>Amount text in Chinese capitals, called on the amount string itself.</summary>

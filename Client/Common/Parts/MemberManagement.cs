@@ -1,4 +1,4 @@
-// What the member-management part (012) needs of Common.
+// What the MemberManagement part needs of Common.
 namespace Common
 {
     /// <summary>Customer kind of a unit-account entry (_custom_type); members are 2.</summary>

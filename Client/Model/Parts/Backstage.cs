@@ -3,7 +3,7 @@ using Model.ServiceConnect;
 
 namespace Model.HotelService
 {
-    /// <summary>The operations of the server's IRoleService that part 001 calls (adding a role).</summary>
+    /// <summary>The operations of the server's IRoleService that Backstage calls (adding a role).</summary>
     [ServiceContract(Name = "IRoleService", Namespace = "http://tempuri.org/")]
     public interface IBackstageRoleService
     {
@@ -11,7 +11,7 @@ namespace Model.HotelService
         string UpdateorAddHRole(Model.HotelService.THRole obj);
     }
 
-    /// <summary>The operations of the server's IPermissionService that part 001 calls (every right there is).</summary>
+    /// <summary>The operations of the server's IPermissionService that Backstage calls (every right there is).</summary>
     [ServiceContract(Name = "IPermissionService", Namespace = "http://tempuri.org/")]
     public interface IBackstagePermissionService
     {
@@ -42,7 +42,7 @@ namespace Model.HotelService
         public bool IsSelected { get; set; }
     }
 
-    /// <summary>The operations of the server's IHotelService that part 001 calls beyond the generated contract.</summary>
+    /// <summary>The operations of the server's IHotelService that Backstage calls beyond the generated contract.</summary>
     [ServiceContract(Name = "IHotelService", Namespace = "http://tempuri.org/")]
     public interface IBackstageHotelService
     {

@@ -1,4 +1,4 @@
-// What the check-in part (002) needs of Model beyond the generated service references.
+// What the CheckIn part needs of Model beyond the generated service references.
 using System;
 using System.Runtime.Serialization;
 

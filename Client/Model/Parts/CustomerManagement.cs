@@ -1,4 +1,4 @@
-// What the customer-management part (004) and its readers (014 refunds, 015 reports) need of Model.
+// What the CustomerManagement part and its readers (Reception refunds, Reports) need of Model.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// What the depot part (005) needs of Model beyond the generated service references.
+// What the DepotManagement part needs of Model beyond the generated service references.
 using System;
 
 namespace Model.HotelService

@@ -1,4 +1,4 @@
-// What the marketing part (011) needs of Model beyond the generated service references: the points accrual
+// What the MarketManager part needs of Model beyond the generated service references: the points accrual
 // rules, kept by MemberService with the activity (type 2, one per member type) that each rule belongs to.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,4 @@
-// What the member-management part (012) needs of Model beyond the generated service references.
+// What the MemberManagement part needs of Model beyond the generated service references.
 using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;

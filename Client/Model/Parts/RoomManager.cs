@@ -1,4 +1,4 @@
-// Client models of the room-management part (016) that Model's own types and service connects hand over.
+// Client models of the RoomManager part that Model's own types and service connects hand over.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

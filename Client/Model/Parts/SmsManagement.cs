@@ -1,4 +1,4 @@
-// What the SMS part (017) needs of Model beyond the generated service references.
+// What the SmsManagement part needs of Model beyond the generated service references.
 namespace Model.SmsService
 {
     public partial class TSTemplet

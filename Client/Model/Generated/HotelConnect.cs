@@ -14,24 +14,24 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHAccounts, string>("HotelService", c => c.AccountsClear(Conv.To<List<Model.HotelService.THUnitAccount>>(pendingAccountsList), Conv.To<List<Model.HotelService.THUnitAccount>>(settlementAccountsList))));
         }
 
-        public static string AliF2FCollection(Model.HotelService.THAccounts hAccounts, Model.MemberService.TUMember uMember, string authCode, decimal? amount, ref long? p5)
+        public static string AliF2FCollection(Model.HotelService.THAccounts hAccounts, Model.MemberService.TUMember uMember, string authCode, decimal? amount, ref long? id)
         {
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.AliF2FCollection(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<Model.MemberService.TUMember>(uMember), Conv.To<string>(authCode), Conv.To<decimal?>(amount))));
         }
 
-        public static string AliPayRefund(Model.HotelService.THAccounts hAccounts, decimal amount, string remark, ref long? p4)
+        public static string AliPayRefund(Model.HotelService.THAccounts hAccounts, decimal amount, string remark, ref long? id)
         {
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.AliPayRefund(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<decimal?>(amount), Conv.To<string>(remark))));
         }
 
-        public static string AlneRiaOrderFlashCheckOut(Model.AutoChargingService.TUOrder[] p1, decimal p2)
+        public static string AlneRiaOrderFlashCheckOut(Model.AutoChargingService.TUOrder[] orderList, decimal amount)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.AlneRiaOrderFlashCheckOut(Conv.To<List<Model.AutoChargingService.TUOrder>>(p1), Conv.To<decimal>(p2))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.AlneRiaOrderFlashCheckOut(Conv.To<List<Model.AutoChargingService.TUOrder>>(orderList), Conv.To<decimal>(amount))));
         }
 
-        public static bool BatchUpdateHSysConstant(Model.HotelService.THSysConstant[] p1)
+        public static bool BatchUpdateHSysConstant(Model.HotelService.THSysConstant[] hSysConstants)
         {
-            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.BatchUpdateHSysConstant(Conv.To<List<Model.HotelService.THSysConstant>>(p1))));
+            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.BatchUpdateHSysConstant(Conv.To<List<Model.HotelService.THSysConstant>>(hSysConstants))));
         }
 
         public static Model.HotelService.MemberByBlance ChangeMemberMoney(string orderno, string cardno, double money)
@@ -49,9 +49,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.MemberByBlance>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.MemberByBlance>("HotelService", c => c.ChangeMemberPoint(Conv.To<string>(orderno), Conv.To<string>(cardno), Conv.To<double>(point), Conv.To<string>(type))));
         }
 
-        public static string CollectionHAccounts(Model.HotelService.THAccounts hAccounts, Model.MemberService.TUMember uMember, out long? p3)
+        public static string CollectionHAccounts(Model.HotelService.THAccounts hAccounts, Model.MemberService.TUMember uMember, out long? id)
         {
-            p3 = null;
+            id = null;
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHAccounts, string>("HotelService", c => c.SaveCollectionHAccounts(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<Model.MemberService.TUMember>(uMember))));
         }
 
@@ -70,14 +70,14 @@ namespace Model.ServiceConnect
             return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHInvoiceRecordsService, bool>("HotelService", c => c.DeleteHInvoiceRecords(Conv.To<Model.HotelService.THInvoiceRecords>(hInvoiceRecords))));
         }
 
-        public static string DeleteHSettlement(Model.HotelService.THSettlement p1)
+        public static string DeleteHSettlement(Model.HotelService.THSettlement hSettlement)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.DeleteHSettlement(Conv.To<Model.HotelService.THSettlement>(p1))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.DeleteHSettlement(Conv.To<Model.HotelService.THSettlement>(hSettlement))));
         }
 
-        public static string DeleteHStandard(Model.HotelService.THStandard p1)
+        public static string DeleteHStandard(Model.HotelService.THStandard hStandard)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.DeleteHStandard(Conv.To<Model.HotelService.THStandard>(p1))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.DeleteHStandard(Conv.To<Model.HotelService.THStandard>(hStandard))));
         }
 
         public static string FreeHAccounts(Model.HotelService.THAccounts hAccounts)
@@ -219,16 +219,16 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.RoomChangePrintModelS>(ServiceInvoker.Call<Model.HotelService.IPrintDataService, Model.HotelService.RoomChangePrintModelS>("HotelService", c => c.GetRoomChangePrintDataSource(Conv.To<string>(oldroomno), Conv.To<string>(oldroomtype), Conv.To<string>(oldroomprice), Conv.To<string>(reson), Conv.To<string>(orderno), Conv.To<string>(hotelcode))));
         }
 
-        public static decimal? GetRoomDeposit(string[] param, int p2, int p3, string p4, object p5, object p6, object p7)
+        public static decimal? GetRoomDeposit(string[] roomTypes, int days, int checkInType, string guestSource, object customerCode, object standardCode, object hotelCode)
         {
             // The rooms' types and the stay under the names of an order row, which the server prices as an extension's.
-            var stay = new Dictionary<object, object> { { "room_types", string.Join(",", param) }, { "days", p2 }, { "standard_type", p3 }, { "market_type", p4 }, { "member_acc_no", p5 }, { "unit_acc_no", p5 }, { "medi_code", p5 }, { "standard", p6 }, { "hotel_code", p7 } };
+            var stay = new Dictionary<object, object> { { "room_types", string.Join(",", roomTypes) }, { "days", days }, { "standard_type", checkInType }, { "market_type", guestSource }, { "member_acc_no", customerCode }, { "unit_acc_no", customerCode }, { "medi_code", customerCode }, { "standard", standardCode }, { "hotel_code", hotelCode } };
             return Conv.To<decimal?>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.GetRoomDeposit(stay)));
         }
 
-        public static List<Model.HotelService.RoomPriceModelNew> GetRoomPrice(string[] p1, string p2, string p3, string p4, string p5, string p6)
+        public static List<Model.HotelService.RoomPriceModelNew> GetRoomPrice(string[] roomTypeCodes, string checkInType, string customType, string customCode, string checkStandCode, string hotelCode)
         {
-            return (ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.RoomPriceModelNew>>("HotelService", c => c.GetRoomPrice(Conv.To<List<string>>(p1), Conv.To<string>(p2), Conv.To<string>(p3), Conv.To<string>(p4), Conv.To<string>(p5), Conv.To<string>(p6))));
+            return (ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.RoomPriceModelNew>>("HotelService", c => c.GetRoomPrice(Conv.To<List<string>>(roomTypeCodes), Conv.To<string>(checkInType), Conv.To<string>(customType), Conv.To<string>(customCode), Conv.To<string>(checkStandCode), Conv.To<string>(hotelCode))));
         }
 
         public static Model.HotelService.SettlementPrintModelS GetSettlementDataSource(string id, string hotelCode, int custom_type, int accountCount, decimal accountSum, List<Model.HotelService.BillInfoS> billsInfo)
@@ -241,9 +241,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.TeamSummarizingPrintModelS>(ServiceInvoker.Call<Model.HotelService.IPrintDataService, Model.HotelService.TeamSummarizingPrintModelS>("HotelService", c => c.GetTeamSummarizingDataSource(Conv.To<string>(id), Conv.To<string>(hotelCode), Conv.To<string>(type))));
         }
 
-        public static Model.HotelService.THStandard[] GetThStandard(string p1, string p2, string p3, string p4, DateTime p5)
+        public static Model.HotelService.THStandard[] GetThStandard(string hotelCode, string checkInType, string customerType, string memberType, DateTime inTime)
         {
-            return Conv.To<Model.HotelService.THStandard[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THStandard>>("HotelService", c => c.GetThStandard(Conv.To<string>(p1), Conv.To<string>(p2), Conv.To<string>(p3), Conv.To<string>(p4), Conv.To<DateTime>(p5))));
+            return Conv.To<Model.HotelService.THStandard[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THStandard>>("HotelService", c => c.GetThStandard(Conv.To<string>(hotelCode), Conv.To<string>(checkInType), Conv.To<string>(customerType), Conv.To<string>(memberType), Conv.To<DateTime>(inTime))));
         }
 
         public static Model.HotelService.XiezhuSystem GetXiezhuSystem(Model.HotelService.XiezhuSystem apt)
@@ -266,9 +266,9 @@ namespace Model.ServiceConnect
             return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.IsLinkHotelVesion()));
         }
 
-        public static List<Model.HotelService.THSysConstant> LS_SearchHSysConstant(Model.HotelService.THSysConstant p1)
+        public static List<Model.HotelService.THSysConstant> LS_SearchHSysConstant(Model.HotelService.THSysConstant hSysConstant)
         {
-            return Conv.To<List<Model.HotelService.THSysConstant>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConstant>>("HotelService", c => c.LS_SearchHSysConstant(Conv.To<Model.HotelService.THSysConstant>(p1))));
+            return Conv.To<List<Model.HotelService.THSysConstant>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConstant>>("HotelService", c => c.LS_SearchHSysConstant(Conv.To<Model.HotelService.THSysConstant>(hSysConstant))));
         }
 
         public static ObservableCollection<Model.HotelService.THUnitAccount> LS_SearchHUnitAccount(Model.HotelService.THUnitAccount hUnitAccount)
@@ -337,9 +337,9 @@ namespace Model.ServiceConnect
             return new Model.HotelModels.HSumBusinessReports { ThSumBusiness = rows != null && rows.Count > 0 ? Conv.To<Model.HotelModels.THSumBusiness>(rows[0]) : new Model.HotelModels.THSumBusiness() };
         }
 
-        public static ObservableCollection<Model.HotelService.THSysConfig> QuerySysConfig(Model.HotelService.THSysConfig p1)
+        public static ObservableCollection<Model.HotelService.THSysConfig> QuerySysConfig(Model.HotelService.THSysConfig hSysConfig)
         {
-            return Conv.To<ObservableCollection<Model.HotelService.THSysConfig>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConfig>>("HotelService", c => c.QuerySysConfig(Conv.To<Model.HotelService.THSysConfig>(p1))));
+            return Conv.To<ObservableCollection<Model.HotelService.THSysConfig>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConfig>>("HotelService", c => c.QuerySysConfig(Conv.To<Model.HotelService.THSysConfig>(hSysConfig))));
         }
 
         public static List<Dictionary<object, object>> QueryTHEventExchInfo(Dictionary<object, object> hashtable)
@@ -402,9 +402,9 @@ namespace Model.ServiceConnect
             return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHAccounts, bool>("HotelService", c => c.SaveHAccounts(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
-        public static bool SaveHChangeOrder(Model.HotelService.THChangeOrder p1)
+        public static bool SaveHChangeOrder(Model.HotelService.THChangeOrder hChangeOrder)
         {
-            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.SaveHChangeOrder(Conv.To<Model.HotelService.THChangeOrder>(p1))));
+            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.SaveHChangeOrder(Conv.To<Model.HotelService.THChangeOrder>(hChangeOrder))));
         }
 
         public static bool SaveHInvoiceRecords(Model.HotelService.THInvoiceRecords hInvoiceRecords)
@@ -417,9 +417,9 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHShiftService, string>("HotelService", c => c.SaveHShiftReport(Conv.To<Model.HotelService.THAccounts>(hAccount))));
         }
 
-        public static string SaveHStandard(Model.HotelService.THStandard p1)
+        public static string SaveHStandard(Model.HotelService.THStandard hStandard)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SaveHStandard(Conv.To<Model.HotelService.THStandard>(p1))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SaveHStandard(Conv.To<Model.HotelService.THStandard>(hStandard))));
         }
 
         public static long SaveHUnitAccount(Model.HotelService.THUnitAccount hUnitAccount)
@@ -437,9 +437,9 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SaveInvoicingAddAccount(Conv.To<List<Model.HotelService.THAccounts>>(hAccountslist))));
         }
 
-        public static string SaveMergeAcc(Model.HotelService.THAccounts p1, Model.HotelService.THAccounts[] p2)
+        public static string SaveMergeAcc(Model.HotelService.THAccounts hAccounts, Model.HotelService.THAccounts[] hAccountsList)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SaveMergeAcc(Conv.To<Model.HotelService.THAccounts>(p1), Conv.To<List<Model.HotelService.THAccounts>>(p2))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SaveMergeAcc(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<List<Model.HotelService.THAccounts>>(hAccountsList))));
         }
 
         public static string SaveMinibarHAccounts(ObservableCollection<Model.HotelService.THAccounts> hAccounts)
@@ -462,14 +462,14 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.ISaveOutService, string>("HotelService", c => c.SaveOut(Conv.To<Model.UserService.TUOrderRela>(uOrderRela), Conv.To<Model.AutoChargingService.TUOrder>(Order), Conv.To<Model.RoomService.TRRoom>(Room), Conv.To<Model.UserModels.TUHistoryOrder>(historyOrder))));
         }
 
-        public static string SavePartialAccounts(Model.HotelService.THAccounts[] p1, Model.HotelService.THAccounts[] p2, Model.UserService.TUOrderRela p3)
+        public static string SavePartialAccounts(Model.HotelService.THAccounts[] checkOutAccountsList, Model.HotelService.THAccounts[] transferAccountsList, Model.UserService.TUOrderRela uOrderRela)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SavePartialAccounts(Conv.To<List<Model.HotelService.THAccounts>>(p1), Conv.To<List<Model.HotelService.THAccounts>>(p2), Conv.To<Model.UserService.TUOrderRela>(p3))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SavePartialAccounts(Conv.To<List<Model.HotelService.THAccounts>>(checkOutAccountsList), Conv.To<List<Model.HotelService.THAccounts>>(transferAccountsList), Conv.To<Model.UserService.TUOrderRela>(uOrderRela))));
         }
 
-        public static string SaveSplitAcc(Model.HotelService.THAccounts p1, Model.HotelService.THAccounts[] p2)
+        public static string SaveSplitAcc(Model.HotelService.THAccounts hAccounts, Model.HotelService.THAccounts[] splitAccountsList)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SaveSplitAcc(Conv.To<Model.HotelService.THAccounts>(p1), Conv.To<List<Model.HotelService.THAccounts>>(p2))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SaveSplitAcc(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<List<Model.HotelService.THAccounts>>(splitAccountsList))));
         }
 
         public static string SaveTHEventPointExchRoomLog(Model.HotelService.THEventPointExchRoomLog THEventPointExchRoomLog)
@@ -492,9 +492,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserService.TUOrderRela>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.UserService.TUOrderRela>("HotelService", c => c.SaveTemporaryOrder()));
         }
 
-        public static bool SaveTransferAccounts(Model.HotelService.THAccounts[] p1, Model.AutoChargingService.TUOrder p2)
+        public static bool SaveTransferAccounts(Model.HotelService.THAccounts[] hAccountsList, Model.AutoChargingService.TUOrder uOrder)
         {
-            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.SaveTransferAccounts(Conv.To<List<Model.HotelService.THAccounts>>(p1), Conv.To<Model.AutoChargingService.TUOrder>(p2))));
+            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.SaveTransferAccounts(Conv.To<List<Model.HotelService.THAccounts>>(hAccountsList), Conv.To<Model.AutoChargingService.TUOrder>(uOrder))));
         }
 
         public static string SaveUndoCharge(string orderNo)
@@ -527,7 +527,7 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.HotelService.THAccounts>>(ServiceInvoker.Call<Model.HotelService.IHAccounts, List<Model.HotelService.THAccounts>>("HotelService", c => c.SearchHAccounts(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
-        public static Model.HotelService.BalanceMode<Model.HotelModels.Accounts> SearchHAccountsAndBalance(Model.HotelService.THAccounts hAccounts, string p2)
+        public static Model.HotelService.BalanceMode<Model.HotelModels.Accounts> SearchHAccountsAndBalance(Model.HotelService.THAccounts hAccounts, string maleCode)
         {
             return Conv.To<Model.HotelService.BalanceMode<Model.HotelModels.Accounts>>(ServiceInvoker.Call<Model.HotelService.IHAccounts, ServerBalance<Dictionary<object, object>>>("HotelService", c => c.SearchHAccountsAndBalance(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
@@ -554,9 +554,9 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.HotelService.THBusinessRemark>>(ServiceInvoker.Call<Model.HotelService.IHBusinessRemarkService, List<Model.HotelService.THBusinessRemark>>("HotelService", c => c.SearchHBusinessRemark(Conv.To<Model.HotelService.THBusinessRemark>(hBusinessRemark))));
         }
 
-        public static Model.UserModels.DataPage<Model.HotelService.THChangeOrder> SearchHChangeOrder(Model.HotelService.THChangeOrder p1, Model.RoomModels.PageUtil p2)
+        public static Model.UserModels.DataPage<Model.HotelService.THChangeOrder> SearchHChangeOrder(Model.HotelService.THChangeOrder hChangeOrder, Model.RoomModels.PageUtil pageUtil)
         {
-            return Conv.To<Model.UserModels.DataPage<Model.HotelService.THChangeOrder>>(ServiceInvoker.Call<Model.HotelService.IHotelService, ServerPage<Model.HotelService.THChangeOrder>>("HotelService", c => c.SearchHChangeOrder(Conv.To<Model.HotelService.THChangeOrder>(p1), Conv.To<Model.RoomModels.PageUtil>(p2))));
+            return Conv.To<Model.UserModels.DataPage<Model.HotelService.THChangeOrder>>(ServiceInvoker.Call<Model.HotelService.IHotelService, ServerPage<Model.HotelService.THChangeOrder>>("HotelService", c => c.SearchHChangeOrder(Conv.To<Model.HotelService.THChangeOrder>(hChangeOrder), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
         }
 
         public static List<Model.HotelService.THCheckinAnalysisByGuest> SearchHCheckinAnalysisByGuest(Model.HotelService.THCheckinAnalysisByGuest analysis)
@@ -597,9 +597,9 @@ namespace Model.ServiceConnect
             return Conv.To<System.Collections.ObjectModel.ObservableCollection<Model.HotelService.THLink>>(ServiceInvoker.Call<Model.HotelService.IHLinkService, List<Model.HotelService.THLink>>("HotelService", c => c.SearchHLink(Conv.To<Model.HotelService.THLink>(hLink))));
         }
 
-        public static ObservableCollection<Model.HotelService.THSettlement> SearchHSettlement(Model.HotelService.THSettlement p1)
+        public static ObservableCollection<Model.HotelService.THSettlement> SearchHSettlement(Model.HotelService.THSettlement hSettlement)
         {
-            return Conv.To<ObservableCollection<Model.HotelService.THSettlement>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSettlement>>("HotelService", c => c.SearchHSettlement(Conv.To<Model.HotelService.THSettlement>(p1))));
+            return Conv.To<ObservableCollection<Model.HotelService.THSettlement>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSettlement>>("HotelService", c => c.SearchHSettlement(Conv.To<Model.HotelService.THSettlement>(hSettlement))));
         }
 
         public static ObservableCollection<Model.HotelService.THShift> SearchHShift(Model.HotelService.THShift hShift)
@@ -612,9 +612,9 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SearchHShiftNo()));
         }
 
-        public static Model.HotelService.THShift SearchHShiftObject(Model.HotelService.THShift p1)
+        public static Model.HotelService.THShift SearchHShiftObject(Model.HotelService.THShift hShift)
         {
-            return Conv.To<Model.HotelService.THShift>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.THShift>("HotelService", c => c.SearchHShiftObject(Conv.To<Model.HotelService.THShift>(p1))));
+            return Conv.To<Model.HotelService.THShift>(ServiceInvoker.Call<Model.HotelService.IHotelService, Model.HotelService.THShift>("HotelService", c => c.SearchHShiftObject(Conv.To<Model.HotelService.THShift>(hShift))));
         }
 
         public static Model.UserModels.DataPage<Model.HotelService.THShift> SearchHShiftPage(Model.HotelService.THShift hShift, Model.RoomModels.PageUtil pageUtil)
@@ -627,14 +627,14 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.THShift>(ServiceInvoker.Call<Model.HotelService.IHShiftService, Model.HotelService.THShift>("HotelService", c => c.SearchHShiftReport(Conv.To<Model.HotelService.THAccounts>(hAccount))));
         }
 
-        public static ObservableCollection<Model.HotelService.THStandard> SearchHStandard(Model.HotelService.THStandard p1)
+        public static ObservableCollection<Model.HotelService.THStandard> SearchHStandard(Model.HotelService.THStandard hStandard)
         {
-            return Conv.To<ObservableCollection<Model.HotelService.THStandard>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THStandard>>("HotelService", c => c.SearchHStandard(Conv.To<Model.HotelService.THStandard>(p1))));
+            return Conv.To<ObservableCollection<Model.HotelService.THStandard>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THStandard>>("HotelService", c => c.SearchHStandard(Conv.To<Model.HotelService.THStandard>(hStandard))));
         }
 
-        public static ObservableCollection<Model.HotelService.THSysConstant> SearchHSysConstant(Model.HotelService.THSysConstant p1)
+        public static ObservableCollection<Model.HotelService.THSysConstant> SearchHSysConstant(Model.HotelService.THSysConstant hSysConstant)
         {
-            return Conv.To<ObservableCollection<Model.HotelService.THSysConstant>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConstant>>("HotelService", c => c.SearchHSysConstant(Conv.To<Model.HotelService.THSysConstant>(p1))));
+            return Conv.To<ObservableCollection<Model.HotelService.THSysConstant>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.THSysConstant>>("HotelService", c => c.SearchHSysConstant(Conv.To<Model.HotelService.THSysConstant>(hSysConstant))));
         }
 
         public static ObservableCollection<Model.HotelService.THUnitAccount> SearchHUnitAccount(Model.HotelService.THUnitAccount hUnitAccount)
@@ -642,9 +642,9 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.HotelService.THUnitAccount>>(ServiceInvoker.Call<Model.HotelService.IHUnitAccountService, List<Model.HotelService.THUnitAccount>>("HotelService", c => c.SearchHUnitAccount(Conv.To<Model.HotelService.THUnitAccount>(hUnitAccount))));
         }
 
-        public static Model.UserModels.DataPage<Model.HotelService.THUnitAccount> SearchHUnitAccountByNamePage(Model.HotelService.THUnitAccount p1, Model.UserService.PageUtil p2)
+        public static Model.UserModels.DataPage<Model.HotelService.THUnitAccount> SearchHUnitAccountByNamePage(Model.HotelService.THUnitAccount hUnitAccount, Model.UserService.PageUtil pageUtil)
         {
-            return Conv.To<Model.UserModels.DataPage<Model.HotelService.THUnitAccount>>(ServiceInvoker.Call<Model.HotelService.IHotelService, ServerPage<Model.HotelService.THUnitAccount>>("HotelService", c => c.SearchHUnitAccountByNamePage(Conv.To<Model.HotelService.THUnitAccount>(p1), Conv.To<Model.RoomModels.PageUtil>(p2))));
+            return Conv.To<Model.UserModels.DataPage<Model.HotelService.THUnitAccount>>(ServiceInvoker.Call<Model.HotelService.IHotelService, ServerPage<Model.HotelService.THUnitAccount>>("HotelService", c => c.SearchHUnitAccountByNamePage(Conv.To<Model.HotelService.THUnitAccount>(hUnitAccount), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
         }
 
         /// <summary>The name of the first user that matches (null when none does).</summary>
@@ -664,9 +664,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserModels.DataPage<Model.HotelService.THUnitAccount>>(ServiceInvoker.Call<Model.HotelService.IHotelService, ServerPage<Model.HotelService.THUnitAccount>>("HotelService", c => c.SearchMediAccountByMediNamePage(Conv.To<Model.HotelService.THUnitAccount>(hUnitAccount), Conv.To<Model.RoomModels.PageUtil>(pageUtil))));
         }
 
-        public static ObservableCollection<Model.HotelService.RefundAccounts> SearchRefundAccounts(Model.HotelService.THAccounts p1)
+        public static ObservableCollection<Model.HotelService.RefundAccounts> SearchRefundAccounts(Model.HotelService.THAccounts hAccounts)
         {
-            return Conv.To<ObservableCollection<Model.HotelService.RefundAccounts>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SearchRefundAccounts(Conv.To<Model.HotelService.THAccounts>(p1))));
+            return Conv.To<ObservableCollection<Model.HotelService.RefundAccounts>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SearchRefundAccounts(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
         public static List<Model.HotelService.THEventMain> SearchTHEventMain(Model.HotelService.THEventMain thEventMain)
@@ -701,14 +701,14 @@ namespace Model.ServiceConnect
             return new ObservableCollection<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectAllYear()).Select(r => Convert.ToString(r["year"])));
         }
 
-        public static Model.HotelService.CommChildReport[] SelectChannelDetail(Model.HotelService.THAccounts p1)
+        public static Model.HotelService.CommChildReport[] SelectChannelDetail(Model.HotelService.THAccounts hAccounts)
         {
-            return Conv.To<Model.HotelService.CommChildReport[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectChannelDetail(Conv.To<Model.HotelService.THAccounts>(p1))));
+            return Conv.To<Model.HotelService.CommChildReport[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectChannelDetail(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
-        public static Model.HotelService.CheckinChannelResult[] SelectCheckinAnalysisByChannel(Model.HotelService.THAccounts p1)
+        public static Model.HotelService.CheckinChannelResult[] SelectCheckinAnalysisByChannel(Model.HotelService.THAccounts hAccounts)
         {
-            return Conv.To<Model.HotelService.CheckinChannelResult[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectCheckinAnalysisByChannel(Conv.To<Model.HotelService.THAccounts>(p1))));
+            return Conv.To<Model.HotelService.CheckinChannelResult[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectCheckinAnalysisByChannel(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
         public static Model.HotelService.CommChildReport[] SelectCommChildReport(Model.HotelService.ReportInPutPar rip)
@@ -741,14 +741,14 @@ namespace Model.ServiceConnect
             return Conv.To<Model.HotelService.UnitConsumeSummary[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.UnitConsumeSummary>>("HotelService", c => c.SelectMediConsumeSummary(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
         }
 
-        public static Dictionary<object, object>[] SelectMediFeatDetailReport(Model.HotelService.ReportInPutPar p1)
+        public static Dictionary<object, object>[] SelectMediFeatDetailReport(Model.HotelService.ReportInPutPar reportInPutPar)
         {
-            return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectMediFeatDetailReport(Conv.To<Model.HotelService.ReportInPutPar>(p1))));
+            return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectMediFeatDetailReport(Conv.To<Model.HotelService.ReportInPutPar>(reportInPutPar))));
         }
 
-        public static Dictionary<object, object>[] SelectMediFeatSummaryReport(Model.HotelService.ReportInPutPar p1)
+        public static Dictionary<object, object>[] SelectMediFeatSummaryReport(Model.HotelService.ReportInPutPar reportInPutPar)
         {
-            return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectMediFeatSummaryReport(Conv.To<Model.HotelService.ReportInPutPar>(p1))));
+            return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectMediFeatSummaryReport(Conv.To<Model.HotelService.ReportInPutPar>(reportInPutPar))));
         }
 
         public static List<Model.HotelService.MemberSettlementMonthReport> SelectMemberSettlementMonthReport(Model.HotelService.ReportInPutPar rip)
@@ -756,20 +756,20 @@ namespace Model.ServiceConnect
             return Conv.To<List<Model.HotelService.MemberSettlementMonthReport>>(ServiceInvoker.Call<Model.HotelService.IHSettlementService, List<Model.HotelService.MemberSettlementMonthReport>>("HotelService", c => c.SelectMemberSettlementMonthReport(Conv.To<Model.HotelService.ReportInPutPar>(rip))));
         }
 
-        public static Dictionary<object, object>[] SelectNameByCode(Model.HotelService.THStandard p1)
+        public static Dictionary<object, object>[] SelectNameByCode(Model.HotelService.THStandard hStandard)
         {
-            string name = ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SelectNameByCode(Conv.To<Model.HotelService.THStandard>(p1)));
+            string name = ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.SelectNameByCode(Conv.To<Model.HotelService.THStandard>(hStandard)));
             return new[] { new Dictionary<object, object> { { "standard_name", name } } };
         }
 
-        public static Dictionary<object, object>[] SelectReceptionistRoomAndTeam(Model.HotelService.ReportInPutPar p1)
+        public static Dictionary<object, object>[] SelectReceptionistRoomAndTeam(Model.HotelService.ReportInPutPar reportInPutPar)
         {
-            return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectReceptionistRoomAndTeam(Conv.To<Model.HotelService.ReportInPutPar>(p1))));
+            return Conv.To<Dictionary<object, object>[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectReceptionistRoomAndTeam(Conv.To<Model.HotelService.ReportInPutPar>(reportInPutPar))));
         }
 
-        public static Model.HotelService.ReceptionistResult[] SelectReceptionistTotal(Model.HotelService.ReportInPutPar p1)
+        public static Model.HotelService.ReceptionistResult[] SelectReceptionistTotal(Model.HotelService.ReportInPutPar reportInPutPar)
         {
-            return Conv.To<Model.HotelService.ReceptionistResult[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectReceptionistTotal(Conv.To<Model.HotelService.ReportInPutPar>(p1))));
+            return Conv.To<Model.HotelService.ReceptionistResult[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectReceptionistTotal(Conv.To<Model.HotelService.ReportInPutPar>(reportInPutPar))));
         }
 
         public static List<Model.HotelService.RedHaccounts> SelectRedHaccounts(Model.HotelService.THAccounts acc)
@@ -777,9 +777,9 @@ namespace Model.ServiceConnect
             return Conv.To<List<Model.HotelService.RedHaccounts>>(ServiceInvoker.Call<Model.HotelService.IHAccounts, List<Model.HotelService.RedHaccounts>>("HotelService", c => c.SelectRedHaccounts(Conv.To<Model.HotelService.THAccounts>(acc))));
         }
 
-        public static ObservableCollection<Model.HotelModels.Accounts> SelectTHAccountsSingleYuee(Model.HotelService.THAccounts p1)
+        public static ObservableCollection<Model.HotelModels.Accounts> SelectTHAccountsSingleYuee(Model.HotelService.THAccounts hAccounts)
         {
-            return Conv.To<ObservableCollection<Model.HotelModels.Accounts>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectTHAccountsSingleYuee(Conv.To<Model.HotelService.THAccounts>(p1))));
+            return Conv.To<ObservableCollection<Model.HotelModels.Accounts>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SelectTHAccountsSingleYuee(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
         public static List<Model.HotelService.CommChildReport> SelectTHUnitAndMediYSKAcc(Dictionary<object, object> table)
@@ -787,9 +787,9 @@ namespace Model.ServiceConnect
             return Conv.To<List<Model.HotelService.CommChildReport>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectTHUnitAndMediYSKAcc(Conv.To<Dictionary<object, object>>(table))));
         }
 
-        public static Model.HotelService.CommChildReport[] SelectTodayYLChildOrder(Model.HotelService.THAccounts p1)
+        public static Model.HotelService.CommChildReport[] SelectTodayYLChildOrder(Model.HotelService.THAccounts hAccounts)
         {
-            return Conv.To<Model.HotelService.CommChildReport[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectTodayYLChildOrder(Conv.To<Model.HotelService.THAccounts>(p1))));
+            return Conv.To<Model.HotelService.CommChildReport[]>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Model.HotelService.CommChildReport>>("HotelService", c => c.SelectTodayYLChildOrder(Conv.To<Model.HotelService.THAccounts>(hAccounts))));
         }
 
         public static ObservableCollection<CustomerManagement.Bussiness.AClearingModel> SelectUnitAccount(Model.HotelService.THUnitAccount hUnitAccount)
@@ -857,19 +857,19 @@ namespace Model.ServiceConnect
             return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IBankAccountService, bool>("HotelService", c => c.UpdateHBankAccount(Conv.To<Model.HotelService.THBankAccount>(hBankAccount), Conv.To<Model.ViewModel.TWUnitAccount>(wUnitAccount))));
         }
 
-        public static string UpdateHStandard(Model.HotelService.THStandard p1)
+        public static string UpdateHStandard(Model.HotelService.THStandard hStandard)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.UpdateHStandard(Conv.To<Model.HotelService.THStandard>(p1))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.UpdateHStandard(Conv.To<Model.HotelService.THStandard>(hStandard))));
         }
 
-        public static bool UpdateHSysConfig(Model.HotelService.THSysConfig[] p1)
+        public static bool UpdateHSysConfig(Model.HotelService.THSysConfig[] hSysConfigs)
         {
-            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.UpdateHSysConfig(Conv.To<List<Model.HotelService.THSysConfig>>(p1))));
+            return Conv.To<bool>(ServiceInvoker.Call<Model.HotelService.IHotelService, bool>("HotelService", c => c.UpdateHSysConfig(Conv.To<List<Model.HotelService.THSysConfig>>(hSysConfigs))));
         }
 
-        public static string UpdateorAddHSettlement(Model.HotelService.THSettlement p1)
+        public static string UpdateorAddHSettlement(Model.HotelService.THSettlement hSettlement)
         {
-            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.UpdateorAddHSettlement(Conv.To<Model.HotelService.THSettlement>(p1))));
+            return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.UpdateorAddHSettlement(Conv.To<Model.HotelService.THSettlement>(hSettlement))));
         }
 
         public static string UpdateorAddHUnitAccount(Model.HotelService.THUnitAccount hUnitAccount)
@@ -877,12 +877,12 @@ namespace Model.ServiceConnect
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHUnitAccountService, string>("HotelService", c => c.UpdateorAddHUnitAccount(Conv.To<Model.HotelService.THUnitAccount>(hUnitAccount))));
         }
 
-        public static string WeChatMicroPayCollection(Model.HotelService.THAccounts hAccounts, Model.MemberService.TUMember uMember, string authCode, decimal? amount, ref long? p5)
+        public static string WeChatMicroPayCollection(Model.HotelService.THAccounts hAccounts, Model.MemberService.TUMember uMember, string authCode, decimal? amount, ref long? id)
         {
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.WeChatMicroPayCollection(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<Model.MemberService.TUMember>(uMember), Conv.To<string>(authCode), Conv.To<decimal?>(amount))));
         }
 
-        public static string WeChatPayRefund(Model.HotelService.THAccounts hAccounts, decimal amount, string remark, ref long? p4)
+        public static string WeChatPayRefund(Model.HotelService.THAccounts hAccounts, decimal amount, string remark, ref long? id)
         {
             return Conv.To<string>(ServiceInvoker.Call<Model.HotelService.IHotelService, string>("HotelService", c => c.WeChatPayRefund(Conv.To<Model.HotelService.THAccounts>(hAccounts), Conv.To<decimal?>(amount), Conv.To<string>(remark))));
         }

@@ -190,9 +190,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.RoomService.TRRoomType[]>(ServiceInvoker.Call<Model.RoomService.IRRoomTypeService, List<Model.RoomService.TRRoomType>>("RoomService", c => c.SearchRRoomType(Conv.To<Model.RoomService.TRRoomType>(rRoomType))));
         }
 
-        public static ObservableCollection<Model.RoomService.TRRoom> SearchRRooms(Model.RoomService.TRRoom p1)
+        public static ObservableCollection<Model.RoomService.TRRoom> SearchRRooms(Model.RoomService.TRRoom rRoom)
         {
-            return Conv.To<ObservableCollection<Model.RoomService.TRRoom>>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Model.RoomService.TRRoom>>("RoomService", c => c.SearchRRooms(Conv.To<Model.RoomService.TRRoom>(p1))));
+            return Conv.To<ObservableCollection<Model.RoomService.TRRoom>>(ServiceInvoker.Call<Model.RoomService.IRRoomService, List<Model.RoomService.TRRoom>>("RoomService", c => c.SearchRRooms(Conv.To<Model.RoomService.TRRoom>(rRoom))));
         }
 
         public static ObservableCollection<Model.RoomService.TRSpecialRoom> SearchRSpecialRoom(Model.RoomService.TRSpecialRoom rSpecialRoom)

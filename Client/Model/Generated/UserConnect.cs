@@ -178,9 +178,9 @@ namespace Model.ServiceConnect
             return Conv.To<ObservableCollection<Model.UserModels.MemberClient>>(ServiceInvoker.Call<Model.UserService.IUMemberService, List<Dictionary<object, object>>>("UserService", c => c.QueryUMember(Conv.To<Model.UserService.TUMember>(uMember))));
         }
 
-        public static ObservableCollection<Model.UserModels.MemberAndGuest> QueryUMemberAndGuest(Model.UserService.TUMember p1)
+        public static ObservableCollection<Model.UserModels.MemberAndGuest> QueryUMemberAndGuest(Model.UserService.TUMember uMember)
         {
-            return ToMemberAndGuestPage(new ServerPage<Dictionary<object, object>> { List = ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryUMemberAndGuest(Conv.To<Model.MemberService.TUMember>(p1))) }).List;
+            return ToMemberAndGuestPage(new ServerPage<Dictionary<object, object>> { List = ServiceInvoker.Call<Model.UserService.IUUserService, List<Dictionary<object, object>>>("UserService", c => c.QueryUMemberAndGuest(Conv.To<Model.MemberService.TUMember>(uMember))) }).List;
         }
 
         public static Model.UserModels.DataPage<Model.UserModels.MemberAndGuest> QueryUMemberList(Model.UserService.TUMember uMember, Model.UserService.PageUtil pageUtil)
@@ -355,7 +355,7 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserModels.DataPage<Model.UserService.TUParkingManagement>>(ServiceInvoker.Call<Model.UserService.IUParkingManagementService, ServerPage<Model.UserService.TUParkingManagement>>("UserService", c => c.SearchParkingManagementPage(Conv.To<Model.UserService.TUParkingManagement>(ParkingManagementModel), Conv.To<Model.UserService.PageUtil>(page))));
         }
 
-        public static ObservableCollection<Model.UserService.TUParkingManagement> SearchParkingManagementRenewInfo(Model.UserService.TUParkingManagement ParkingManagementModel, object p2)
+        public static ObservableCollection<Model.UserService.TUParkingManagement> SearchParkingManagementRenewInfo(Model.UserService.TUParkingManagement ParkingManagementModel, object pointTime)
         {
             return Conv.To<ObservableCollection<Model.UserService.TUParkingManagement>>(ServiceInvoker.Call<Model.UserService.IUParkingManagementService, List<Model.UserService.TUParkingManagement>>("UserService", c => c.SearchParkingManagementRenewInfo(Conv.To<Model.UserService.TUParkingManagement>(ParkingManagementModel))));
         }
@@ -460,9 +460,9 @@ namespace Model.ServiceConnect
             return Conv.To<Model.UserModels.DataPage<Model.UserService.TUProtocolUnit>>(ServiceInvoker.Call<Model.UserService.IUUserService, ServerPage<Model.UserService.TUProtocolUnit>>("UserService", c => c.SearchUProtocolUnitPage(Conv.To<Model.UserService.TUProtocolUnit>(uProtocolUnit), Conv.To<Model.UserService.PageUtil>(pageUtil), Conv.To<bool>(source))));
         }
 
-        public static Model.UserModels.DataPage<Model.UserService.TUProtocolUnit> SearchUProtocolUnitPageByguestsource(Model.UserService.TUProtocolUnit p1, Model.UserService.PageUtil p2, bool p3)
+        public static Model.UserModels.DataPage<Model.UserService.TUProtocolUnit> SearchUProtocolUnitPageByguestsource(Model.UserService.TUProtocolUnit uProtocolUnit, Model.UserService.PageUtil pageUtil, bool isGuestSource)
         {
-            return Conv.To<Model.UserModels.DataPage<Model.UserService.TUProtocolUnit>>(ServiceInvoker.Call<Model.UserService.IUUserService, ServerPage<Model.UserService.TUProtocolUnit>>("UserService", c => c.SearchUProtocolUnitPageByguestsource(Conv.To<Model.UserService.TUProtocolUnit>(p1), Conv.To<Model.RoomModels.PageUtil>(p2), Conv.To<bool>(p3))));
+            return Conv.To<Model.UserModels.DataPage<Model.UserService.TUProtocolUnit>>(ServiceInvoker.Call<Model.UserService.IUUserService, ServerPage<Model.UserService.TUProtocolUnit>>("UserService", c => c.SearchUProtocolUnitPageByguestsource(Conv.To<Model.UserService.TUProtocolUnit>(uProtocolUnit), Conv.To<Model.RoomModels.PageUtil>(pageUtil), Conv.To<bool>(isGuestSource))));
         }
 
         public static ObservableCollection<Model.UserService.TUReserve> SearchUReserve(Model.UserService.TUReserve uReserve)

@@ -88,9 +88,9 @@ namespace Model
             return Conv.To<ObservableCollection<Model.HotelService.THEmpl>>(ServiceInvoker.Call<Model.HotelService.IEmplService, List<Model.HotelService.THEmpl>>("HotelService", c => c.SearchHEmpl(Conv.To<Model.HotelService.THEmpl>(hEmpl))));
         }
 
-        public static ObservableCollection<Model.HRole> SearchHRoleAndUserRole(Model.HotelService.THRole p1, Model.HotelService.THUserRole p2)
+        public static ObservableCollection<Model.HRole> SearchHRoleAndUserRole(Model.HotelService.THRole hRole, Model.HotelService.THUserRole hUserRole)
         {
-            return Conv.To<ObservableCollection<Model.HRole>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SearchHRoleAndUserRole(Conv.To<Model.HotelService.THRole>(p1), Conv.To<Model.HotelService.THUserRole>(p2))));
+            return Conv.To<ObservableCollection<Model.HRole>>(ServiceInvoker.Call<Model.HotelService.IHotelService, List<Dictionary<object, object>>>("HotelService", c => c.SearchHRoleAndUserRole(Conv.To<Model.HotelService.THRole>(hRole), Conv.To<Model.HotelService.THUserRole>(hUserRole))));
         }
 
         public static ObservableCollection<Model.HotelService.HRolePerm> SearchHRolePerm(Model.HotelService.THRolePerm hRolePerm)

@@ -320,10 +320,10 @@ namespace Reports.View
             }
             else
             {
-                Common.Event.EventHandlerArgs e1 = new Common.Event.EventHandlerArgs();
-                e1.Message = "无数据查看！";
+                Common.Event.EventHandlerArgs noDataMessage = new Common.Event.EventHandlerArgs();
+                noDataMessage.Message = "无数据查看！";
 
-                Common.Event.CustomShowMessage.ShowMessage(null, e1);
+                Common.Event.CustomShowMessage.ShowMessage(null, noDataMessage);
             }
         }
 

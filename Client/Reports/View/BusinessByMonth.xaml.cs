@@ -91,8 +91,8 @@ namespace Reports.View
 			businessByRptModels.TableTitle = "当月发生";
 			// When there is no last-year data, every Old* field keeps its default value of zero.
 			// The current-month block below is filled in either way.
-			bool flag = businessByCompute.HBusinessReportsLastYearByMonth != null;
-			if (flag)
+			bool hasLastYear = businessByCompute.HBusinessReportsLastYearByMonth != null;
+			if (hasLastYear)
 			{
 				businessByRptModels.OldBusinissHandin = Convert.ToDecimal(businessByCompute.HBusinessReportsLastYearByMonth.Revenues);
 				businessByRptModels.OldRoomRecharge = Convert.ToDecimal(businessByCompute.HBusinessReportsLastYearByMonth.RoomRevenue);
@@ -149,13 +149,13 @@ namespace Reports.View
 				// Each optional part of the receivable recovery is taken as zero when null,
 				// because Convert.ToDecimal of a null decimal? gives 0. So cheque 100, WeChat
 				// null, Ali 50 and zdy null add up to 150.
-				decimal num = Convert.ToDecimal((receivable_recovery_cheque != null) ? new decimal?(receivable_recovery_cheque.GetValueOrDefault()) : default(decimal?));
+				decimal oldChequeRecovery = Convert.ToDecimal((receivable_recovery_cheque != null) ? new decimal?(receivable_recovery_cheque.GetValueOrDefault()) : default(decimal?));
 				decimal? receivable_recovery_wechat_pay = businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._receivable_recovery_wechat_pay;
-				decimal num2 = num + Convert.ToDecimal((receivable_recovery_wechat_pay != null) ? new decimal?(receivable_recovery_wechat_pay.GetValueOrDefault()) : default(decimal?));
+				decimal oldChequeWeChatRecovery = oldChequeRecovery + Convert.ToDecimal((receivable_recovery_wechat_pay != null) ? new decimal?(receivable_recovery_wechat_pay.GetValueOrDefault()) : default(decimal?));
 				decimal? receivable_recovery_ali_pay = businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._receivable_recovery_ali_pay;
-				decimal num3 = num2 + Convert.ToDecimal((receivable_recovery_ali_pay != null) ? new decimal?(receivable_recovery_ali_pay.GetValueOrDefault()) : default(decimal?));
+				decimal oldChequeWeChatAliRecovery = oldChequeWeChatRecovery + Convert.ToDecimal((receivable_recovery_ali_pay != null) ? new decimal?(receivable_recovery_ali_pay.GetValueOrDefault()) : default(decimal?));
 				decimal? receivable_recovery_zdy = businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._receivable_recovery_zdy;
-				businessByRptModels2.OldRCheck = num3 + Convert.ToDecimal((receivable_recovery_zdy != null) ? new decimal?(receivable_recovery_zdy.GetValueOrDefault()) : default(decimal?));
+				businessByRptModels2.OldRCheck = oldChequeWeChatAliRecovery + Convert.ToDecimal((receivable_recovery_zdy != null) ? new decimal?(receivable_recovery_zdy.GetValueOrDefault()) : default(decimal?));
 				businessByRptModels.OldRoomSalesStatistic = Convert.ToSingle(0);
 				businessByRptModels.OldTotalRoom = Convert.ToSingle(businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._all_room_total);
 				businessByRptModels.OldRepairRoom = Convert.ToSingle(businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._repair_room_total);
@@ -172,8 +172,8 @@ namespace Reports.View
 				businessByRptModels.OldAliPay = Convert.ToDecimal(businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._ali_pay);
 				businessByRptModels.OldWeChatPay = Convert.ToDecimal(businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._wechat_pay);
 			}
-			bool flag2 = !page.Equals(null);
-			if (flag2)
+			bool hasPage = !page.Equals(null);
+			if (hasPage)
 			{
 				// FirstOrDefault returns null when no T_HTIME constant exists, and reading
 				// _first_value then throws. The value is not used afterwards.
@@ -244,13 +244,13 @@ namespace Reports.View
 				decimal? receivable_recovery_cheque2 = page.ThSumBusiness._receivable_recovery_cheque;
 				// This is the same null-as-zero sum as the last-year block. Cheque, WeChat Pay,
 				// Ali Pay and zdy recoveries are folded into one RCheck figure.
-				decimal num4 = Convert.ToDecimal((receivable_recovery_cheque2 != null) ? new decimal?(receivable_recovery_cheque2.GetValueOrDefault()) : default(decimal?));
+				decimal chequeRecovery = Convert.ToDecimal((receivable_recovery_cheque2 != null) ? new decimal?(receivable_recovery_cheque2.GetValueOrDefault()) : default(decimal?));
 				decimal? receivable_recovery_wechat_pay2 = page.ThSumBusiness._receivable_recovery_wechat_pay;
-				decimal num5 = num4 + Convert.ToDecimal((receivable_recovery_wechat_pay2 != null) ? new decimal?(receivable_recovery_wechat_pay2.GetValueOrDefault()) : default(decimal?));
+				decimal chequeWeChatRecovery = chequeRecovery + Convert.ToDecimal((receivable_recovery_wechat_pay2 != null) ? new decimal?(receivable_recovery_wechat_pay2.GetValueOrDefault()) : default(decimal?));
 				decimal? receivable_recovery_ali_pay2 = page.ThSumBusiness._receivable_recovery_ali_pay;
-				decimal num6 = num5 + Convert.ToDecimal((receivable_recovery_ali_pay2 != null) ? new decimal?(receivable_recovery_ali_pay2.GetValueOrDefault()) : default(decimal?));
+				decimal chequeWeChatAliRecovery = chequeWeChatRecovery + Convert.ToDecimal((receivable_recovery_ali_pay2 != null) ? new decimal?(receivable_recovery_ali_pay2.GetValueOrDefault()) : default(decimal?));
 				decimal? receivable_recovery_zdy2 = page.ThSumBusiness._receivable_recovery_zdy;
-				businessByRptModels3.RCheck = num6 + Convert.ToDecimal((receivable_recovery_zdy2 != null) ? new decimal?(receivable_recovery_zdy2.GetValueOrDefault()) : default(decimal?));
+				businessByRptModels3.RCheck = chequeWeChatAliRecovery + Convert.ToDecimal((receivable_recovery_zdy2 != null) ? new decimal?(receivable_recovery_zdy2.GetValueOrDefault()) : default(decimal?));
 				businessByRptModels.RoomSalesStatistic = 0f;
 				businessByRptModels.TotalRoom = Convert.ToSingle(page.ThSumBusiness._all_room_total);
 				businessByRptModels.RepairRoom = Convert.ToSingle(page.ThSumBusiness._repair_room_total);
@@ -276,7 +276,7 @@ namespace Reports.View
 		private List<DateTime> GetBeginAndEndBusinessDate(DateTime startDate, DateTime endDate)
 		{
 			List<DateTime> list = new List<DateTime>();
-			List<HBusinessReports> list2 = (from cc in HotelConnect.SearchHBusiness(new THBusiness
+			List<HBusinessReports> businessDays = (from cc in HotelConnect.SearchHBusiness(new THBusiness
 			{
 				_business_start_datetime = new DateTime?(startDate.Date),
 				_business_end_datetime = new DateTime?(endDate.Date),
@@ -284,29 +284,29 @@ namespace Reports.View
 			})
 			orderby cc.TuBusiness._business_date descending
 			select cc).ToList<HBusinessReports>();
-			bool flag = list2.Count > 0;
-			if (flag)
+			bool hasBusinessDays = businessDays.Count > 0;
+			if (hasBusinessDays)
 			{
 				// The list is sorted by business date descending, so Last is the earliest day and
 				// gives the start time, and First is the latest day and gives the end time. If the
 				// sort order is reversed, these two calls must swap.
-				list.Add(list2.Last<HBusinessReports>().TuBusiness._business_start_datetime.Value);
-				list.Add(list2.First<HBusinessReports>().TuBusiness._business_end_datetime.Value);
+				list.Add(businessDays.Last<HBusinessReports>().TuBusiness._business_start_datetime.Value);
+				list.Add(businessDays.First<HBusinessReports>().TuBusiness._business_end_datetime.Value);
 			}
 			else
 			{
 				// When the chosen month has no business days, this falls back to yesterday's
 				// business day. So the report shows yesterday's times, not the chosen month's.
-				ObservableCollection<HBusinessReports> observableCollection = HotelConnect.SearchHBusiness(new THBusiness
+				ObservableCollection<HBusinessReports> yesterday = HotelConnect.SearchHBusiness(new THBusiness
 				{
 					_business_date = new DateTime?(DateTime.Now.AddDays(-1.0).Date),
 					_hotel_code = CommonEnums.ReportHotelCode
 				});
-				bool flag2 = observableCollection.Count > 0;
-				if (flag2)
+				bool hasYesterday = yesterday.Count > 0;
+				if (hasYesterday)
 				{
-					list.Add(observableCollection.First<HBusinessReports>().TuBusiness._business_start_datetime.Value);
-					list.Add(observableCollection.First<HBusinessReports>().TuBusiness._business_end_datetime.Value);
+					list.Add(yesterday.First<HBusinessReports>().TuBusiness._business_start_datetime.Value);
+					list.Add(yesterday.First<HBusinessReports>().TuBusiness._business_end_datetime.Value);
 				}
 				else
 				{
@@ -324,7 +324,7 @@ namespace Reports.View
 		{
 			this.ComBoxByMonth.Items.Clear();
 			this.ComBoxByYear.Items.Clear();
-			ObservableCollection<string> observableCollection = HotelConnect.SelectAllYear();
+			ObservableCollection<string> years = HotelConnect.SelectAllYear();
 			for (int i = 1; i <= 12; i++)
 			{
 				BusinessByMonth.ComboBoxItem newItem = new BusinessByMonth.ComboBoxItem
@@ -336,16 +336,16 @@ namespace Reports.View
 			// The month list is filled with 1 to 12 in order, so index Month-1 selects the current
 			// month.
 			this.ComBoxByMonth.SelectedIndex = DateTime.Now.Month - 1;
-			foreach (string text in observableCollection)
+			foreach (string year in years)
 			{
 				BusinessByMonth.ComboBoxItem newItem = new BusinessByMonth.ComboBoxItem
 				{
-					Text = text.ToString()
+					Text = year.ToString()
 				};
 				this.ComBoxByYear.Items.Add(newItem);
 			}
-			bool flag = this.ComBoxByYear.Items.Count <= 0;
-			if (flag)
+			bool noYears = this.ComBoxByYear.Items.Count <= 0;
+			if (noYears)
 			{
 				this.ComBoxByYear.Items.Insert(0, new BusinessByMonth.ComboBoxItem
 				{
@@ -366,11 +366,11 @@ namespace Reports.View
 			// The link text is expected to hold key=value pairs joined by '&'. It must include
 			// ChildrenReportName, plus StartTime, EndTime and Business_Type for the detail reports
 			// handled below.
-			string text = e.HyperLink.ToString();
-			Dictionary<object, object> dictionary = this.HyperLinkToDictionary(text);
+			string link = e.HyperLink.ToString();
+			Dictionary<object, object> dictionary = this.HyperLinkToDictionary(link);
 			this.childrenRptName = dictionary["ChildrenReportName"].ToString();
-			string text2 = this.CurrentFileLocation + this.childrenRptName + ".rdlx";
-			PageReport pageReport = new PageReport(new FileInfo(text2));
+			string childReportFile = this.CurrentFileLocation + this.childrenRptName + ".rdlx";
+			PageReport pageReport = new PageReport(new FileInfo(childReportFile));
 			PageDocument pageDocument = new PageDocument(pageReport);
 			pageDocument.LocateDataSource += this.getDataSource;
 			// Only parameters whose names appear as keys in the link get a value. All other
@@ -378,8 +378,8 @@ namespace Reports.View
 			for (int i = 0; i < pageReport.Report.ReportParameters.Count; i++)
 			{
 				string name = pageReport.Report.ReportParameters[i].Name;
-				bool flag = dictionary.ContainsKey(name);
-				if (flag)
+				bool hasParameter = dictionary.ContainsKey(name);
+				if (hasParameter)
 				{
 					pageReport.Report.ReportParameters[i].DefaultValue.Values.Add(dictionary[name].ToString());
 				}
@@ -390,20 +390,20 @@ namespace Reports.View
 			this.result.Clear();
 			this.unitResult.Clear();
 			this.yskResult.Clear();
-			bool flag2 = "BusinessChildrenRpt".Equals(this.childrenRptName) || "BusinessFFChildrenRpt".Equals(this.childrenRptName);
-			if (flag2)
+			bool isAccountsReport = "BusinessChildrenRpt".Equals(this.childrenRptName) || "BusinessFFChildrenRpt".Equals(this.childrenRptName);
+			if (isAccountsReport)
 			{
 				// Business_Type may hold several types separated by commas. Each type is queried
 				// on its own and the rows are added together.
-				string[] array = dictionary["Business_Type"].ToString().Split(new char[]
+				string[] businessTypes = dictionary["Business_Type"].ToString().Split(new char[]
 				{
 					','
 				});
-				foreach (string text3 in array)
+				foreach (string businessType in businessTypes)
 				{
 					this.result.AddRange(HotelConnect.QueryHAccountsPage(new THAccounts
 					{
-						_business_type = text3,
+						_business_type = businessType,
 						_consume_time = new DateTime?(Convert.ToDateTime(dictionary["StartTime"].ToString())),
 						_consume_time2 = new DateTime?(Convert.ToDateTime(dictionary["EndTime"].ToString())),
 						_hotel_code = CommonEnums.ReportHotelCode
@@ -412,52 +412,52 @@ namespace Reports.View
 			}
 			else
 			{
-				bool flag3 = "BusinessUnitChildrenRpt".Equals(this.childrenRptName);
-				if (flag3)
+				bool isUnitReport = "BusinessUnitChildrenRpt".Equals(this.childrenRptName);
+				if (isUnitReport)
 				{
-					Dictionary<object, object> dictionary2 = new Dictionary<object, object>();
-					dictionary2.Add("HotelCode", CommonEnums.ReportHotelCode);
-					dictionary2.Add("StartCreateTime", Convert.ToDateTime(dictionary["StartTime"].ToString()));
-					dictionary2.Add("EndCreateTime", Convert.ToDateTime(dictionary["EndTime"].ToString()));
-					dictionary2.Add("BusinessType", string.Empty);
-					string[] array = dictionary["Business_Type"].ToString().Split(new char[]
+					Dictionary<object, object> unitQuery = new Dictionary<object, object>();
+					unitQuery.Add("HotelCode", CommonEnums.ReportHotelCode);
+					unitQuery.Add("StartCreateTime", Convert.ToDateTime(dictionary["StartTime"].ToString()));
+					unitQuery.Add("EndCreateTime", Convert.ToDateTime(dictionary["EndTime"].ToString()));
+					unitQuery.Add("BusinessType", string.Empty);
+					string[] businessTypes = dictionary["Business_Type"].ToString().Split(new char[]
 					{
 						','
 					});
-					foreach (string value in array)
+					foreach (string businessType in businessTypes)
 					{
 						// A single dictionary is reused and only BusinessType changes on each
 						// pass, so the other filters stay the same for every query.
-						dictionary2["BusinessType"] = value;
-						this.unitResult.AddRange(HotelConnect.QueryHUnitAccountPage(dictionary2, (PageUtil)null).List.ToList<CustomerManagement.Bussiness.AClearingModel>());
+						unitQuery["BusinessType"] = businessType;
+						this.unitResult.AddRange(HotelConnect.QueryHUnitAccountPage(unitQuery, (PageUtil)null).List.ToList<CustomerManagement.Bussiness.AClearingModel>());
 					}
 				}
 				else
 				{
-					bool flag4 = "BusinessUnitYSKChildrenRpt".Equals(this.childrenRptName);
-					if (flag4)
+					bool isYskReport = "BusinessUnitYSKChildrenRpt".Equals(this.childrenRptName);
+					if (isYskReport)
 					{
-						Dictionary<object, object> dictionary3 = new Dictionary<object, object>();
-						dictionary3.Add("HotelCode", CommonEnums.ReportHotelCode);
-						dictionary3.Add("BusinessType", string.Empty);
-						dictionary3.Add("StartCreateTime", Convert.ToDateTime(dictionary["StartTime"].ToString()));
-						dictionary3.Add("EndCreateTime", Convert.ToDateTime(dictionary["EndTime"].ToString()));
-						string[] array = dictionary["Business_Type"].ToString().Split(new char[]
+						Dictionary<object, object> yskQuery = new Dictionary<object, object>();
+						yskQuery.Add("HotelCode", CommonEnums.ReportHotelCode);
+						yskQuery.Add("BusinessType", string.Empty);
+						yskQuery.Add("StartCreateTime", Convert.ToDateTime(dictionary["StartTime"].ToString()));
+						yskQuery.Add("EndCreateTime", Convert.ToDateTime(dictionary["EndTime"].ToString()));
+						string[] businessTypes = dictionary["Business_Type"].ToString().Split(new char[]
 						{
 							','
 						});
-						foreach (string value2 in array)
+						foreach (string businessType in businessTypes)
 						{
-							dictionary3["BusinessType"] = value2;
-							this.yskResult.AddRange(HotelConnect.SelectTHUnitAndMediYSKAcc(dictionary3));
+							yskQuery["BusinessType"] = businessType;
+							this.yskResult.AddRange(HotelConnect.SelectTHUnitAndMediYSKAcc(yskQuery));
 						}
 					}
 				}
 			}
 			// The child window opens only when the selected query returned rows. Otherwise a "no
 			// data" message is shown.
-			bool flag5 = this.result.Count > 0 || this.unitResult.Count > 0 || this.yskResult.Count > 0;
-			if (flag5)
+			bool hasRows = this.result.Count > 0 || this.unitResult.Count > 0 || this.yskResult.Count > 0;
+			if (hasRows)
 			{
 				ChildrenRpt childrenRpt = new ChildrenRpt(pageDocument);
 				childrenRpt.Children_ReportViewer.LoadDocument(pageDocument);
@@ -479,22 +479,22 @@ namespace Reports.View
 		/// </summary>
 		private void getDataSource(object sender, LocateDataSourceEventArgs args)
 		{
-			bool flag = "BusinessChildrenRpt".Equals(this.childrenRptName) || "BusinessFFChildrenRpt".Equals(this.childrenRptName);
-			if (flag)
+			bool isAccountsReport = "BusinessChildrenRpt".Equals(this.childrenRptName) || "BusinessFFChildrenRpt".Equals(this.childrenRptName);
+			if (isAccountsReport)
 			{
 				args.Data = this.result;
 			}
 			else
 			{
-				bool flag2 = "BusinessUnitChildrenRpt".Equals(this.childrenRptName);
-				if (flag2)
+				bool isUnitReport = "BusinessUnitChildrenRpt".Equals(this.childrenRptName);
+				if (isUnitReport)
 				{
 					args.Data = this.unitResult;
 				}
 				else
 				{
-					bool flag3 = "BusinessUnitYSKChildrenRpt".Equals(this.childrenRptName);
-					if (flag3)
+					bool isYskReport = "BusinessUnitYSKChildrenRpt".Equals(this.childrenRptName);
+					if (isYskReport)
 					{
 						args.Data = this.yskResult;
 					}
@@ -509,17 +509,17 @@ namespace Reports.View
 		public Dictionary<object, object> HyperLinkToDictionary(string hyperLink)
 		{
 			Dictionary<object, object> dictionary = new Dictionary<object, object>();
-			string[] array = hyperLink.Split(new char[]
+			string[] pairs = hyperLink.Split(new char[]
 			{
 				'&'
 			});
-			foreach (string text in array)
+			foreach (string pair in pairs)
 			{
-				string[] array3 = text.Split(new char[]
+				string[] keyAndValue = pair.Split(new char[]
 				{
 					'='
 				});
-				dictionary.Add(array3[0], array3[1]);
+				dictionary.Add(keyAndValue[0], keyAndValue[1]);
 			}
 			return dictionary;
 		}
@@ -531,8 +531,8 @@ namespace Reports.View
 				System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
 				saveFileDialog.Filter = "*.xls|.xls";
 				saveFileDialog.FileName = "营业月报";
-				bool flag = saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK;
-				if (flag)
+				bool saved = saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				if (saved)
 				{
 					ExcelRenderingExtensionSettings excelRenderingExtensionSettings = new ExcelRenderingExtensionSettings
 					{

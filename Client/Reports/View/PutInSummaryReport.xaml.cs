@@ -50,9 +50,9 @@ namespace Reports.View
 
             // The handler must be attached before the first DisplayReport below, or the report
             // gets no data.
-            ObservableCollection<Model.WWarehouseService.TWWarehouse> list1 = WareHouseConnect.SearchWWarehouse(new Model.WWarehouseService.TWWarehouse(), "1");
+            ObservableCollection<Model.WWarehouseService.TWWarehouse> warehouses = WareHouseConnect.SearchWWarehouse(new Model.WWarehouseService.TWWarehouse(), "1");
 
-            foreach (TWWarehouse item in list1)
+            foreach (TWWarehouse item in warehouses)
             {
                 var com = new ComboBoxItem { Value = item._warehouse_code, Text = item._warehouse_title };
                 comCardType.Items.Add(com);

@@ -144,7 +144,6 @@ namespace Reports.View
 				businessByRptModels.OldReceivableBack = Convert.ToDecimal(businessByCompute.HBusinessReportsLastYearByMonth.ReceivableRecovery);
 				businessByRptModels.OldRCarsh = Convert.ToDecimal(businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._receivable_recovery_cash);
 				businessByRptModels.OldRBankCard = Convert.ToDecimal(businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._receivable_recovery_card);
-				BusinessByRptModels businessByRptModels2 = businessByRptModels;
 				decimal? receivable_recovery_cheque = businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._receivable_recovery_cheque;
 				// Each optional part of the receivable recovery is taken as zero when null,
 				// because Convert.ToDecimal of a null decimal? gives 0. So cheque 100, WeChat
@@ -155,7 +154,7 @@ namespace Reports.View
 				decimal? receivable_recovery_ali_pay = businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._receivable_recovery_ali_pay;
 				decimal oldChequeWeChatAliRecovery = oldChequeWeChatRecovery + Convert.ToDecimal((receivable_recovery_ali_pay != null) ? new decimal?(receivable_recovery_ali_pay.GetValueOrDefault()) : default(decimal?));
 				decimal? receivable_recovery_zdy = businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._receivable_recovery_zdy;
-				businessByRptModels2.OldRCheck = oldChequeWeChatAliRecovery + Convert.ToDecimal((receivable_recovery_zdy != null) ? new decimal?(receivable_recovery_zdy.GetValueOrDefault()) : default(decimal?));
+				businessByRptModels.OldRCheck = oldChequeWeChatAliRecovery + Convert.ToDecimal((receivable_recovery_zdy != null) ? new decimal?(receivable_recovery_zdy.GetValueOrDefault()) : default(decimal?));
 				businessByRptModels.OldRoomSalesStatistic = Convert.ToSingle(0);
 				businessByRptModels.OldTotalRoom = Convert.ToSingle(businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._all_room_total);
 				businessByRptModels.OldRepairRoom = Convert.ToSingle(businessByCompute.HBusinessReportsLastYearByMonth.ThSumBusiness._repair_room_total);
@@ -240,7 +239,6 @@ namespace Reports.View
 				businessByRptModels.ReceivableBack = Convert.ToDecimal(page.ReceivableRecovery);
 				businessByRptModels.RCarsh = Convert.ToDecimal(page.ThSumBusiness._receivable_recovery_cash);
 				businessByRptModels.RBankCard = Convert.ToDecimal(page.ThSumBusiness._receivable_recovery_card);
-				BusinessByRptModels businessByRptModels3 = businessByRptModels;
 				decimal? receivable_recovery_cheque2 = page.ThSumBusiness._receivable_recovery_cheque;
 				// This is the same null-as-zero sum as the last-year block. Cheque, WeChat Pay,
 				// Ali Pay and zdy recoveries are folded into one RCheck figure.
@@ -250,7 +248,7 @@ namespace Reports.View
 				decimal? receivable_recovery_ali_pay2 = page.ThSumBusiness._receivable_recovery_ali_pay;
 				decimal chequeWeChatAliRecovery = chequeWeChatRecovery + Convert.ToDecimal((receivable_recovery_ali_pay2 != null) ? new decimal?(receivable_recovery_ali_pay2.GetValueOrDefault()) : default(decimal?));
 				decimal? receivable_recovery_zdy2 = page.ThSumBusiness._receivable_recovery_zdy;
-				businessByRptModels3.RCheck = chequeWeChatAliRecovery + Convert.ToDecimal((receivable_recovery_zdy2 != null) ? new decimal?(receivable_recovery_zdy2.GetValueOrDefault()) : default(decimal?));
+				businessByRptModels.RCheck = chequeWeChatAliRecovery + Convert.ToDecimal((receivable_recovery_zdy2 != null) ? new decimal?(receivable_recovery_zdy2.GetValueOrDefault()) : default(decimal?));
 				businessByRptModels.RoomSalesStatistic = 0f;
 				businessByRptModels.TotalRoom = Convert.ToSingle(page.ThSumBusiness._all_room_total);
 				businessByRptModels.RepairRoom = Convert.ToSingle(page.ThSumBusiness._repair_room_total);

@@ -188,9 +188,8 @@ namespace Reports.View
         {
 
 
-			List<CheckinFeatRptModel> list = u_list;
 			
-            return list;
+            return u_list;
         }
 		//报表参数
 		private object GetDateData()

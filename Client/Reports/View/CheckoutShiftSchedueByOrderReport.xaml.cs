@@ -78,8 +78,7 @@ namespace Reports.View
                 _pagesize = Constants.Pagesize,
                 _pageIndex = Constants.PageIndex
             });
-            List<THShift> list = poages.List.ToList();
-            return list;
+            return poages.List.ToList();
         }
 
         private object load_data_set2()

@@ -257,8 +257,7 @@ namespace Reports.View
             }));
             // The room-type rows are materialized into a list so the report gets a complete
             // collection.
-            List<THCheckinAnalysisByRoomtype> list = (from cca in HotelConnect.SearchHCheckinAnalysisByRoomtype(new THCheckinAnalysisByRoomtype { BusinessDate = selectedDateValue, HotelCode = CommonEnums.ReportHotelCode }) select cca).ToList();
-            return list;
+            return (from cca in HotelConnect.SearchHCheckinAnalysisByRoomtype(new THCheckinAnalysisByRoomtype { BusinessDate = selectedDateValue, HotelCode = CommonEnums.ReportHotelCode }) select cca).ToList();
         }
 
         private void Export_Button_Click(object sender, RoutedEventArgs e)

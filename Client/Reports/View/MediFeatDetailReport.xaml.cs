@@ -93,8 +93,7 @@ namespace Reports.View
         /// <returns></returns>
         private object load_data()
         {
-            var list = HotelConnect.SelectMediFeatDetailReport(PAR);
-            return list;
+            return HotelConnect.SelectMediFeatDetailReport(PAR);
         }
         /// <summary>
         /// 获得当前选择时间范围

@@ -92,8 +92,7 @@ namespace Reports.View
         /// <returns></returns>
         private object load_data()
         {
-            var list = HotelConnect.SelectMediFeatSummaryReport(PAR);
-            return list;
+            return HotelConnect.SelectMediFeatSummaryReport(PAR);
         }
         /// <summary>
         /// 获得当前选择时间范围

@@ -84,8 +84,7 @@ namespace Reports.View
         private object load_data()
         {
             PAR.BusinessType = Constants.YYXM_JS_SK_HYK;
-            List<TMemberCardConsume> list = MemberConnect.SelectTuMembeCardRecord(PAR);
-            return list;
+            return MemberConnect.SelectTuMembeCardRecord(PAR);
         }
         private object GetDateData()
         {

@@ -89,8 +89,7 @@ namespace Reports.View
         }
         private object load_data()
         {
-            PutInOutSummaryReport[] array = Model.WareHouseConnect.SelectPutOutSummaryReport(PAR);
-            return array;
+            return Model.WareHouseConnect.SelectPutOutSummaryReport(PAR);
         }
         /// <summary>
         /// Value throws if either date is null, so both pickers must hold a parseable date when the

@@ -54,46 +54,46 @@ namespace PrintDocument
 
         public static void GetNumInMoney(string money, DepositPrintModelS printModel)
         {
-            string tnstr1 = "零壹贰叁肆伍陆柒捌玖";
-            string[] cnstr = money.Split('.');
+            string upperDigits = "零壹贰叁肆伍陆柒捌玖";
+            string[] moneyParts = money.Split('.');
             // Only the integer part is converted, so it must fit in an int; a negative value
             // leaves a minus sign in the digit index and fails.
-            int a1 = Convert.ToInt32(cnstr[0]);
+            int integerPart = Convert.ToInt32(moneyParts[0]);
             // arr holds one uppercase digit per position, lowest first: 0 fen, 1 jiao, 2 yuan, 3
             // ten, up to 7 hundred-thousand.
             string[] arr = new string[10];
-            int count1 = 2;
+            int position = 2;
             int z;
             arr[0] = "零";
             arr[1] = "零";
             // Without a decimal point both fraction slots keep 零; a third or later fraction digit
             // is ignored, not rounded.
-            if (cnstr.Length > 1)
+            if (moneyParts.Length > 1)
             {
-                if (cnstr[1].Length > 1)
+                if (moneyParts[1].Length > 1)
                 {
                     // The first fraction digit is jiao and the second is fen, so "12.05" gives
                     // jiao 零 and fen 伍.
-                    arr[1] = tnstr1.Substring(Convert.ToInt32(cnstr[1].Substring(0, 1)), 1);
-                    arr[0] = tnstr1.Substring(Convert.ToInt32(cnstr[1].Substring(1, 1)), 1);
+                    arr[1] = upperDigits.Substring(Convert.ToInt32(moneyParts[1].Substring(0, 1)), 1);
+                    arr[0] = upperDigits.Substring(Convert.ToInt32(moneyParts[1].Substring(1, 1)), 1);
                 }
-                else if (cnstr[1].Length == 1)
-                    arr[1] = tnstr1.Substring(Convert.ToInt32(cnstr[1].Substring(0, 1)), 1);
+                else if (moneyParts[1].Length == 1)
+                    arr[1] = upperDigits.Substring(Convert.ToInt32(moneyParts[1].Substring(0, 1)), 1);
                 else
                 {
-                    arr[1] = tnstr1.Substring(0, 1);
-                    arr[0] = tnstr1.Substring(0, 1);
+                    arr[1] = upperDigits.Substring(0, 1);
+                    arr[0] = upperDigits.Substring(0, 1);
                 }
             }
-            count1 = 2;
+            position = 2;
             // Peels decimal digits from the integer part into arr[2] upward; 305 fills yuan 伍, ten
             // 零, hundred 叁.
             while (true)
             {
-                arr[count1] = tnstr1.Substring(a1 % 10, 1);
-                if (a1 < 10)
+                arr[position] = upperDigits.Substring(integerPart % 10, 1);
+                if (integerPart < 10)
                 {
-                    z = count1 + 1;
+                    z = position + 1;
                     // Zero-fills up to the ten-thousand slot only; arr[7] stays null unless the
                     // integer part has six digits, and seven or more digits run past arr's bounds.
                     while (z <= 6)
@@ -103,8 +103,8 @@ namespace PrintDocument
                     }
                     break;
                 }
-                a1 = a1 / 10;
-                count1++;
+                integerPart = integerPart / 10;
+                position++;
             }
             ((CheckInPrintModelS)printModel).Second = arr[0];//分
             ((CheckInPrintModelS)printModel).Jiao = arr[1];//角

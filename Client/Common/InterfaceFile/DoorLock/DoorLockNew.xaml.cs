@@ -427,9 +427,9 @@ namespace Common.InterfaceFile.DoorLock
                 else
                 {
                     CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                    EventHandlerArgs e1 = new EventHandlerArgs();
-                    e1.Message = Constants.ReadCardError;
-                    ce(null, e1);
+                    EventHandlerArgs messageArgs = new EventHandlerArgs();
+                    messageArgs.Message = Constants.ReadCardError;
+                    ce(null, messageArgs);
                 }
             }
             else
@@ -488,16 +488,16 @@ namespace Common.InterfaceFile.DoorLock
                         }
 
                         CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                        EventHandlerArgs e1 = new EventHandlerArgs();
-                        e1.Message = Constants.ReadCardSuccess;
-                        ce(null, e1);
+                        EventHandlerArgs messageArgs = new EventHandlerArgs();
+                        messageArgs.Message = Constants.ReadCardSuccess;
+                        ce(null, messageArgs);
                     }
                     else
                     {
                         CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                        EventHandlerArgs e1 = new EventHandlerArgs();
-                        e1.Message = Constants.ReadCardError + "," + result;
-                        ce(null, e1);
+                        EventHandlerArgs messageArgs = new EventHandlerArgs();
+                        messageArgs.Message = Constants.ReadCardError + "," + result;
+                        ce(null, messageArgs);
                     }
                     
                     // DisposeDevice runs only when InitDevice succeeded, which pairs every open
@@ -507,9 +507,9 @@ namespace Common.InterfaceFile.DoorLock
                 else
                 {
                     CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                    EventHandlerArgs e1 = new EventHandlerArgs();
-                    e1.Message = result;
-                    ce(null, e1);
+                    EventHandlerArgs messageArgs = new EventHandlerArgs();
+                    messageArgs.Message = result;
+                    ce(null, messageArgs);
                 }
             }
         }
@@ -615,9 +615,9 @@ namespace Common.InterfaceFile.DoorLock
                     SelectedDoorLockInfo.TrRoom._card_num = (SelectedDoorLockInfo.TrRoom._card_num ?? 0) + 1;
                     RoomConnect.UpdateRoomLock(new TRRoom() { _id = this.SelectedDoorLockInfo.TrRoom._id, _card_num = SelectedDoorLockInfo.TrRoom._card_num });
                     CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                    EventHandlerArgs e1 = new EventHandlerArgs();
-                    e1.Message = SelectedDoorLockInfo.TrRoom._room_no + "房间" + Constants.MakeCardSuccess;
-                    ce(null, e1);
+                    EventHandlerArgs messageArgs = new EventHandlerArgs();
+                    messageArgs.Message = SelectedDoorLockInfo.TrRoom._room_no + "房间" + Constants.MakeCardSuccess;
+                    ce(null, messageArgs);
 
                     if (roomCount == 1)
                     {
@@ -996,9 +996,9 @@ namespace Common.InterfaceFile.DoorLock
                         SelectedDoorLockInfo.IssueCardFlag = true;
                         Lbl_IssueCardTotal.Content = DoorList.Where(x => x.IssueCardFlag).Count();
                         CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                        EventHandlerArgs e1 = new EventHandlerArgs();
-                        e1.Message = SelectedDoorLockInfo.TrRoom._room_no + "房间" + Constants.MakeCardSuccess;
-                        ce(null, e1);
+                        EventHandlerArgs messageArgs = new EventHandlerArgs();
+                        messageArgs.Message = SelectedDoorLockInfo.TrRoom._room_no + "房间" + Constants.MakeCardSuccess;
+                        ce(null, messageArgs);
                         // The device is released before moving to the next room, because
                         // NextRecord changes the selection, and that reloads the driver for the
                         // new room.
@@ -1042,9 +1042,9 @@ namespace Common.InterfaceFile.DoorLock
                 else
                 {
                     CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                    EventHandlerArgs e1 = new EventHandlerArgs();
-                    e1.Message = result;
-                    ce(null, e1);
+                    EventHandlerArgs messageArgs = new EventHandlerArgs();
+                    messageArgs.Message = result;
+                    ce(null, messageArgs);
                 }
 
             }
@@ -1153,9 +1153,9 @@ namespace Common.InterfaceFile.DoorLock
                     SelectedDoorLockInfo.TrRoom._card_num = (SelectedDoorLockInfo.TrRoom._card_num ?? 0) - 1;
                     RoomConnect.UpdateRoomLock(new TRRoom() { _id = this.SelectedDoorLockInfo.TrRoom._id, _card_num = SelectedDoorLockInfo.TrRoom._card_num });
                     CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                    EventHandlerArgs e1 = new EventHandlerArgs();
-                    e1.Message = SelectedDoorLockInfo.TrRoom._room_no + "房间" + Constants.ClearCardSuccess;
-                    ce(null, e1);
+                    EventHandlerArgs messageArgs = new EventHandlerArgs();
+                    messageArgs.Message = SelectedDoorLockInfo.TrRoom._room_no + "房间" + Constants.ClearCardSuccess;
+                    ce(null, messageArgs);
                     if (roomCount == 1)
                     {
                         this.Close();
@@ -1181,9 +1181,9 @@ namespace Common.InterfaceFile.DoorLock
                 if (roomNoByCard != SelectedDoorLockInfo.TrRoom._room_no)
                 {
                     CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                    EventHandlerArgs e1 = new EventHandlerArgs();
-                    e1.Message = "非本房间卡,请放入本房间卡";
-                    ce(null, e1);
+                    EventHandlerArgs messageArgs = new EventHandlerArgs();
+                    messageArgs.Message = "非本房间卡,请放入本房间卡";
+                    ce(null, messageArgs);
                 }
                 else
                 {
@@ -1228,9 +1228,9 @@ namespace Common.InterfaceFile.DoorLock
                         SelectedDoorLockInfo.ClearCardFlag = true;
                         Lbl_ClearCardTotal.Content = DoorList.Where(x => x.ClearCardFlag).Count();
                         CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                        EventHandlerArgs e1 = new EventHandlerArgs();
-                        e1.Message = Constants.ClearCardSuccess;
-                        ce(null, e1);
+                        EventHandlerArgs messageArgs = new EventHandlerArgs();
+                        messageArgs.Message = Constants.ClearCardSuccess;
+                        ce(null, messageArgs);
                         DestroyData();
                         //清完房卡之后下一条
                         if (Chk_IsAutoNextRecord.IsChecked == true)
@@ -1246,9 +1246,9 @@ namespace Common.InterfaceFile.DoorLock
                     {
                         DestroyData();
                         CustomShowMessage.ShowMessageEventHandler ce = CustomShowMessage.ShowMessage;
-                        EventHandlerArgs e1 = new EventHandlerArgs();
-                        e1.Message = Constants.ClearCardError + "," + result;
-                        ce(null, e1);
+                        EventHandlerArgs messageArgs = new EventHandlerArgs();
+                        messageArgs.Message = Constants.ClearCardError + "," + result;
+                        ce(null, messageArgs);
                     } 
                     
                 }

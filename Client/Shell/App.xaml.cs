@@ -79,7 +79,7 @@ namespace Shell
             }
         }
 
-        /// <summary>Registers each view model whose type is in the build; the others join when their part builds them.</summary>
+        /// <summary>Registers each listed view model whose type can be loaded, under its name; a type that cannot be loaded is skipped.</summary>
         private static void RegisterViewModels(IUnityContainer container)
         {
             for (int i = 0; i < SharedViewModels.GetLength(0); i++)

@@ -21,8 +21,8 @@ namespace Shell
     }
 
     /// <summary>
-    /// The screens the main window's menu opens, in menu order. An entry whose view is not in the build yet is
-    /// shown disabled and opens as soon as its part builds it under that name. The back-office tiles
+    /// The screens the main window's menu opens, in menu order. An entry whose view type cannot be loaded is
+    /// shown disabled. The back-office tiles
     /// ("AddTabItemHandleHT") and the report centre ("AddTabItemHandle…") open entries by their text.
     /// </summary>
     public static class Screens

@@ -22,12 +22,12 @@ namespace Backstage.View
         {
             InitializeComponent();
             // Current user is cast to THUser to read its hotel code for filtering settings.
-            var hotelcode = (THUser)User.GetUser();
+            var user = (THUser)User.GetUser();
             var syss = HotelConnect.QuerySysConfig(new THSysConfig());
             // Percentage and hotkey are stored per hotel; the first matching row wins if
             // duplicates exist.
-            THSysConfig per = syss.FirstOrDefault(x => x._code == "DataPercentage" && x._hotel_code == hotelcode._hotel_code); //百分比
-            THSysConfig cutkey = syss.FirstOrDefault(x => x._code == "CutKey" && x._hotel_code == hotelcode._hotel_code); //切换账号快捷键
+            THSysConfig per = syss.FirstOrDefault(x => x._code == "DataPercentage" && x._hotel_code == user._hotel_code); //百分比
+            THSysConfig cutkey = syss.FirstOrDefault(x => x._code == "CutKey" && x._hotel_code == user._hotel_code); //切换账号快捷键
             // Job time is matched by code alone, not hotel, so one migration time is shared across
             // hotels.
             THSysConfig joby = syss.FirstOrDefault(x => x._code == "JobTime"); //执行定时任务的时间
@@ -95,11 +95,11 @@ namespace Backstage.View
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "时间格式有误！" });
                 return;
             }
-            var hotelcode = (THUser)User.GetUser();
+            var user = (THUser)User.GetUser();
             List<THSysConfig> list = new List<THSysConfig>();
-            THSysConfig config = new THSysConfig()
+            THSysConfig percentConfig = new THSysConfig()
             {
-                _hotel_code = hotelcode._hotel_code,
+                _hotel_code = user._hotel_code,
                 _code = "DataPercentage",
                 _name = "数据百分比",
                 _value = txtpercent.Text,
@@ -108,9 +108,9 @@ namespace Backstage.View
                 _is_visible="1"
             };
             //快捷键
-            THSysConfig config1 = new THSysConfig()
+            THSysConfig cutKeyConfig = new THSysConfig()
             {
-                _hotel_code = hotelcode._hotel_code,
+                _hotel_code = user._hotel_code,
                 _code = "CutKey",
                 _name = "切换快捷键",
                 _value = txtkey.Text,
@@ -119,7 +119,7 @@ namespace Backstage.View
                 _is_visible = "1"
             };
             //执行定时数据任务时间
-            THSysConfig config2 = new THSysConfig()
+            THSysConfig jobTimeConfig = new THSysConfig()
             {
                 _code = "JobTime",
                 _name = "迁移时间",
@@ -128,9 +128,9 @@ namespace Backstage.View
                 _is_link = HotelConnect.IsLinkHotelVesion()?1:0,
                 _is_visible ="1"
             };
-            list.Add(config);
-            list.Add(config1);
-            list.Add(config2);
+            list.Add(percentConfig);
+            list.Add(cutKeyConfig);
+            list.Add(jobTimeConfig);
             // All three settings are sent in one call; the result is a single success flag for the
             // batch.
             var count = HotelConnect.UpdateHSysConfig(list.ToArray());

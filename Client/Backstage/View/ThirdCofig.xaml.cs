@@ -355,11 +355,11 @@ namespace Backstage.View
             ApiPoliceType p = new ApiPoliceType();
             p.TypeName = _vm.Policesetting.SelectPoliceType;
             p.IsOpen = _vm.Policesetting.isReboot;
-            bool flag=false;
+            bool sent=false;
             if (p.TypeName != "请选择对接类型")
             {
                 PoliceConfig policeconfig =(PoliceConfig)GongAn.SelectedContent;
-                if (policeconfig == null) return flag;
+                if (policeconfig == null) return sent;
                 // Each field is wrapped in its own new model object before its value is copied
                 // from the page's configuration.
                 p.Ipaddress = new Model.HotelService.Ipaddress();
@@ -386,7 +386,7 @@ namespace Backstage.View
                 // The type name and hotel code are passed separately as well as inside the object.
                 Model.ServiceConnect.HotelConnect.Setconfig(p.TypeName,HotelCode, p);
             }
-            return flag;
+            return sent;
         }
 
         /// <summary>
@@ -398,7 +398,7 @@ namespace Backstage.View
             Model.HotelService.LockMobileSystem p = new Model.HotelService.LockMobileSystem();
             p.TypeName = _vm.LockMobileSeting.SelectLmType;
             p.IsOpen = _vm.LockMobileSeting.isReboot;
-            bool flag = false;
+            bool sent = false;
             if (p.TypeName != "请选择对接类型")
             {
                 if (p.TypeName == Model.LockMSystem.LockMobileEnum.BD.ToString())
@@ -411,11 +411,11 @@ namespace Backstage.View
                         p.Tokenkey = l._vm.TokenKey;
                         p.HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
                         Model.ServiceConnect.HotelConnect.SetLockMSystem(p);
-                        flag = true;
+                        sent = true;
                     }
                 }
             }
-            return flag;
+            return sent;
         }
 
 
@@ -424,7 +424,7 @@ namespace Backstage.View
         /// </summary>
         private bool SetXiezhuSystem()
         {
-            bool flag = false;
+            bool sent = false;
             Model.HotelService.XiezhuSystem p = new Model.HotelService.XiezhuSystem();
             p.TypeName = _vm.XiezhuSetting.SelectXiezhuType;
             p.IsOpen = _vm.XiezhuSetting.isReboot;
@@ -440,11 +440,11 @@ namespace Backstage.View
                         p.Password = x._xzcvm.Password;
                         p.HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
                         Model.ServiceConnect.HotelConnect.SetXiezhuSystem(p);
-                        flag = true;
+                        sent = true;
                     }
                 }
             }
-            return flag;
+            return sent;
         }
 
         public void Cancel_click(object sender, RoutedEventArgs e)

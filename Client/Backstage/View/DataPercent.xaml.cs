@@ -21,8 +21,8 @@ namespace Backstage.View
         public DataPercent()
         {
             InitializeComponent();
-            // Current user is cast to THUser to read its hotel code for filtering settings.
-            var user = (THUser)User.GetUser();
+            // The current user's hotel code filters the settings.
+            var user = User.GetUser();
             var syss = HotelConnect.QuerySysConfig(new THSysConfig());
             // Percentage and hotkey are stored per hotel; the first matching row wins if
             // duplicates exist.
@@ -95,7 +95,7 @@ namespace Backstage.View
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "时间格式有误！" });
                 return;
             }
-            var user = (THUser)User.GetUser();
+            var user = User.GetUser();
             List<THSysConfig> list = new List<THSysConfig>();
             THSysConfig percentConfig = new THSysConfig()
             {

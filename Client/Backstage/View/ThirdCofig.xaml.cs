@@ -111,7 +111,7 @@ namespace Backstage.View
                     customtabitem.Header = _vm.Policesetting.SelectPoliceType;
                     // The police page is built for any selected type, with the signed-in hotel's
                     // code; no supplier switch applies here.
-                    customtabitem.Content = new PoliceConfig(_vm.Policesetting.SelectPoliceType, ((THUser)User.GetUser())._hotel_code);
+                    customtabitem.Content = new PoliceConfig(_vm.Policesetting.SelectPoliceType, User.GetUser()._hotel_code);
                     GongAn.Items.Add(customtabitem);
                     index = this.GongAn.Items.IndexOf(customtabitem);
                     GongAn.SelectedIndex = index;
@@ -194,7 +194,7 @@ namespace Backstage.View
                     }
                     else return;
                 }
-                IpadSystem.HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
+                IpadSystem.HotelCode = Common.User.GetUser()._hotel_code;
                 Model.ServiceConnect.HotelConnect.ThirdIpadSystemType(IpadSystem);
             }
         }
@@ -219,7 +219,7 @@ namespace Backstage.View
                     else return;
 
                 }
-                NavigationSystem.HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
+                NavigationSystem.HotelCode = Common.User.GetUser()._hotel_code;
                 Model.ServiceConnect.HotelConnect.ThirdNaviGationSystemType(NavigationSystem);
             }
         }
@@ -261,7 +261,7 @@ namespace Backstage.View
                     }
                     else return true;
                 }
-                ItvSystem.HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
+                ItvSystem.HotelCode = Common.User.GetUser()._hotel_code;
                 Model.ServiceConnect.HotelConnect.ThirditvSystemType(ItvSystem);
             }
             return IsItvSystem;
@@ -340,7 +340,7 @@ namespace Backstage.View
                 }
                 // Reached for any non-placeholder type, including ones matching no branch above,
                 // which are sent with no address.
-                GuestSystem.HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
+                GuestSystem.HotelCode = Common.User.GetUser()._hotel_code;
                 Model.ServiceConnect.HotelConnect.ThirdGuestSystemType(GuestSystem);
             }
             return IsGuestSystem;
@@ -382,7 +382,7 @@ namespace Backstage.View
                 p.Pamram6.pamram6 = policeconfig._vm.Configs.Pamram6.pamram6;
                 p.Pamram7 = new Model.HotelService.Pamram7();
                 p.Pamram7.pamram7 = policeconfig._vm.Configs.Pamram7.pamram7;
-                string HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
+                string HotelCode = Common.User.GetUser()._hotel_code;
                 // The type name and hotel code are passed separately as well as inside the object.
                 Model.ServiceConnect.HotelConnect.Setconfig(p.TypeName,HotelCode, p);
             }
@@ -409,7 +409,7 @@ namespace Backstage.View
                         p.Address = l._vm.url;
                         p.HotelId = l._vm.HotelId;
                         p.Tokenkey = l._vm.TokenKey;
-                        p.HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
+                        p.HotelCode = Common.User.GetUser()._hotel_code;
                         Model.ServiceConnect.HotelConnect.SetLockMSystem(p);
                         sent = true;
                     }
@@ -438,7 +438,7 @@ namespace Backstage.View
                         p.Url = x._xzcvm.Url;
                         p.Username = x._xzcvm.Username;
                         p.Password = x._xzcvm.Password;
-                        p.HotelCode = ((THUser)Common.User.GetUser())._hotel_code;
+                        p.HotelCode = Common.User.GetUser()._hotel_code;
                         Model.ServiceConnect.HotelConnect.SetXiezhuSystem(p);
                         sent = true;
                     }
@@ -700,7 +700,7 @@ namespace Backstage.View
                     customtabitem.Header = _vm.Policesetting.SelectPoliceType;
                     // The police page takes the type name and the signed-in hotel code instead of
                     // saved settings from the view model.
-                    customtabitem.Content = new PoliceConfig(_vm.Policesetting.SelectPoliceType, ((THUser)Common.User.GetUser())._hotel_code);
+                    customtabitem.Content = new PoliceConfig(_vm.Policesetting.SelectPoliceType, Common.User.GetUser()._hotel_code);
                     GongAn.Items.Add(customtabitem);
                     index = this.GongAn.Items.IndexOf(customtabitem);
                     GongAn.SelectedIndex = index;

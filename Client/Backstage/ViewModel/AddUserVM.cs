@@ -63,7 +63,7 @@ namespace Backstage.ViewModel
         public void Refresh(HUser hUser)
         {
             HUser = hUser;
-            HotelList = HotelConnect.SearchHotelsWidthLinkCode(((THUser)User.GetUser())._link_code, Session.GetSession.SessionId());
+            HotelList = HotelConnect.SearchHotelsWidthLinkCode(User.GetUser()._link_code, Session.GetSession.SessionId());
             Displaymdnable = Visibility.Visible;
             var bb = HotelConnect.IsLinkHotelVesion();
             if (bb)
@@ -83,7 +83,7 @@ namespace Backstage.ViewModel
                     }
                     // A logged-in user bound to a hotel cannot choose another one, so the hotel
                     // picker is hidden.
-                    if (!String.IsNullOrWhiteSpace(((THUser)User.GetUser())._hotel_code))
+                    if (!String.IsNullOrWhiteSpace(User.GetUser()._hotel_code))
                     {
                         Displayenable = Visibility.Hidden;
                     }
@@ -164,7 +164,7 @@ namespace Backstage.ViewModel
                 if (!IsLink)
                 {
                    
-                    HotelList = HotelConnect.SearchHotelsWidthLinkCode(((THUser)User.GetUser())._link_code, Session.GetSession.SessionId());
+                    HotelList = HotelConnect.SearchHotelsWidthLinkCode(User.GetUser()._link_code, Session.GetSession.SessionId());
                     if (!string.IsNullOrWhiteSpace(HUser._hotel_code))
                     {
                         SeletHotel = this.HotelList.Where(x => x._hotel_code == HUser._hotel_code).SingleOrDefault();
@@ -364,7 +364,7 @@ namespace Backstage.ViewModel
             }
             THUser user = new THUser();
             user._id = HUser._id;
-            user._link_code = HUser._link_code ?? ((THUser)User.GetUser())._link_code;
+            user._link_code = HUser._link_code ?? User.GetUser()._link_code;
             user._user_id = HUser._user_id;
             user._name = HUser._name;
             user._password = HUser._password;
@@ -393,9 +393,9 @@ namespace Backstage.ViewModel
             // no hotel.
             if (HotelConnect.IsLinkHotelVesion() && !IsLink)
             {
-                if (!string.IsNullOrWhiteSpace(((THUser)User.GetUser())._hotel_code))
+                if (!string.IsNullOrWhiteSpace(User.GetUser()._hotel_code))
                 {
-                    user._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                    user._hotel_code = User.GetUser()._hotel_code;
                 }
                 else
                 {
@@ -404,7 +404,7 @@ namespace Backstage.ViewModel
             }
             else
             {
-                user._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                user._hotel_code = User.GetUser()._hotel_code;
             }
 
             // The service answers with ERROR0 on failure and ERROR2 for a duplicate account; any
@@ -433,8 +433,8 @@ namespace Backstage.ViewModel
                         _user_id = user._user_id,
                         _role_code = role._role_code,
                         _is_link_role = 0,
-                        _creater = ((THUser)User.GetUser())._user_id,
-                        _hotel_code = IsSingle ? user._hotel_code : ((THUser)User.GetUser())._link_code,
+                        _creater = User.GetUser()._user_id,
+                        _hotel_code = IsSingle ? user._hotel_code : User.GetUser()._link_code,
                     }; ;
                     userRole._is_link_role = (Int16?)HUser._isLink;
                     if (role.IsSelected)
@@ -548,7 +548,7 @@ namespace Backstage.ViewModel
             {
                 IsLink = true;
                 _IsLink = true;
-                if (!String.IsNullOrEmpty(((THUser)User.GetUser())._hotel_code))
+                if (!String.IsNullOrEmpty(User.GetUser()._hotel_code))
                 {
                     IsLink = false;
                     return;

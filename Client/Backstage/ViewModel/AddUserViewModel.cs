@@ -33,8 +33,7 @@ namespace Backstage.ViewModel
         public AddUserViewModel(HUser hUser)
         {
             HUser = hUser;
-            // HUser must actually be a THUser; every cast below throws otherwise.
-            if (((THUser)HUser)._isLink == 1)
+            if (HUser._isLink == 1)
             {
                 LinkTipsVisibility = Visibility.Visible;
             }
@@ -43,21 +42,21 @@ namespace Backstage.ViewModel
                 LinkTipsVisibility = Visibility.Collapsed;
             }
             // IsEdit is true when the account has no user id yet, i.e. a new account.
-            IsEdit = string.IsNullOrEmpty(((THUser)HUser)._user_id) ? true : false;
+            IsEdit = string.IsNullOrEmpty(HUser._user_id) ? true : false;
             THDept dept = new THDept();
             // Departments and roles are filtered by the same link flag as the user, so group and
             // non-group lists never mix.
-            dept._is_group_dept =(short) ((THUser)HUser)._isLink;
+            dept._is_group_dept =(short) HUser._isLink;
             DeptList = WareHouseConnect.SearchHDept(dept);
-            SelectDepts = DeptList.FirstOrDefault(x => ((THDept)x)._dept_code == ((THUser)HUser)._dept_code);
+            SelectDepts = DeptList.FirstOrDefault(x => ((THDept)x)._dept_code == HUser._dept_code);
             EmplList = WareHouseConnect.SearchHEmpl(new THEmpl());
-            SelectEmpl = EmplList.FirstOrDefault(x => x._empl_code == ((THUser)HUser)._position_id);
+            SelectEmpl = EmplList.FirstOrDefault(x => x._empl_code == HUser._position_id);
             // SelectEmpl never returns null, so with no matching position this reads the name of
             // an empty THEmpl.
             ManualEmpl = SelectEmpl._empl_name;
             // Only 1 selects IsSexGrid; any other value selects IsSex. Save writes IsSex as 0 and
             // otherwise 1.
-            if (((THUser)HUser)._sex == 1)
+            if (HUser._sex == 1)
             {
                 IsSexGrid = true;
             }
@@ -65,7 +64,7 @@ namespace Backstage.ViewModel
             {
                 IsSex = true;
             }
-            if (((THUser)HUser)._salesman == 1)
+            if (HUser._salesman == 1)
             {
                 IsSalesman = true;
             }
@@ -73,7 +72,7 @@ namespace Backstage.ViewModel
             {
                 IsSalesman = false;
             }
-            if (((THUser)hUser)._allow_manual_price == 1)
+            if (hUser._allow_manual_price == 1)
             {
                 AllowManualPrice = true;
             }
@@ -81,15 +80,15 @@ namespace Backstage.ViewModel
             {
                 AllowManualPrice = false;
             }
-            DiscountLowerLimit = ((THUser)hUser)._discount_lower_limit;
+            DiscountLowerLimit = hUser._discount_lower_limit;
 
             THRole role = new THRole();
-            role._is_link_role = (short)((THUser)HUser)._isLink;
+            role._is_link_role = (short)HUser._isLink;
             THUserRole userRole = new THUserRole
             {
-                _user_id = ((THUser)HUser)._user_id ?? " ",
+                _user_id = HUser._user_id ?? " ",
             };
-            userRole._is_link_role = (short)((THUser)hUser)._isLink;
+            userRole._is_link_role = (short)hUser._isLink;
             RoleList = WareHouseConnect.SearchHRoleAndUserRole(role, userRole);
         }
 
@@ -125,7 +124,7 @@ namespace Backstage.ViewModel
         /// </summary>
         public bool Save()
         {
-            if (IsStringMissing(((THUser)HUser)._user_id) || IsStringMissing(((THUser)HUser)._password) || IsStringMissing(((THUser)HUser)._name))
+            if (IsStringMissing(HUser._user_id) || IsStringMissing(HUser._password) || IsStringMissing(HUser._name))
             {
                 ErrorTip = "账号或姓名或密码不能为空！";
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = ErrorTip });
@@ -133,9 +132,9 @@ namespace Backstage.ViewModel
                 return false;
             }
             // A discount floor is required only when manual pricing is allowed.
-            if (((THUser)HUser)._allow_manual_price == 1)
+            if (HUser._allow_manual_price == 1)
             {
-                if (((THUser)HUser)._discount_lower_limit == null)
+                if (HUser._discount_lower_limit == null)
                 {
                     ErrorTip = "打折下限不能为空！";
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = ErrorTip });
@@ -157,7 +156,7 @@ namespace Backstage.ViewModel
 
             if (!string.IsNullOrWhiteSpace(dept._dept_name))//部门表里不存在添加
             {
-                dept._is_group_dept = (short)((THUser)HUser)._isLink;
+                dept._is_group_dept = (short)HUser._isLink;
                 THDept[] reDepts = WareHouseConnect.QueryHDept(dept);
                 // Only when the query finds nothing is a new department created, with a fresh
                 // serial code as a top-level entry.
@@ -227,28 +226,28 @@ namespace Backstage.ViewModel
 
             Model.HotelService.THUser hUser = new Model.HotelService.THUser
             {
-                _id = ((THUser)HUser)._id,
-                _link_code = ((THUser)HUser)._link_code ?? ((THUser)Common.User.GetUser())._link_code,
-                _user_id = ((THUser)HUser)._user_id,
-                _name = ((THUser)HUser)._name,
-                _password = ((THUser)HUser)._password,
+                _id = HUser._id,
+                _link_code = HUser._link_code ?? Common.User.GetUser()._link_code,
+                _user_id = HUser._user_id,
+                _name = HUser._name,
+                _password = HUser._password,
                 _dept_code = dept._dept_code,
-                _empl_no = ((THUser)HUser)._empl_no,
-                _birthday = ((THUser)HUser)._birthday,
+                _empl_no = HUser._empl_no,
+                _birthday = HUser._birthday,
                 _position_id = empl._empl_code,
-                _fingerprint = ((THUser)HUser)._fingerprint,
-                _mobile = ((THUser)HUser)._mobile,
-                _qq = ((THUser)HUser)._qq,
-                _weixin = ((THUser)HUser)._weixin,
-                _remark = ((THUser)HUser)._remark,
-                _forbidden = ((THUser)HUser)._forbidden ?? 0,
+                _fingerprint = HUser._fingerprint,
+                _mobile = HUser._mobile,
+                _qq = HUser._qq,
+                _weixin = HUser._weixin,
+                _remark = HUser._remark,
+                _forbidden = HUser._forbidden ?? 0,
                 _salesman = (short)(IsSalesman ? 1 : 0),
                 _sex = (short)(IsSex ? 0 : 1),
                 _allow_manual_price= (short)(AllowManualPrice ? 1 : 0),
                 _discount_lower_limit = DiscountLowerLimit
             };
 
-            hUser._isLink = ((THUser)HUser)._isLink;
+            hUser._isLink = HUser._isLink;
             string reValueUser = WareHouseConnect.UpdateorAddHUser(hUser);
           
             if (reValueUser.Equals(Constants.ERROR0))
@@ -279,7 +278,7 @@ namespace Backstage.ViewModel
                         _creater = "admin"
                     };
                     // The link flag from the user overrides the 0 set above.
-                    userRole._is_link_role =(short) ((THUser)HUser)._isLink;
+                    userRole._is_link_role =(short) HUser._isLink;
                     if (item.IsSelected)
                     {
                         WareHouseConnect.UpdateorAddHUserRole(userRole);

@@ -37,7 +37,7 @@ namespace Reports.View
             InitializeComponent();
             // Only users flagged as salesmen in the logged-in user's hotel are offered as
             // receptionists.
-            ObservableCollection<THUser> userList = WareHouseConnect.SearchHUser(new THUser() {_salesman = 1, _hotel_code = ((THUser)User.GetUser())._hotel_code});
+            ObservableCollection<THUser> userList = WareHouseConnect.SearchHUser(new THUser() {_salesman = 1, _hotel_code = User.GetUser()._hotel_code});
             // The "全部" entry is kept at index 0 so the user entries start at index 1, matching the
             // i + 1 inserts below.
             Receptionist.Items.Insert(0, new ComboBoxItem() { Text = "全部",Value = "全部" });

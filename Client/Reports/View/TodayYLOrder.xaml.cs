@@ -61,7 +61,7 @@ namespace Reports.View
                                            new TUOrder
                                                {
                                                    _hotelcode =
-                                                       ((THUser) User.GetUser())._hotel_code
+                                                       User.GetUser()._hotel_code
                                                });
            
             return Daylist;

@@ -323,12 +323,12 @@ namespace Common.InterfaceFile.DoorLock
             {
                 trGlobalLockPara = new TRGlobalLockPara()
                     {
-                        _hotel_code = ((THUser) User.GetUser())._hotel_code,
+                        _hotel_code = User.GetUser()._hotel_code,
                         _interface_code = SelectedDoorLockInfo.TrRoom._interface_code
                     };
                 TRGlobalLockPara[] TRGLP = RoomConnect.SearchTRGlobalLockPara(new TRGlobalLockPara()
                     {
-                        _hotel_code = ((THUser) User.GetUser())._hotel_code,
+                        _hotel_code = User.GetUser()._hotel_code,
                         _interface_code = SelectedDoorLockInfo.TrRoom._interface_code
                     });
                 if (TRGLP != null && TRGLP.Any())
@@ -773,7 +773,7 @@ namespace Common.InterfaceFile.DoorLock
                             temp._lock_serial_no = time;
                             temp._lock_sequential_no = order;
                             temp._lock_card_no = this.trGlobalLockPara._lock_card_no;
-                            temp._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                            temp._hotel_code = User.GetUser()._hotel_code;
                             temp._interface_code = this.trGlobalLockPara._interface_code;
                         }
                     }
@@ -827,7 +827,7 @@ namespace Common.InterfaceFile.DoorLock
                                             temp._lock_serial_no = time;
                                             temp._lock_sequential_no = order;
                                             temp._lock_card_no = this.trGlobalLockPara._lock_card_no;
-                                            temp._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                                            temp._hotel_code = User.GetUser()._hotel_code;
                                             temp._interface_code = this.trGlobalLockPara._interface_code;
                                             RoomConnect.SavaLockRecordAndGlobalLock(TRLR, temp, flag);
                                             SelectedDoorLockInfo.TrRoom._card_num = (SelectedDoorLockInfo.TrRoom._card_num ?? 0) + 1;
@@ -863,7 +863,7 @@ namespace Common.InterfaceFile.DoorLock
                                             temp._lock_serial_no = time;
                                             temp._lock_sequential_no = order;
                                             temp._lock_card_no = this.trGlobalLockPara._lock_card_no;
-                                            temp._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                                            temp._hotel_code = User.GetUser()._hotel_code;
                                             temp._interface_code = this.trGlobalLockPara._interface_code;
                                             RoomConnect.SavaLockRecordAndGlobalLock(TRLR, temp, flag);
                                             SelectedDoorLockInfo.TrRoom._card_num = (SelectedDoorLockInfo.TrRoom._card_num ?? 0) + 1;
@@ -904,7 +904,7 @@ namespace Common.InterfaceFile.DoorLock
                                                     temp._lock_serial_no = time;
                                                     temp._lock_sequential_no = order;
                                                     temp._lock_card_no = this.trGlobalLockPara._lock_card_no;
-                                                    temp._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                                                    temp._hotel_code = User.GetUser()._hotel_code;
                                                     temp._interface_code = this.trGlobalLockPara._interface_code;
                                                     RoomConnect.SavaLockRecordAndGlobalLock(TRLR, temp, flag);
                                                     SelectedDoorLockInfo.TrRoom._card_num = (SelectedDoorLockInfo.TrRoom._card_num ?? 0) + 1;
@@ -938,7 +938,7 @@ namespace Common.InterfaceFile.DoorLock
                                             temp._lock_serial_no = time;
                                             temp._lock_sequential_no = order;
                                             temp._lock_card_no = this.trGlobalLockPara._lock_card_no;
-                                            temp._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                                            temp._hotel_code = User.GetUser()._hotel_code;
                                             temp._interface_code = this.trGlobalLockPara._interface_code;
                                             RoomConnect.SavaLockRecordAndGlobalLock(TRLR, temp, flag);
                                             SelectedDoorLockInfo.TrRoom._card_num = (SelectedDoorLockInfo.TrRoom._card_num ?? 0) + 1;
@@ -1060,12 +1060,12 @@ namespace Common.InterfaceFile.DoorLock
         {
             TRLockRecord tr = new TRLockRecord();
             tr._room_no = SelectedDoorLockInfo.TrRoom._room_no;
-            tr._hotel_code = ((THUser)User.GetUser())._hotel_code;
+            tr._hotel_code = User.GetUser()._hotel_code;
             tr._card_data = cardData;
             tr._room_code = SelectedDoorLockInfo.TrRoom._room_code;
             tr._start_time = DateTime.Now;
             tr._end_time = SelectedDoorLockInfo.DueCheckOutTime;
-            tr._operator = ((THUser)User.GetUser())._name;
+            tr._operator = User.GetUser()._name;
             if (lock_type == 4)
             {
                 tr._card_info = lockerParamInfo["LockSerialNo"].ToString();
@@ -1109,9 +1109,9 @@ namespace Common.InterfaceFile.DoorLock
                 tuc._business_detail = "门锁日志(预定提前发卡成功:/房间号:" + tuc._room_no + "房间制卡数:" + SelectedDoorLockInfo.TrRoom._card_num + "/操作时间：" + System.DateTime.Now + ")";
             }
 
-            tuc._hotel_code = ((THUser)User.GetUser())._hotel_code;
-            tuc._ip = ((THUser)User.GetUser())._ip;
-            tuc._creater = ((THUser)User.GetUser())._name;
+            tuc._hotel_code = User.GetUser()._hotel_code;
+            tuc._ip = User.GetUser()._ip;
+            tuc._creater = User.GetUser()._name;
             tuc._bigbusiness_type = "Y9";
             tuc._create_time = DateTime.Now;
             UserConnect.SaveUCheckInLog(tuc);
@@ -1202,7 +1202,7 @@ namespace Common.InterfaceFile.DoorLock
                             RoomConnect.DeleteTRLockRecord(new TRLockRecord()
                                 {
                                     _room_no = roomNoByCard,
-                                    _hotel_code = ((THUser) User.GetUser())._hotel_code
+                                    _hotel_code = User.GetUser()._hotel_code
                                 });
                         }
                         cardData = (string)objArray_Parameter[1];
@@ -1214,9 +1214,9 @@ namespace Common.InterfaceFile.DoorLock
                         }
                         
                         TUCheckInLog tuc = new TUCheckInLog();
-                        tuc._hotel_code = ((THUser)User.GetUser())._hotel_code;
-                        tuc._ip = ((THUser)User.GetUser())._ip;
-                        tuc._creater = ((THUser)User.GetUser())._name;
+                        tuc._hotel_code = User.GetUser()._hotel_code;
+                        tuc._ip = User.GetUser()._ip;
+                        tuc._creater = User.GetUser()._name;
                         tuc._room_no = SelectedDoorLockInfo.TrRoom._room_no;
                         tuc._business_type = "Y9-1";
                         tuc._business_detail = "其它日志(清房卡成功:/房间号:" + tuc._room_no + "/操作时间：" + System.DateTime.Now + ")";

@@ -139,7 +139,7 @@ namespace MELREVIO.Client.Tests
 
                 // OperatorRightsMaintenanceVM: the department's operators; ExcuteStopCommand disables the row's HUser.
                 var vm = new OperatorRightsMaintenanceVM(null, null);
-                vm.QueryWGoodsBySelectCategory(vm.DeptList.Single(d => d._dept_name == add.ManualDept));
+                vm.QueryUsersBySelectDept(vm.DeptList.Single(d => d._dept_name == add.ManualDept));
                 var row = Assert.Single(vm.UserList);
                 vm.ExcuteStopCommand(row);
                 Assert.Equal(1, Assert.Single(vm.UserList)._forbidden);
@@ -185,7 +185,7 @@ namespace MELREVIO.Client.Tests
             // The operator holds that position; every position keeps its code and name.
             Assert.Equal(positions, WareHouseConnect.SearchHEmpl(new THEmpl()).Select(p => p._id + "/" + p._empl_code + "/" + p._empl_name).ToList());
             var vm = new OperatorRightsMaintenanceVM(null, null);
-            vm.QueryWGoodsBySelectCategory(vm.DeptList.Single(d => d._dept_name == add.ManualDept));
+            vm.QueryUsersBySelectDept(vm.DeptList.Single(d => d._dept_name == add.ManualDept));
             Assert.Equal(WareHouseConnect.SearchHEmpl(new THEmpl { _empl_name = typed }).Single()._empl_code, Assert.Single(vm.UserList)._position_id);
         }
 

@@ -105,7 +105,7 @@ namespace Backstage.ReceptionistBasicInfoSet
             }
             if (selectGroup.IsAddFlag==false)
             {
-                _vm.QueryWGoodsBySelectCategory(selectGroup);
+                _vm.QueryUsersBySelectDept(selectGroup);
             } 
         }
 

@@ -39,7 +39,7 @@ namespace Backstage.ViewModel
             var first = DeptList.FirstOrDefault();
             if (first != null)
             {
-                QueryWGoodsBySelectCategory(first);
+                QueryUsersBySelectDept(first);
             }
         }
 
@@ -132,7 +132,7 @@ namespace Backstage.ViewModel
         }
 
         /// <summary>Shows the operators of the given department.</summary>
-        public void QueryWGoodsBySelectCategory(HDepts dept)
+        public void QueryUsersBySelectDept(HDepts dept)
         {
             _dept = dept._dept_code;
             Refresh();

@@ -17,12 +17,12 @@ namespace Common.TheRegistry
         public bool IsInstallCRRuntime()
         {
             bool isInstalled = false;
-            var isButt = Environment.Is64BitOperatingSystem;
+            var is64BitOs = Environment.Is64BitOperatingSystem;
 
             string regPath = string.Empty;
             // On a 64-bit OS a 32-bit runtime registers under Wow6432Node, so the path depends on
             // the OS bitness.
-            if (isButt)
+            if (is64BitOs)
                 regPath = @"SOFTWARE\Wow6432Node\SAP BusinessObjects\Crystal Reports for .NET Framework 4.0\Crystal Reports";
             else
                 regPath = @"SOFTWARE\SAP BusinessObjects\Crystal Reports for .NET Framework 4.0\Crystal Reports";

@@ -34,7 +34,7 @@ namespace PrintDocument.DocumentRenderer
             int linkLength = 250;
             int length = 0;
             string content = null;
-            string content12 = null;
+            string printedContent = null;
 
             string localFormat = LocalConfigProperties.GetLocalSettingListType();
             // Custom formats are checked before the local list type, which is read only when no
@@ -54,15 +54,15 @@ namespace PrintDocument.DocumentRenderer
                         // Each pass takes the full joined text first and cuts it only when the
                         // running length is over the limit, so the last pass decides what is
                         // printed.
-                        content12 = content;
+                        printedContent = content;
                         if (length > linkLength)
                         {
-                            content12 = content.Substring(0, linkLength);
+                            printedContent = content.Substring(0, linkLength);
                         }
                     }
-                    // With no service notes, content12 stays null and an empty paragraph is added.
-                    Paragraph para12 = new Paragraph(new Run(content12));
-                    section.Blocks.Add(para12);
+                    // With no service notes, printedContent stays null and an empty paragraph is added.
+                    Paragraph printedParagraph = new Paragraph(new Run(printedContent));
+                    section.Blocks.Add(printedParagraph);
 
                 }
                 else

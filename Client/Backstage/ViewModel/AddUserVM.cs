@@ -65,8 +65,8 @@ namespace Backstage.ViewModel
             HUser = hUser;
             HotelList = HotelConnect.SearchHotelsWidthLinkCode(User.GetUser()._link_code, Session.GetSession.SessionId());
             Displaymdnable = Visibility.Visible;
-            var bb = HotelConnect.IsLinkHotelVesion();
-            if (bb)
+            var isLinkHotel = HotelConnect.IsLinkHotelVesion();
+            if (isLinkHotel)
             {
                 IsLink = true;
                 IsSingle = false;
@@ -158,8 +158,8 @@ namespace Backstage.ViewModel
         public void Refresh()
         {
             Displaymdnable = Visibility.Visible;
-            var aa = HotelConnect.IsLinkHotelVesion();
-            if (aa)
+            var isLinkHotel = HotelConnect.IsLinkHotelVesion();
+            if (isLinkHotel)
             {
                 if (!IsLink)
                 {
@@ -283,10 +283,10 @@ namespace Backstage.ViewModel
                 {
                     dept._dept_code = WareHouseConnect.GetSerialNo(Constants.HBM);
                     dept._parent_id = "0";
-                    var aa = WareHouseConnect.UpdateorAddHDept(dept);
+                    var deptSaveResult = WareHouseConnect.UpdateorAddHDept(dept);
                     // The service signals failure with "0"; the save stops here before the user
                     // row is written, so a new department may exist without a user.
-                    if ("0" == aa)
+                    if ("0" == deptSaveResult)
                     {
                         HUser.IsSuccess = false;
                         return false;
@@ -311,16 +311,16 @@ namespace Backstage.ViewModel
             }
             if (!string.IsNullOrWhiteSpace(empl._empl_name))
             {
-                ObservableCollection<THEmpl> emplsss = WareHouseConnect.SearchHEmpl(empl);
+                ObservableCollection<THEmpl> existingEmpls = WareHouseConnect.SearchHEmpl(empl);
                 // An unknown position name is created on the fly with a new serial code and bound
                 // to the selected hotel, or to an empty code when none is selected.
-                if (emplsss.Count <= 0)//当系统中没有这个职位时添加职位信息
+                if (existingEmpls.Count <= 0)//当系统中没有这个职位时添加职位信息
                 {
                     empl._empl_code =WareHouseConnect.GetSerialNo(Constants.HZW);
                     empl._creater = "admin";
                     empl._hotel_code = this.SeletHotel == null ? string.Empty : this.SeletHotel._hotel_code;
-                    var aa = WareHouseConnect.UpdateorAddHEmpl(empl);
-                    if ("0" == aa)
+                    var emplSaveResult = WareHouseConnect.UpdateorAddHEmpl(empl);
+                    if ("0" == emplSaveResult)
                     {
                         HUser.IsSuccess = false;
                         return false;
@@ -332,11 +332,11 @@ namespace Backstage.ViewModel
                     // An existing position is rewritten with the selected hotel; its code comes
                     // from SelectEmpl, or from the position found by the typed name when nothing
                     // is selected.
-                    empl._empl_code = string.IsNullOrWhiteSpace(this.SelectEmpl._empl_name) ? emplsss.First()._empl_code : this.SelectEmpl._empl_code;
+                    empl._empl_code = string.IsNullOrWhiteSpace(this.SelectEmpl._empl_name) ? existingEmpls.First()._empl_code : this.SelectEmpl._empl_code;
                     ObservableCollection<THEmpl> emps = WareHouseConnect.SearchHEmpl(new THEmpl() { _empl_code = empl._empl_code });
                     empl._id = emps.First()._id;
-                    var aa = WareHouseConnect.UpdateorAddHEmpl(empl);
-                    if ("0" == aa)
+                    var emplSaveResult = WareHouseConnect.UpdateorAddHEmpl(empl);
+                    if ("0" == emplSaveResult)
                     {
                         HUser.IsSuccess = false;
                         return false;
@@ -543,8 +543,8 @@ namespace Backstage.ViewModel
         /// </summary>
         public void OnNavigatedTo(NavigationContext navigationContext)
         {
-            var aa = HotelConnect.IsLinkHotelVesion();
-            if (aa)
+            var isLinkHotel = HotelConnect.IsLinkHotelVesion();
+            if (isLinkHotel)
             {
                 IsLink = true;
                 _IsLink = true;

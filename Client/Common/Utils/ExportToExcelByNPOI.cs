@@ -54,15 +54,15 @@ namespace Common.Utils
         /// </summary>
         public void GenerateExcel(Func<string, object, object> transform)
         {
-            bool flag = true;
-            GenerateExcel(transform, 0, true, ref flag);
+            bool canContinue = true;
+            GenerateExcel(transform, 0, true, ref canContinue);
         }
 
         /// <summary>
         /// 分批导出：本批数据从第 startRow 条开始写入，isLast 为 true 时保存文件并提示。
-        /// 出错时提示并把 flag 置为 false，调用方据此停止后续批次。
+        /// 出错时提示并把 canContinue 置为 false，调用方据此停止后续批次。
         /// </summary>
-        public void GenerateExcel(Func<string, object, object> transform, int startRow, bool isLast, ref bool flag)
+        public void GenerateExcel(Func<string, object, object> transform, int startRow, bool isLast, ref bool canContinue)
         {
             try
             {
@@ -100,7 +100,7 @@ namespace Common.Utils
             }
             catch (Exception ex)
             {
-                flag = false;
+                canContinue = false;
                 _workbook = null;
                 ShowMessage("导出失败," + ex.Message);
             }

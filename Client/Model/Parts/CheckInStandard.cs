@@ -13,10 +13,10 @@ namespace Model.RoomService
         /// </summary>
         public static decimal GetAdvanceRoomFee(decimal price)
         {
-            int endPrice = (int)price;
-            int flag = Convert.ToInt32(endPrice.ToString().Substring(0, 1));
-            int len = endPrice.ToString().Length;
-            return (decimal)((flag + 1) * Math.Pow(10, len - 1));
+            int wholePrice = (int)price;
+            int leadingDigit = Convert.ToInt32(wholePrice.ToString().Substring(0, 1));
+            int len = wholePrice.ToString().Length;
+            return (decimal)((leadingDigit + 1) * Math.Pow(10, len - 1));
         }
 
         /// <summary>The hourly prices as the server stores them: Code is the hourly standard (_z_code), RoomTypeCode the room type.</summary>

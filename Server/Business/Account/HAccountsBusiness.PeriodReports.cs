@@ -16,7 +16,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
     public partial class HAccountsBusiness
     {
         /// <summary>A member of the report parameters by its column name (creater, unit_code, …), or null.</summary>
-        private static object P(ReportInPutPar rip, string column)
+        private static object ReportParam(ReportInPutPar rip, string column)
         {
             return AccSql.Member(rip, column);
         }
@@ -24,8 +24,8 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         private static SqlText Period(SqlText q, ReportInPutPar rip, string time = "a.consume_time", string hotel = "a.hotel_code")
         {
             return q.And(hotel + " = {0}", rip.HotelCode)
-                    .And(time + " >= {0}", P(rip, "start_time"))
-                    .And(time + " <= {0}", P(rip, "end_time"));
+                    .And(time + " >= {0}", ReportParam(rip, "start_time"))
+                    .And(time + " <= {0}", ReportParam(rip, "end_time"));
         }
 
         /// <summary>Charges each operator posted in the period: room fees, other charges, room nights.</summary>
@@ -36,7 +36,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
                 + " ifnull(sum(case when a.business_type like 'YW-SR-XF%' then a.money else 0 end),0) as consume_fee,"
                 + " ifnull(sum(a.money),0) as total, ifnull(sum(a.room_night_no),0) as room_nights, count(distinct a.no) as order_count"
                 + " from t_h_accounts a left join t_h_user u on u.user_id = a.creater where a.business_type like 'YW-SR%'");
-            Period(q, rip).And("a.creater = {0}", P(rip, "creater")).Add("group by a.creater");
+            Period(q, rip).And("a.creater = {0}", ReportParam(rip, "creater")).Add("group by a.creater");
             return AreaDb.List<SalesStaffPerformance>(q.OrderBy("a.creater"));
         }
 
@@ -48,7 +48,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
 
         private static object Typed(ReportInPutPar rip)
         {
-            string name = (string)(P(rip, "unit_name") ?? P(rip, "medi_name"));
+            string name = (string)(ReportParam(rip, "unit_name") ?? ReportParam(rip, "medi_name"));
             return string.IsNullOrEmpty(name) ? null : "%" + name + "%";
         }
 
@@ -77,7 +77,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             var q = new SqlText("select a.no as order_no, a.no, a.room_no, a.consume_time, a.money, a.custom_acc_no, a.business_detail, a.creater"
                 + " from t_h_accounts a where a.business_type in ('YW-JS-GZ-DW','YW-JS-GZ-ZJ')");
-            Period(q, rip).And("a.custom_acc_no = {0}", P(rip, "unit_code"));
+            Period(q, rip).And("a.custom_acc_no = {0}", ReportParam(rip, "unit_code"));
             return AreaDb.List<MemberConsumptionRankingDetails>(q.OrderBy("a.consume_time, a.id"));
         }
 
@@ -110,7 +110,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         public IList<CommChildReport> SelectCommChildReport(ReportInPutPar rip)
         {
             var q = new SqlText("select a.*, a.order_no as no from t_h_unit_account a where 1=1");
-            Period(q, rip, "a.`time`").And("a.custom_acc = {0}", P(rip, "unit_code")).And(Named("a.custom_acc") + " like {0}", Typed(rip));
+            Period(q, rip, "a.`time`").And("a.custom_acc = {0}", ReportParam(rip, "unit_code")).And(Named("a.custom_acc") + " like {0}", Typed(rip));
             return AreaDb.List<CommChildReport>(q.OrderBy("a.`time`, a.id"));
         }
 
@@ -122,7 +122,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
                 + " ifnull(sum(case when a.business_type like 'YW-CZ-%ZS' then a.money else 0 end),0) as gifts,"
                 + " ifnull(sum(case when a.business_type = 'YW-JS-SK-HYK' then a.money else 0 end),0) as consumption"
                 + " from t_h_accounts a where (a.business_type like 'YW-CZ%' or a.business_type = 'YW-JS-SK-HYK')");
-            Period(q, rip).And("a.custom_acc_no = {0}", P(rip, "member_card")).Add("group by date_format(a.consume_time, '%Y-%m')");
+            Period(q, rip).And("a.custom_acc_no = {0}", ReportParam(rip, "member_card")).Add("group by date_format(a.consume_time, '%Y-%m')");
             return AreaDb.List<MemberSettlementMonthReport>(q.OrderBy("month"));
         }
 
@@ -131,7 +131,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             var q = new SqlText("select a.creater, a.business_type, max(s.name) as business_name, count(*) as num, ifnull(sum(a.money),0) as money"
                 + " from t_h_accounts a left join t_h_settlement s on s.code = a.business_type and s.hotel_code = a.hotel_code where a.business_type like 'YW-CZ%'");
-            Period(q, rip).And("a.creater = {0}", P(rip, "creater")).Add("group by a.creater, a.business_type");
+            Period(q, rip).And("a.creater = {0}", ReportParam(rip, "creater")).Add("group by a.creater, a.business_type");
             return AreaDb.List<MemberCardSalesReprot>(q.OrderBy("a.creater, a.business_type"));
         }
 
@@ -142,7 +142,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
                 + " ifnull(sum(case when a.business_type like 'YW-JS-TK%' then -a.money else a.money end),0) as money"
                 + " from t_h_accounts a left join t_h_settlement s on s.code = a.business_type and s.hotel_code = a.hotel_code"
                 + " where a.business_type like 'YW-JS%' and a.business_type not like 'YW-JS-GZ%'");
-            Period(q, rip).And("a.creater = {0}", P(rip, "creater") ?? P(rip, "receptionist")).And("a.business_type = {0}", P(rip, "business_type"))
+            Period(q, rip).And("a.creater = {0}", ReportParam(rip, "creater") ?? ReportParam(rip, "receptionist")).And("a.business_type = {0}", ReportParam(rip, "business_type"))
                 .Add("group by a.creater, a.business_type");
             return AreaDb.List<ReceivingReprot>(q.OrderBy("a.creater, a.business_type"));
         }
@@ -152,7 +152,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             var q = new SqlText("select a.*, s.name as business_name from t_h_accounts a"
                 + " left join t_h_settlement s on s.code = a.business_type and s.hotel_code = a.hotel_code where a.business_type like 'YW-JS%'");
-            Period(q, rip).And("a.creater = {0}", P(rip, "creater")).And("a.business_type = {0}", P(rip, "business_type"));
+            Period(q, rip).And("a.creater = {0}", ReportParam(rip, "creater")).And("a.business_type = {0}", ReportParam(rip, "business_type"));
             return AreaDb.List<CashFlowDetails>(q.OrderBy("a.consume_time, a.id"));
         }
 
@@ -162,7 +162,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
             var q = new SqlText("select a.*, s.name as business_name, r.invoic_time from t_h_accounts a"
                 + " join t_u_order_rela r on r.order_no = a.no"
                 + " left join t_h_settlement s on s.code = a.business_type and s.hotel_code = a.hotel_code where a.business_type like 'YW-JS%'");
-            Period(q, rip, "r.invoic_time").And("a.creater = {0}", P(rip, "creater"));
+            Period(q, rip, "r.invoic_time").And("a.creater = {0}", ReportParam(rip, "creater"));
             return AreaDb.List<CashFlowDetails>(q.OrderBy("r.invoic_time, a.id"));
         }
 

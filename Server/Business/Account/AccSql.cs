@@ -95,24 +95,24 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             if (a == null) return q;
             string p = alias + ".";
-            q.And(p + "id = {0}", V(a.Id))
-             .And(p + "hotel_code = {0}", V(a.HotelCode))
-             .And(p + "no = {0}", V(a.No))
-             .And(p + "business_type = {0}", V(a.BusinessType))
-             .And(p + "custom_acc_no = {0}", V(a.CustomAccNo))
-             .And(p + "room_no = {0}", V(a.RoomNo))
-             .And(p + "room_code = {0}", V(a.RoomCode))
-             .And(p + "business_detail = {0}", V(a.BusinessDetail))
-             .And(p + "creater = {0}", V(a.Creater))
-             .And(p + "payment_method = {0}", V(a.PaymentMethod))
-             .And(p + "class_no = {0}", V(a.ClassNo))
-             .And(p + "archives_no = {0}", V(a.ArchivesNo))
-             .And(p + "serial_no = {0}", V(a.SerialNo))
-             .And(p + "rich_id = {0}", V(a.RichId))
-             .And(p + "red = {0}", V(a.Red))
-             .And(p + "acc_attr = {0}", V(a.AccAttr))
-             .And(p + "consume_time >= {0}", V(a.ConsumeTime))
-             .And(p + "consume_time <= {0}", V(a.ConsumeTime2));
+            q.And(p + "id = {0}", OrNull(a.Id))
+             .And(p + "hotel_code = {0}", OrNull(a.HotelCode))
+             .And(p + "no = {0}", OrNull(a.No))
+             .And(p + "business_type = {0}", OrNull(a.BusinessType))
+             .And(p + "custom_acc_no = {0}", OrNull(a.CustomAccNo))
+             .And(p + "room_no = {0}", OrNull(a.RoomNo))
+             .And(p + "room_code = {0}", OrNull(a.RoomCode))
+             .And(p + "business_detail = {0}", OrNull(a.BusinessDetail))
+             .And(p + "creater = {0}", OrNull(a.Creater))
+             .And(p + "payment_method = {0}", OrNull(a.PaymentMethod))
+             .And(p + "class_no = {0}", OrNull(a.ClassNo))
+             .And(p + "archives_no = {0}", OrNull(a.ArchivesNo))
+             .And(p + "serial_no = {0}", OrNull(a.SerialNo))
+             .And(p + "rich_id = {0}", OrNull(a.RichId))
+             .And(p + "red = {0}", OrNull(a.Red))
+             .And(p + "acc_attr = {0}", OrNull(a.AccAttr))
+             .And(p + "consume_time >= {0}", OrNull(a.ConsumeTime))
+             .And(p + "consume_time <= {0}", OrNull(a.ConsumeTime2));
             if (!string.IsNullOrEmpty(a.BusinessTypeLike))
                 q.And(p + "business_type like {0}", a.BusinessTypeLike.Trim() + "%");
             if (!string.IsNullOrEmpty(a.BusinessDetaillike))
@@ -167,7 +167,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         }
 
         /// <summary>The value as a filter: null when it is a non-nullable value type left at its default (unset).</summary>
-        internal static object V<T>(T value)
+        internal static object OrNull<T>(T value)
         {
             if (typeof(T).IsValueType && Nullable.GetUnderlyingType(typeof(T)) == null && EqualityComparer<T>.Default.Equals(value, default(T)))
                 return null;

@@ -24,8 +24,8 @@ namespace MELREVIO.Server.Business.Hotel.Impl
 
         public bool SaveHAccounts(THAccounts obj)
         {
-            if (AccSql.V(obj.CreateTime) == null) obj.CreateTime = DateTime.Now;
-            if (AccSql.V(obj.ConsumeTime) == null) obj.ConsumeTime = DateTime.Now;
+            if (AccSql.OrNull(obj.CreateTime) == null) obj.CreateTime = DateTime.Now;
+            if (AccSql.OrNull(obj.ConsumeTime) == null) obj.ConsumeTime = DateTime.Now;
             return AreaDb.Insert(obj);
         }
 

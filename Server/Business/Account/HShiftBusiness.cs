@@ -48,8 +48,8 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             var q = new SqlText("select * from t_h_shift where 1=1")
                 .And("hotelcode = {0}", obj.Hotelcode)
-                .And("(endtime is null or endtime >= {0})", AccSql.V(obj.Starttime))
-                .And("starttime <= {0}", AccSql.V(obj.Endtime) ?? AccSql.V(obj.Starttime));
+                .And("(endtime is null or endtime >= {0})", AccSql.OrNull(obj.Starttime))
+                .And("starttime <= {0}", AccSql.OrNull(obj.Endtime) ?? AccSql.OrNull(obj.Starttime));
             return AreaDb.List<THShift>(q.OrderBy("starttime"));
         }
     }

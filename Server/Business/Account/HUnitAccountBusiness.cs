@@ -20,7 +20,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         public long SaveHUnitAccount(THUnitAccount obj)
         {
             obj.Id = default;
-            if (AccSql.V(obj.Time) == null) obj.Time = DateTime.Now;
+            if (AccSql.OrNull(obj.Time) == null) obj.Time = DateTime.Now;
             return AreaDb.Insert(obj) ? Convert.ToInt64(obj.Id) : 0;
         }
 
@@ -93,7 +93,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>Takes the entry (by id) out of its account book.</summary>
         public bool UpdateHUnitBookCodeToNull(THUnitAccount obj)
         {
-            object id = AccSql.V(obj.Id);
+            object id = AccSql.OrNull(obj.Id);
             var q = new SqlText("update " + Table + " set account_book_code = null where 1=1").And("id = {0}", id);
             if (id == null) q.And("account_book_code = {0}", obj.AccountBookCode);
             if (q.Args.Count == 0) return false;

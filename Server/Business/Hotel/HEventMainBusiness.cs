@@ -90,18 +90,18 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         {
             var q = new SqlText("select m.* from t_h_event_main m where exists (select 1 from " + detailTable
                 + " d where d.event_code = m.event_code and d.hotel_code = m.hotel_code)");
-            q.And("m.hotel_code = {0}", AccSql.V(obj.HotelCode))
-             .And("m.event_code = {0}", AccSql.V(obj.EventCode))
-             .And("m.event_type = {0}", AccSql.V(obj.EventType))
-             .And("m.is_enable = {0}", AccSql.V(obj.IsEnable));
+            q.And("m.hotel_code = {0}", AccSql.OrNull(obj.HotelCode))
+             .And("m.event_code = {0}", AccSql.OrNull(obj.EventCode))
+             .And("m.event_type = {0}", AccSql.OrNull(obj.EventType))
+             .And("m.is_enable = {0}", AccSql.OrNull(obj.IsEnable));
             if (obj.Id == InForce)
             {
-                q.And("m.start_date <= {0}", AccSql.V(obj.EndDate))
-                 .And("m.end_date >= {0}", AccSql.V(obj.StartDate));
+                q.And("m.start_date <= {0}", AccSql.OrNull(obj.EndDate))
+                 .And("m.end_date >= {0}", AccSql.OrNull(obj.StartDate));
             }
             else
             {
-                q.And("m.id = {0}", AccSql.V(obj.Id));
+                q.And("m.id = {0}", AccSql.OrNull(obj.Id));
             }
             return q.OrderBy("m.id desc");
         }

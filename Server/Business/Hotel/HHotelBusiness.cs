@@ -36,7 +36,7 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         /// <summary>Adds the hotel; its creation time is now when not given.</summary>
         public bool SaveHHotel(THHotel obj)
         {
-            if (AccSql.V(obj.CreateTime) == null) obj.CreateTime = DateTime.Now;
+            if (AccSql.OrNull(obj.CreateTime) == null) obj.CreateTime = DateTime.Now;
             return AreaDb.Insert(obj);
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for general helper libraries (Sytavan, Solralin, Dt, DaoFactory, CrmService network helpers, CommonUtility, AUtility, MelrevioUtil, Basic.Framework logging, AI.ECS AOP API, Account contracts, UnitMediApi, MessageTemplate, MQ, ICCEmbedded SharpZipLib).
+// Stand-in for general helper libraries (Sytavan, Solralin, Dt, DaoFactory, CrmService network helpers, CommonUtility, AUtility, MelrevioUtil, Basic.Framework logging, AI.ECS AOP API, Account contracts, UnitMediApi, MessageTemplate, MQ).
 // The server imports these namespaces but takes no type from them; each marker only lets the
 // import resolve.
 namespace Sytavan.Server.Common { internal static class NamespaceAnchor { } }
@@ -18,4 +18,3 @@ namespace Account.Contract { internal static class NamespaceAnchor { } }
 namespace UnitMediApi { internal static class NamespaceAnchor { } }
 namespace MessageTemplate.IService { internal static class NamespaceAnchor { } }
 namespace MQ { internal static class NamespaceAnchor { } }
-namespace ICCEmbedded.SharpZipLib.Zip { internal static class NamespaceAnchor { } }

@@ -524,17 +524,17 @@ namespace CheckIn.ViewModel
         /// Each warning helper shows its message first and stops the timer only after ShowMessage
         /// returns.
         /// </summary>
-        private void CheckMemStateIntersect()
+        private void ShowMemberFileMissing()
         {
             CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = Constants.MemberFileNotExists });
             StopTimer();
         }
-        private void CheckMemStateIntersect1()
+        private void ShowNoMemberInfo()
         {
             CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "没有会员信息！" });
             StopTimer();
         }
-        private void CheckMemStateIntersect2()
+        private void ShowMemberCardLostOrCancelled()
         {
             CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "该会员卡已挂失或者注销！" });
             StopTimer();
@@ -544,7 +544,7 @@ namespace CheckIn.ViewModel
         /// Predicate for a user lookup: matches the THUser whose _user_id equals the main guest's
         /// _black_creater.
         /// </summary>
-        private bool CheckMemStateIntersect3(THUser cc)
+        private bool IsMainGuestBlackCreator(THUser cc)
         {
             return cc._user_id == this.MainGuest._black_creater;
         }
@@ -552,7 +552,7 @@ namespace CheckIn.ViewModel
         /// Unlike the other warnings, this one ends with StopTimerBeforeClosed rather than
         /// StopTimer.
         /// </summary>
-        private void CheckMemStateIntersect4()
+        private void ShowIdFileMissing()
         {
             CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = Constants.IDFileNotExists });
             StopTimerBeforeClosed();
@@ -568,14 +568,14 @@ namespace CheckIn.ViewModel
         /// <summary>
         /// Predicate for a nation lookup keyed on the main guest's _nation.
         /// </summary>
-        private bool CheckMemStateIntersect5(NationInfo cc)
+        private bool IsMainGuestNation(NationInfo cc)
         {
             return cc.NationId == this.MainGuest._nation;
         }
         /// <summary>
-        /// Same match as CheckMemStateIntersect3.
+        /// Same match as IsMainGuestBlackCreator.
         /// </summary>
-        private bool CheckMemStateIntersect6(THUser cc)
+        private bool IsUserWhoBlacklistedMainGuest(THUser cc)
         {
             return cc._user_id == this.MainGuest._black_creater;
         }

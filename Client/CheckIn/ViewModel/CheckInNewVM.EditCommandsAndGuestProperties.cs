@@ -235,19 +235,19 @@ namespace CheckIn.ViewModel
         {
             IsBusy = true;
             IsSpecifiedCheckInEnable = false;
-            BackgroundWorker bwDoCheckIn2 = new BackgroundWorker();
-            bwDoCheckIn2.DoWork += new DoWorkEventHandler(OnBackgroundWorkerDoWorkCheckIn2);
-            bwDoCheckIn2.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnBackgroundWorkerRunWorkerCompletedCheckIn2);
-            bwDoCheckIn2.RunWorkerAsync();
+            BackgroundWorker bwDoPartialCheckIn = new BackgroundWorker();
+            bwDoPartialCheckIn.DoWork += new DoWorkEventHandler(OnBackgroundWorkerDoWorkPartialCheckIn);
+            bwDoPartialCheckIn.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnBackgroundWorkerRunWorkerCompletedPartialCheckIn);
+            bwDoPartialCheckIn.RunWorkerAsync();
         }
 
-        void OnBackgroundWorkerRunWorkerCompletedCheckIn2(object sender, RunWorkerCompletedEventArgs e)
+        void OnBackgroundWorkerRunWorkerCompletedPartialCheckIn(object sender, RunWorkerCompletedEventArgs e)
         {
             // invoked in main thread when backgroundworker completed
             BackgroundWorker bw = sender as BackgroundWorker;
             // Handlers are detached so the worker holds no reference back to this view model.
-            bw.DoWork -= new DoWorkEventHandler(OnBackgroundWorkerDoWorkCheckIn2);
-            bw.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(OnBackgroundWorkerRunWorkerCompletedCheckIn2);
+            bw.DoWork -= new DoWorkEventHandler(OnBackgroundWorkerDoWorkPartialCheckIn);
+            bw.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(OnBackgroundWorkerRunWorkerCompletedPartialCheckIn);
             // IsBusy is cleared before an error from the worker is shown, so a failed check-in
             // does not leave the busy indicator showing. IsSpecifiedCheckInEnable is restored
             // only when the check-in failed.
@@ -259,7 +259,7 @@ namespace CheckIn.ViewModel
             }
         }
 
-        void OnBackgroundWorkerDoWorkCheckIn2(object sender, System.ComponentModel.DoWorkEventArgs e)
+        void OnBackgroundWorkerDoWorkPartialCheckIn(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             // do something in background thread
             BusyContent = "亲，拼命办理入住中，请稍候......";

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using CheckIn.ViewModel;
+using Common;
 using Common.Control;
 using Model.UserModels;
 
@@ -26,7 +27,7 @@ namespace CheckIn.ChildWindow
 
         private void KyDataPager_PageChanged(object sender, PageChangedEventArgs e)
         {
-            (DataContext as SelectKyViewMode)?.GetMember(e.CurrentPageIndex, 20);
+            (DataContext as SelectKyViewMode)?.GetMember(e.CurrentPageIndex, Constants.Pagesize);
         }
 
         private void GridCustomer_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -207,7 +207,7 @@ namespace CheckIn.ViewModel
                 RaisePropertyChanged("MemberRad");
                 if (_memberRad)
                 {
-                    GetMember(1, 20);
+                    GetMember(Common.Constants.PageIndex, Common.Constants.Pagesize);
                     // The backing field is cleared without a change notice, so the binding keeps
                     // its old item, and the next read of SelectCustomer creates an empty customer.
                     _selectCustomer = null;
@@ -329,7 +329,7 @@ namespace CheckIn.ViewModel
                 // agency. Each keystroke triggers a new service call.
                 if (MemberRad)
                 {
-                    GetMember(1, 20);
+                    GetMember(Common.Constants.PageIndex, Common.Constants.Pagesize);
                 }
                 else if (UnitRad)
                 {

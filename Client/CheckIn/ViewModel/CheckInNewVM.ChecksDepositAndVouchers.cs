@@ -446,8 +446,7 @@ namespace CheckIn.ViewModel
             // Example: 358.7 truncates to 358, head 3, length 3, so (3+1)*10^2 = 400. 999 gives
             // 1000 and 5 gives 6. The sign is not handled, so a negative fee would fail at
             // Convert.ToInt32("-").
-            decimal advancefee = (decimal)((head + 1) * Math.Pow(10, length - 1));
-            return advancefee;
+            return (decimal)((head + 1) * Math.Pow(10, length - 1));
         }
 
         /// <summary>

@@ -139,8 +139,7 @@ namespace GuestInformation.ViewModel
         {
             // A null page setting is passed here so the export asks for every matching guest, not
             // just the current page.
-            List<CheckInGuestModel> list = UserConnect.SearchCheckInUGuestInfo(dic, null).List.ToList<CheckInGuestModel>();
-            return list;
+            return UserConnect.SearchCheckInUGuestInfo(dic, null).List.ToList<CheckInGuestModel>();
         }
         private bool CanExecExport(object o)
         {

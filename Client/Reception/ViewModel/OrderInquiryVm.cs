@@ -1238,8 +1238,7 @@ namespace Reception.ViewModel
 			// Re-runs the last query's filter with no paging, so the export covers every matching
 			// row, not just the current page; uo is null until a query has run.
 			var queryData = UserConnect.QueryAllTUOrderRelaPage(uo);
-			var data = queryData.List.ToList();
-			return data;
+			return queryData.List.ToList();
 		}
 		#endregion
 	}

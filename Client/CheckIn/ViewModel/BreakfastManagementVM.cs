@@ -365,7 +365,7 @@ namespace CheckIn.ViewModel
             SelectedTime = Time.FirstOrDefault(x => x.Date == Constants.Orderdate7);
             // Printing is turned on only when the hotel's P-ZCJ constant has the first value "1".
             // If no such row exists, IsCanPrint keeps its current value.
-            THSysConstant _con = (from p in HotelConnect.SearchHSysConstant(new THSysConstant() { _code = "P-ZCJ", _hotel_code = ((THUser)Common.User.GetUser())._hotel_code }) select p).FirstOrDefault();
+            THSysConstant _con = (from p in HotelConnect.SearchHSysConstant(new THSysConstant() { _code = "P-ZCJ", _hotel_code = Common.User.GetUser()._hotel_code }) select p).FirstOrDefault();
             if (_con != null)
             {
                 if (_con._first_value == "1")

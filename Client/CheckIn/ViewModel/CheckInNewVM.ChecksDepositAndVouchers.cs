@@ -176,7 +176,7 @@ namespace CheckIn.ViewModel
             // constant is missing or has any other value, dirty rooms pass without a prompt.
             if (vdFlag)
             {
-                THSysConstant zfyt = HotelConnect.SearchHSysConstant(new THSysConstant() { _code = Common.Constants.ZFRZTS, _hotel_code = ((THUser)User.GetUser())._hotel_code }).FirstOrDefault();
+                THSysConstant zfyt = HotelConnect.SearchHSysConstant(new THSysConstant() { _code = Common.Constants.ZFRZTS, _hotel_code = User.GetUser()._hotel_code }).FirstOrDefault();
                 if (zfyt != null)
                 {
                     if (zfyt._first_value == "1")
@@ -487,14 +487,14 @@ namespace CheckIn.ViewModel
             if (cTUCheckInList[i] != null)
             {
                 CheckInPrintModelS model = new CheckInPrintModelS();
-                model = HotelConnect.GetCheckinPrintDataSource(response.OrderNoList[i], ((THUser)User.GetUser())._hotel_code, false);
+                model = HotelConnect.GetCheckinPrintDataSource(response.OrderNoList[i], User.GetUser()._hotel_code, false);
                 model.DataID = new List<string> { response.OrderNoList[i] }.ToArray();
                 model.IsPintDescribe = "入住单";
                 Application.Current.Dispatcher.Invoke((Action)(() =>
                 {
                     if (this.isDestine)
                     {
-                        ObservableCollection<THAccounts> result = HotelConnect.SearchHAccounts(new THAccounts() { _no = response.OrderNoList[i], _hotel_code = ((THUser)User.GetUser())._hotel_code });
+                        ObservableCollection<THAccounts> result = HotelConnect.SearchHAccounts(new THAccounts() { _no = response.OrderNoList[i], _hotel_code = User.GetUser()._hotel_code });
                         // For reserved stays, the deposit printed is the sum of account entries
                         // whose business type contains "YW-JS-YJ". Null amounts count as 0.
                         decimal rentService = result.Where(x => x._business_type.Contains("YW-JS-YJ")).Sum(y => y._money == null ? 0 : y._money.Value);
@@ -514,7 +514,7 @@ namespace CheckIn.ViewModel
         private void PrintTeamVoucher(CheckInResponse response, TUTeam team, List<CTUCheckIn> cTUCheckInList)
         {
             CheckInPrintModelS model = new CheckInPrintModelS();
-            model = HotelConnect.GetCheckinTeamPrintDataSource(response.RelaCode, ((THUser)User.GetUser())._hotel_code, false);
+            model = HotelConnect.GetCheckinTeamPrintDataSource(response.RelaCode, User.GetUser()._hotel_code, false);
             model.IsPintDescribe = "团队入住单";
             model.DataID = new List<string> { model.OrderNo }.ToArray();
             Application.Current.Dispatcher.Invoke((Action)(() =>
@@ -522,7 +522,7 @@ namespace CheckIn.ViewModel
                 if (this.isDestine)
                 {
                     // Group deposits are looked up by the link code, not by an order number.
-                    ObservableCollection<THAccounts> result = HotelConnect.SearchHAccounts(new THAccounts() { _no = response.RelaCode, _hotel_code = ((THUser)User.GetUser())._hotel_code });
+                    ObservableCollection<THAccounts> result = HotelConnect.SearchHAccounts(new THAccounts() { _no = response.RelaCode, _hotel_code = User.GetUser()._hotel_code });
                     decimal rentService = result.Where(x => x._business_type.Contains("YW-JS-YJ")).Sum(y => y._money == null ? 0 : y._money.Value);
                     model.Deposit = rentService.ToString();
                 }
@@ -538,7 +538,7 @@ namespace CheckIn.ViewModel
         private void PrintAllianceRoomVoucher(CheckInResponse response, List<CTUCheckIn> cTUCheckInList)
         {
             CheckInPrintModelS model = new CheckInPrintModelS();
-            model = HotelConnect.GetCheckinTogetherRoomPrintDataSource(response.RelaCode, ((THUser)User.GetUser())._hotel_code, false);
+            model = HotelConnect.GetCheckinTogetherRoomPrintDataSource(response.RelaCode, User.GetUser()._hotel_code, false);
             model.IsPintDescribe = "联房入住单";
             model.DataID = new List<string> { model.OrderNo }.ToArray();
             Application.Current.Dispatcher.Invoke((Action)(() =>
@@ -547,7 +547,7 @@ namespace CheckIn.ViewModel
                 {
                     // Only the first order's account is summed. Unlike the other slips, entries
                     // that are zero or negative are left out.
-                    ObservableCollection<THAccounts> result = HotelConnect.SearchHAccounts(new THAccounts() { _no = response.OrderNoList[0], _hotel_code = ((THUser)User.GetUser())._hotel_code });
+                    ObservableCollection<THAccounts> result = HotelConnect.SearchHAccounts(new THAccounts() { _no = response.OrderNoList[0], _hotel_code = User.GetUser()._hotel_code });
                     decimal rentService = result.Where(x => x._business_type.Contains("YW-JS-YJ") && x._money > 0).Sum(y => y._money == null ? 0 : y._money.Value);
                     model.Deposit = rentService.ToString();
                 }

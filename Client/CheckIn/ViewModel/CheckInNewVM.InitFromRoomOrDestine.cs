@@ -702,7 +702,7 @@ namespace CheckIn.ViewModel
             gcstate.State = 4;//查询全部类型不含协议客户
             gcstate.SelectionMode = SelectionMode.Single;//设置为单选
             // The first hotel's version type sets which customer kinds may be picked.
-            var QueryIControl = User.VerifyByVersiontype(((THUser)User.GetUser())._hHotels[0]._version_type);
+            var QueryIControl = User.VerifyByVersiontype(User.GetUser()._hHotels[0]._version_type);
             // State is overwritten in order: units give 2, members give 4 (winning when both
             // apply), and neither gives 3; StateList collects the extra kinds.
             if (QueryIControl.DwMenuItems || QueryIControl.HyMenuItems)

@@ -258,7 +258,7 @@ namespace CheckIn.ViewModel
                     // server, and the order is built around that number.
                     var Trela = HotelConnect.SaveTemporaryOrder();
                     order._order_no = Trela._order_no;
-                    order._hotelcode = ((Model.HotelService.THUser)Common.User.GetUser())._hotel_code;
+                    order._hotelcode = Common.User.GetUser()._hotel_code;
                     // The range is inclusive of both ends. For example, 1st to 3rd gives 2 whole
                     // days plus 1, so 3. Both dates were checked above.
                     int intdays = (int)((TimeSpan)(OutTime - InTime)).TotalDays + 1;
@@ -275,11 +275,11 @@ namespace CheckIn.ViewModel
                     // already been set to 0, so it always passes false here.
                     if (TUBreakFastVoucher._price != null && TUBreakFastVoucher._price > 0)
                     {
-                        result = UserConnect.SendBreakFast(order, false, null, ((Model.HotelService.THUser)Common.User.GetUser())._user_id, TUBreakFastVoucher, true);
+                        result = UserConnect.SendBreakFast(order, false, null, Common.User.GetUser()._user_id, TUBreakFastVoucher, true);
                     }
                     else
                     {
-                        result = UserConnect.SendBreakFast(order, false, null, ((Model.HotelService.THUser)Common.User.GetUser())._user_id, TUBreakFastVoucher, false);
+                        result = UserConnect.SendBreakFast(order, false, null, Common.User.GetUser()._user_id, TUBreakFastVoucher, false);
                     }
                     if (result == Common.Constants.SUCCESS)
                     {
@@ -339,11 +339,11 @@ namespace CheckIn.ViewModel
             string result = "";
             if (TUBreakFastVoucher._price!=null&&TUBreakFastVoucher._price > 0)
             {
-                result = UserConnect.SendBreakFast(order, false, null, ((Model.HotelService.THUser)Common.User.GetUser())._user_id, TUBreakFastVoucher,true);
+                result = UserConnect.SendBreakFast(order, false, null, Common.User.GetUser()._user_id, TUBreakFastVoucher,true);
             }
             else
             {
-                result = UserConnect.SendBreakFast(order, false, null, ((Model.HotelService.THUser)Common.User.GetUser())._user_id, TUBreakFastVoucher, false);
+                result = UserConnect.SendBreakFast(order, false, null, Common.User.GetUser()._user_id, TUBreakFastVoucher, false);
             }
             if (result == Common.Constants.SUCCESS)
             {
@@ -401,7 +401,7 @@ namespace CheckIn.ViewModel
                 vali_ext._remark = Remark;
                 vali_ext._valid_date = ((DateTime)InTime).AddDays(i);
                 vali_ext._createTime = DateTime.Now;
-                vali_ext._hotelCode = ((Model.HotelService.THUser)Common.User.GetUser())._hotel_code;
+                vali_ext._hotelCode = Common.User.GetUser()._hotel_code;
                 vali_ext._state="发放";
                 tubreakfastlist.Add(vali_ext);
             }

@@ -68,7 +68,7 @@ namespace DestineManagement.ViewModel
             if (string.IsNullOrWhiteSpace(Hotel._hotel_code))
             {
                 THHotel condition = new THHotel();
-                string hotelcode = ((THUser)Common.User.GetUser())._hotel_code;
+                string hotelcode = Common.User.GetUser()._hotel_code;
                 if (!string.IsNullOrWhiteSpace(hotelcode))
                 {
                     condition._hotel_code = hotelcode;

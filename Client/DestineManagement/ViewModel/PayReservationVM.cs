@@ -383,7 +383,7 @@ namespace DestineManagement.ViewModel
                     _money = this.Reservation,
                     _class_no = shift_no,
                     _archives_no = null,
-                    _creater = ((THUser)User.GetUser())._user_id,
+                    _creater = User.GetUser()._user_id,
                     _remark = this.Remark,
                     _serial_no = WareHouseConnect.GetSerialNo(Constants.DJ),
                     _num = 1
@@ -520,7 +520,7 @@ namespace DestineManagement.ViewModel
                     _voucher_no = this.ManualBillNo,
                     _class_no = shift_no,
                     _archives_no = null,
-                    _creater = ((THUser)User.GetUser())._user_id,
+                    _creater = User.GetUser()._user_id,
                     _remark = this.Remark,
                     _serial_no = WareHouseConnect.GetSerialNo(Constants.DJ),
                     _num = 1
@@ -603,9 +603,9 @@ namespace DestineManagement.ViewModel
             // entry. The amount logged is Reservation before rounding.
             ServiceConnect.UserConnect.SaveUCheckInLog(new TUCheckInLog()
             {
-                _hotel_code = ((THUser)User.GetUser())._hotel_code,
-                _ip = ((THUser)User.GetUser())._ip,
-                _creater = ((THUser)User.GetUser())._name,
+                _hotel_code = User.GetUser()._hotel_code,
+                _ip = User.GetUser()._ip,
+                _creater = User.GetUser()._name,
                 _name = DestineModel._Reserve._name,
                 _order_no = DestineModel._Reserve._order_no,
                 _business_type = "Y1-4",

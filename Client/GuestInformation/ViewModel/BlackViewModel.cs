@@ -106,7 +106,7 @@ namespace GuestInformation.ViewModel
             EditTuGuest._black_reason = _SelectRemark;
             EditTuGuest._black_time = DateTime.Now;
             // The cast throws if the current user object is not a THUser.
-            EditTuGuest._black_creater = ((THUser)Common.User.GetUser())._user_id;
+            EditTuGuest._black_creater = Common.User.GetUser()._user_id;
             var result = UserConnect.UpdateUGuest(EditTuGuest, null, true);
             if (!result)
             {

@@ -193,9 +193,9 @@ namespace Reception.AccountsProcessView
 
 
           // Both queries are limited to the current user's hotel and the given class number.
-          var tc = Model.ServiceConnect.HotelConnect.SearchHAccounts(new Model.HotelService.THAccounts() { _class_no = classno, _hotel_code = ((Model.HotelService.THUser)Common.User.GetUser())._hotel_code });
+          var tc = Model.ServiceConnect.HotelConnect.SearchHAccounts(new Model.HotelService.THAccounts() { _class_no = classno, _hotel_code = Common.User.GetUser()._hotel_code });
 
-          var uc = Model.ServiceConnect.HotelConnect.SearchHUnitAccount(new Model.HotelService.THUnitAccount() { _class_no = classno, _hotel_code = ((Model.HotelService.THUser)Common.User.GetUser())._hotel_code });
+          var uc = Model.ServiceConnect.HotelConnect.SearchHUnitAccount(new Model.HotelService.THUnitAccount() { _class_no = classno, _hotel_code = Common.User.GetUser()._hotel_code });
 
             // Records created by "System" are left out, so only real clerks get a row. Each clerk
             // appears once even if they occur in both account sources.

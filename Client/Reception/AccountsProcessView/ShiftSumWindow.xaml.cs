@@ -44,8 +44,8 @@ namespace Reception.AccountsProcessView
         public void SetQtsk(string classno)
         {
             Grid g = this.FindName("QtskGrid") as Grid;
-            ObservableCollection<THAccounts> listAC = HotelConnect.SearchHAccounts(new THAccounts { _class_no = classno, _hotel_code = ((Model.HotelService.THUser)User.GetUser())._hotel_code });
-            ObservableCollection<THUnitAccount> listUC = HotelConnect.SearchHUnitAccount(new THUnitAccount { _class_no = classno, _hotel_code = ((Model.HotelService.THUser)User.GetUser())._hotel_code });
+            ObservableCollection<THAccounts> listAC = HotelConnect.SearchHAccounts(new THAccounts { _class_no = classno, _hotel_code = User.GetUser()._hotel_code });
+            ObservableCollection<THUnitAccount> listUC = HotelConnect.SearchHUnitAccount(new THUnitAccount { _class_no = classno, _hotel_code = User.GetUser()._hotel_code });
             // Entries made by "System" are left out, so only real clerks get a row.
             var creater = listAC.Where(a => a._creater != "System").Select(a => a._creater).Distinct().ToList();//散客
             List<string> users = listUC.Where(a => a._creater != "System").Select(a => a._creater).Distinct().ToList();//挂账单位

@@ -245,7 +245,7 @@ namespace Reception.ViewModel
                     }
                     // ZwzqInterFace on the first hotel of the logged-in user decides which
                     // checkout window receives the close message.
-                    var MaleCodeConfig = User.VerifyByVersiontype(((THUser)User.GetUser())._hHotels[0]._version_type);
+                    var MaleCodeConfig = User.VerifyByVersiontype(User.GetUser()._hHotels[0]._version_type);
                     if (MaleCodeConfig.ZwzqInterFace)
                     {
                         Messenger.Default.Send<NotificationMessage, AccountsProcessAdvancedWindow>(new NotificationMessage("关闭AccountsProcessAdvancedWindow窗口"));
@@ -274,7 +274,7 @@ namespace Reception.ViewModel
                 PrintMXZD(_accountsOrder, groupMark, relaCode);
 
 
-                var MaleCodeConfig = User.VerifyByVersiontype(((THUser)User.GetUser())._hHotels[0]._version_type);
+                var MaleCodeConfig = User.VerifyByVersiontype(User.GetUser()._hHotels[0]._version_type);
                 if (MaleCodeConfig.ZwzqInterFace)
                 {
                     Messenger.Default.Send<NotificationMessage, AccountsProcessAdvancedWindow>(new NotificationMessage("关闭AccountsProcessAdvancedWindow窗口"));
@@ -411,7 +411,7 @@ namespace Reception.ViewModel
             {
                 foreach (TUOrder _AccountsOrders in tuorder)
                 {
-                    DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(relaCode, ((THUser)User.GetUser())._hotel_code, "MXZD", _AccountsOrders._order_no, 0);
+                    DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(relaCode, User.GetUser()._hotel_code, "MXZD", _AccountsOrders._order_no, 0);
                     if (model.CanPrint == 1 && model.BillInfoList.Count() > 0)
                     {
                         CommonPrintNew.Print<DetailBillPrintModelS>(model, new DetailBillRendererNew());
@@ -420,7 +420,7 @@ namespace Reception.ViewModel
             }
             else
             {
-                DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(relaCode, ((THUser)User.GetUser())._hotel_code, "MXZD", tuorder[0]._order_no, 0);
+                DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(relaCode, User.GetUser()._hotel_code, "MXZD", tuorder[0]._order_no, 0);
                 CommonPrintNew.Print<DetailBillPrintModelS>(model, new DetailBillRendererNew());
             }
         }
@@ -434,7 +434,7 @@ namespace Reception.ViewModel
             //根据宾客判断是否打印
             if (ao.GroupMark == "2" && !"1".Equals(ao.MainMark))
             {
-                DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(ao.RelaCode, ((THUser)User.GetUser())._hotel_code, "MXZD", ao._order_no, 0);
+                DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(ao.RelaCode, User.GetUser()._hotel_code, "MXZD", ao._order_no, 0);
                 if (model.CanPrint == 1 && model.BillInfoList.Count() > 0)
                 {
                     CommonPrintNew.Print<DetailBillPrintModelS>(model, new DetailBillRendererNew());
@@ -442,7 +442,7 @@ namespace Reception.ViewModel
             }
             else
             {
-                DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(ao.RelaCode, ((THUser)User.GetUser())._hotel_code, "MXZD", ao._order_no, 0);
+                DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(ao.RelaCode, User.GetUser()._hotel_code, "MXZD", ao._order_no, 0);
                 CommonPrintNew.Print<DetailBillPrintModelS>(model, new DetailBillRendererNew());
             }
         }
@@ -452,7 +452,7 @@ namespace Reception.ViewModel
         /// </summary>
         void PrintTeamMXZD(AccountsOrder ao)
         {
-            DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(ao.RelaCode, ((THUser)User.GetUser())._hotel_code, "TEAMMXZD", ao._order_no, 0);
+            DetailBillPrintModelS model = HotelConnect.GetBillDetailsDataSourceByFJ(ao.RelaCode, User.GetUser()._hotel_code, "TEAMMXZD", ao._order_no, 0);
             CommonPrintNew.Print<DetailBillPrintModelS>(model, new DetailBillRendererNew());
         }
 
@@ -491,7 +491,7 @@ namespace Reception.ViewModel
             if (_resultCode.ResultRemark.Equals("退团成功"))
             {
                 PrintTeamMXZD(AccountsOrders);
-                var MaleCodeConfig = User.VerifyByVersiontype(((THUser)User.GetUser())._hHotels[0]._version_type);
+                var MaleCodeConfig = User.VerifyByVersiontype(User.GetUser()._hHotels[0]._version_type);
                 if (MaleCodeConfig.ZwzqInterFace)
                 {
                     Messenger.Default.Send<NotificationMessage, AccountsProcessAdvancedWindow>(new NotificationMessage("关闭AccountsProcessAdvancedWindow窗口"));

@@ -613,7 +613,7 @@ namespace Reception.ViewModel
                     commEventMain.EVENT_MAIN_LIST = EventList;
                     roomPrice = commEventMain.GetRoomPrice(roomTypeCode, Convert.ToInt32(roomModel._standard_type),
                             SelectCustomer.CustomerType, customCode, SelectCheckInStandard.StandardCode, SelectActivitytype.Event_code,
-                            ((THUser)User.GetUser())._hotel_code);
+                            User.GetUser()._hotel_code);
 
                     Price = roomPrice.RoomPrice;
                     HousePlanObc.Clear();
@@ -715,7 +715,7 @@ namespace Reception.ViewModel
                     commEventMain.EVENT_MAIN_LIST = EventList;
                     roomPrice = commEventMain.GetRoomPrice(roomTypeCode, Convert.ToInt32(roomModel._standard_type),
                         SelectCustomer.CustomerType, customCode, SelectCheckInStandard.StandardCode, SelectActivitytype.Event_code,
-                        ((THUser)User.GetUser())._hotel_code);
+                        User.GetUser()._hotel_code);
 
                     Price = roomPrice.RoomPrice;
                     // When a promotion applies, the plan list is switched to FJFAHDFJ, respecting
@@ -1280,8 +1280,8 @@ namespace Reception.ViewModel
 
                 TUCheckInLog tUCheckInLog = new TUCheckInLog();
                 tUCheckInLog._hotel_code = tUOrders.First()._hotelcode;
-                tUCheckInLog._ip = ((THUser)User.GetUser())._ip;
-                tUCheckInLog._creater = ((THUser)User.GetUser())._name;
+                tUCheckInLog._ip = User.GetUser()._ip;
+                tUCheckInLog._creater = User.GetUser()._name;
                 tUCheckInLog._room_no = tUOrders.First()._room_no;
                 tUCheckInLog._order_no = tUOrders.First()._order_no;
                 tUCheckInLog._name = tUOrders.First()._name;
@@ -1330,7 +1330,7 @@ namespace Reception.ViewModel
                     _oldpriceplan = dic["standard_name"].ToString(),
                     _oldprice = Convert.ToString(tUOrders.First()._price),
                     _newprice = Convert.ToString(tUCheckInLog._price),
-                    _employee = ((THUser)User.GetUser())._name,
+                    _employee = User.GetUser()._name,
                     _remark = "",
                     _createtime = System.DateTime.Now
                 };

@@ -373,7 +373,7 @@ namespace Reception.ViewModel
                     _num = 1, 
                     _class_no = shift_no, 
                     _archives_no = AccountsOrders._archives_no,
-                    _creater = ((THUser)User.GetUser())._user_id ////经办人
+                    _creater = User.GetUser()._user_id ////经办人
                 };
                 if (IsAli == true)
                 {
@@ -472,7 +472,7 @@ namespace Reception.ViewModel
                                     _remark = AddHAccounts._remark,
                                     _class_no = shift_no,
                                     _custom_acc_no = AccountsOrders._member_acc_no,
-                                    _creater = ((THUser)User.GetUser())._user_id,
+                                    _creater = User.GetUser()._user_id,
                                     BusinessName = business_name,
                                     _room_code = AccountsOrders._room_code,
                                     PayName = payment_name,
@@ -626,7 +626,7 @@ namespace Reception.ViewModel
                                     _remark = AddHAccounts._remark,
                                     _class_no = shift_no,
                                     _custom_acc_no = AccountsOrders._member_acc_no,
-                                    _creater = ((THUser)User.GetUser())._user_id,
+                                    _creater = User.GetUser()._user_id,
                                     BusinessName = business_name,
                                     _room_code = AccountsOrders._room_code,
                                     PayName = payment_name,
@@ -983,7 +983,7 @@ namespace Reception.ViewModel
                     _remark = AddHAccounts._remark,
                     _class_no = shift_no,
                     _custom_acc_no = AccountsOrders._member_acc_no,
-                    _creater = ((THUser)User.GetUser())._user_id,
+                    _creater = User.GetUser()._user_id,
                     BusinessName = business_name,
                     _room_code = AccountsOrders._room_code,
                     PayName = payment_name,
@@ -1017,7 +1017,7 @@ namespace Reception.ViewModel
                     _remark = AddHAccounts._remark,
                     _room_code = AccountsOrders._room_code,
                     _custom_acc_no = AccountsOrders._member_acc_no,
-                    _creater = ((THUser)User.GetUser())._user_id,
+                    _creater = User.GetUser()._user_id,
                     _archives_no = AccountsOrders._archives_no,
                     _num = 1
                 };
@@ -1062,7 +1062,7 @@ namespace Reception.ViewModel
                     _num = 1,
                     _class_no = shift_no,
                     _archives_no = AccountsOrders._archives_no,
-                    _creater = ((THUser)User.GetUser())._user_id,
+                    _creater = User.GetUser()._user_id,
                     _remark = AddHAccounts._remark,
                     _payment_method = paymentMethod
                 };

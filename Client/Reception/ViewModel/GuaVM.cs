@@ -274,7 +274,7 @@ namespace Reception.ViewModel
             var paymentType = "";
             var businessDetail = "";
             var businessName = "";
-            var userId = ((THUser)User.GetUser())._user_id;
+            var userId = User.GetUser()._user_id;
             THUnitAccount unit = new THUnitAccount();
             THAccounts per = new THAccounts();
             // Every entry is tagged with the current shift number, read once here for both the
@@ -477,7 +477,7 @@ namespace Reception.ViewModel
                     _remark = AddHAccounts._remark,
                     _payment_method = paymentType,
                     _custom_acc_no = AddHAccounts._custom_acc_no,
-                    _creater = ((THUser)User.GetUser())._user_id,
+                    _creater = User.GetUser()._user_id,
                     _class_no = ShiftNo,
                     BusinessName = businessName,
                     _hAccounts_paid = per,
@@ -506,7 +506,7 @@ namespace Reception.ViewModel
                 _hAccounts_paid = per,
                 _hUnitAccount = unit,
                 _archives_no = AccountsOrders._archives_no,
-                _creater = ((THUser)User.GetUser())._user_id,
+                _creater = User.GetUser()._user_id,
                 _num = 1
             };
             // The service returns a message string that is always shown; only a value equal to the

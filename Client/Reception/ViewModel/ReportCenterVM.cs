@@ -641,7 +641,7 @@ namespace Reception.ViewModel
         {
             // A user with no hotel code of their own gets the hotel picker link. The report hotel
             // then comes from HotelCode, whose setter also writes CommonEnums.ReportHotelCode.
-            if (string.IsNullOrEmpty(((THUser)User.GetUser())._hotel_code))
+            if (string.IsNullOrEmpty(User.GetUser()._hotel_code))
             {
                 IsLinkVisibility = Visibility.Visible;
                 THHotel search = new THHotel();
@@ -663,7 +663,7 @@ namespace Reception.ViewModel
                 // For a user bound to one hotel, only the shared report hotel code is set.
                 // HotelCode and HotelName on this view model stay null, and the picker link is
                 // hidden.
-                CommonEnums.ReportHotelCode = ((THUser)User.GetUser())._hotel_code;
+                CommonEnums.ReportHotelCode = User.GetUser()._hotel_code;
             }
 
             LoadReportList();

@@ -255,7 +255,7 @@ namespace Reception.ViewModel
             // If the report has no creator, the logged-in user is shown as the handover person.
             if (Shifter == null)
             {
-                Shifter = ((THUser)User.GetUser())._name;
+                Shifter = User.GetUser()._name;
             }
         }
 

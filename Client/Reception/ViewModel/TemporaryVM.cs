@@ -202,9 +202,9 @@ namespace Reception.ViewModel
                 GoodAccountsList[i]._class_no = shiftNo;
                 if (tuBreakFastList != null)
                     tuBreakFastList[i]._shiftno = shiftNo;
-                GoodAccountsList[i]._creater = ((THUser)User.GetUser())._user_id;
+                GoodAccountsList[i]._creater = User.GetUser()._user_id;
                 if (tuBreakFastList != null)
-                    tuBreakFastList[i]._creater = ((THUser)User.GetUser())._user_id;
+                    tuBreakFastList[i]._creater = User.GetUser()._user_id;
                 GoodAccountsList[i]._payment_method = User.GetHotel()._hotel_code + "000001";
                 GoodAccountsList[i]._warehousecode = User.GetHotel()._hotel_code + "000001";
                 SelectOrders.UOrder.Zxf = SelectOrders.UOrder.Zxf + GoodAccountsList[i]._money;

@@ -525,7 +525,7 @@ namespace RoomManager.View
             {
                 // The version type of the user's first hotel decides between the advanced and the
                 // standard bills window.
-                Model.HotelModels.MaleControlByVesersiontype versionType = Common.User.VerifyByVersiontype(((Model.HotelService.THUser)Common.User.GetUser())._hHotels[0]._version_type);
+                Model.HotelModels.MaleControlByVesersiontype versionType = Common.User.VerifyByVersiontype(Common.User.GetUser()._hHotels[0]._version_type);
                 if (versionType.LanleriaInterFace == true)
                 {
                     AccountsProcessAdvancedWindow window = new AccountsProcessAdvancedWindow(_roomMinModel.MaxStateModel, 1);

@@ -806,7 +806,7 @@ namespace RoomManager.ViewModel
                     }
                     // The hotel code of the logged-in user identifies the property for the
                     // external room-change notice.
-                    string dept = ((Model.HotelService.THUser)Common.User.GetUser())._qly_hotel_code;
+                    string dept = Common.User.GetUser()._qly_hotel_code;
                     Model.ServiceConnect.UserConnect.QuhuhuChangeRoom(dept, newRoom._room_no, oldRoom._room_no, _MaxStateModel._order_no, "去呼呼换房操作");
                     // Both room codes are passed as one quoted, comma-separated list, in the form
                     // 'old','new', so both tiles refresh together.
@@ -826,7 +826,7 @@ namespace RoomManager.ViewModel
                             _oldpriceplan = _OldPricePlan._Plan,//原方案
                             _oldprice = Convert.ToString(Price),
                             _newprice = Convert.ToString(_NewPrice),//房费
-                            _employee = ((THUser)User.GetUser())._name,
+                            _employee = User.GetUser()._name,
                             _remark = _SelectRemark,
                             _createtime = DateTime.Now
                         };
@@ -842,7 +842,7 @@ namespace RoomManager.ViewModel
                     try
                     {
                         //打印换房单
-                        Model.HotelService.RoomChangePrintModelS roomChangPrintModel = Model.ServiceConnect.HotelConnect.GetRoomChangePrintDataSource(_RoomNo, _MaxStateModel._room_type_title, _MaxStateModel._price.ToString("#0.00"), _SelectRemark, _MaxStateModel._order_no, ((THUser)User.GetUser())._hotel_code);
+                        Model.HotelService.RoomChangePrintModelS roomChangPrintModel = Model.ServiceConnect.HotelConnect.GetRoomChangePrintDataSource(_RoomNo, _MaxStateModel._room_type_title, _MaxStateModel._price.ToString("#0.00"), _SelectRemark, _MaxStateModel._order_no, User.GetUser()._hotel_code);
                         roomChangPrintModel.IsPintDescribe = "换房单";
                         roomChangPrintModel.DataID = new List<string>() { _MaxStateModel._order_no }.ToArray();
                         PrintDocument.CommonPrintNew.Print(roomChangPrintModel, null);

@@ -162,7 +162,7 @@ namespace RoomManager.ViewModel
                     _oldpriceplan = _roomMaxStateModel._standard_name,
                     _oldprice = Convert.ToString(searchPrices.First()._price),
                     _newprice = Convert.ToString(Price),
-                    _employee = ((THUser)Common.User.GetUser())._name,
+                    _employee = Common.User.GetUser()._name,
                     _remark = searchPrices.First()._remark,
                     _createtime = DateTime.Now
                 };

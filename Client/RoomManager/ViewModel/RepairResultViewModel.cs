@@ -101,7 +101,7 @@ namespace RoomManager.ViewModel
             // even if the update fails.
             _rRepairPlan._repair_result = RepairResult;
             // Assumes the logged-in user is a THUser; any other type throws here.
-            _rRepairPlan._end_op = ((THUser)Common.User.GetUser())._user_id;
+            _rRepairPlan._end_op = Common.User.GetUser()._user_id;
             // The actual finish time replaces the planned end time, for both complete and cancel.
             _rRepairPlan._end_time = DateTime.Now;
             _rRepairPlan._state = (int)TRRepairPlanState.已完成;

@@ -53,7 +53,7 @@ namespace RoomManager.ViewModel
                     {
                         _busi_code = item._items_code,
                         _content = item._title,
-                        _hotel_code = ((THUser)Common.User.GetUser())._hotel_code
+                        _hotel_code = Common.User.GetUser()._hotel_code
                     };
                     // Each entry gets its own copy of the full remark item list, so a selection on
                     // one row does not touch another.

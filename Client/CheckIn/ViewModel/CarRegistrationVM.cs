@@ -436,7 +436,7 @@ namespace CheckIn.ViewModel
         {
             // The cast assumes the logged-in user is a HotelService.THUser. Every lot lookup is
             // limited to that user's hotel.
-            HotelService.THUser user = (HotelService.THUser)Common.User.GetUser();
+            HotelService.THUser user = Common.User.GetUser();
             string hotelCode = user._hotel_code;
             // Defaults for a new entry are a resident, a temporary car, and automatic fee posting.
             GuestType = 0;
@@ -521,7 +521,7 @@ namespace CheckIn.ViewModel
             }
             bool op;
 
-            string hotelCode = ((HotelService.THUser)User.GetUser())._hotel_code;//酒店编码
+            string hotelCode = User.GetUser()._hotel_code;//酒店编码
             //保存停车场
             if (SelectSpace == null)
             {
@@ -561,7 +561,7 @@ namespace CheckIn.ViewModel
             ParkingManagement._name = Name;
             ParkingManagement._telNo = TelNo;
             // Operator and update time are written on both add and edit.
-            ParkingManagement._operator = ((HotelService.THUser)User.GetUser())._user_id;
+            ParkingManagement._operator = User.GetUser()._user_id;
             ParkingManagement._updateTime = NowDateTime;
             ParkingManagement._pointTime = PointTime;
             ParkingManagement._parkingRate = ParkingRate;
@@ -709,7 +709,7 @@ namespace CheckIn.ViewModel
                     {
                         // The ticket is built from the saved id, the hotel code and the order
                         // number. For visitors the order number is unset.
-                        HotelService.ParkingTicketPrintModelS printmodel = Model.ServiceConnect.HotelConnect.GetParkingTicketDataSource(ParkingManagement.id.Value.ToString(), ((HotelService.THUser)User.GetUser())._hotel_code, ParkingManagement._orderNo, 1);
+                        HotelService.ParkingTicketPrintModelS printmodel = Model.ServiceConnect.HotelConnect.GetParkingTicketDataSource(ParkingManagement.id.Value.ToString(), User.GetUser()._hotel_code, ParkingManagement._orderNo, 1);
                         CommonPrintNew.Print(printmodel, null);
                     }
                 }
@@ -849,7 +849,7 @@ namespace CheckIn.ViewModel
                 _money = ParkingRate,
                 _class_no = Model.ServiceConnect.HotelConnect.SearchHShiftNo(),//班次
                 _archives_no = ArchivesNo,
-                _creater = ((HotelService.THUser)User.GetUser())._user_id,
+                _creater = User.GetUser()._user_id,
                 _business_detail = NowDateTime.ToString("yy/MM/dd HH:mm:ss") + "-" + PointTime.Value.ToString("yy/MM/dd HH:mm:ss") + "停车费",
                 _business_type = Constants.YYXM_SR_XF_QT,
                 _consume_time = NowDateTime,
@@ -871,7 +871,7 @@ namespace CheckIn.ViewModel
             string classno = Model.ServiceConnect.HotelConnect.SearchHShiftNo();//班次 
             ObservableCollection<Accounts> AccountList = new ObservableCollection<Accounts>();//专账账务list
 
-            string hotelCode = ((HotelService.THUser)User.GetUser())._hotel_code;
+            string hotelCode = User.GetUser()._hotel_code;
             AccountList.Insert(0, new Accounts()
             {
                 _num = 1,
@@ -883,10 +883,10 @@ namespace CheckIn.ViewModel
                 _class_no = classno,
                 _money = Math.Round((0 + (pm._parkingRate ?? 0 * 1)), 2),
                 _payment_method = hotelCode + "000002", //付款方式停车费
-                _creater = ((HotelService.THUser)User.GetUser())._user_id,
+                _creater = User.GetUser()._user_id,
                 BusinessName = "其他商品消费",//账务类型为其他消费时显示名称
                 PayName = "停车费",//账务类型为切换专账时显示名称
-                UserName = ((HotelService.THUser)User.GetUser())._name,
+                UserName = User.GetUser()._name,
                 _warehousecode = hotelCode + "000001" //库存代码
 
             });
@@ -932,7 +932,7 @@ namespace CheckIn.ViewModel
             bool Exsit = false;
             // Searches the whole hotel by plate, not only the chosen lot. Only the first record
             // returned is considered.
-            UserService.TUParkingManagement park = Model.ServiceConnect.UserConnect.SearchParkingManagement(new UserService.TUParkingManagement() { _hotelCode = ((HotelService.THUser)User.GetUser())._hotel_code, _carNo = CarNo }).FirstOrDefault();
+            UserService.TUParkingManagement park = Model.ServiceConnect.UserConnect.SearchParkingManagement(new UserService.TUParkingManagement() { _hotelCode = User.GetUser()._hotel_code, _carNo = CarNo }).FirstOrDefault();
             if (park != null)
             {
                 // A car counts as still parked while now is on or before its point time. After

@@ -208,7 +208,7 @@ namespace Reception.AccountsProcessView
             {
               // FirstOrDefault yields null when no login matches the creator id; the creator id is
               // then shown as the name.
-              var gu = (Model.HotelService.THUser)Model.ServiceConnect.UserConnect.QueryHUserLogin(new Model.UserService.THUser() { _user_id = c }).FirstOrDefault();
+              var gu = Model.ServiceConnect.UserConnect.QueryHUserLogin(new Model.UserService.THUser() { _user_id = c }).FirstOrDefault();
               var gy = gu != null ? gu._name : c;
                 n.Add(gy);
             }

@@ -60,7 +60,7 @@ namespace Reception.AccountsProcessView
                 // Each creator id is looked up to get a display name. The names are kept in the
                 // same order as the creator ids, so index i in one list matches index i in the
                 // other. A creator id with no matching login is shown as the name.
-                var login = (Model.HotelService.THUser)UserConnect.QueryHUserLogin(new Model.UserService.THUser { _user_id = item }).FirstOrDefault();
+                var login = UserConnect.QueryHUserLogin(new Model.UserService.THUser { _user_id = item }).FirstOrDefault();
                 string name = login != null ? login._name : item;
                 create_name.Add(name);
             }

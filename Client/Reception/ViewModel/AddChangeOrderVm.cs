@@ -379,10 +379,10 @@ namespace Reception.ViewModel
                     ConsumeMoney = stat.Zxf,
                     CheckMoney = stat.Zsk,
                     RoomChargeMoney = roomcharge,
-                    Creater = (Common.User.GetUser()as THUser)._name,
+                    Creater = Common.User.GetUser()._name,
                     CreateTime = DateTime.Now,
                     ClassNo = ServiceConnect.HotelConnect.SearchHShiftNo(),
-                    HotelCode = (Common.User.GetUser() as THUser)._hotel_code,
+                    HotelCode = Common.User.GetUser()._hotel_code,
                 };
                 // The shift number is fetched at save time, so the record carries the shift that
                 // is open when it is saved.
@@ -550,8 +550,8 @@ namespace Reception.ViewModel
         //打印帐房明细
         void PrintMXZD()
         {
-            HUser user = Common.User.GetUser() as HUser;
-            THHotel hotel = Common.User.GetHotel() as Model.HotelService.THHotel;
+            HUser user = Common.User.GetUser();
+            THHotel hotel = Common.User.GetHotel();
             TUMember vipCustomer = new TUMember();
             // Member details are looked up only for customer type "1", by the stored customer
             // code.
@@ -629,8 +629,8 @@ namespace Reception.ViewModel
         //打印汇总，综合
         void PrintHZ(int flag)
         {
-            THHotel hotel = Common.User.GetHotel() as Model.HotelService.THHotel;
-            HUser user = Common.User.GetUser() as HUser;
+            THHotel hotel = Common.User.GetHotel();
+            HUser user = Common.User.GetUser();
             TUMember vipCustomer = new TUMember();
             if (SelectCheckInCustomer.CustomerType == "1")
             {

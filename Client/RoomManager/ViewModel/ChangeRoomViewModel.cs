@@ -379,7 +379,7 @@ namespace RoomManager.ViewModel
         /// <param name="ord">当前选中的订单状态信息</param>
         private bool ChangePriceVerify(RoomMaxStateModel ord)
         {
-            THUser user = Common.User.GetUser() as THUser;
+            THUser user = Common.User.GetUser();
             if (!Common.User.VerifyRolePerm(Constants.TSQX0023))//是否有手工修改房费权限
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = "当前用户没有手工房价权限" });

@@ -44,7 +44,7 @@ namespace CheckIn.ViewModel
                 // Counts every check-in row carrying this certificate number, including the row
                 // the guest is already in, so a count above 1 means the same certificate is used
                 // in more than one room.
-                var querylist = CheckInList.Where(p => ((TUCheckIn)p)._tuGestField._cert_no == tugest._cert_no);
+                var querylist = CheckInList.Where(p => p._tuGestField._cert_no == tugest._cert_no);
                 // A blank certificate number is also refused, because without it the
                 // one-room-per-certificate rule cannot be checked.
                 if (string.IsNullOrWhiteSpace(tugest._cert_no)|| querylist.Count()>1)
@@ -112,13 +112,13 @@ namespace CheckIn.ViewModel
                 {
                     // A row counts as free when either the certificate number or the name is
                     // empty, so a half-filled row is overwritten.
-                    if (string.IsNullOrEmpty(((TUCheckIn) SelectCheckInLists[i])._tuGestField._cert_no) ||
-                        string.IsNullOrEmpty(((TUCheckIn) SelectCheckInLists[i])._tuGestField._name))
+                    if (string.IsNullOrEmpty(SelectCheckInLists[i]._tuGestField._cert_no) ||
+                        string.IsNullOrEmpty(SelectCheckInLists[i]._tuGestField._name))
                     {
-                        ((TUCheckIn) SelectCheckInLists[i])._tuGestField = getguest;
-                        ((TUCheckIn) SelectCheckInLists[i])._tuGestField._cert_type = "0";
-                        ((TUCheckIn) SelectCheckInLists[i])._tuOrderField._cred_no = getguest._cert_no;
-                        ((TUCheckIn) SelectCheckInLists[i])._tuOrderField._name = getguest._name;
+                        SelectCheckInLists[i]._tuGestField = getguest;
+                        SelectCheckInLists[i]._tuGestField._cert_type = "0";
+                        SelectCheckInLists[i]._tuOrderField._cred_no = getguest._cert_no;
+                        SelectCheckInLists[i]._tuOrderField._name = getguest._name;
                         // Only one row is filled per read, so each card read adds exactly one
                         // guest.
                         break;
@@ -134,25 +134,25 @@ namespace CheckIn.ViewModel
                     // skipped.
                     if (i >= 1)
                     {
-                        if ((string.IsNullOrEmpty(((TUCheckIn) CheckInList[i])._tuGestField._cert_no) ||
-                             string.IsNullOrEmpty(((TUCheckIn) CheckInList[i])._tuGestField._name)) &&
-                            !string.IsNullOrEmpty(((TUCheckIn) CheckInList[i - 1])._tuGestField._cert_no))
+                        if ((string.IsNullOrEmpty(CheckInList[i]._tuGestField._cert_no) ||
+                             string.IsNullOrEmpty(CheckInList[i]._tuGestField._name)) &&
+                            !string.IsNullOrEmpty(CheckInList[i - 1]._tuGestField._cert_no))
                         {
-                            ((TUCheckIn) CheckInList[i])._tuGestField = getguest;
-                            ((TUCheckIn) CheckInList[i])._tuGestField._cert_type = "0";
-                            ((TUCheckIn) CheckInList[i])._tuOrderField._cred_no = getguest._cert_no;
-                            ((TUCheckIn) CheckInList[i])._tuOrderField._name = getguest._name;
+                            CheckInList[i]._tuGestField = getguest;
+                            CheckInList[i]._tuGestField._cert_type = "0";
+                            CheckInList[i]._tuOrderField._cred_no = getguest._cert_no;
+                            CheckInList[i]._tuOrderField._name = getguest._name;
 
                             break;
                         }
                     }
-                    else if (string.IsNullOrEmpty(((TUCheckIn) CheckInList[i])._tuGestField._cert_no) ||
-                             string.IsNullOrEmpty(((TUCheckIn) CheckInList[i])._tuGestField._name))
+                    else if (string.IsNullOrEmpty(CheckInList[i]._tuGestField._cert_no) ||
+                             string.IsNullOrEmpty(CheckInList[i]._tuGestField._name))
                     {
-                        ((TUCheckIn) CheckInList[i])._tuGestField = getguest;
-                        ((TUCheckIn) CheckInList[i])._tuGestField._cert_type = "0";
-                        ((TUCheckIn) CheckInList[i])._tuOrderField._cred_no = getguest._cert_no;
-                        ((TUCheckIn) CheckInList[i])._tuOrderField._name = getguest._name;
+                        CheckInList[i]._tuGestField = getguest;
+                        CheckInList[i]._tuGestField._cert_type = "0";
+                        CheckInList[i]._tuOrderField._cred_no = getguest._cert_no;
+                        CheckInList[i]._tuOrderField._name = getguest._name;
                         
                         break;
                     }

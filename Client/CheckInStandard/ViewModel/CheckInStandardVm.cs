@@ -102,7 +102,7 @@ namespace CheckInStandard.ViewModel
         {
             // The add/edit view model is resolved by name from the container and reused, so its
             // fields are reset on each open rather than relying on a fresh instance.
-            var faultcodeSearch = _unity.Resolve<AddOrdinaryVm>("AddOrdinaryVm") as AddOrdinaryVm;
+            var faultcodeSearch = _unity.Resolve<AddOrdinaryVm>("AddOrdinaryVm");
             // IsEdit is true when adding here and false when updating below, the reverse of what
             // the name suggests; the add/edit view model reads it with that meaning.
             faultcodeSearch.IsEdit = true;
@@ -134,7 +134,7 @@ namespace CheckInStandard.ViewModel
         {
             try
             {
-                var faultcodeSearch = _unity.Resolve<AddOrdinaryVm>("AddOrdinaryVm") as AddOrdinaryVm;
+                var faultcodeSearch = _unity.Resolve<AddOrdinaryVm>("AddOrdinaryVm");
                 faultcodeSearch.IsEdit = false;
                 // The row that is selected now is passed to the editor; if nothing is selected it
                 // is null.

@@ -106,7 +106,7 @@ namespace CheckInStandard.ViewModel
         {
             try
             {
-                var faultcodeSearch = _unity.Resolve<AddHourVm>("AddHourVm") as AddHourVm;
+                var faultcodeSearch = _unity.Resolve<AddHourVm>("AddHourVm");
                 faultcodeSearch.IsAdd = true;
                 // A new standard starts with its numeric fields set to 0 rather than null.
                 faultcodeSearch.TrHourRoom = new TRHourRoom()
@@ -146,7 +146,7 @@ namespace CheckInStandard.ViewModel
         {
             try
             {
-                var faultcodeSearch = _unity.Resolve<AddHourVm>("AddHourVm") as AddHourVm;
+                var faultcodeSearch = _unity.Resolve<AddHourVm>("AddHourVm");
                 faultcodeSearch.IsAdd = false;
                 faultcodeSearch.TrHourRoom = HourThStandard;
                 // Reads _z_code from the selected row; with no selection this throws, and the
@@ -224,7 +224,7 @@ namespace CheckInStandard.ViewModel
             {
                 return;
             }
-            var hourSet = _unity.Resolve<HourSettingVm>("HourSettingVm") as HourSettingVm;
+            var hourSet = _unity.Resolve<HourSettingVm>("HourSettingVm");
             // The handler is attached only while the event has no subscribers, because this view
             // model instance is reused and the handler would otherwise pile up across opens.
             if (hourSet.NotfityViewEvent == null)

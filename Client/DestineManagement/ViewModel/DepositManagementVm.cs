@@ -86,7 +86,7 @@ namespace DestineManagement.ViewModel
             }
             // The cast to THAccounts assumes every entry comes from QueryHAccounts; another
             // Accounts type here would throw InvalidCastException.
-            if (((THAccounts) SelectDepositAccountList)._business_type.Equals("YW-JS-DJ-WXinPay") || ((THAccounts)SelectDepositAccountList)._business_type.Equals("YW-JS-DJ-AliPay"))
+            if (SelectDepositAccountList._business_type.Equals("YW-JS-DJ-WXinPay") || SelectDepositAccountList._business_type.Equals("YW-JS-DJ-AliPay"))
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs()
                 {
@@ -169,14 +169,14 @@ namespace DestineManagement.ViewModel
                 SelectDepositAccountList = DepositAccountList[0];
                 // Each total sums _money over entries of one business type. _money.Value throws if
                 // an entry of that type has no amount.
-                DepositAccountList.ToList().Where(p => ((THAccounts)p)._business_type == "YW-JS-DJ-XJ").ToList().ForEach(x => { CashDeposit += ((THAccounts)x)._money.Value; });
-                DepositAccountList.ToList().Where(p => ((THAccounts)p)._business_type == "YW-JS-DJ-YHK").ToList().ForEach(x => { BankDeposit += ((THAccounts)x)._money.Value; });
-                DepositAccountList.ToList().Where(p => ((THAccounts)p)._business_type == "YW-JS-DJ-YSQ").ToList().ForEach(x => { PreAuDeposit += ((THAccounts)x)._money.Value; });
-                DepositAccountList.ToList().Where(p => ((THAccounts)p)._business_type == "YW-JS-DJ-AliPay").ToList().ForEach(x => { AliDeposit += ((THAccounts)x)._money.Value; });
-                DepositAccountList.ToList().Where(p => ((THAccounts)p)._business_type == "YW-JS-DJ-WXinPay").ToList().ForEach(x => { WXinDeposit += ((THAccounts)x)._money.Value; });
+                DepositAccountList.ToList().Where(p => p._business_type == "YW-JS-DJ-XJ").ToList().ForEach(x => { CashDeposit += x._money.Value; });
+                DepositAccountList.ToList().Where(p => p._business_type == "YW-JS-DJ-YHK").ToList().ForEach(x => { BankDeposit += x._money.Value; });
+                DepositAccountList.ToList().Where(p => p._business_type == "YW-JS-DJ-YSQ").ToList().ForEach(x => { PreAuDeposit += x._money.Value; });
+                DepositAccountList.ToList().Where(p => p._business_type == "YW-JS-DJ-AliPay").ToList().ForEach(x => { AliDeposit += x._money.Value; });
+                DepositAccountList.ToList().Where(p => p._business_type == "YW-JS-DJ-WXinPay").ToList().ForEach(x => { WXinDeposit += x._money.Value; });
                 //冲调金额
-                DepositAccountList.ToList().Where(p => ((THAccounts)p)._business_type == "YW-JS-TK-AliPay").ToList().ForEach(x => { AliDeposit -= ((THAccounts)x)._money.Value; });
-                DepositAccountList.ToList().Where(p => ((THAccounts)p)._business_type == "YW-JS-TK-WeChatPay").ToList().ForEach(x => { WXinDeposit -= ((THAccounts)x)._money.Value; });
+                DepositAccountList.ToList().Where(p => p._business_type == "YW-JS-TK-AliPay").ToList().ForEach(x => { AliDeposit -= x._money.Value; });
+                DepositAccountList.ToList().Where(p => p._business_type == "YW-JS-TK-WeChatPay").ToList().ForEach(x => { WXinDeposit -= x._money.Value; });
                 // Totals are rounded to two decimals only after every deposit and refund is
                 // applied, so rounding does not build up per entry.
                 CashDeposit = Math.Round(CashDeposit, 2);
@@ -193,12 +193,12 @@ namespace DestineManagement.ViewModel
         /// </summary>
         public void Print()
         {
-            RightCircumstancesPrintModelS rightCircumstances = HotelConnect.GetRightCircumstancesDataSource(DestineModel._Reserve._order_no, DestineModel._Reserve._hotelcode, ((THAccounts)SelectDepositAccountList)._id.Value.ToString());
+            RightCircumstancesPrintModelS rightCircumstances = HotelConnect.GetRightCircumstancesDataSource(DestineModel._Reserve._order_no, DestineModel._Reserve._hotelcode, SelectDepositAccountList._id.Value.ToString());
             // Only wallet deposits show a transaction number on the receipt, taken from
             // _custom_acc_no; for other types that line is hidden.
-            if (((THAccounts) SelectDepositAccountList)._business_type == "YW-JS-DJ-AliPay" || ((THAccounts)SelectDepositAccountList)._business_type == "YW-JS-DJ-WXinPay")
+            if (SelectDepositAccountList._business_type == "YW-JS-DJ-AliPay" || SelectDepositAccountList._business_type == "YW-JS-DJ-WXinPay")
             {
-                rightCircumstances.TransactionId = ((THAccounts)SelectDepositAccountList)._custom_acc_no;
+                rightCircumstances.TransactionId = SelectDepositAccountList._custom_acc_no;
                 rightCircumstances.TransactionVisibility = Visibility.Visible;
             }
             else

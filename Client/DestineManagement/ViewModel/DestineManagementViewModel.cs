@@ -738,18 +738,18 @@ namespace DestineManagement.ViewModel
                 // First() requires an active member (state 1) with this account number and a
                 // matching member type. If either is missing, this throws.
                 var member = UserConnect.QueryUMember(new TUMember { _acc_no = item._Reserve._menber_no, _member_state = 1 }).First();
-                var type = UserConnect.SearchUMemberType(new TUMemberType { _type_code = ((TUMember)member)._member_type }).First();
+                var type = UserConnect.SearchUMemberType(new TUMemberType { _type_code = member._member_type }).First();
                 string membercard = string.Empty;
                 if (!string.IsNullOrWhiteSpace(type._type_name))
                 {
                     // The card label has no separator between the type name and the card number.
-                    membercard = "(" + type._type_name + ((TUMember)member)._card_no + ")";
+                    membercard = "(" + type._type_name + member._card_no + ")";
                 }
                 else
                 {
-                    membercard = "(" + ((TUMember)member)._card_no + ")";
+                    membercard = "(" + member._card_no + ")";
                 }
-                item._SelectCustomer.CustormerName = ((TUMember)member)._name + membercard;
+                item._SelectCustomer.CustormerName = member._name + membercard;
             }
             else if (!string.IsNullOrWhiteSpace(item._Reserve._unit_acc_no))
             {

@@ -1619,7 +1619,7 @@ namespace DestineManagement.ViewModel
                     UserName = user._name;
                 }
             }
-            foreach (Dictionary<object, object> item1 in (Dictionary<object, object>[])allreserveroom.StandRoomlist)
+            foreach (Dictionary<object, object> item1 in allreserveroom.StandRoomlist)
             {
                 if (item1["method"].ToString() == Constants.RZBZLX1)
                 {

@@ -1320,7 +1320,7 @@ namespace Reception.ViewModel
 
                 // The old plan name is resolved from the stored order's standard code. The new
                 // name is taken from the current selection.
-                var dic = ((Dictionary<object, object>[])HotelConnect.SelectNameByCode(new THStandard() { _standard_code = tUOrders.First()._standard })).First();
+                var dic = HotelConnect.SelectNameByCode(new THStandard() { _standard_code = tUOrders.First()._standard }).First();
                 TRAnomaly proMove = new TRAnomaly()
                 {
 

@@ -42,7 +42,7 @@ namespace RoomManager.ChildWindow
             // The order list must contain the order whose number matches _maxmodel._order_no, or
             // First throws and the window never opens. That order becomes the initial grid
             // selection.
-            _vm._SelectUOrderItem = _vm._uOrderList.Where(p => (p._UOrderRela.UOrder as TUOrder)._order_no == _maxmodel._order_no).First();
+            _vm._SelectUOrderItem = _vm._uOrderList.Where(p => p._UOrderRela.UOrder._order_no == _maxmodel._order_no).First();
         }
 
         private void ck_allselect_Click(object sender, RoutedEventArgs e)
@@ -106,9 +106,9 @@ namespace RoomManager.ChildWindow
             // Concatenating onto a null string treats it as empty, so a null remark plus "VIP"
             // becomes "VIP ". Remarks are kept as space-separated tokens, each with a trailing
             // space.
-            if ((order._UOrderRela.UOrder as TUOrder)._room_manage_remark == null)
+            if (order._UOrderRela.UOrder._room_manage_remark == null)
             {
-                (order._UOrderRela.UOrder as TUOrder)._room_manage_remark += remark._content + " ";
+                order._UOrderRela.UOrder._room_manage_remark += remark._content + " ";
 
                 // At most one row's popup is open at a time, so closing the first open one is
                 // enough.
@@ -120,15 +120,15 @@ namespace RoomManager.ChildWindow
             }
             else
             {
-                if ((order._UOrderRela.UOrder as TUOrder)._room_manage_remark.Split(' ').Count() > 0)
+                if (order._UOrderRela.UOrder._room_manage_remark.Split(' ').Count() > 0)
                 {
-                    string[] v = (order._UOrderRela.UOrder as TUOrder)._room_manage_remark.Split(' ');
+                    string[] v = order._UOrderRela.UOrder._room_manage_remark.Split(' ');
                     // Splitting "A B " gives "A", "B" and "". A remark is appended only when no
                     // token equals it exactly, so adding "C" gives "A B C " while adding "A"
                     // changes nothing.
                     if (v.Where(v_ => v_ == remark._content).FirstOrDefault() == null)
                     {
-                        (order._UOrderRela.UOrder as TUOrder)._room_manage_remark += remark._content + " ";
+                        order._UOrderRela.UOrder._room_manage_remark += remark._content + " ";
 
                         var _guest_ = _vm._uOrderList.Where(order_ => order_._IsOpenPop == true).FirstOrDefault();
                         if (_guest_ != null)
@@ -147,7 +147,7 @@ namespace RoomManager.ChildWindow
             // The header is the room number, room type and guest name, separated by two spaces.
             // It is built only when a row is selected.
             if (model != null)
-                _vm._HeaderText = model._UOrderRela.RoomNumber + "  " + model._UOrderRela.RoomTypeTitle + "  " + ((TUOrder)model._UOrderRela.UOrder)._name;
+                _vm._HeaderText = model._UOrderRela.RoomNumber + "  " + model._UOrderRela.RoomTypeTitle + "  " + model._UOrderRela.UOrder._name;
 
             var _guest_ = _vm._uOrderList.Where(order => order._IsOpenPop == true).FirstOrDefault();
             if (_guest_ != null)
@@ -254,9 +254,9 @@ namespace RoomManager.ChildWindow
             ProlongLivedModel order = box.DataContext as ProlongLivedModel;
             if (box.SelectedItem == null) return;
             THBusinessRemark remark = box.SelectedItem as THBusinessRemark;
-            if ((order._UOrderRela.UOrder as TUOrder)._room_manage_remark == null)
+            if (order._UOrderRela.UOrder._room_manage_remark == null)
             {
-                (order._UOrderRela.UOrder as TUOrder)._room_manage_remark += remark._content + " ";
+                order._UOrderRela.UOrder._room_manage_remark += remark._content + " ";
 
                 var _guest_ = _vm._uOrderList.Where(order_ => order_._IsOpenPop == true).FirstOrDefault();
                 if (_guest_ != null)
@@ -266,12 +266,12 @@ namespace RoomManager.ChildWindow
             }
             else
             {
-                if ((order._UOrderRela.UOrder as TUOrder)._room_manage_remark.Split(' ').Count() > 0)
+                if (order._UOrderRela.UOrder._room_manage_remark.Split(' ').Count() > 0)
                 {
-                    string[] v = (order._UOrderRela.UOrder as TUOrder)._room_manage_remark.Split(' ');
+                    string[] v = order._UOrderRela.UOrder._room_manage_remark.Split(' ');
                     if (v.Where(v_ => v_ == remark._content).FirstOrDefault() == null)
                     {
-                        (order._UOrderRela.UOrder as TUOrder)._room_manage_remark += remark._content + " ";
+                        order._UOrderRela.UOrder._room_manage_remark += remark._content + " ";
 
                         var _guest_ = _vm._uOrderList.Where(order_ => order_._IsOpenPop == true).FirstOrDefault();
                         if (_guest_ != null)

@@ -447,7 +447,7 @@ namespace RoomManager.ViewModel
                 {
                     System.Threading.Thread thread = new System.Threading.Thread(() =>
                     {
-                        RefreshRoomList(((GenericMessage<string>)nm).Content);
+                        RefreshRoomList(nm.Content);
                     });
                     thread.Start();
                 }
@@ -1720,7 +1720,7 @@ namespace RoomManager.ViewModel
             var roomTypes = RoomConnect.SearchRRoomType(new TRRoomType());
             var roomTypeConds = new ObservableCollection<ConditionsModel>();
             var reserves = UserConnect.GetTodayReserveRoomNum(User.GetHotel()._hotel_code);
-            var yl_rooms = ((List<Dictionary<object, object>>)UserConnect.SelectYLRoom(new TUOrder { _hotelcode = User.GetHotel()._hotel_code })).ToList();
+            var yl_rooms = UserConnect.SelectYLRoom(new TUOrder { _hotelcode = User.GetHotel()._hotel_code }).ToList();
             foreach (var type in roomTypes)
             {
                 int typeRoomCount = 0, utypeRoomCount = 0, reserveCount = 0, ylCount = 0;

@@ -93,18 +93,18 @@ namespace RoomManager.ViewModel
             foreach (BuildingCategory b in obc)
             {
                 //大区
-                if (((TRBuilding)b)._parent_code.Equals("0"))
+                if (b._parent_code.Equals("0"))
                 {
                     bool isHave = false;
                     foreach (ConditionsModel cmb in BuildingList)
                     {
-                        if (cmb._ConditionCode.Equals(((TRBuilding)b)._code))
+                        if (cmb._ConditionCode.Equals(b._code))
                         {
                             isHave = true;
                         }
                     }
                     if (!isHave)
-                        BuildingList.Add(new ConditionsModel() { _ConditionCode = ((TRBuilding)b)._code, _ConditionTitile = ((TRBuilding)b)._title,_IsChecked = false });
+                        BuildingList.Add(new ConditionsModel() { _ConditionCode = b._code, _ConditionTitile = b._title,_IsChecked = false });
                 }
                 //楼层
                 else
@@ -115,13 +115,13 @@ namespace RoomManager.ViewModel
                     bool isHave = false;
                     foreach (ConditionsModel cmb in FloorList)
                     {
-                        if (cmb._ConditionTitile.Equals(((TRBuilding)b)._title))
+                        if (cmb._ConditionTitile.Equals(b._title))
                         {
                             isHave = true;
                         }
                     }
                     if (!isHave)
-                        FloorList.Add(new ConditionsModel() { _ConditionCode = ((TRBuilding)b)._code, _ConditionTitile = ((TRBuilding)b)._title, _IsChecked = false });
+                        FloorList.Add(new ConditionsModel() { _ConditionCode = b._code, _ConditionTitile = b._title, _IsChecked = false });
                 }
             }
 
@@ -305,9 +305,9 @@ namespace RoomManager.ViewModel
             string tempS = String.Empty;
             // If several entries share a code, the last one's title is used. An unknown code gives
             // an empty string, which keeps the room out of the grouped list.
-            if (obc.LastOrDefault(ob => ((TRBuilding)ob)._code.Equals(p)) != null)
+            if (obc.LastOrDefault(ob => ob._code.Equals(p)) != null)
             {
-                tempS = ((TRBuilding)obc.LastOrDefault(ob => ((TRBuilding)ob)._code.Equals(p)))._title;
+                tempS = obc.LastOrDefault(ob => ob._code.Equals(p))._title;
             }
             return tempS;
         }
@@ -320,9 +320,9 @@ namespace RoomManager.ViewModel
             string tempS = String.Empty;
             // Uses the same lookup as Building2Name, against the same area/floor list. Floors are
             // resolved by their own code.
-            if (obc.LastOrDefault(ob => ((TRBuilding)ob)._code.Equals(p)) != null)
+            if (obc.LastOrDefault(ob => ob._code.Equals(p)) != null)
             {
-                tempS = ((TRBuilding)obc.LastOrDefault(ob => ((TRBuilding)ob)._code.Equals(p)))._title;
+                tempS = obc.LastOrDefault(ob => ob._code.Equals(p))._title;
             }
             return tempS;
         }

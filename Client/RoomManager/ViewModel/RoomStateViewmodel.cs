@@ -853,7 +853,7 @@ namespace RoomManager.ViewModel
                                 // The cast to GenericMessage<string> assumes the sender posted
                                 // that subtype. Any other type throws here, and the exception is
                                 // only logged.
-                                RefreshRoomList(((GalaSoft.MvvmLight.Messaging.GenericMessage<string>)nm).Content);
+                                RefreshRoomList(nm.Content);
                             }
                             catch (System.Exception e)
                             {

@@ -55,7 +55,7 @@ namespace CheckInStandard.ViewModel
                     // The starting price defaults to half the full price, for example 200 becomes
                     // 100.
                     model.StartPrice = roomType._individual_price.Value * (decimal)0.5;
-                    model.AddUnitTimePrice = (decimal)roomType._hours_price.Value;
+                    model.AddUnitTimePrice = roomType._hours_price.Value;
                     model.AddTopMoney = roomType._individual_price.Value;
                     model.AdvanceRoomFee = RoomPriceModel.GetAdvanceRoomFee(roomType._individual_price.Value);
                     // A null Id marks the row as not yet stored.

@@ -1917,7 +1917,7 @@ namespace DestineManagement.ViewModel
             }
             else
             {
-                _uReserve._daynum = (int)(_uReserve._out_time.Value.Date - OUT_TIME.Date).Days + 1;
+                _uReserve._daynum = (_uReserve._out_time.Value.Date - OUT_TIME.Date).Days + 1;
             }
 
         }

@@ -387,7 +387,7 @@ namespace Reception.ViewModel
                 // held in cents. E.g. spend 500, collected 100, cap 350: 400 exceeds 350, so y is
                 // 35000 and 350 is sent. If the spend or collections are null the comparison is
                 // false and the cap is used.
-                decimal y = (AccountsOrders.Zxf - AccountsOrders.Zsk) <= da ? (decimal)((AccountsOrders.Zxf - AccountsOrders.Zsk) * 100) : (decimal)(sum * 100);
+                decimal y = (AccountsOrders.Zxf - AccountsOrders.Zsk) <= da ? (decimal)((AccountsOrders.Zxf - AccountsOrders.Zsk) * 100) : sum * 100;
 
                 if (ordlist.Count > 0)
                 {

@@ -1245,7 +1245,7 @@ namespace Reception.ViewModel
                             if (nowtime < DateTime.Parse(newTime))
                             {
                                 DateTime? endTime = priceStand[0]._out_time;
-                                DateTime predictTime = (DateTime)tUOrders.First()._check_in_time.Value.AddDays((double)tUOrders.First()._days);
+                                DateTime predictTime = tUOrders.First()._check_in_time.Value.AddDays((double)tUOrders.First()._days);
                                 if (endTime != null)
                                 {
                                     string hhMmTime = ((DateTime)endTime).ToString("HH:mm");

@@ -322,7 +322,7 @@ namespace Reception.ViewModel
                 AccountsOrders.Zxf = AccountsOrders.Zxf + AccountsOrders.PayDeposit;
                 // Balance = received − consumed − receivable. For example, received 500, consumed
                 // 320 and receivable 0 give a balance of 180.00.
-                AccountsOrders.Ye = Math.Round((decimal)((AccountsOrders.Zsk ?? 0) - (AccountsOrders.Zxf ?? 0) - (AccountsOrders.Totalys ?? 0)), 2);
+                AccountsOrders.Ye = Math.Round((AccountsOrders.Zsk ?? 0) - (AccountsOrders.Zxf ?? 0) - (AccountsOrders.Totalys ?? 0), 2);
                 // Inserted at index 0 so the new charge appears at the top of the list.
                 AddAccountsList.Insert(0, new Accounts
                 {

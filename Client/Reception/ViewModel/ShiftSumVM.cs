@@ -86,11 +86,11 @@ namespace Reception.ViewModel
                 // By the time this runs, _acc_other already includes check from the constructor,
                 // so check is not added separately here. The sum is rounded to 2 decimals; CashSum below
                 // is not rounded.
-                sum=Math.Round((decimal) (Shift._acc_cash_sum.GetValueOrDefault() + Shift._acc_bank_sum.GetValueOrDefault() + Shift._acc_member.GetValueOrDefault() +
+                sum=Math.Round((Shift._acc_cash_sum.GetValueOrDefault() + Shift._acc_bank_sum.GetValueOrDefault() + Shift._acc_member.GetValueOrDefault() +
                            Shift._acc_gua_sum.GetValueOrDefault()+Shift._acc_free.GetValueOrDefault()+
                            Shift._acc_securities.GetValueOrDefault()+ Shift._acc_other.GetValueOrDefault()+Shift._acc_alipay.GetValueOrDefault()+Shift._acc_wxinpay.GetValueOrDefault()),2);
                 // Income counts only room and shop amounts, without member top-up or third party.
-                sr = (decimal)(Shift._acc_room_sum.GetValueOrDefault() + Shift._acc_shop_sum.GetValueOrDefault());
+                sr = Shift._acc_room_sum.GetValueOrDefault() + Shift._acc_shop_sum.GetValueOrDefault();
                 _acc_sum = "结算：      " + sum + "(其中第三方消费应收:" + Shift._acc_third_party + ")            收入：   " + sr;
                 return _acc_sum;
 
@@ -110,10 +110,10 @@ namespace Reception.ViewModel
             {
                 decimal sum;
                 decimal sr;
-                sum =  (decimal)(Shift._cash_cash_sum.GetValueOrDefault() + Shift._cash_bank_sum.GetValueOrDefault() + Shift._cash_member.GetValueOrDefault() +
+                sum =  (Shift._cash_cash_sum.GetValueOrDefault() + Shift._cash_bank_sum.GetValueOrDefault() + Shift._cash_member.GetValueOrDefault() +
                            Shift._cash_gua_sum.GetValueOrDefault() + Shift._cash_free.GetValueOrDefault() +
                            Shift._cash_securities.GetValueOrDefault() + Shift._cash_other.GetValueOrDefault() + Shift._cash_alipay.GetValueOrDefault() + Shift._cash_wxinpay.GetValueOrDefault());
-                sr = (decimal)(Shift._cash_room_sum.GetValueOrDefault() + Shift._cash_shop_sum.GetValueOrDefault());
+                sr = Shift._cash_room_sum.GetValueOrDefault() + Shift._cash_shop_sum.GetValueOrDefault();
                 _cash_sum = "结算：      " + sum + "(其中含第三方消费应收:" + Shift._cash_third_party + ")            收入：   " + sr;
                 return _cash_sum;
             }

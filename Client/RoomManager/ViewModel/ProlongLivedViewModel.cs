@@ -308,7 +308,7 @@ namespace RoomManager.ViewModel
                         item._UOrderRela.UOrder._order_no == item._UOrderRela.UOrder._third_order_no)
                     {
                         //线上信用住订单
-                        if ((int)item._UOrderRela.UOrder._days > 1)
+                        if (item._UOrderRela.UOrder._days > 1)
                         {
                             CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "线上信用住订单不能续住" });
                             continue;
@@ -317,7 +317,7 @@ namespace RoomManager.ViewModel
                     else if (item._UOrderRela.UOrder._order_type == "6" &&
                         item._UOrderRela.UOrder._order_no != item._UOrderRela.UOrder._third_order_no)
                     {
-                        if ((int)item._UOrderRela.UOrder._days > 9)
+                        if (item._UOrderRela.UOrder._days > 9)
                         {
                             CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "线下信用住订单续住不能超过9天" });
                             continue;

@@ -298,8 +298,8 @@ namespace RoomManager.ViewModel
             }
             // Clears the custom dates. GetQueryModel prefers BeginDate and EndDate over the preset
             // fields, so leaving them set would hide the chosen preset.
-            this.BeginDate = null as DateTime?;
-            this.EndDate = null as DateTime?;
+            this.BeginDate = null;
+            this.EndDate = null;
             GetRoomCleanModelListNew(GetQueryModel(),new PageUtil() { _pageIndex = Common.Constants.PageIndex, _pagesize = Common.Constants.Pagesize }); 
         }
 

@@ -424,7 +424,7 @@ namespace RoomManager.ViewModel
             doc.ColumnWidth = 950;
             // ShowDialog returns bool?. A closed or cancelled dialog counts as false, and nothing
             // is printed.
-            if ((bool)pdia.ShowDialog().GetValueOrDefault())
+            if (pdia.ShowDialog().GetValueOrDefault())
             {
                 DocumentPaginator paginator = ((IDocumentPaginatorSource)doc).DocumentPaginator;
 

@@ -759,12 +759,12 @@ namespace DestineManagement.ViewModel
 
             if (selectroomlist != null && selectroomlist.Count > 0)
             {
-                int a = selectroomlist.Count;
-                int b = _distineroomlist.Count;
+                int selectedCount = selectroomlist.Count;
+                int rowCount = _distineroomlist.Count;
                 // Assigns min(selected, rows) rooms in order; extra selections are ignored and
                 // extra rows keep their numbers.
-                int c = b - a;
-                if (c >= 0)
+                int spareRows = rowCount - selectedCount;
+                if (spareRows >= 0)
                 {
                     for (int i = 0; i < selectroomlist.Count; i++)
                     {

@@ -272,8 +272,8 @@ namespace RoomManager.ViewModel
                         _checkOutTime = DateTime.Parse(outTime + " " + cTime);
                         var cinTime = _roomMaxStateModel._check_in_time.Value;
                         // First() throws if the constant C-LCRZ is missing.
-                        string dddd = HotelConnect.SearchHSysConstant(new THSysConstant { _code = "C-LCRZ" }).First()._first_value;
-                        if (cinTime < DateTime.Parse(cinTime.ToShortDateString() + " " + dddd))
+                        string lcCheckInTime = HotelConnect.SearchHSysConstant(new THSysConstant { _code = "C-LCRZ" }).First()._first_value;
+                        if (cinTime < DateTime.Parse(cinTime.ToShortDateString() + " " + lcCheckInTime))
                         {
                             _checkOutTime = _checkOutTime.AddDays(-1);
                         }
@@ -379,8 +379,8 @@ namespace RoomManager.ViewModel
                         var outTimeD = getOutTime.Value.ToString("HH:mm");
                         _checkOutTime = DateTime.Parse(outTime + " " + outTimeD);
                         var cinTime = _roomMaxStateModel._check_in_time.Value;
-                        string dddd = HotelConnect.SearchHSysConstant(new THSysConstant { _code = "C-LCRZ" }).First()._first_value;
-                        if (cinTime < DateTime.Parse(cinTime.ToShortDateString() + " " + dddd))
+                        string lcCheckInTime = HotelConnect.SearchHSysConstant(new THSysConstant { _code = "C-LCRZ" }).First()._first_value;
+                        if (cinTime < DateTime.Parse(cinTime.ToShortDateString() + " " + lcCheckInTime))
                         {
                             _checkOutTime = _checkOutTime.AddDays(-1);
                         }

@@ -485,9 +485,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     log.BusinessDetail = businessdatail;
                 }
-                bool res = BusinessDataAccessFacade.BusinessFacade.UCheckInLogBusiness.SaveUCheckInLog(log);
-
-                return res;
+                return BusinessDataAccessFacade.BusinessFacade.UCheckInLogBusiness.SaveUCheckInLog(log);
             }
             catch
             {
@@ -540,9 +538,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     log.BusinessDetail = businessdatail;
                 }
-                bool res = BusinessDataAccessFacade.BusinessFacade.UCheckInLogBusiness.SaveUCheckInLog(log);
-
-                return res;
+                return BusinessDataAccessFacade.BusinessFacade.UCheckInLogBusiness.SaveUCheckInLog(log);
             }
             catch
             {

@@ -381,10 +381,8 @@ namespace MELREVIO.Server.Service.User.Impl
                 // A pending reservation counts as arriving today when its check-in date is today
                 // or earlier and its check-out date is after today, compared by calendar date
                 // only. A row whose in_time or out_time cannot be converted throws.
-                var destinelisttoday = destinelist.Where(res => Convert.ToDateTime(res["in_time"]).Date <= DateTime.Now.Date 
+                return destinelist.Where(res => Convert.ToDateTime(res["in_time"]).Date <= DateTime.Now.Date 
                     && DateTime.Now.Date < Convert.ToDateTime(res["out_time"]).Date).ToList();
-                
-                return destinelisttoday;
             }
         }
     }

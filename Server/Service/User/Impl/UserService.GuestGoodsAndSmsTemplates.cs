@@ -338,8 +338,7 @@ namespace MELREVIO.Server.Service.User.Impl
             string docData = js.Serialize(levelInfo);
 
             string json = httpJson.WebRequestPostJsonSms(url, docData, 10000);
-            List<LevelInfo> l = JsonDeserialize<LevelInfo>(json);
-            return l;
+            return JsonDeserialize<LevelInfo>(json);
         }
         /// <summary>
         /// 查询二级类型
@@ -356,8 +355,7 @@ namespace MELREVIO.Server.Service.User.Impl
             string docData = js.Serialize(levelInfo);
 
             string json = httpJson.WebRequestPostJsonSms(url, docData, 10000);
-            List<LevelInfo> l = JsonDeserialize<LevelInfo>(json);
-            return l;
+            return JsonDeserialize<LevelInfo>(json);
         }
         /// <summary>
         /// 查询功能
@@ -374,8 +372,7 @@ namespace MELREVIO.Server.Service.User.Impl
             string docData = js.Serialize(levelInfo);
 
             string json = httpJson.WebRequestPostJsonSms(url, docData, 10000);
-            List<TempletFunInfo> l = JsonDeserialize<TempletFunInfo>(json);
-            return l;
+            return JsonDeserialize<TempletFunInfo>(json);
         }
 
         /// <summary>
@@ -422,8 +419,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 string url = ConfigurationManager.AppSettings["MassSmsUrl"] + "/homer/templates/mytemplates/";
                 string p = id;
                 string json = httpJson.WebRequestGetSms(url, p, 10000);
-                MyTemplate tt = JsonDataDeserialize<MyTemplate>(json);
-                return tt;
+                return JsonDataDeserialize<MyTemplate>(json);
             }
             catch (Exception)
             {
@@ -446,8 +442,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 string url = ConfigurationManager.AppSettings["MassSmsUrl"] + "/homer/templates/commontemplate/";
                 string p = id;
                 string json = httpJson.WebRequestGetSms(url, p, 10000);
-                ComTemplate tt = JsonDataDeserialize<ComTemplate>(json);
-                return tt;
+                return JsonDataDeserialize<ComTemplate>(json);
             }
             catch (Exception)
             {
@@ -812,9 +807,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 string hotelcode = Common.User.GetUser().HotelCode;
                 ParkingManagementModel.HotelCode = hotelcode;
 
-                var item = BusinessFacade.UParkingManagementBusiness.SearchParkingManagement(ParkingManagementModel);
-
-                return item;
+                return BusinessFacade.UParkingManagementBusiness.SearchParkingManagement(ParkingManagementModel);
             }
             catch (Exception ex)
             {
@@ -866,9 +859,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {               
                 ParkingManagementModel.HotelCode = Common.User.GetUser().HotelCode;
 
-                var item = BusinessFacade.UParkingManagementBusiness.DeleteParkingManagement(ParkingManagementModel);
-
-                return item;
+                return BusinessFacade.UParkingManagementBusiness.DeleteParkingManagement(ParkingManagementModel);
             }
             catch (Exception ex)
             {
@@ -888,9 +879,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 ParkingManagementModel.HotelCode = Common.User.GetUser().HotelCode;
 
-                var item = BusinessFacade.UParkingManagementBusiness.UpdateParkingManagement(ParkingManagementModel);
-
-                return item;
+                return BusinessFacade.UParkingManagementBusiness.UpdateParkingManagement(ParkingManagementModel);
             }
             catch (Exception ex)
             {

@@ -174,8 +174,7 @@ namespace MELREVIO.Server.Service.User.Impl
         /// <returns>宾客单表集合</returns>
         public List<TUGuest> SearchUGuest(TUGuest uGuest)
         {
-            List<TUGuest> list = BusinessDataAccessFacade.BusinessFacade.UGuestBusiness.SearchUGuest(uGuest);
-            return list;
+            return BusinessDataAccessFacade.BusinessFacade.UGuestBusiness.SearchUGuest(uGuest);
         }
         /// <summary>
         /// 只根据手机号码单表查询宾客(20150626 解决订房订单的手机号与宾客不一致的情况)
@@ -184,8 +183,7 @@ namespace MELREVIO.Server.Service.User.Impl
         /// <returns>宾客单表集合</returns>
         public List<TUGuestByPhone> SearchUGuestByPhone(TUGuest uGuest)
         {
-            List<TUGuestByPhone> list = BusinessDataAccessFacade.BusinessFacade.UGuestBusiness.SearchUGuestByPhone(uGuest);
-            return list;
+            return BusinessDataAccessFacade.BusinessFacade.UGuestBusiness.SearchUGuestByPhone(uGuest);
         }
         /// <summary>
         /// 分页查询在住宾客
@@ -614,8 +612,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uMedRakeBack.HotelCode = hotelCode;
-                List<Models.User.TUMedRakeBack> list = BusinessDataAccessFacade.BusinessFacade.UMedRakeBackBusiness.SearchUMedRakeBack(uMedRakeBack);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UMedRakeBackBusiness.SearchUMedRakeBack(uMedRakeBack);
             }
             catch (Exception ex)
             {

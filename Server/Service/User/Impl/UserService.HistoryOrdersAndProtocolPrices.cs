@@ -34,8 +34,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             uHistoryOrder.Hotelcode = hotelCode;
-            var list = BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrder(uHistoryOrder);
-            return list;
+            return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrder(uHistoryOrder);
         }
 
         public Page<TUHistoryOrder> SearchUHistoryOrderByPage(TUHistoryOrder uHistoryOrder, PageUtil pageUtil)
@@ -150,8 +149,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 uHistoryOrder.Hotelcode = hotelCode;
             }
-            var list = BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrderByPhone(uHistoryOrder);
-            return list;
+            return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrderByPhone(uHistoryOrder);
         }
 
         /// <summary>
@@ -161,8 +159,7 @@ namespace MELREVIO.Server.Service.User.Impl
         /// <returns></returns>
         public List<TUHistoryOrder> LS_SearchUHistoryOrder(TUHistoryOrder uHistoryOrder)
         {
-            var list = BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrder(uHistoryOrder);
-            return list;
+            return BusinessDataAccessFacade.BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrder(uHistoryOrder);
         }
 
         /// <summary>
@@ -195,8 +192,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 uProtocolPrice.HotelCode = hotelCode;
-                var list = BusinessDataAccessFacade.BusinessFacade.UProtocolPriceBusiness.SearchUProtocolPrice(uProtocolPrice);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UProtocolPriceBusiness.SearchUProtocolPrice(uProtocolPrice);
             }
             catch (Exception e)
             {
@@ -215,9 +211,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 uProtocolPrice.HotelCode = hotelCode;
-                var list = BusinessDataAccessFacade.BusinessFacade.UProtocolPriceBusiness.QueryUProtocolPrice(uProtocolPrice);
-
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UProtocolPriceBusiness.QueryUProtocolPrice(uProtocolPrice);
             }
             catch (Exception e)
             {
@@ -264,8 +258,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 uProtocolPrice.HotelCode = hotelCode;
-                var suc = BusinessDataAccessFacade.BusinessFacade.UProtocolPriceBusiness.UpdateUProtocolPrice(uProtocolPrice);
-                return suc;
+                return BusinessDataAccessFacade.BusinessFacade.UProtocolPriceBusiness.UpdateUProtocolPrice(uProtocolPrice);
             }
             catch (Exception e)
             {
@@ -285,8 +278,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 uProtocolPrice.HotelCode = hotelCode;
 
-                var suc = BusinessDataAccessFacade.BusinessFacade.UProtocolPriceBusiness.SaveUProtocolPrice(uProtocolPrice);
-                return suc;
+                return BusinessDataAccessFacade.BusinessFacade.UProtocolPriceBusiness.SaveUProtocolPrice(uProtocolPrice);
             }
             catch (Exception e)
             {
@@ -564,8 +556,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     uchecklog.BusinessDetail = businessdatail;
                 }
               
-                var suc = BusinessDataAccessFacade.BusinessFacade.UCheckInLogBusiness.SaveUCheckInLog(uchecklog);
-                return suc;
+                return BusinessDataAccessFacade.BusinessFacade.UCheckInLogBusiness.SaveUCheckInLog(uchecklog);
             }
             catch
             {
@@ -700,8 +691,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 uchecklog.BusinessType = Logtype.GetBusinesstype("订单异动日志", businesstype);
 
                 uchecklog.Bigbusinesstype = uchecklog.BusinessType.Substring(0, 2);
-                var suc = BusinessDataAccessFacade.DataAccessFacade.UCheckInLogDao.SaveUCheckInLog(uchecklog);
-                return suc;
+                return BusinessDataAccessFacade.DataAccessFacade.UCheckInLogDao.SaveUCheckInLog(uchecklog);
             }
             catch (Exception ex)
             {

@@ -302,9 +302,7 @@ BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TR
             if (name == null) throw new ArgumentNullException("name");
             THUser user = new THUser { UserId = name };
 
-            List<THUser> list = BusinessDataAccessFacade.BusinessFacade.UserBusiness.SearchUser(user);
-
-            return list;
+            return BusinessDataAccessFacade.BusinessFacade.UserBusiness.SearchUser(user);
         }
 
         /// <summary>
@@ -320,8 +318,7 @@ BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TR
                 {
                     hUser.HotelCode = user.HotelCode;
                 }
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.HUserBusiness.QueryHUser(hUser);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.HUserBusiness.QueryHUser(hUser);
             }
             catch (Exception ex)
             {

@@ -185,8 +185,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         uMemberType.HotelCode = User.GetUser().HotelCode;
                     }
                 }
-                List<TUMemberType> listUMemberType = BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SearchUMemberType(uMemberType, null);
-                return listUMemberType;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SearchUMemberType(uMemberType, null);
             }
             catch (Exception ex)
             {
@@ -212,8 +211,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     uMemberType.HotelCode = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel()).FirstOrDefault().HotelCode;
                 }
-                List<TUMemberType> listUMemberType = BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SearchUMemberType(uMemberType, null);
-                return listUMemberType;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SearchUMemberType(uMemberType, null);
             }
             catch (Exception ex)
             {
@@ -225,8 +223,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                List<Hashtable> result = BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SelectTUMemberType_qly(hashtable);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SelectTUMemberType_qly(hashtable);
             }
             catch (Exception ex)
             {
@@ -244,8 +241,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                List<Hashtable> result = BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SelectTRHourRoomPrice_qly(hashtable);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SelectTRHourRoomPrice_qly(hashtable);
             }
             catch (Exception ex)
             {
@@ -263,8 +259,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                List<Hashtable> result = BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SelectTRSpecialRoomPrice_qly(hashtable);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.SelectTRSpecialRoomPrice_qly(hashtable);
             }
             catch (Exception ex)
             {
@@ -635,8 +630,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                List<TUPayMethod> listHHotel = BusinessDataAccessFacade.BusinessFacade.UPayMethodBusiness.SearchUPayMethod(uPayMethod);
-                return listHHotel;
+                return BusinessDataAccessFacade.BusinessFacade.UPayMethodBusiness.SearchUPayMethod(uPayMethod);
             }
             catch (Exception ex)
             {

@@ -405,8 +405,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = uOrderRela.Hotelcode == null ? Common.User.GetUser().HotelCode : uOrderRela.Hotelcode;
                 uOrderRela.Hotelcode = hotelCode;
-                List<TUOrderRela> Lists = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(uOrderRela);
-                return Lists;
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(uOrderRela);
             }
             catch (Exception ex)
             {

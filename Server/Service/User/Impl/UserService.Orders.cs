@@ -137,8 +137,7 @@ namespace MELREVIO.Server.Service.User.Impl{
 			{
                 string Hotelcode = User.GetUser().HotelCode;
                 uOrder.Hotelcode = Hotelcode;
-                var list = BusinessFacade.UOrderBusiness.SearchAllOrderRela(uOrder);
-				return list;
+                return BusinessFacade.UOrderBusiness.SearchAllOrderRela(uOrder);
 			}
 			catch(Exception exception)
 			{
@@ -157,8 +156,7 @@ namespace MELREVIO.Server.Service.User.Impl{
 			{
                 string Hotelcode = User.GetUser().HotelCode;
                 uOrder.Hotelcode = Hotelcode;
-				var list = BusinessFacade.UOrderBusiness.SearchUOrder(uOrder);
-				return list;
+				return BusinessFacade.UOrderBusiness.SearchUOrder(uOrder);
 			}
 			catch(Exception exception)
 			{
@@ -175,8 +173,7 @@ namespace MELREVIO.Server.Service.User.Impl{
         {
             try
             {
-                var list = BusinessFacade.UOrderBusiness.SearchUOrder(uOrder);
-                return list;
+                return BusinessFacade.UOrderBusiness.SearchUOrder(uOrder);
             }
             catch (Exception exception)
             {

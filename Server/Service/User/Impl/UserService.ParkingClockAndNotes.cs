@@ -85,8 +85,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 // stamp on the record; if no such shift exists, indexing the empty list throws and
                 // the vehicle is not saved.
                 ParkingManagementModel.ShifNo = hShiftList[0].No;
-                bool result = BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveParkingManagement(ParkingManagementModel);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveParkingManagement(ParkingManagementModel);
             }
             catch (Exception ex)
             {
@@ -161,8 +160,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 // Renewal matches records within the current user's hotel only, whatever hotel
                 // code the caller sent.
                 ParkingManagementModel.HotelCode = hotelCode;
-                bool result = BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.UpdateParkingManagementByReNew(ParkingManagementModel);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.UpdateParkingManagementByReNew(ParkingManagementModel);
             }
             catch (Exception ex)
             {
@@ -179,8 +177,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 // The renewal lookup is limited to the current user's hotel.
                 ParkingManagementModel.HotelCode = hotelCode;
-                List<MELREVIO.Server.Models.User.TUParkingManagement> result = BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SearchParkingManagementRenewInfo(ParkingManagementModel);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SearchParkingManagementRenewInfo(ParkingManagementModel);
             }
             catch (Exception ex)
             {
@@ -233,8 +230,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 // Unlike the parking-record methods, lots are read and saved with no hotel code
                 // filled in from the current user; the caller's model decides the scope.
-                List<NewModel.User.TWParkingLots> result = BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SearchTWParkingLots(wParkingLots);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SearchTWParkingLots(wParkingLots);
             }
             catch (Exception ex)
             {
@@ -251,8 +247,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                bool result = BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveTWParkingLots(wParkingLots);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UParkingManagementBusiness.SaveTWParkingLots(wParkingLots);
             }
             catch (Exception ex)
             {

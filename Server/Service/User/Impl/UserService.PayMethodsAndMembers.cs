@@ -348,8 +348,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
                 // Unlike QueryUMember, this leaves HotelCode as the caller sent it, so the
                 // caller's filter alone decides which rows match.
-                List<TUMember> list = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.SearchUMember(uMember);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.SearchUMember(uMember);
             }
             catch (Exception ex)
             {

@@ -263,8 +263,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try {
                 string hotelCode = UserService_Common.GetUser().HotelCode;
                 uProtocolUnit.HotelCode = hotelCode;
-                List<TUProtocolUnit> uProtocolUnitList = BusinessFacade.UProtocolUnitBusiness.SearchUProtocolUnit(uProtocolUnit);
-                return uProtocolUnitList;
+                return BusinessFacade.UProtocolUnitBusiness.SearchUProtocolUnit(uProtocolUnit);
 
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
@@ -276,8 +275,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     string hotelCode = UserService_Common.GetUser().HotelCode;
                     uProtocolUnit.HotelCode = hotelCode;
                 }
-                List<TUProtocolUnit> uProtocolUnitList = BusinessFacade.UProtocolUnitBusiness.SearchUProtocolUnit(uProtocolUnit);
-                return uProtocolUnitList;
+                return BusinessFacade.UProtocolUnitBusiness.SearchUProtocolUnit(uProtocolUnit);
 
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
@@ -293,8 +291,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try {
                 string hotelCode = UserService_Common.GetUser().HotelCode;
                 uProtocolUnit.HotelCode = hotelCode;
-                List<TUProtocolUnit> uProtocolUnitList = BusinessFacade.UProtocolUnitBusiness.SearchUProtocolUnitNew(uProtocolUnit);
-                return uProtocolUnitList;
+                return BusinessFacade.UProtocolUnitBusiness.SearchUProtocolUnitNew(uProtocolUnit);
 
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
@@ -403,8 +400,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 string hotelCode = UserService_Common.GetUser().HotelCode;
                 uProtocolUnit.HotelCode = hotelCode;
                 uProtocolUnit.IsDisable = 0;
-                bool isOk = BusinessFacade.UProtocolUnitBusiness.SaveUProtocolUnit(uProtocolUnit);
-                return isOk;
+                return BusinessFacade.UProtocolUnitBusiness.SaveUProtocolUnit(uProtocolUnit);
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
             }
@@ -414,8 +410,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try {
                 string hotelCode = UserService_Common.GetUser().HotelCode;
                 uProtocolUnit.HotelCode = hotelCode;
-                bool isOk = BusinessFacade.UProtocolUnitBusiness.SaveUProtocolUnit(uProtocolUnit);
-                return isOk;
+                return BusinessFacade.UProtocolUnitBusiness.SaveUProtocolUnit(uProtocolUnit);
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
             }
@@ -569,8 +564,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     string hotelCode = UserService_Common.GetUser().HotelCode;
                     uMedi.HotelCode = hotelCode;
                 }
-                List<TUMedi> uMediList = BusinessFacade.UMediBusiness.SearchUMedi(uMedi);
-                return uMediList;
+                return BusinessFacade.UMediBusiness.SearchUMedi(uMedi);
 
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
@@ -582,8 +576,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try {
                 string hotelCode = UserService_Common.GetUser().HotelCode;
                 uMedi.HotelCode = hotelCode;
-                List<TUMedi> uMediList = BusinessFacade.UMediBusiness.SelectTUMediNew(uMedi);
-                return uMediList;
+                return BusinessFacade.UMediBusiness.SelectTUMediNew(uMedi);
 
             } catch (Exception ex) {
                 throw new Exception(ex.Message);

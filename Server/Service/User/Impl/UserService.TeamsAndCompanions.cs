@@ -28,8 +28,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uMedRakeBack.HotelCode = hotelCode;
-                bool result = BusinessDataAccessFacade.BusinessFacade.UMedRakeBackBusiness.UpdateUMedRakeBack(uMedRakeBack);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UMedRakeBackBusiness.UpdateUMedRakeBack(uMedRakeBack);
             }
             catch (Exception ex)
             {
@@ -43,8 +42,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uMedRakeBack.HotelCode = hotelCode;
-                bool result = BusinessDataAccessFacade.BusinessFacade.UMedRakeBackBusiness.SaveUMedRakeBack(uMedRakeBack);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.UMedRakeBackBusiness.SaveUMedRakeBack(uMedRakeBack);
             }
             catch (Exception ex)
             {
@@ -296,8 +294,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 team.Hotelcode = hotelCode;
-                List<TUTeam> shiftModels = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(team);
-                return shiftModels;
+                return BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(team);
             }
             catch (Exception ex)
             {
@@ -308,8 +305,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                List<TUTeam> shiftModels = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(team);
-                return shiftModels;
+                return BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(team);
             }
             catch (Exception ex)
             {
@@ -415,8 +411,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 BreakfastVoucherModel.HotelCode = hotelCode;
-                List<TUBreakfastVoucher> models = BusinessDataAccessFacade.BusinessFacade.UBreakfastVoucherBusiness.SearchBreakfastVoucher(BreakfastVoucherModel);
-                return models;
+                return BusinessDataAccessFacade.BusinessFacade.UBreakfastVoucherBusiness.SearchBreakfastVoucher(BreakfastVoucherModel);
             }
             catch (Exception ex)
             {
@@ -452,8 +447,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try
             {
                 BreakfastVoucherModel.HotelCode = Common.User.GetUser().HotelCode;
-                bool flag = BusinessDataAccessFacade.BusinessFacade.UBreakfastVoucherBusiness.DeleteBreakfastVoucher(BreakfastVoucherModel);
-                return flag;
+                return BusinessDataAccessFacade.BusinessFacade.UBreakfastVoucherBusiness.DeleteBreakfastVoucher(BreakfastVoucherModel);
             }
             catch (Exception ex)
             {
@@ -466,8 +460,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try
             {
                 BreakfastVoucherModel.HotelCode = Common.User.GetUser().HotelCode;
-                bool flag = BusinessDataAccessFacade.BusinessFacade.UBreakfastVoucherBusiness.UpdateBreakfastVoucher(BreakfastVoucherModel);
-                return flag;
+                return BusinessDataAccessFacade.BusinessFacade.UBreakfastVoucherBusiness.UpdateBreakfastVoucher(BreakfastVoucherModel);
             }
             catch (Exception ex)
             {
@@ -488,8 +481,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 List<THShift> shifts = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(shiftModel, null);
                 BreakfastVoucherModel.ShifNo = shifts[0].No;
                 BreakfastVoucherModel.HotelCode = hotelCode;
-                bool flag = BusinessDataAccessFacade.BusinessFacade.UBreakfastVoucherBusiness.SaveBreakfastVoucher(BreakfastVoucherModel);
-                return flag;
+                return BusinessDataAccessFacade.BusinessFacade.UBreakfastVoucherBusiness.SaveBreakfastVoucher(BreakfastVoucherModel);
             }
             catch (Exception ex)
             {
@@ -507,8 +499,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uMaleModel.Hotelcode = hotelCode;
-                List<TUMaleModel> models = BusinessDataAccessFacade.BusinessFacade.UMaleModelBusiness.SearchUMaleModel(uMaleModel);
-                return models;
+                return BusinessDataAccessFacade.BusinessFacade.UMaleModelBusiness.SearchUMaleModel(uMaleModel);
             }
             catch (Exception ex)
             {
@@ -548,8 +539,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uProjectRela.Hotelcode = hotelCode;
-                List<TUProjectRela> models = BusinessDataAccessFacade.BusinessFacade.UProjectRelaBusiness.SearchUProjectRela(uProjectRela);
-                return models;
+                return BusinessDataAccessFacade.BusinessFacade.UProjectRelaBusiness.SearchUProjectRela(uProjectRela);
             }
             catch (Exception ex)
             {
@@ -609,8 +599,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
         public List<TUTogether> SearchUTogether(TUTogether uTogether)
         {
-            List<TUTogether> models = BusinessDataAccessFacade.BusinessFacade.UTogetherBusiness.SearchUTogether(uTogether);
-            return models;
+            return BusinessDataAccessFacade.BusinessFacade.UTogetherBusiness.SearchUTogether(uTogether);
         }
 
         public IList<Hashtable> QueryUTogether(TUTogether uTogether)
@@ -632,8 +621,7 @@ namespace MELREVIO.Server.Service.User.Impl
         public bool UpdateUTogether(TUTogether uTogether)
         {
             uTogether.HotelCode = Common.User.GetUser().HotelCode;
-            bool flag = BusinessDataAccessFacade.BusinessFacade.UTogetherBusiness.UpdateUTogether(uTogether);
-            return flag;
+            return BusinessDataAccessFacade.BusinessFacade.UTogetherBusiness.UpdateUTogether(uTogether);
         }
 
         public bool SaveUTogether(TUTogether uTogether)
@@ -641,8 +629,7 @@ namespace MELREVIO.Server.Service.User.Impl
             string hotelCode = Common.User.GetUser().HotelCode;
             uTogether.CreateTime = DateTime.Now;
             uTogether.HotelCode = hotelCode;
-            bool flag = BusinessDataAccessFacade.BusinessFacade.UTogetherBusiness.SaveUTogether(uTogether);
-            return flag;
+            return BusinessDataAccessFacade.BusinessFacade.UTogetherBusiness.SaveUTogether(uTogether);
         }
 
         public bool UpdateAndSaveUTogether(List<TUTogether> uTogethers)

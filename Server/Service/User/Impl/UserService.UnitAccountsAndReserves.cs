@@ -151,8 +151,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 uMedi.HotelCode = hotelCode;
-                bool b = BusinessDataAccessFacade.BusinessFacade.UMediBusiness.SaveUMedi(uMedi);
-                return b;
+                return BusinessDataAccessFacade.BusinessFacade.UMediBusiness.SaveUMedi(uMedi);
             }
             catch (Exception ex)
             {
@@ -171,8 +170,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 uMedi.HotelCode = hotelCode;
-                bool b = BusinessDataAccessFacade.BusinessFacade.UMediBusiness.UpdateUMedi(uMedi);
-                return b;
+                return BusinessDataAccessFacade.BusinessFacade.UMediBusiness.UpdateUMedi(uMedi);
             }
             catch (Exception ex)
             {
@@ -308,8 +306,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     uReserve.Hotelcode = hotelCode;
                 }
 
-                List<TUReserve> uReserveList = BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.SearchUReserve(uReserve);
-                return uReserveList;
+                return BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.SearchUReserve(uReserve);
             }
             catch (Exception ex)
             {

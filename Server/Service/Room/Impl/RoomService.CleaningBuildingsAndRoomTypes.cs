@@ -337,8 +337,7 @@ public partial class RoomService : BaseService, IRRoomService, IRBuildingService
             if (string.IsNullOrWhiteSpace(rBuilding.HotelCode)) {
                 rBuilding.HotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             }
-            List<TRBuilding> list = BusinessFacade.RBuildingBusiness.SearchRBuilding(rBuilding);
-            return list;
+            return BusinessFacade.RBuildingBusiness.SearchRBuilding(rBuilding);
         } catch (Exception ex) {
             throw new Exception(ex.Message);
         }
@@ -510,8 +509,7 @@ public partial class RoomService : BaseService, IRRoomService, IRBuildingService
                 rRoomType.HotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             }
 
-            List<TRRoomType> list = BusinessFacade.RRoomTypeBusiness.SearchRRoomType(rRoomType);
-            return list;
+            return BusinessFacade.RRoomTypeBusiness.SearchRRoomType(rRoomType);
         } catch (Exception ex) {
             throw new Exception(ex.Message);
         }

@@ -118,8 +118,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                 //业务逻辑处理
                 string hotelCode = User.GetUser().HotelCode;
                 uLeaseManger.HotelCode = hotelCode;
-                List<TULeaseManger> re = BusinessFacade.ULeaseMangerBusiness.SearchULeaseManger(uLeaseManger);
-                return re;
+                return BusinessFacade.ULeaseMangerBusiness.SearchULeaseManger(uLeaseManger);
             }
             catch (Exception e)
             {

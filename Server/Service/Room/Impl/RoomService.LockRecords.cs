@@ -216,9 +216,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                     lockRecord.HotelCode = hotelCode;
                 }
                
-                List<TRLockRecord> list = BusinessFacade.RRoomBusiness.SearchTRLockRecord(lockRecord);
-
-                return list;
+                return BusinessFacade.RRoomBusiness.SearchTRLockRecord(lockRecord);
             }
             catch (System.Exception e)
             {
@@ -309,9 +307,7 @@ namespace MELREVIO.Server.Service.Room.Impl
         {
             try
             {
-                List<TRGlobalLockPara> list = BusinessFacade.RRoomBusiness.SearchTRGlobalLockPara(globalLockPara);
-
-                return list;
+                return BusinessFacade.RRoomBusiness.SearchTRGlobalLockPara(globalLockPara);
             }
             catch (System.Exception e)
             {

@@ -247,8 +247,7 @@ namespace MELREVIO.Server.Service.Room.Impl
             {
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 rRepairPlan.HotelCode = hotelCode;
-                List<TRRepairPlan> models = BusinessDataAccessFacade.BusinessFacade.RRepairPlanBusiness.SearchRRepairPlan(rRepairPlan);
-                return models;
+                return BusinessDataAccessFacade.BusinessFacade.RRepairPlanBusiness.SearchRRepairPlan(rRepairPlan);
             }
             catch (Exception e)
             {

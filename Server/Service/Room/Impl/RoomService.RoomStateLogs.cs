@@ -549,8 +549,7 @@ namespace MELREVIO.Server.Service.Room.Impl
             {
                 String hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 rRoomStateLog.HotelCode = hotelCode;
-                List<TRRoomStateLog> list = BusinessDataAccessFacade.BusinessFacade.RRoomStateLogBusiness.SearchRRoomStateLog(rRoomStateLog);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.RRoomStateLogBusiness.SearchRRoomStateLog(rRoomStateLog);
             }
             catch (Exception e)
             {
@@ -644,8 +643,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                     String hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                     rAnomaly.HotelCode = hotelCode;
                 }
-                List<TRAnomaly> list = BusinessDataAccessFacade.BusinessFacade.RAnomalyBusiness.SearchRAnomaly(rAnomaly);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.RAnomalyBusiness.SearchRAnomaly(rAnomaly);
             }
             catch (Exception e)
             {

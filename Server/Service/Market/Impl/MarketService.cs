@@ -43,8 +43,7 @@ namespace MELREVIO.Server.Service.Market.Impl
             {
                 string hotelCode = User.GetUser().HotelCode;
                 mAccrule.HotelCode = hotelCode;
-                List<TMAccrule> list = BusinessDataAccessFacade.BusinessFacade.MAccruleBusiness.SearchMAccrule(mAccrule, null);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.MAccruleBusiness.SearchMAccrule(mAccrule, null);
             }
             catch (Exception ex)
             {
@@ -232,8 +231,7 @@ namespace MELREVIO.Server.Service.Market.Impl
             {
                 string hotelCode = User.GetUser().HotelCode;
                 mPromotionrule.HotelCode = hotelCode;
-                List<TMPromotionrule> list = BusinessDataAccessFacade.BusinessFacade.MPromotionruleBusiness.SearchMPromotionrule(mPromotionrule, null);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.MPromotionruleBusiness.SearchMPromotionrule(mPromotionrule, null);
             }
             catch (Exception ex)
             {

@@ -37,8 +37,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 try
                 {
-                    List<TMPromotionLog> promotionList = BusinessDataAccessFacade.BusinessFacade.MPromationLogBusiness.SearchMPromotionLog(new TMPromotionLog() { MemberId = mPromotionLog.MemberId });
-                    return promotionList;
+                    return BusinessDataAccessFacade.BusinessFacade.MPromationLogBusiness.SearchMPromotionLog(new TMPromotionLog() { MemberId = mPromotionLog.MemberId });
                 }
                 catch (Exception)
                 {
@@ -60,8 +59,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                 mPromotionLog.HotelCode = hotelcode;
                 try
                 {
-                    bool isSucess = BusinessDataAccessFacade.BusinessFacade.MPromationLogBusiness.SaveMPromotionLog(mPromotionLog);
-                    return isSucess;
+                    return BusinessDataAccessFacade.BusinessFacade.MPromationLogBusiness.SaveMPromotionLog(mPromotionLog);
                 }
                 catch (Exception)
                 {
@@ -89,8 +87,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 try
                 {
-                    List<TMChangeCardLog> changecardList = BusinessDataAccessFacade.BusinessFacade.TmChangeCardLogBusiness.SearchTMChangeCardLog(new TMChangeCardLog() { MemberId = mTmChangeCardLog.MemberId });
-                    return changecardList;
+                    return BusinessDataAccessFacade.BusinessFacade.TmChangeCardLogBusiness.SearchTMChangeCardLog(new TMChangeCardLog() { MemberId = mTmChangeCardLog.MemberId });
                 }
                 catch (Exception)
                 {
@@ -112,8 +109,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                 mTmChangeCardLog.HotelCode = hotelcode;
                 try
                 {
-                    bool isSucess = BusinessDataAccessFacade.BusinessFacade.TmChangeCardLogBusiness.SaveTMChangeCardLog(mTmChangeCardLog);
-                    return isSucess;
+                    return BusinessDataAccessFacade.BusinessFacade.TmChangeCardLogBusiness.SaveTMChangeCardLog(mTmChangeCardLog);
                 }
                 catch (Exception)
                 {
@@ -139,8 +135,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                 try
                 {
 
-                    List<TMRelationMemberStandard> relationList = BusinessDataAccessFacade.BusinessFacade.TMRelationMemberStandardBusiness.SearchTMRelationMemberStandard(new TMRelationMemberStandard() { HotelCode = hotelcode, CustomerCode = mTMRelationMemberStandard.CustomerCode });
-                    return relationList;
+                    return BusinessDataAccessFacade.BusinessFacade.TMRelationMemberStandardBusiness.SearchTMRelationMemberStandard(new TMRelationMemberStandard() { HotelCode = hotelcode, CustomerCode = mTMRelationMemberStandard.CustomerCode });
                 }
                 catch (Exception)
                 {
@@ -160,8 +155,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 string hotelcode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 mTMRelationMemberStandard.HotelCode = hotelcode;
-                bool isSucess = BusinessDataAccessFacade.BusinessFacade.TMRelationMemberStandardBusiness.SaveTMRelationMemberStandard(mTMRelationMemberStandard);
-                return isSucess;
+                return BusinessDataAccessFacade.BusinessFacade.TMRelationMemberStandardBusiness.SaveTMRelationMemberStandard(mTMRelationMemberStandard);
             }
             catch (Exception ex)
             {
@@ -177,8 +171,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 try
                 {
-                    List<TMPointLog> PointList = BusinessDataAccessFacade.BusinessFacade.MPointLogBusiness.SearchMPointLog(new TMPointLog() { MemberId = mPointLog.MemberId });
-                    return PointList;
+                    return BusinessDataAccessFacade.BusinessFacade.MPointLogBusiness.SearchMPointLog(new TMPointLog() { MemberId = mPointLog.MemberId });
                 }
                 catch (Exception)
                 {
@@ -201,8 +194,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                 mPointLog.OperateTime = DateTime.Now;
                 mPointLog.CheckInTime = DateTime.Now;
                 mPointLog.CheckOutTime = DateTime.Now;
-                bool isSucess = BusinessDataAccessFacade.BusinessFacade.MPointLogBusiness.SaveMPointLog(mPointLog);
-                return isSucess;
+                return BusinessDataAccessFacade.BusinessFacade.MPointLogBusiness.SaveMPointLog(mPointLog);
             }
             catch (Exception ex)
             {
@@ -218,8 +210,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 try
                 {
-                    List<TMPointExchangeLog> PointExchangeList = BusinessDataAccessFacade.BusinessFacade.MPointExchangeLogBusiness.SearchMPointExchangeLog(new TMPointExchangeLog() { MemberId = mPointExchangeLog.MemberId });
-                    return PointExchangeList;
+                    return BusinessDataAccessFacade.BusinessFacade.MPointExchangeLogBusiness.SearchMPointExchangeLog(new TMPointExchangeLog() { MemberId = mPointExchangeLog.MemberId });
                 }
                 catch (Exception)
                 {
@@ -242,8 +233,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                 mPointExchangeLog.ExchangeTime = DateTime.Now;
                 try
                 {
-                    bool isSucess = BusinessDataAccessFacade.BusinessFacade.MPointExchangeLogBusiness.SaveMPointExchangeLog(mPointExchangeLog);
-                    return isSucess;
+                    return BusinessDataAccessFacade.BusinessFacade.MPointExchangeLogBusiness.SaveMPointExchangeLog(mPointExchangeLog);
                 }
                 catch (Exception)
                 {
@@ -909,8 +899,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 try
                 {
-                    List<TMStoreValueMode> storeValueModeList = BusinessDataAccessFacade.BusinessFacade.TMStoreValueModeBusiness.SearchTMStoreValueMode(new TMStoreValueMode() { ActivitiesId = mTMStoreValueMode.ActivitiesId });
-                    return storeValueModeList;
+                    return BusinessDataAccessFacade.BusinessFacade.TMStoreValueModeBusiness.SearchTMStoreValueMode(new TMStoreValueMode() { ActivitiesId = mTMStoreValueMode.ActivitiesId });
                 }
                 catch (Exception)
                 {
@@ -932,8 +921,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 string hotelcode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 mTMAmountPresentRule.HotelCode = hotelcode;
-                List<TMAmountPresentRule> presentRuleList = BusinessDataAccessFacade.BusinessFacade.TMAmountPresentRuleBusiness.SearchTMAmountPresentRule(mTMAmountPresentRule);
-                return presentRuleList;
+                return BusinessDataAccessFacade.BusinessFacade.TMAmountPresentRuleBusiness.SearchTMAmountPresentRule(mTMAmountPresentRule);
             }
             catch (Exception ex)
             {
@@ -950,8 +938,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 string hotelcode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 mTMActivities.HotelCode = hotelcode;
-                List<TMActivities> activityList = BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.SearchTMActivities(mTMActivities);
-                return activityList;
+                return BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.SearchTMActivities(mTMActivities);
             }
             catch (Exception ex)
             {
@@ -1073,8 +1060,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 string hotelcode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 mTMActivities.HotelCode = hotelcode;
-                bool isSucess = BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.DeleteTMActivities(new TMActivities() { Id = mTMActivities.Id, HotelCode = mTMActivities.HotelCode });
-                return isSucess;
+                return BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.DeleteTMActivities(new TMActivities() { Id = mTMActivities.Id, HotelCode = mTMActivities.HotelCode });
             }
             catch (Exception)
             {
@@ -1089,8 +1075,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 string hotelcode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 mTMActivities.HotelCode = hotelcode;
-                long aid = BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.SaveTMActivities(mTMActivities);
-                return aid;
+                return BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.SaveTMActivities(mTMActivities);
             }
             catch (Exception)
             {
@@ -1111,8 +1096,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             {
                 try
                 {
-                    List<TMPointExchangeRule> exchangeList = BusinessDataAccessFacade.BusinessFacade.TMPointExchangeRuleBusiness.SearchTMPointExchangeRule(new TMPointExchangeRule() { ActivitiesId = mTMPointExchangeRule.ActivitiesId });
-                    return exchangeList;
+                    return BusinessDataAccessFacade.BusinessFacade.TMPointExchangeRuleBusiness.SearchTMPointExchangeRule(new TMPointExchangeRule() { ActivitiesId = mTMPointExchangeRule.ActivitiesId });
                 }
                 catch (Exception)
                 {
@@ -1130,8 +1114,7 @@ namespace MELREVIO.Server.Service.Member.Impl
         {
             try
             {
-                bool isSucess = BusinessDataAccessFacade.BusinessFacade.TMPointExchangeRuleBusiness.DeleteTMPointExchangeRule(new TMPointExchangeRule() { Id = mTMPointExchangeRule.Id });
-                return isSucess;
+                return BusinessDataAccessFacade.BusinessFacade.TMPointExchangeRuleBusiness.DeleteTMPointExchangeRule(new TMPointExchangeRule() { Id = mTMPointExchangeRule.Id });
             }
             catch (Exception)
             {
@@ -1160,8 +1143,7 @@ namespace MELREVIO.Server.Service.Member.Impl
         {
             try
             {
-                bool isSucess = BusinessDataAccessFacade.BusinessFacade.TMPointExchangeRuleBusiness.SaveTMPointExchangeRule(mTMPointExchangeRule);
-                return isSucess;
+                return BusinessDataAccessFacade.BusinessFacade.TMPointExchangeRuleBusiness.SaveTMPointExchangeRule(mTMPointExchangeRule);
             }
             catch (Exception)
             {
@@ -1577,8 +1559,7 @@ namespace MELREVIO.Server.Service.Member.Impl
         {
             try
             {
-                List<TMActivities> cardActList = BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryColsestAct(mTMActivities);
-                return cardActList;
+                return BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryColsestAct(mTMActivities);
             }
             catch (Exception ex)
             {

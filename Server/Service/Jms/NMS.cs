@@ -1604,8 +1604,7 @@ namespace MELREVIO.Server.Service.Jms
             DateTime startDateTime = new DateTime(1970, 1, 1, 0, 0, 0);
             long baseTicks = startDateTime.Ticks;
             long calcu_Ticks = baseTicks + (time_JAVA_Long * 10000);
-            DateTime dt = new DateTime(calcu_Ticks).AddHours(8);
-            return dt;
+            return new DateTime(calcu_Ticks).AddHours(8);
         }
         #endregion
 

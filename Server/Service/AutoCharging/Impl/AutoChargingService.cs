@@ -275,8 +275,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             // The end stamp is parsed with the invariant culture so that a server culture with
             // other separators cannot break it. A detail written by hand, such as "自动计费，免费房", has
             // no '-', so strs[1] would throw.
-            DateTime dateTime = DateTime.ParseExact(datetimeString, dateTimeFormat, CultureInfo.InvariantCulture);
-            return dateTime;
+            return DateTime.ParseExact(datetimeString, dateTimeFormat, CultureInfo.InvariantCulture);
         }
 
         private static string GetBusinessDetailString(DateTime startTime, DateTime endTime)

@@ -1798,8 +1798,7 @@ namespace MELREVIO.Server.Service.Depot.Impl
                     wgoodin.Creater = creater;
                     GoodsIn(wgoodin, wgoodin_detailList);
                 }
-                bool result = BusinessDataAccessFacade.BusinessFacade.WLossOverflowBusiness.SaveWLossOverflow(wLossOverflow);
-                return result;
+                return BusinessDataAccessFacade.BusinessFacade.WLossOverflowBusiness.SaveWLossOverflow(wLossOverflow);
             }
             catch (Exception ex)
             {

@@ -1059,8 +1059,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
         {
             string hotelCode = User.GetUser().HotelCode;
             THHotel hotel = User.GetUser().HHotels.Find(x => x.HotelCode == hotelCode);
-            TSInfo tsinfo = GetSmsId(hotel);
-            return tsinfo;
+            return GetSmsId(hotel);
         }
 
         /// <summary>

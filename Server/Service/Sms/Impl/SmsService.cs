@@ -30,8 +30,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
 
             try
             {
-                var list = BusinessFacade.SFieldBusiness.SearchSField(sField);
-                return list;
+                return BusinessFacade.SFieldBusiness.SearchSField(sField);
             }
             catch (System.Exception)
             {
@@ -92,8 +91,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
             try
             {
                 string HotelCode = User.GetUser().HotelCode;
-                var list = BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel() { HotelCode = HotelCode });
-                return list;
+                return BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel() { HotelCode = HotelCode });
             }
             catch (Exception e)
             {
@@ -108,8 +106,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
             {
                 string HotelCode = User.GetUser().HotelCode;
 
-                var result = BusinessFacade.HHotelBusiness.UpdateHHotel(new THHotel { HotelCode = HotelCode, SmsSign = hHotel.SmsSign, Id = hHotel.Id });
-                return result;
+                return BusinessFacade.HHotelBusiness.UpdateHHotel(new THHotel { HotelCode = HotelCode, SmsSign = hHotel.SmsSign, Id = hHotel.Id });
             }
             catch (Exception e)
             {
@@ -231,8 +228,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
 
                 string HotelCode = User.GetUser().HotelCode;
                 sRegisterInfo.HotelCode = HotelCode;
-                var list = BusinessFacade.SRegisterInfoBusiness.SearchSRegisterInfo(sRegisterInfo);
-                return list;
+                return BusinessFacade.SRegisterInfoBusiness.SearchSRegisterInfo(sRegisterInfo);
             }
             catch (System.Exception)
             {
@@ -251,8 +247,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
             {
                 string HotelCode = User.GetUser().HotelCode;
                 sRegisterInfo.HotelCode = HotelCode;
-                bool result = BusinessFacade.SRegisterInfoBusiness.DeleteSRegisterInfo(sRegisterInfo);
-                return result;
+                return BusinessFacade.SRegisterInfoBusiness.DeleteSRegisterInfo(sRegisterInfo);
             }
             catch (System.Exception)
             {
@@ -273,8 +268,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
             {
                 string HotelCode = User.GetUser().HotelCode;
                 sRegisterInfo.HotelCode = HotelCode;
-                bool result = BusinessFacade.SRegisterInfoBusiness.SaveSRegisterInfo(sRegisterInfo);
-                return result;
+                return BusinessFacade.SRegisterInfoBusiness.SaveSRegisterInfo(sRegisterInfo);
             }
             catch (System.Exception)
             {
@@ -363,8 +357,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
             {
                 string HotelCode = User.GetUser().HotelCode;
                 sTemplet.HotelCode = HotelCode;
-                bool result = BusinessFacade.StempletBusiness.SaveSTemplet(sTemplet);
-                return result;
+                return BusinessFacade.StempletBusiness.SaveSTemplet(sTemplet);
             }
             catch (Exception e)
             {

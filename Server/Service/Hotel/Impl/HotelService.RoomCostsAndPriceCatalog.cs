@@ -162,7 +162,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 List<RoomPriceCatalog> allRoomList= new List<RoomPriceCatalog>();
                 foreach (var roomTypeItem in roomTypeDetailList)
                 {
-                    var roomList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRoom(roomTypeItem[(object)"room_type_code"].ToString(), orderHotelCode);
+                    var roomList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRoom(roomTypeItem["room_type_code"].ToString(), orderHotelCode);
                     int pendingVer = 0, roomRegistered = 0, expectledDeparture = 0, noCheckinLock = 0, residuary = 0, pendingCheck = 0;
                     roomTypeCounts(roomList, out pendingVer, out roomRegistered, out expectledDeparture, out noCheckinLock, out residuary, out pendingCheck);
                     RoomPriceCatalog item = new RoomPriceCatalog()
@@ -189,7 +189,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     totalLetRoomRateCounts(roomList, out totalRoomNum, out registeredRoomNum, out expletDepartureRoomNum, out hourRegisteredRoomNum);
                     foreach (var roomItem in roomList)
                     {
-                        string roomstate = roomItem[(object)"room_status"] == null ? "" : roomItem[(object)"room_status"].ToString();
+                        string roomstate = roomItem["room_status"] == null ? "" : roomItem["room_status"].ToString();
                         if (roomstate == "C_H_28")
                         {
                             item.Total_room_nums_letrent_rate = totalRoomNum;//供租房数
@@ -252,9 +252,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 {
                     try
                     {
-                        var temp = hrtstd.First(x => Convert.ToString(x.RoomType) == roomTypeItem[(object)"roomTypeCode"].ToString());
-                        result.First(x => x.RoomTypeCode == roomTypeItem[(object)"roomTypeCode"].ToString()).RoomTypeCount = (int)temp.RoomCounts;
-                        typeCatalogList.Find(x => x.RoomTypeCode == roomTypeItem[(object)"roomTypeCode"].ToString()).RoomTypeCount = (int)temp.RoomCounts;
+                        var temp = hrtstd.First(x => Convert.ToString(x.RoomType) == roomTypeItem["roomTypeCode"].ToString());
+                        result.First(x => x.RoomTypeCode == roomTypeItem["roomTypeCode"].ToString()).RoomTypeCount = (int)temp.RoomCounts;
+                        typeCatalogList.Find(x => x.RoomTypeCode == roomTypeItem["roomTypeCode"].ToString()).RoomTypeCount = (int)temp.RoomCounts;
                     }
                     catch { }
                 }
@@ -287,49 +287,49 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         private void roomTypeCounts(IEnumerable<Hashtable> roomList, out System.Int32 pendingVer, out System.Int32 roomRegistered, out System.Int32 expectledDeparture, out System.Int32 noCheckinLock, out System.Int32 residuary, out System.Int32 pendingCheck)
         {
             pendingVer =
-                 roomList.Where(x => x.ContainsKey((object)"sale_state") && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.UnSold.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value).Count();
+                 roomList.Where(x => x.ContainsKey("sale_state") && x["sale_state"].ToString() != RoomSaleStateEnum.UnSold.Value && x["sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value).Count();
             roomRegistered =
-                 roomList.Where(x => x[(object)"room_status"].ToString() == "C_H_28").Count();
+                 roomList.Where(x => x["room_status"].ToString() == "C_H_28").Count();
             expectledDeparture =
-                 roomList.Where(x => x[(object)"room_status"].ToString() == "C_H_32").Count();
+                 roomList.Where(x => x["room_status"].ToString() == "C_H_32").Count();
             noCheckinLock =
-                 roomList.Where(x => x[(object)"room_status"].ToString() == "C_H_46").Count();
+                 roomList.Where(x => x["room_status"].ToString() == "C_H_46").Count();
             residuary =
-                 roomList.Where(x => x[(object)"room_status"].ToString() != "C_H_28" && x[(object)"room_status"].ToString() != "C_H_32" && x[(object)"room_status"].ToString() != "C_H_46").Count();
+                 roomList.Where(x => x["room_status"].ToString() != "C_H_28" && x["room_status"].ToString() != "C_H_32" && x["room_status"].ToString() != "C_H_46").Count();
             pendingCheck =
-                 roomList.Where(x => x.ContainsKey((object)"sale_state") && x[(object)"sale_state"].ToString() == RoomSaleStateEnum.UnSold.Value).Count();
+                 roomList.Where(x => x.ContainsKey("sale_state") && x["sale_state"].ToString() == RoomSaleStateEnum.UnSold.Value).Count();
         }
 
         private void totalLetRoomRateCounts(IEnumerable<Hashtable> roomList, out int totalRoomNum, out int registeredRoomNum, out int expletDepartureRoomNum, out int hourRegisteredRoomNum)
         {
             totalRoomNum = roomList.Where(
-                    x => (x.ContainsKey((object)"sale_state")&&x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Locked.Value&& x[(object)"sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
+                    x => (x.ContainsKey("sale_state")&&x["sale_state"].ToString() != RoomSaleStateEnum.Locked.Value&& x["sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x["sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
                         )&&
-                    x[(object)"room_status"].ToString() != "C_H_37"&& x[(object)"room_status"].ToString() != "C_H_46"&& x[(object)"room_status"].ToString() != "C_H_37").Count()-roomList.Where(
-                    x => (x.ContainsKey((object)"sale_state") && (x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Locked.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
+                    x["room_status"].ToString() != "C_H_37"&& x["room_status"].ToString() != "C_H_46"&& x["room_status"].ToString() != "C_H_37").Count()-roomList.Where(
+                    x => (x.ContainsKey("sale_state") && (x["sale_state"].ToString() != RoomSaleStateEnum.Locked.Value && x["sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x["sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
                         )) &&
-                    x[(object)"room_status"].ToString() != "C_H_37" && x[(object)"room_status"].ToString() != "C_H_46" && x[(object)"room_status"].ToString() != "C_H_37"&&x[(object)"IsSpecialDirty"] !=null && x[(object)"IsSpecialDirty"].ToString()=="1").Count();
+                    x["room_status"].ToString() != "C_H_37" && x["room_status"].ToString() != "C_H_46" && x["room_status"].ToString() != "C_H_37"&&x["IsSpecialDirty"] !=null && x["IsSpecialDirty"].ToString()=="1").Count();
             registeredRoomNum = roomList.Where(
-                    x => (x.ContainsKey((object)"sale_state") && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Locked.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
+                    x => (x.ContainsKey("sale_state") && x["sale_state"].ToString() != RoomSaleStateEnum.Locked.Value && x["sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x["sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
                         ) &&
-                    (x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.Using.Value
-                    || x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.WaitCheckIn.Value
-                    || x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.Stealing.Value
-                    || x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.Repair.Value
-                    || x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.ExpectedLeave.Value
-                    || x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.Waiting.Value
-                    || x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.Thief.Value
-                    || x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.Booking.Value
-                    || x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.Repairing.Value
+                    (x["room_status"].ToString() == RoomBusinessStatusEnum.Using.Value
+                    || x["room_status"].ToString() == RoomBusinessStatusEnum.WaitCheckIn.Value
+                    || x["room_status"].ToString() == RoomBusinessStatusEnum.Stealing.Value
+                    || x["room_status"].ToString() == RoomBusinessStatusEnum.Repair.Value
+                    || x["room_status"].ToString() == RoomBusinessStatusEnum.ExpectedLeave.Value
+                    || x["room_status"].ToString() == RoomBusinessStatusEnum.Waiting.Value
+                    || x["room_status"].ToString() == RoomBusinessStatusEnum.Thief.Value
+                    || x["room_status"].ToString() == RoomBusinessStatusEnum.Booking.Value
+                    || x["room_status"].ToString() == RoomBusinessStatusEnum.Repairing.Value
                     )).Count();
             expletDepartureRoomNum = roomList.Where(
-                    x => (x.ContainsKey((object)"sale_state") && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Locked.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
+                    x => (x.ContainsKey("sale_state") && x["sale_state"].ToString() != RoomSaleStateEnum.Locked.Value && x["sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x["sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
                         ) &&
-                    (x[(object)"room_status"].ToString() == RoomBusinessStatusEnum.ExpectedLeave.Value && x[(object)"hourRoomCount"].ToString() == "0")).Count();
+                    (x["room_status"].ToString() == RoomBusinessStatusEnum.ExpectedLeave.Value && x["hourRoomCount"].ToString() == "0")).Count();
             hourRegisteredRoomNum = roomList.Where(
-                    x => (x.ContainsKey((object)"sale_state") && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Locked.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x[(object)"sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
+                    x => (x.ContainsKey("sale_state") && x["sale_state"].ToString() != RoomSaleStateEnum.Locked.Value && x["sale_state"].ToString() != RoomSaleStateEnum.HallOpen.Value && x["sale_state"].ToString() != RoomSaleStateEnum.SoldOut.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Maintenance.Value && x["sale_state"].ToString() != RoomSaleStateEnum.Internal.Value
                         ) &&
-                    x[(object)"hourRoomCount"].ToString() == "1").Count();
+                    x["hourRoomCount"].ToString() == "1").Count();
         }
         private string roomStatus(IEnumerable<THE> statusCodeList, String codeItem)
         {
@@ -387,7 +387,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             var uRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.QueryURoomPrice(new TURoomPrice() { TypeCode = typeCode, HotelCode = hotelCode, RoomtypeCode = v.RoomTypeCode });
                             if (uRoomPriceArrayList.Count > 0)
                             {
-                                v.RoomFirstPrice = Convert.ToDecimal(uRoomPriceArrayList[0][(object)"first_deposit"]);
+                                v.RoomFirstPrice = Convert.ToDecimal(uRoomPriceArrayList[0]["first_deposit"]);
                             }
                             else
                             {
@@ -406,7 +406,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             var uRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.QueryURoomPrice(new TURoomPrice() { TypeCode = typeCode, HotelCode = hotelCode, RoomtypeCode = v.RoomTypeCode });
                             if (uRoomPriceArrayList.Count > 0)
                             {
-                                v.RoomFirstPrice = Convert.ToDecimal(uRoomPriceArrayList[0][(object)"first_deposit"]);
+                                v.RoomFirstPrice = Convert.ToDecimal(uRoomPriceArrayList[0]["first_deposit"]);
                             }
                             else
                             {
@@ -710,8 +710,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 var typeCatalogList = new List<RoomPriceCatalog>();
                 foreach (var roomDetail in roomDetailDynamicList)
                 {
-                    int typeCode = Convert.ToInt32(roomDetail[(object)"type_code"]);
-                    typeCatalogList = RoomPriceAnalysis(typeCode, roomDetail[(object)"archives_no"] == null ? "" : roomDetail[(object)"archives_no"].ToString(), roomDetail[(object)"hotel_code"].ToString(), roomDetail[(object)"room_type_code"].ToString(), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]));
+                    int typeCode = Convert.ToInt32(roomDetail["type_code"]);
+                    typeCatalogList = RoomPriceAnalysis(typeCode, roomDetail["archives_no"] == null ? "" : roomDetail["archives_no"].ToString(), roomDetail["hotel_code"].ToString(), roomDetail["room_type_code"].ToString(), Convert.ToInt32(roomDetail["nights"]), Convert.ToInt32(roomDetail["standard_code"]));
                 }
                 return SerializeHelper.Serialize(new Dictionary<string, object>()
                 {
@@ -752,12 +752,12 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             }
             foreach (var roomDetail in roomTypeDetailDynamicList)
             {
-                int typeCode = Convert.ToInt32(roomDetail[(object)"type_code"]),
-                    customercode = Convert.ToInt32(roomDetail[(object)"MELREVIO_CustomerCode"]),
-                    mediacode =Convert.ToInt32( roomDetail[(object)"MELREVIO_MediaCode"]);
-                typeCatalogList = typeCode == 1 ? RoomPriceAnalysis(typeCode, customercode.ToString(), roomDetail[(object)"hotel_code"].ToString(), roomDetail[(object)"room_type_code"].ToString(), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]))
-                    : mediacode.ToString() == "0" ? RoomPriceAnalysis(typeCode, customercode.ToString(), roomDetail[(object)"hotel_code"].ToString(), roomDetail[(object)"room_type_code"].ToString(), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]))
-                    : RoomPriceAnalysis(typeCode, mediacode.ToString(), roomDetail[(object)"hotel_code"].ToString(), roomDetail[(object)"room_type_code"].ToString(), Convert.ToInt32(roomDetail[(object)"nights"]), Convert.ToInt32(roomDetail[(object)"standard_code"]));
+                int typeCode = Convert.ToInt32(roomDetail["type_code"]),
+                    customercode = Convert.ToInt32(roomDetail["MELREVIO_CustomerCode"]),
+                    mediacode =Convert.ToInt32( roomDetail["MELREVIO_MediaCode"]);
+                typeCatalogList = typeCode == 1 ? RoomPriceAnalysis(typeCode, customercode.ToString(), roomDetail["hotel_code"].ToString(), roomDetail["room_type_code"].ToString(), Convert.ToInt32(roomDetail["nights"]), Convert.ToInt32(roomDetail["standard_code"]))
+                    : mediacode.ToString() == "0" ? RoomPriceAnalysis(typeCode, customercode.ToString(), roomDetail["hotel_code"].ToString(), roomDetail["room_type_code"].ToString(), Convert.ToInt32(roomDetail["nights"]), Convert.ToInt32(roomDetail["standard_code"]))
+                    : RoomPriceAnalysis(typeCode, mediacode.ToString(), roomDetail["hotel_code"].ToString(), roomDetail["room_type_code"].ToString(), Convert.ToInt32(roomDetail["nights"]), Convert.ToInt32(roomDetail["standard_code"]));
             }
             return SerializeHelper.Serialize(new Dictionary<string, object>()
             {
@@ -799,7 +799,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             var uRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.QueryURoomPrice(new TURoomPrice() { TypeCode = typeCode2, HotelCode = hotelCode, RoomtypeCode = v.RoomTypeCode });
                             if (uRoomPriceArrayList.Count > 0)
                             {
-                                v.RoomFirstPrice = Convert.ToDecimal(uRoomPriceArrayList[0][(object)"first_deposit"]);
+                                v.RoomFirstPrice = Convert.ToDecimal(uRoomPriceArrayList[0]["first_deposit"]);
                             }
                             else
                             {

@@ -263,7 +263,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 // Only an order that is checked out (InState "6") and settled (InvoicState "1")
                 // can be reversed. If no row matches, the call fails; if more than one matches,
                 // SingleOrDefault throws.
-                TUOrderRela ursss = (TUOrderRela)(BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(para).SingleOrDefault());
+                TUOrderRela ursss = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(para).SingleOrDefault();
                 if (ursss == null)
                 {
                     throw new Exception("反结失败！请稍后再试！");

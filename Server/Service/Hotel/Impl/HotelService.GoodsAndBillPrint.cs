@@ -564,7 +564,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     gs.GoodsName = BusinessFacade.WGoodsBusiness.SearchTwGoods(new TWGoods { GoodsCode = outDetail.GoodsCode }).FirstOrDefault().GoodsTitle;
                     gs.GoodsCount = outDetail.GoodsNum.ToString();
                     gs.InPrice = outDetail.OutPrice.ToString();
-                    gs.TotalPrice = Math.Round(outDetail.OutPrice.Value * (decimal)outDetail.GoodsNum.Value, 2).ToString();
+                    gs.TotalPrice = Math.Round(outDetail.OutPrice.Value * outDetail.GoodsNum.Value, 2).ToString();
                     // One related number is added per detail line in list order, so DataID may
                     // contain duplicates or nulls as stored. It is assigned only when the header
                     // exists, otherwise DataID stays at the model's default.

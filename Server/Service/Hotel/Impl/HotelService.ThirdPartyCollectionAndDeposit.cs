@@ -337,7 +337,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 if (String.IsNullOrEmpty(hAccounts.HotelCode))
                 {
-                    hAccounts.HotelCode = (Common.User.GetUser() as MELREVIO.Server.Models.Hotel.THUser).HotelCode;
+                    hAccounts.HotelCode = Common.User.GetUser().HotelCode;
                 }
                 bool accountSaved = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(hAccounts);
                 if (accountSaved)

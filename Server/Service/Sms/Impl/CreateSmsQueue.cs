@@ -1116,7 +1116,7 @@ namespace MELREVIO.Server.Service.Sms.Impl
                             tsinfo.Id = dir["id"];
                             tsinfo.MsgAmount = dir["msgAmount"];
                             tsinfo.MsgTotal = dir["msgTotal"];
-                            tsinfo.IsOpen = (string)dir["IsOpen"];
+                            tsinfo.IsOpen = dir["IsOpen"];
                             if (tsinfo.IsOpen == "0")
                             {
                                 log.Error("小飞鸽业务未开通！");

@@ -99,7 +99,7 @@ namespace MELREVIO.Server.Service.User.Impl
                             xml = string.Empty;
                         }
                         allXml += xml;
-                        allXml += (string)"<objs>";
+                        allXml += "<objs>";
 
                         String sXmlText = BusinessFacade.HXmlUpdownBusiness.SaveHXml(hXmlUpdown,
                             yt, action, whereid, whereparame1, whereparame2, islink);
@@ -179,7 +179,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 //获取酒店编码
                 string hotelcode = Common.User.GetUser().HotelCode;
                 tUGuestsGoodsManagement.HotelCode = hotelcode;
-                page.List =(IList<TUGuestsGoodsManagement>) BusinessFacade.UGuestsGoodsManagementBusiness.SearchUGuestsGoodsManagement(tUGuestsGoodsManagement, pageUtil);
+                page.List = BusinessFacade.UGuestsGoodsManagementBusiness.SearchUGuestsGoodsManagement(tUGuestsGoodsManagement, pageUtil);
                 if (pageUtil != null)
                 {
                     pageUtil.setTotalCount(BusinessFacade.UGuestsGoodsManagementBusiness.SearchUGuestsGoodsManagement(tUGuestsGoodsManagement, null).Count);

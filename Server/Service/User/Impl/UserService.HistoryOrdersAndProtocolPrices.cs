@@ -593,7 +593,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     uchecklog.HotelCode = oldorder.Hotelcode;
                 }
               
-                var allrelaorder = (List<Hashtable>)
+                var allrelaorder =
                     BusinessDataAccessFacade.DataAccessFacade.UOrderDao.SearchAllOrderRela(oldorder);
                 var businesstype = "更改订单所属";
                 uchecklog.BusinessDetail = "订单异动日志/" + businesstype + "/房间号:"

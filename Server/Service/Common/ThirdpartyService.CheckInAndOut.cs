@@ -256,8 +256,8 @@ namespace MELREVIO.Server.Service.Common
                    order.RoomTypeCode = roomTypeCode;
                    order.StandardType = short.Parse(StandardType);
                    order.MarketType = channel;
-                   order.NeedBreakfast = (short)1;
-                   order.AccountTo = (short)1;
+                   order.NeedBreakfast = 1;
+                   order.AccountTo = 1;
                    order.Standard = standard;
                    order.Hotelcode = hotelCode;
                }
@@ -377,7 +377,7 @@ namespace MELREVIO.Server.Service.Common
 
                 THShift hSiftModel = new THShift();
                 hSiftModel.Hotelcode = hotelCode;
-                hSiftModel.Whether = (short)0;
+                hSiftModel.Whether = 0;
                 List<THShift> shiftlist = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(hSiftModel, null);
 
                 TUOrder order = new TUOrder();

@@ -149,8 +149,8 @@ namespace MELREVIO.Server.Service.Common
                 else
                 {
                     //微信分享前会员注册
-                    List<TUMember> tmpmemberDetail =  BusinessFacade.UMemberBusiness.SearchUMember(new TUMember() { OpenId = request.queryMember.openid, Tel = request.queryMember.mobile,MemberState=(short)1});
-                    _members = BusinessFacade.UMemberBusiness.SearchUMember(new TUMember() { OpenId = request.queryMember.openid, CardNo = request.queryMember.mobile, MemberState = (short)1 });
+                    List<TUMember> tmpmemberDetail =  BusinessFacade.UMemberBusiness.SearchUMember(new TUMember() { OpenId = request.queryMember.openid, Tel = request.queryMember.mobile,MemberState=1});
+                    _members = BusinessFacade.UMemberBusiness.SearchUMember(new TUMember() { OpenId = request.queryMember.openid, CardNo = request.queryMember.mobile, MemberState = 1 });
                     if (tmpmemberDetail.Count() <= 0 && _members.Count <= 0)
                     {
                         throw new Exception("系统中没有该会员");

@@ -1171,7 +1171,7 @@ namespace MELREVIO.Server.Service.BusinessReport.Impl{
                 }
                 // The count is the rooms published now, not on the business date. Replaying past
                 // days therefore uses today's room count.
-                List<TRRoom> roomList = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { HotelCode = hcode, Publish = (Int16)1 });
+                List<TRRoom> roomList = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { HotelCode = hcode, Publish = 1 });
 
                 eachlist.ForEach(x => x.DayRoomNum = roomList.Count);   //当日可用房间数
 
@@ -1496,7 +1496,7 @@ namespace MELREVIO.Server.Service.BusinessReport.Impl{
                 }
 
                 //目前房间数
-                List<TRRoom> roomList = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { HotelCode = hcode, Publish = (Int16)1 });
+                List<TRRoom> roomList = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.SearchRRoom(new TRRoom { HotelCode = hcode, Publish = 1 });
 
                 //赋值全局变量
                 u_list.ForEach(x => x.DayRoomNum = roomList.Count);

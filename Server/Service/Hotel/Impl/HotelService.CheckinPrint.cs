@@ -278,7 +278,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 printModel.CertType = list.First().Name; //证件类型
             }
             // A sex value of 1 prints 男; every other value, including null, prints 女.
-            printModel.Sex = g.Sex == (Int16)1 ? "男" : "女";
+            printModel.Sex = g.Sex == 1 ? "男" : "女";
             printModel.Day = checkInList["days"].ToString();
             if (checkInList != null)
             {

@@ -38,7 +38,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     string optEmplCode = tHU.UserId;
                     // The shift searched with Whether = 0 supplies the class number. That number
                     // is stamped on the relation row, every account row and the history order.
-                    string classNo = BusinessFacade.HShiftBusiness.SearchHShift(new THShift() { Hotelcode = hotelCode, Whether = ((Int16)0) }, null).FirstOrDefault().No;
+                    string classNo = BusinessFacade.HShiftBusiness.SearchHShift(new THShift() { Hotelcode = hotelCode, Whether = 0 }, null).FirstOrDefault().No;
                     string relaCode = BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Common.Constants.DDGX);
                     // This relation row records the invoicing state, time, shift and operator for
                     // the order under a new DDGX serial code.

@@ -57,7 +57,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             System.Nullable<decimal> sumtk = 0;
             userAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Refund || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.PayCash)).ToList().ForEach(y =>
             {
-                sumtk = sumtk + y.Money * (decimal)2;
+                sumtk = sumtk + y.Money * 2;
             });
             return ((sumjs == null ? 0 : sumjs) - (sumtk == null ? 0 : sumtk)).ToString();
         }
@@ -77,7 +77,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             System.Nullable<decimal> sumtk = 0;
             groupAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Refund || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.PayCash)).ToList().ForEach(y =>
             {
-                sumtk = sumtk + y.Money * (decimal)2;
+                sumtk = sumtk + y.Money * 2;
             });
             return ((sumjs == null ? 0 : sumjs) - (sumtk == null ? 0 : sumtk)).ToString();
         }
@@ -97,7 +97,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             System.Nullable<decimal> sumtk = 0;
             protocolAccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Refund || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.PayCash)).ToList().ForEach(y =>
             {
-                sumtk = sumtk + y.Money * (decimal)2;
+                sumtk = sumtk + y.Money * 2;
             });
             return ((sumjs == null ? 0 : sumjs) - (sumtk == null ? 0 : sumtk)).ToString();
         }
@@ -117,7 +117,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             System.Nullable<decimal> sumtk = 0;
             medaccs.Where(x => x.MoneyType == (int)MoneyTypeEnum.Refund || (x.MoneyType == (int)MoneyTypeEnum.OtherPayment && x.TransactionMode == (int)TransactionModeEnum.PayCash)).ToList().ForEach(y =>
             {
-                sumtk = sumtk + y.Money * (decimal)2;
+                sumtk = sumtk + y.Money * 2;
             });
             return ((sumjs == null ? 0 : sumjs) - (sumtk == null ? 0 : sumtk)).ToString();
         }

@@ -45,7 +45,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 #region 判断是此时点生成订单还是暂存，暂存需要给其班次
                 THShift shiftTemp = new THShift();
                 shiftTemp.Hotelcode = hotelCode;
-                shiftTemp.Whether = (short)0;
+                shiftTemp.Whether = 0;
                 // The open shift is the one with Whether 0. First throws when no shift is open, so
                 // nothing can be parked or closed without one.
                 THShift shiftTempResult = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(shiftTemp).First();
@@ -170,7 +170,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 THShift shiftTemp = new THShift();
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 shiftTemp.Hotelcode = hotelCode;
-                shiftTemp.Whether = (short)0;
+                shiftTemp.Whether = 0;
                 List<THShift> shiftTempResult = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(shiftTemp);
                 pm.HotelCode = hotelCode;
                 // Indexing [0] throws when no shift is open.
@@ -225,8 +225,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             TUHistoryOrder.Address = string.Empty;
             TUHistoryOrder.OtherInfo = string.Empty;
             TUHistoryOrder.CallLevel = string.Empty;
-            TUHistoryOrder.AccountInto = (short)0;
-            TUHistoryOrder.CallFree = (short)0;
+            TUHistoryOrder.AccountInto = 0;
+            TUHistoryOrder.CallFree = 0;
             TUHistoryOrder.CreateTime = TUHistoryOrder.OutTime = TUHistoryOrder.CheckIntime;
             TUHistoryOrder.UnitAccNo = string.Empty;
             TUHistoryOrder.Inorder = TUHistoryOrder.Outorder = string.Empty;
@@ -238,13 +238,13 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             TUHistoryOrder.MemberCode = string.Empty;
             TUHistoryOrder.InvoiceNo = string.Empty;
             TUHistoryOrder.ParkNo = string.Empty;
-            TUHistoryOrder.Breakfast = (short)0;
+            TUHistoryOrder.Breakfast = 0;
             TUHistoryOrder.ActivityCode = string.Empty;
             TUHistoryOrder.RoomManageState = string.Empty;
             TUHistoryOrder.RoomManageRemark = string.Empty;
             TUHistoryOrder.MediCode = string.Empty;
             TUHistoryOrder.IsHandPrice = 0;//抹零状态 订单是否为手动改价 1表示手动 0表示自动 此处默认为0
-            TUHistoryOrder.NeedBreakfast = (short)0;
+            TUHistoryOrder.NeedBreakfast = 0;
             TUHistoryOrder.MemberAccNo = string.Empty;
             //结账所需字段
             TUHistoryOrder.InvoicClassNo = string.Empty;
@@ -294,7 +294,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 THShift shiftTemp = new THShift();
                 TUOrderRela tuOrderRela = new TUOrderRela();
                 shiftTemp.Hotelcode = hotelCode;
-                shiftTemp.Whether = (short)0;
+                shiftTemp.Whether = 0;
                 List<THShift> shiftTempResult = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(shiftTemp);
                 // The loop keeps the No of the last open shift returned. If no shift is open,
                 // InvoicShift stays null.

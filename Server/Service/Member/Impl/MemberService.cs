@@ -685,7 +685,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                     }
                 }
 
-                if (memberCousume.Red == null || memberCousume.Red != (short)1)
+                if (memberCousume.Red == null || memberCousume.Red != 1)
                 {
                     if (memberCousume.ProjectName == Constants.YHKCZ ||
                         memberCousume.ProjectName == Constants.DYWCZ ||
@@ -873,7 +873,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                     }
                 }
 
-                if (memberCousume.Red == null || memberCousume.Red != (short)1)
+                if (memberCousume.Red == null || memberCousume.Red != 1)
                 {
                     if (memberCousume.ProjectName == Constants.YHKCZ ||
                         memberCousume.ProjectName == Constants.DYWCZ ||

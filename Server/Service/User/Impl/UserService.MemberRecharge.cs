@@ -205,7 +205,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 #region 获取班次
                 THShift shift = new THShift();
                 shift.Hotelcode = hotelCode;
-                shift.Whether = ((short)0);
+                shift.Whether = 0;
                 List<THShift> hshift = BusinessFacade.HShiftBusiness.SearchHShift(shift, null);
                 string classNo = hshift[0].No;
                 #endregion
@@ -424,7 +424,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 #region 获取班次
                 THShift shift = new THShift();
                 shift.Hotelcode = hotelCode;
-                shift.Whether = ((short)0);
+                shift.Whether = 0;
                 List<THShift> hshift = BusinessFacade.HShiftBusiness.SearchHShift(shift, null);
                 string classNo = hshift[0].No;
                 #endregion

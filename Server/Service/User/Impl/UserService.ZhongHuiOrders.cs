@@ -190,7 +190,7 @@ namespace MELREVIO.Server.Service.User.Impl
                         // Posts to the first open shift (Whether == 0). If no open shift exists,
                         // FirstOrDefault() returns null and .No throws after the hub payload is
                         // built but before the hub is called.
-                        string classno = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Whether = (short)0, Hotelcode = tureserve.Hotelcode }, null).FirstOrDefault().No;
+                        string classno = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Whether = 0, Hotelcode = tureserve.Hotelcode }, null).FirstOrDefault().No;
                         t.ClassNo = classno;//班次
                         t.Creater = "System";
                         t.CreateTime = DateTime.Now;

@@ -635,9 +635,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                List<UnitResultPara> results = BusinessFacade.HUnitAccountBusiness.SelectUnitGuaDetail(par);
-
-                return results;
+                return BusinessFacade.HUnitAccountBusiness.SelectUnitGuaDetail(par);
             }
             catch (Exception e)
             {
@@ -653,9 +651,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
-                List<UnitResultPara> results = BusinessFacade.HUnitAccountBusiness.SelectMediGuaDetail(par);
-
-                return results;
+                return BusinessFacade.HUnitAccountBusiness.SelectMediGuaDetail(par);
             }
             catch (Exception e)
             {

@@ -293,9 +293,9 @@ namespace CustomerManagement.ViewModel
             // Only charges of the company or intermediary on-account business type are listed. The
             // type is chosen from the customer type.
             string business_type = acctype ? "YW-JS-GZ-DW" : "YW-JS-GZ-ZJ";
-            if (!string.IsNullOrEmpty(((THUser)Common.User.GetUser())._hotel_code))
+            if (!string.IsNullOrEmpty(Common.User.GetUser()._hotel_code))
             {
-                modal._hotel_code = ((THUser)Common.User.GetUser())._hotel_code;
+                modal._hotel_code = Common.User.GetUser()._hotel_code;
             }
             // Invoice mode lists unsettled charges that belong to no book. Book mode lists the
             // entries of the chosen book.
@@ -524,7 +524,7 @@ namespace CustomerManagement.ViewModel
                         _business_type = Constants.YYXM_JS_SK_HYK,
                         _business_detail = _UnitAccount._custom_type == 1 ? "中介账务结算-会员卡收款" : (_UnitAccount._custom_type == 0 ? "单位账务结算-会员卡收款" : "账务结算-会员卡收款"),
                         _money = item._Money,
-                        _creater = ((THUser)Common.User.GetUser())._user_id,
+                        _creater = Common.User.GetUser()._user_id,
                         _card_no = item._CardNo,
                         _remark = item._Rebate.Remark,
                         _class_no = HotelConnect.SearchHShiftNo(),
@@ -557,7 +557,7 @@ namespace CustomerManagement.ViewModel
                 modal._money = item._Money;
                 // Every row sent from here is marked settled.
                 modal._is_settle = 1;
-                modal._creater = ((THUser)Common.User.GetUser())._user_id;
+                modal._creater = Common.User.GetUser()._user_id;
                 modal._remark = item.UnitAccount._remark == null ? item._Rebate.Remark : item.UnitAccount._remark;
                 modal._class_no = class_no;
                 modal._account_book_code = AccountBookCode;
@@ -671,7 +671,7 @@ namespace CustomerManagement.ViewModel
                         billInfoList.Add(billinfo);
                     });
                     short custype = Convert.ToInt16(_UnitAccount._custom_type);
-                    SettlementPrintModelS model = HotelConnect.GetSettlementDataSource(code, ((THUser)Common.User.GetUser())._hotel_code, custype, _AccountCount, _AccountSum, billInfoList);
+                    SettlementPrintModelS model = HotelConnect.GetSettlementDataSource(code, Common.User.GetUser()._hotel_code, custype, _AccountCount, _AccountSum, billInfoList);
 
                     // The amount receivable printed is the difference plus the total, e.g. -200 +
                     // 500 = 300.
@@ -996,7 +996,7 @@ namespace CustomerManagement.ViewModel
                 _medi_code = AccountBookCode,
                 CustomAccNo = code,
                 DayNight = UnitAccountsorder.DayNight,
-                _hotelcode = ((THUser)Common.User.GetUser())._hotel_code
+                _hotelcode = Common.User.GetUser()._hotel_code
             };
 
             // The mode string "3" is passed to the refund window. Each window on this screen gets
@@ -1190,7 +1190,7 @@ namespace CustomerManagement.ViewModel
             // The order takes the customer code and hotel before the wallet window opens, so the
             // payment is booked to this customer.
             UnitAccountsorder.CustomAccNo = code;
-            UnitAccountsorder._hotelcode = ((THUser)Common.User.GetUser())._hotel_code;
+            UnitAccountsorder._hotelcode = Common.User.GetUser()._hotel_code;
             WXinWindow wxinwindow = new WXinWindow(UnitAccountsorder, UnitAddHAccounts,new ObservableCollection<Model.HotelModels.Accounts>(), "1");
             wxinwindow.ShowDialog();
             if (wxinwindow != null && wxinwindow.UnitAddAccountsList != null)
@@ -1231,7 +1231,7 @@ namespace CustomerManagement.ViewModel
         {
             // Same flow as the WeChat payment, using the Alipay window.
             UnitAccountsorder.CustomAccNo = code;
-            UnitAccountsorder._hotelcode = ((THUser)Common.User.GetUser())._hotel_code;
+            UnitAccountsorder._hotelcode = Common.User.GetUser()._hotel_code;
             AliPayWindow wxinwindow = new AliPayWindow(UnitAccountsorder, UnitAddHAccounts, new ObservableCollection<Model.HotelModels.Accounts>(), "1");
             wxinwindow.ShowDialog();
             if (wxinwindow != null && wxinwindow.UnitAddAccountsList != null)

@@ -173,7 +173,7 @@ namespace CustomerManagement.ViewModel
                 _custom_type = _UnitAccount._custom_type,
                 _time = DateTime.Now,
                 _money = _Money,
-                _creater = ((THUser)User.GetUser())._name,
+                _creater = User.GetUser()._name,
                 _remark = _Remark
             };
             // When both are filled, the archives number wins over the medi code. This same order
@@ -273,12 +273,12 @@ namespace CustomerManagement.ViewModel
             if (_UnitAccount._custom_type == 0)//协议单位
             {
                 //获取数据
-                printPre = HotelConnect.GetPrePaymentDataSource(_UnitAccount._archives_no, ((THUser)User.GetUser())._hotel_code, "DWYSKD");
+                printPre = HotelConnect.GetPrePaymentDataSource(_UnitAccount._archives_no, User.GetUser()._hotel_code, "DWYSKD");
             }
             else if (_UnitAccount._custom_type == 1)//中介
             {
                 //获取数据
-                printPre = HotelConnect.GetPrePaymentDataSource(_UnitAccount._medi_code, ((THUser)User.GetUser())._hotel_code, "ZJYSKD");
+                printPre = HotelConnect.GetPrePaymentDataSource(_UnitAccount._medi_code, User.GetUser()._hotel_code, "ZJYSKD");
             }
             //打印小票
             if (_IsAli || _IsWXin)
@@ -348,7 +348,7 @@ namespace CustomerManagement.ViewModel
                     _custom_type = _UnitAccount._custom_type,
                     _time = DateTime.Now,
                     _money = _Money,
-                    _creater = ((THUser)User.GetUser())._user_id,
+                    _creater = User.GetUser()._user_id,
                     _remark = _Remark
                 };
                 //协议单位台账

@@ -64,7 +64,7 @@ namespace CustomerManagement.ViewModel
             if (_MediTypeItem!=null)
             {
 
-                medi._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                medi._hotel_code = User.GetUser()._hotel_code;
                 // "MEDI-ALL" is the "all types" entry, so it maps to an empty type code, meaning
                 // no type filter.
                 medi._type_code = _MediTypeItem._code != "MEDI-ALL" ? _MediTypeItem._code : string.Empty;
@@ -92,9 +92,9 @@ namespace CustomerManagement.ViewModel
             THUnitAccount _model = new THUnitAccount() { _custom_acc = medi._medi_code, _is_settle = 0, _business_type = "YW-JS-GZ-ZJ" };
             // The hotel filter is only added when the logged-in user has a hotel code. Otherwise
             // records of every hotel for this intermediary are returned.
-            if (!string.IsNullOrEmpty(((THUser)Common.User.GetUser())._hotel_code))
+            if (!string.IsNullOrEmpty(Common.User.GetUser()._hotel_code))
             {
-                _model._hotel_code = ((THUser)Common.User.GetUser())._hotel_code;
+                _model._hotel_code = Common.User.GetUser()._hotel_code;
             }
 
             UnSettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(_model, new Model.RoomModels.PageUtil() { _pageIndex = pageindex, _pagesize = pagesize });
@@ -142,9 +142,9 @@ namespace CustomerManagement.ViewModel
             medi._SettledMediAccountList.Clear();
             ObservableCollection<AClearingModel> list1 = new ObservableCollection<AClearingModel>();
             THUnitAccount _model = new THUnitAccount() { _custom_acc = medi._medi_code, _is_settle = 1, _business_type = "YW-JS-GZ-ZJ" };
-            if (!string.IsNullOrEmpty(((THUser)Common.User.GetUser())._hotel_code))
+            if (!string.IsNullOrEmpty(Common.User.GetUser()._hotel_code))
             {
-                _model._hotel_code = ((THUser)Common.User.GetUser())._hotel_code;
+                _model._hotel_code = Common.User.GetUser()._hotel_code;
             }
 
             SettledMediAccountListPage = HotelConnect.SelectUnitAccountPage(_model, new Model.RoomModels.PageUtil() { _pageIndex = pageindex, _pagesize = pagesize });

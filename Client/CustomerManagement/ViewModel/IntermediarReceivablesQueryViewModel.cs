@@ -384,9 +384,9 @@ namespace CustomerManagement.ViewModel
                 _thUnitAccout._custom_type = 1;//中介类型为1
                 // The hotel code is sent only when the logged-in user has one. Otherwise the query
                 // is not limited to one hotel.
-                if (!string.IsNullOrEmpty(((THUser)User.GetUser())._hotel_code))
+                if (!string.IsNullOrEmpty(User.GetUser()._hotel_code))
                 {
-                    _thUnitAccout._hotel_code = ((THUser) User.GetUser())._hotel_code;
+                    _thUnitAccout._hotel_code = User.GetUser()._hotel_code;
                 }
                 DateTime? beginTime, endTime;
                 beginTime = BeginDate != null ? Convert.ToDateTime(BeginDate) : (DateTime?) null;

@@ -402,9 +402,9 @@ namespace CustomerManagement.ViewModel
             acc._custom_acc = _UnitAccount._medi_code;
             string business_type = Constants.YYXM_JS_GZ_ZJ;
             // The hotel filter is applied only when the signed-in user has a hotel code.
-            if (!string.IsNullOrEmpty(((THUser)User.GetUser())._hotel_code))
+            if (!string.IsNullOrEmpty(User.GetUser()._hotel_code))
             {
-                acc._hotel_code = ((THUser)User.GetUser())._hotel_code;
+                acc._hotel_code = User.GetUser()._hotel_code;
             }
             // Both lists are rebuilt on every load, so payment lines entered but not saved are
             // lost when the mode or the book changes.
@@ -613,7 +613,7 @@ namespace CustomerManagement.ViewModel
                 unitaccount._cash_code = item._Rebate._RebateCode.Contains("-TK-") ? 1 : 0;
                 unitaccount._business_detail = item._Rebate._RebateDetial;
                 unitaccount._money = item._Money;
-                unitaccount._creater = ((THUser)User.GetUser())._user_id;
+                unitaccount._creater = User.GetUser()._user_id;
                 unitaccount._card_no = item._Rebate.RebateThirdCardID;
                 unitaccount._remark = item._Rebate.Remark;
                 // Every row carries the current shift number, fetched once for the whole batch.
@@ -699,7 +699,7 @@ namespace CustomerManagement.ViewModel
                         billInfoList.Add(billInfoS);
                     });
                     SettlementPrintModelS model = HotelConnect.GetSettlementDataSource(_UnitAccount._medi_code,
-                        ((THUser)User.GetUser())._hotel_code, 1, _AccountCount, _AccountSum, billInfoList);
+                        User.GetUser()._hotel_code, 1, _AccountCount, _AccountSum, billInfoList);
                     // The receivable printed on the receipt is balance plus total. With a zero
                     // balance that is the total itself.
                     model.Receivable = (_Mean + _AccountSum).ToString();
@@ -788,7 +788,7 @@ namespace CustomerManagement.ViewModel
                 _medi_code = AccountBookCode,
                 CustomAccNo = _UnitAccount._medi_code,
                 DayNight = 1,
-                _hotelcode = ((THUser)User.GetUser())._hotel_code,
+                _hotelcode = User.GetUser()._hotel_code,
             };
             // Mode "3" is the refund mode for this window. An empty account list is passed in.
             var refundwindow = new RefundManageWindow(_Order, new ObservableCollection<Accounts>(), "3");
@@ -959,7 +959,7 @@ namespace CustomerManagement.ViewModel
             // The order is stamped with the customer code and hotel before the payment window
             // opens, and is shared with the reversal window.
             UnitAccountsorder.CustomAccNo = _UnitAccount._medi_code;
-            UnitAccountsorder._hotelcode = ((THUser)User.GetUser())._hotel_code;
+            UnitAccountsorder._hotelcode = User.GetUser()._hotel_code;
             var wxinWindow = new WXinWindow(UnitAccountsorder, UnitAddHAccounts, new ObservableCollection<Accounts>(), "1");
             wxinWindow.ShowDialog();
             // Mobile payments are added as fixed lines, and only after the password check passes.
@@ -984,7 +984,7 @@ namespace CustomerManagement.ViewModel
         private void ExecAliCommand()
         {
             UnitAccountsorder.CustomAccNo = _UnitAccount._medi_code;
-            UnitAccountsorder._hotelcode = ((THUser)User.GetUser())._hotel_code;
+            UnitAccountsorder._hotelcode = User.GetUser()._hotel_code;
             var aliPayWindow = new AliPayWindow(UnitAccountsorder, UnitAddHAccounts, new ObservableCollection<Accounts>(), "1");
             aliPayWindow.ShowDialog();
             if (aliPayWindow != null && aliPayWindow.UnitAddAccountsList != null && aliPayWindow.AccountsOrders.IsVerifyPassword == true)

@@ -331,9 +331,9 @@ namespace CustomerManagement.ViewModel
                 condition._custom_type = 0;
                 // A user bound to a hotel always sees that hotel. Users without one filter on the
                 // hotel picked in the selector, which is null when none is picked.
-                if (!string.IsNullOrWhiteSpace(((THUser)(Common.User.GetUser()))._hotel_code))
+                if (!string.IsNullOrWhiteSpace(Common.User.GetUser()._hotel_code))
                 {
-                    condition._hotel_code = ((THUser)(Common.User.GetUser()))._hotel_code;
+                    condition._hotel_code = Common.User.GetUser()._hotel_code;
                 }
                 else
                 {
@@ -432,9 +432,9 @@ namespace CustomerManagement.ViewModel
                 _is_settle = 0,
                 _business_type = "YW-JS-GZ-DW"
             };
-            if (!string.IsNullOrEmpty(((THUser)(Common.User.GetUser()))._hotel_code))
+            if (!string.IsNullOrEmpty(Common.User.GetUser()._hotel_code))
             {
-                conditionUnSettled._hotel_code = ((THUser)(Common.User.GetUser()))._hotel_code;
+                conditionUnSettled._hotel_code = Common.User.GetUser()._hotel_code;
             }
             else
             {
@@ -483,9 +483,9 @@ namespace CustomerManagement.ViewModel
                 _is_settle = 1,
                 _business_type = "YW-JS-GZ-DW"
             };
-            if (!string.IsNullOrEmpty(((THUser)(Common.User.GetUser()))._hotel_code))
+            if (!string.IsNullOrEmpty(Common.User.GetUser()._hotel_code))
             {
-                conditionSettled._hotel_code = ((THUser)(Common.User.GetUser()))._hotel_code;
+                conditionSettled._hotel_code = Common.User.GetUser()._hotel_code;
             }
             else
             {
@@ -523,7 +523,7 @@ namespace CustomerManagement.ViewModel
             ObservableCollection<AClearingModel> unitaccountlist = new ObservableCollection<AClearingModel>();   //返回对象
             // The query filters only on the company's archive number. Account type filtering
             // happens in the loop below, and hotel names are taken from the full hotel list.
-            if (!string.IsNullOrEmpty(((THUser)(Common.User.GetUser()))._hotel_code))
+            if (!string.IsNullOrEmpty(Common.User.GetUser()._hotel_code))
             {
                 list = HotelConnect.SearchHUnitAccount(new THUnitAccount() { _custom_acc = unit._archives_no });
             }
@@ -590,7 +590,7 @@ namespace CustomerManagement.ViewModel
             unit._AdvanceAccountList.Clear();
             ObservableCollection<THUnitAccount> list = new ObservableCollection<THUnitAccount>();    //查询类
             ObservableCollection<AClearingModel> unitaccountlist = new ObservableCollection<AClearingModel>();   //返回对象
-            if (!string.IsNullOrEmpty(((THUser)(Common.User.GetUser()))._hotel_code))
+            if (!string.IsNullOrEmpty(Common.User.GetUser()._hotel_code))
             {
                 list = HotelConnect.SearchHUnitAccount(new THUnitAccount() { _custom_acc = unit._archives_no });
             }
@@ -777,7 +777,7 @@ namespace CustomerManagement.ViewModel
             fieldDic.Add("_unit_name", "名称");
             // The consuming hotel column is exported only for users not bound to a hotel, whose
             // list can span hotels.
-            if (string.IsNullOrWhiteSpace(((THUser)(Common.User.GetUser()))._hotel_code))
+            if (string.IsNullOrWhiteSpace(Common.User.GetUser()._hotel_code))
             {
                 fieldDic.Add("_hotel_name", "消费酒店");
             }

@@ -49,7 +49,7 @@ namespace CustomerManagement.ViewModel
 
             // The export permission is only queried when the user has a hotel code. Otherwise
             // IsExport keeps its default of true.
-            if (!string.IsNullOrWhiteSpace(((THUser)User.GetUser())._hotel_code))
+            if (!string.IsNullOrWhiteSpace(User.GetUser()._hotel_code))
             {
                 IsExport = HotelConnect.GetLinkSystemControl(Constants.U_Export);
             }
@@ -223,7 +223,7 @@ namespace CustomerManagement.ViewModel
                         // Each row takes a new archive number from the serial service before it is
                         // saved. A row whose save fails has still used up a number.
                         unit._archives_no = WareHouseConnect.GetSerialNo(Constants.UNIT);
-                        unit._creater = ((THUser)User.GetUser())._user_id;
+                        unit._creater = User.GetUser()._user_id;
                         // A failed save, whether a non-success reply or an exception, skips only
                         // that row. The loop carries on with the next one.
                         try

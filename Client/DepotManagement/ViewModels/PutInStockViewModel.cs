@@ -212,7 +212,7 @@ namespace DepotManagement.ViewModels
             }
             // The print data is looked up by receipt code and the hotel code of the current user,
             // whose object is cast to THUser.
-            GoodsInPrintModelS source = HotelConnect.GetGoodInDataSource(SelectPutInSerialNo.InCode, ((THUser)Common.User.GetUser())._hotel_code);
+            GoodsInPrintModelS source = HotelConnect.GetGoodInDataSource(SelectPutInSerialNo.InCode, Common.User.GetUser()._hotel_code);
 
             CommonPrintNew.Print(source, new GoodsInRenderer());
         }

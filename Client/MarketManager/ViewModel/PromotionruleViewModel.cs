@@ -317,7 +317,7 @@ namespace MarketManager.ViewModel
                 LinkVisibility = Visibility.Collapsed;
                 LinkVisible = false;
                 //酒店编码
-                THUser tHUser = Common.User.GetUser() as THUser;
+                THUser tHUser = Common.User.GetUser();
                 // This assumes GetUser returns a THUser; any other type makes tHUser null here.
                 if (!string.IsNullOrEmpty(tHUser._hotel_code))
                 {

@@ -166,7 +166,7 @@ namespace MemberManagement.ChildWindow
             }
 
             memberAndGuest.ThUserObc = Model.WareHouseConnect.SearchHUser(
-                new THUser { _salesman = 1, _hotel_code = ((THUser)User.GetUser())._hotel_code });
+                new THUser { _salesman = 1, _hotel_code = User.GetUser()._hotel_code });
             // Only users flagged as salesmen in the current user's hotel are offered; the salesman
             // stays unselected if the member has none or the id does not match.
             if (memberAndGuest.ThUserObc.Any()
@@ -285,7 +285,7 @@ namespace MemberManagement.ChildWindow
                         _cardNumber = maxIid._card_no,
                         _newCardType = this.CardTypeTb.Text,
                         _promotionTime = System.DateTime.Now,
-                        _operator = ((THUser)User.GetUser())._name
+                        _operator = User.GetUser()._name
                     });
                     var delegeteResult = this._addAndEidtMemberVm.UpdateMember(this.PwdBoxTb.Password);
                     if (delegeteResult)

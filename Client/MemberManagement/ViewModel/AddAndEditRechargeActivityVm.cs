@@ -136,7 +136,7 @@ namespace MemberManagement.ViewModel
 
             AddMemberRechargeRule.TMActivities._activity_type = 1;
             AddMemberRechargeRule.TMActivities._card_typeid = AddMemberRechargeRule.TUMemberType._id;
-            AddMemberRechargeRule.TMActivities._operator = ((THUser)Common.User.GetUser())._name;
+            AddMemberRechargeRule.TMActivities._operator = Common.User.GetUser()._name;
             // Dates are cleared before validation so that a promotion without a time limit never
             // saves stale dates left over from switching options.
             if (!IsActivity)//无时间限制

@@ -180,8 +180,8 @@ namespace MemberManagement.ViewModel
                 TUCheckInLog thucherklog = new TUCheckInLog();
                 if (isissue == 0)
                 {
-                    thucherklog._ip = ((THUser)(User.GetUser()))._ip;
-                    thucherklog._name = ((THUser)(User.GetUser()))._name;
+                    thucherklog._ip = User.GetUser()._ip;
+                    thucherklog._name = User.GetUser()._name;
                     thucherklog._business_type = "Y7-0";
                     thucherklog._business_detail = "会员日志(制会员卡成功:/卡号:" + cardno + "/操作时间：" + DateTime.Now + ")";
                     thucherklog._bigbusiness_type = "Y7";
@@ -190,8 +190,8 @@ namespace MemberManagement.ViewModel
                 }
                 else
                 {
-                    thucherklog._ip = ((THUser)(User.GetUser()))._ip;
-                    thucherklog._name = ((THUser)(User.GetUser()))._name;
+                    thucherklog._ip = User.GetUser()._ip;
+                    thucherklog._name = User.GetUser()._name;
                     thucherklog._business_type = "Y7-1";
                     thucherklog._business_detail = "会员日志(补会员卡成功:/卡号:" + cardno + "/操作时间：" + DateTime.Now + ")";
                     thucherklog._bigbusiness_type = "Y7";
@@ -336,14 +336,14 @@ namespace MemberManagement.ViewModel
                 //会员名称取自客户姓名
                 MemberAndGuest.TuMember._name = MemberAndGuest.TuGuest._name;
                 MemberAndGuest.TuGuest._mobile = MemberAndGuest.TuMember._tel;
-                MemberAndGuest.TuMember.creater = ((THUser)(User.GetUser()))._user_id;
+                MemberAndGuest.TuMember.creater = User.GetUser()._user_id;
                 // A result of -1 or lower means failure; any other value is the new record's id,
                 // passed on to the registration form print as DataID.
                 long ln = UserConnect.SaveUMemberAndUGuest(MemberAndGuest.TuMember, MemberAndGuest.TuGuest);
                 if (ln > -1)
                 {
                     var print = new PrintDataServiceClient();
-                    var request = print.GetVIPRegistrationDataSource(MemberAndGuest.TuMember._card_no, ((THUser)(User.GetUser()))._hotel_code);
+                    var request = print.GetVIPRegistrationDataSource(MemberAndGuest.TuMember._card_no, User.GetUser()._hotel_code);
                     request.DataID = new List<string>() { ln.ToString() }.ToArray();
                     CommonPrintNew.Print(request);
                     return true;

@@ -207,7 +207,7 @@ namespace MemberManagement.ViewModel
             temp2._invoice_type = "会员充值";//发票类型
             temp2._invoice_amount = InvoiceAmount;//发票金额
             temp2._invoice_tax = InvoiceTax;//发票税额
-            temp2._invoice_operator = ((THUser)Common.User.GetUser())._name;//开票人
+            temp2._invoice_operator = Common.User.GetUser()._name;//开票人
             temp2._invoice_datetime = DateTime.Now;//开票日期
             temp2._invoice_remark = InvoiceRemark;//发票备注
             return HotelConnect.SaveHInvoiceRecords(temp2);

@@ -143,7 +143,7 @@ namespace MemberManagement.ViewModel
                 memPointExchLog._exchangeTime = DateTime.Now;
                 memPointExchLog._giftVoucher = selectMemberPointExchangeModel.TMPointExchangeRule._giftvoucher;
                 memPointExchLog._money = selectMemberPointExchangeModel.TMPointExchangeRule._voucher_money;
-                memPointExchLog._operator = ((THUser)User.GetUser())._name;
+                memPointExchLog._operator = User.GetUser()._name;
                 memPointExchLog._memberId = MemAndGuest.TuMember._id;
 
                 member._id = MemAndGuest.TuMember._id;
@@ -171,7 +171,7 @@ namespace MemberManagement.ViewModel
                                SerialNoConnect.GetSerialNo("JFDHLPD");
                                var printData = new PrintDataServiceClient();
                                PointsRedeemPrintModelS mm = printData.GetPointRedeemDataSource(MemAndGuest.TuMember._card_no,
-                                                                                                ((THUser)User.GetUser())
+                                                                                                User.GetUser()
                                                                                                     ._hotel_code);
                                // The receipt's consumption is this exchange's points, overwriting
                                // whatever the print service returned for the card.

@@ -71,14 +71,14 @@ namespace MemberManagement.ViewModel
         /// </summary>
         public void ExcuteSearchCommand()
         {
-            var hotelCode =((THUser)User.GetUser())._hotel_code;
+            var hotelCode =User.GetUser()._hotel_code;
             var stationEarch = new TUMember();
-            stationEarch._hotel_code = ((THUser)User.GetUser())._hotel_code;
+            stationEarch._hotel_code = User.GetUser()._hotel_code;
             //强制查询
             bool isLink = HotelConnect.IsLinkHotelVesion();
             if (isLink)
             {
-                if (string.IsNullOrEmpty(((THUser)User.GetUser())._hotel_code))
+                if (string.IsNullOrEmpty(User.GetUser()._hotel_code))
                 {
                     stationEarch._card_no = SearchText;
                     Page = UserConnect.QueryUMemberList(stationEarch,
@@ -253,7 +253,7 @@ namespace MemberManagement.ViewModel
         public MainMemberViewModel()
         {
             DisPlayName = "会员管理";
-            if (!string.IsNullOrWhiteSpace(((THUser)User.GetUser())._hotel_code))
+            if (!string.IsNullOrWhiteSpace(User.GetUser()._hotel_code))
             {
                 IsExport = HotelConnect.GetLinkSystemControl(Constants.M_Export);
             }
@@ -275,7 +275,7 @@ namespace MemberManagement.ViewModel
             load.LoadData(
                () =>
                {
-                   var stationEarch = new TUMember() { _hotel_code = ((THUser)User.GetUser())._hotel_code };
+                   var stationEarch = new TUMember() { _hotel_code = User.GetUser()._hotel_code };
                    if (HotelConnect.IsLinkHotelVesion() && !string.IsNullOrEmpty(stationEarch._hotel_code)
                        && HotelConnect.LS_SearchHSysConstant(new THSysConstant() { _code = Constants.HYEXACTCX }).FirstOrDefault()._first_value == "1")
                    {
@@ -1200,7 +1200,7 @@ namespace MemberManagement.ViewModel
                                               _order_no = temp.TuMember._acc_no,
                                               _time = DateTime.Now,
                                               _money = _sumpoint,
-                                              _creater = ((THUser)User.GetUser())._user_id,
+                                              _creater = User.GetUser()._user_id,
                                               _class_no = curShift,
                                           });
                                     }
@@ -1236,7 +1236,7 @@ namespace MemberManagement.ViewModel
                                     _memberId = _id,
                                     _cardNumber = temp.TuMember._card_no,
                                     _point = temp.TuMember._total_score,
-                                    _operator = ((THUser)User.GetUser())._user_id,
+                                    _operator = User.GetUser()._user_id,
                                     _remark = "会员导入累计积分",
                                     _operateTime = DateTime.Now,
                                     _pointType = 3,//会员导入的积分，都是正积分
@@ -1259,7 +1259,7 @@ namespace MemberManagement.ViewModel
                                          _exchangeTime = DateTime.Now,
                                          _giftVoucher = "会员导入积分兑换",
                                          _money = 0,
-                                         _operator = ((THUser)User.GetUser())._name,
+                                         _operator = User.GetUser()._name,
                                          _memberId = _id,
                                      }
                                     );
@@ -1310,7 +1310,7 @@ namespace MemberManagement.ViewModel
             {
                 IsVisibility = Visibility.Collapsed;
                 _IsLink = true;
-                if (!string.IsNullOrEmpty(((THUser)User.GetUser())._hotel_code))
+                if (!string.IsNullOrEmpty(User.GetUser()._hotel_code))
                 {
                     IsVisibility = Visibility.Visible;
                     _IsLink = false;
@@ -1374,7 +1374,7 @@ namespace MemberManagement.ViewModel
                     AddAndEidtMember addAndEidtMember = new AddAndEidtMember();
                     var tempObc = UserConnect.QueryUMemberAndGuest(new TUMember()
                     {
-                        _hotel_code=((THUser)User.GetUser())._hotel_code,
+                        _hotel_code=User.GetUser()._hotel_code,
                         _archives_no = list.First()._archives_no,
                         _id = list.First()._id,
                     });
@@ -1571,7 +1571,7 @@ namespace MemberManagement.ViewModel
         List<MemberAndGuest> CreateExportDataSoure()
         {
             List<MemberAndGuest> list = new List<MemberAndGuest>();
-            var _hotelCode = ((THUser)User.GetUser())._hotel_code;
+            var _hotelCode = User.GetUser()._hotel_code;
             //会员列表查询
             var stationEarch = new TUMember();
             stationEarch._hotel_code = _hotelCode;
@@ -1679,7 +1679,7 @@ namespace MemberManagement.ViewModel
         List<MemberAndGuest> CreateExportDataSoure(int exportCount)
         {
             List<MemberAndGuest> list = new List<MemberAndGuest>();
-            var _hotelCode = ((THUser)User.GetUser())._hotel_code;
+            var _hotelCode = User.GetUser()._hotel_code;
             //会员列表查询
             var stationEarch = new TUMember();
             stationEarch._hotel_code = _hotelCode;

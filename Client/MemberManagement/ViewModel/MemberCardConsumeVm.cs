@@ -435,7 +435,7 @@ namespace MemberManagement.ViewModel
             // Other rows do nothing and show no message.
             if (obj._project_name.Contains("充值"))
             {
-                Model.HotelService.THUser user = (Model.HotelService.THUser)Common.User.GetUser();
+                Model.HotelService.THUser user = Common.User.GetUser();
                 Common.User.GetHotel();
                 string orderNo = obj._order_no;
                 List<long> relatedNoList = new List<long>();
@@ -587,9 +587,9 @@ namespace MemberManagement.ViewModel
 
                     // The hotel filter is only set when the signed-in user has a hotel code.
                     // Otherwise results are not limited to one hotel.
-                    if (!String.IsNullOrWhiteSpace(((Model.HotelService.THUser)Common.User.GetUser())._hotel_code))
+                    if (!String.IsNullOrWhiteSpace(Common.User.GetUser()._hotel_code))
                     {
-                        this.tuMember._hotel_code =((Model.HotelService.THUser)Common.User.GetUser())._hotel_code;
+                        this.tuMember._hotel_code =Common.User.GetUser()._hotel_code;
                     }
 
                     // This always asks for the first page using the fixed size from Constants.
@@ -639,9 +639,9 @@ namespace MemberManagement.ViewModel
                         _project_name = this.SelectProject.ProjectType
                     };
 
-                    if (!String.IsNullOrWhiteSpace(((Model.HotelService.THUser)Common.User.GetUser())._hotel_code))
+                    if (!String.IsNullOrWhiteSpace(Common.User.GetUser()._hotel_code))
                     {
-                        this.tuMember._hotel_code = ((Model.HotelService.THUser)Common.User.GetUser())._hotel_code;
+                        this.tuMember._hotel_code = Common.User.GetUser()._hotel_code;
                     }
 
                     this.Page = ServiceConnect.MemberConnect.QueryTuMembeCardConsume(this.tuMember, new PageUtil() { _pageIndex = pageIndex, _pagesize = pageSize });

@@ -258,7 +258,7 @@ namespace MemberManagement.ViewModel
                     break;
             }
             var printService = new PrintDataServiceClient();
-            VipRechargePrintModelS dataSource = printService.GetVIPRechInDataSource(MemberAndGuest.TuMember._card_no, ((THUser)Common.User.GetUser())._hotel_code);
+            VipRechargePrintModelS dataSource = printService.GetVIPRechInDataSource(MemberAndGuest.TuMember._card_no, Common.User.GetUser()._hotel_code);
             List<String> _idList = new List<String>();
             _idList.Add(result[0].ToString());
             _idList.Add(result[1].ToString());
@@ -304,9 +304,9 @@ namespace MemberManagement.ViewModel
             //保存操作记录
             UserConnect.SaveUCheckInLog(new TUCheckInLog
             {
-                _hotel_code = ((THUser)Common.User.GetUser())._hotel_code,
-                _ip = ((THUser)Common.User.GetUser())._ip,
-                _creater = ((THUser)Common.User.GetUser())._name,
+                _hotel_code = Common.User.GetUser()._hotel_code,
+                _ip = Common.User.GetUser()._ip,
+                _creater = Common.User.GetUser()._name,
                 _business_type = "Y7-2",
                 _business_detail = "会员日志(会员充值成功:/姓名：" + MemberAndGuest.TuMember._name + "/卡号:" + MemberAndGuest.TuMember._card_no + "/充值方式:" + payName + "/充值金额:" + RechargeMoney.ToString() + "元/操作时间：" + DateTime.Now + ")",
                 _bigbusiness_type = "Y7",

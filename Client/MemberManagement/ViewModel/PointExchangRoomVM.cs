@@ -109,7 +109,7 @@ namespace MemberManagement.ViewModel
           // Availability is read for the single night from BeginTime to the next day and matched
           // by room title (RoomState), not by room type code. When no row matches, CanDestineNum
           // keeps its earlier value.
-          var destinedInfo= UserConnect.SelectDestineRoomState(BeginTime.Value,BeginTime.Value.AddDays(1),null, ((THUser)Common.User.GetUser())._hotel_code).ToList().Where(x=>x.Roomtype==RoomState).FirstOrDefault();
+          var destinedInfo= UserConnect.SelectDestineRoomState(BeginTime.Value,BeginTime.Value.AddDays(1),null, Common.User.GetUser()._hotel_code).ToList().Where(x=>x.Roomtype==RoomState).FirstOrDefault();
             if (destinedInfo!=null)
             {
                 CanDestineNum = destinedInfo.Canroomnum;

@@ -39,7 +39,7 @@ namespace SmsManagement.ViewModel
             // New templates are stamped with the current hotel code and login name. The edit
             // constructor keeps the values already on the passed template.
             MyTemp.hotelCode = Common.User.GetHotel()._qlyhotelcode;//获取酒店编号
-            MyTemp.loginName = ((THUser)Common.User.GetUser())._name;//获取登录账号
+            MyTemp.loginName = Common.User.GetUser()._name;//获取登录账号
         }
 
         /// <summary>

@@ -132,7 +132,7 @@ namespace SmsManagement.ViewModel
 
 
                 //如果有account，就修改，如果没有就新增。。
-                string hotelcode = ((Model.HotelService.THUser)User.GetUser())._hotel_code;
+                string hotelcode = User.GetUser()._hotel_code;
                 // An existing row for this template code and hotel means update; when there is
                 // none, insert.
                 var temp = SmsConnect.SearchSTemplet(new TSTemplet() { _templet_code = TsTemplet._templet_code ,_hotel_code = hotelcode});

@@ -448,7 +448,7 @@ namespace SmsManagement.ViewModel
                 return;
             }
             MessBodyInfo messBody = new MessBodyInfo();
-            messBody.loginName = ((Model.HotelService.THUser)User.GetUser())._name;
+            messBody.loginName = User.GetUser()._name;
             messBody.hotelCode = User.GetHotel()._qlyhotelcode;
             messBody.type = 4;
             messBody.content = SmsContent;

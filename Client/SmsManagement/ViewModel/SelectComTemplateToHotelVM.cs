@@ -379,7 +379,7 @@ namespace SmsManagement.ViewModel
                 // The copy belongs to the signed-in hotel and user, so the same public template
                 // can be added once per hotel.
                 template.hotelCode = User.GetHotel()._qlyhotelcode;
-                template.loginName = ((THUser)User.GetUser())._name;
+                template.loginName = User.GetUser()._name;
                 template.firstType = cTemplate.firstType;
                 template.secondType = cTemplate.secondType;
                 template.functionCode = cTemplate.functionCode;

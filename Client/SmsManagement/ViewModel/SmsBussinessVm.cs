@@ -75,7 +75,7 @@ namespace SmsManagement.ViewModel
 
        public void Fifter()
        {
-           string hotelcode = ((THUser)Common.User.GetUser())._hotel_code;
+           string hotelcode = Common.User.GetUser()._hotel_code;
            TsTempletObc.Clear();
            var templetObc = SmsConnect.SearchSTemplet(new TSTemplet{ _hotel_code =hotelcode});
            var templetcontents = SmsConnect.SearchSTempletContent(new TSTempletcontent());

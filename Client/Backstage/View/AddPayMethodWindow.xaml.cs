@@ -25,7 +25,7 @@ namespace Backstage.View
         
             if (System.Windows.Application.Current.MainWindow != null)
             {
-                this.Owner = System.Windows.Application.Current.MainWindow as ContentControl;
+                this.Owner = System.Windows.Application.Current.MainWindow;
             }
             // View model wraps the passed THSettlement; Save on it decides whether OK closes.
             _vm = new AddPayMethodViewModel(thSettlement);

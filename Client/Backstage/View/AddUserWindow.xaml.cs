@@ -23,7 +23,7 @@ namespace Backstage.View
             InitializeComponent();
             if (System.Windows.Application.Current.MainWindow != null)
             {
-                this.Owner = System.Windows.Application.Current.MainWindow as ContentControl;
+                this.Owner = System.Windows.Application.Current.MainWindow;
             }
             _vm = new AddUserViewModel(hUser);
             this.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(RadWindow_MouseLeftButtonDown);

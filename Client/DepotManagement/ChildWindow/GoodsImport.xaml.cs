@@ -30,7 +30,7 @@ namespace DepotManagement.ChildWindow
         public GoodsImport(ProductMaintenanceViewModel viewModel)
         {
             this.InitializeComponent();
-            base.Owner = Application.Current.MainWindow as ContentControl;
+            base.Owner = Application.Current.MainWindow;
             _vm = viewModel;
             // The flag is cleared up front so a success left over from an earlier import cannot
             // make this run look successful and close the window at once.

@@ -110,7 +110,7 @@ namespace DepotManagement.ChildWindow
                 // level of the popup content.
                 for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
                 {
-                    DependencyObject child = (DependencyObject)VisualTreeHelper.GetChild(element, i);
+                    DependencyObject child = VisualTreeHelper.GetChild(element, i);
                     string name = child.GetValue(NameProperty) as string;
                     if (name == "SelectDataGrid")
                     {
@@ -166,7 +166,7 @@ namespace DepotManagement.ChildWindow
             // matching Name, even when it is not of type T, in which case the result is null.
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
             {
-                DependencyObject child = (DependencyObject)VisualTreeHelper.GetChild(parent, i);
+                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
                 string controlName = child.GetValue(NameProperty) as string;
                 if (controlName == name)
                 {

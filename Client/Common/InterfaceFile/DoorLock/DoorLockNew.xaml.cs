@@ -79,7 +79,7 @@ namespace Common.InterfaceFile.DoorLock
         public DoorLockNew(List<DoorLockModel> doorLockList, int flag = 0, int callFlag = 0)
         {
             InitializeComponent();
-            this.Owner = (ContentControl)Application.Current.MainWindow;
+            this.Owner = Application.Current.MainWindow;
             this.DoorList = new ObservableCollection<DoorLockModel>(doorLockList);
             this.ctorCallFlag = callFlag;
             // ret: 0 is a new card, 1 is a renewal that extends the existing record, 2 is an early
@@ -95,7 +95,7 @@ namespace Common.InterfaceFile.DoorLock
         public DoorLockNew(DoorLockModel doorLock,int flag = 0, int callFlag = 0)
         {
             InitializeComponent();
-            this.Owner = (ContentControl)Application.Current.MainWindow;
+            this.Owner = Application.Current.MainWindow;
             this.SelectedDoorLockInfo = doorLock;
             ctorFlag = 1;
             this.ctorCallFlag = callFlag;

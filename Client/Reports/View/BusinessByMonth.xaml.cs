@@ -405,7 +405,7 @@ namespace Reports.View
 						_consume_time = new DateTime?(Convert.ToDateTime(dictionary["StartTime"].ToString())),
 						_consume_time2 = new DateTime?(Convert.ToDateTime(dictionary["EndTime"].ToString())),
 						_hotel_code = CommonEnums.ReportHotelCode
-					}, (PageUtil)null).List.ToList<Accounts>());
+					}, null).List.ToList<Accounts>());
 				}
 			}
 			else
@@ -427,7 +427,7 @@ namespace Reports.View
 						// A single dictionary is reused and only BusinessType changes on each
 						// pass, so the other filters stay the same for every query.
 						unitQuery["BusinessType"] = businessType;
-						this.unitResult.AddRange(HotelConnect.QueryHUnitAccountPage(unitQuery, (PageUtil)null).List.ToList<CustomerManagement.Bussiness.AClearingModel>());
+						this.unitResult.AddRange(HotelConnect.QueryHUnitAccountPage(unitQuery, null).List.ToList<CustomerManagement.Bussiness.AClearingModel>());
 					}
 				}
 				else

@@ -181,7 +181,7 @@ namespace SmsManagement.ViewModel
         {
             Refush();
             InitData();
-            SearchData((int)Constants.PageIndex,(int)Constants.Pagesize);
+            SearchData(Constants.PageIndex,Constants.Pagesize);
         }
         private void Refush()
         {
@@ -271,7 +271,7 @@ namespace SmsManagement.ViewModel
             SelectComTemplateToHotel seat = new SelectComTemplateToHotel();
             seat.Owner = Application.Current.MainWindow;
             seat.ShowDialog();
-            SearchData((int)Constants.PageIndex,(int)Constants.Pagesize);
+            SearchData(Constants.PageIndex,Constants.Pagesize);
         }
         bool CanExecAddToFirst()
         {
@@ -287,7 +287,7 @@ namespace SmsManagement.ViewModel
         }
         void ExecSelectComm(Object o)
         {
-            SearchData((int)Constants.PageIndex,(int)Constants.Pagesize);
+            SearchData(Constants.PageIndex,Constants.Pagesize);
         }
         bool CanExecSelect(Object o)
         {
@@ -306,7 +306,7 @@ namespace SmsManagement.ViewModel
             AddOrEditSmsTempalte seat = new AddOrEditSmsTempalte();
             seat.Owner = Application.Current.MainWindow;
             seat.ShowDialog();
-            SearchData((int)Constants.PageIndex,(int)Constants.Pagesize);
+            SearchData(Constants.PageIndex,Constants.Pagesize);
         }
         bool CanExecAdd()
         {
@@ -337,7 +337,7 @@ namespace SmsManagement.ViewModel
             if (result.Equals("Success"))
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = Constants.SUCCESS });
-                SearchData((int)Constants.PageIndex,(int)Constants.Pagesize);
+                SearchData(Constants.PageIndex,Constants.Pagesize);
             }
             else
             {
@@ -363,7 +363,7 @@ namespace SmsManagement.ViewModel
             AddOrEditSmsTempalte seat = new AddOrEditSmsTempalte(a, true);
             seat.Owner = Application.Current.MainWindow;
             seat.ShowDialog();
-            SearchData((int)Constants.PageIndex,(int)Constants.Pagesize);
+            SearchData(Constants.PageIndex,Constants.Pagesize);
         }
         bool CanExecEdit(Object o)
         {
@@ -388,7 +388,7 @@ namespace SmsManagement.ViewModel
             if (a.Equals("Success"))
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = Constants.SUCCESS });
-                SearchData((int)Constants.PageIndex,(int)Constants.Pagesize);
+                SearchData(Constants.PageIndex,Constants.Pagesize);
             }
             else
             {

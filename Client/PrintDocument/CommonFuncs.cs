@@ -106,14 +106,14 @@ namespace PrintDocument
                 integerPart = integerPart / 10;
                 position++;
             }
-            ((CheckInPrintModelS)printModel).Second = arr[0];//分
-            ((CheckInPrintModelS)printModel).Jiao = arr[1];//角
-            ((CheckInPrintModelS)printModel).Yuan = arr[2];//元
-            ((CheckInPrintModelS)printModel).Ten = arr[3];//十
-            ((CheckInPrintModelS)printModel).Hundred = arr[4];//百
-            ((CheckInPrintModelS)printModel).Thousand = arr[5];//千
-            ((CheckInPrintModelS)printModel).Tenthousand = arr[6];//万
-            ((CheckInPrintModelS)printModel).HundredThousand = arr[7];//十万
+            printModel.Second = arr[0];//分
+            printModel.Jiao = arr[1];//角
+            printModel.Yuan = arr[2];//元
+            printModel.Ten = arr[3];//十
+            printModel.Hundred = arr[4];//百
+            printModel.Thousand = arr[5];//千
+            printModel.Tenthousand = arr[6];//万
+            printModel.HundredThousand = arr[7];//十万
         }
 
     }

@@ -47,7 +47,7 @@ namespace PrintDocument.DocumentRenderer
                 if (localFormat == "A4 1/3")
                 {
 
-                    foreach (string text in ((CheckInPrintModelS)model).ServiceGuides)
+                    foreach (string text in model.ServiceGuides)
                     {
                         length += text.Length;
                         content += text;
@@ -68,7 +68,7 @@ namespace PrintDocument.DocumentRenderer
                 else
                 {
 
-                    foreach (string text in ((CheckInPrintModelS)model).ServiceGuides)
+                    foreach (string text in model.ServiceGuides)
                     {
                         Paragraph para = new Paragraph(new Run(text));
                         section.Blocks.Add(para);
@@ -82,37 +82,37 @@ namespace PrintDocument.DocumentRenderer
                 // Format names are compared ignoring case, so "PrintTY" also matches this branch.
                 if (!string.IsNullOrWhiteSpace(customedFormat) && string.Compare("printty", customedFormat, true) == 0)
                 {
-                    ((CheckInPrintModelS)model).Year = model.PrintTime.Substring(0, 4);
-                    ((CheckInPrintModelS)model).Month = model.PrintTime.Substring(5, 2);
-                    ((CheckInPrintModelS)model).Day = model.PrintTime.Substring(8, 2);
+                    model.Year = model.PrintTime.Substring(0, 4);
+                    model.Month = model.PrintTime.Substring(5, 2);
+                    model.Day = model.PrintTime.Substring(8, 2);
                     // Deposit1 is expected as "amount rest", separated by a space; only the part
                     // before the first space is kept as the amount.
                     string[] deposit = model.Deposit1.Split(' ');
                     model.ZDYDeposit = deposit[0];
                     string[] deposit1 = model.Deposit1.Split(' ');
-                    ((CheckInPrintModelS)model).Money = Convert.ToString(deposit1[0]);
+                    model.Money = Convert.ToString(deposit1[0]);
                     // Run after Money is set, because it reads the amount from Money.
-                    CommonFuncs.GetNumInMoney(Convert.ToString(((CheckInPrintModelS)model).Money), model);
+                    CommonFuncs.GetNumInMoney(Convert.ToString(model.Money), model);
 
                 }
                 else if (!string.IsNullOrWhiteSpace(customedFormat) && string.Compare("zdy_mc", customedFormat, true) == 0)
                 {
 
                     string[] deposit1 = model.Deposit1.Split(' ');
-                    ((CheckInPrintModelS)model).Money = Convert.ToString(deposit1[0]);
-                    CommonFuncs.GetNumInMoney(Convert.ToString(((CheckInPrintModelS)model).Money), model);
+                    model.Money = Convert.ToString(deposit1[0]);
+                    CommonFuncs.GetNumInMoney(Convert.ToString(model.Money), model);
 
                 }
                 else if (!string.IsNullOrWhiteSpace(customedFormat) && string.Compare("printfy", customedFormat, true) == 0)
                 {
                     string[] deposit1 = model.Deposit1.Split(' ');
-                    ((CheckInPrintModelS)model).Money = Convert.ToString(deposit1[0]);
-                    CommonFuncs.GetNumInMoney(Convert.ToString(((CheckInPrintModelS)model).Money), model);
+                    model.Money = Convert.ToString(deposit1[0]);
+                    CommonFuncs.GetNumInMoney(Convert.ToString(model.Money), model);
 
                 }
                 else if (!string.IsNullOrWhiteSpace(customedFormat) && string.Compare("printzjh", customedFormat, true) == 0)
                 {
-                    foreach (string text in ((CheckInPrintModelS)model).ServiceGuides)
+                    foreach (string text in model.ServiceGuides)
                     {
                         Paragraph para = new Paragraph(new Run(text));
                         section.Blocks.Add(para);
@@ -121,11 +121,11 @@ namespace PrintDocument.DocumentRenderer
                 }
                 else if (!string.IsNullOrWhiteSpace(customedFormat) && string.Compare("printxy", customedFormat, true) == 0)
                 {
-                    ((CheckInPrintModelS)model).Arrival = ((CheckInPrintModelS)model).Arrival.Substring(0, 10);
-                    ((CheckInPrintModelS)model).Departure = ((CheckInPrintModelS)model).Departure.Substring(0, 10);
+                    model.Arrival = model.Arrival.Substring(0, 10);
+                    model.Departure = model.Departure.Substring(0, 10);
                     // Here Money is used as already held by the model, since this branch does not
                     // set it from Deposit1.
-                    CommonFuncs.GetNumInMoney(Convert.ToString(((CheckInPrintModelS)model).Money), model);
+                    CommonFuncs.GetNumInMoney(Convert.ToString(model.Money), model);
 
                 }
                 else if (!string.IsNullOrWhiteSpace(customedFormat) && string.Compare("printjl", customedFormat, true) == 0)
@@ -139,7 +139,7 @@ namespace PrintDocument.DocumentRenderer
                     // the "typeList" row group in the order room type, room number, price, count,
                     // total.
                     TableRowGroup rowGrop = doc.FindName("typeList") as TableRowGroup;
-                    foreach (BillInfoS item in ((CheckInPrintModelS)model).RoomInfoList)
+                    foreach (BillInfoS item in model.RoomInfoList)
                     {
                         TableRow row = new TableRow();
                         TableCell cell = new TableCell();
@@ -156,7 +156,7 @@ namespace PrintDocument.DocumentRenderer
                         row.Cells.Add(cell);
                         rowGrop.Rows.Add(row);
                     }
-                    foreach (string text in ((CheckInPrintModelS)model).ServiceGuides)
+                    foreach (string text in model.ServiceGuides)
                     {
                         Paragraph para = new Paragraph(new Run(text));
                         section.Blocks.Add(para);
@@ -165,18 +165,18 @@ namespace PrintDocument.DocumentRenderer
                 else if (!string.IsNullOrWhiteSpace(customedFormat) && string.Compare("printBDHZ", customedFormat, true) == 0)
                 {
 
-                    ((CheckInPrintModelS)model).Year = model.PrintTime.Substring(0, 4);
-                    ((CheckInPrintModelS)model).Month = model.PrintTime.Substring(5, 2);
-                    ((CheckInPrintModelS)model).Day = model.PrintTime.Substring(8, 2);
+                    model.Year = model.PrintTime.Substring(0, 4);
+                    model.Month = model.PrintTime.Substring(5, 2);
+                    model.Day = model.PrintTime.Substring(8, 2);
                     string[] deposit = model.Deposit1.Split(' ');
                     model.ZDYDeposit = deposit[0];
                     string[] deposit1 = model.Deposit1.Split(' ');
-                    ((CheckInPrintModelS)model).Money = Convert.ToString(deposit1[0]);
-                    CommonFuncs.GetNumInMoney(Convert.ToString(((CheckInPrintModelS)model).Money), model);
+                    model.Money = Convert.ToString(deposit1[0]);
+                    CommonFuncs.GetNumInMoney(Convert.ToString(model.Money), model);
                 }
                 else
                 {
-                    foreach (string text in ((CheckInPrintModelS)model).ServiceGuides)
+                    foreach (string text in model.ServiceGuides)
                     {
                         Paragraph para = new Paragraph(new Run(text));
                         section.Blocks.Add(para);

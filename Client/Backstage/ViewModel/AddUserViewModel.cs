@@ -48,7 +48,7 @@ namespace Backstage.ViewModel
             // non-group lists never mix.
             dept._is_group_dept =(short) HUser._isLink;
             DeptList = WareHouseConnect.SearchHDept(dept);
-            SelectDepts = DeptList.FirstOrDefault(x => ((THDept)x)._dept_code == HUser._dept_code);
+            SelectDepts = DeptList.FirstOrDefault(x => x._dept_code == HUser._dept_code);
             EmplList = WareHouseConnect.SearchHEmpl(new THEmpl());
             SelectEmpl = EmplList.FirstOrDefault(x => x._empl_code == HUser._position_id);
             // SelectEmpl never returns null, so with no matching position this reads the name of
@@ -145,13 +145,13 @@ namespace Backstage.ViewModel
             THDept dept = new THDept();
             // A name picked from the list wins over the typed one; the typed name is used only
             // when nothing usable is selected.
-            if (SelectDepts == null || string.IsNullOrWhiteSpace(((THDept)SelectDepts)._dept_name))
+            if (SelectDepts == null || string.IsNullOrWhiteSpace(SelectDepts._dept_name))
             {
                 dept._dept_name = ManualDept;
             }
             else
             {
-                dept._dept_name = ((THDept)SelectDepts)._dept_name;
+                dept._dept_name = SelectDepts._dept_name;
             }
 
             if (!string.IsNullOrWhiteSpace(dept._dept_name))//部门表里不存在添加
@@ -175,7 +175,7 @@ namespace Backstage.ViewModel
                 {
                     // When the department exists, its code is taken from SelectDepts, which is
                     // null if the name came from ManualDept.
-                    dept._dept_code = ((THDept)SelectDepts)._dept_code;
+                    dept._dept_code = SelectDepts._dept_code;
                 }
             }
             THEmpl empl = new THEmpl();
@@ -271,9 +271,9 @@ namespace Backstage.ViewModel
                 {
                     Model.HotelService.THUserRole userRole = new Model.HotelService.THUserRole
                     {
-                        _id = ((THRole)item)._id,
+                        _id = item._id,
                         _user_id = hUser._user_id,
-                        _role_code = ((THRole)item)._role_code,
+                        _role_code = item._role_code,
                         _is_link_role =0,
                         _creater = "admin"
                     };

@@ -334,7 +334,7 @@ namespace CustomerManagement.ViewModel
                 {
                     MediaryModel item = new MediaryModel();
                     item._uMedi = Page.List[i];
-                    item._MediTypeItem = _MediTypeList.FirstOrDefault(md => md._code == (Page.List[i] as TUMedi)._type_code);
+                    item._MediTypeItem = _MediTypeList.FirstOrDefault(md => md._code == Page.List[i]._type_code);
                     // Missing contract dates are shown as "***", for example "***至" followed by
                     // the end date.
                     item._contract_time = (Page.List[i]._contract_begin == null ? "***" : Page.List[i]._contract_begin.Value.ToShortDateString()) + "至" + (Page.List[i]._contract_end == null ? "***" : Page.List[i]._contract_end.Value.ToShortDateString());

@@ -321,7 +321,7 @@ namespace CustomerManagement.ViewModel
             childWindow.ShowDialog();
             if (childWindow != null)
             {
-                var amodel = (childWindow as FrameworkElement).DataContext as AccountBookVM;
+                var amodel = childWindow.DataContext as AccountBookVM;
                 if (amodel.SelectedAccountBook != null)
                 {
                     AccSet = amodel.SelectedAccountBook;
@@ -540,15 +540,15 @@ namespace CustomerManagement.ViewModel
                 // no _acc_attr, that is lines not yet saved. Rows loaded from the server stay as
                 // separate lines. Example: two cash payments of 100 and 50 become one cash line of
                 // 150.
-                var item = _ReceivablesList.FirstOrDefault(r => r._Rebate._RebateCode == (obj as GenericMessage<ReceivablesModel>).Content._Rebate._RebateCode && r.UnitAccount._acc_attr == null);
+                var item = _ReceivablesList.FirstOrDefault(r => r._Rebate._RebateCode == obj.Content._Rebate._RebateCode && r.UnitAccount._acc_attr == null);
                 if (item == null)
                 {
                     // The first payment of a code is added as the whole message content. Later
                     // payments of that code only add their _Money to this line.
-                    _ReceivablesList.Add((obj as GenericMessage<ReceivablesModel>).Content);
+                    _ReceivablesList.Add(obj.Content);
                     return;
                 }
-                item._Money += (obj as GenericMessage<ReceivablesModel>).Content._Money;
+                item._Money += obj.Content._Money;
                 Count(false);
             }
         }
@@ -795,7 +795,7 @@ namespace CustomerManagement.ViewModel
             refundwindow.ShowDialog();
             if (refundwindow != null)
             {
-                RefundManageVm childmodel = (refundwindow as FrameworkElement).DataContext as RefundManageVm;
+                RefundManageVm childmodel = refundwindow.DataContext as RefundManageVm;
                 // A refund line is added only when the window produced rows and the password check
                 // passed. Only the first row is taken.
                 if (childmodel != null && childmodel.UnitAddAccountsList.Any() && childmodel.AccountsOrders.IsVerifyPassword == true)
@@ -890,7 +890,7 @@ namespace CustomerManagement.ViewModel
             richwindow.ShowDialog();
             if (richwindow != null)
             {
-                RichVM childmodel = (richwindow as FrameworkElement).DataContext as RichVM;
+                RichVM childmodel = richwindow.DataContext as RichVM;
                 if (childmodel != null && childmodel.UnitAddAccountsList.Any())
                 {
                     var temItem = new ReceivablesModel();

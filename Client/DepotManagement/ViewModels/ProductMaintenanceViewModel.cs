@@ -710,7 +710,7 @@ namespace DepotManagement.ViewModels
         private void UpdateItemHandle(WGoods obj)
         {
 
-            WGoods _goods = obj as WGoods;
+            WGoods _goods = obj;
             var add = new AddProduct(_goods);
             add.Owner = System.Windows.Application.Current.MainWindow;
             add.Header = "修改货品";

@@ -22,7 +22,7 @@ namespace MarketManager.View
             // be found once the template is applied, which is why this waits for Loaded.
             ControlTemplate sampleControlTemplate = (ControlTemplate)Application.Current.Resources["ChildStyleControlTemplate"];
             Button btnClose = (Button)sampleControlTemplate.FindName("btnClose", this);
-            (btnClose as Button).Click += ((param0, param1) =>
+            btnClose.Click += ((param0, param1) =>
             { this.Close(); });
             Border titleBorder = (Border)sampleControlTemplate.FindName("titleBorder", this);
             titleBorder.MouseLeftButtonDown += new MouseButtonEventHandler(titleBorder_MouseLeftButtonDown);

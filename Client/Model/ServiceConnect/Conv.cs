@@ -177,7 +177,7 @@ namespace Model.ServiceConnect
                 return target;
             }
             var targetMembers = Members(target.GetType());
-            foreach (var sm in Members(source.GetType()).Where(kv => kv.Key == ((MemberInfo)kv.Value).Name).Select(kv => kv.Value))
+            foreach (var sm in Members(source.GetType()).Where(kv => kv.Key == kv.Value.Name).Select(kv => kv.Value))
             {
                 if (targetMembers.TryGetValue(sm.Name, out var tm) || targetMembers.TryGetValue(Normalize(sm.Name), out tm))
                 {

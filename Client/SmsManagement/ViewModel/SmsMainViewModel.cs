@@ -196,7 +196,7 @@ namespace SmsManagement.ViewModel
             if (e.OldItems != null && e.OldItems.Count != 0)
                 foreach (BaseViewModel workspace in e.OldItems)
                 {
-                    ((BaseViewModel)workspace).RequestClose -= OnWorkspaceRequestClose;
+                    workspace.RequestClose -= OnWorkspaceRequestClose;
                 }
         }
 

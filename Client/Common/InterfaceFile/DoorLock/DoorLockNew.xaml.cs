@@ -396,8 +396,7 @@ namespace Common.InterfaceFile.DoorLock
 
         public string BreakfastReadCard()
         {
-            string breakfastData = null;
-            return breakfastData;
+            return null;
         }
 
         /// <summary>

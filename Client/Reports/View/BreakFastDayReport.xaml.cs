@@ -66,9 +66,7 @@ namespace Reports.View
         }
         object load_data()
         {      
-            Model.UserService.BreakFastDayReport[] Daylist = UserConnect.SelectBreakFastDayReport(PAR);
-          
-            return Daylist;
+            return UserConnect.SelectBreakFastDayReport(PAR);
         }
         //绑定需要的打印相关的信息
         object GetDateData()

@@ -85,8 +85,7 @@ namespace Reports.View
         private object load_data()
         {
             // Par is passed as it stands at render time, so the latest picker values apply.
-            CheckInOrderTotal[] data = ServiceConnect.UserConnect.SelectCheckInOrderTotal(Par);
-            return data;
+            return ServiceConnect.UserConnect.SelectCheckInOrderTotal(Par);
         }
 
 

@@ -186,8 +186,7 @@ namespace Reports.View
         //报表填充
         object load_data()
         {
-            List<CheckinFeatRptModel> olist = u_list;
-            return olist;
+            return u_list;
         }
 
         object GetDateData()

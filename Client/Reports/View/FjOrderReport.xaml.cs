@@ -90,8 +90,7 @@ namespace Reports.View
         private object load_data()
         {
             // This reads Par at render time, so the current picker values are used.
-            FJOrderModel[] data = ServiceConnect.UserConnect.SelectFjOrder(Par);
-            return data;
+            return ServiceConnect.UserConnect.SelectFjOrder(Par);
         }
 
         private object GetDateData()

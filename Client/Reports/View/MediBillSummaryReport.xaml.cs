@@ -93,8 +93,7 @@ namespace Reports.View
         private object load_data()
         {
             // PAR is read at render time, including MediName from the agency text box.
-            UnitBillSummary[] data = ServiceConnect.HotelConnect.SelectMediBillSummary(PAR);
-            return data;
+            return ServiceConnect.HotelConnect.SelectMediBillSummary(PAR);
         }
 
 

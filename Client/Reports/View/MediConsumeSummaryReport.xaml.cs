@@ -101,8 +101,7 @@ namespace Reports.View
         private object load_data()
         {
             // This reads PAR at render time, so the latest dates and agency name apply.
-            UnitConsumeSummary[] data = ServiceConnect.HotelConnect.SelectMediConsumeSummary(PAR);
-            return data;
+            return ServiceConnect.HotelConnect.SelectMediConsumeSummary(PAR);
         }
 
 

@@ -83,8 +83,7 @@ namespace Reports.View
 
         private object load_data()
         {
-            var aa = HotelConnect.SelectMemberSettlementMonthReport(PAR);
-            return aa;
+            return HotelConnect.SelectMemberSettlementMonthReport(PAR);
         }
         /// <summary>
         /// A single-item list, because the report binds a header (month range and hotel name) as a

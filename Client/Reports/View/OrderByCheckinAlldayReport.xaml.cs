@@ -143,8 +143,7 @@ namespace Reports.View
             
             // The "1" argument picks full-day rooms; the free-room screen passes "4" to the same
             // query.
-            var a = Model.ServiceConnect.UserConnect.GetCheckInDetailByStandCode(begintime, endtime, "1", Common.CommonEnums.ReportHotelCode.ToString());
-            return a;
+            return Model.ServiceConnect.UserConnect.GetCheckInDetailByStandCode(begintime, endtime, "1", Common.CommonEnums.ReportHotelCode.ToString());
         }
 
 

@@ -129,8 +129,7 @@ namespace Reports.View
             }));
             
             // The "4" argument picks free rooms; the full-day screen passes "1" to the same query.
-            var a = Model.ServiceConnect.UserConnect.GetCheckInDetailByStandCode(begintime, endtime,"4", Common.CommonEnums.ReportHotelCode.ToString());
-            return a;
+            return Model.ServiceConnect.UserConnect.GetCheckInDetailByStandCode(begintime, endtime,"4", Common.CommonEnums.ReportHotelCode.ToString());
         }
 
 

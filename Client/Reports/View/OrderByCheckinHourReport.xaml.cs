@@ -140,8 +140,7 @@ namespace Reports.View
                 );
             // "2" selects the hourly-room check-ins. The special-room report passes "3" to the
             // same call.
-            CheckInDetail[] result = UserConnect.GetCheckInDetailByStandCode(begintime, endtime, "2", CommonEnums.ReportHotelCode.ToString());
-            return result;
+            return UserConnect.GetCheckInDetailByStandCode(begintime, endtime, "2", CommonEnums.ReportHotelCode.ToString());
         }
 
         private object GetDateData()

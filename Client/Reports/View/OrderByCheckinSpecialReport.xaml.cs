@@ -138,8 +138,7 @@ namespace Reports.View
                 );
             // "3" selects the special-room check-ins. The hourly-room report passes "2" to the
             // same call.
-            CheckInDetail[] result = UserConnect.GetCheckInDetailByStandCode(begintime, endtime, "3", CommonEnums.ReportHotelCode.ToString());
-            return result;
+            return UserConnect.GetCheckInDetailByStandCode(begintime, endtime, "3", CommonEnums.ReportHotelCode.ToString());
         }
 
         private object GetDateData()

@@ -102,8 +102,7 @@ namespace Reports.View
         }
         private object load_data()
         {
-            var aa = WareHouseConnect.SelectPutOutDetailReport(PAR);
-            return aa;
+            return WareHouseConnect.SelectPutOutDetailReport(PAR);
         }
         /// <summary>
         /// A single-item list, because the report binds a header (date range and hotel name) as a

@@ -75,8 +75,7 @@ namespace Reports.View
         }
         object load_data()
         {
-            UnitConsumeSummary[] Daylist = HotelConnect.SelectUnitConsumeSummary(PAR);
-            return Daylist;
+            return HotelConnect.SelectUnitConsumeSummary(PAR);
         }
         //绑定需要的打印相关的信息
         object GetDateData()

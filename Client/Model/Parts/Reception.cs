@@ -119,9 +119,9 @@ namespace Model.HotelService
 namespace CustomerManagement.Bussiness
 {
     /// <summary>The payments under one account number combined: the first payment and the total paid, which is what may be refunded.</summary>
-    public class cb<TAccount, TMoney>
+    public class CombinedPayments<TAccount, TMoney>
     {
-        public cb(TAccount thAccount, decimal? canRefund)
+        public CombinedPayments(TAccount thAccount, decimal? canRefund)
         {
             ThAccount = thAccount;
             CanRefund = canRefund;

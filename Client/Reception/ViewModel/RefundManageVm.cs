@@ -166,7 +166,7 @@ namespace Reception.ViewModel
                     refaccountlist = AllAccounts.Where(p => p.ThAccount._business_type == Constants.YYXM_JS_SK_AliPay || p.ThAccount._business_type == Constants.YYXM_JS_YJ_AliPay).ToList();
                 }
                 //合并相同账号
-                var combine = refaccountlist.GroupBy(x => x.ThAccount._custom_acc_no).Select(y => new cb<THAccounts, decimal?>(y.FirstOrDefault().ThAccount, y.Sum(l => l.ThAccount._money))).Where(z => z.CanRefund > 0).ToList();
+                var combine = refaccountlist.GroupBy(x => x.ThAccount._custom_acc_no).Select(y => new CombinedPayments<THAccounts, decimal?>(y.FirstOrDefault().ThAccount, y.Sum(l => l.ThAccount._money))).Where(z => z.CanRefund > 0).ToList();
                 // Payments were grouped by _custom_acc_no. The group total became the starting
                 // refundable amount, and groups whose total is not above zero were dropped.
                 // Example: payments of 100 and 50 from one account give 150 on the first record of
@@ -338,7 +338,7 @@ namespace Reception.ViewModel
                     refaccountlist = AllAccounts.Where(p => p.ThAccount._business_type == Constants.YYXM_JS_SK_WXinPay || p.ThAccount._business_type == Constants.YYXM_JS_YJ_WXinPay).ToList();
                 }
                 //合并相同账号
-                var combine = refaccountlist.GroupBy(x => x.ThAccount._custom_acc_no).Select(y => new cb<THAccounts, decimal?>(y.FirstOrDefault().ThAccount, y.Sum(l => l.ThAccount._money))).Where(z => z.CanRefund > 0).ToList();
+                var combine = refaccountlist.GroupBy(x => x.ThAccount._custom_acc_no).Select(y => new CombinedPayments<THAccounts, decimal?>(y.FirstOrDefault().ThAccount, y.Sum(l => l.ThAccount._money))).Where(z => z.CanRefund > 0).ToList();
                 // Payments from one _custom_acc_no were merged under the first record, and only
                 // totals above zero were kept. Example: 80 plus 20 gives 100.
                 foreach (var item in combine)

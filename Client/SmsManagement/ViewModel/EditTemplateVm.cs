@@ -156,9 +156,9 @@ namespace SmsManagement.ViewModel
                 }
 
                 CustomShowMessage.ShowMessageEventHandler showMessage1 = CustomShowMessage.ShowMessage;
-                EventHandlerArgs e1 = new EventHandlerArgs();
-                e1.Message = Constants.ERROR0;
-                showMessage1(null, e1);
+                EventHandlerArgs errorArgs = new EventHandlerArgs();
+                errorArgs.Message = Constants.ERROR0;
+                showMessage1(null, errorArgs);
 
                 return false;
             }

@@ -490,10 +490,10 @@ namespace MemberManagement.ViewModel
                     x._roomcharge = Math.Round(x._roomcharge.Value,2);
                 });
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
                 var temp = new EventHandlerArgs();
-                temp.Message = e1.Message;
+                temp.Message = ex.Message;
                 CustomShowMessage.ShowMessage(null, temp);
             }
         }
@@ -509,10 +509,10 @@ namespace MemberManagement.ViewModel
                 tuMember.TmPointLogObc = MemberConnect.SearchMPointLog(new TMPointLog(){_memberId = tuMember.TuMember._id});
 
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
                 var temp = new EventHandlerArgs();
-                temp.Message = e1.Message;
+                temp.Message = ex.Message;
                 CustomShowMessage.ShowMessage(null, temp);
             }
         }
@@ -524,10 +524,10 @@ namespace MemberManagement.ViewModel
             
                 tuMember.TmChangeCardLogObc = MemberConnect.SearchTMChangeCardLog(new TMChangeCardLog(){_memberId = tuMember.TuMember._id});
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
                 var temp = new EventHandlerArgs();
-                temp.Message = e1.Message;
+                temp.Message = ex.Message;
                 CustomShowMessage.ShowMessage(null, temp);
             }
         }
@@ -539,10 +539,10 @@ namespace MemberManagement.ViewModel
                 tuMember.TmPromotionLogObc = MemberConnect.SearchMPromotionLog(new TMPromotionLog(){_memberId = tuMember.TuMember._id});
                 UserConnect.SearchUMemberType(new TUMemberType());
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
                 var temp = new EventHandlerArgs();
-                temp.Message = e1.Message;
+                temp.Message = ex.Message;
                 CustomShowMessage.ShowMessage(null, temp);
             }
         }
@@ -553,10 +553,10 @@ namespace MemberManagement.ViewModel
             {
                 tuMember.TmPointExchangeLogObc = MemberConnect.SearchMPointExchangeLog(new TMPointExchangeLog(){_memberId = tuMember.TuMember._id});
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
                 var temp = new EventHandlerArgs();
-                temp.Message = e1.Message;
+                temp.Message = ex.Message;
                 CustomShowMessage.ShowMessage(null, temp);
             }
         }

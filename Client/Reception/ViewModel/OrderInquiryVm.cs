@@ -82,7 +82,7 @@ namespace Reception.ViewModel
 				SelectStandardType= StandardTypeList.FirstOrDefault(cc => cc.StandardName=="全部");
 				
 			}
-			catch(Exception e1)
+			catch(Exception ex)
 			{
 				CustomShowMessage.ShowMessageEventHandler onShowMessageEvent = CustomShowMessage.ShowMessage;
 				EventHandlerArgs eventHandlerArgs = new EventHandlerArgs();

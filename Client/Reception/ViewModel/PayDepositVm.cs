@@ -504,11 +504,11 @@ namespace Reception.ViewModel {
                             NoticeTxt = res;
                         }
                     }
-                    catch (Exception e1) {
-                        NoticeTxt = e1.Message;
+                    catch (Exception ex) {
+                        NoticeTxt = ex.Message;
                         CustomShowMessage.ShowMessage(null,
                             new EventHandlerArgs {
-                                Message = e1.Message
+                                Message = ex.Message
                             });
                         // On a failed scan payment the method returns before IsVerifyPassword is
                         // set, so that flag is set only after a call that did not throw.
@@ -550,11 +550,11 @@ namespace Reception.ViewModel {
                             NoticeTxt = res;
                         }
                     }
-                    catch (Exception e1) {
-                        NoticeTxt = e1.Message;
+                    catch (Exception ex) {
+                        NoticeTxt = ex.Message;
                         CustomShowMessage.ShowMessage(null,
                             new EventHandlerArgs {
-                                Message = e1.Message
+                                Message = ex.Message
                             });
                         return;
                     }

@@ -98,170 +98,170 @@ namespace Reports.View
             //获取当前日期
             HBusinessReports rpts = bc.QueryDays("日报", selectedDateValue);
             //合并本年日报表
-            BusinessByRptModels mmm = new BusinessByRptModels();
-            mmm.TableTitle = "当日发生";
+            BusinessByRptModels dayFigures = new BusinessByRptModels();
+            dayFigures.TableTitle = "当日发生";
             // The last-year figures come from the same BusinessByCompute instance, after
             // QueryDays. When there is no last-year report, every Old* field keeps its default, so
             // those columns show zero or empty.
             if (bc.HBusinessReportsLastYearByday != null) {
-                mmm.OldBusinissHandin = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.Revenues);
-                mmm.OldRoomRecharge = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.RoomRevenue);
-                mmm.OldRoomAllRecharge = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._full_room_fee);
-                mmm.OldRoomHalfRecharge = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._half_room_fee);
-                mmm.OldHourRoom = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._hour_room_fee);
-                mmm.OldRentDiscount = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._discount_room_fee);
-                mmm.OldExtraBedFee = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._extra_room_fee);
-                mmm.OldRoomBar = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.GuestRoomBar);
-                mmm.OldMiniBar = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._minbar_fee);
-                mmm.OldCateringfee = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._catering_fee);
-                mmm.OldBathroomItem = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._bathroom_fee);
-                mmm.OldCompensation = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._damages_fee);
-                mmm.OldMeeting = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._meeting_fee);
-                mmm.OldPhone = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._tel_fee);
-                mmm.OldOthera = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._others_fee);
-                mmm.OldGuestAccount = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.FrontGathering);
-                mmm.OldCash = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_cash);
-                mmm.OldBankCard = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_card);
-                mmm.OldCheck = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_cheque);
-                mmm.OldMemberCard = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_member_card);
-                mmm.OldBill = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_ledge);
-                mmm.OldFreeOrder = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_free);
-                mmm.OldVoucher = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_voucher);
-                mmm.OldOtherb = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_others);
-                mmm.OldThirdPartyCollection = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._third_consume);
-                mmm.OldReceptionBanlance = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.GuestAccount);
-                mmm.OldCurrentPeriod = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.GuestAccountCurr);
-                mmm.OldOldBanlance = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_old_balance);
-                mmm.OldFinance = Convert.ToDecimal(0);
-                mmm.OldMemberValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.MembershipValue);
-                mmm.OldCashValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_cash);
-                mmm.OldSwipeValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_card);
-                mmm.OldAliValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_ali);
-                mmm.OldWXinValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_wxin);
-                mmm.OldQTValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_others);
-                mmm.OldGivingValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_present);
-                mmm.OldMemberSavingComsumption = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.MemberPrepaidConsumption);
-                mmm.OldMemberCardNum = Convert.ToInt32(bc.HBusinessReportsLastYearByday.TuBusiness._member_count);
-                mmm.OldUnitAdvanceRecption = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.UnitMediAdvances);
-                mmm.OldUCash = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_cash);
-                mmm.OldUBankCard = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_card);
-                mmm.OldUCheck = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_cheque);
-                mmm.OldUAli = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_ali);
-                mmm.OldUWXin = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_wxin);
-                mmm.OldTransferReceivable = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TurnReceivable);
-                mmm.OldUnitBill = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._turn_receivables_unit);
-                mmm.OldAgencyBill = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._turn_receivables_medi);
-                mmm.OldReceivableBack = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.ReceivableRecovery);
-                mmm.OldRCarsh = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_cash);
-                mmm.OldRBankCard = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_card);
+                dayFigures.OldBusinissHandin = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.Revenues);
+                dayFigures.OldRoomRecharge = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.RoomRevenue);
+                dayFigures.OldRoomAllRecharge = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._full_room_fee);
+                dayFigures.OldRoomHalfRecharge = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._half_room_fee);
+                dayFigures.OldHourRoom = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._hour_room_fee);
+                dayFigures.OldRentDiscount = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._discount_room_fee);
+                dayFigures.OldExtraBedFee = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._extra_room_fee);
+                dayFigures.OldRoomBar = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.GuestRoomBar);
+                dayFigures.OldMiniBar = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._minbar_fee);
+                dayFigures.OldCateringfee = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._catering_fee);
+                dayFigures.OldBathroomItem = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._bathroom_fee);
+                dayFigures.OldCompensation = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._damages_fee);
+                dayFigures.OldMeeting = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._meeting_fee);
+                dayFigures.OldPhone = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._tel_fee);
+                dayFigures.OldOthera = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._others_fee);
+                dayFigures.OldGuestAccount = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.FrontGathering);
+                dayFigures.OldCash = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_cash);
+                dayFigures.OldBankCard = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_card);
+                dayFigures.OldCheck = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_cheque);
+                dayFigures.OldMemberCard = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_member_card);
+                dayFigures.OldBill = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_ledge);
+                dayFigures.OldFreeOrder = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_free);
+                dayFigures.OldVoucher = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_voucher);
+                dayFigures.OldOtherb = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_others);
+                dayFigures.OldThirdPartyCollection = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._third_consume);
+                dayFigures.OldReceptionBanlance = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.GuestAccount);
+                dayFigures.OldCurrentPeriod = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.GuestAccountCurr);
+                dayFigures.OldOldBanlance = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._stage_old_balance);
+                dayFigures.OldFinance = Convert.ToDecimal(0);
+                dayFigures.OldMemberValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.MembershipValue);
+                dayFigures.OldCashValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_cash);
+                dayFigures.OldSwipeValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_card);
+                dayFigures.OldAliValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_ali);
+                dayFigures.OldWXinValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_wxin);
+                dayFigures.OldQTValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_others);
+                dayFigures.OldGivingValue = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._member_present);
+                dayFigures.OldMemberSavingComsumption = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.MemberPrepaidConsumption);
+                dayFigures.OldMemberCardNum = Convert.ToInt32(bc.HBusinessReportsLastYearByday.TuBusiness._member_count);
+                dayFigures.OldUnitAdvanceRecption = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.UnitMediAdvances);
+                dayFigures.OldUCash = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_cash);
+                dayFigures.OldUBankCard = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_card);
+                dayFigures.OldUCheck = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_cheque);
+                dayFigures.OldUAli = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_ali);
+                dayFigures.OldUWXin = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._unit_medi_wxin);
+                dayFigures.OldTransferReceivable = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TurnReceivable);
+                dayFigures.OldUnitBill = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._turn_receivables_unit);
+                dayFigures.OldAgencyBill = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._turn_receivables_medi);
+                dayFigures.OldReceivableBack = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.ReceivableRecovery);
+                dayFigures.OldRCarsh = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_cash);
+                dayFigures.OldRBankCard = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_card);
                 // The cheque column also takes WeChat, Alipay and custom ("zdy") recoveries. For
                 // example, 100 + 20 + 30 + null gives 150. The ?? 0 keeps a missing part from
                 // affecting the total.
-                mmm.OldRCheck = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_cheque??0) +
+                dayFigures.OldRCheck = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_cheque??0) +
                                 Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_wechat_pay??0) +
                                 Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_ali_pay??0)  +
                                 Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._receivable_recovery_zdy??0);
-                mmm.OldRoomSalesStatistic = Convert.ToSingle(0);
-                mmm.OldTotalRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._all_room_total);
-                mmm.OldRepairRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._repair_room_total);
-                mmm.OldForSaleRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._available_room_total);
-                mmm.OldSoldRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.RoomSalesNum);
-                mmm.OldFITRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._private_room_total);
-                mmm.OldTeamRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._team_room_total);
-                mmm.OldTRentRate = Convert.ToSingle(bc.HBusinessReportsLastYearByday.OccupancyOfSum);
-                mmm.OldARentRate = Convert.ToSingle(bc.HBusinessReportsLastYearByday.OccupancyOfAvailable);
-                mmm.OldRoomChargeIncome = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.RoomRevenue);
-                mmm.OldAveRoomCharge = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.AveragePrice);
-                mmm.OldAverageYield = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.AverageRevenue);
-                mmm.OldAgencyCommission = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._commission);
-                mmm.OldAliPay = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._ali_pay);
-                mmm.OldWeChatPay = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._wechat_pay);
+                dayFigures.OldRoomSalesStatistic = Convert.ToSingle(0);
+                dayFigures.OldTotalRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._all_room_total);
+                dayFigures.OldRepairRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._repair_room_total);
+                dayFigures.OldForSaleRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._available_room_total);
+                dayFigures.OldSoldRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.RoomSalesNum);
+                dayFigures.OldFITRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._private_room_total);
+                dayFigures.OldTeamRoom = Convert.ToSingle(bc.HBusinessReportsLastYearByday.TuBusiness._team_room_total);
+                dayFigures.OldTRentRate = Convert.ToSingle(bc.HBusinessReportsLastYearByday.OccupancyOfSum);
+                dayFigures.OldARentRate = Convert.ToSingle(bc.HBusinessReportsLastYearByday.OccupancyOfAvailable);
+                dayFigures.OldRoomChargeIncome = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.RoomRevenue);
+                dayFigures.OldAveRoomCharge = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.AveragePrice);
+                dayFigures.OldAverageYield = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.AverageRevenue);
+                dayFigures.OldAgencyCommission = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._commission);
+                dayFigures.OldAliPay = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._ali_pay);
+                dayFigures.OldWeChatPay = Convert.ToDecimal(bc.HBusinessReportsLastYearByday.TuBusiness._wechat_pay);
             }
             if (rpts != null && rpts.TuBusiness != null)
             {
                 // A missing business date, start time or end time is shown as the current moment
                 // rather than left empty.
-                mmm.QueryDate = rpts.TuBusiness._business_date == null ? DateTime.Now : DateTime.Parse(rpts.TuBusiness._business_date.ToString());
-                mmm.StartTime = rpts.TuBusiness._business_start_datetime == null ? DateTime.Now : DateTime.Parse(rpts.TuBusiness._business_start_datetime.ToString());
-                mmm.EndTime = rpts.TuBusiness._business_end_datetime == null ? DateTime.Now : DateTime.Parse(rpts.TuBusiness._business_end_datetime.ToString());
+                dayFigures.QueryDate = rpts.TuBusiness._business_date == null ? DateTime.Now : DateTime.Parse(rpts.TuBusiness._business_date.ToString());
+                dayFigures.StartTime = rpts.TuBusiness._business_start_datetime == null ? DateTime.Now : DateTime.Parse(rpts.TuBusiness._business_start_datetime.ToString());
+                dayFigures.EndTime = rpts.TuBusiness._business_end_datetime == null ? DateTime.Now : DateTime.Parse(rpts.TuBusiness._business_end_datetime.ToString());
 
-                mmm.Hotel = "营业日报";
-                mmm.BusinissHandin = Convert.ToDecimal(rpts.Revenues);
-                mmm.RoomRecharge = Convert.ToDecimal(rpts.RoomRevenue);
-                mmm.RoomAllRecharge = Convert.ToDecimal(rpts.TuBusiness._full_room_fee);
-                mmm.RoomHalfRecharge = Convert.ToDecimal(rpts.TuBusiness._half_room_fee);
-                mmm.HourRoom = Convert.ToDecimal(rpts.TuBusiness._hour_room_fee);
-                mmm.RentDiscount = Convert.ToDecimal(rpts.TuBusiness._discount_room_fee);
-                mmm.ExtraBedFee = Convert.ToDecimal(rpts.TuBusiness._extra_room_fee);
-                mmm.RoomBar = Convert.ToDecimal(rpts.GuestRoomBar);
-                mmm.MiniBar = Convert.ToDecimal(rpts.TuBusiness._minbar_fee);
-                mmm.cateringBar = Convert.ToDecimal(rpts.TuBusiness._catering_fee);
-                mmm.BathroomItem = Convert.ToDecimal(rpts.TuBusiness._bathroom_fee);
-                mmm.Compensation = Convert.ToDecimal(rpts.TuBusiness._damages_fee);
-                mmm.Meeting = Convert.ToDecimal(rpts.TuBusiness._meeting_fee);
-                mmm.Phone = Convert.ToDecimal(rpts.TuBusiness._tel_fee);
-                mmm.Othera = Convert.ToDecimal(rpts.TuBusiness._others_fee);
-                mmm.GuestAccount = Convert.ToDecimal(rpts.FrontGathering);
-                mmm.Cash = Convert.ToDecimal(rpts.TuBusiness._stage_cash);
-                mmm.BankCard = Convert.ToDecimal(rpts.TuBusiness._stage_card);
-                mmm.Check = Convert.ToDecimal(rpts.TuBusiness._stage_cheque);
-                mmm.MemberCard = Convert.ToDecimal(rpts.TuBusiness._stage_member_card);
-                mmm.Bill = Convert.ToDecimal(rpts.TuBusiness._stage_ledge);
-                mmm.FreeOrder = Convert.ToDecimal(rpts.TuBusiness._stage_free);
-                mmm.Voucher = Convert.ToDecimal(rpts.TuBusiness._stage_voucher);
-                mmm.Otherb = Convert.ToDecimal(rpts.TuBusiness._stage_others);
-                mmm.ThirdPartyCollection = Convert.ToDecimal(rpts.TuBusiness._third_consume);
-                mmm.ReceptionBanlance = Convert.ToDecimal(rpts.GuestAccount);
-                mmm.CurrentPeriod = Convert.ToDecimal(rpts.GuestAccountCurr);
-                mmm.OldBanlance = Convert.ToDecimal(rpts.TuBusiness._stage_old_balance);
-                mmm.Finance = Convert.ToDecimal(0);
+                dayFigures.Hotel = "营业日报";
+                dayFigures.BusinissHandin = Convert.ToDecimal(rpts.Revenues);
+                dayFigures.RoomRecharge = Convert.ToDecimal(rpts.RoomRevenue);
+                dayFigures.RoomAllRecharge = Convert.ToDecimal(rpts.TuBusiness._full_room_fee);
+                dayFigures.RoomHalfRecharge = Convert.ToDecimal(rpts.TuBusiness._half_room_fee);
+                dayFigures.HourRoom = Convert.ToDecimal(rpts.TuBusiness._hour_room_fee);
+                dayFigures.RentDiscount = Convert.ToDecimal(rpts.TuBusiness._discount_room_fee);
+                dayFigures.ExtraBedFee = Convert.ToDecimal(rpts.TuBusiness._extra_room_fee);
+                dayFigures.RoomBar = Convert.ToDecimal(rpts.GuestRoomBar);
+                dayFigures.MiniBar = Convert.ToDecimal(rpts.TuBusiness._minbar_fee);
+                dayFigures.cateringBar = Convert.ToDecimal(rpts.TuBusiness._catering_fee);
+                dayFigures.BathroomItem = Convert.ToDecimal(rpts.TuBusiness._bathroom_fee);
+                dayFigures.Compensation = Convert.ToDecimal(rpts.TuBusiness._damages_fee);
+                dayFigures.Meeting = Convert.ToDecimal(rpts.TuBusiness._meeting_fee);
+                dayFigures.Phone = Convert.ToDecimal(rpts.TuBusiness._tel_fee);
+                dayFigures.Othera = Convert.ToDecimal(rpts.TuBusiness._others_fee);
+                dayFigures.GuestAccount = Convert.ToDecimal(rpts.FrontGathering);
+                dayFigures.Cash = Convert.ToDecimal(rpts.TuBusiness._stage_cash);
+                dayFigures.BankCard = Convert.ToDecimal(rpts.TuBusiness._stage_card);
+                dayFigures.Check = Convert.ToDecimal(rpts.TuBusiness._stage_cheque);
+                dayFigures.MemberCard = Convert.ToDecimal(rpts.TuBusiness._stage_member_card);
+                dayFigures.Bill = Convert.ToDecimal(rpts.TuBusiness._stage_ledge);
+                dayFigures.FreeOrder = Convert.ToDecimal(rpts.TuBusiness._stage_free);
+                dayFigures.Voucher = Convert.ToDecimal(rpts.TuBusiness._stage_voucher);
+                dayFigures.Otherb = Convert.ToDecimal(rpts.TuBusiness._stage_others);
+                dayFigures.ThirdPartyCollection = Convert.ToDecimal(rpts.TuBusiness._third_consume);
+                dayFigures.ReceptionBanlance = Convert.ToDecimal(rpts.GuestAccount);
+                dayFigures.CurrentPeriod = Convert.ToDecimal(rpts.GuestAccountCurr);
+                dayFigures.OldBanlance = Convert.ToDecimal(rpts.TuBusiness._stage_old_balance);
+                dayFigures.Finance = Convert.ToDecimal(0);
 
-                mmm.MemberValue = Convert.ToDecimal(rpts.MembershipValue);
-                mmm.CashValue = Convert.ToDecimal(rpts.TuBusiness._member_cash);
-                mmm.SwipeValue = Convert.ToDecimal(rpts.TuBusiness._member_card);
-                mmm.GivingValue = Convert.ToDecimal(rpts.TuBusiness._member_present);
-                mmm.AliValue = Convert.ToDecimal(rpts.TuBusiness._member_ali);
-                mmm.WXinValue = Convert.ToDecimal(rpts.TuBusiness._member_wxin);
-                mmm.QTValue = Convert.ToDecimal(rpts.TuBusiness._member_others);
-                mmm.MemberSavingComsumption = Convert.ToDecimal(rpts.MemberPrepaidConsumption);
-                mmm.MemberCardNum = Convert.ToInt32(rpts.TuBusiness._member_count);
-                mmm.UnitAdvanceRecption = Convert.ToDecimal(rpts.UnitMediAdvances);
-                mmm.UCash = Convert.ToDecimal(rpts.TuBusiness._unit_medi_cash);
-                mmm.UBankCard = Convert.ToDecimal(rpts.TuBusiness._unit_medi_card);
-                mmm.UCheck = Convert.ToDecimal(rpts.TuBusiness._unit_medi_cheque);
-                mmm.UAli = Convert.ToDecimal(rpts.TuBusiness._unit_medi_ali);
-                mmm.UWXin = Convert.ToDecimal(rpts.TuBusiness._unit_medi_wxin);
-                mmm.TransferReceivable = Convert.ToDecimal(rpts.TurnReceivable);
-                mmm.UnitBill = Convert.ToDecimal(rpts.TuBusiness._turn_receivables_unit);
-                mmm.AgencyBill = Convert.ToDecimal(rpts.TuBusiness._turn_receivables_medi);
-                mmm.ReceivableBack = Convert.ToDecimal(rpts.ReceivableRecovery);
-                mmm.RCarsh = Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_cash);
-                mmm.RBankCard = Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_card);
+                dayFigures.MemberValue = Convert.ToDecimal(rpts.MembershipValue);
+                dayFigures.CashValue = Convert.ToDecimal(rpts.TuBusiness._member_cash);
+                dayFigures.SwipeValue = Convert.ToDecimal(rpts.TuBusiness._member_card);
+                dayFigures.GivingValue = Convert.ToDecimal(rpts.TuBusiness._member_present);
+                dayFigures.AliValue = Convert.ToDecimal(rpts.TuBusiness._member_ali);
+                dayFigures.WXinValue = Convert.ToDecimal(rpts.TuBusiness._member_wxin);
+                dayFigures.QTValue = Convert.ToDecimal(rpts.TuBusiness._member_others);
+                dayFigures.MemberSavingComsumption = Convert.ToDecimal(rpts.MemberPrepaidConsumption);
+                dayFigures.MemberCardNum = Convert.ToInt32(rpts.TuBusiness._member_count);
+                dayFigures.UnitAdvanceRecption = Convert.ToDecimal(rpts.UnitMediAdvances);
+                dayFigures.UCash = Convert.ToDecimal(rpts.TuBusiness._unit_medi_cash);
+                dayFigures.UBankCard = Convert.ToDecimal(rpts.TuBusiness._unit_medi_card);
+                dayFigures.UCheck = Convert.ToDecimal(rpts.TuBusiness._unit_medi_cheque);
+                dayFigures.UAli = Convert.ToDecimal(rpts.TuBusiness._unit_medi_ali);
+                dayFigures.UWXin = Convert.ToDecimal(rpts.TuBusiness._unit_medi_wxin);
+                dayFigures.TransferReceivable = Convert.ToDecimal(rpts.TurnReceivable);
+                dayFigures.UnitBill = Convert.ToDecimal(rpts.TuBusiness._turn_receivables_unit);
+                dayFigures.AgencyBill = Convert.ToDecimal(rpts.TuBusiness._turn_receivables_medi);
+                dayFigures.ReceivableBack = Convert.ToDecimal(rpts.ReceivableRecovery);
+                dayFigures.RCarsh = Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_cash);
+                dayFigures.RBankCard = Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_card);
 
                 // Same combination as the last-year column: cheque, WeChat, Alipay and custom
                 // recoveries are summed, and a null part counts as 0.
-                mmm.RCheck = Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_cheque ?? 0) +
+                dayFigures.RCheck = Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_cheque ?? 0) +
                              Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_wechat_pay ?? 0) +
                              Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_ali_pay ?? 0) +
                              Convert.ToDecimal(rpts.TuBusiness._receivable_recovery_zdy ?? 0);
 
-                mmm.RoomSalesStatistic = (float)0;
-                mmm.TotalRoom = Convert.ToSingle(rpts.TuBusiness._all_room_total);
-                mmm.RepairRoom = Convert.ToSingle(rpts.TuBusiness._repair_room_total);
-                mmm.ForSaleRoom = Convert.ToSingle(rpts.TuBusiness._available_room_total);
-                mmm.SoldRoom = Convert.ToSingle(rpts.RoomSalesNum);
-                mmm.FITRoom = Convert.ToSingle(rpts.TuBusiness._private_room_total);
-                mmm.TeamRoom = Convert.ToSingle(rpts.TuBusiness._team_room_total);
-                mmm.TRentRate = Convert.ToSingle(rpts.OccupancyOfSum);
-                mmm.ARentRate = Convert.ToSingle(rpts.OccupancyOfAvailable);
-                mmm.RoomChargeIncome = Convert.ToDecimal(rpts.RoomRevenue);
-                mmm.AveRoomCharge = Convert.ToDecimal(rpts.AveragePrice);
-                mmm.AverageYield = Convert.ToDecimal(rpts.AverageRevenue);
-                mmm.AgencyCommission = Convert.ToDecimal(rpts.TuBusiness._commission);
-                mmm.AliPay = Convert.ToDecimal(rpts.TuBusiness._ali_pay);
-                mmm.WeChatPay = Convert.ToDecimal(rpts.TuBusiness._wechat_pay);
+                dayFigures.RoomSalesStatistic = (float)0;
+                dayFigures.TotalRoom = Convert.ToSingle(rpts.TuBusiness._all_room_total);
+                dayFigures.RepairRoom = Convert.ToSingle(rpts.TuBusiness._repair_room_total);
+                dayFigures.ForSaleRoom = Convert.ToSingle(rpts.TuBusiness._available_room_total);
+                dayFigures.SoldRoom = Convert.ToSingle(rpts.RoomSalesNum);
+                dayFigures.FITRoom = Convert.ToSingle(rpts.TuBusiness._private_room_total);
+                dayFigures.TeamRoom = Convert.ToSingle(rpts.TuBusiness._team_room_total);
+                dayFigures.TRentRate = Convert.ToSingle(rpts.OccupancyOfSum);
+                dayFigures.ARentRate = Convert.ToSingle(rpts.OccupancyOfAvailable);
+                dayFigures.RoomChargeIncome = Convert.ToDecimal(rpts.RoomRevenue);
+                dayFigures.AveRoomCharge = Convert.ToDecimal(rpts.AveragePrice);
+                dayFigures.AverageYield = Convert.ToDecimal(rpts.AverageRevenue);
+                dayFigures.AgencyCommission = Convert.ToDecimal(rpts.TuBusiness._commission);
+                dayFigures.AliPay = Convert.ToDecimal(rpts.TuBusiness._ali_pay);
+                dayFigures.WeChatPay = Convert.ToDecimal(rpts.TuBusiness._wechat_pay);
             }
-            blist.Add(mmm);
+            blist.Add(dayFigures);
             return blist;
         }
 

@@ -113,8 +113,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uMember.HotelCode = hotelCode;
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.QueryTuMemberHis(uMember);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.QueryTuMemberHis(uMember);
             }
             catch (Exception ex)
             {
@@ -133,8 +132,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uMember.HotelCode = hotelCode;
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.QueryTuMembeRecharge(uMember);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.QueryTuMembeRecharge(uMember);
             }
             catch (Exception ex)
             {
@@ -628,8 +626,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try 
 	        {	        
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.UMedRakeBackBusiness.QueryUMedRakeBack(hasTable);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UMedRakeBackBusiness.QueryUMedRakeBack(hasTable);
 	        }
 	        catch (Exception ex)
 	        {

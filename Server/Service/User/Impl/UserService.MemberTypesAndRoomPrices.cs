@@ -515,8 +515,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string HotelCode = User.GetUser().HotelCode;
                 uMemberType.HotelCode = HotelCode;
-                IList<Hashtable> ilHashtables = BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.QueryUMemberType(uMemberType);
-                return ilHashtables;
+                return BusinessDataAccessFacade.BusinessFacade.UMemberTypeBusiness.QueryUMemberType(uMemberType);
             }
             catch (Exception ex)
             {
@@ -614,8 +613,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
             try
             {
-                IList<Hashtable> ilHashtables = BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.QueryURoomPrice(uRoomPrice);
-                return ilHashtables;
+                return BusinessDataAccessFacade.BusinessFacade.URoomPriceBusiness.QueryURoomPrice(uRoomPrice);
             }
             catch (Exception ex)
             {

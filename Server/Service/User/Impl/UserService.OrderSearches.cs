@@ -232,8 +232,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uOrder.Hotelcode = hotelCode;
-                IList<Hashtable> Lists = BusinessDataAccessFacade.BusinessFacade.UOrderBusiness.SearchOrderByOrderRela(uOrder);
-                return Lists;
+                return BusinessDataAccessFacade.BusinessFacade.UOrderBusiness.SearchOrderByOrderRela(uOrder);
             }
             catch (Exception ex)
             {
@@ -252,8 +251,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uOrder.Hotelcode = hotelCode;
-                IList<Hashtable> Lists = BusinessDataAccessFacade.BusinessFacade.UOrderBusiness.SearchOrderInfo(uOrder);
-                return Lists;
+                return BusinessDataAccessFacade.BusinessFacade.UOrderBusiness.SearchOrderInfo(uOrder);
             }
             catch (Exception ex)
             {
@@ -350,8 +348,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uOrderRela.Hotelcode = hotelCode;
-                IList<Hashtable> Lists = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchOrderByRelaCode(uOrderRela);
-                return Lists;
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchOrderByRelaCode(uOrderRela);
             }
             catch (Exception ex)
             {
@@ -372,8 +369,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     uOrderRela.Hotelcode = Common.User.GetUser().HotelCode;
                 }
-                IList<Hashtable> Lists = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUAccountOtherDeatil(uOrderRela);
-                return Lists;
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUAccountOtherDeatil(uOrderRela);
             }
             catch (Exception ex)
             {
@@ -386,8 +382,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 uOrderRela.Hotelcode = hotelCode;
-                IList<Hashtable> Lists = BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUHistoryRelaCode(uOrderRela);
-                return Lists;
+                return BusinessDataAccessFacade.BusinessFacade.UOrderRelaBusiness.SearchUHistoryRelaCode(uOrderRela);
             }
             catch (Exception ex)
             {

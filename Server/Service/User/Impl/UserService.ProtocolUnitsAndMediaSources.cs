@@ -366,8 +366,7 @@ namespace MELREVIO.Server.Service.User.Impl
             try {
                 string hotelCode = UserService_Common.GetUser().HotelCode;
                 uProtocolUnit.HotelCode = hotelCode;
-                IList<Hashtable> uProtocolUnitList = BusinessFacade.UProtocolUnitBusiness.QueryUProtocolUnit(uProtocolUnit);
-                return uProtocolUnitList;
+                return BusinessFacade.UProtocolUnitBusiness.QueryUProtocolUnit(uProtocolUnit);
 
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
@@ -387,8 +386,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     uProtocolUnit.HotelCode = hotelCode;
                 }
 
-                IList<Hashtable> uProtocolUnitList = BusinessFacade.UProtocolUnitBusiness.QueryUProtocolUnitFeat(uProtocolUnit);
-                return uProtocolUnitList;
+                return BusinessFacade.UProtocolUnitBusiness.QueryUProtocolUnitFeat(uProtocolUnit);
 
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
@@ -614,8 +612,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     uMedi.HotelCode = hotelCode;
                 }
                 uMedi.IsDisable = 0;//删除标记，0启用，1为禁用      
-                IList<Hashtable> uMediList = BusinessFacade.UMediBusiness.QueryUMediFeat(uMedi);
-                return uMediList;
+                return BusinessFacade.UMediBusiness.QueryUMediFeat(uMedi);
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
             }
@@ -626,8 +623,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 string hotelCode = UserService_Common.GetUser().HotelCode;
                 uMedi.HotelCode = hotelCode;
                 uMedi.IsDisable = 0;//删除标记，0启用，1为禁用      
-                IList<Hashtable> uMediList = BusinessFacade.UMediBusiness.QueryUMedi(uMedi);
-                return uMediList;
+                return BusinessFacade.UMediBusiness.QueryUMedi(uMedi);
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
             }
@@ -641,8 +637,7 @@ namespace MELREVIO.Server.Service.User.Impl
         public IList<Hashtable> QueryUMedi_third(TUMedi uMedi) {
             try {
                 uMedi.IsDisable = 0;
-                IList<Hashtable> uMediList = BusinessFacade.UMediBusiness.QueryUMedi(uMedi);
-                return uMediList;
+                return BusinessFacade.UMediBusiness.QueryUMedi(uMedi);
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
             }
@@ -658,8 +653,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 string hotelCode = UserService_Common.GetUser().HotelCode;
                 uMedi.HotelCode = hotelCode;
                 uMedi.IsDisable = 0;//删除标记，0启用，1为禁用
-                IList<Hashtable> uMediList = BusinessFacade.UMediBusiness.QuerUMediAccount(uMedi);
-                return uMediList;
+                return BusinessFacade.UMediBusiness.QuerUMediAccount(uMedi);
             } catch (Exception ex) {
                 throw new Exception(ex.Message);
             }

@@ -221,8 +221,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     var hotelcode = User.GetUser().HotelCode;
                     uReserve.Hotelcode=hotelcode;
                 }
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.UReserveRoomBusiness.SelectDestineRoom(uReserve,"");
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UReserveRoomBusiness.SelectDestineRoom(uReserve,"");
             }
             catch (Exception ex)
             {
@@ -346,8 +345,7 @@ namespace MELREVIO.Server.Service.User.Impl
                     var hotelcode = User.GetUser().HotelCode;
                     uReserveRoom.Hotelcode = hotelcode;
                 }
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.UReserveRoomBusiness.SearchUReserveRoom(uReserveRoom);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UReserveRoomBusiness.SearchUReserveRoom(uReserveRoom);
             }
             catch (Exception ex)
             {
@@ -361,8 +359,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 var hotelcode = User.GetUser().HotelCode;
                 uReserveRoom.Hotelcode = hotelcode;
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.UReserveRoomBusiness.QueryUReserveRoom(uReserveRoom);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.UReserveRoomBusiness.QueryUReserveRoom(uReserveRoom);
             }
             catch (Exception ex)
             {

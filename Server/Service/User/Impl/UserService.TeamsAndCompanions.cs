@@ -604,8 +604,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
         public IList<Hashtable> QueryUTogether(TUTogether uTogether)
         {
-             IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.UTogetherBusiness.QueryUTogether(uTogether);
-             return list;
+             return BusinessDataAccessFacade.BusinessFacade.UTogetherBusiness.QueryUTogether(uTogether);
         }
 
         public bool DeleteUTogether(TUTogether uTogether)

@@ -102,8 +102,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 uMedi.HotelCode = hotelCode;
                 uMedi.IsDisable = 0;
-                IList<Hashtable> uMediList = BusinessDataAccessFacade.BusinessFacade.UMediBusiness.QueryOTAAttcoun(uMedi);
-                return uMediList;
+                return BusinessDataAccessFacade.BusinessFacade.UMediBusiness.QueryOTAAttcoun(uMedi);
             }
             catch (Exception ex)
             {
@@ -286,8 +285,7 @@ namespace MELREVIO.Server.Service.User.Impl
         /// <returns>协议单位list</returns>
         public IList<UnitPerformanceTotal> SelectUnitPerformanceTotal(TUProtocolUnit rip)
         {
-            IList<UnitPerformanceTotal> u = BusinessDataAccessFacade.BusinessFacade.UProtocolUnitBusiness.SelectUnitPerformanceTotal(rip);
-            return u;
+            return BusinessDataAccessFacade.BusinessFacade.UProtocolUnitBusiness.SelectUnitPerformanceTotal(rip);
         }
         #endregion
 
@@ -374,8 +372,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 ht.Add("InTime1", uReserve.InTime1);
                 ht.Add("InTime2", uReserve.InTime2);
 
-                IList<Hashtable> uReserveList = BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.SelectDestineRoomAmount(ht);
-                return uReserveList;
+                return BusinessDataAccessFacade.BusinessFacade.UReserveBusiness.SelectDestineRoomAmount(ht);
             }
             catch (Exception ex)
             {

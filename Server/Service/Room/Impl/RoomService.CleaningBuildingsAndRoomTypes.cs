@@ -352,8 +352,7 @@ public partial class RoomService : BaseService, IRRoomService, IRBuildingService
         try {
             var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             rBuilding.HotelCode = hotelCode;
-            IList<Hashtable> list = BusinessFacade.RBuildingBusiness.QueryRBuilding(rBuilding);
-            return list;
+            return BusinessFacade.RBuildingBusiness.QueryRBuilding(rBuilding);
         } catch (Exception ex) {
             throw new Exception(ex.Message);
         }
@@ -524,8 +523,7 @@ public partial class RoomService : BaseService, IRRoomService, IRBuildingService
         try {
             var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             rRoomType.HotelCode = hotelCode;
-            IList<Hashtable> list = BusinessFacade.RRoomTypeBusiness.QueryRRoomType(rRoomType);
-            return list;
+            return BusinessFacade.RRoomTypeBusiness.QueryRRoomType(rRoomType);
         } catch (Exception ex) {
             throw new Exception(ex.Message);
         }
@@ -540,8 +538,7 @@ public partial class RoomService : BaseService, IRRoomService, IRBuildingService
         try {
             var hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             rRoomType.HotelCode = hotelCode;
-            IList<Hashtable> list = BusinessFacade.RRoomTypeBusiness.SelectAllStandardByRoomType(rRoomType);
-            return list;
+            return BusinessFacade.RRoomTypeBusiness.SelectAllStandardByRoomType(rRoomType);
         } catch (Exception ex) {
             throw new Exception(ex.Message);
         }

@@ -137,8 +137,7 @@ namespace MELREVIO.Server.Service.Room.Impl
                 //业务逻辑处理
                 string hotelCode = User.GetUser().HotelCode;
                 uLeaseManger.HotelCode = hotelCode;
-                IList<Hashtable> re = BusinessFacade.ULeaseMangerBusiness.QueryULeaseManger(uLeaseManger);
-                return re;
+                return BusinessFacade.ULeaseMangerBusiness.QueryULeaseManger(uLeaseManger);
             }
             catch (Exception e)
             {

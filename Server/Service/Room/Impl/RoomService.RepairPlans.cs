@@ -261,8 +261,7 @@ namespace MELREVIO.Server.Service.Room.Impl
             {
                 string hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 rRepairPlan.HotelCode = hotelCode;
-                IList<Hashtable> models = BusinessDataAccessFacade.BusinessFacade.RRepairPlanBusiness.QueryRRepairPlan(rRepairPlan);
-                return models;
+                return BusinessDataAccessFacade.BusinessFacade.RRepairPlanBusiness.QueryRRepairPlan(rRepairPlan);
             }
             catch (Exception e)
             {

@@ -518,9 +518,7 @@ namespace MELREVIO.Server.Service.Room.Impl
 
         private IList<Hashtable> GetLianFangBalance(String hotelCode)
         {
-            IList<Hashtable> fanerbaos = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.GetLianFangBalance(hotelCode);
-         
-            return fanerbaos;
+            return BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.GetLianFangBalance(hotelCode);
         }
 
         #region 房态变化日志
@@ -563,9 +561,7 @@ namespace MELREVIO.Server.Service.Room.Impl
             {
                 String hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 rRoomStateLog.HotelCode = hotelCode;
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.RRoomStateLogBusiness.QueryRRoomStateLog(rRoomStateLog);
-
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.RRoomStateLogBusiness.QueryRRoomStateLog(rRoomStateLog);
             }
             catch (Exception e)
             {
@@ -657,9 +653,7 @@ namespace MELREVIO.Server.Service.Room.Impl
             {
                 String hotelCode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
                 rAnomaly.HotelCode = hotelCode;
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.RAnomalyBusiness.QueryRAnomaly(rAnomaly);
-
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.RAnomalyBusiness.QueryRAnomaly(rAnomaly);
             }
             catch (Exception e)
             {

@@ -211,8 +211,7 @@ namespace MELREVIO.Server.Service.Market.Impl
             {
                 string hotelCode = User.GetUser().HotelCode;
                 mAccrule.HotelCode = hotelCode;
-                IList<Hashtable> list = BusinessDataAccessFacade.BusinessFacade.MAccruleBusiness.QueryMAccrule(mAccrule);
-                return list;
+                return BusinessDataAccessFacade.BusinessFacade.MAccruleBusiness.QueryMAccrule(mAccrule);
             }
             catch (Exception ex)
             {

@@ -950,8 +950,7 @@ namespace MELREVIO.Server.Service.Member.Impl
         {
             try
             {
-                IList<Hashtable> activityList = BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryTMActivities(new TMActivities() { Id = mTMActivities.Id, HotelCode = mTMActivities.HotelCode });
-                return activityList;
+                return BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryTMActivities(new TMActivities() { Id = mTMActivities.Id, HotelCode = mTMActivities.HotelCode });
             }
             catch (Exception ex)
             {
@@ -968,8 +967,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                 {
                     mTMActivities.HotelCode = Service.Common.User.GetUser().HotelCode;
                 }
-                IList<Hashtable> activityList = BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryEffectiveTMActivities(new TMActivities() { HotelCode = mTMActivities.HotelCode, CardTypeId = mTMActivities.CardTypeId, ActivityType = mTMActivities.ActivityType });
-                return activityList;
+                return BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryEffectiveTMActivities(new TMActivities() { HotelCode = mTMActivities.HotelCode, CardTypeId = mTMActivities.CardTypeId, ActivityType = mTMActivities.ActivityType });
             }
             catch (Exception ex)
             {
@@ -984,8 +982,7 @@ namespace MELREVIO.Server.Service.Member.Impl
                 {
                     mTMActivities.HotelCode = Service.Common.User.GetUser().HotelCode;
                 }
-                IList<Hashtable> activityList = BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryTmPointExchangeRule(new TMActivities() { Id = mTMActivities.Id, HotelCode = mTMActivities.HotelCode, ActivityType = mTMActivities.ActivityType });
-                return activityList;
+                return BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryTmPointExchangeRule(new TMActivities() { Id = mTMActivities.Id, HotelCode = mTMActivities.HotelCode, ActivityType = mTMActivities.ActivityType });
             }
             catch (Exception ex)
             {
@@ -1163,8 +1160,7 @@ namespace MELREVIO.Server.Service.Member.Impl
             string hotelcode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             try
             {
-                IList<Hashtable> pointList = BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryTMPointAccrule(new TMActivities() { Id = mTMActivities.Id, HotelCode = hotelcode, ActivityType = mTMActivities.ActivityType });
-                return pointList;
+                return BusinessDataAccessFacade.BusinessFacade.TMActivitiesBusiness.QueryTMPointAccrule(new TMActivities() { Id = mTMActivities.Id, HotelCode = hotelcode, ActivityType = mTMActivities.ActivityType });
             }
             catch (Exception ex)
             {
@@ -1823,15 +1819,12 @@ namespace MELREVIO.Server.Service.Member.Impl
         public IList<MemberConsumptionRanking> QueryMemberConsumptionRanking(ReportInPutPar rip)
         {
 
-            IList<MemberConsumptionRanking> rid = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.QueryMemberConsumptionRanking(rip);
-
-            return rid;
+            return BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.QueryMemberConsumptionRanking(rip);
         }
 
         public IList<MemberConsumptionRankingDetails> QueryMemberConsumptionRankingDetails(ReportInPutPar rip)
         {
-            IList<MemberConsumptionRankingDetails> rid = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.QueryMemberConsumptionRankingDetails(rip);
-            return rid;
+            return BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.QueryMemberConsumptionRankingDetails(rip);
         }
     }
 }

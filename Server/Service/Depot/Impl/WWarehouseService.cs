@@ -1903,9 +1903,7 @@ namespace MELREVIO.Server.Service.Depot.Impl
             {
                 wSaleAccount.HotelCode = User.GetUser().HotelCode;
                 
-                IList<Hashtable> saletotallist= BusinessDataAccessFacade.BusinessFacade.WSaleBusiness.SearWSaleTotal(wSaleAccount);
-
-                return saletotallist;
+                return BusinessDataAccessFacade.BusinessFacade.WSaleBusiness.SearWSaleTotal(wSaleAccount);
             }
             catch (Exception ex)
             {

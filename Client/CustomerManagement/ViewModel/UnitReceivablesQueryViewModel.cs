@@ -783,9 +783,7 @@ namespace CustomerManagement.ViewModel
                 item._hotel_name = list.Where(X => X._hotel_code == item._hotel_code).Select(X => X._name).FirstOrDefault();
             }
             //查询序列按编号倒序
-            List<THUnitAccount> ret =
-                 queryResult.List.ToList().OrderByDescending(x => x._id).ToList();
-            return ret;
+            return queryResult.List.ToList().OrderByDescending(x => x._id).ToList();
         }
         #endregion
     }

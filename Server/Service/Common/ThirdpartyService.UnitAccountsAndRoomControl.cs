@@ -244,11 +244,16 @@ namespace MELREVIO.Server.Service.Common
                 string name = dataSet.Tables["SUVERL"].Rows[0]["name"].ToString();
                 string credNo = dataSet.Tables["SUVERL"].Rows[0]["cred_no"].ToString();
                 string roomNo = dataSet.Tables["SUVERL"].Rows[0]["room_no"].ToString();
+                string key = dataSet.Tables["SUVERL"].Rows[0]["key"].ToString();//授权码
 
                 #region 参数验证
                 if (string.IsNullOrEmpty(hotelCode))
                 {
                     throw new Exception("宾馆代码不能为空:必填!");
+                }
+                if (!IsThirdSource(key))
+                {
+                    throw new Exception("该第三方未授权请咨询授权");
                 }
                 #endregion
 

@@ -232,5 +232,38 @@ namespace MELREVIO.Server.Tests
                 DataMapper.Execute("delete from t_u_reserve where order_no = @b", args);
             }
         }
+
+        /// <summary>
+        /// The partner API's order queries (ThirdpartyService.GetLeavemessage, GetOrder) on a guest's order with a remark:
+        /// asked with a partner key they give the remark; asked with the hotel code alone they refuse.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartnerOrderQueriesGiveTheRemarkOnlyWithAPartnerKey()
+        {
+            string order = prefix + "O", remark = "留言" + prefix;
+            var args = new Dictionary<string, object> { { "@n", order }, { "@r", remark } };
+            DataMapper.Execute("insert into t_u_order (order_no, hotelcode, room_no, name, remark) values (@n, 'H0001', @n, @n, @r)", args);
+            try
+            {
+                using (MELREVIO.Tests.ServerCall.Anonymous())
+                {
+                    var partner = new MELREVIO.Server.Service.Common.ThirdpartyService();
+                    Func<string, string> message = key => "<Context><SUVERL><orderno>" + order + "</orderno><hotel_code>H0001</hotel_code><name /><cred_no /><room_no />"
+                        + key + "</SUVERL></Context>";
+                    foreach (Func<string, string> query in new Func<string, string>[] { partner.GetLeavemessage, partner.GetOrder })
+                    {
+                        Assert.Contains(remark, query(message("<key>DaQi_Zuyu</key>")));
+                        string refused = query(message(""));
+                        Assert.Contains("<Msg ID=\"ERR\">", refused);
+                        Assert.DoesNotContain(remark, refused);
+                    }
+                }
+            }
+            finally
+            {
+                DataMapper.Execute("delete from t_u_order where order_no = @n", args);
+            }
+        }
     }
 }

@@ -341,8 +341,12 @@ namespace MELREVIO.Server.Service.Common
                 string MediCode = Ds.Tables["SUVERL"].Rows[0]["MediCode"].ToString(); //客户编号
                 string UnitName =Ds.Tables["SUVERL"].Rows[0]["UnitName"].ToString(); //客户名称
                 string TypeCode = Ds.Tables["SUVERL"].Rows[0]["TypeCode"].ToString();//账户大小类型
+                string source = Ds.Tables["SUVERL"].Rows[0]["Source"].ToString();//来源
 
-
+                if (!IsThirdSource(source))
+                {
+                    throw new Exception("该第三方未授权请咨询授权");
+                }
 
                 string retXML =string.Empty;
 

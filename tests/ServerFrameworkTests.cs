@@ -265,5 +265,22 @@ namespace MELREVIO.Server.Tests
                 DataMapper.Execute("delete from t_u_order where order_no = @n", args);
             }
         }
+
+        /// <summary>
+        /// The partner API's unit account query (ThirdpartyService.GetUnitAccount): asked with a partner source it answers;
+        /// asked without one it refuses.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartnerUnitAccountQueryAnswersOnlyWithAPartnerSource()
+        {
+            using (MELREVIO.Tests.ServerCall.Anonymous())
+            {
+                Func<string, string> query = source => new MELREVIO.Server.Service.Common.ThirdpartyService().GetUnitAccount(
+                    "<Context><SUVERL><CustomType>1</CustomType><MediCode /><UnitName /><TypeCode />" + source + "</SUVERL></Context>");
+                Assert.Contains("<Msg ID=\"OK\">", query("<Source>DaQi_Zuyu</Source>"));
+                Assert.Contains("<Msg ID=\"ERR\">", query(""));
+            }
+        }
     }
 }

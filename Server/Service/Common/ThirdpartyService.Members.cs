@@ -779,12 +779,22 @@ namespace MELREVIO.Server.Service.Common
                 activitiesService = SpringContextHolder<ITMActivitiesService>.GetObject("MemberService");
 
                 //执行更新
-                string res = activitiesService.SavePointExchangeRuleActivivies(new TMPointExchangeRule(), new TMActivities
+                string res = activitiesService.SavePointExchangeRuleActivivies(new TMPointExchangeRule
+                {
+                    NeedPoint = int.Parse(needpoint),
+                    GiftVoucher = giftvoucher,
+                    ExchangeType = exchagetype,
+                    VoucherMoney = string.IsNullOrEmpty(voucherMoney) ? (int?)null : int.Parse(voucherMoney)
+                }, new TMActivities
                 {
 
                     HotelCode = hotelCode,
+                    Operator = operatorUser,
                     BeginTime = DateTime.Parse(begin_time),
-                    EndTime = DateTime.Parse(end_time)
+                    EndTime = DateTime.Parse(end_time),
+                    CardTypeId = long.Parse(cardid),
+                    ActivitiesName = activity_name,
+                    ActivityType = 3
                 });
 
 

@@ -282,5 +282,34 @@ namespace MELREVIO.Server.Tests
                 Assert.Contains("<Msg ID=\"ERR\">", query(""));
             }
         }
+
+        /// <summary>
+        /// The partner API's point-exchange rule (ThirdpartyService.SetExchange): the rule saved keeps the points, the gift,
+        /// the exchange type and the voucher money, and its activity the name, the card type and the operator, as an exchange activity.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartnerExchangeRuleIsSavedWithItsFields()
+        {
+            string name = prefix + "兑换", gift = prefix + "礼品";
+            var args = new Dictionary<string, object> { { "@a", name } };
+            try
+            {
+                using (MELREVIO.Tests.ServerCall.Admin())
+                {
+                    string reply = new MELREVIO.Server.Service.Common.ThirdpartyService().SetExchange("<Context><Body><SUVERL><needpoint>40</needpoint><hotel_code>H0001</hotel_code>"
+                        + "<cardid>987654</cardid><activities_name>" + name + "</activities_name><begin_time>2030-01-01</begin_time><end_time>2030-12-31</end_time>"
+                        + "<operator>admin</operator><giftvoucher>" + gift + "</giftvoucher><exchagetype>DHLX0</exchagetype><voucher_money>5</voucher_money></SUVERL></Body></Context>");
+                    Assert.Contains("<Msg ID=\"OK\">", reply);
+                }
+                Assert.Equal("40|" + gift + "|DHLX0|5|3|987654|admin", Convert.ToString(DataMapper.Scalar("select concat_ws('|', r.need_point, r.gift_voucher, r.exchange_type, r.voucher_money, a.activity_type, a.card_typeid, a.operator)"
+                    + " from t_m_point_exchange_rule r join t_m_activities a on a.id = r.activities_id where a.activities_name = @a", args)));
+            }
+            finally
+            {
+                DataMapper.Execute("delete r from t_m_point_exchange_rule r join t_m_activities a on a.id = r.activities_id where a.activities_name = @a", args);
+                DataMapper.Execute("delete from t_m_activities where activities_name = @a", args);
+            }
+        }
     }
 }

@@ -130,11 +130,16 @@ namespace MELREVIO.Server.Service.Common
                 string name = dscontext.Tables["SUVERL"].Rows[0]["Name"].ToString();
                 string idNumber = dscontext.Tables["SUVERL"].Rows[0]["Idnumber"].ToString();
                 string roomNo = dscontext.Tables["SUVERL"].Rows[0]["Room_no"].ToString();
+                string key = dscontext.Tables["SUVERL"].Rows[0]["key"].ToString();
 
                 #region 检测
                 if (string.IsNullOrEmpty(hotelCode))
                 {
                     throw new Exception("宾馆代码不能为空:必填!");
+                }
+                if (!IsThirdSource(key))
+                {
+                    throw new Exception("该第三方未授权请咨询授权");
                 }
                 #endregion
                 var uob = SpringContextHolder<Business.User.Impl.UHistoryOrderBusiness>.GetObject("UHistoryOrderBusiness");

@@ -44,11 +44,17 @@ namespace MELREVIO.Server.Service.Common
                 //模式
                 string mode = HotelSet.Tables["SUVERL"].Rows[0]["mode"].ToString();
                 string name = HotelSet.Tables["SUVERL"].Rows[0]["name"].ToString();
+                string source = HotelSet.Tables["SUVERL"].Rows[0]["Source"].ToString();//来源
                 int isDisable = 0;
 
                 if (string.IsNullOrEmpty(HotelCode))
                 {
                     throw new Exception("宾馆代码不能为空:必填!");
+                }
+
+                if (!IsThirdSource(source))
+                {
+                    throw new Exception("该第三方未授权请咨询授权");
                 }
 
 
@@ -135,12 +141,18 @@ namespace MELREVIO.Server.Service.Common
                 //酒店代码
                 string HotelCode = HotelSet.Tables["SUVERL"].Rows[0]["hotel_code"].ToString();
                 string name = HotelSet.Tables["SUVERL"].Rows[0]["name"].ToString();
+                string source = HotelSet.Tables["SUVERL"].Rows[0]["Source"].ToString();//来源
                 
                 int isDisable = 0;
 
                 if (string.IsNullOrEmpty(HotelCode))
                 {
                     throw new Exception("宾馆代码不能为空:必填！");
+                }
+
+                if (!IsThirdSource(source))
+                {
+                    throw new Exception("该第三方未授权请咨询授权");
                 }
 
                 IUMediBusiness mediBusiness = SpringContextHolder<IUMediBusiness>.GetObject("UMediBusiness");
@@ -352,6 +364,8 @@ namespace MELREVIO.Server.Service.Common
                     string order_no = HotelSet.Tables["SUVERL"].Rows[0]["order_no"].ToString().Trim();
                     //酒店代码
                     string hotelcode = HotelSet.Tables["SUVERL"].Rows[0]["hotel_code"].ToString().Trim();
+                    //来源
+                    string source = HotelSet.Tables["SUVERL"].Rows[0]["Source"].ToString().Trim();
 
                     if (string.IsNullOrEmpty(order_no))
                     {
@@ -360,6 +374,10 @@ namespace MELREVIO.Server.Service.Common
                     if (string.IsNullOrEmpty(hotelcode))
                     {
                         throw new Exception("宾馆代码,不能为空！");
+                    }
+                    if (!IsThirdSource(source))
+                    {
+                        throw new Exception("该第三方未授权请咨询授权");
                     }
 
 
@@ -494,6 +512,7 @@ namespace MELREVIO.Server.Service.Common
                 //酒店代码
                 string hotelcode = HotelSet.Tables["SUVERL"].Rows[0]["hotel_code"].ToString();
                 string no = HotelSet.Tables["SUVERL"].Rows[0]["no"].ToString();//订单号
+                string source = HotelSet.Tables["SUVERL"].Rows[0]["Source"].ToString();//来源
 
                 if (string.IsNullOrEmpty(hotelcode))
                 {
@@ -502,6 +521,10 @@ namespace MELREVIO.Server.Service.Common
                 if (string.IsNullOrEmpty(no))
                 {
                     throw new Exception("订单号不能为空:必填!");
+                }
+                if (!IsThirdSource(source))
+                {
+                    throw new Exception("该第三方未授权请咨询授权");
                 }
 
                 IHAccountsBusiness Accbiz = SpringContextHolder<IHAccountsBusiness>.GetObject("HAccountsBusiness");

@@ -57,6 +57,7 @@ namespace MELREVIO.Server.Service.Common
         /// hotel_code：酒店代码
         /// Tel：手机号
         /// mode:卡号区分方式(1是卡号 0实体卡号)
+        /// Source：来源
         ///  <?xml version=”1.0” encoding=”UTF-8”? >
         /// <Context>
         ///  <Body>
@@ -66,6 +67,7 @@ namespace MELREVIO.Server.Service.Common
         ///        <hotel_code>酒店代码</hotel_code>
         ///        <tel>手机号</tel>
         ///        <mode>卡号区分方式</mode?    
+        ///        <Source>来源</Source>
         ///    </SUVERL> 
         /// </Body>
         /// </Context>
@@ -165,10 +167,16 @@ namespace MELREVIO.Server.Service.Common
                 string hotelCode = parameterDs.Tables["SUVERL"].Rows[0]["hotel_code"].ToString();
                 string tel = parameterDs.Tables["SUVERL"].Rows[0]["tel"].ToString();
                 string modeType = parameterDs.Tables["SUVERL"].Rows[0]["mode"].ToString();
+                string source = parameterDs.Tables["SUVERL"].Rows[0]["Source"].ToString();
 
                 if (string.IsNullOrEmpty(hotelCode))
                 {
                     throw new Exception("酒店代码不能为空,必填");
+                }
+
+                if (!IsThirdSource(source))
+                {
+                    throw new Exception("该第三方没有授权请咨询授权");
                 }
 
                 UMemberBusiness member = SpringContextHolder<UMemberBusiness>.GetObject("UMemberBusiness");

@@ -267,6 +267,35 @@ namespace MELREVIO.Server.Tests
         }
 
         /// <summary>
+        /// The partner API's other queries of the hotel's orders, units and members (ThirdpartyService.GetHistoryOrder, GetAccountsYue,
+        /// QueryUOrderAcc, GetUnitPotoCol, GetMediPotoCol, GetMember): each answers with a partner key and refuses the hotel code alone.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartnerQueriesOfOrdersUnitsAndMembersAnswerOnlyWithAPartnerKey()
+        {
+            using (MELREVIO.Tests.ServerCall.Anonymous())
+            {
+                var partner = new MELREVIO.Server.Service.Common.ThirdpartyService();
+                var queries = new Dictionary<Func<string, string>, string>
+                {
+                    { partner.GetHistoryOrder, "<checkInno /><Name /><Idnumber /><Room_no /><key>{0}</key>" },
+                    { partner.GetAccountsYue, "<no>" + prefix + "</no><Source>{0}</Source>" },
+                    { partner.QueryUOrderAcc, "<order_no>" + prefix + "</order_no><Source>{0}</Source>" },
+                    { partner.GetUnitPotoCol, "<mode>1</mode><name /><Source>{0}</Source>" },
+                    { partner.GetMediPotoCol, "<name /><Source>{0}</Source>" },
+                    { partner.GetMember, "<card_no /><acc_no /><tel /><mode>1</mode><Source>{0}</Source>" }
+                };
+                foreach (var query in queries)
+                {
+                    Func<string, string> message = key => "<Context><SUVERL><hotel_code>H0001</hotel_code>" + string.Format(query.Value, key) + "</SUVERL></Context>";
+                    Assert.Contains("<Msg ID=\"OK\">", query.Key(message("DaQi_Zuyu")));
+                    Assert.Contains("<Msg ID=\"ERR\">", query.Key(message("")));
+                }
+            }
+        }
+
+        /// <summary>
         /// The partner API's unit account query (ThirdpartyService.GetUnitAccount): asked with a partner source it answers;
         /// asked without one it refuses.
         /// </summary>

@@ -314,7 +314,8 @@ namespace MELREVIO.Server.Tests
 
         /// <summary>
         /// The partner API's point-exchange rule (ThirdpartyService.SetExchange): the rule saved keeps the points, the gift,
-        /// the exchange type and the voucher money, and its activity the name, the card type and the operator, as an exchange activity.
+        /// the exchange type and the voucher money, and its activity the name, the card type and the operator, as an exchange activity,
+        /// under the hotel the partner names (a partner call has no session).
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -324,7 +325,7 @@ namespace MELREVIO.Server.Tests
             var args = new Dictionary<string, object> { { "@a", name } };
             try
             {
-                using (MELREVIO.Tests.ServerCall.Admin())
+                using (MELREVIO.Tests.ServerCall.Anonymous())
                 {
                     string reply = new MELREVIO.Server.Service.Common.ThirdpartyService().SetExchange("<Context><Body><SUVERL><needpoint>40</needpoint><hotel_code>H0001</hotel_code>"
                         + "<cardid>987654</cardid><activities_name>" + name + "</activities_name><begin_time>2030-01-01</begin_time><end_time>2030-12-31</end_time>"

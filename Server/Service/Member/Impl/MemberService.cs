@@ -995,7 +995,7 @@ namespace MELREVIO.Server.Service.Member.Impl
 
         public String SavePointExchangeRuleActivivies(TMPointExchangeRule mTMPointExchangeRule, TMActivities mTMActivities)
         {
-            string hotelcode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
+            string hotelcode = mTMActivities.HotelCode ?? MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             if (mTMActivities.Id.HasValue)
             {
                 //更新活动
@@ -1197,7 +1197,7 @@ namespace MELREVIO.Server.Service.Member.Impl
         /// <returns></returns>
         public String SavePointActivivies(TMAccrule mTMAccrule, TMActivities mTMActivities)
         {
-            string hotelcode = MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
+            string hotelcode = mTMActivities.HotelCode ?? MELREVIO.Server.Service.Common.User.GetUser().HotelCode;
             mTMActivities.HotelCode = hotelcode;
             if (mTMActivities.Id.HasValue)  //更新
             {

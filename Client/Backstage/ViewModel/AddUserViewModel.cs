@@ -173,9 +173,9 @@ namespace Backstage.ViewModel
                 }
                 else
                 {
-                    // When the department exists, its code is taken from SelectDepts, which is
-                    // null if the name came from ManualDept.
-                    dept._dept_code = SelectDepts._dept_code;
+                    // When the department exists, its code is taken from SelectDepts, or from the
+                    // department found by the typed name when nothing is selected.
+                    dept._dept_code = SelectDepts != null ? SelectDepts._dept_code : reDepts[0]._dept_code;
                 }
             }
             THEmpl empl = new THEmpl();

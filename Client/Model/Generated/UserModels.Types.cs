@@ -603,7 +603,7 @@ namespace Model.UserModels
 
     public partial class DestineManagementBusModel
     {
-        public List<object> CheckInStandardObc { get; set; }
+        public List<object> CheckInStandardObc { get; set; } = new List<object>();
 
         public bool HourStandard { get; set; }
 
@@ -637,9 +637,9 @@ namespace Model.UserModels
 
         public string _RoomokCount { get; set; }
 
-        public Model.HotelService.SelectReserveRoom _SelectCustomer { get; set; }
+        public Model.HotelService.SelectReserveRoom _SelectCustomer { get; set; } = new Model.HotelService.SelectReserveRoom();
 
-        public Model.UserModels.CheckInStandard _SelectStandard { get; set; }
+        public Model.UserModels.CheckInStandard _SelectStandard { get; set; } = new Model.UserModels.CheckInStandard();
 
         public string _StrDestineRoomCount { get; set; }
     }

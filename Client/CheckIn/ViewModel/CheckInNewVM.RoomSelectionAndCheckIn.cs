@@ -319,9 +319,9 @@ namespace CheckIn.ViewModel
                     // The merged list is sorted by room number, so positions shift. Police guest
                     // info and pricing are then refreshed for every room using its new index.
                     CheckInList = CheckInList.Union(selectRoomObc).OrderBy(x => x._trRoomField._room_no).ToObservableCollection();
-                    CheckInList[0]._tuGestField = MainGuest;
                     if (CheckInList.Any())
                     {
+                        CheckInList[0]._tuGestField = MainGuest;
                         for (var i = 0; i < CheckInList.Count; i++)
                         {
                             GetGuestInofobyPolice(CheckInList[i]._trRoomField._room_no, i);

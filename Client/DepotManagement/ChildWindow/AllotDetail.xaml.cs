@@ -91,6 +91,11 @@ namespace DepotManagement.ChildWindow
                         if (e.Key == Key.Down)
                         {
                             int idx = viewDataGrid.Items.IndexOf(viewDataGrid.SelectedItem);
+                            // On the last row Down leaves the selection unchanged.
+                            if (idx + 1 >= viewDataGrid.Items.Count)
+                            {
+                                return;
+                            }
                             viewDataGrid.SelectedItem = viewDataGrid.Items[idx + 1];
                         }
                         else if (e.Key == Key.Up)

@@ -46,7 +46,9 @@ namespace GuestInformation.ViewModel
                 DateTime daytime = DateTime.Now.Date;
                 param = new TUOrderRela { _in_state = "4", _where_outtime = daytime.AddDays(-7), _where_outtime2 = daytime };
             }
-            var result = UserConnect.QueryUOrderRelaPage(param, pageUtil);
+            // With a search text every row of the mode is fetched, so that the filter below and the
+            // page taken after it cover all matching guests.
+            var result = UserConnect.QueryUOrderRelaPage(param, string.IsNullOrEmpty(SearchText) ? pageUtil : null);
             var result1 = result.List.ToList();
             if (type == "在住客人")
             {
@@ -57,14 +59,15 @@ namespace GuestInformation.ViewModel
             {
                 result1 = result1.OrderByDescending(x => x.OutTime).ToList();
             }
-            // Sorting and text filtering run only on rows already returned for this page, so a
-            // match on another page is not shown, and the page info still reflects the unfiltered
-            // count.
+            // Without a search text sorting runs only on rows already returned for this page; with
+            // one, the matches are counted and the page is cut from them.
             if (SearchText != "" && SearchText != null)
             {
                 // Matches order number, room number or name, case-sensitive; a null room number or
                 // name throws here.
                 result1 = result1.Where(x => x._order_no.Contains(SearchText) || x.UOrder._room_no.Contains(SearchText) || x.UOrder._name.Contains(SearchText)).ToList();
+                result.PageUtil = new Model.RoomModels.PageUtil { _pageIndex = pageUtil._pageIndex, _pagesize = pageUtil._pagesize, _totalCount = result1.Count };
+                result1 = result1.Skip((pageUtil._pageIndex - 1) * pageUtil._pagesize).Take(pageUtil._pagesize).ToList();
             }
             foreach (var item in result1)
             {

@@ -204,9 +204,9 @@ namespace Backstage.ViewModel
                 }
                 else
                 {
-                    // The existing code comes from SelectEmpl, which is an empty THEmpl when the
-                    // name was typed by hand.
-                    empl._empl_code = SelectEmpl._empl_code;
+                    // The existing code comes from SelectEmpl, or from the position found by the
+                    // typed name when nothing is selected.
+                    empl._empl_code = string.IsNullOrWhiteSpace(SelectEmpl._empl_name) ? reEmpls.First()._empl_code : SelectEmpl._empl_code;
                 }
             }
             else

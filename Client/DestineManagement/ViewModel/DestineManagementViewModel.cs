@@ -768,8 +768,8 @@ namespace DestineManagement.ViewModel
 
             #region 获取可选客房方案
 
-            // _standard_type chooses the source table: "1" normal standards, "2" special rooms,
-            // "3" hour rooms. Any other value leaves the plan list untouched, and a null type
+            // _standard_type chooses the source table: "1" normal standards, "2" hour rooms,
+            // "3" special rooms. Any other value leaves the plan list untouched, and a null type
             // throws on Equals.
             if (item._Reserve._standard_type.Equals("1"))
             {
@@ -792,9 +792,9 @@ namespace DestineManagement.ViewModel
                     item.CheckInStandardObc.Add(st);
                 }
             }
-            else if (item._Reserve._standard_type.Equals("2"))
+            else if (item._Reserve._standard_type.Equals("3"))
             {
-                item.HourStandard = true;
+                item.PreferentialStandard = true;
                 var standards = RoomConnect.SearchRSpecialRoom(new TRSpecialRoom { _plan_code = item._Reserve._standard });
                 if (standards.Any())
                 {
@@ -811,9 +811,9 @@ namespace DestineManagement.ViewModel
                     item.CheckInStandardObc.Add(st);
                 }
             }
-            else if (item._Reserve._standard_type.Equals("3"))
+            else if (item._Reserve._standard_type.Equals("2"))
             {
-                item.PreferentialStandard = true;
+                item.HourStandard = true;
                 var standards = RoomConnect.SearchRHourRoom(new TRHourRoom { _z_code = item._Reserve._standard });
                 if (standards.Any())
                 {

@@ -1505,7 +1505,7 @@ namespace DestineManagement.ViewModel
                 item._SelectCustomer.CustormerName = UserConnect.SearchUMedi(new TUMedi { _medi_code = item._Reserve._medi_code }).First()._medi_name;
             }
 
-            // Standard type "1" reads normal standards, "2" special room plans, "3" hour rooms;
+            // Standard type "1" reads normal standards, "2" hour rooms, "3" special room plans;
             // each fills CheckInStandardObc and selects the first entry.
             if (item._Reserve._standard_type.Equals("1"))
             {
@@ -1529,9 +1529,9 @@ namespace DestineManagement.ViewModel
                     item.CheckInStandardObc.Add(is__);
                 }
             }
-            else if (item._Reserve._standard_type.Equals("2"))
+            else if (item._Reserve._standard_type.Equals("3"))
             {
-                item.HourStandard = true;
+                item.PreferentialStandard = true;
                 ObservableCollection<TRSpecialRoom> trspwcialroom = RoomConnect.SearchRSpecialRoom(new TRSpecialRoom { _plan_code = item._Reserve._standard });
                 if (trspwcialroom.Any())
                 {
@@ -1551,9 +1551,9 @@ namespace DestineManagement.ViewModel
                     item.CheckInStandardObc.Add(is__);
                 }
             }
-            else if (item._Reserve._standard_type.Equals("3"))
+            else if (item._Reserve._standard_type.Equals("2"))
             {
-                item.PreferentialStandard = true;
+                item.HourStandard = true;
                 ObservableCollection<TRHourRoom> trhourrooltype = RoomConnect.SearchRHourRoom(new TRHourRoom { _z_code = item._Reserve._standard });
                 if (trhourrooltype.Any())
                 {

@@ -1605,8 +1605,7 @@ namespace DestineManagement.ViewModel
             // Customer, standards and rooms are reloaded from the server, so the action windows
             // see current data rather than the list row.
             SelectReserveRoom allreserveroom = UserConnect.GetRerserveRoomInfo(item._Reserve);
-            // CustomerType is filled from CustomerCode here, so both hold the same value.
-            item._SelectCustomer.CustomerType = allreserveroom.CustomerCode;
+            item._SelectCustomer.CustomerType = allreserveroom.CustomerType;
             item._SelectCustomer.CustormerName = allreserveroom.CustormerName;
             item._SelectCustomer.CustomerCode = allreserveroom.CustomerCode;
 

@@ -191,6 +191,31 @@ namespace MELREVIO.Client.Tests
 
         [Fact]
         [Trait("Category", "Server")]
+        public void OperatorGetsTheExistingDepartmentAndPositionTypedByName()
+        {
+            Assert.Null(SignInAs("admin", "admin"));
+            CaptureMessages();
+            var dept = new THDept { _dept_code = WareHouseConnect.GetSerialNo(Constants.HBM), _dept_name = Unique("部门"), _parent_id = "0", _is_group_dept = 0 };
+            Assert.NotEqual("0", WareHouseConnect.UpdateorAddHDept(dept));
+            var empl = new THEmpl { _empl_code = WareHouseConnect.GetSerialNo(Constants.HZW), _empl_name = Unique("职位"), _creater = "admin" };
+            Assert.NotEqual("0", WareHouseConnect.UpdateorAddHEmpl(empl));
+
+            // AddUserWindow: the names of both typed in, neither picked from its list.
+            var add = new AddUserViewModel(new HUser { _isLink = 0 });
+            add.HUser._user_id = Unique("u");
+            add.HUser._name = "测试员";
+            add.HUser._password = "1";
+            add.ManualDept = dept._dept_name;
+            add.ManualEmpl = empl._empl_name;
+            Assert.True(add.Save());
+
+            var saved = WareHouseConnect.SearchHUser(new THUser { _user_id = add.HUser._user_id }).Single();
+            Assert.Equal(dept._dept_code, saved._dept_code);
+            Assert.Equal(empl._empl_code, saved._position_id);
+        }
+
+        [Fact]
+        [Trait("Category", "Server")]
         public void OperatorWithABlankAccountIsRefusedBeforeAnythingIsWritten()
         {
             Assert.Null(SignInAs("admin", "admin"));

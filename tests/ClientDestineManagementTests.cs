@@ -94,8 +94,8 @@ namespace MELREVIO.Client.Tests
             Assert.False(vm.IsBusy);
         }
 
-        /// <summary>DestineBussinessViewModel.SaveReservation for a booking without rooms yet.</summary>
-        private static TUReserve NewBooking(THUser user)
+        /// <summary>DestineBussinessViewModel.SaveReservation for a booking without rooms yet (changed as told before it is saved).</summary>
+        private static TUReserve NewBooking(THUser user, Action<TUReserve> change = null)
         {
             var now = HotelConnect.GetDateTime();
             var booking = new TUReserve
@@ -112,8 +112,67 @@ namespace MELREVIO.Client.Tests
                 _receptionist = user._user_id,
                 _hotelcode = user._hotel_code
             };
+            change?.Invoke(booking);
             Assert.Equal(Success, UserConnect.UpdateorAddUReserve_new(booking, new TUReserveRoom[0], new TUReserveRoom[0]));
             return booking;
+        }
+
+        /// <summary>
+        /// The board's row details (DestineManagementView.RadGv_DestineDetailed_RowDetailsVisibilityChanged → GetReserveRoomList)
+        /// on a booking of an hour-room plan (standard type "2") and one of a special-room plan ("3"): the hour booking shows its hour plan, the special one lists its special plan.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BoardRowShowsTheHourOrSpecialPlanOfItsBooking()
+        {
+            var user = SignInAtTheLoginWindow();
+            var hourPlan = new TRHourRoom { _z_code = Model.WareHouseConnect.GetSerialNo(global::Common.Constants.HZDF), _z_name = Unique("钟点"), _time_length = 3, _half_price_time = 15, _full_price_time = 60, _is_top_flag = 0, _limit_logo = "0", _hotel_code = user._hotel_code };
+            Assert.NotEqual(global::Common.Constants.ERROR0, RoomConnect.SaveRHourRoom(hourPlan));
+            var specialPlan = new TRSpecialRoom
+            {
+                _plan_code = Model.WareHouseConnect.GetSerialNo(global::Common.Constants.HTSF), _planname = Unique("特殊"), _charge_way = "2", _half_price_time = 15, _full_price_time = 60,
+                _is_top_flag = 0, _limit_logo = "0", _out_time = DateTime.Today.AddHours(12), _hotel_code = user._hotel_code
+            };
+            Assert.NotEqual(global::Common.Constants.ERROR0, RoomConnect.SaveRSpecialRoom(specialPlan));
+            var hour = NewBooking(user, b => { b._standard_type = "2"; b._standard = hourPlan._z_code; });
+            var special = NewBooking(user, b => { b._standard_type = "3"; b._standard = specialPlan._plan_code; });
+
+            var board = new DestineManagementViewModel(null, null);
+            board.Refresh(1, 100);
+            var hourRow = board._ReserveBusList.Single(b => b._Reserve._order_no == hour._order_no);
+            board.GetReserveRoomList(hourRow);
+            Assert.True(hourRow.HourStandard);
+            Assert.Equal(hourPlan._z_name, hourRow._SelectStandard.StandardName);
+            var specialRow = board._ReserveBusList.Single(b => b._Reserve._order_no == special._order_no);
+            board.GetReserveRoomList(specialRow);
+            Assert.True(specialRow.PreferentialStandard);
+            Assert.Contains(specialRow.CheckInStandardObc, s => ((Model.UserModels.CheckInStandard)s).StandardName == specialPlan._planname);
+        }
+
+        /// <summary>
+        /// The order search's actions (ShowModifyCommand and the others reload the row through GetReserveRoomListNew) on a
+        /// company's booking: the row's customer is the company, of customer type "2".
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void OrderSearchActionReloadsTheBookingsCustomerWithItsType()
+        {
+            var user = SignInAtTheLoginWindow();
+            var company = ClientCustomerManagementTests.NewCompany(user);
+            var guest = Unique("客");
+            var booking = NewBooking(user, b => { b._name = guest; b._unit_acc_no = company._archives_no; });
+
+            var search = new DestineOrderManagementVM();
+            WaitUntilLoaded(search);
+            search.InBeginTime = booking._in_time.Value.Date;
+            search.InEndTime = booking._in_time.Value.Date.AddDays(1);
+            search.DestinePerson = guest;
+            search.SelectReseveOrderList(search.SelectedReserveIntime, search.SelectedCheckState, search.SelectedDestineType, true, 1, 100);
+            WaitUntilLoaded(search);
+            var row = search.ReserveBusList.Single();
+            search.GetReserveRoomListNew(row);
+            Assert.Equal("2", row._SelectCustomer.CustomerType);
+            Assert.Equal(company._archives_no, row._SelectCustomer.CustomerCode);
         }
 
         [Fact]

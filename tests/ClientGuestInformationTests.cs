@@ -256,6 +256,34 @@ namespace MELREVIO.Client.Tests
             Assert.Equal("13600001111", edited._mobile);
         }
 
+        /// <summary>
+        /// GuestInfoVM (StoreGuestGoods' 选择客人) on the in-house guests with a guest's name as the search text, paged one row
+        /// a page: the guest is on the first page, and the page count is of the matches only.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void InHouseGuestSearchedByNameIsOnTheFirstPageAndAloneInTheCount()
+        {
+            var user = ClientSession.SignIn();
+            var rooms = ClientCheckInTests.VacantRooms(2);
+            var window = new ClientCheckInTests.CheckInWindow(user._hotel_code) { SelectedCheckInIndex = 1, GroupName = Unique("团队") };
+            window.AddRoom(rooms[0], "房型");
+            var second = window.AddRoom(rooms[1], "房型");
+            window.MainGuest._name = Unique("领队");
+            window.MainGuest._cert_no = Unique("130");
+            string name = Unique("住客");
+            second._tuGestField._name = name;
+            second._tuGestField._cert_no = Unique("140");
+            var response = window.CheckIn();
+            Assert.True(response.IsSuccess, response.Result);
+
+            var pick = new GuestInfoVM("在住客人", new PageUtil { _pageIndex = 1, _pagesize = 1 });
+            pick.SearchText = name;
+            pick.SearchGuestInfo("在住客人", new PageUtil { _pageIndex = 1, _pagesize = 1 });
+            Assert.Equal(name, Assert.Single(pick.GuestList)._name);
+            Assert.Equal(1, pick.Page.PageUtil._totalCount);
+        }
+
         /// <summary>GuestInfoVM's 离店客人 (StoreGuestGoods' 选择客人): the stays checked out in the last seven days, not one before.</summary>
         [Fact]
         [Trait("Category", "Server")]

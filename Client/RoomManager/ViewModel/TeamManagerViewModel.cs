@@ -224,11 +224,11 @@ namespace RoomManager.ViewModel
             }
             else if (model._uTeam._standard_type.Equals("2"))
             {
-                model.PreferentialStandard = true;
+                model.HourStandard = true;
             }
             else if (model._uTeam._standard_type.Equals("3"))
             {
-                model.HourStandard = true;
+                model.PreferentialStandard = true;
             }
             model.SelectMarketType = model._uTeam._market_type;
         }

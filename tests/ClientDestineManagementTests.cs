@@ -128,12 +128,17 @@ namespace MELREVIO.Client.Tests
             var user = SignInAtTheLoginWindow();
             var hourPlan = new TRHourRoom { _z_code = Model.WareHouseConnect.GetSerialNo(global::Common.Constants.HZDF), _z_name = Unique("钟点"), _time_length = 3, _half_price_time = 15, _full_price_time = 60, _is_top_flag = 0, _limit_logo = "0", _hotel_code = user._hotel_code };
             Assert.NotEqual(global::Common.Constants.ERROR0, RoomConnect.SaveRHourRoom(hourPlan));
-            var specialPlan = new TRSpecialRoom
+            // two special plans: the booking takes the second one
+            TRSpecialRoom specialPlan = null;
+            foreach (string name in new[] { Unique("其他"), Unique("特殊") })
             {
-                _plan_code = Model.WareHouseConnect.GetSerialNo(global::Common.Constants.HTSF), _planname = Unique("特殊"), _charge_way = "2", _half_price_time = 15, _full_price_time = 60,
-                _is_top_flag = 0, _limit_logo = "0", _out_time = DateTime.Today.AddHours(12), _hotel_code = user._hotel_code
-            };
-            Assert.NotEqual(global::Common.Constants.ERROR0, RoomConnect.SaveRSpecialRoom(specialPlan));
+                specialPlan = new TRSpecialRoom
+                {
+                    _plan_code = Model.WareHouseConnect.GetSerialNo(global::Common.Constants.HTSF), _planname = name, _charge_way = "2", _half_price_time = 15, _full_price_time = 60,
+                    _is_top_flag = 0, _limit_logo = "0", _out_time = DateTime.Today.AddHours(12), _hotel_code = user._hotel_code
+                };
+                Assert.NotEqual(global::Common.Constants.ERROR0, RoomConnect.SaveRSpecialRoom(specialPlan));
+            }
             var hour = NewBooking(user, b => { b._standard_type = "2"; b._standard = hourPlan._z_code; });
             var special = NewBooking(user, b => { b._standard_type = "3"; b._standard = specialPlan._plan_code; });
 
@@ -146,7 +151,7 @@ namespace MELREVIO.Client.Tests
             var specialRow = board._ReserveBusList.Single(b => b._Reserve._order_no == special._order_no);
             board.GetReserveRoomList(specialRow);
             Assert.True(specialRow.PreferentialStandard);
-            Assert.Contains(specialRow.CheckInStandardObc, s => ((Model.UserModels.CheckInStandard)s).StandardName == specialPlan._planname);
+            Assert.Equal(specialPlan._planname, specialRow._SelectStandard.StandardName);
         }
 
         /// <summary>

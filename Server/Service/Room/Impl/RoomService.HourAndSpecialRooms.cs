@@ -640,7 +640,7 @@ namespace MELREVIO.Server.Service.Room.Impl
         public List<TRSpecialRoom> SearchRSpecialRoom(TRSpecialRoom rSpecialRoom)
         {
             string hotelCode = User.GetUser().HotelCode;
-            TRSpecialRoom tmodel = new TRSpecialRoom();
+            TRSpecialRoom tmodel = new TRSpecialRoom { PlanCode = rSpecialRoom.PlanCode };
             //为空时设为本店酒店代码
             if (string.IsNullOrWhiteSpace(rSpecialRoom.HotelCode))
             {

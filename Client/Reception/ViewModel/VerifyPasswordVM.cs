@@ -133,13 +133,16 @@ namespace Reception.ViewModel
         {
             TUMember tUMember = new TUMember()
             {
-                _acc_no = AccountsOrders._member_acc_no
+                _acc_no = AccountsOrders._member_acc_no,
+                _password = Password
             };
+            // The server matches the password: the member comes back only when it is right. An
+            // empty entry sets no filter, so it never counts as a match.
             MemberClientList = ServiceConnect.UserConnect.QueryUMember(tUMember);
-            if (MemberClientList != null && MemberClientList.Count > 0)
+            if (MemberClientList != null)
             {
-                AccountsOrders.Password = MemberClientList[0]._password;
-                if ((AccountsOrders.Password != Password) && Num < 3)
+                bool matched = !string.IsNullOrEmpty(Password) && MemberClientList.Count > 0;
+                if (!matched && Num < 3)
                 {
                     Num = Num + 1;
                     if (Num >= 3)
@@ -153,7 +156,7 @@ namespace Reception.ViewModel
                         AccountsOrders.IsVerifyPassword = false;
                     }
                 }
-                else if (AccountsOrders.Password == Password && Num < 3)
+                else if (matched && Num < 3)
                 {
                     AccountsOrders.IsVerifyPassword = true;
                 }

@@ -1560,6 +1560,28 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// The member-card password window (VerifyPasswordVm) on a member's order: a wrong password is refused with two tries
+        /// left and the right one passes, and neither brings the member's stored password to the client or onto the order.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void MemberPasswordIsCheckedWithoutTheStoredPasswordReachingTheClient()
+        {
+            var member = ClientMemberManagementTests.Register(user, "123456");
+            var order = new AccountsOrder { _member_acc_no = member._acc_no };
+            var vm = new VerifyPasswordVm(order) { Password = "654321" };
+
+            Assert.False(vm.OkClick());
+            Assert.Equal("密码错误,还剩2次,请重新输入!", vm.ErrorTip);
+            Assert.DoesNotContain(vm.MemberClientList, m => m._password == "123456");
+            Assert.Null(order.Password);
+
+            vm.Password = "123456";
+            Assert.True(vm.OkClick());
+            Assert.Null(order.Password);
+        }
+
+        /// <summary>
         /// 修改订单属性 (AlterOrderProperty) on the room panel's stay (QueryRoomOrderInfo): 选择客户 picks a member as SelectHYVm
         /// lists it (ChangedCust), then the customer's name is cleared in its box: the stay goes back to walk-in and 确定 saves it so.
         /// </summary>

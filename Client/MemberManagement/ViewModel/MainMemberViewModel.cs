@@ -1045,13 +1045,13 @@ namespace MemberManagement.ViewModel
                         temp.TuGuest._cert_no = tempDt.Rows[i]["证件号"].ToString().Trim();
                         temp.TuGuest._name = tempDt.Rows[i]["姓名"].ToString().Trim();
                         temp.TuGuest._mobile = tempDt.Rows[i]["手机号"] == null ? "" : tempDt.Rows[i]["手机号"].ToString().Trim();
-                        // Imported guests are all saved with sex 1 and the fixed password 888888.
+                        // Imported guests are all saved with sex 1, and an imported card has no password until one is set for it.
                         temp.TuGuest._sex = 1;
                         temp.TuGuest._create_time = DateTime.Now;
                         temp.TuMember._member_type = type_code;
                         temp.TuMember._card_no = tempDt.Rows[i]["卡号"].ToString().Trim();
                         temp.TuMember._tel = tempDt.Rows[i]["手机号"] == null ? "" : tempDt.Rows[i]["手机号"].ToString().Trim();
-                        temp.TuMember._password = "888888";
+                        temp.TuMember._password = null;
                         //========积分
                         if (tempDt.Rows[i]["累计积分"] != null)
                         {

@@ -521,6 +521,29 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// MemberImport's 导入, then the member-card password window at reception (VerifyPasswordVm): the imported card takes no
+        /// password written in the program, and takes the one set for it by 修改密码 with 忘记密码 (ChangPasswrodViewModel).
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void ImportedCardTakesOnlyThePasswordSetForIt()
+        {
+            var user = SignInAsLoginWindow();
+            string card = ClientSession.Unique("I");
+            var vm = new MainMemberViewModel();
+            Assert.True(vm.ImportExcelToMember(ImportFile(
+                new[] { card, "导入卡" + ClientSession.Unique(""), "吴九", "110101198804041234", "13512345671", "1", "0", "0", "0", "0", "0", "0", "0", "0", "2024-01-01", "2044-01-01" })));
+            var imported = UserConnect.SearchUMember(new TUMember { _card_no = card }).Single();
+            Func<string, bool> verify = password => new Reception.ViewModel.VerifyPasswordVm(new Model.UserModels.AccountsOrder { _member_acc_no = imported._acc_no }) { Password = password }.OkClick();
+
+            Assert.False(verify("888888"));
+
+            var row = ListRow(user, new MemberAndGuest { TuMember = imported });
+            Assert.Equal(Constants.SUCCESS, Shown(() => new ChangPasswrodViewModel { MemberAndGuest = row }.UpdateChangedCard("", "246810", "246810", true)));
+            Assert.True(verify("246810"));
+        }
+
+        /// <summary>
         /// MemberImport's 预导入 and 导入 (MainMemberViewModel.PreImportingCheck and ImportExcelToMember): a file of two
         /// members under an unknown card type is checked and imported (the type made, each member with its opening
         /// balance and points); a file with an empty name is refused by the check and imports nothing.

@@ -86,9 +86,9 @@ namespace Reception.ViewModel
         public bool SaveHandle(string flag, ref string res)
         {
 
-            // Rejects a missing amount and anything under one cent in size, so a refund of 0.004
-            // counts as zero.
-            if (AddHAccounts._money == null || (AddHAccounts._money > -0.01M && AddHAccounts._money < 0.01M))
+            // Rejects a missing amount and anything under one cent, so a refund of 0.004 counts as
+            // zero and a negative refund is refused.
+            if (AddHAccounts._money == null || AddHAccounts._money < 0.01M)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = "金额要大于0" });
                 return false;

@@ -1439,6 +1439,21 @@ namespace MELREVIO.Client.Tests
             }
         }
 
+        /// <summary>RefundWindow (退款) in cash on a bill with 100 taken in cash: a negative amount typed in is refused as not above 0, and the totals stay.</summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void NegativeRefundIsRefusedAndTheTotalsStay()
+        {
+            var order = new AccountsOrder { _order_no = Unique("TK"), Xj = 100m, Zsk = 100m, Ye = 100m };
+            var vm = new RefundVM(order, new THAccounts(), new ObservableCollection<Accounts>());
+            vm.AddHAccounts._money = -50m;
+            string res = "";
+
+            Assert.False(vm.SaveHandle("1", ref res));
+            Assert.Contains("金额要大于0", messages);
+            Assert.Equal(new decimal?[] { 100m, 100m }, new[] { order.Zsk, order.Ye });
+        }
+
         /// <summary>
         /// GuaWindow on the folio's order (with its figures): BtnSelect_Click's pick, a company as SelectDWVm lists it, then under
         /// 中介 an agency as SelectZJVm lists it, through GuaVM.Changed, the amount typed in and 确定 (SaveHandle): each charge goes

@@ -98,9 +98,9 @@ namespace Reception.ViewModel
         /// <returns></returns>
         public bool OkClick()
         {
-            // Amounts with an absolute value below 0.01 are rejected, and so are null amounts.
+            // Amounts below 0.01, negative ones included, are rejected, and so are null amounts.
             if (AccountsOrders.PayDeposit == null ||
-                (AccountsOrders.PayDeposit > -0.01m && AccountsOrders.PayDeposit < 0.01m))
+                AccountsOrders.PayDeposit < 0.01m)
             {
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = "金额要大于0" });
                 return false;

@@ -737,9 +737,9 @@ namespace Reception.ViewModel
         /// </summary>
         public bool SaveHandle(ref string res)
         {
-            // Amounts strictly between -0.01 and 0.01 are refused. For example, 0.004 is refused.
-            // Negative amounts of -0.01 or less pass this check.
-            if (AddHAccounts._money == null || (-0.01M < AddHAccounts._money && AddHAccounts._money < 0.01M))
+            // Amounts under 0.01 are refused. For example, 0.004 is refused, and so is any
+            // negative amount.
+            if (AddHAccounts._money == null || AddHAccounts._money < 0.01M)
             {
                 CustomShowMessage.ShowMessage(null, new Common.Event.EventHandlerArgs { Message = "金额要大于0" });
                 return false;

@@ -1439,19 +1439,30 @@ namespace MELREVIO.Client.Tests
             }
         }
 
-        /// <summary>RefundWindow (退款) in cash on a bill with 100 taken in cash: a negative amount typed in is refused as not above 0, and the totals stay.</summary>
+        /// <summary>
+        /// RefundWindow (退款) and the 小酒吧 cash, each in cash on a bill with 100 taken in cash: a negative amount typed in is
+        /// refused as not above 0, and the totals stay with no line staged.
+        /// </summary>
         [Fact]
         [Trait("Category", "Server")]
-        public void NegativeRefundIsRefusedAndTheTotalsStay()
+        public void NegativeAmountIsRefusedInRefundAndMinibarCash()
         {
             var order = new AccountsOrder { _order_no = Unique("TK"), Xj = 100m, Zsk = 100m, Ye = 100m };
-            var vm = new RefundVM(order, new THAccounts(), new ObservableCollection<Accounts>());
+            var lines = new ObservableCollection<Accounts>();
+            var vm = new RefundVM(order, new THAccounts(), lines);
             vm.AddHAccounts._money = -50m;
             string res = "";
 
             Assert.False(vm.SaveHandle("1", ref res));
             Assert.Contains("金额要大于0", messages);
             Assert.Equal(new decimal?[] { 100m, 100m }, new[] { order.Zsk, order.Ye });
+
+            var minibar = new PayCashVm(order, lines);
+            order.PayDeposit = -50m;
+            messages.Clear();
+            Assert.False(minibar.OkClick());
+            Assert.Contains("金额要大于0", messages);
+            Assert.Empty(lines);
         }
 
         /// <summary>

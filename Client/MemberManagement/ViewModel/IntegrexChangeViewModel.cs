@@ -159,10 +159,13 @@ namespace MemberManagement.ViewModel
                 // only once this reports SUCCESS.
                 var result = MemberConnect.SaveMPointExchLogAndMinusPoint(memPointExchLog, member);           
 
-                       // Any other result returns false with no receipt, and the cached
-                       // MemAndGuest totals are left unchanged either way.
+                       // Any other result returns false with no receipt and leaves the cached
+                       // MemAndGuest totals as they were; on success they take the saved figures,
+                       // so a further exchange in this view starts from them.
                        if (result == Constants.SUCCESS)
                        {
+                           MemAndGuest.TuMember._remain_point = member._remain_point;
+                           MemAndGuest.TuMember._total_exchange = member._total_exchange;
                            // A printing failure is rethrown after the exchange has already been
                            // saved, so the caller sees an exception although the points were
                            // deducted.

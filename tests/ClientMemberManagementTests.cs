@@ -452,6 +452,33 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// 积分兑换 (IntegrexChangeViewModel) on a member with 100 points: two gifts of 30 points redeemed in the same view, with
+        /// the member not loaded again in between, take 60 points off and count 60 exchanged.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void TwoExchangesInOneViewTakeBothFromThePoints()
+        {
+            var user = SignInAsLoginWindow();
+            var type = CardType("积分卡" + ClientSession.Unique(""));
+            var row = RegisterFromWindow(user, type);
+            string gift = "礼品" + type._type_code;
+            Assert.Equal(Constants.SUCCESS, MemberConnect.SavePointExchangeRuleActivivies(
+                new Model.MemberService.TMPointExchangeRule { _need_point = 30, _voucher_money = 0, _giftvoucher = gift, _exchange_type = Constants.DHLX0 },
+                new TMActivities { _activities_name = "换礼" + type._type_code, _hotel_code = user._hotel_code, _activity_type = Constants.HDLX3, _card_typeid = type._id }));
+            Assert.True(UserConnect.SaveAddOrMinusPoints(RowAgain(row).TuMember, 100, true));
+
+            var exchange = new IntegrexChangeViewModel(RowAgain(row));
+            var offer = Assert.Single(exchange.MemberPointExchangeModelList, m => m.TMPointExchangeRule._giftvoucher == gift);
+            // Each exchange is saved, then its slip is printed, whose print model needs WPF here.
+            Record.Exception(() => exchange.BeginExchange(offer, 1));
+            Record.Exception(() => exchange.BeginExchange(offer, 1));
+
+            var saved = RowAgain(row).TuMember;
+            Assert.Equal(new int?[] { 40, 60 }, new[] { saved._remain_point, saved._total_exchange });
+        }
+
+        /// <summary>
         /// The partner member interface (ThirdpartyService's web binding, as a partner calls it) on a card the hotel registered:
         /// a card payment of 50 with the card's password is posted and takes 50 off the card; the card's number is changed.
         /// </summary>

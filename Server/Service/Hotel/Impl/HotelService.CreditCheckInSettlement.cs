@@ -30,10 +30,10 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     // The sums are nullable, so one entry with a null Money turns the total null,
                     // and every balance field computed from it becomes null too.
                     decimal? presentMoney = 0,rechargeMoney=0;
-                    // Both totals are built from the same filter: entries whose BusinessType
-                    // contains "Cancel". Entries without that text add nothing to either total.
-                    acc.Where(n=>n.BusinessType.Contains("Cancel")).ToList().ForEach(c => presentMoney += c.Money);
-                    acc.Where(n => n.BusinessType.Contains("Cancel")).ToList().ForEach(c => rechargeMoney += c.Money);
+                    // The gift entries (BusinessType containing "ZS") make the present total;
+                    // every other entry of the top-up makes the recharge total.
+                    acc.Where(n=>n.BusinessType.Contains("ZS")).ToList().ForEach(c => presentMoney += c.Money);
+                    acc.Where(n => !n.BusinessType.Contains("ZS")).ToList().ForEach(c => rechargeMoney += c.Money);
 
                     // All entries share one order number, so the member account is taken from the
                     // first entry.

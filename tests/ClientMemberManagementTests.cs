@@ -261,6 +261,34 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
+        /// MemberCardConsumeVm.UndoCharge, once its question is answered yes (the question needs WPF): SaveUndoCharge takes
+        /// the recharge and its bonus off the card, each once.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void UndoingARechargeTakesBackTheRechargeAndTheBonusEachOnce()
+        {
+            var user = SignInAsLoginWindow();
+            var type = CardType("充值卡" + ClientSession.Unique(""));
+            var row = RegisterFromWindow(user, type);
+            var current = RowAgain(row);
+            Assert.True(Convert.ToInt64(UserConnect.SaveRecharge(current.TuMember, 200m, 30m, 1, null)[0]) > -1);
+
+            var consume = Idle(new MemberCardConsumeVm());
+            Assert.Null(Idle(consume).ProjectList[0].ProjectType);
+            Idle(consume);
+            consume.CardNo = current.TuMember._card_no;
+            consume.SearchPage(1, Constants.Pagesize);
+            var recharge = Assert.Single(Idle(consume).Page.List, c => c._project_name == "会员充值");
+            Assert.Equal(Constants.SUCCESS, HotelConnect.SaveUndoCharge(recharge._order_no));
+
+            var after = RowAgain(row);
+            Assert.Equal(0m, after.TuMember._total_recharge);
+            Assert.Equal(0m, after.TuMember._present);
+            Assert.Equal(0m, after.TuMember._overage);
+        }
+
+        /// <summary>
         /// MemberConsume on a member who has spent: the member recharged, checked in as the customer of a room
         /// (CheckInNewVM with the member chosen), the folio paid from the card (CollectionVM's member card payment with
         /// VerifyPasswordVm's check), which lowers the card's balance by what was paid, checked out; the consumption query by

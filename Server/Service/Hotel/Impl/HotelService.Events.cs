@@ -347,6 +347,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             string result = string.Empty;
             try
             {
+                using (TransactionScope scope = new TransactionScope())
+                {
                 THUser user = MELREVIO.Server.Service.Common.User.GetUser();
                 string hotelCode = user.HotelCode;
                 string hotelName = user.HHotels.Find(x => x.HotelCode == hotelCode).Name;
@@ -451,7 +453,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
 
                 result = userReserveService.UpdateorAddUReserve_new(ures, UserReserveRoomList, new List<TUReserveRoom>());
                 #endregion
+                scope.Complete();
                 return result;
+                }
             }
             catch (Exception ex)
             {

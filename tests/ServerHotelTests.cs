@@ -104,6 +104,13 @@ namespace MELREVIO.Tests
             }
         }
 
+        /// <summary>A call by a user who has signed in with the given session.</summary>
+        public static ServerCall Session(string session)
+        {
+            Register();
+            return new ServerCall(session);
+        }
+
         /// <summary>A code no other run uses.</summary>
         public static string NewCode(string prefix)
         {
@@ -150,6 +157,11 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_h_xml_updown where hotelcode = @p0", role);
             ServerCall.Sql("delete from t_h_event_room_price where room_type_code = @p0", "RT" + role);
             ServerCall.Sql("delete from t_h_event_main where event_name = @p0", "活动" + role);
+            ServerCall.Sql("delete from t_h_standard where hotel_code = @p0", role);
+            ServerCall.Sql("delete from t_u_member_type where hotel_code = @p0", role);
+            ServerCall.Sql("delete from t_u_member where acc_no = @p0", role);
+            ServerCall.Sql("delete from t_u_guest where archives_no = @p0", role);
+            ServerCall.Sql("delete from t_h_event_point_exch_room_log where hotel_code = @p0", role);
         }
 
         private static int? RoleRowId(Hashtable row)
@@ -299,6 +311,40 @@ namespace MELREVIO.Tests
                 Assert.Equal("1", service.UpdateorAddHBankAccount(stored, new TWUnitAccount()));
                 Assert.Equal("备用户", service.SearchHBankAccount(new THBankAccount { AccountNo = role }).Single().AccountName);
             }
+        }
+
+        /// <summary>
+        /// PointExchangRoomVM's save (SaveTHEventPointExchRoomLog) in a hotel with no open shift: the booking fails, and the
+        /// exchange is not logged nor the member's points taken.
+        /// </summary>
+        [Fact]
+        public void PointExchangeThatCannotBeBookedKeepsThePoints()
+        {
+            DataMapper.Insert(new THHotel { HotelCode = role, Name = role });
+            DataMapper.Insert(new THUser { UserId = user, Name = "前台" + user, Password = "pw" + user, HotelCode = role, Forbidden = 0, IsLink = 0 });
+            DataMapper.Insert(new THUserHotel { UserId = user, HotelCode = ServerCall.Hotel });
+            DataMapper.Insert(new THUserHotel { UserId = user, HotelCode = role });
+            DataMapper.Insert(new THStandard { StandardCode = role, StandardName = "标准" + role, HotelCode = role });
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUMemberType { TypeCode = role, TypeName = "卡" + role, HotelCode = role, CheckinStandard = role });
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUGuest { ArchivesNo = role, Name = "积分客", CertNo = "110101199001011234" });
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUMember { AccNo = role, ArchivesNo = role, CardNo = role, Name = "积分客", MemberType = role, HotelCode = role, RemainPoint = 500, TotalExchange = 0 });
+            string session = (900000000 + new Random().Next(99999999)).ToString();
+            using (ServerCall.Anonymous())
+            {
+                Assert.NotNull(new UserService().VerifySuccess(session, user, "pw" + user));
+            }
+            using (ServerCall.Session(session))
+            {
+                THEventPointExchRoomLog exchange = new THEventPointExchRoomLog
+                {
+                    EventCode = role, EventName = "活动" + role, UsePoints = 200, RoomTypeCode = "RT" + role, ExchRoomNum = 1, DayNum = 1,
+                    CheckInType = 1, InTime = DateTime.Today, AccNo = role, VipName = "积分客", RoomPrice = 100,
+                };
+                Assert.ThrowsAny<Exception>(() => new HotelService().SaveTHEventPointExchRoomLog(exchange));
+                new UserService().MoveSessionId(session);
+            }
+            Assert.Empty(DataMapper.Search(new THEventPointExchRoomLog { HotelCode = role }));
+            Assert.Equal(500, DataMapper.Search(new MELREVIO.Server.Models.User.TUMember { AccNo = role }).Single().RemainPoint);
         }
 
         /// <summary>

@@ -50,14 +50,22 @@ namespace MELREVIO.Server.Business.Hotel.Impl
         }
 
         /// <summary>
-        /// Entries as rows, newest last. With a page: from row fromIndex when it is 0 or more, else the
-        /// page's own rows; the page's total count is set.
+        /// The name an entry is listed under: its stay's guest (the history order, else the order in house),
+        /// else the entry's own name.
+        /// </summary>
+        private const string GuestName = "ifnull((select h.name from t_u_history_order h where h.checkinno = a.no and h.name <> '' limit 1),"
+            + " ifnull((select o.name from t_u_order o where o.order_no = a.no and o.name <> '' limit 1), a.name)) like {0}";
+
+        /// <summary>
+        /// Entries as rows, newest last; with a Name, only those whose guest's name holds it. With a page: from row
+        /// fromIndex when it is 0 or more, else the page's own rows; the page's total count is set.
         /// </summary>
         public IList<Hashtable> QueryHAccounts(THAccounts obj, PageUtil pageUtil, int fromIndex)
         {
-            var q = AccSql.Where(new SqlText("select a.* from " + From + " where 1=1"), obj);
+            string name = obj == null || string.IsNullOrEmpty(obj.Name) ? null : "%" + obj.Name + "%";
+            var q = AccSql.Where(new SqlText("select a.* from " + From + " where 1=1"), obj).And(GuestName, name);
             if (pageUtil == null) return AreaDb.Rows(q.OrderBy("a.consume_time, a.id"));
-            var count = AccSql.Where(new SqlText("select count(*) from " + From + " where 1=1"), obj);
+            var count = AccSql.Where(new SqlText("select count(*) from " + From + " where 1=1"), obj).And(GuestName, name);
             pageUtil.TotalCount = Convert.ToInt32(AreaDb.Scalar(count));
             int size = pageUtil.Pagesize;
             int offset = fromIndex >= 0 ? fromIndex : Math.Max(pageUtil.PageIndex - 1, 0) * size;

@@ -171,7 +171,6 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 if (!string.IsNullOrEmpty(hAccounts.Name))
                 {
                     result = llist.Where(x => x["name"].ToString().Contains(hAccounts.Name)).ToList();
-                    pageUtil.setTotalCount(result.Count);
                 }
                 list.List = result;
                 list.pageUtil = pageUtil;

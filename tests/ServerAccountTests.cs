@@ -27,6 +27,7 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_h_shift where hotelcode = @p0", hotel);
             ServerCall.Sql("delete from t_h_hotel where hotel_code = @p0", hotel);
             ServerCall.Sql("delete from t_h_business where hotel_code = @p0", hotel);
+            ServerCall.Sql("delete from t_u_order where hotelcode = @p0", hotel);
         }
 
         private static THAccounts Entry(string hotelCode, string no, string shift, string type, decimal money)
@@ -55,6 +56,30 @@ namespace MELREVIO.Tests
                 Assert.Equal(2, balance.List.Count);
                 Assert.Equal(200m, balance.TuOrderAcc.Ff);
                 Assert.Equal(150m, balance.TuOrderAcc.Xj);
+            }
+        }
+
+        /// <summary>
+        /// Accounts by guest name, page by page: the page holds the named guest's entries, and the total counts only them,
+        /// though other guests' entries come first.
+        /// </summary>
+        [Fact]
+        public void AccountsFoundByGuestNameArePagedOverTheirOwnEntries()
+        {
+            string other = order + "B";
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUOrder { OrderNo = other, Name = "李四" + hotel, Hotelcode = hotel });
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUOrder { OrderNo = order, Name = "张三" + hotel, Hotelcode = hotel });
+            foreach (string no in new[] { other, other, other, order, order })
+            {
+                DataMapper.Insert(Entry(hotel, no, "BC0", "YW-SR-FF-QRZ", 100m));
+            }
+            using (ServerCall.Admin())
+            {
+                PageUtil pageUtil = new PageUtil { PageIndex = 1, Pagesize = 2 };
+                Page<Hashtable> page = new HotelService().QueryHAccountsPage(new THAccounts { HotelCode = hotel, Name = "张三" + hotel }, pageUtil);
+                Assert.Equal(2, page.List.Count);
+                Assert.All(page.List, row => Assert.Equal(order, row["no"]));
+                Assert.Equal(2, page.pageUtil.TotalCount);
             }
         }
 

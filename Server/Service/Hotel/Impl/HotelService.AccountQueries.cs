@@ -184,9 +184,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         //有预定单 根据  relacode 和  OrderNo 
 
                         List<TUOrderRela> relaList = BusinessFacade.UOrderRelaBusiness.SearchUOrderRela(new TUOrderRela() { RelaCode = relaCode });
+                        relaList.RemoveAll(x => x.OrderNo == orderNo);
                         if (relaList.Count > 0)
                         {
-                            relaList.RemoveAll(x => x.OrderNo == orderNo);
                             //查询客史档案
                             List<TUHistoryOrder> ouList = BusinessFacade.UHistoryOrderBusiness.SearchUHistoryOrder(new TUHistoryOrder() { CheckInno = relaList.First().OrderNo });
                             if (ouList.Count > 0)

@@ -28,6 +28,7 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_h_hotel where hotel_code = @p0", hotel);
             ServerCall.Sql("delete from t_h_business where hotel_code = @p0", hotel);
             ServerCall.Sql("delete from t_u_order where hotelcode = @p0", hotel);
+            ServerCall.Sql("delete from t_u_order_rela where order_no = @p0", order);
         }
 
         private static THAccounts Entry(string hotelCode, string no, string shift, string type, decimal money)
@@ -56,6 +57,20 @@ namespace MELREVIO.Tests
                 Assert.Equal(2, balance.List.Count);
                 Assert.Equal(200m, balance.TuOrderAcc.Ff);
                 Assert.Equal(150m, balance.TuOrderAcc.Xj);
+            }
+        }
+
+        /// <summary>Accounts by order, one page: an invoiced order alone in its group is listed.</summary>
+        [Fact]
+        public void InvoicedOrderAloneInItsGroupIsListedByOrder()
+        {
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUOrderRela { OrderNo = order, RelaCode = order + "R", Hotelcode = ServerCall.Hotel, InState = "3", InvoicState = "2" });
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.True(service.SaveHAccounts(Entry(null, order, "BC0", "YW-SR-FF-QRZ", 200m)));
+                Page<Hashtable> page = service.QueryHAccountsByOrderPage(new THAccounts { No = order }, new PageUtil { PageIndex = 1, Pagesize = 10 });
+                Assert.Equal(order, Assert.Single(page.List)["no"]);
             }
         }
 

@@ -534,6 +534,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 string hotelCode = User.GetUser().HotelCode;
                 hBankAccount.HotelCode = hotelCode;
+                BusinessFacade.WUnitAccountBusiness.UpdateWUnitAccount(wUnitAccount);
                 return BusinessFacade.BankAccountBusiness.UpdateHBankAccount(hBankAccount);
             }
             catch (Exception ex)

@@ -150,6 +150,7 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_h_dept where dept_name = @p0", "部门" + role);
             ServerCall.Sql("delete from t_h_empl where empl_name = @p0", "职位" + role);
             ServerCall.Sql("delete from t_h_bank_account where account_no = @p0", role);
+            ServerCall.Sql("delete from t_w_unit_account where code = @p0", role);
             ServerCall.Sql("delete from t_h_settlement where code = @p0", "YW-JS-ZDY-" + role);
             ServerCall.Sql("delete from t_h_accounts where business_type = @p0", "YW-JS-ZDY-" + role);
             ServerCall.Sql("delete from t_h_hotel where hotel_code = @p0", role);
@@ -310,6 +311,25 @@ namespace MELREVIO.Tests
                 stored.AccountName = "备用户";
                 Assert.Equal("1", service.UpdateorAddHBankAccount(stored, new TWUnitAccount()));
                 Assert.Equal("备用户", service.SearchHBankAccount(new THBankAccount { AccountNo = role }).Single().AccountName);
+            }
+        }
+
+        /// <summary>The bank account updated together with its unit account (UpdateHBankAccount): both are changed.</summary>
+        [Fact]
+        public void BankAccountIsUpdatedWithItsUnitAccount()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal("1", service.UpdateorAddHBankAccount(new THBankAccount { AccountNo = role, AccountName = "收款户", Bank = "工商银行", State = 1, Bankcode = role },
+                    new TWUnitAccount { Code = role, Price = 1000, SupplierCode = role, BusinessType = "0" }));
+                THBankAccount stored = service.SearchHBankAccount(new THBankAccount { AccountNo = role }).Single();
+                TWUnitAccount unit = DataMapper.Search(new TWUnitAccount { Code = role }).Single();
+                stored.State = 0;
+                unit.Price = 1500;
+                Assert.True(service.UpdateHBankAccount(stored, unit));
+                Assert.Equal(0, service.SearchHBankAccount(new THBankAccount { AccountNo = role }).Single().State);
+                Assert.Equal(1500m, DataMapper.Search(new TWUnitAccount { Code = role }).Single().Price);
             }
         }
 

@@ -154,7 +154,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 Page<Hashtable> pages = new Page<Hashtable>();
                 string hotelCode = User.GetUser().HotelCode;
                 hAccounts.HotelCode = hotelCode;
-                IList<Hashtable> result = BusinessFacade.HAccountsBusiness.QueryHAccountsByOrder(hAccounts, pageUtil);
+                IList<Hashtable> result = BusinessFacade.HAccountsBusiness.QueryHAccountsByOrder(hAccounts, string.IsNullOrEmpty(hAccounts.Name) ? pageUtil : null);
                 if (pageUtil != null)
                 {
                     pageUtil.setTotalCount(BusinessFacade.HAccountsBusiness.QueryHAccountsByOrder(hAccounts, null).Count);
@@ -282,6 +282,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                     if (pageUtil != null)
                     {
                         pageUtil.setTotalCount(bList.Count);
+                        bList = bList.Skip((pageUtil.PageIndex - 1) * pageUtil.Pagesize).Take(pageUtil.Pagesize).ToList();
                     }
                 }
                 pages.List = bList;

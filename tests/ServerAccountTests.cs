@@ -28,7 +28,8 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_h_hotel where hotel_code = @p0", hotel);
             ServerCall.Sql("delete from t_h_business where hotel_code = @p0", hotel);
             ServerCall.Sql("delete from t_u_order where hotelcode = @p0", hotel);
-            ServerCall.Sql("delete from t_u_order_rela where order_no = @p0", order);
+            ServerCall.Sql("delete from t_u_order_rela where order_no = @p0 or hotelcode = @p1", order, hotel);
+            ServerCall.Sql("delete from t_h_accounts where class_no = @p0", order);
         }
 
         private static THAccounts Entry(string hotelCode, string no, string shift, string type, decimal money)
@@ -95,6 +96,32 @@ namespace MELREVIO.Tests
                 Assert.Equal(2, page.List.Count);
                 Assert.All(page.List, row => Assert.Equal(order, row["no"]));
                 Assert.Equal(2, page.pageUtil.TotalCount);
+            }
+        }
+
+        /// <summary>
+        /// Accounts by order searched by guest name, page by page: the page holds the named guest's order, and the total
+        /// counts only it, though other guests' orders come first.
+        /// </summary>
+        [Fact]
+        public void OrdersFoundByGuestNameArePagedOverTheirOwnOrders()
+        {
+            foreach (string no in new[] { order + "A", order + "B", order + "C" })
+            {
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUOrder { OrderNo = no, Name = (no == order + "C" ? "张三" : "李四") + hotel, Hotelcode = hotel });
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUOrderRela { OrderNo = no, RelaCode = no, Hotelcode = hotel, InState = "3" });
+            }
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                foreach (string no in new[] { order + "A", order + "B", order + "C" })
+                {
+                    Assert.True(service.SaveHAccounts(Entry(null, no, order, "YW-SR-FF-QRZ", 100m)));
+                }
+                PageUtil pageUtil = new PageUtil { PageIndex = 1, Pagesize = 2 };
+                Page<Hashtable> page = service.QueryHAccountsByOrderPage(new THAccounts { ClassNo = order, Name = "张三" + hotel }, pageUtil);
+                Assert.Equal(order + "C", Assert.Single(page.List)["no"]);
+                Assert.Equal(1, page.pageUtil.TotalCount);
             }
         }
 

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Transactions;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using Top.Api.Request;
@@ -24,6 +25,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
         {
             try
             {
+                using (TransactionScope scope = new TransactionScope())
+                {
                 List<THUnitAccount> acc = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SearchHUnitAccount(new THUnitAccount() { OrderNo = orderNo });
                 if (acc.Count > 0)
                 {
@@ -59,8 +62,8 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                             Overage = (member[0].Overage - rechargeMoney - presentMoney),
                             ConsumeMoney = (member[0].ConsumeMoney - rechargeMoney - presentMoney)
                         }, hotel_Code: hotelCode_Qly, web_HotelCode:hotelCode);
-                        // Each ledger save below runs separately. A failure partway leaves the
-                        // member already adjusted and only some entries offset.
+                        // The member update and the ledger saves below run in one transaction, so a
+                        // failure partway leaves neither the member adjusted nor any entry offset.
                         if (isUpdateSucceed)
                         {
                             foreach (var item in acc)
@@ -119,7 +122,9 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
                 // SUCCESS is also returned when the order has no entries or no member matches the
                 // account.
+                scope.Complete();
                 return Constants.SUCCESS;
+                }
             }
             catch (Exception)
             {                

@@ -163,6 +163,7 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_u_member where acc_no = @p0", role);
             ServerCall.Sql("delete from t_u_guest where archives_no = @p0", role);
             ServerCall.Sql("delete from t_h_event_point_exch_room_log where hotel_code = @p0", role);
+            ServerCall.Sql("delete from t_h_unit_account where hotel_code = @p0", role);
         }
 
         private static int? RoleRowId(Hashtable row)
@@ -365,6 +366,27 @@ namespace MELREVIO.Tests
             }
             Assert.Empty(DataMapper.Search(new THEventPointExchRoomLog { HotelCode = role }));
             Assert.Equal(500, DataMapper.Search(new MELREVIO.Server.Models.User.TUMember { AccNo = role }).Single().RemainPoint);
+        }
+
+        /// <summary>
+        /// MemberCardConsumeVm's undo of a top-up (SaveUndoCharge) in a hotel with no open shift: the undo fails, and the card
+        /// keeps its recharge and bonus.
+        /// </summary>
+        [Fact]
+        public void TopUpUndoThatCannotBeBookedKeepsTheCardsMoney()
+        {
+            DataMapper.Insert(new THHotel { HotelCode = role, Name = role });
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUMember { AccNo = role, CardNo = role, Name = "充值客", HotelCode = role, TotalRecharge = 100, Present = 20, TotalMoney = 120, Overage = 120, ConsumeMoney = 120 });
+            DataMapper.Insert(new THUnitAccount { HotelCode = role, OrderNo = role, CustomAcc = role, CardNo = role, BusinessType = "YW-CZ-SR-XJ", Money = 100, Time = DateTime.Now });
+            DataMapper.Insert(new THUnitAccount { HotelCode = role, OrderNo = role, CustomAcc = role, CardNo = role, BusinessType = "YW-CZ-SR-ZS", Money = 20, Time = DateTime.Now });
+            using (ServerCall.Admin())
+            {
+                Assert.ThrowsAny<Exception>(() => new HotelService().SaveUndoCharge(role));
+            }
+            MELREVIO.Server.Models.User.TUMember member = DataMapper.Search(new MELREVIO.Server.Models.User.TUMember { AccNo = role }).Single();
+            Assert.Equal(100m, member.TotalRecharge);
+            Assert.Equal(120m, member.Overage);
+            Assert.Equal(2, DataMapper.Search(new THUnitAccount { OrderNo = role }).Count);
         }
 
         /// <summary>

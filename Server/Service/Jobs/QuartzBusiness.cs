@@ -85,13 +85,14 @@ namespace MELREVIO.Server.Service.Jobs
 
         /// <summary>
         /// Builds the database connection string from the database config file next to the
-        /// executable; a missing key is formatted as empty text.
+        /// executable; a missing key is formatted as empty text. The job store keeps its own
+        /// transactions, so its connections do not join a caller's TransactionScope.
         /// </summary>
         private static string ConnectionString()
         {
             XmlDocument configDoc = ConfigUtil.Load(AppDomain.CurrentDomain.BaseDirectory + Constants.DbConfigName);
             Hashtable pars = ConfigUtil.GetKeyValueByXmlDoc(configDoc);
-            string conn = string.Format("server={0};port={1};database={2};user id={3};password={4};", (string)pars["datasource"], (string)pars["port"], (string)pars["database"], (string)pars["userId"], (string)pars["password"]);
+            string conn = string.Format("server={0};port={1};database={2};user id={3};password={4};AutoEnlist=false;", (string)pars["datasource"], (string)pars["port"], (string)pars["database"], (string)pars["userId"], (string)pars["password"]);
 
             return conn;
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Transactions;
 using MELREVIO.Server.Business.User;
 using MELREVIO.Server.Common;
 using MELREVIO.Server.Common.PayGate;
@@ -204,97 +205,102 @@ namespace MELREVIO.Server.Service.User.Impl
             var sevice = SpringContextHolder<ICheckInService>.GetObject("UserService");
 
 
-            //保存团队信息
-            if (tuTeam != null)
+            // The team, the relation and every guest's check-in are saved in one transaction, so a
+            // failure for any guest leaves none of them saved.
+            using (TransactionScope scope = new TransactionScope())
             {
-                var opRelaResult = checkInBusiness.OperationRelaMain(new TUOrderRela { Hotelcode = hotelCode, RelaCode = relaNoStr }, qlyCode);// 操作关系表
+                //保存团队信息
+                if (tuTeam != null)
+                {
+                    var opRelaResult = checkInBusiness.OperationRelaMain(new TUOrderRela { Hotelcode = hotelCode, RelaCode = relaNoStr }, qlyCode);// 操作关系表
 
-                if (!MELREVIO.Server.Common.Constants.SUCCESS.Equals(opRelaResult))
-                {
-                    rtnResp.IsSuccess = false;
-                    rtnResp.Result = opRelaResult;
-                    return rtnResp;
-                }
-
-                var teamResult = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(new TUTeam { RelaCode = relaNoStr, Hotelcode = hotelCode });
-                //编辑团队信息
-                var isUpdate = false;
-                // An existing team for the same relation code is updated instead of duplicated, so
-                // repeating a group check-in with the same code edits the team.
-                if (teamResult.Count() > 0)
-                {
-                    isUpdate = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.UpdateUTeam(tuTeam);
-                }
-                else
-                {
-                    //新增团队信息
-                    isUpdate = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SaveUTeam(tuTeam);
-                }
-                if (!isUpdate)
-                {
-                    rtnResp.IsSuccess = false;
-                    rtnResp.Result = "保存团队数据失败！";
-                    return rtnResp;
-                }
-            }
-            foreach (var checkInItem in checkinlist)
-            {
-                // A failure for one guest returns at once, but guests earlier in the list are
-                // already checked in and the team and relation rows are already saved; nothing
-                // here rolls them back.
-                try
-                {
-                    // Logs and relations are matched back by OrderNo with SingleOrDefault, so two
-                    // guests sharing an order number throw here and the whole check-in stops with
-                    // "入住操作失败". Orders without a match are skipped silently.
-                    var logTemp =
-                        checkInLogs.Where(v => v.OrderNo == checkInItem.TuOrder.OrderNo)
-                                   .SingleOrDefault();
-                    var orderRelaTemp =
-                        orderRelas.Where(o => o.OrderNo == checkInItem.TuOrder.OrderNo).SingleOrDefault();
-                    if (logTemp != null && orderRelaTemp != null)
+                    if (!MELREVIO.Server.Common.Constants.SUCCESS.Equals(opRelaResult))
                     {
-                        //单人入住处理
-                        sevice.SaveCheckInOp(tuTeam, checkInItem, tuReserve, reserveRoomList, orderRelaTemp, checkInBusiness,
-                            checkInType, logTemp,
-                            shiftNo, updater, qlyCode);
+                        rtnResp.IsSuccess = false;
+                        rtnResp.Result = opRelaResult;
+                        return rtnResp;
+                    }
+
+                    var teamResult = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(new TUTeam { RelaCode = relaNoStr, Hotelcode = hotelCode });
+                    //编辑团队信息
+                    var isUpdate = false;
+                    // An existing team for the same relation code is updated instead of duplicated, so
+                    // repeating a group check-in with the same code edits the team.
+                    if (teamResult.Count() > 0)
+                    {
+                        isUpdate = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.UpdateUTeam(tuTeam);
+                    }
+                    else
+                    {
+                        //新增团队信息
+                        isUpdate = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SaveUTeam(tuTeam);
+                    }
+                    if (!isUpdate)
+                    {
+                        rtnResp.IsSuccess = false;
+                        rtnResp.Result = "保存团队数据失败！";
+                        return rtnResp;
                     }
                 }
-                catch (Exception ex)
+                foreach (var checkInItem in checkinlist)
                 {
-                    rtnResp.IsSuccess = false;
-                    rtnResp.Result = "入住操作失败:" + ex.Message;
-                    return rtnResp;
-                }
+                    // A failure for one guest returns at once, and the transaction rolls back the
+                    // guests earlier in the list and the team and relation rows.
+                    try
+                    {
+                        // Logs and relations are matched back by OrderNo with SingleOrDefault, so two
+                        // guests sharing an order number throw here and the whole check-in stops with
+                        // "入住操作失败". Orders without a match are skipped silently.
+                        var logTemp =
+                            checkInLogs.Where(v => v.OrderNo == checkInItem.TuOrder.OrderNo)
+                                       .SingleOrDefault();
+                        var orderRelaTemp =
+                            orderRelas.Where(o => o.OrderNo == checkInItem.TuOrder.OrderNo).SingleOrDefault();
+                        if (logTemp != null && orderRelaTemp != null)
+                        {
+                            //单人入住处理
+                            sevice.SaveCheckInOp(tuTeam, checkInItem, tuReserve, reserveRoomList, orderRelaTemp, checkInBusiness,
+                                checkInType, logTemp,
+                                shiftNo, updater, qlyCode);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        rtnResp.IsSuccess = false;
+                        rtnResp.Result = "入住操作失败:" + ex.Message;
+                        return rtnResp;
+                    }
                 
-                // Auto-charging failures are only logged, so the room stays checked in without a
-                // scheduled charge job rather than failing the check-in.
-                try
-                {
-                    autoChargingService.CheckInAddJob(checkInItem.TuOrder.OrderNo, checkInItem.TuOrder.Hotelcode);
-                }
-                catch (Exception e)
-                {
-                    log.Error("插入自动计费任务异常:订单号:" + checkInItem.TuOrder.OrderNo + ",房间号:" + checkInItem.TuOrder.RoomNo + "." + e.Message);
-                }
+                    // Auto-charging failures are only logged, so the room stays checked in without a
+                    // scheduled charge job rather than failing the check-in.
+                    try
+                    {
+                        autoChargingService.CheckInAddJob(checkInItem.TuOrder.OrderNo, checkInItem.TuOrder.Hotelcode);
+                    }
+                    catch (Exception e)
+                    {
+                        log.Error("插入自动计费任务异常:订单号:" + checkInItem.TuOrder.OrderNo + ",房间号:" + checkInItem.TuOrder.RoomNo + "." + e.Message);
+                    }
 
-                if (isopenManageThree)
-                {
-                    Service.MsgPush.ChannelManager.Instance.PushNotificationMsg(checkInItem.TrRoom.RoomNo + "号房间已入住", MsgType.ExtensionContent,
-                        new List<Module> { Module.RoomStatus }, updater, hotelCode, "无动作");
-                }
+                    if (isopenManageThree)
+                    {
+                        Service.MsgPush.ChannelManager.Instance.PushNotificationMsg(checkInItem.TrRoom.RoomNo + "号房间已入住", MsgType.ExtensionContent,
+                            new List<Module> { Module.RoomStatus }, updater, hotelCode, "无动作");
+                    }
 
-                //酒店入住处理
-                checkInBusiness.OperationPrecess(checkInItem, hotelCode);
+                    //酒店入住处理
+                    checkInBusiness.OperationPrecess(checkInItem, hotelCode);
                 
 
 
-                //广州房态推第三方系统
-                checkInBusiness.OperaTvSystemRoom(checkInItem, tuTeam);
-                //锁控推送房费费用明细到加士盟系统
-                checkInBusiness.OperatorLockMakeCard(checkInItem, hotelCode);
-                //变更早餐券信息
-                checkInBusiness.OperaBreakfast(checkInItem, checkinlist[0].TuOrder, updater, shiftNo, tuBreakFast);
+                    //广州房态推第三方系统
+                    checkInBusiness.OperaTvSystemRoom(checkInItem, tuTeam);
+                    //锁控推送房费费用明细到加士盟系统
+                    checkInBusiness.OperatorLockMakeCard(checkInItem, hotelCode);
+                    //变更早餐券信息
+                    checkInBusiness.OperaBreakfast(checkInItem, checkinlist[0].TuOrder, updater, shiftNo, tuBreakFast);
+                }
+                scope.Complete();
             }
             //房间列表存入Session
             SessionEx.AddRoomListToSeeion(checkinlist.Where(cc => cc.TuOrder.Remark != "ZHIZHUJI").Select(cc => cc.TrRoom.RoomCode).ToList());

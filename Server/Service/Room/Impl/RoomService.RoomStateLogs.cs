@@ -364,6 +364,7 @@ namespace MELREVIO.Server.Service.Room.Impl
             catch (Exception e)
             {
                 log.Error(e.Message, e);
+                throw new Exception(e.Message);
             }
             return list;
         }

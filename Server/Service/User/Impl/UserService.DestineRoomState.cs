@@ -93,10 +93,11 @@ namespace MELREVIO.Server.Service.User.Impl
                 // 1 below.
                 int days = (endtime-starttime).Days;
                 days = days == 0 ? 1 : days;
-                // Nothing inside this loop depends on i, so every pass adds identical rows per
-                // room type; the later minimum per type therefore equals the single-day figure.
+                // Each pass counts one night of the range, so the later minimum per type is the
+                // tightest night.
                 for (int i = 0; i < days; i++)
                 {
+                    DateTime day = starttime.AddDays(i);
                     foreach (var typeitem in rroomtypelist)
                     {
                         //2 计算剩余库存数
@@ -109,9 +110,10 @@ namespace MELREVIO.Server.Service.User.Impl
                         var list = rroomlist.Where(roomtype => roomtype.RoomTypeCode.ToString() == typeitem.RoomTypeCode.ToString());
                         justday = list.Count();
 
-                        // Every order of this hotel with the room type counts as occupied, with no
-                        // date filter applied here.
-                        var orderitemlist = orderlist.Where(roomtype => roomtype.RoomTypeCode.ToString() == typeitem.RoomTypeCode.ToString());
+                        // An order of the room type counts as occupied from its check-in day up to,
+                        // but not including, its due check-out day.
+                        var orderitemlist = orderlist.Where(roomtype => roomtype.RoomTypeCode.ToString() == typeitem.RoomTypeCode.ToString()
+                            && roomtype.CheckInTime?.Date <= day && roomtype.DueCheckOutTime?.Date > day);
                         curdestinenum += orderitemlist.Count();
 
                         foreach (var room in list)
@@ -124,7 +126,9 @@ namespace MELREVIO.Server.Service.User.Impl
                         }
 
                         int count = 0;
-                        var _destines = destinelist.Where(destinr => destinr["room_type_code"].ToString() == typeitem.RoomTypeCode.ToString());
+                        // Reservations count the same way: in_time inclusive, out_time exclusive.
+                        var _destines = destinelist.Where(destinr => destinr["room_type_code"].ToString() == typeitem.RoomTypeCode.ToString()
+                            && Convert.ToDateTime(destinr["in_time"]).Date <= day && day < Convert.ToDateTime(destinr["out_time"]).Date);
                         foreach (var _destine1 in _destines)
                         {
                             // Convert.ToInt32 of a DBNull amount throws; a null amount gives 0.

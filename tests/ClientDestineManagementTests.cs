@@ -258,6 +258,25 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(1, left());
         }
 
+        /// <summary>
+        /// The booking window's remaining rooms follow its dates (GetRoooms on a date change): a booking for tomorrow night
+        /// takes a room off tomorrow, not off tonight.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void BookingForTomorrowTakesARoomOffTomorrowOnly()
+        {
+            var user = SignInAtTheLoginWindow();
+            var type = RoomTypeWithTwoRooms();
+            BookThroughTheWindow(user, type, Unique("客"), null);
+
+            var window = new DestineBussinessViewModel(null, user._hotel_code, null);
+            Func<int> left = () => window.DestinRoomLeft.Single(d => d.Roomtype == type._room_type_title).Canroomnum;
+            Assert.Equal(2, left());
+            window.GetRoooms(DateTime.Today.AddDays(1).AddHours(14), DateTime.Today.AddDays(2).AddHours(12), null);
+            Assert.Equal(1, left());
+        }
+
         [Fact]
         [Trait("Category", "Server")]
         public void BookingsShowWithTheirRoomsOnTheBoardInTheOrderSearchAndInTheBookedRoomsList()

@@ -232,10 +232,9 @@ namespace MELREVIO.Server.Service.User.Impl
                                                 {
                                                     member.memberPrice = retailPrice.DiscountPrice.ToString();
                                                 }
-                                                // Only the first event entry per member type is
-                                                // kept, across all days; later event days for that
-                                                // type add nothing.
-                                                if (memberPrices.Where(p => p.memberTypeCode == member.memberTypeCode).Count() == 0)
+                                                // Only the first event entry per member type and
+                                                // day is kept; later events of that day add nothing.
+                                                if (memberPrices.Where(p => p.memberTypeCode == member.memberTypeCode && p.date == member.date).Count() == 0)
                                                 {
                                                     // Rounding goes through float, so prices with many
                                                     // digits may lose precision before being fixed to

@@ -154,14 +154,13 @@ namespace MELREVIO.Server.Service.User.Impl
                             for (int i = 0; i <= scope.days; i++)
                             {
                                 DateTime day = scope.beginDate.AddDays(i);
-                                // Events are looked up from the current day through the end of the
-                                // range and taken oldest first, so the earliest created event wins
-                                // for the price.
+                                // Events in force on the day are taken oldest first, so the
+                                // earliest created event wins for the price.
                                 IOrderedEnumerable<THEventMain> events = BusinessDataAccessFacade.BusinessFacade.HEventMainBusiness.SelectTHEventMainByEventRoom(new THEventMain
                                 {
                                     HotelCode = scope.hotelCode,
                                     StartDate = day,
-                                    EndDate = scope.endDate,
+                                    EndDate = day,
                                     Id = -4
                                 }).OrderBy(m => m.CreateTime);
                                 if (events.Count() > 0)

@@ -38,6 +38,10 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_r_global_lock_para where hotel_code = @p0", lockHotel);
             ServerCall.Sql("delete from t_u_reserve_room where main_order_no = @p0", typeCode);
             ServerCall.Sql("delete from t_u_reserve where order_no = @p0", typeCode);
+            ServerCall.Sql("delete from t_u_member_type where type_code = @p0", typeCode);
+            ServerCall.Sql("delete from t_h_event_target where target_code = @p0", typeCode);
+            ServerCall.Sql("delete from t_h_event_room_price where room_type_code = @p0", typeCode);
+            ServerCall.Sql("delete from t_h_event_main where event_name = @p0", "活动" + typeCode);
         }
 
         private TRRoom AddRoom(RoomService service)
@@ -80,6 +84,37 @@ namespace MELREVIO.Tests
                 Assert.Equal(new[] { "空", "空", "预订且排房", "预订且排房", "空" }, own.Select(day => day.Content[4]));
                 var free = service.GetForwardRoomStateData(DateTime.Today, new TRRoomType { RoomTypeCode = other, RoomTypeTitle = "房型" + other }).Skip(2).Take(5);
                 Assert.All(free, day => Assert.Equal(new[] { "1", "0" }, day.Content.Skip(2).Take(2)));
+            }
+        }
+
+        /// <summary>
+        /// 远期房态 with prices (UserService.GetForwardRoomStateData_ww) over four days for a member type with a room-price event
+        /// in force on the middle two: those two days take the event's price, the first and last the member type's own.
+        /// </summary>
+        [Fact]
+        public void ForwardRoomPricesTakeTheEventPriceOnEachDayTheEventIsInForce()
+        {
+            using (ServerCall.Admin())
+            {
+                Assert.Equal(Constants.SUCCESS, new RoomService().UpdateorAddRRoomType(new TRRoomType { RoomTypeCode = typeCode, RoomTypeTitle = "房型" + typeCode }));
+                var service = new MELREVIO.Server.Service.User.Impl.UserService();
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUMemberType { HotelCode = ServerCall.Hotel, TypeCode = typeCode, TypeName = "会员" + typeCode });
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddURoomPrice(new List<MELREVIO.Server.Models.User.TURoomPrice>
+                {
+                    new MELREVIO.Server.Models.User.TURoomPrice { RoomtypeCode = typeCode, TypeCode = "UHYLX150114000001", DiscountPrice = 300m },
+                    new MELREVIO.Server.Models.User.TURoomPrice { RoomtypeCode = typeCode, TypeCode = typeCode, DiscountPrice = 200m }
+                }));
+                Assert.True(new MELREVIO.Server.Service.Hotel.Impl.HotelService().SaveTHEventMainByRoomPrice(new MELREVIO.Server.NewModel.Hotel.THEventMain
+                {
+                    EventName = "活动" + typeCode, EventType = "2", IsEnable = 1, StartDate = DateTime.Today.AddDays(1), EndDate = DateTime.Today.AddDays(2),
+                    THEventRoomPrice = new List<MELREVIO.Server.NewModel.Hotel.THEventRoomPrice> { new MELREVIO.Server.NewModel.Hotel.THEventRoomPrice { RoomTypeCode = typeCode, EventPattern = 1, Value = 99 } },
+                    THEventTarget = new List<MELREVIO.Server.NewModel.Hotel.THEventTarget> { new MELREVIO.Server.NewModel.Hotel.THEventTarget { TargetType = 1, TargetCode = typeCode } }
+                }));
+
+                var state = service.GetForwardRoomStateData_ww(DateTime.Today, DateTime.Today.AddDays(3), new TRRoomType { HotelCode = ServerCall.Hotel, RoomTypeCode = typeCode },
+                    new MELREVIO.Server.Models.User.TUMemberType { TypeCode = typeCode }).Single();
+                Assert.Equal(Enumerable.Range(0, 4).Select(i => DateTime.Today.AddDays(i).ToString("yyyy-MM-dd")), state.memberTypePriceList.Select(p => p.date).OrderBy(d => d));
+                Assert.Equal(new[] { "200.00", "99.00", "99.00", "200.00" }, state.memberTypePriceList.OrderBy(p => p.date).Select(p => p.memberPrice));
             }
         }
 

@@ -202,7 +202,7 @@ namespace MELREVIO.Server.Service.User.Impl
 
                 //再住房
                 List<TUOrder> orderlist = BusinessDataAccessFacade.BusinessFacade.UOrderBusiness.SearchUOrder(
-                                  new TUOrder() { DueCheckOutTime = _checkintime });
+                                  new TUOrder());
 
                 //维修房
                 IList<System.Collections.Hashtable> repairlist = BusinessDataAccessFacade.BusinessFacade.RRepairPlanBusiness.QueryRRepairPlan(
@@ -237,6 +237,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 for (int i = 0; i <= days; i++)
                 {
                     FWardRoomState fwardint = new FWardRoomState();
+                    DateTime day = checkdaytime.AddDays(i).Date;
 
                     fwardint.Content.Add(checkdaytime.AddDays(i).ToShortDateString());
                     fwardint.Content.Add("总房数|可用房");
@@ -249,13 +250,14 @@ namespace MELREVIO.Server.Service.User.Impl
 
                     foreach (var typeitem in rroomtypelist)
                     {
-                        // Each date row repeats the same figures, since none of the lookups vary
-                        // with the day index.
+                        // Stays and reservations count on the date rows they cover: check-in or
+                        // in_time inclusive, due check-out or out_time exclusive.
                         var justday = rroomlist.Where(p => p.RoomTypeCode == typeitem.RoomTypeCode);
 
                         justdaynum = justday.Count();
 
-                        var orderitemlist = orderlist.Where(roomtype => roomtype.RoomTypeCode == typeitem.RoomTypeCode);
+                        var orderitemlist = orderlist.Where(roomtype => roomtype.RoomTypeCode == typeitem.RoomTypeCode
+                            && roomtype.CheckInTime?.Date <= day && roomtype.DueCheckOutTime?.Date > day);
                         live +=orderitemlist.Count();
 
                         foreach (var room in justday)
@@ -267,7 +269,8 @@ namespace MELREVIO.Server.Service.User.Impl
                         }
 
                         //统计预定房型
-                        var destines= destinelist.Where(roomtype => roomtype["room_type_code"].ToString() == typeitem.RoomTypeCode.ToString());
+                        var destines= destinelist.Where(roomtype => roomtype["room_type_code"].ToString() == typeitem.RoomTypeCode.ToString()
+                            && Convert.ToDateTime(roomtype["in_time"]).Date <= day && day < Convert.ToDateTime(roomtype["out_time"]).Date);
                         foreach (var destine in destines)
                         {
                             yuding+=Convert.ToInt32(destine["amount"]);
@@ -333,18 +336,21 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
 
                     FWardRoomState fwardint = new FWardRoomState();
+                    DateTime day = checkdaytime.AddDays(i).Date;
 
                     fwardint.Content.Add(checkdaytime.AddDays(i).ToShortDateString());
 
                          foreach (var room in rroomlist)
                         {
-                            // Orders, repairs and reservations are matched by room code only, and
-                            // the same statuses are repeated on every date row.
-                            var orderrooms = orderlist.Where(order => order.RoomCode== room.RoomCode);
+                            // Orders and reservations are matched by room code on the date rows
+                            // their stay covers; repairs by room code only, on every date row.
+                            var orderrooms = orderlist.Where(order => order.RoomCode== room.RoomCode
+                                && order.CheckInTime?.Date <= day && order.DueCheckOutTime?.Date > day);
 
                             var repairrooms = repairlist.Where(repair => repair["room_code"].ToString() == room.RoomCode);
 
-                            var destinerooms = destinelist.Where(destine => destine["room_code"].ToString() == room.RoomCode.ToString());
+                            var destinerooms = destinelist.Where(destine => destine["room_code"].ToString() == room.RoomCode.ToString()
+                                && Convert.ToDateTime(destine["in_time"]).Date <= day && day < Convert.ToDateTime(destine["out_time"]).Date);
 
                             // Status precedence is occupied, then repair, then reserved, then
                             // empty; a room matching several shows only the first.

@@ -130,6 +130,31 @@ namespace MELREVIO.Tests
             }
         }
 
+        /// <summary>
+        /// 预抵房态 by room and by type (UserService.SelectFwardRoomStates, SelectFwardRoomTypeStates) up to the day after tomorrow,
+        /// with the room booked for tomorrow night only: the room is 排房 and its type has no room left on tomorrow's row alone.
+        /// </summary>
+        [Fact]
+        public void ForwardRoomStatesShowABookingOnlyOnTheNightItCovers()
+        {
+            using (ServerCall.Admin())
+            {
+                var rooms = new RoomService();
+                Assert.Equal(Constants.SUCCESS, rooms.UpdateorAddRRoomType(new TRRoomType { RoomTypeCode = typeCode, RoomTypeTitle = "房型" + typeCode }));
+                Assert.Equal(Constants.SUCCESS, rooms.UpdateorAddRRoom(new TRRoom { RoomNo = roomNo, RoomCode = roomNo, RoomTypeCode = typeCode, Publish = 1, RoomStateCode = "VC" }));
+                DateTime arrival = DateTime.Today.AddDays(1);
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserve { OrderNo = typeCode, Hotelcode = ServerCall.Hotel, State = "0", InTime = arrival.AddHours(14), OutTime = arrival.AddDays(1).AddHours(12) });
+                DataMapper.Insert(new MELREVIO.Server.Models.User.TUReserveRoom { MainOrderNo = typeCode, Hotelcode = ServerCall.Hotel, RoomtypeCode = typeCode, RoomCode = roomNo, Amount = 1, State = "0" });
+                var service = new MELREVIO.Server.Service.User.Impl.UserService();
+
+                var byRoom = service.SelectFwardRoomStates(DateTime.Now.AddDays(2).AddMinutes(1), new TRRoomType { RoomTypeCode = typeCode });
+                Assert.Equal(new[] { "空", "排房", "空" }, byRoom.Skip(1).Select(day => day.Content[1]));
+                var byType = service.SelectFwardRoomTypeStates(DateTime.Now.AddDays(2).AddMinutes(1));
+                int column = byType[0].Content.IndexOf("房型" + typeCode);
+                Assert.Equal(new[] { "1|1", "1|0", "1|1" }, byType.Skip(1).Select(day => day.Content[column]));
+            }
+        }
+
         /// <summary>预抵房态 by room (UserService.SelectFwardRoomStates): a room whose repair plan is finished shows 空, not 维修.</summary>
         [Fact]
         public void ForwardRoomStatesShowARoomWithAFinishedRepairPlanAsEmpty()

@@ -63,7 +63,7 @@ namespace MELREVIO.Server.Service.User.Impl
         {
 
             // Every failure below sets IsSuccess false with a message and returns early. Writes
-            // already made for earlier rooms are not undone by this method.
+            // made for earlier rooms up to the auto-charging jobs are rolled back.
             CheckInResponse checkInResponse = new CheckInResponse();
             List<string> olist = new List<string>();
             string hotelCode = hotelcode;//酒店编号
@@ -124,294 +124,300 @@ namespace MELREVIO.Server.Service.User.Impl
 
             TUCheckIn checkbase = checkinlist[0];
             TUOrder tuOrderbase = checkinlist[0].TuOrder;
-            //添加团队资料
-            if (checkInType == CheckIntype.PREAUTHOR
-                || checkInType == CheckIntype.REGISTER)
+            // The team, every room's check-in and the auto-charging jobs are saved in one
+            // transaction, so a failure for any room leaves none of them saved.
+            using (TransactionScope scope = new TransactionScope())
             {
-                // Registration and credit-stay check-ins require a team name and a payment
-                // template. Missing either throws instead of returning a response.
-                if (string.IsNullOrEmpty(tuTeam.TeamName))
+                //添加团队资料
+                if (checkInType == CheckIntype.PREAUTHOR
+                    || checkInType == CheckIntype.REGISTER)
                 {
-                    throw new Exception("团名不能为空!");
-                }
-                if (string.IsNullOrEmpty(tuTeam.MaleCode))
-                {
-                    throw new Exception("公付模板不能为空!");
-                }
-                // Team fields are overwritten from the first guest's order, so MarketType and
-                // Channel come from checkinlist[0] even when there are several rooms.
-                tuTeam.InTime = DateTime.Now;
-                tuTeam.RelaCode = relaCode;
-                tuTeam.IsGroup = 1;
-                tuTeam.State = "2";
-                tuTeam.MarketType = tuOrderbase.MarketType;
-                tuTeam.Channel = tuOrderbase.Channel;
-                tuTeam.Hotelcode = hotelCode;
-                // Team records are keyed by relation code plus hotel. An existing one is updated
-                // in place, otherwise a new one is inserted, so a repeated call with the same
-                // reservation does not add a second team.
-                List<TUTeam> teamlist = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(new TUTeam()
-                {
-                    RelaCode = relaCode,
-                    Hotelcode = hotelCode
-                });
-                bool teamIsSuccess = false;
-                if (teamlist.Count() > 0)
-                {
-                    teamIsSuccess = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.UpdateUTeam(tuTeam);
-                }
-                else
-                {
-                    teamIsSuccess = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SaveUTeam(tuTeam);
-                }
-
-                if (!teamIsSuccess)
-                {
-                    checkInResponse.IsSuccess = false;
-                    checkInResponse.Result = "保存团队数据失败！";
-                    return checkInResponse;
-                }
-            }
-            //操作入住办理入住信息
-            foreach (TUCheckIn item in checkinlist)
-            {
-                string opermess = string.Empty;
-                // A Sex of 0 is stored as 2 before the guest record is saved.
-                if (item.TuGest.Sex == 0)
-                {
-                    item.TuGest.Sex = 2;
-                }
-
-                opermess = checkinSv.OperationGuest(item.TuGest);
-                if (!opermess.Equals(Constants.SUCCESS))
-                {
-                    checkInResponse.IsSuccess = false;
-                    checkInResponse.Result = "操作客人档案出错:" + opermess;
-                    return checkInResponse;
-                }
-                item.TuOrder.Hotelcode = hotelCode;
-                //判断房态
-                string roomMessage = checkinSv.GetRoomStates(item);
-                if (!string.IsNullOrEmpty(roomMessage))
-                {
-                    checkInResponse.IsSuccess = false;
-                    checkInResponse.Result = roomMessage;
-                    return checkInResponse;
-                }
-                string message = string.Empty;
-                //操作房态,productivepricing
-                if (string.IsNullOrEmpty(item.TrRoom.RoomCode))
-                {
-                    checkInResponse.IsSuccess = false;
-                    checkInResponse.Result = item.TrRoom.RoomNo + "!房间代码不能为空";
-                    return checkInResponse;
-                }
-                string updateResult = string.Empty;
-                // updateResult receives the new room state code, which is copied onto the room
-                // only when the update reports success.
-                message = checkinSv.SetRoomSates(item, out updateResult);
-
-                if (message.Equals(Constants.SUCCESS))
-                {
-                    item.TrRoom.RoomStateCode = updateResult;
-                    //操作历史表
-                    string processMessage = checkinSv.OperationPrecess(item, hotelname);
-                    if (!Constants.SUCCESS.Equals(processMessage))
+                    // Registration and credit-stay check-ins require a team name and a payment
+                    // template. Missing either throws instead of returning a response.
+                    if (string.IsNullOrEmpty(tuTeam.TeamName))
                     {
-                        checkInResponse.IsSuccess = false;
-                        checkInResponse.Result = "客控数据操作失败:" + processMessage;
-                        return checkInResponse;
+                        throw new Exception("团名不能为空!");
                     }
-                    if (checkInType == CheckIntype.RESERVEVATION
-                        || CheckIntype.PREAUTHOR == checkInType)
+                    if (string.IsNullOrEmpty(tuTeam.MaleCode))
                     {
-                        //进行第三方系统的订单状态的更新操作
-                        if (!string.IsNullOrEmpty(_qlycode) && tuReserve != null && !string.IsNullOrEmpty(tuReserve.OrderSource) && !string.IsNullOrEmpty(tuReserve.OrderType))
-                        {
-                            //信用住订单则入住时定单变更状态
-                            THXmlUpdown model = new THXmlUpdown()
-                            {
-                                Hotelcode = hotelCode,
-                                QlyHotelcode = _qlycode
-                            };
-                            if ("6".Equals(tuReserve.OrderSource) && "6".Equals(tuReserve.OrderType))
-                            {
-                                SaveHXmlUpdown(model, MELREVIO.Server.Models.Hotel.Bussinesstype.BusinessType.酒店线上信用住订单成功, "3", string.Empty, tuReserve.OrderNo, tuReserve.ThirdOrderNo, string.Empty);
-                            }
-                        }
-
-                        //预定入住
-                        tuReserve.Hotelcode = hotelCode;
-                        // Reservation deposits are converted before the pre-authorization is
-                        // turned into a prepaid charge. Both run per room, and either failure
-                        // stops the check-in.
-                        string rserveVationDespoit = checkinSv.ReserveVationToDespoint(checkInType, tuReserve, item, systemShift, inCreater);
-                        if (!rserveVationDespoit.Equals(Constants.SUCCESS))
-                        {
-                            checkInResponse.IsSuccess = false;
-                            checkInResponse.Result = rserveVationDespoit;
-                            return checkInResponse;
-                        }
-                        //预授权转为预付消费
-                        string premessage = checkinSv.preauthorTovoucher(checkInType, tuReserve, item, systemShift, inCreater);
-                        if (!premessage.Equals(Constants.SUCCESS))
-                        {
-                            checkInResponse.IsSuccess = false;
-                            checkInResponse.Result = premessage;
-                            return checkInResponse;
-                        }
-
-                        //入住时间变更
-                        item.TuOrder.CheckInTime = DateTime.Now;
+                        throw new Exception("公付模板不能为空!");
+                    }
+                    // Team fields are overwritten from the first guest's order, so MarketType and
+                    // Channel come from checkinlist[0] even when there are several rooms.
+                    tuTeam.InTime = DateTime.Now;
+                    tuTeam.RelaCode = relaCode;
+                    tuTeam.IsGroup = 1;
+                    tuTeam.State = "2";
+                    tuTeam.MarketType = tuOrderbase.MarketType;
+                    tuTeam.Channel = tuOrderbase.Channel;
+                    tuTeam.Hotelcode = hotelCode;
+                    // Team records are keyed by relation code plus hotel. An existing one is updated
+                    // in place, otherwise a new one is inserted, so a repeated call with the same
+                    // reservation does not add a second team.
+                    List<TUTeam> teamlist = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(new TUTeam()
+                    {
+                        RelaCode = relaCode,
+                        Hotelcode = hotelCode
+                    });
+                    bool teamIsSuccess = false;
+                    if (teamlist.Count() > 0)
+                    {
+                        teamIsSuccess = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.UpdateUTeam(tuTeam);
                     }
                     else
                     {
-                        item.TuOrder.CheckInTime = DateTime.Now;
-                        // Walk-in orders get a new order number here. Reservation orders must
-                        // already carry one, or the check below rejects them.
-                        item.TuOrder.OrderNo = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.UDDH);
+                        teamIsSuccess = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SaveUTeam(tuTeam);
                     }
-                    //设置返回入住时间
-                    checkInResponse.CheckinTime = item.TuOrder.CheckInTime;
-                    if (string.IsNullOrEmpty(item.TuOrder.OrderNo))
+
+                    if (!teamIsSuccess)
                     {
                         checkInResponse.IsSuccess = false;
-                        checkInResponse.Result = Constants.GETRESERVEERROR;
+                        checkInResponse.Result = "保存团队数据失败！";
                         return checkInResponse;
-                    }
-                    //操作正常订单
-                    item.TuOrder.Hotelcode = hotelCode;
-                    item.TuOrder.RoomCode = item.TrRoom.RoomCode;
-                    item.TuOrder.Name = item.TuGest.Name;
-                    item.TuOrder.CredNo = item.TuGest.CertNo;
-                    item.TuOrder.RoomCode = item.TrRoom.RoomCode;
-                    item.TuOrder.ArchivesNo = item.TuGest.ArchivesNo;
-                    item.TuOrder.RoomNo = item.TrRoom.RoomNo;
-                    item.TuOrder.RoomTypeCode = item.TrRoom.RoomTypeCode;
-                    item.TuOrder.InClassNo = systemShift;
-                    item.TuOrder.InCreater = inCreater;
-                    // The credential type follows the guest record, so the order and the guest
-                    // archive never disagree.
-                    item.TuOrder.CredTypeCode = item.TuGest.CertType;       //证件类型保持与入住客人基本信息档案一致
-                    string ordermessage = checkinSv.OperationOrder(item.TuOrder, tuReserve, _qlycode);
-                    //设置返回入住时间
-                    checkInResponse.CheckinTime = item.TuOrder.CheckInTime;
-                    if (!Constants.SUCCESS.Equals(ordermessage))
-                    {
-                        checkInResponse.IsSuccess = false;
-                        checkInResponse.Result = ordermessage;
-                        return checkInResponse;
-                    }
-
-                    //操作订单关系
-                    TUOrderRela orderRela = new TUOrderRela();
-                    orderRela.Hotelcode = hotelCode;
-                    orderRela.RelaCode = relaCode;
-
-                    // The whole check-in list is passed so the relation can cover every room under
-                    // one relation code.
-                    string relaMessage = checkinSv.OperatioinRelaorder(orderRela, checkInType, _qlycode, item.TuOrder, checkinlist);
-                    if (!Constants.SUCCESS.Equals(relaMessage))
-                    {
-                        checkInResponse.IsSuccess = false;
-                        checkInResponse.Result = "操作订单关系失败" + relaMessage;
-                        return checkInResponse;
-                    }
-
-                    //日志变更
-                    bool isAdd = SaveCheckIn(item.TuOrder, item, business, string.Empty, thuse);
-                    if (!isAdd)
-                    {
-                        checkInResponse.IsSuccess = false;
-                        checkInResponse.Result = "插入营业日志失败";
-                        return checkInResponse;
-                    }
-                    //活动日志变更
-                    if (item.TuOrder.IsHandPrice == 2 && item.TuOrder.ActivityCode != null)
-                    {
-                        string roomBusiness = Logtype.GetBusinesstype("房价活动日志", "入住");
-                        bool eventAdd = SaveEventRoomLog(item.TuOrder, item, roomBusiness, string.Empty, thuse);
-                        if (!eventAdd)
-                        {
-                            checkInResponse.IsSuccess = false;
-                            checkInResponse.Result = "插入房价活动日志失败";
-                            return checkInResponse;
-                        }
-                    }
-                    //更改预定房间台账数据
-                    if (CheckIntype.RESERVEVATION.Equals(checkInType)
-                        || CheckIntype.PREAUTHOR.Equals(checkInType))
-                    {
-                        //多间房，必须保证不同的房间都能更新台账上的间夜数量
-                        string operater = checkinSv.UpdateReserveRoom(item, reserveRoomList, _qlycode);
-                        if (!Constants.SUCCESS.Equals(operater))
-                        {
-                            checkInResponse.IsSuccess = false;
-                            checkInResponse.Result = operater;
-                            return checkInResponse;
-                        }
-                    }
-
-                    //保存同来宾客
-                    if (item.Tutogethers != null
-                        && item.Tutogethers.Count > 0
-                        && item.Tutogethers[0] != null)
-                    {
-                        foreach (var together in item.Tutogethers)
-                        {
-                            if (together == null)
-                            {
-                                break;
-                            }
-                            string togetherMessage = checkinSv.OperationGuest(together);
-                            if (!Constants.SUCCESS.Equals(togetherMessage))
-                            {
-                                checkInResponse.IsSuccess = false;
-                                checkInResponse.Result = "操作同来宾客时出错:" + togetherMessage;
-                                return checkInResponse;
-                            }
-
-                            string togerhorMessage = checkinSv.OperationTogetherByOrder(item, together);
-                            if (!Constants.SUCCESS.Equals(togerhorMessage))
-                            {
-                                checkInResponse.IsSuccess = false;
-                                checkInResponse.Result = "操作同来宾客时出错:" + togerhorMessage;
-                                return checkInResponse;
-                            }
-                        }
                     }
                 }
-                else
+                //操作入住办理入住信息
+                foreach (TUCheckIn item in checkinlist)
+                {
+                    string opermess = string.Empty;
+                    // A Sex of 0 is stored as 2 before the guest record is saved.
+                    if (item.TuGest.Sex == 0)
+                    {
+                        item.TuGest.Sex = 2;
+                    }
+
+                    opermess = checkinSv.OperationGuest(item.TuGest);
+                    if (!opermess.Equals(Constants.SUCCESS))
+                    {
+                        checkInResponse.IsSuccess = false;
+                        checkInResponse.Result = "操作客人档案出错:" + opermess;
+                        return checkInResponse;
+                    }
+                    item.TuOrder.Hotelcode = hotelCode;
+                    //判断房态
+                    string roomMessage = checkinSv.GetRoomStates(item);
+                    if (!string.IsNullOrEmpty(roomMessage))
+                    {
+                        checkInResponse.IsSuccess = false;
+                        checkInResponse.Result = roomMessage;
+                        return checkInResponse;
+                    }
+                    string message = string.Empty;
+                    //操作房态,productivepricing
+                    if (string.IsNullOrEmpty(item.TrRoom.RoomCode))
+                    {
+                        checkInResponse.IsSuccess = false;
+                        checkInResponse.Result = item.TrRoom.RoomNo + "!房间代码不能为空";
+                        return checkInResponse;
+                    }
+                    string updateResult = string.Empty;
+                    // updateResult receives the new room state code, which is copied onto the room
+                    // only when the update reports success.
+                    message = checkinSv.SetRoomSates(item, out updateResult);
+
+                    if (message.Equals(Constants.SUCCESS))
+                    {
+                        item.TrRoom.RoomStateCode = updateResult;
+                        //操作历史表
+                        string processMessage = checkinSv.OperationPrecess(item, hotelname);
+                        if (!Constants.SUCCESS.Equals(processMessage))
+                        {
+                            checkInResponse.IsSuccess = false;
+                            checkInResponse.Result = "客控数据操作失败:" + processMessage;
+                            return checkInResponse;
+                        }
+                        if (checkInType == CheckIntype.RESERVEVATION
+                            || CheckIntype.PREAUTHOR == checkInType)
+                        {
+                            //进行第三方系统的订单状态的更新操作
+                            if (!string.IsNullOrEmpty(_qlycode) && tuReserve != null && !string.IsNullOrEmpty(tuReserve.OrderSource) && !string.IsNullOrEmpty(tuReserve.OrderType))
+                            {
+                                //信用住订单则入住时定单变更状态
+                                THXmlUpdown model = new THXmlUpdown()
+                                {
+                                    Hotelcode = hotelCode,
+                                    QlyHotelcode = _qlycode
+                                };
+                                if ("6".Equals(tuReserve.OrderSource) && "6".Equals(tuReserve.OrderType))
+                                {
+                                    SaveHXmlUpdown(model, MELREVIO.Server.Models.Hotel.Bussinesstype.BusinessType.酒店线上信用住订单成功, "3", string.Empty, tuReserve.OrderNo, tuReserve.ThirdOrderNo, string.Empty);
+                                }
+                            }
+
+                            //预定入住
+                            tuReserve.Hotelcode = hotelCode;
+                            // Reservation deposits are converted before the pre-authorization is
+                            // turned into a prepaid charge. Both run per room, and either failure
+                            // stops the check-in.
+                            string rserveVationDespoit = checkinSv.ReserveVationToDespoint(checkInType, tuReserve, item, systemShift, inCreater);
+                            if (!rserveVationDespoit.Equals(Constants.SUCCESS))
+                            {
+                                checkInResponse.IsSuccess = false;
+                                checkInResponse.Result = rserveVationDespoit;
+                                return checkInResponse;
+                            }
+                            //预授权转为预付消费
+                            string premessage = checkinSv.preauthorTovoucher(checkInType, tuReserve, item, systemShift, inCreater);
+                            if (!premessage.Equals(Constants.SUCCESS))
+                            {
+                                checkInResponse.IsSuccess = false;
+                                checkInResponse.Result = premessage;
+                                return checkInResponse;
+                            }
+
+                            //入住时间变更
+                            item.TuOrder.CheckInTime = DateTime.Now;
+                        }
+                        else
+                        {
+                            item.TuOrder.CheckInTime = DateTime.Now;
+                            // Walk-in orders get a new order number here. Reservation orders must
+                            // already carry one, or the check below rejects them.
+                            item.TuOrder.OrderNo = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.UDDH);
+                        }
+                        //设置返回入住时间
+                        checkInResponse.CheckinTime = item.TuOrder.CheckInTime;
+                        if (string.IsNullOrEmpty(item.TuOrder.OrderNo))
+                        {
+                            checkInResponse.IsSuccess = false;
+                            checkInResponse.Result = Constants.GETRESERVEERROR;
+                            return checkInResponse;
+                        }
+                        //操作正常订单
+                        item.TuOrder.Hotelcode = hotelCode;
+                        item.TuOrder.RoomCode = item.TrRoom.RoomCode;
+                        item.TuOrder.Name = item.TuGest.Name;
+                        item.TuOrder.CredNo = item.TuGest.CertNo;
+                        item.TuOrder.RoomCode = item.TrRoom.RoomCode;
+                        item.TuOrder.ArchivesNo = item.TuGest.ArchivesNo;
+                        item.TuOrder.RoomNo = item.TrRoom.RoomNo;
+                        item.TuOrder.RoomTypeCode = item.TrRoom.RoomTypeCode;
+                        item.TuOrder.InClassNo = systemShift;
+                        item.TuOrder.InCreater = inCreater;
+                        // The credential type follows the guest record, so the order and the guest
+                        // archive never disagree.
+                        item.TuOrder.CredTypeCode = item.TuGest.CertType;       //证件类型保持与入住客人基本信息档案一致
+                        string ordermessage = checkinSv.OperationOrder(item.TuOrder, tuReserve, _qlycode);
+                        //设置返回入住时间
+                        checkInResponse.CheckinTime = item.TuOrder.CheckInTime;
+                        if (!Constants.SUCCESS.Equals(ordermessage))
+                        {
+                            checkInResponse.IsSuccess = false;
+                            checkInResponse.Result = ordermessage;
+                            return checkInResponse;
+                        }
+
+                        //操作订单关系
+                        TUOrderRela orderRela = new TUOrderRela();
+                        orderRela.Hotelcode = hotelCode;
+                        orderRela.RelaCode = relaCode;
+
+                        // The whole check-in list is passed so the relation can cover every room under
+                        // one relation code.
+                        string relaMessage = checkinSv.OperatioinRelaorder(orderRela, checkInType, _qlycode, item.TuOrder, checkinlist);
+                        if (!Constants.SUCCESS.Equals(relaMessage))
+                        {
+                            checkInResponse.IsSuccess = false;
+                            checkInResponse.Result = "操作订单关系失败" + relaMessage;
+                            return checkInResponse;
+                        }
+
+                        //日志变更
+                        bool isAdd = SaveCheckIn(item.TuOrder, item, business, string.Empty, thuse);
+                        if (!isAdd)
+                        {
+                            checkInResponse.IsSuccess = false;
+                            checkInResponse.Result = "插入营业日志失败";
+                            return checkInResponse;
+                        }
+                        //活动日志变更
+                        if (item.TuOrder.IsHandPrice == 2 && item.TuOrder.ActivityCode != null)
+                        {
+                            string roomBusiness = Logtype.GetBusinesstype("房价活动日志", "入住");
+                            bool eventAdd = SaveEventRoomLog(item.TuOrder, item, roomBusiness, string.Empty, thuse);
+                            if (!eventAdd)
+                            {
+                                checkInResponse.IsSuccess = false;
+                                checkInResponse.Result = "插入房价活动日志失败";
+                                return checkInResponse;
+                            }
+                        }
+                        //更改预定房间台账数据
+                        if (CheckIntype.RESERVEVATION.Equals(checkInType)
+                            || CheckIntype.PREAUTHOR.Equals(checkInType))
+                        {
+                            //多间房，必须保证不同的房间都能更新台账上的间夜数量
+                            string operater = checkinSv.UpdateReserveRoom(item, reserveRoomList, _qlycode);
+                            if (!Constants.SUCCESS.Equals(operater))
+                            {
+                                checkInResponse.IsSuccess = false;
+                                checkInResponse.Result = operater;
+                                return checkInResponse;
+                            }
+                        }
+
+                        //保存同来宾客
+                        if (item.Tutogethers != null
+                            && item.Tutogethers.Count > 0
+                            && item.Tutogethers[0] != null)
+                        {
+                            foreach (var together in item.Tutogethers)
+                            {
+                                if (together == null)
+                                {
+                                    break;
+                                }
+                                string togetherMessage = checkinSv.OperationGuest(together);
+                                if (!Constants.SUCCESS.Equals(togetherMessage))
+                                {
+                                    checkInResponse.IsSuccess = false;
+                                    checkInResponse.Result = "操作同来宾客时出错:" + togetherMessage;
+                                    return checkInResponse;
+                                }
+
+                                string togerhorMessage = checkinSv.OperationTogetherByOrder(item, together);
+                                if (!Constants.SUCCESS.Equals(togerhorMessage))
+                                {
+                                    checkInResponse.IsSuccess = false;
+                                    checkInResponse.Result = "操作同来宾客时出错:" + togerhorMessage;
+                                    return checkInResponse;
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        checkInResponse.IsSuccess = false;
+                        checkInResponse.Result = item.TrRoom.RoomNo + "!房态更新失败";
+                        return checkInResponse;
+                    }
+                    //作早订单操作
+                    checkinSv.OperaBreakfast(item, tuOrderbase, inCreater, systemShift, null);
+                    // olist and sendorder hold only rooms that completed every step above. Any earlier
+                    // return leaves them out of the response.
+                    olist.Add(item.TuOrder.OrderNo);
+                    sendorder.Add(item.TuOrder);
+                }
+
+                //自动计费
+                try
+                {
+                    // Jobs are queued only after every room has been saved, using the order numbers
+                    // assigned above.
+                    IAutoChargingService autoCharging = SpringContextHolder<IAutoChargingService>.GetObject("AutoChargingService");
+                    foreach (var item in checkinlist)
+                    {
+                        autoCharging.CheckInAddJob(item.TuOrder.OrderNo, item.TuOrder.Hotelcode);
+                    }
+                }
+                catch (Exception e)
                 {
                     checkInResponse.IsSuccess = false;
-                    checkInResponse.Result = item.TrRoom.RoomNo + "!房态更新失败";
-                    return checkInResponse;
+                    checkInResponse.Result = "插入自动计费任务异常:" + e.Message;
+                    //因自动计费原因，无法办理入住，则退出事务
+                    throw new Exception(checkInResponse.Result);
                 }
-                //作早订单操作
-                checkinSv.OperaBreakfast(item, tuOrderbase, inCreater, systemShift, null);
-                // olist and sendorder hold only rooms that completed every step above. Any earlier
-                // return leaves them out of the response.
-                olist.Add(item.TuOrder.OrderNo);
-                sendorder.Add(item.TuOrder);
-            }
-
-            //自动计费
-            try
-            {
-                // Jobs are queued only after every room has been saved, using the order numbers
-                // assigned above.
-                IAutoChargingService autoCharging = SpringContextHolder<IAutoChargingService>.GetObject("AutoChargingService");
-                foreach (var item in checkinlist)
-                {
-                    autoCharging.CheckInAddJob(item.TuOrder.OrderNo, item.TuOrder.Hotelcode);
-                }
-            }
-            catch (Exception e)
-            {
-                checkInResponse.IsSuccess = false;
-                checkInResponse.Result = "插入自动计费任务异常:" + e.Message;
-                //因自动计费原因，无法办理入住，则退出事务
-                throw new Exception(checkInResponse.Result);
+                scope.Complete();
             }
 
             // Copies the first room's code onto the base order before it is handed to the SMS

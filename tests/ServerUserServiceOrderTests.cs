@@ -31,6 +31,11 @@ namespace MELREVIO.Server.Tests
             DataMapper.Execute("delete from t_u_reserve_room where main_order_no like @t", args);
             DataMapper.Execute("delete from t_u_medi where medi_code like @t", args);
             DataMapper.Execute("delete from t_u_order where order_no like @t", args);
+            DataMapper.Execute("delete from t_u_order_rela where order_no in (select order_no from t_u_order where room_code like @t)", args);
+            DataMapper.Execute("delete from t_u_order where room_code like @t", args);
+            DataMapper.Execute("delete from t_u_guest where cert_no like @t", args);
+            DataMapper.Execute("delete from t_r_room where room_code like @t", args);
+            DataMapper.Execute("delete from t_r_room_type where room_type_code like @t", args);
         }
 
         /// <summary>A checked-out, settled order: its relation row and history order.</summary>
@@ -281,6 +286,41 @@ namespace MELREVIO.Server.Tests
             Assert.Equal(new[] { tag + "C" }, rows.Select(r => (string)r["order_no"]).ToArray());
             Assert.Equal(tag + "RC", rows[0]["relacode"]);
             Assert.Single(service.GetCheckInDetailByStandCode(day.Date, day.Date.AddDays(1), "2", hotel));
+        }
+
+        /// <summary>
+        /// A walk-in check-in of two rooms (UserService.SaveCheckInNew, and the partner check-in SaveCheckInNew_Third) whose
+        /// second room is under repair is refused, and the first room is left as it was: vacant, with no order.
+        /// </summary>
+        [Fact]
+        public void CheckInOfTwoRoomsRefusedForTheSecondLeavesTheFirstVacant()
+        {
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                var rooms = new MELREVIO.Server.Service.Room.Impl.RoomService();
+                Assert.Equal(Constants.SUCCESS, rooms.UpdateorAddRRoomType(new MELREVIO.Server.Models.Room.TRRoomType { RoomTypeCode = tag + "T", RoomTypeTitle = "房型" + tag }));
+                foreach (var room in new[] { "1|VC", "2|OO" }.Select(r => r.Split('|')))
+                {
+                    Assert.Equal(Constants.SUCCESS, rooms.UpdateorAddRRoom(new MELREVIO.Server.Models.Room.TRRoom { RoomNo = tag + room[0], RoomCode = tag + room[0], RoomTypeCode = tag + "T", Publish = 1, RoomStateCode = room[1] }));
+                }
+                Func<List<TUCheckIn>> checkIns = () => new[] { "1", "2" }.Select(n => new TUCheckIn
+                {
+                    TuGest = new TUGuest { Name = "guest " + n, CertNo = tag + n, CertType = "0", Sex = 1 },
+                    TuOrder = new TUOrder { StandardType = 1, Standard = "HSTAND150117000001", Price = 180, Days = 1, DueCheckOutTime = DateTime.Today.AddDays(1).AddHours(12), MarketType = "1", Channel = "1" },
+                    TrRoom = rooms.SearchRRoom(new MELREVIO.Server.Models.Room.TRRoom { RoomCode = tag + n }).Single()
+                }).ToList();
+
+                foreach (var response in new Func<MELREVIO.Server.Models.Response.CheckInResponse>[]
+                {
+                    () => new UserService().SaveCheckInNew(CheckIntype.COMMON, null, null, new List<TUReserveRoom>(), checkIns()),
+                    () => new UserService().SaveCheckInNew_Third(CheckIntype.COMMON, null, null, new List<TUReserveRoom>(), checkIns(), hotel)
+                }.Select(checkIn => checkIn()))
+                {
+                    Assert.False(response.IsSuccess);
+                    Assert.Empty(BusinessDataAccessFacade.BusinessFacade.UOrderBusiness.SearchUOrder(new TUOrder { RoomCode = tag + "1", Hotelcode = hotel }));
+                    Assert.Equal("VC", rooms.SearchRRoom(new MELREVIO.Server.Models.Room.TRRoom { RoomCode = tag + "1" }).Single().RoomStateCode);
+                }
+            }
         }
     }
 }

@@ -35,12 +35,14 @@ namespace CheckIn.ViewModel
         public bool OkClick()
         {
             //检查验证密码
-            var t = new TUMember { _acc_no = AccountsOrders._member_acc_no };
+            // The server matches the password: the member comes back only when it is right. An
+            // empty entry sets no filter, so it never counts as a match.
+            var t = new TUMember { _acc_no = AccountsOrders._member_acc_no, _password = Password };
             MemberClientList = UserConnect.QueryUMember(t);
-            if (MemberClientList != null && MemberClientList.Count > 0)
+            if (MemberClientList != null)
             {
-                AccountsOrders.Password = MemberClientList[0]._password;
-                if (AccountsOrders.Password != Password && Num < 3)
+                bool matched = !string.IsNullOrEmpty(Password) && MemberClientList.Count > 0;
+                if (!matched && Num < 3)
                 {
                     Num++;
                     if (Num >= 3)
@@ -54,7 +56,7 @@ namespace CheckIn.ViewModel
                         AccountsOrders.IsVerifyPassword = false;
                     }
                 }
-                else if (AccountsOrders.Password == Password && Num < 3)
+                else if (matched && Num < 3)
                 {
                     AccountsOrders.IsVerifyPassword = true;
                 }

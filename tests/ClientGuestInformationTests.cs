@@ -187,7 +187,7 @@ namespace MELREVIO.Client.Tests
         /// <summary>
         /// A team of two rooms checked in as CheckInNewVM does it, each room with its own guest; then the guest
         /// jobs on a real stay: belongings stored against a guest picked among the in-house guests (GuestInfoVM,
-        /// StoreGuestGoodsVM.GetGuestInfo), the guest found by Chinese name with the stay's 同来标志
+        /// StoreGuestGoodsVM.GetGuestInfo) and searched by name, the guest found by Chinese name with the stay's 同来标志
         /// (CheckInGuestInfoVM), and the team's guests batch-edited from the room map (BatchAlterGuestModel).
         /// </summary>
         [Fact]
@@ -224,6 +224,12 @@ namespace MELREVIO.Client.Tests
             var goods = Assert.Single(UserConnect.SearchUGuestsGoods(new TUGuestsGoodsManagement { _googs_name = store.Goods._googs_name }, new PageUtil { _pageIndex = 1, _pagesize = 20 }).List);
             Assert.Equal(name, goods._guest_name);
             Assert.Equal(rooms[1]._room_no, goods._room_no);
+            // The same picker with the guest's name as its search text, one row a page: the guest is on the first page,
+            // and only the matches are counted.
+            pick.SearchText = name;
+            pick.SearchGuestInfo("在住客人", new PageUtil { _pageIndex = 1, _pagesize = 1 });
+            Assert.Equal(name, Assert.Single(pick.GuestList)._name);
+            Assert.Equal(1, pick.Page.PageUtil._totalCount);
 
             // CheckInGuestInfo: the search box (姓名/拼音) with the Chinese name.
             var inHouse = Idle(new CheckInGuestInfoVM());
@@ -254,34 +260,6 @@ namespace MELREVIO.Client.Tests
             var edited = Assert.Single(UserConnect.SearchUGuest(new TUGuest { _name = name }));
             Assert.Equal("批量修改地址", edited._address);
             Assert.Equal("13600001111", edited._mobile);
-        }
-
-        /// <summary>
-        /// GuestInfoVM (StoreGuestGoods' 选择客人) on the in-house guests with a guest's name as the search text, paged one row
-        /// a page: the guest is on the first page, and the page count is of the matches only.
-        /// </summary>
-        [Fact]
-        [Trait("Category", "Server")]
-        public void InHouseGuestSearchedByNameIsOnTheFirstPageAndAloneInTheCount()
-        {
-            var user = ClientSession.SignIn();
-            var rooms = ClientCheckInTests.VacantRooms(2);
-            var window = new ClientCheckInTests.CheckInWindow(user._hotel_code) { SelectedCheckInIndex = 1, GroupName = Unique("团队") };
-            window.AddRoom(rooms[0], "房型");
-            var second = window.AddRoom(rooms[1], "房型");
-            window.MainGuest._name = Unique("领队");
-            window.MainGuest._cert_no = Unique("130");
-            string name = Unique("住客");
-            second._tuGestField._name = name;
-            second._tuGestField._cert_no = Unique("140");
-            var response = window.CheckIn();
-            Assert.True(response.IsSuccess, response.Result);
-
-            var pick = new GuestInfoVM("在住客人", new PageUtil { _pageIndex = 1, _pagesize = 1 });
-            pick.SearchText = name;
-            pick.SearchGuestInfo("在住客人", new PageUtil { _pageIndex = 1, _pagesize = 1 });
-            Assert.Equal(name, Assert.Single(pick.GuestList)._name);
-            Assert.Equal(1, pick.Page.PageUtil._totalCount);
         }
 
         /// <summary>GuestInfoVM's 离店客人 (StoreGuestGoods' 选择客人): the stays checked out in the last seven days, not one before.</summary>

@@ -442,7 +442,7 @@ namespace MELREVIO.Client.Tests
         }
 
         /// <summary>
-        /// MainMember's row buttons on one member: points given (AddOrMinusPointsVM), a gift redeemed
+        /// MainMember's row buttons on one member: points given (AddOrMinusPointsVM), a gift redeemed twice in one view
         /// (IntegrexChangeViewModel), the card changed (ChangCardViewModel) and the password changed (ChangPasswrodViewModel).
         /// </summary>
         [Fact]
@@ -467,6 +467,10 @@ namespace MELREVIO.Client.Tests
             Assert.True(exchange.RemainPointErr(30));
             Record.Exception(() => exchange.BeginExchange(offer, 1));
             Assert.Equal(70, RowAgain(row).TuMember._remain_point);
+            // A second gift in the same view, the member not loaded again: its points come off what the first left.
+            Record.Exception(() => exchange.BeginExchange(offer, 1));
+            var exchanged = RowAgain(row).TuMember;
+            Assert.Equal(new int?[] { 40, 60 }, new[] { exchanged._remain_point, exchanged._total_exchange });
 
             string newCard = row.TuMember._card_no + "N";
             var card = new ChangCardViewModel { MemberAndGuest = RowAgain(row), NewCardNo = newCard, Remark = "换卡" };
@@ -477,33 +481,6 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(Constants.SUCCESS, Shown(() => password.UpdateChangedCard("123456", "654321", "654321", false)));
             var again = new ChangPasswrodViewModel { MemberAndGuest = RowAgain(row) };
             Assert.Equal("修改密码失败", Shown(() => again.UpdateChangedCard("123456", "111111", "111111", false)));
-        }
-
-        /// <summary>
-        /// 积分兑换 (IntegrexChangeViewModel) on a member with 100 points: two gifts of 30 points redeemed in the same view, with
-        /// the member not loaded again in between, take 60 points off and count 60 exchanged.
-        /// </summary>
-        [Fact]
-        [Trait("Category", "Server")]
-        public void TwoExchangesInOneViewTakeBothFromThePoints()
-        {
-            var user = SignInAsLoginWindow();
-            var type = CardType("积分卡" + ClientSession.Unique(""));
-            var row = RegisterFromWindow(user, type);
-            string gift = "礼品" + type._type_code;
-            Assert.Equal(Constants.SUCCESS, MemberConnect.SavePointExchangeRuleActivivies(
-                new Model.MemberService.TMPointExchangeRule { _need_point = 30, _voucher_money = 0, _giftvoucher = gift, _exchange_type = Constants.DHLX0 },
-                new TMActivities { _activities_name = "换礼" + type._type_code, _hotel_code = user._hotel_code, _activity_type = Constants.HDLX3, _card_typeid = type._id }));
-            Assert.True(UserConnect.SaveAddOrMinusPoints(RowAgain(row).TuMember, 100, true));
-
-            var exchange = new IntegrexChangeViewModel(RowAgain(row));
-            var offer = Assert.Single(exchange.MemberPointExchangeModelList, m => m.TMPointExchangeRule._giftvoucher == gift);
-            // Each exchange is saved, then its slip is printed, whose print model needs WPF here.
-            Record.Exception(() => exchange.BeginExchange(offer, 1));
-            Record.Exception(() => exchange.BeginExchange(offer, 1));
-
-            var saved = RowAgain(row).TuMember;
-            Assert.Equal(new int?[] { 40, 60 }, new[] { saved._remain_point, saved._total_exchange });
         }
 
         /// <summary>

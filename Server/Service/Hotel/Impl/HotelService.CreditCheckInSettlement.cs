@@ -27,103 +27,103 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 using (TransactionScope scope = new TransactionScope())
                 {
-                List<THUnitAccount> acc = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SearchHUnitAccount(new THUnitAccount() { OrderNo = orderNo });
-                if (acc.Count > 0)
-                {
-                    // The sums are nullable, so one entry with a null Money turns the total null,
-                    // and every balance field computed from it becomes null too.
-                    decimal? presentMoney = 0,rechargeMoney=0;
-                    // The gift entries (BusinessType containing "ZS") make the present total;
-                    // every other entry of the top-up makes the recharge total.
-                    acc.Where(n=>n.BusinessType.Contains("ZS")).ToList().ForEach(c => presentMoney += c.Money);
-                    acc.Where(n => !n.BusinessType.Contains("ZS")).ToList().ForEach(c => rechargeMoney += c.Money);
-
-                    // All entries share one order number, so the member account is taken from the
-                    // first entry.
-                    string customAcc = acc.First().CustomAcc;
-                    List<TUMember> member = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.SearchUMember(new TUMember() { AccNo = customAcc });
-                    if (member.Count > 0)
+                    List<THUnitAccount> acc = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SearchHUnitAccount(new THUnitAccount() { OrderNo = orderNo });
+                    if (acc.Count > 0)
                     {
-                        string hotelCode = member[0].HotelCode;
-                        // First() throws if no hotel row matches the member's hotel code. The
-                        // catch below rethrows that exception.
-                        string hotelCode_Qly = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel() { HotelCode = hotelCode }).First().QlyHotelCode;
+                        // The sums are nullable, so one entry with a null Money turns the total null,
+                        // and every balance field computed from it becomes null too.
+                        decimal? presentMoney = 0,rechargeMoney=0;
+                        // The gift entries (BusinessType containing "ZS") make the present total;
+                        // every other entry of the top-up makes the recharge total.
+                        acc.Where(n=>n.BusinessType.Contains("ZS")).ToList().ForEach(c => presentMoney += c.Money);
+                        acc.Where(n => !n.BusinessType.Contains("ZS")).ToList().ForEach(c => rechargeMoney += c.Money);
 
-                        // The balances are reduced before any offsetting entries are written. If
-                        // the update fails, no ledger rows are changed and ERROR0 is returned.
-                        // Example: recharge 100 and present 20 reduce TotalMoney, Overage and
-                        // ConsumeMoney by 120 each.
-                        bool isUpdateSucceed = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(new TUMember()
+                        // All entries share one order number, so the member account is taken from the
+                        // first entry.
+                        string customAcc = acc.First().CustomAcc;
+                        List<TUMember> member = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.SearchUMember(new TUMember() { AccNo = customAcc });
+                        if (member.Count > 0)
                         {
-                            Id = member[0].Id,
-                            TotalRecharge = (member[0].TotalRecharge - rechargeMoney),
-                            Present = (member[0].Present - presentMoney),
-                            TotalMoney = (member[0].TotalMoney - rechargeMoney-presentMoney),
-                            Overage = (member[0].Overage - rechargeMoney - presentMoney),
-                            ConsumeMoney = (member[0].ConsumeMoney - rechargeMoney - presentMoney)
-                        }, hotel_Code: hotelCode_Qly, web_HotelCode:hotelCode);
-                        // The member update and the ledger saves below run in one transaction, so a
-                        // failure partway leaves neither the member adjusted nor any entry offset.
-                        if (isUpdateSucceed)
-                        {
-                            foreach (var item in acc)
-                            {   
-                                string userId = Service.Common.User.GetUser().UserId;
-                                // The shift is looked up again on every pass. FirstOrDefault().No
-                                // throws a NullReferenceException when the hotel has no shift with
-                                // Whether = 0.
-                                string classNo = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift() { Hotelcode = acc[0].HotelCode, Whether = 0 }).FirstOrDefault().No;
-                                THUnitAccount newUnitaccount = new THUnitAccount(); 
-                                // newUnitaccount refers to the same object as item, not a copy.
-                                // Every change below, including the BusinessType rewrite, ends up
-                                // in the saved offsetting row.
-                                newUnitaccount = item;
-                                // Clearing Id makes the save insert a new row instead of
-                                // overwriting the source entry.
-                                newUnitaccount.Id = null;
-                                newUnitaccount.ClassNo = classNo;
-                                newUnitaccount.Creater = userId;
-                                newUnitaccount.Time = DateTime.Now;
-                                // The amount is negated so the new row cancels the original: 100
-                                // becomes -100, and -20 becomes 20.
-                                newUnitaccount.Money = 0 - newUnitaccount.Money;
-                                newUnitaccount.Remark = "会员撤销充值";
-                                // Alipay and WeChat top-ups are written back as cash top-ups with
-                                // the cash detail text.
-                                if (item.BusinessType == "YW-CZ-SR-Ali" || item.BusinessType == "YW-CZ-SR-WXin")
-                                {
-                                    item.BusinessType = "YW-CZ-SR-XJ";
-                                    item.BusinessDetail = "现金充值";
-                                }
-                                
-                                BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(newUnitaccount);
-                            }
+                            string hotelCode = member[0].HotelCode;
+                            // First() throws if no hotel row matches the member's hotel code. The
+                            // catch below rethrows that exception.
+                            string hotelCode_Qly = BusinessDataAccessFacade.BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel() { HotelCode = hotelCode }).First().QlyHotelCode;
 
-                            // The order is read again after the saves, so this list holds both the
-                            // original entries and the new offsetting ones.
-                            List<THUnitAccount> acc_new = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SearchHUnitAccount(new THUnitAccount() { OrderNo = orderNo });
-                            if (acc_new.Count > 0)
+                            // The balances are reduced before any offsetting entries are written. If
+                            // the update fails, no ledger rows are changed and ERROR0 is returned.
+                            // Example: recharge 100 and present 20 reduce TotalMoney, Overage and
+                            // ConsumeMoney by 120 each.
+                            bool isUpdateSucceed = BusinessDataAccessFacade.BusinessFacade.UMemberBusiness.UpdateUMember(new TUMember()
                             {
-                                foreach (var i in acc_new)
-	                            {
-                                    // Only Id and Red are set, so every entry of the order,
-                                    // original and offsetting, gets flagged Red = 1.
-                                    BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.UpdateHUnitAccount(new THUnitAccount() 
+                                Id = member[0].Id,
+                                TotalRecharge = (member[0].TotalRecharge - rechargeMoney),
+                                Present = (member[0].Present - presentMoney),
+                                TotalMoney = (member[0].TotalMoney - rechargeMoney-presentMoney),
+                                Overage = (member[0].Overage - rechargeMoney - presentMoney),
+                                ConsumeMoney = (member[0].ConsumeMoney - rechargeMoney - presentMoney)
+                            }, hotel_Code: hotelCode_Qly, web_HotelCode:hotelCode);
+                            // The member update and the ledger saves below run in one transaction, so a
+                            // failure partway leaves neither the member adjusted nor any entry offset.
+                            if (isUpdateSucceed)
+                            {
+                                foreach (var item in acc)
+                                {   
+                                    string userId = Service.Common.User.GetUser().UserId;
+                                    // The shift is looked up again on every pass. FirstOrDefault().No
+                                    // throws a NullReferenceException when the hotel has no shift with
+                                    // Whether = 0.
+                                    string classNo = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift() { Hotelcode = acc[0].HotelCode, Whether = 0 }).FirstOrDefault().No;
+                                    THUnitAccount newUnitaccount = new THUnitAccount(); 
+                                    // newUnitaccount refers to the same object as item, not a copy.
+                                    // Every change below, including the BusinessType rewrite, ends up
+                                    // in the saved offsetting row.
+                                    newUnitaccount = item;
+                                    // Clearing Id makes the save insert a new row instead of
+                                    // overwriting the source entry.
+                                    newUnitaccount.Id = null;
+                                    newUnitaccount.ClassNo = classNo;
+                                    newUnitaccount.Creater = userId;
+                                    newUnitaccount.Time = DateTime.Now;
+                                    // The amount is negated so the new row cancels the original: 100
+                                    // becomes -100, and -20 becomes 20.
+                                    newUnitaccount.Money = 0 - newUnitaccount.Money;
+                                    newUnitaccount.Remark = "会员撤销充值";
+                                    // Alipay and WeChat top-ups are written back as cash top-ups with
+                                    // the cash detail text.
+                                    if (item.BusinessType == "YW-CZ-SR-Ali" || item.BusinessType == "YW-CZ-SR-WXin")
                                     {
-                                        Id = i.Id,
-                                        Red = 1
-                                    });
-	                            }
+                                        item.BusinessType = "YW-CZ-SR-XJ";
+                                        item.BusinessDetail = "现金充值";
+                                    }
+                                
+                                    BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SaveHUnitAccount(newUnitaccount);
+                                }
+
+                                // The order is read again after the saves, so this list holds both the
+                                // original entries and the new offsetting ones.
+                                List<THUnitAccount> acc_new = BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.SearchHUnitAccount(new THUnitAccount() { OrderNo = orderNo });
+                                if (acc_new.Count > 0)
+                                {
+                                    foreach (var i in acc_new)
+    	                            {
+                                        // Only Id and Red are set, so every entry of the order,
+                                        // original and offsetting, gets flagged Red = 1.
+                                        BusinessDataAccessFacade.BusinessFacade.HUnitAccountBusiness.UpdateHUnitAccount(new THUnitAccount() 
+                                        {
+                                            Id = i.Id,
+                                            Red = 1
+                                        });
+    	                            }
+                                }
                             }
+                            else
+                                return Constants.ERROR0;
                         }
-                        else
-                            return Constants.ERROR0;
                     }
-                }
-                // SUCCESS is also returned when the order has no entries or no member matches the
-                // account.
-                scope.Complete();
-                return Constants.SUCCESS;
+                    // SUCCESS is also returned when the order has no entries or no member matches the
+                    // account.
+                    scope.Complete();
+                    return Constants.SUCCESS;
                 }
             }
             catch (Exception)

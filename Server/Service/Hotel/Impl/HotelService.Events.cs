@@ -349,112 +349,112 @@ namespace MELREVIO.Server.Service.Hotel.Impl
             {
                 using (TransactionScope scope = new TransactionScope())
                 {
-                THUser user = MELREVIO.Server.Service.Common.User.GetUser();
-                string hotelCode = user.HotelCode;
-                string hotelName = user.HHotels.Find(x => x.HotelCode == hotelCode).Name;
-                string QlyHotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel { HotelCode = hotelCode }).First().QlyHotelCode;
-                #region 积分换房赋值
+                    THUser user = MELREVIO.Server.Service.Common.User.GetUser();
+                    string hotelCode = user.HotelCode;
+                    string hotelName = user.HHotels.Find(x => x.HotelCode == hotelCode).Name;
+                    string QlyHotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(new THHotel { HotelCode = hotelCode }).First().QlyHotelCode;
+                    #region 积分换房赋值
 
-                THEventPointExchRoomLog.HotelCode = hotelCode;
-                THEventPointExchRoomLog.HotelName = hotelName;
-                THEventPointExchRoomLog.Operator = user.Name;
-                THEventPointExchRoomLog.ExchTime = DateTime.Now;
-                #endregion
+                    THEventPointExchRoomLog.HotelCode = hotelCode;
+                    THEventPointExchRoomLog.HotelName = hotelName;
+                    THEventPointExchRoomLog.Operator = user.Name;
+                    THEventPointExchRoomLog.ExchTime = DateTime.Now;
+                    #endregion
 
-                TUMember member = BusinessFacade.UMemberBusiness.SearchUMember(new TUMember { AccNo = THEventPointExchRoomLog.AccNo }).FirstOrDefault();
-                TUGuest guest = BusinessFacade.UGuestBusiness.SearchUGuest(new TUGuest { ArchivesNo = member.ArchivesNo }).FirstOrDefault();
+                    TUMember member = BusinessFacade.UMemberBusiness.SearchUMember(new TUMember { AccNo = THEventPointExchRoomLog.AccNo }).FirstOrDefault();
+                    TUGuest guest = BusinessFacade.UGuestBusiness.SearchUGuest(new TUGuest { ArchivesNo = member.ArchivesNo }).FirstOrDefault();
 
-                #region 预订
-                IUReserveService userReserveService = SpringContextHolder<IUReserveService>.GetObject("UserService");
-                TUReserve ures = new TUReserve();
-                List<TUReserveRoom> UserReserveRoomList = new List<TUReserveRoom>();
-                TUReserveRoom uReserveRoom = new TUReserveRoom();
-                ures.OrderNo = BusinessFacade.SerialNoBusiness.GetSerialNo(Constants.YD);
-                ures.Name = THEventPointExchRoomLog.VipName;
-                ures.CredNo = guest.CertNo;
-                ures.Mobile = member.Tel;
-                ures.MenberNo = member.AccNo;
-                ures.InTime = THEventPointExchRoomLog.InTime;
-                ures.Daynum = THEventPointExchRoomLog.DayNum == null ? (int?)null : THEventPointExchRoomLog.DayNum;
-                ures.State = "0";
-                ures.CreateTime = DateTime.Now;
-                ures.Creater = user.Name;
-                ures.Hotelcode = hotelCode;
-                ures.Isgroup = 0;
-                ures.StandardType = THEventPointExchRoomLog.CheckInType.ToString();
-                //会员类型上的标准，退房时间为输入时间 + 几天
-                TUMemberType membertype = BusinessFacade.UMemberTypeBusiness.SearchUMemberType(new TUMemberType { TypeCode = member.MemberType, HotelCode = hotelCode }, null).FirstOrDefault();
-                THStandard xlst = null;
-                if (string.IsNullOrEmpty(membertype.CheckinStandard) == false)
-                    xlst = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard { StandardCode = membertype.CheckinStandard }).FirstOrDefault();
-                string Checkouttime = THEventPointExchRoomLog.InTime.Value.AddDays(Convert.ToDouble(THEventPointExchRoomLog.DayNum)).ToShortDateString();
-                if (xlst == null)
-                {
-                    result = "此会员卡类型未设置入住标准";
-                    throw new Exception(result);
-                }
-                BusinessFacade.HEventPointExchRoomLogBusiness.SaveTHEventPointExchRoomLog(THEventPointExchRoomLog);
-                member.RemainPoint -= THEventPointExchRoomLog.UsePoints;
-                member.TotalExchange += THEventPointExchRoomLog.UsePoints;
-                BusinessFacade.UMemberBusiness.UpdateUMember(member, QlyHotelCode, hotelCode);
-                ures.Standard = xlst.StandardCode;
-                DateTime? outTime = xlst.OutTime;
-                ures.MarketType = "会员";
-                if (outTime != null)
-                {
-                    string Out = outTime.Value.ToShortTimeString();
-                    ures.OutTime = DateTime.Parse(Checkouttime + " " + Out);
-                }
-                else
-                {
-                    ures.OutTime = DateTime.Parse(Checkouttime + " " + "12:00");
-                }
-                ures.Remark = "积分换房活动【" + THEventPointExchRoomLog.EventName + "】";
-                ures.Channel = "积分换房";
-                ures.KeepTime = THEventPointExchRoomLog.InTime.Value.Date.AddHours(23).AddMinutes(59);
-                ures.OrderSource = "0";
-                ures.OrderType = "8";
+                    #region 预订
+                    IUReserveService userReserveService = SpringContextHolder<IUReserveService>.GetObject("UserService");
+                    TUReserve ures = new TUReserve();
+                    List<TUReserveRoom> UserReserveRoomList = new List<TUReserveRoom>();
+                    TUReserveRoom uReserveRoom = new TUReserveRoom();
+                    ures.OrderNo = BusinessFacade.SerialNoBusiness.GetSerialNo(Constants.YD);
+                    ures.Name = THEventPointExchRoomLog.VipName;
+                    ures.CredNo = guest.CertNo;
+                    ures.Mobile = member.Tel;
+                    ures.MenberNo = member.AccNo;
+                    ures.InTime = THEventPointExchRoomLog.InTime;
+                    ures.Daynum = THEventPointExchRoomLog.DayNum == null ? (int?)null : THEventPointExchRoomLog.DayNum;
+                    ures.State = "0";
+                    ures.CreateTime = DateTime.Now;
+                    ures.Creater = user.Name;
+                    ures.Hotelcode = hotelCode;
+                    ures.Isgroup = 0;
+                    ures.StandardType = THEventPointExchRoomLog.CheckInType.ToString();
+                    //会员类型上的标准，退房时间为输入时间 + 几天
+                    TUMemberType membertype = BusinessFacade.UMemberTypeBusiness.SearchUMemberType(new TUMemberType { TypeCode = member.MemberType, HotelCode = hotelCode }, null).FirstOrDefault();
+                    THStandard xlst = null;
+                    if (string.IsNullOrEmpty(membertype.CheckinStandard) == false)
+                        xlst = BusinessFacade.HStandardBusiness.SearchHStandard(new THStandard { StandardCode = membertype.CheckinStandard }).FirstOrDefault();
+                    string Checkouttime = THEventPointExchRoomLog.InTime.Value.AddDays(Convert.ToDouble(THEventPointExchRoomLog.DayNum)).ToShortDateString();
+                    if (xlst == null)
+                    {
+                        result = "此会员卡类型未设置入住标准";
+                        throw new Exception(result);
+                    }
+                    BusinessFacade.HEventPointExchRoomLogBusiness.SaveTHEventPointExchRoomLog(THEventPointExchRoomLog);
+                    member.RemainPoint -= THEventPointExchRoomLog.UsePoints;
+                    member.TotalExchange += THEventPointExchRoomLog.UsePoints;
+                    BusinessFacade.UMemberBusiness.UpdateUMember(member, QlyHotelCode, hotelCode);
+                    ures.Standard = xlst.StandardCode;
+                    DateTime? outTime = xlst.OutTime;
+                    ures.MarketType = "会员";
+                    if (outTime != null)
+                    {
+                        string Out = outTime.Value.ToShortTimeString();
+                        ures.OutTime = DateTime.Parse(Checkouttime + " " + Out);
+                    }
+                    else
+                    {
+                        ures.OutTime = DateTime.Parse(Checkouttime + " " + "12:00");
+                    }
+                    ures.Remark = "积分换房活动【" + THEventPointExchRoomLog.EventName + "】";
+                    ures.Channel = "积分换房";
+                    ures.KeepTime = THEventPointExchRoomLog.InTime.Value.Date.AddHours(23).AddMinutes(59);
+                    ures.OrderSource = "0";
+                    ures.OrderType = "8";
 
-                #region 预订房型房数
-                uReserveRoom.Price = THEventPointExchRoomLog.RoomPrice == null ? GetRoomPrice(THEventPointExchRoomLog.RoomTypeCode, membertype.TypeCode) : THEventPointExchRoomLog.RoomPrice;
-                uReserveRoom.RoomtypeCode = THEventPointExchRoomLog.RoomTypeCode;
-                uReserveRoom.Amount = 1;
-                uReserveRoom.UnitAccNo = ures.Standard;
-                uReserveRoom.Remark = ures.Remark;
-                uReserveRoom.CreateTime = DateTime.Now;
-                uReserveRoom.Hotelcode = hotelCode;
-                uReserveRoom.State = "0";
-                uReserveRoom.IsHandPrice = 1;
-                uReserveRoom.MainOrderNo = ures.OrderNo;
-                uReserveRoom.EventType = "1";
-                uReserveRoom.ActivityCode = THEventPointExchRoomLog.EventCode;
-                UserReserveRoomList.Add(uReserveRoom);
-                #endregion
+                    #region 预订房型房数
+                    uReserveRoom.Price = THEventPointExchRoomLog.RoomPrice == null ? GetRoomPrice(THEventPointExchRoomLog.RoomTypeCode, membertype.TypeCode) : THEventPointExchRoomLog.RoomPrice;
+                    uReserveRoom.RoomtypeCode = THEventPointExchRoomLog.RoomTypeCode;
+                    uReserveRoom.Amount = 1;
+                    uReserveRoom.UnitAccNo = ures.Standard;
+                    uReserveRoom.Remark = ures.Remark;
+                    uReserveRoom.CreateTime = DateTime.Now;
+                    uReserveRoom.Hotelcode = hotelCode;
+                    uReserveRoom.State = "0";
+                    uReserveRoom.IsHandPrice = 1;
+                    uReserveRoom.MainOrderNo = ures.OrderNo;
+                    uReserveRoom.EventType = "1";
+                    uReserveRoom.ActivityCode = THEventPointExchRoomLog.EventCode;
+                    UserReserveRoomList.Add(uReserveRoom);
+                    #endregion
 
-                #region 预授权
-                THShift Shift = BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Hotelcode = hotelCode, Whether = 0 }, null).FirstOrDefault();//班次
-                THAccounts ached = new THAccounts
-                {
-                    HotelCode = hotelCode,
-                    No = ures.OrderNo,//预订单号
-                    RoomNo = null,//房间号
-                    BusinessType = "YW-JS-YJ-YSQ",
-                    BusinessDetail = "积分换房预授权",
-                    Money = uReserveRoom.Price,
-                    SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
-                    Num = 1,
-                    ClassNo = Shift.No,
-                    Creater = user.UserId,
-                    PaymentMethod = "ZFFS-YSQ",//方式
-                    RoomCode = null
-                };
-                BusinessFacade.HAccountsBusiness.SaveHAccounts(ached);
-                #endregion
+                    #region 预授权
+                    THShift Shift = BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Hotelcode = hotelCode, Whether = 0 }, null).FirstOrDefault();//班次
+                    THAccounts ached = new THAccounts
+                    {
+                        HotelCode = hotelCode,
+                        No = ures.OrderNo,//预订单号
+                        RoomNo = null,//房间号
+                        BusinessType = "YW-JS-YJ-YSQ",
+                        BusinessDetail = "积分换房预授权",
+                        Money = uReserveRoom.Price,
+                        SerialNo = BusinessFacade.SerialNoBusiness.GetSerialNo("YJ"),
+                        Num = 1,
+                        ClassNo = Shift.No,
+                        Creater = user.UserId,
+                        PaymentMethod = "ZFFS-YSQ",//方式
+                        RoomCode = null
+                    };
+                    BusinessFacade.HAccountsBusiness.SaveHAccounts(ached);
+                    #endregion
 
-                result = userReserveService.UpdateorAddUReserve_new(ures, UserReserveRoomList, new List<TUReserveRoom>());
-                #endregion
-                scope.Complete();
-                return result;
+                    result = userReserveService.UpdateorAddUReserve_new(ures, UserReserveRoomList, new List<TUReserveRoom>());
+                    #endregion
+                    scope.Complete();
+                    return result;
                 }
             }
             catch (Exception ex)

@@ -268,7 +268,7 @@ namespace MELREVIO.Server.Tests
 
         /// <summary>
         /// The partner API's other queries of the hotel's orders, units and members (ThirdpartyService.GetHistoryOrder, GetAccountsYue,
-        /// QueryUOrderAcc, GetUnitPotoCol, GetMediPotoCol, GetMember): each answers with a partner key and refuses the hotel code alone.
+        /// QueryUOrderAcc, GetUnitPotoCol, GetMediPotoCol, GetMember, GetUnitAccount): each answers with a partner key and refuses the hotel code alone.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
@@ -284,7 +284,8 @@ namespace MELREVIO.Server.Tests
                     { partner.QueryUOrderAcc, "<order_no>" + prefix + "</order_no><Source>{0}</Source>" },
                     { partner.GetUnitPotoCol, "<mode>1</mode><name /><Source>{0}</Source>" },
                     { partner.GetMediPotoCol, "<name /><Source>{0}</Source>" },
-                    { partner.GetMember, "<card_no /><acc_no /><tel /><mode>1</mode><Source>{0}</Source>" }
+                    { partner.GetMember, "<card_no /><acc_no /><tel /><mode>1</mode><Source>{0}</Source>" },
+                    { partner.GetUnitAccount, "<CustomType>1</CustomType><MediCode /><UnitName /><TypeCode /><Source>{0}</Source>" }
                 };
                 foreach (var query in queries)
                 {
@@ -292,23 +293,6 @@ namespace MELREVIO.Server.Tests
                     Assert.Contains("<Msg ID=\"OK\">", query.Key(message("DaQi_Zuyu")));
                     Assert.Contains("<Msg ID=\"ERR\">", query.Key(message("")));
                 }
-            }
-        }
-
-        /// <summary>
-        /// The partner API's unit account query (ThirdpartyService.GetUnitAccount): asked with a partner source it answers;
-        /// asked without one it refuses.
-        /// </summary>
-        [Fact]
-        [Trait("Category", "Server")]
-        public void PartnerUnitAccountQueryAnswersOnlyWithAPartnerSource()
-        {
-            using (MELREVIO.Tests.ServerCall.Anonymous())
-            {
-                Func<string, string> query = source => new MELREVIO.Server.Service.Common.ThirdpartyService().GetUnitAccount(
-                    "<Context><SUVERL><CustomType>1</CustomType><MediCode /><UnitName /><TypeCode />" + source + "</SUVERL></Context>");
-                Assert.Contains("<Msg ID=\"OK\">", query("<Source>DaQi_Zuyu</Source>"));
-                Assert.Contains("<Msg ID=\"ERR\">", query(""));
             }
         }
 

@@ -62,6 +62,12 @@ namespace MELREVIO.Tests
                 Assert.Equal(Constants.ERROR2, service.UpdateorAddWWarehouse(new TWWarehouse { WarehouseCode = warehouse + "2", WarehouseTitle = "仓" + warehouse }));
                 TWWarehouse stored = service.SearchWWarehouse(new TWWarehouse { WarehouseCode = warehouse }).Single();
                 Assert.Equal(ServerCall.Hotel, stored.HotelCode);
+
+                // renamed to the title and code of another hotel's warehouse: the record itself is updated
+                ServerCall.Sql("insert into t_w_warehouse (hotel_code, warehouse_code, warehouse_title) values ('H0002', @p0, @p1)", warehouse, "新" + warehouse);
+                stored.WarehouseTitle = "新" + warehouse;
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddWWarehouse(stored));
+                Assert.Equal("新" + warehouse, service.SearchWWarehouse(new TWWarehouse { WarehouseCode = warehouse }).Single().WarehouseTitle);
             }
         }
 

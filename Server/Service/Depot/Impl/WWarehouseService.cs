@@ -134,6 +134,7 @@ namespace MELREVIO.Server.Service.Depot.Impl
                 if (obj.Id != null)
                 {
                     MELREVIO.Server.Models.Depot.TWWarehouse tWarehouse = new MELREVIO.Server.Models.Depot.TWWarehouse();
+                    tWarehouse.HotelCode = hotelCode;
                     tWarehouse.WarehouseTitle = obj.WarehouseTitle;
                     tWarehouse.WarehouseCode = obj.WarehouseCode;
 

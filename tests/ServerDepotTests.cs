@@ -177,6 +177,12 @@ namespace MELREVIO.Tests
                 WWarehouseService service = new WWarehouseService();
                 Assert.Equal("1", service.UpdateorAddWSupplier(new TWSupplier { SupplierCode = supplier, SupplierTitle = "供应商" + supplier, Stop = 0 }, new TWSupplierSchedule { SupplierCode = supplier }));
                 Assert.Equal(Constants.ERROR2, service.UpdateorAddWSupplier(new TWSupplier { SupplierCode = supplier + "2", SupplierTitle = "供应商" + supplier, Stop = 0 }, new TWSupplierSchedule { SupplierCode = supplier + "2" }));
+                // renamed to the title of another hotel's supplier: the record itself is updated
+                ServerCall.Sql("insert into t_w_supplier (hotel_code, supplier_code, supplier_title) values ('H0002', @p0, @p1)", supplier, "新供应商" + supplier);
+                TWSupplier stored = service.SearchWSupplier(new TWSupplier { SupplierCode = supplier }).Single();
+                stored.SupplierTitle = "新供应商" + supplier;
+                Assert.Equal("1", service.UpdateorAddWSupplier(stored, new TWSupplierSchedule()));
+                Assert.Equal("新供应商" + supplier, service.SearchWSupplier(new TWSupplier { SupplierCode = supplier }).Single().SupplierTitle);
                 Assert.Equal(Constants.SUCCESS, service.UpdateorAddWWarehouse(new TWWarehouse { WarehouseCode = warehouse, WarehouseTitle = "仓" + warehouse }));
                 Assert.Equal("1", service.UpdateorAddWGoods(new TWGoods { GoodsCode = goods, GoodsTitle = "水" + goods, WarehouseCode = warehouse }));
 

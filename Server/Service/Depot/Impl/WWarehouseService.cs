@@ -2291,6 +2291,7 @@ namespace MELREVIO.Server.Service.Depot.Impl
                 if (obj.Id != null)
                 {
                     MELREVIO.Server.Models.Depot.TWSupplier tWSupplier = new MELREVIO.Server.Models.Depot.TWSupplier();
+                    tWSupplier.HotelCode = hotelCode;
                     tWSupplier.SupplierTitle = obj.SupplierTitle;
                     lstWSupplier = BusinessDataAccessFacade.BusinessFacade.WSupplierBusiness.SearchWSupplier(tWSupplier, obj.Id.ToString());
                     if (lstWSupplier != null && lstWSupplier.Count <= 0)

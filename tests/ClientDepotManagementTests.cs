@@ -423,6 +423,21 @@ namespace MELREVIO.Client.Tests
             string inWarehouse = WareHouseConnect.GetSerialNo(Constants.WCK);
             Assert.Equal(Constants.SUCCESS, WareHouseConnect.UpdateorAddWWarehouse(new TWWarehouse { _warehouse_title = Unique("仓库"), _warehouse_code = inWarehouse, _temp = 0 }));
 
+            // the new warehouse holds none of the goods, whatever another hotel's warehouse of the same code holds
+            Func<Exception> transferBack = () => Assert.ThrowsAny<Exception>(() => WareHouseConnect.SaveWStoreAllot(new TWStoreAllot { _out_ware_code = inWarehouse, _in_ware_code = goods._warehouse_Code },
+                new[] { new TWAllotDetail { _goods_code = goods._goods_code, _goods_num = 1 } }));
+            Assert.Contains("库存不足", transferBack().Message);
+            var args = new System.Collections.Generic.Dictionary<string, object> { { "@w", inWarehouse }, { "@g", goods._goods_code } };
+            MELREVIO.Server.DataAccess.DataMapper.Execute("insert into t_w_goods_store (hotel_code, warehouse_code, goods_code, store_num) values ('H0002', @w, @g, 100)", args);
+            try
+            {
+                Assert.Contains("库存不足", transferBack().Message);
+            }
+            finally
+            {
+                MELREVIO.Server.DataAccess.DataMapper.Execute("delete from t_w_goods_store where hotel_code = 'H0002' and warehouse_code = @w", args);
+            }
+
             Assert.Equal(Constants.SUCCESS, WareHouseConnect.SaveWStoreAllot(new TWStoreAllot { _out_ware_code = goods._warehouse_Code, _in_ware_code = inWarehouse },
                 new[] { new TWAllotDetail { _goods_code = goods._goods_code, _goods_num = 2 } }));
 

@@ -2074,8 +2074,8 @@ namespace MELREVIO.Server.Service.Depot.Impl
                 {
                     w.HotelCode = hotel_code;
                     //1.进销存发生表进行减少
-                    var TWGoodsstore = BusinessDataAccessFacade.BusinessFacade.WGoodsStoreBusiness.SearchWGoodsStore(new MELREVIO.Server.Models.Depot.TWGoodsStore { GoodsCode = w.GoodsCode, WarehouseCode = wStoreAllot.OutWareCode }).FirstOrDefault();
-                    if (TWGoodsstore.StoreNum < w.GoodsNum)
+                    var TWGoodsstore = BusinessDataAccessFacade.BusinessFacade.WGoodsStoreBusiness.SearchWGoodsStore(new MELREVIO.Server.Models.Depot.TWGoodsStore { GoodsCode = w.GoodsCode, WarehouseCode = wStoreAllot.OutWareCode, HotelCode = hotel_code }).FirstOrDefault();
+                    if (TWGoodsstore == null || TWGoodsstore.StoreNum < w.GoodsNum)
                     {
 
                         throw new Exception(MELREVIO.Server.Core.Common.Constants.LOWSTORE);

@@ -443,6 +443,13 @@ namespace MELREVIO.Client.Tests
 
             Assert.Equal(1d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
             Assert.Equal(2d, StoreOf(goods._goods_code, inWarehouse)._store_num);
+
+            // a transfer whose second line is short moves nothing, not even its first line
+            var other = StockedGoods(1);
+            Assert.Contains("库存不足", Assert.ThrowsAny<Exception>(() => WareHouseConnect.SaveWStoreAllot(new TWStoreAllot { _out_ware_code = inWarehouse, _in_ware_code = goods._warehouse_Code },
+                new[] { new TWAllotDetail { _goods_code = goods._goods_code, _goods_num = 1 }, new TWAllotDetail { _goods_code = other._goods_code, _goods_num = 1 } })).Message);
+            Assert.Equal(2d, StoreOf(goods._goods_code, inWarehouse)._store_num);
+            Assert.Equal(1d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
         }
     }
 }

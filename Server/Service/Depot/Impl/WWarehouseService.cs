@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Transactions;
 using MELREVIO.Server.Service.Common;
 using MELREVIO.Server.Models.Depot;
 using MELREVIO.Server.Models.Hotel;
@@ -2058,94 +2059,98 @@ namespace MELREVIO.Server.Service.Depot.Impl
         {
             try
             {
-                MELREVIO.Server.Models.Hotel.THUser user = User.GetUser();
-                string hotel_code = user.HotelCode;
-                string creater = user.Name;
-                System.DateTime time = System.DateTime.Now;
-                //生成进货表信息
-                var wgoodsIn = new MELREVIO.Server.Models.Depot.TWGoodsIn();
-                wgoodsIn.InCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.WRKD);
-                List<MELREVIO.Server.Models.Depot.TWGoodsInDetail> listWInDetail = new List<MELREVIO.Server.Models.Depot.TWGoodsInDetail>();
-                //生成出货表信息
-                var wgoodsOut = new MELREVIO.Server.Models.Depot.TWGoodsOut();
-                wgoodsOut.OutCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.WCKD);
-                System.Nullable<decimal> totalmoney = 0;
-                foreach (MELREVIO.Server.Models.Depot.TWAllotDetail w in wAllotDetail)
+                using (TransactionScope scope = new TransactionScope())
                 {
-                    w.HotelCode = hotel_code;
-                    //1.进销存发生表进行减少
-                    var TWGoodsstore = BusinessDataAccessFacade.BusinessFacade.WGoodsStoreBusiness.SearchWGoodsStore(new MELREVIO.Server.Models.Depot.TWGoodsStore { GoodsCode = w.GoodsCode, WarehouseCode = wStoreAllot.OutWareCode, HotelCode = hotel_code }).FirstOrDefault();
-                    if (TWGoodsstore == null || TWGoodsstore.StoreNum < w.GoodsNum)
+                    MELREVIO.Server.Models.Hotel.THUser user = User.GetUser();
+                    string hotel_code = user.HotelCode;
+                    string creater = user.Name;
+                    System.DateTime time = System.DateTime.Now;
+                    //生成进货表信息
+                    var wgoodsIn = new MELREVIO.Server.Models.Depot.TWGoodsIn();
+                    wgoodsIn.InCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.WRKD);
+                    List<MELREVIO.Server.Models.Depot.TWGoodsInDetail> listWInDetail = new List<MELREVIO.Server.Models.Depot.TWGoodsInDetail>();
+                    //生成出货表信息
+                    var wgoodsOut = new MELREVIO.Server.Models.Depot.TWGoodsOut();
+                    wgoodsOut.OutCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.WCKD);
+                    System.Nullable<decimal> totalmoney = 0;
+                    foreach (MELREVIO.Server.Models.Depot.TWAllotDetail w in wAllotDetail)
                     {
-
-                        throw new Exception(MELREVIO.Server.Core.Common.Constants.LOWSTORE);
-                    }
-                    BusinessDataAccessFacade.BusinessFacade.WAllotDetailBusiness.SaveWAllotDetail(w);
-                    //FIFO方式
-                    double? outnum = 0;
-                    MELREVIO.Server.Models.Depot.TWGoodsStore wgoodstore = new MELREVIO.Server.Models.Depot.TWGoodsStore();
-                    wgoodstore.HotelCode = hotel_code;
-                    wgoodstore.WarehouseCode = wStoreAllot.OutWareCode;//出库仓库
-                    /// 出货表	
-                    MELREVIO.Server.Models.Depot.TWGoodsOutDetail wgoodsoutdetail = new MELREVIO.Server.Models.Depot.TWGoodsOutDetail();
-
-                    wgoodsoutdetail.OutCode = wgoodsOut.OutCode;
-                    wgoodsoutdetail.GoodsCode = w.GoodsCode;
-                    wgoodsoutdetail.OutNum = w.GoodsNum;
-                    wgoodsoutdetail.HotelCode = hotel_code;
-                    wgoodstore.GoodsCode = wgoodsoutdetail.GoodsCode;
-
-
-                    outnum = wgoodsoutdetail.OutNum;
-                    wgoodsoutdetail.HotelCode = hotel_code;
-                    MELREVIO.Server.Models.Depot.TWGoodsStore goodsStore = BusinessDataAccessFacade.BusinessFacade.WGoodsStoreBusiness.SearchWGoodsStore(wgoodstore).FirstOrDefault();
-                    List<MELREVIO.Server.Models.Depot.TWGoodsInDetail> wgoodsindetail = BusinessDataAccessFacade.BusinessFacade.WGoodsInDetailBusiness.SearchWGoodsInDetailByGoodsCode(new MELREVIO.Server.Models.Depot.TWGoodsInDetail { GoodsCode = wgoodsoutdetail.GoodsCode, HotelCode = hotel_code, WarehouseCode = wStoreAllot.OutWareCode });
-                    //遍历进货明细表
-                    for (int i = 0; i < wgoodsindetail.Count; i++)
-                    {
-                        double? chazhi = wgoodsindetail[i].GoodsNum - wgoodsindetail[i].OutNum;
-                        if ((chazhi > 0) && (chazhi != null) && (outnum != 0))
+                        w.HotelCode = hotel_code;
+                        //1.进销存发生表进行减少
+                        var TWGoodsstore = BusinessDataAccessFacade.BusinessFacade.WGoodsStoreBusiness.SearchWGoodsStore(new MELREVIO.Server.Models.Depot.TWGoodsStore { GoodsCode = w.GoodsCode, WarehouseCode = wStoreAllot.OutWareCode, HotelCode = hotel_code }).FirstOrDefault();
+                        if (TWGoodsstore == null || TWGoodsstore.StoreNum < w.GoodsNum)
                         {
-                            if ((chazhi >= outnum) && ((chazhi != null) && (outnum != null)))
-                            {
-                                wgoodsoutdetail.OutNum = outnum;
-                                SaveOutAndInDetail(wStoreAllot, hotel_code, wgoodsIn, listWInDetail, ref totalmoney, w, ref outnum, wgoodsoutdetail, goodsStore, wgoodsindetail, i, outnum);
-                            }
-                            else
-                            {//供货整个剩余库存
-                                wgoodsoutdetail.OutNum = chazhi;
-                                SaveOutAndInDetail(wStoreAllot, hotel_code, wgoodsIn, listWInDetail, ref totalmoney, w, ref outnum, wgoodsoutdetail, goodsStore, wgoodsindetail, i, chazhi);
-                            }
+
+                            throw new Exception(MELREVIO.Server.Core.Common.Constants.LOWSTORE);
                         }
+                        BusinessDataAccessFacade.BusinessFacade.WAllotDetailBusiness.SaveWAllotDetail(w);
+                        //FIFO方式
+                        double? outnum = 0;
+                        MELREVIO.Server.Models.Depot.TWGoodsStore wgoodstore = new MELREVIO.Server.Models.Depot.TWGoodsStore();
+                        wgoodstore.HotelCode = hotel_code;
+                        wgoodstore.WarehouseCode = wStoreAllot.OutWareCode;//出库仓库
+                        /// 出货表	
+                        MELREVIO.Server.Models.Depot.TWGoodsOutDetail wgoodsoutdetail = new MELREVIO.Server.Models.Depot.TWGoodsOutDetail();
 
+                        wgoodsoutdetail.OutCode = wgoodsOut.OutCode;
+                        wgoodsoutdetail.GoodsCode = w.GoodsCode;
+                        wgoodsoutdetail.OutNum = w.GoodsNum;
+                        wgoodsoutdetail.HotelCode = hotel_code;
+                        wgoodstore.GoodsCode = wgoodsoutdetail.GoodsCode;
+
+
+                        outnum = wgoodsoutdetail.OutNum;
+                        wgoodsoutdetail.HotelCode = hotel_code;
+                        MELREVIO.Server.Models.Depot.TWGoodsStore goodsStore = BusinessDataAccessFacade.BusinessFacade.WGoodsStoreBusiness.SearchWGoodsStore(wgoodstore).FirstOrDefault();
+                        List<MELREVIO.Server.Models.Depot.TWGoodsInDetail> wgoodsindetail = BusinessDataAccessFacade.BusinessFacade.WGoodsInDetailBusiness.SearchWGoodsInDetailByGoodsCode(new MELREVIO.Server.Models.Depot.TWGoodsInDetail { GoodsCode = wgoodsoutdetail.GoodsCode, HotelCode = hotel_code, WarehouseCode = wStoreAllot.OutWareCode });
+                        //遍历进货明细表
+                        for (int i = 0; i < wgoodsindetail.Count; i++)
+                        {
+                            double? chazhi = wgoodsindetail[i].GoodsNum - wgoodsindetail[i].OutNum;
+                            if ((chazhi > 0) && (chazhi != null) && (outnum != 0))
+                            {
+                                if ((chazhi >= outnum) && ((chazhi != null) && (outnum != null)))
+                                {
+                                    wgoodsoutdetail.OutNum = outnum;
+                                    SaveOutAndInDetail(wStoreAllot, hotel_code, wgoodsIn, listWInDetail, ref totalmoney, w, ref outnum, wgoodsoutdetail, goodsStore, wgoodsindetail, i, outnum);
+                                }
+                                else
+                                {//供货整个剩余库存
+                                    wgoodsoutdetail.OutNum = chazhi;
+                                    SaveOutAndInDetail(wStoreAllot, hotel_code, wgoodsIn, listWInDetail, ref totalmoney, w, ref outnum, wgoodsoutdetail, goodsStore, wgoodsindetail, i, chazhi);
+                                }
+                            }
+
+                        }
                     }
-                }
-                wgoodsIn.WarehouseCode = wStoreAllot.InWareCode;
-                wgoodsIn.InTime = time;
-                wgoodsIn.InType = "3";
-                wgoodsIn.HotelCode = hotel_code;
-                wgoodsIn.Creater = creater;
-                wgoodsIn.InMoney = totalmoney;
-                GoodsIn(wgoodsIn, listWInDetail);
+                    wgoodsIn.WarehouseCode = wStoreAllot.InWareCode;
+                    wgoodsIn.InTime = time;
+                    wgoodsIn.InType = "3";
+                    wgoodsIn.HotelCode = hotel_code;
+                    wgoodsIn.Creater = creater;
+                    wgoodsIn.InMoney = totalmoney;
+                    GoodsIn(wgoodsIn, listWInDetail);
 
-                wgoodsOut.OutWarehouseCode = wStoreAllot.OutWareCode;
-                wgoodsOut.OutTime = time;
-                wgoodsOut.OutType = "3";
-                wgoodsOut.HotelCode = hotel_code;
-                wgoodsOut.Creater = creater;
-                wgoodsOut.OutPrice = (decimal)totalmoney;
-                wgoodsOut.Rebate = 100;
-                BusinessDataAccessFacade.BusinessFacade.WGoodsOutBusiness.SaveWGoodsOut(wgoodsOut);
+                    wgoodsOut.OutWarehouseCode = wStoreAllot.OutWareCode;
+                    wgoodsOut.OutTime = time;
+                    wgoodsOut.OutType = "3";
+                    wgoodsOut.HotelCode = hotel_code;
+                    wgoodsOut.Creater = creater;
+                    wgoodsOut.OutPrice = (decimal)totalmoney;
+                    wgoodsOut.Rebate = 100;
+                    BusinessDataAccessFacade.BusinessFacade.WGoodsOutBusiness.SaveWGoodsOut(wgoodsOut);
 
-                //从主表最后插入数据库
-                wStoreAllot.HotelCode = hotel_code;
-                wStoreAllot.Creater = creater;
-                bool success = BusinessDataAccessFacade.BusinessFacade.WStoreAllotBusiness.SaveWStoreAllot(wStoreAllot);
-                if (success)
-                {
-                    return MELREVIO.Server.Core.Common.Constants.SUCCESS;// "保存成功";
+                    //从主表最后插入数据库
+                    wStoreAllot.HotelCode = hotel_code;
+                    wStoreAllot.Creater = creater;
+                    bool success = BusinessDataAccessFacade.BusinessFacade.WStoreAllotBusiness.SaveWStoreAllot(wStoreAllot);
+                    if (success)
+                    {
+                        scope.Complete();
+                        return MELREVIO.Server.Core.Common.Constants.SUCCESS;// "保存成功";
+                    }
+                    return MELREVIO.Server.Core.Common.Constants.FAILURE;
                 }
-                return MELREVIO.Server.Core.Common.Constants.FAILURE;
             }
             catch (Exception ex)
             {

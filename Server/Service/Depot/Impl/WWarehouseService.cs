@@ -1716,91 +1716,99 @@ namespace MELREVIO.Server.Service.Depot.Impl
         {
             try
             {
-                MELREVIO.Server.Models.Hotel.THUser user = User.GetUser();
-                string hotelCode = user.HotelCode;
-                string creater = user.Name;
-                System.DateTime time = System.DateTime.Now;
-                wLossOverflow.HotelCode = hotelCode;
-                //生成商品出库表记录
-                var wgoodout = new MELREVIO.Server.Models.Depot.TWGoodsOut();
-                wgoodout.OutCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.WCKD);
-                var wgoodin = new Models.Depot.TWGoodsIn();
-                wgoodin.InCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.WRKD);
-                decimal out_total_money = 0;//报损出库价格
-                decimal in_total_money = 0;
-                List<Models.Depot.TWGoodsInDetail> wgoodin_detailList = new List<Models.Depot.TWGoodsInDetail>();
-                List<string> listerr = new List<string>();
-                foreach (var w in wLossOverflowDetail)
+                using (TransactionScope scope = new TransactionScope())
                 {
-                    //盘亏必须判断库存数量
-                    if (wLossOverflow.VoucherType != 2)
+                    MELREVIO.Server.Models.Hotel.THUser user = User.GetUser();
+                    string hotelCode = user.HotelCode;
+                    string creater = user.Name;
+                    System.DateTime time = System.DateTime.Now;
+                    wLossOverflow.HotelCode = hotelCode;
+                    //生成商品出库表记录
+                    var wgoodout = new MELREVIO.Server.Models.Depot.TWGoodsOut();
+                    wgoodout.OutCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.WCKD);
+                    var wgoodin = new Models.Depot.TWGoodsIn();
+                    wgoodin.InCode = BusinessDataAccessFacade.BusinessFacade.SerialNoBusiness.GetSerialNo(MELREVIO.Server.Core.Common.Constants.WRKD);
+                    decimal out_total_money = 0;//报损出库价格
+                    decimal in_total_money = 0;
+                    List<Models.Depot.TWGoodsInDetail> wgoodin_detailList = new List<Models.Depot.TWGoodsInDetail>();
+                    List<string> listerr = new List<string>();
+                    foreach (var w in wLossOverflowDetail)
                     {
-                        compareStoreNumAndOut(listerr, w.GoodsCode, w.Num, wLossOverflow.WarehouseCode);
-                    }
-                    //若存在错误信息，路由跳出
-                    if (listerr.Count > 0)
-                    {
-                        throw new Exception(listerr[0].ToString());
-                    }
-                    BusinessDataAccessFacade.BusinessFacade.WLossOverflowDetailBusiness.SaveWLossOverflowDetail(w);
-                    if (wLossOverflow.VoucherType == 1) //盘亏
-                    {
-                        var out_detail_model = new Models.Depot.TWGoodsOutDetail();
-                        out_detail_model.OutCode = wgoodout.OutCode;
-                        out_detail_model.GoodsCode = w.GoodsCode;
-                        out_detail_model.HotelCode = hotelCode;
-                        out_detail_model.OutNum = w.Num;
-                        decimal out_tmpmoney = 0;
-                        GoodsOut(wLossOverflow.WarehouseCode, out_detail_model, out out_tmpmoney);
-                        out_total_money += out_tmpmoney;//出库插入的商品总价
-                    }
-                    else if (wLossOverflow.VoucherType == 2) //盘盈
-                    {
-                        //报溢插入商品入库明细表数据
-                        var in_detail_model = new MELREVIO.Server.Models.Depot.TWGoodsInDetail();
-                        in_detail_model.InCode = wgoodin.InCode;
-                        in_detail_model.GoodsCode = w.GoodsCode;
-                        List<Models.Depot.TWGoodsInDetail> inlist = BusinessDataAccessFacade.BusinessFacade.WGoodsInDetailBusiness.SearchWGoodsInDetailByGoodsCode(new Models.Depot.TWGoodsInDetail { HotelCode = hotelCode, GoodsCode = w.GoodsCode, WarehouseCode = wLossOverflow.WarehouseCode });
-                        if (inlist.Count > 0)
+                        //盘亏必须判断库存数量
+                        if (wLossOverflow.VoucherType != 2)
                         {
-                            in_detail_model.InPrice = inlist.LastOrDefault().InPrice;
+                            compareStoreNumAndOut(listerr, w.GoodsCode, w.Num, wLossOverflow.WarehouseCode);
                         }
-                        else
+                        //若存在错误信息，路由跳出
+                        if (listerr.Count > 0)
                         {
-                            throw new Exception("无进货记录商品不允许报溢操作！");
+                            throw new Exception(listerr[0].ToString());
                         }
-                        in_detail_model.GoodsNum = w.Num;
-                        in_detail_model.HotelCode = hotelCode;
-                        in_detail_model.WarehouseCode = wLossOverflow.WarehouseCode;
-                        in_detail_model.OutNum = 0;
-                        in_total_money += in_detail_model.InPrice.Value * (decimal)w.Num.Value;
-                        wgoodin_detailList.Add(in_detail_model);
+                        BusinessDataAccessFacade.BusinessFacade.WLossOverflowDetailBusiness.SaveWLossOverflowDetail(w);
+                        if (wLossOverflow.VoucherType == 1) //盘亏
+                        {
+                            var out_detail_model = new Models.Depot.TWGoodsOutDetail();
+                            out_detail_model.OutCode = wgoodout.OutCode;
+                            out_detail_model.GoodsCode = w.GoodsCode;
+                            out_detail_model.HotelCode = hotelCode;
+                            out_detail_model.OutNum = w.Num;
+                            decimal out_tmpmoney = 0;
+                            GoodsOut(wLossOverflow.WarehouseCode, out_detail_model, out out_tmpmoney);
+                            out_total_money += out_tmpmoney;//出库插入的商品总价
+                        }
+                        else if (wLossOverflow.VoucherType == 2) //盘盈
+                        {
+                            //报溢插入商品入库明细表数据
+                            var in_detail_model = new MELREVIO.Server.Models.Depot.TWGoodsInDetail();
+                            in_detail_model.InCode = wgoodin.InCode;
+                            in_detail_model.GoodsCode = w.GoodsCode;
+                            List<Models.Depot.TWGoodsInDetail> inlist = BusinessDataAccessFacade.BusinessFacade.WGoodsInDetailBusiness.SearchWGoodsInDetailByGoodsCode(new Models.Depot.TWGoodsInDetail { HotelCode = hotelCode, GoodsCode = w.GoodsCode, WarehouseCode = wLossOverflow.WarehouseCode });
+                            if (inlist.Count > 0)
+                            {
+                                in_detail_model.InPrice = inlist.LastOrDefault().InPrice;
+                            }
+                            else
+                            {
+                                throw new Exception("无进货记录商品不允许报溢操作！");
+                            }
+                            in_detail_model.GoodsNum = w.Num;
+                            in_detail_model.HotelCode = hotelCode;
+                            in_detail_model.WarehouseCode = wLossOverflow.WarehouseCode;
+                            in_detail_model.OutNum = 0;
+                            in_total_money += in_detail_model.InPrice.Value * (decimal)w.Num.Value;
+                            wgoodin_detailList.Add(in_detail_model);
+                        }
                     }
-                }
-                if (wLossOverflow.VoucherType == 1)
-                {
-                    wgoodout.OutTime = time;
+                    if (wLossOverflow.VoucherType == 1)
+                    {
+                        wgoodout.OutTime = time;
 
-                    wgoodout.OutPrice = out_total_money;
-                    wgoodout.OutWarehouseCode = wLossOverflow.WarehouseCode;
-                    wgoodout.OutType = "4";
-                    wgoodout.HotelCode = hotelCode;
-                    wgoodout.Creater = creater;
-                    BusinessDataAccessFacade.BusinessFacade.WGoodsOutBusiness.SaveWGoodsOut(wgoodout);
+                        wgoodout.OutPrice = out_total_money;
+                        wgoodout.OutWarehouseCode = wLossOverflow.WarehouseCode;
+                        wgoodout.OutType = "4";
+                        wgoodout.HotelCode = hotelCode;
+                        wgoodout.Creater = creater;
+                        BusinessDataAccessFacade.BusinessFacade.WGoodsOutBusiness.SaveWGoodsOut(wgoodout);
 
+                    }
+                    else if (wLossOverflow.VoucherType == 2)
+                    {
+                        //3.商品入库单一表单一数据       
+                        wgoodin.WarehouseCode = wLossOverflow.WarehouseCode;
+                        wgoodin.InTime = time;
+                        wgoodin.InType = "4";
+                        wgoodin.InMoney = in_total_money;
+                        wgoodin.HotelCode = hotelCode;
+                        wgoodin.Creater = creater;
+                        GoodsIn(wgoodin, wgoodin_detailList);
+                    }
+                    bool saved = BusinessDataAccessFacade.BusinessFacade.WLossOverflowBusiness.SaveWLossOverflow(wLossOverflow);
+                    if (saved)
+                    {
+                        scope.Complete();
+                    }
+                    return saved;
                 }
-                else if (wLossOverflow.VoucherType == 2)
-                {
-                    //3.商品入库单一表单一数据       
-                    wgoodin.WarehouseCode = wLossOverflow.WarehouseCode;
-                    wgoodin.InTime = time;
-                    wgoodin.InType = "4";
-                    wgoodin.InMoney = in_total_money;
-                    wgoodin.HotelCode = hotelCode;
-                    wgoodin.Creater = creater;
-                    GoodsIn(wgoodin, wgoodin_detailList);
-                }
-                return BusinessDataAccessFacade.BusinessFacade.WLossOverflowBusiness.SaveWLossOverflow(wLossOverflow);
             }
             catch (Exception ex)
             {

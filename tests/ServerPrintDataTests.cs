@@ -128,7 +128,10 @@ namespace MELREVIO.Tests
             }
         }
 
-        /// <summary>CheckInNewVM.CheckIn of a company's and of an agency's guest (the customer picked), then its PrintSingleRoomVoucher.</summary>
+        /// <summary>
+        /// CheckInNewVM.CheckIn of a company's and of an agency's guest (the customer picked), then its PrintSingleRoomVoucher;
+        /// then an advance of each (BeforehandReceivablesViewModel.Save) and the settlement slip that AccountClearingVM.Save prints, with that balance.
+        /// </summary>
         [Fact]
         [Trait("Category", "Server")]
         public void CompanyAndAgencyGuestsSheetsCarryTheirNames()
@@ -154,6 +157,15 @@ namespace MELREVIO.Tests
 
             Assert.Equal(new[] { unit._name, null }, new[] { sheets[0].Company, sheets[0].Mediation });
             Assert.Equal(new[] { null, agency._medi_name }, new[] { sheets[1].Company, sheets[1].Mediation });
+
+            ClientCustomerManagementTests.Advance(user, unit._archives_no, 0, 300m);
+            ClientCustomerManagementTests.Advance(user, agency._medi_code, 1, 400m);
+            using (ServerCall.Admin())
+            {
+                MELREVIO.Server.Service.Hotel.IPrintDataService service = new HotelService();
+                Assert.Equal(new[] { 300m, 400m }, new[] { Tuple.Create(unit._archives_no, 0), Tuple.Create(agency._medi_code, 1) }.Select(customer => decimal.Parse(service.GetSettlementDataSource(customer.Item1,
+                    user._hotel_code, customer.Item2, 1, 50m, new System.Collections.Generic.List<MELREVIO.Server.NewModel.Hotel.PrintModel.BillInfoS>()).PreReceivableSurplus ?? "0")));
+            }
         }
     }
 }

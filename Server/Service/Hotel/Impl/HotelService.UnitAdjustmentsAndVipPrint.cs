@@ -422,7 +422,7 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                 }
             }
 
-            Hashtable ht = BusinessDataAccessFacade.BusinessFacade.UMediBusiness.QueryUMedi(new TUMedi() { MediCode = id, HotelCode = hotelCode }).FirstOrDefault();
+            Hashtable ht = BusinessDataAccessFacade.BusinessFacade.UMediBusiness.QueryUMedi(new TUMedi() { MediCode = id, CustomType = custom_type, HotelCode = hotelCode }).FirstOrDefault();
             if (ht != null)
             {
                 stock.PreReceivableSurplus = (Convert.ToDecimal(ht["yskxj"]) + Convert.ToDecimal(ht["yskyhk"])

@@ -164,6 +164,7 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_u_guest where archives_no = @p0", role);
             ServerCall.Sql("delete from t_h_event_point_exch_room_log where hotel_code = @p0", role);
             ServerCall.Sql("delete from t_h_unit_account where hotel_code = @p0", role);
+            ServerCall.Sql("delete from t_h_link where link_code = @p0", role);
         }
 
         private static int? RoleRowId(Hashtable row)
@@ -312,6 +313,21 @@ namespace MELREVIO.Tests
                 stored.AccountName = "备用户";
                 Assert.Equal("1", service.UpdateorAddHBankAccount(stored, new TWUnitAccount()));
                 Assert.Equal("备用户", service.SearchHBankAccount(new THBankAccount { AccountNo = role }).Single().AccountName);
+            }
+        }
+
+        /// <summary>A new chain saved through UpdateorAddHLink is added; saved again with its id, it is changed.</summary>
+        [Fact]
+        public void LinkIsAddedAndChanged()
+        {
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHLink(new THLink { LinkCode = role, LinkName = "连锁" + role, Islink = 0 }));
+                THLink stored = service.SearchHLink(new THLink { LinkCode = role }).Single();
+                stored.LinkName = "集团" + role;
+                Assert.Equal(Constants.SUCCESS, service.UpdateorAddHLink(stored));
+                Assert.Equal("集团" + role, service.SearchHLink(new THLink { LinkCode = role }).Single().LinkName);
             }
         }
 

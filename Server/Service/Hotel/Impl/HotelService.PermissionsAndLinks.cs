@@ -965,7 +965,7 @@ public partial class HotelService : BaseService, IHAccounts, IHCheckinAnalysisBy
             String linkCode = obj.LinkCode ?? User.GetUser().LinkCode;//通过别的地方调用的这个方法我们得区分
             obj.LinkCode = linkCode;
             Boolean result = false;
-            if (obj.LinkCode != null)
+            if (obj.Id != null)
             {
                 result = BusinessDataAccessFacade.BusinessFacade.HLinkBusiness.
                     UpdateHLink(obj);

@@ -459,11 +459,11 @@ namespace Reception.ViewModel
 				// The old position is taken before the list is replaced so that selection can stay
 				// in place after a checkout.
 				var index = AccountsOrdersList.IndexOf(AccountsOrders);
-				AccountsOrdersList.Clear();
-				// The bound collection is replaced on the UI thread because this method can also
-				// run from the batch checkout worker.
+				// The bound collection is cleared and replaced on the UI thread because this method
+				// can also run from the batch checkout worker.
 				System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
 					{
+						AccountsOrdersList.Clear();
 						AccountsOrdersList = orderlist;
 					}));
 				if (groupMark == "1")

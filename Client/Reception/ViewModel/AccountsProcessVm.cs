@@ -314,11 +314,12 @@ namespace Reception.ViewModel
 					{
 						var check = UserConnect.SearchUOrderRela(
 										new TUOrderRela { _rela_code = reCode, _in_state = "3" });
-						// For a single booking, checkout only happens when exactly one such row is
-						// left. Otherwise nothing is done.
-						if (check.Count == 1)
+						// For a single booking the guest is checked out while any such row is left,
+						// whether it is the last guest or not, as for a team. Otherwise nothing is
+						// done.
+						if (check.Count >= 1)
 						{
-							//最后一个宾客的退房处理
+							//宾客的退房处理
 							CheckOut(null);
 						}
 					}

@@ -123,7 +123,7 @@ namespace Reception.ViewModel
             THAccounts tastr;
             string deleMsg;
             THSettlement set;
-            float jifen_exchg_money;
+            float jifen_exchg_money = 0;
             THSettlement set1;
             THSettlement set2;
             decimal odrys;
@@ -222,7 +222,7 @@ namespace Reception.ViewModel
                 //修改会员积分
                 jifen_exchg_money = Convert.ToSingle(AddHAccounts._money * 100); //会员按找比率折算后的金额
                 // This server call happens before the entry is queued or posted, so the points
-                // change is already sent when the later steps run.
+                // change is already sent when the later steps run; a failed post gives them back.
                 HotelConnect.ChangeMemberPoint(AccountsOrders._order_no, AccountsOrders.CardNo, -jifen_exchg_money, BigMemberTypeByIntegalType.HouseFee_Payment);//某人支付账单
                 //新增结算账目
                 code = Constants.YYXM_JS_JFZF;
@@ -306,8 +306,8 @@ namespace Reception.ViewModel
                     _num = 1
                 };
 
-                // Bill totals were already changed above, before this post, and are restored on
-                // failure; only the exact SUCCESS reply counts as success.
+                // Bill totals and points were already changed above, before this post, and are
+                // restored on failure; only the exact SUCCESS reply counts as success.
                 deleMsg = HotelConnect.OtherHAccounts(tastr);
                 // The server reply is shown whether it succeeded or not.
                 CustomShowMessage.ShowMessage(null, new EventHandlerArgs() { Message = deleMsg });
@@ -319,6 +319,10 @@ namespace Reception.ViewModel
                 AccountsOrders.Zsk = oldZsk;
                 AccountsOrders.Qtsk = oldQtsk;
                 AccountsOrders.Ye = oldYe;
+                if (IsIntegrafailure)
+                {
+                    HotelConnect.ChangeMemberPoint(AccountsOrders._order_no, AccountsOrders.CardNo, jifen_exchg_money, BigMemberTypeByIntegalType.HouseFee_Payment);
+                }
                 return false;
 
             }

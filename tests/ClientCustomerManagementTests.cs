@@ -398,13 +398,18 @@ namespace MELREVIO.Client.Tests
                         + " values (@p0, 1, 'YW-JS-GZ-ZJ', '中介挂账费用', 0, @p1, now(), @p2, 'System')", name + "00", i + 1, user._hotel_code);
                 }
 
+                // The 21st commissions by room rate (mode 1) with no ratio entered yet.
+                MELREVIO.Tests.ServerCall.Sql("update t_u_medi set arch_mode = 1, ratio = '' where medi_code = @p0", name + "20");
+
                 var main = Unposted<CustomerManagement.ViewModel.IntermediaryViewModel>();
                 main._medi_name = name;
                 main.pageindex = 2;
                 main.pagesize = global::Common.Constants.Pagesize;
                 main.IsBusy = true;
                 Loaded(() => main.IsBusy);
-                Assert.Equal(name + "20", Assert.Single(main._uMediaryList)._uMedi._medi_code);
+                var row = Assert.Single(main._uMediaryList);
+                Assert.Equal(name + "20", row._uMedi._medi_code);
+                Assert.Equal(new[] { 0m, 0m }, new[] { row._ratio, row._back_ratio });
                 Assert.Equal(21, main.Page.PageUtil._totalCount);
 
                 var account = new CustomerManagement.ViewModel.IntermediarAccountProcessViewModel(null, null) { _medi_name = name };

@@ -440,8 +440,8 @@ namespace CustomerManagement.ViewModel
                         // For modes 1, 2, 5 and 6 the stored ratio holds two values joined by '|',
                         // first the ratio and last the back ratio; "10|5" gives _ratio 10 and
                         // _back_ratio 5. A value without '|' yields the same number for both,
-                        // since First and Last are the same element.
-                        string[] ratios = mitem._ratio.Split('|');
+                        // since First and Last are the same element; an empty ratio gives 0.
+                        string[] ratios = string.IsNullOrEmpty(mitem._ratio) ? new[] { "0" } : mitem._ratio.Split('|');
                         i._ratio = Convert.ToDecimal(ratios.First());
                         i._back_ratio = Convert.ToDecimal(ratios.Last());
                     }

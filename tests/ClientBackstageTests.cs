@@ -207,11 +207,19 @@ namespace MELREVIO.Client.Tests
             add.HUser._password = "1";
             add.ManualDept = dept._dept_name;
             add.ManualEmpl = empl._empl_name;
+            // 允许手动改价 ticked with the discount floor left empty is refused before anything is written.
+            add.AllowManualPrice = true;
+            Assert.False(add.Save());
+            Assert.Equal("打折下限不能为空！", add.ErrorTip);
+            Assert.Empty(WareHouseConnect.SearchHUser(new THUser { _user_id = add.HUser._user_id }));
+            add.DiscountLowerLimit = 8f;
             Assert.True(add.Save());
 
             var saved = WareHouseConnect.SearchHUser(new THUser { _user_id = add.HUser._user_id }).Single();
             Assert.Equal(dept._dept_code, saved._dept_code);
             Assert.Equal(empl._empl_code, saved._position_id);
+            Assert.Equal((short?)1, saved._allow_manual_price);
+            Assert.Equal(8f, saved._discount_lower_limit);
         }
 
         [Fact]

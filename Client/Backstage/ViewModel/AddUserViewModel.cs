@@ -132,9 +132,9 @@ namespace Backstage.ViewModel
                 return false;
             }
             // A discount floor is required only when manual pricing is allowed.
-            if (HUser._allow_manual_price == 1)
+            if (AllowManualPrice)
             {
-                if (HUser._discount_lower_limit == null)
+                if (DiscountLowerLimit == null)
                 {
                     ErrorTip = "打折下限不能为空！";
                     CustomShowMessage.ShowMessage(null, new EventHandlerArgs { Message = ErrorTip });

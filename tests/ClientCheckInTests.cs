@@ -864,6 +864,8 @@ namespace MELREVIO.Client.Tests
             var car = new CarRegistrationVM { SelectGuest = new LivingGuest { OrderNo = order._order_no, RoomNo = order._room_no, RoomCode = order._room_code, Name = order._name, ArchivesNo = order._archives_no } };
             car.ChangedGuest();
             Assert.Equal(new[] { stay._order_no, stay._room_no }, new[] { car.OrderNo, car.RoomNo });
+            // The plate typed in passes the save's format check (DataVerify): an ordinary plate and both forms of a new-energy one.
+            Assert.All(new[] { "粤B1234A", "粤BD12345", "粤B12345F" }, plate => Assert.True(car.ValidateCarNo(plate), plate));
             new ReissueBreakfastVM().Init(order._room_no);
         }
 

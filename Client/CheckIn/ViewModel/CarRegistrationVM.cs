@@ -952,12 +952,19 @@ namespace CheckIn.ViewModel
         public bool ValidateCarNo(string carno)
         {
             bool result = false;
-            // Only exactly 7 characters pass. The first character is a region character or a
-            // letter, the second is a letter, the next four are letters or digits, and the last is
-            // a letter, a digit or one of the listed suffix characters.
+            // A 7-character plate: the first character is a region character or a letter, the
+            // second is a letter, the next four are letters or digits, and the last is a letter, a
+            // digit or one of the listed suffix characters. An 8-character new-energy plate has the
+            // same two leading characters, then five digits and D or F, or D or F, a letter or
+            // digit and four digits.
             if (carno.Length == 7)
             {
                 string regexCarNo = @"^[京津沪渝冀豫云辽黑湘皖鲁新苏浙赣鄂桂甘晋蒙陕吉闽贵粤青藏川宁琼使领A-Z]{1}[A-Z]{1}[A-Z0-9]{4}[A-Z0-9挂学警港澳]{1}$";
+                result = Regex.IsMatch(carno, regexCarNo);
+            }
+            else if (carno.Length == 8)
+            {
+                string regexCarNo = @"^[京津沪渝冀豫云辽黑湘皖鲁新苏浙赣鄂桂甘晋蒙陕吉闽贵粤青藏川宁琼使领A-Z]{1}[A-Z]{1}(([0-9]{5}[DF])|([DF][A-HJ-NP-Z0-9][0-9]{4}))$";
                 result = Regex.IsMatch(carno, regexCarNo);
             }
             return result;

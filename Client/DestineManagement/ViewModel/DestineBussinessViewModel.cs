@@ -1080,15 +1080,15 @@ namespace DestineManagement.ViewModel
             }
 
 
-            // Rows are re-priced before the standards reload. They are priced with the previous
-            // SelectCheckInStandard, because ResetCheckinStand only replaces it afterwards.
+            // The standards reload for the new customer first, so the rows are re-priced with
+            // the SelectCheckInStandard it picks.
+            ResetCheckinStand();
             foreach (var i in _StandardDestineRoomList)
             {
                 ResetRoomEvent(i);
                 ResetRoomPrice(i);
                 ResetHousePlan(i);
             }
-            ResetCheckinStand();
         }
 
         public Telerik.Windows.Controls.DelegateCommand CustormerClearCommand

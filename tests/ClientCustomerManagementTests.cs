@@ -411,6 +411,11 @@ namespace MELREVIO.Client.Tests
                 Assert.Equal(name + "20", row._uMedi._medi_code);
                 Assert.Equal(new[] { 0m, 0m }, new[] { row._ratio, row._back_ratio });
                 Assert.Equal(21, main.Page.PageUtil._totalCount);
+                // The same agency with no commission (mode 0) and still no ratio.
+                MELREVIO.Tests.ServerCall.Sql("update t_u_medi set arch_mode = 0 where medi_code = @p0", name + "20");
+                main.IsBusy = true;
+                Loaded(() => main.IsBusy);
+                Assert.Equal(0m, Assert.Single(main._uMediaryList)._back_ratio);
 
                 var account = new CustomerManagement.ViewModel.IntermediarAccountProcessViewModel(null, null) { _medi_name = name };
                 account.Refresh(2, global::Common.Constants.Pagesize);

@@ -448,8 +448,8 @@ namespace CustomerManagement.ViewModel
                     else
                     {
                         // Other modes store a single number in _ratio, used only as the back
-                        // ratio; _ratio stays at its default.
-                        i._back_ratio = Convert.ToDecimal(mitem._ratio);
+                        // ratio (0 when empty); _ratio stays at its default.
+                        i._back_ratio = string.IsNullOrEmpty(mitem._ratio) ? 0 : Convert.ToDecimal(mitem._ratio);
                     }
                 }
                 // Only the value 1 marks the intermediary as confidential; null or any other value

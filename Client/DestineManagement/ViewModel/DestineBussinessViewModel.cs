@@ -1110,13 +1110,13 @@ namespace DestineManagement.ViewModel
             // SelectCustomer's getter then yields a new empty customer, so the walk-in branches
             // apply.
             SelectCustomer = null;
+            ResetCheckinStand();
             foreach (var i in _StandardDestineRoomList)
             {
                 ResetRoomEvent(i);
                 ResetRoomPrice(i);
                 ResetHousePlan(i);
             }
-            ResetCheckinStand();
         }
 
         #endregion

@@ -299,18 +299,22 @@ namespace MELREVIO.Server.Tests
         /// <summary>
         /// The partner API's point-exchange rule (ThirdpartyService.SetExchange): the rule saved keeps the points, the gift,
         /// the exchange type and the voucher money, and its activity the name, the card type and the operator, as an exchange activity,
-        /// under the hotel the partner names (a partner call has no session).
+        /// under the hotel the partner names (a partner call has no session). Its points-activity rule (SetActive) keeps the points.
         /// </summary>
         [Fact]
         [Trait("Category", "Server")]
         public void PartnerExchangeRuleIsSavedWithItsFields()
         {
-            string name = prefix + "兑换", gift = prefix + "礼品";
+            string name = prefix + "兑换", gift = prefix + "礼品", active = prefix + "积分";
             var args = new Dictionary<string, object> { { "@a", name } };
+            var activeArgs = new Dictionary<string, object> { { "@a", active } };
             try
             {
                 using (MELREVIO.Tests.ServerCall.Anonymous())
                 {
+                    Assert.Contains("<Msg ID=\"OK\">", new MELREVIO.Server.Service.Common.ThirdpartyService().SetActive("<Context><SUVERL><accruletype>1</accruletype><daymoney>10</daymoney><point>7</point>"
+                        + "<hotel_code>H0001</hotel_code><accrulename>" + active + "</accrulename><cardid>" + new Random().Next(100000000, 999999999) + "</cardid><activities_name>" + active + "</activities_name>"
+                        + "<begin_time>2030-01-01</begin_time><end_time>2030-12-31</end_time><operator>admin</operator></SUVERL></Context>"));
                     string reply = new MELREVIO.Server.Service.Common.ThirdpartyService().SetExchange("<Context><Body><SUVERL><needpoint>40</needpoint><hotel_code>H0001</hotel_code>"
                         + "<cardid>987654</cardid><activities_name>" + name + "</activities_name><begin_time>2030-01-01</begin_time><end_time>2030-12-31</end_time>"
                         + "<operator>admin</operator><giftvoucher>" + gift + "</giftvoucher><exchagetype>DHLX0</exchagetype><voucher_money>5</voucher_money></SUVERL></Body></Context>");
@@ -318,9 +322,12 @@ namespace MELREVIO.Server.Tests
                 }
                 Assert.Equal("40|" + gift + "|DHLX0|5|3|987654|admin", Convert.ToString(DataMapper.Scalar("select concat_ws('|', r.need_point, r.gift_voucher, r.exchange_type, r.voucher_money, a.activity_type, a.card_typeid, a.operator)"
                     + " from t_m_point_exchange_rule r join t_m_activities a on a.id = r.activities_id where a.activities_name = @a", args)));
+                Assert.Equal("7", Convert.ToString(DataMapper.Scalar("select point from t_m_accrule where accrulename = @a", activeArgs)));
             }
             finally
             {
+                DataMapper.Execute("delete from t_m_accrule where accrulename = @a", activeArgs);
+                DataMapper.Execute("delete from t_m_activities where activities_name = @a", activeArgs);
                 DataMapper.Execute("delete r from t_m_point_exchange_rule r join t_m_activities a on a.id = r.activities_id where a.activities_name = @a", args);
                 DataMapper.Execute("delete from t_m_activities where activities_name = @a", args);
             }

@@ -657,7 +657,8 @@ namespace MELREVIO.Server.Service.Common
                     HotelCode = hotelCode,
                     Accrulename = accrulename,
                     Accruletype = accruletype,
-                    Daymoney = decimal.Parse(daymoney)
+                    Daymoney = decimal.Parse(daymoney),
+                    Point = float.Parse(point)
 
                 }
                 , new TMActivities

@@ -36,6 +36,7 @@ namespace MELREVIO.Server.Tests
             DataMapper.Execute("delete from t_u_guest where cert_no like @t", args);
             DataMapper.Execute("delete from t_r_room where room_code like @t", args);
             DataMapper.Execute("delete from t_r_room_type where room_type_code like @t", args);
+            DataMapper.Execute("delete from t_u_team where rela_code like @t", args);
         }
 
         /// <summary>A checked-out, settled order: its relation row and history order.</summary>
@@ -179,6 +180,21 @@ namespace MELREVIO.Server.Tests
             Record.Exception(() => new UserService().ZhongHuiOrderFlashCheckin(new List<TUOrder>(), reserve, rooms, "4"));
 
             Assert.Equal("2", DataMapper.Search(new TUReserveRoom { MainOrderNo = tag + "Z" }).Single().State);
+        }
+
+        /// <summary>A team (DeleteUTeam) is not deleted while it is in house, and is deleted once it has left.</summary>
+        [Fact]
+        public void TeamIsDeletedOnceItHasLeft()
+        {
+            DataMapper.Insert(new TUTeam { RelaCode = tag + "G", Hotelcode = hotel, TeamName = "team " + tag });
+            DataMapper.Insert(new TUOrderRela { OrderNo = tag + "G1", RelaCode = tag + "G", Hotelcode = hotel, InState = "3", MainMark = "1", GroupMark = "2" });
+            using (MELREVIO.Tests.ServerCall.Admin())
+            {
+                Assert.Equal(Constants.ERROR2, new UserService().DeleteUTeam(new TUTeam { RelaCode = tag + "G" }));
+                DataMapper.Execute("update t_u_order_rela set in_state = '4' where order_no = @o", new Dictionary<string, object> { { "@o", tag + "G1" } });
+                Assert.Equal(Constants.SUCCESS, new UserService().DeleteUTeam(new TUTeam { RelaCode = tag + "G" }));
+            }
+            Assert.Empty(DataMapper.Search(new TUTeam { RelaCode = tag + "G" }));
         }
 
         /// <summary>An order without a due check-out time (a walk-in charge) is saved again (UpdateorAddUOrder with its id).</summary>

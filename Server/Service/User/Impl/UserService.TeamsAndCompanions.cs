@@ -341,7 +341,7 @@ namespace MELREVIO.Server.Service.User.Impl
             {
                 string hotelCode = Common.User.GetUser().HotelCode;
                 team.Hotelcode = hotelCode;
-                List<TUTeam> models = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(team);
+                List<TUTeam> models = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SearchUTeam(new TUTeam { Hotelcode = hotelCode, RelaCode = team.RelaCode, InState = "3" });
                 if (models.Count > 0)
                 {
                     return Constants.ERROR2;

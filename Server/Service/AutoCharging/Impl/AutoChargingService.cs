@@ -1929,7 +1929,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                         }
                 }
                 endTime = SetEndTime_Noraml(normalStandard, order.CheckInTime.Value);
-                order.DueCheckOutTime = order.DueCheckOutTime.Value.AddHours(endTime.Hour).AddMinutes(endTime.Minute);
+                order.DueCheckOutTime = endTime;
             }
             else
             {
@@ -1950,7 +1950,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                         }
                 }
                 endTime = SetEndTime_Noraml(normalStandard, preTime);
-                order.DueCheckOutTime = order.DueCheckOutTime.Value.AddHours(endTime.Hour).AddMinutes(endTime.Minute);
+                order.DueCheckOutTime = endTime;
             }
 
             string qlyHotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(

@@ -782,9 +782,9 @@ namespace MELREVIO.Server.Service.Jms
             switch (actionType)
             {
                 case "600001":
-                    // 600001 is a new order, and it is acknowledged only after the remote approval
-                    // call returns "SUCCEES" and the room save succeeded. 600002 is a
-                    // cancellation.
+                    // 600001 is a new order, and it is acknowledged after the remote approval
+                    // call returns "SUCCEES" and the room save succeeded, or when that call
+                    // throws. 600002 is a cancellation.
                     xz = new XmlSerializer(typeof(BookRQ));
                     stread = new StringReader(strMsg);
                     BookRQ retObj = (BookRQ)xz.Deserialize(stread);
@@ -800,9 +800,9 @@ namespace MELREVIO.Server.Service.Jms
                             try
                             {
                                 MelrevioServiceClient client = new MelrevioServiceClient();
-                                // This call runs after both rows are saved. If it fails, the
-                                // stored order remains but the message is not acknowledged, so a
-                                // redelivery tries to save the same order again.
+                                // This call runs after both rows are saved. If it throws, the
+                                // stored order remains and the message is acknowledged, so no
+                                // redelivery saves the same order again.
                                 string result = client.orderalreadyPass(reserve.OrderNo, "1");
                                 if(result == "SUCCEES")
                                 { 
@@ -823,6 +823,7 @@ namespace MELREVIO.Server.Service.Jms
                             catch(Exception ex)
                             {
                                 log.Error("去阿审核接口异常失败:"+ex.Message,ex);
+                                message.Acknowledge();
                             }
                             
                         }

@@ -1764,10 +1764,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                 {
                     endTime = (order.CheckInTime.Value.Date.AddDays(1).AddHours(specialStandard.OutTime.Value.Hour)).AddMinutes(specialStandard.OutTime.Value.Minute);
                 }
-                // DueCheckOutTime must already hold a value. The endTime clock is added to it, so
-                // it is expected to hold the date portion only. For example, a date of 07/21 00:00
-                // plus 12:00 gives 07/21 12:00.
-                order.DueCheckOutTime = order.DueCheckOutTime.Value.AddHours(endTime.Hour).AddMinutes(endTime.Minute);
+                order.DueCheckOutTime = endTime;
             }
             else
             {  
@@ -1783,7 +1780,7 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
                 {
                     endTime = (startDay.Date.AddDays(1).AddHours(specialStandard.OutTime.Value.Hour)).AddMinutes(specialStandard.OutTime.Value.Minute);
                 }
-                order.DueCheckOutTime = order.DueCheckOutTime.Value.AddHours(endTime.Hour).AddMinutes(endTime.Minute);
+                order.DueCheckOutTime = endTime;
             }
             string qlyHotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(
                 new THHotel() { HotelCode = hotelCode }).First().QlyHotelCode;
@@ -1838,14 +1835,14 @@ namespace MELREVIO.Server.Service.AutoCharging.Impl
             {
                 firstTime = order.CheckInTime.Value.AddMinutes(hourStandard.FullPriceTime.Value);
                 DateTime newDateTime = order.CheckInTime.Value.AddHours(hourStandard.TimeLength.Value);
-                order.DueCheckOutTime = order.DueCheckOutTime.Value.AddHours(newDateTime.Hour).AddMinutes(newDateTime.Minute);
+                order.DueCheckOutTime = newDateTime;
             }
             else
             {
                 DateTime startDay = GetLatestFullDayAccountEndTime(lastAccount);
                 firstTime = startDay.AddMinutes(hourStandard.FullPriceTime.Value);
                 DateTime newDateTime = startDay.AddHours(hourStandard.TimeLength.Value);
-                order.DueCheckOutTime = order.DueCheckOutTime.Value.AddHours(newDateTime.Hour).AddMinutes(newDateTime.Minute);
+                order.DueCheckOutTime = newDateTime;
             }
 
             string qlyHotelCode = BusinessFacade.HHotelBusiness.SearchHHotel(

@@ -565,6 +565,12 @@ namespace MELREVIO.Server.Service.Common
                 //保存客人退房信息业务实现
                 ISaveOutService service = SpringContextHolder<ISaveOutService>.GetObject("HotelService");
                
+                //收取的钱记入账务
+                if (dd > 0)
+                {
+                    string classno = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Whether = 0, Hotelcode = hotelCode }, null).First().No;
+                    BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(new THAccounts { HotelCode = hotelCode, No = orderno, RoomNo = room_no, RoomCode = order.RoomCode, ClassNo = classno, BusinessType = PayCode.Replace("ZFFS-", "YW-JS-SK-"), BusinessDetail = "退房收款", Money = decimal.Parse(money), Num = 1, PaymentMethod = PayCode, ConsumeTime = DateTime.Now, CreateTime = DateTime.Now, Source = GetThirdChinese(key) });
+                }
                 decimal num = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectHAccountsYue(new THAccounts { HotelCode = hotelCode, No = orderno });
                 if (num!=0)
                 {

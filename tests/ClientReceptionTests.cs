@@ -1103,6 +1103,36 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(188m, saved._price);
             Assert.Equal(o._standard, saved._standard);
         }
+
+        /// <summary>
+        /// The partner checkout of a room (ThirdpartyService's web binding, SaveOutByroom) that collects what the guest owes, the
+        /// pending automatic charge included, with a pay method the hotel set up: the payment is posted and the room is checked out.
+        /// </summary>
+        [Fact]
+        [Trait("Category", "Server")]
+        public void PartnerCheckoutPostsTheMoneyItCollects()
+        {
+            var order = CheckIn(1).Single();
+            RoomCharge(order, 268m);
+            decimal owed = -Folio(order).OrderAccount.Ye.Value;
+            string payCode = "ZFFS-XJ", payName = Unique("第三方");
+            DataMapper.Insert(new MELREVIO.Server.Models.User.TUPayMethod { HotelCode = user._hotel_code, PayCode = payCode, PayName = payName });
+            try
+            {
+                string message = "<root><SUVERL><hotel_code>" + user._hotel_code + "</hotel_code><room_no>" + order._room_no + "</room_no><key>LiEn_ZiZhuJi</key>"
+                    + "<paymethod>" + payCode + "</paymethod><money>" + owed + "</money><orderno>" + order._order_no + "</orderno></SUVERL></root>";
+                using (var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+                {
+                    Assert.Contains("<Msg ID=\"OK\">", System.Xml.Linq.XElement.Parse(web.DownloadString(ServiceInvoker.CreateAddress("ThirdpartyService", "IThirdpartyService").Uri + "/SaveOutByroom?message=" + Uri.EscapeDataString(message))).Value);
+                }
+                Assert.Empty(UserConnect.SearchUOrder(new Model.UserService.TUOrder { _order_no = order._order_no }));
+                Assert.Equal(MELREVIO.Server.Common.Constants.RZZT4, Relation(order._order_no)._in_state);
+            }
+            finally
+            {
+                DataMapper.Execute("delete from t_u_pay_method where pay_name = @n", new Dictionary<string, object> { { "@n", payName } });
+            }
+        }
     }
 }
 

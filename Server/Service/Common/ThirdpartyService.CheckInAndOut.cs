@@ -571,7 +571,9 @@ namespace MELREVIO.Server.Service.Common
                     string classno = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Whether = 0, Hotelcode = hotelCode }, null).First().No;
                     BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(new THAccounts { HotelCode = hotelCode, No = orderno, RoomNo = room_no, RoomCode = order.RoomCode, ClassNo = classno, BusinessType = PayCode.Replace("ZFFS-", "YW-JS-SK-"), BusinessDetail = "退房收款", Money = decimal.Parse(money), Num = 1, PaymentMethod = PayCode, ConsumeTime = DateTime.Now, CreateTime = DateTime.Now, Source = GetThirdChinese(key) });
                 }
-                decimal num = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectHAccountsYue(new THAccounts { HotelCode = hotelCode, No = orderno });
+                //未入账的自动计费同退房一样算入余额
+                THAccounts autoAccount = SpringContextHolder<MELREVIO.Server.Service.AutoCharging.IAutoChargingService>.GetObject("AutoChargingService").GetAutoChargingAccount(orderno, hotelCode);
+                decimal num = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectHAccountsYue(new THAccounts { HotelCode = hotelCode, No = orderno }) - (autoAccount == null ? 0 : autoAccount.Money ?? 0);
                 if (num!=0)
                 {
                     throw new Exception("账务不平不允许退房");   

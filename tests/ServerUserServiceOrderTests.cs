@@ -182,14 +182,14 @@ namespace MELREVIO.Server.Tests
             Assert.Equal("2", DataMapper.Search(new TUReserveRoom { MainOrderNo = tag + "Z" }).Single().State);
         }
 
-        /// <summary>A team (DeleteUTeam) is not deleted while it is in house, and is deleted once it has left.</summary>
+        /// <summary>A team saved (SaveUTeam) is stored; it is not deleted (DeleteUTeam) while it is in house, and is deleted once it has left.</summary>
         [Fact]
         public void TeamIsDeletedOnceItHasLeft()
         {
-            DataMapper.Insert(new TUTeam { RelaCode = tag + "G", Hotelcode = hotel, TeamName = "team " + tag });
             DataMapper.Insert(new TUOrderRela { OrderNo = tag + "G1", RelaCode = tag + "G", Hotelcode = hotel, InState = "3", MainMark = "1", GroupMark = "2" });
             using (MELREVIO.Tests.ServerCall.Admin())
             {
+                Assert.Equal(Constants.SUCCESS, new UserService().SaveUTeam(new TUTeam { RelaCode = tag + "G", TeamName = "team " + tag }));
                 Assert.Equal(Constants.ERROR2, new UserService().DeleteUTeam(new TUTeam { RelaCode = tag + "G" }));
                 DataMapper.Execute("update t_u_order_rela set in_state = '4' where order_no = @o", new Dictionary<string, object> { { "@o", tag + "G1" } });
                 Assert.Equal(Constants.SUCCESS, new UserService().DeleteUTeam(new TUTeam { RelaCode = tag + "G" }));

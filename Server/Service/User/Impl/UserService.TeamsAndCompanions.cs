@@ -389,7 +389,7 @@ namespace MELREVIO.Server.Service.User.Impl
                 {
                     return Constants.ERROR2;
                 }
-                bool flag = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.UpdateUTeam(team);
+                bool flag = BusinessDataAccessFacade.BusinessFacade.UTeamBusiness.SaveUTeam(team);
                 if (flag)
                 {
                     return Constants.SUCCESS;

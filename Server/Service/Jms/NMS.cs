@@ -784,7 +784,7 @@ namespace MELREVIO.Server.Service.Jms
                 case "600001":
                     // 600001 is a new order, and it is acknowledged after the remote approval
                     // call returns "SUCCEES" and the room save succeeded, or when that call
-                    // throws. 600002 is a cancellation.
+                    // answers otherwise or throws. 600002 is a cancellation.
                     xz = new XmlSerializer(typeof(BookRQ));
                     stread = new StringReader(strMsg);
                     BookRQ retObj = (BookRQ)xz.Deserialize(stread);
@@ -800,7 +800,7 @@ namespace MELREVIO.Server.Service.Jms
                             try
                             {
                                 MelrevioServiceClient client = new MelrevioServiceClient();
-                                // This call runs after both rows are saved. If it throws, the
+                                // This call runs after both rows are saved. If it fails, the
                                 // stored order remains and the message is acknowledged, so no
                                 // redelivery saves the same order again.
                                 string result = client.orderalreadyPass(reserve.OrderNo, "1");
@@ -818,6 +818,7 @@ namespace MELREVIO.Server.Service.Jms
                                 else
                                 {
                                     log.Error("去阿审核接口失败错误代码为:"+result);
+                                    message.Acknowledge();
                                 }
                             }
                             catch(Exception ex)

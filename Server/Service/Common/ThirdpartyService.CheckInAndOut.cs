@@ -565,18 +565,18 @@ namespace MELREVIO.Server.Service.Common
                 //保存客人退房信息业务实现
                 ISaveOutService service = SpringContextHolder<ISaveOutService>.GetObject("HotelService");
                
+                //未入账的自动计费同退房一样算入余额，收取的钱也算入
+                THAccounts autoAccount = SpringContextHolder<MELREVIO.Server.Service.AutoCharging.IAutoChargingService>.GetObject("AutoChargingService").GetAutoChargingAccount(orderno, hotelCode);
+                decimal num = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectHAccountsYue(new THAccounts { HotelCode = hotelCode, No = orderno }) - (autoAccount == null ? 0 : autoAccount.Money ?? 0) + decimal.Parse(money);
+                if (num!=0)
+                {
+                    throw new Exception("账务不平不允许退房");   
+                }
                 //收取的钱记入账务
                 if (dd > 0)
                 {
                     string classno = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Whether = 0, Hotelcode = hotelCode }, null).First().No;
                     BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(new THAccounts { HotelCode = hotelCode, No = orderno, RoomNo = room_no, RoomCode = order.RoomCode, ClassNo = classno, BusinessType = PayCode.Replace("ZFFS-", "YW-JS-SK-"), BusinessDetail = "退房收款", Money = decimal.Parse(money), Num = 1, PaymentMethod = PayCode, ConsumeTime = DateTime.Now, CreateTime = DateTime.Now, Source = GetThirdChinese(key) });
-                }
-                //未入账的自动计费同退房一样算入余额
-                THAccounts autoAccount = SpringContextHolder<MELREVIO.Server.Service.AutoCharging.IAutoChargingService>.GetObject("AutoChargingService").GetAutoChargingAccount(orderno, hotelCode);
-                decimal num = BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SelectHAccountsYue(new THAccounts { HotelCode = hotelCode, No = orderno }) - (autoAccount == null ? 0 : autoAccount.Money ?? 0);
-                if (num!=0)
-                {
-                    throw new Exception("账务不平不允许退房");   
                 }
                 List<TUOrder> listOrder = new List<TUOrder>();
                 order.RelaCode = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.QueryRoomOrderInfo(new TRRoom { RoomNo = room_no }).First()["rela_code"].ToString();

@@ -576,7 +576,22 @@ namespace MELREVIO.Server.Service.Common
                 if (dd > 0)
                 {
                     string classno = BusinessDataAccessFacade.BusinessFacade.HShiftBusiness.SearchHShift(new THShift { Whether = 0, Hotelcode = hotelCode }, null).First().No;
-                    BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(new THAccounts { HotelCode = hotelCode, No = orderno, RoomNo = room_no, RoomCode = order.RoomCode, ClassNo = classno, BusinessType = PayCode.Replace("ZFFS-", "YW-JS-SK-"), BusinessDetail = "退房收款", Money = decimal.Parse(money), Num = 1, PaymentMethod = PayCode, ConsumeTime = DateTime.Now, CreateTime = DateTime.Now, Source = GetThirdChinese(key) });
+                    BusinessDataAccessFacade.BusinessFacade.HAccountsBusiness.SaveHAccounts(new THAccounts
+                    {
+                        HotelCode = hotelCode,
+                        No = orderno,
+                        RoomNo = room_no,
+                        RoomCode = order.RoomCode,
+                        ClassNo = classno,
+                        BusinessType = PayCode.Replace("ZFFS-", "YW-JS-SK-"),
+                        BusinessDetail = "退房收款",
+                        Money = decimal.Parse(money),
+                        Num = 1,
+                        PaymentMethod = PayCode,
+                        ConsumeTime = DateTime.Now,
+                        CreateTime = DateTime.Now,
+                        Source = GetThirdChinese(key)
+                    });
                 }
                 List<TUOrder> listOrder = new List<TUOrder>();
                 order.RelaCode = BusinessDataAccessFacade.BusinessFacade.RRoomBusiness.QueryRoomOrderInfo(new TRRoom { RoomNo = room_no }).First()["rela_code"].ToString();

@@ -12,7 +12,10 @@ using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.Models.Depot;
 using MELREVIO.Server.Models.Hotel;
 using MELREVIO.Server.Models.Utils;
+using MELREVIO.Server.Models.Room;
+using MELREVIO.Server.Models.User;
 using MELREVIO.Server.NewModel.Hotel;
+using MELREVIO.Server.NewModel.Hotel.PrintModel;
 using MELREVIO.Server.Service.Hotel.Impl;
 using MELREVIO.Server.Service.User.Impl;
 using Xunit;
@@ -165,6 +168,9 @@ namespace MELREVIO.Tests
             ServerCall.Sql("delete from t_h_event_point_exch_room_log where hotel_code = @p0", role);
             ServerCall.Sql("delete from t_h_unit_account where hotel_code = @p0", role);
             ServerCall.Sql("delete from t_h_link where link_code = @p0", role);
+            ServerCall.Sql("delete from t_r_room_type where hotel_code = @p0", role);
+            ServerCall.Sql("delete from t_r_room where hotel_code = @p0", role);
+            ServerCall.Sql("delete from t_u_protocol_price where hotel_code = @p0", role);
         }
 
         private static int? RoleRowId(Hashtable row)
@@ -459,6 +465,22 @@ namespace MELREVIO.Tests
                 THEventMain found = service.SearchTHEventMainByRoomPricePage(new THEventMain { Id = -4, StartDate = DateTime.Today, EndDate = DateTime.Today, EventType = "2" }, ref page)
                     .Single(e => e.EventName == "活动" + role);
                 Assert.Equal("RT" + role, found.THEventRoomPrice.Single().RoomTypeCode);
+            }
+        }
+
+        /// <summary>An agreement rate on a day standard: the deposit takes the unit's own first deposit for the room type.</summary>
+        [Fact]
+        public void AgreementRateDepositTakesTheUnitsFirstDeposit()
+        {
+            DataMapper.Insert(new TRRoomType { HotelCode = role, RoomTypeCode = "RT" + role, RoomTypeTitle = "房型" + role, FirstDeposit = 50, IndividualPrice = 200, AgreementPrice = 150 });
+            DataMapper.Insert(new TRRoom { HotelCode = role, RoomTypeCode = "RT" + role, RoomCode = role });
+            DataMapper.Insert(new TUProtocolPrice { HotelCode = role, ArchivesNo = role, RoomTypeCode = "RT" + role, FirstDeposit = 77 });
+            using (ServerCall.Admin())
+            {
+                HotelService service = new HotelService();
+                Assert.Equal(77m, service.RoomPriceAnalysis((int)TypeEnum.AgreementRate, role, role, "RT" + role, 2, 1).Single().RoomFirstPrice);
+                // two nights at 77 and the room type's first deposit of 50, for its one room
+                Assert.Equal(204m, decimal.Parse(service.QueryRoomPriceByHotelCode(((int)TypeEnum.AgreementRate).ToString(), role, role, "HSTAND150117000001", 2)));
             }
         }
     }

@@ -459,40 +459,42 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         });
                     break;
             }
-            typeCatalogList.ForEach(v =>
-            {
-                var rHourRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice() { ZCode = checkStandCode, HotelCode = hotelCode, RoomCode = v.RoomTypeCode });
-                if (rHourRoomPriceArrayList.Count > 0)
+            if (BusinessDataAccessFacade.BusinessFacade.RHourRoomBusiness.SearchRHourRoom(new TRHourRoom() { ZCode = checkStandCode, HotelCode = hotelCode }).Count > 0)
+                typeCatalogList.ForEach(v =>
                 {
-                    v.RoomFirstPrice = Convert.ToDecimal(rHourRoomPriceArrayList.First().Deposit.Value);
-                }
-                else
-                {
-                    var RRoomTypeList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode, RoomTypeCode = v.RoomTypeCode });
-                    if (RRoomTypeList.Count > 0)
+                    var rHourRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice() { ZCode = checkStandCode, HotelCode = hotelCode, RoomCode = v.RoomTypeCode });
+                    if (rHourRoomPriceArrayList.Count > 0)
                     {
-                        v.RoomFirstPrice = Convert.ToDecimal(RRoomTypeList.FirstOrDefault().IndividualPrice.Value);
+                        v.RoomFirstPrice = Convert.ToDecimal(rHourRoomPriceArrayList.First().Deposit.Value);
+                    }
+                    else
+                    {
+                        var RRoomTypeList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode, RoomTypeCode = v.RoomTypeCode });
+                        if (RRoomTypeList.Count > 0)
+                        {
+                            v.RoomFirstPrice = Convert.ToDecimal(RRoomTypeList.FirstOrDefault().IndividualPrice.Value);
+                        }
+                    }
+                });
+            if (BusinessDataAccessFacade.BusinessFacade.RSpecialRoomBusiness.SearchRSpecialRoom(new TRSpecialRoom() { PlanCode = checkStandCode, HotelCode = hotelCode }).Count > 0)
+                typeCatalogList.ForEach(v =>
+                {
+                    var rSpecialRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice()
+                    { PlanCode = checkStandCode, HotelCode = hotelCode, RoomCode = v.RoomTypeCode });
+                    if (rSpecialRoomPriceArrayList.Count > 0)
+                    {
+                        v.RoomFirstPrice = Convert.ToDecimal(rSpecialRoomPriceArrayList.First().Deposit.Value);
+                    }
+                    else
+                    {
+                        var RRoomTypeList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode, RoomTypeCode = v.RoomTypeCode });
+                        if (RRoomTypeList.Count > 0)
+                        {
+                            v.RoomFirstPrice = Convert.ToDecimal(RRoomTypeList.FirstOrDefault().IndividualPrice.Value);
+                        }
                     }
                 }
-            });
-            typeCatalogList.ForEach(v =>
-            {
-                var rSpecialRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice()
-                { PlanCode = checkStandCode, HotelCode = hotelCode, RoomCode = v.RoomTypeCode });
-                if (rSpecialRoomPriceArrayList.Count > 0)
-                {
-                    v.RoomFirstPrice = Convert.ToDecimal(rSpecialRoomPriceArrayList.First().Deposit.Value);
-                }
-                else
-                {
-                    var RRoomTypeList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode, RoomTypeCode = v.RoomTypeCode });
-                    if (RRoomTypeList.Count > 0)
-                    {
-                        v.RoomFirstPrice = Convert.ToDecimal(RRoomTypeList.FirstOrDefault().IndividualPrice.Value);
-                    }
-                }
-            }
-            );
+                );
             typeCatalogList.ForEach(k =>
             {
                 deposit = (k.RoomFirstPrice * days + k.RoomPrice) * k.RoomTypeCount;
@@ -852,40 +854,42 @@ namespace MELREVIO.Server.Service.Hotel.Impl
                         });
                     break;
             }
-            typeCatalogList.ForEach(v =>
-            {
-                var rHourRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice() { ZCode = checkStandCode.ToString(), HotelCode = hotelCode, RoomCode = v.RoomTypeCode });
-                if (rHourRoomPriceArrayList.Count > 0)
+            if (BusinessDataAccessFacade.BusinessFacade.RHourRoomBusiness.SearchRHourRoom(new TRHourRoom() { ZCode = checkStandCode.ToString(), HotelCode = hotelCode }).Count > 0)
+                typeCatalogList.ForEach(v =>
                 {
-                    v.RoomFirstPrice = Convert.ToDecimal(rHourRoomPriceArrayList.First().Deposit.Value);
-                }
-                else
-                {
-                    var RRoomTypeList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode, RoomTypeCode = v.RoomTypeCode });
-                    if (RRoomTypeList.Count > 0)
+                    var rHourRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.RHourRoomPriceBusiness.SearchRHourRoomPrice(new TRHourRoomPrice() { ZCode = checkStandCode.ToString(), HotelCode = hotelCode, RoomCode = v.RoomTypeCode });
+                    if (rHourRoomPriceArrayList.Count > 0)
                     {
-                        v.RoomFirstPrice = Convert.ToDecimal(RRoomTypeList.FirstOrDefault().IndividualPrice.Value);
+                        v.RoomFirstPrice = Convert.ToDecimal(rHourRoomPriceArrayList.First().Deposit.Value);
+                    }
+                    else
+                    {
+                        var RRoomTypeList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode, RoomTypeCode = v.RoomTypeCode });
+                        if (RRoomTypeList.Count > 0)
+                        {
+                            v.RoomFirstPrice = Convert.ToDecimal(RRoomTypeList.FirstOrDefault().IndividualPrice.Value);
+                        }
+                    }
+                });
+            if (BusinessDataAccessFacade.BusinessFacade.RSpecialRoomBusiness.SearchRSpecialRoom(new TRSpecialRoom() { PlanCode = checkStandCode.ToString(), HotelCode = hotelCode }).Count > 0)
+                typeCatalogList.ForEach(v =>
+                {
+                    var rSpecialRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice()
+                    { PlanCode = checkStandCode.ToString(), HotelCode = hotelCode, RoomCode = v.RoomTypeCode });
+                    if (rSpecialRoomPriceArrayList.Count > 0)
+                    {
+                        v.RoomFirstPrice = Convert.ToDecimal(rSpecialRoomPriceArrayList.First().Deposit.Value);
+                    }
+                    else
+                    {
+                        var RRoomTypeList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode, RoomTypeCode = v.RoomTypeCode });
+                        if (RRoomTypeList.Count > 0)
+                        {
+                            v.RoomFirstPrice = Convert.ToDecimal(RRoomTypeList.FirstOrDefault().IndividualPrice.Value);
+                        }
                     }
                 }
-            });
-            typeCatalogList.ForEach(v =>
-            {
-                var rSpecialRoomPriceArrayList = BusinessDataAccessFacade.BusinessFacade.RSpecialRoomPriceBusiness.SearchRSpecialRoomPrice(new TRSpecialRoomPrice()
-                { PlanCode = checkStandCode.ToString(), HotelCode = hotelCode, RoomCode = v.RoomTypeCode });
-                if (rSpecialRoomPriceArrayList.Count > 0)
-                {
-                    v.RoomFirstPrice = Convert.ToDecimal(rSpecialRoomPriceArrayList.First().Deposit.Value);
-                }
-                else
-                {
-                    var RRoomTypeList = BusinessDataAccessFacade.BusinessFacade.RRoomTypeBusiness.SearchRRoomType(new TRRoomType { HotelCode = hotelCode, RoomTypeCode = v.RoomTypeCode });
-                    if (RRoomTypeList.Count > 0)
-                    {
-                        v.RoomFirstPrice = Convert.ToDecimal(RRoomTypeList.FirstOrDefault().IndividualPrice.Value);
-                    }
-                }
-            }
-            );
+                );
             return typeCatalogList;
         }
         #endregion

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using MELREVIO.Server.Common;
+using MELREVIO.Server.DataAccess;
 using MELREVIO.Server.Models.Depot;
 using MELREVIO.Server.Service.Depot.Impl;
 using Xunit;
@@ -202,6 +203,11 @@ namespace MELREVIO.Tests
                 Assert.Equal(5m, Convert.ToDecimal(row["th"]));
                 Assert.Equal(10m, Convert.ToDecimal(row["fk"]));
                 Assert.Equal(0m, Convert.ToDecimal(row["tk"]));
+
+                // deleted with this hotel's accounts only, not with those of another hotel's supplier of the same code
+                ServerCall.Sql("insert into t_w_unit_account (hotel_code, supplier_code, code) values ('H0002', @p0, @p0)", supplier);
+                Assert.True(service.DeleteWSupplier(new TWSupplier { SupplierCode = supplier }));
+                Assert.Equal("H0002", DataMapper.Search(new TWUnitAccount { SupplierCode = supplier }).Single().HotelCode);
             }
         }
     }

@@ -2284,6 +2284,7 @@ namespace MELREVIO.Server.Service.Depot.Impl
                 //删除供应商资金账
                 MELREVIO.Server.Models.Depot.TWUnitAccount deleteModel = new Models.Depot.TWUnitAccount();
                 deleteModel.SupplierCode = wSupplier.SupplierCode;
+                deleteModel.HotelCode = hotelCode;
                 BusinessDataAccessFacade.BusinessFacade.WUnitAccountBusiness.DeleteWUnitAccount(deleteModel);
                 return BusinessDataAccessFacade.BusinessFacade.WSupplierBusiness.DeleteWSupplier(wSupplier);
             }

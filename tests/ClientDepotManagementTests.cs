@@ -385,7 +385,10 @@ namespace MELREVIO.Client.Tests
             Assert.Equal(2d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
         }
 
-        /// <summary>LossOverDetailViewModel shows the server's refusal of a loss larger than the stock in ErrorTip.</summary>
+        /// <summary>
+        /// LossOverDetailViewModel shows the server's refusal of a loss larger than the stock in ErrorTip; a refused voucher
+        /// leaves the stock of its earlier lines as it was.
+        /// </summary>
         [Fact]
         [Trait("Category", "Server")]
         public void LossBeyondStockIsRefused()
@@ -394,7 +397,7 @@ namespace MELREVIO.Client.Tests
             var goods = StockedGoods(1);
 
             var ex = Assert.ThrowsAny<Exception>(() => WareHouseConnect.SaveWLossOverflow(new TWLossOverflow { _voucher_type = 1, _warehouse_code = goods._warehouse_Code },
-                new[] { new TWLossOverflowDetail { _goods_code = goods._goods_code, _num = 5 } }));
+                new[] { new TWLossOverflowDetail { _goods_code = goods._goods_code, _num = 1 }, new TWLossOverflowDetail { _goods_code = goods._goods_code, _num = 5 } }));
             Assert.Contains("库存数量不够", ex.Message);
             Assert.Equal(1d, StoreOf(goods._goods_code, goods._warehouse_Code)._store_num);
         }
